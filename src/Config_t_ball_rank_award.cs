@@ -1,0 +1,34 @@
+using UnityEngine;
+
+
+[System.Serializable]
+public class Item_t_ball_rank_award
+{
+	public uint f_RewardID;
+	public string f_Ranking;
+	public string f_Reward;
+}
+/// <summary>
+/// Shared rank reward table, filled by an asynchronous load. Singleton is null before that load
+/// finishes.
+/// </summary>
+public class Config_t_ball_rank_award : ScriptableObject {
+	public Item_t_ball_rank_award[] Array;
+
+	public static Config_t_ball_rank_award Singleton { get; private set; }
+
+	public static void Init ()
+	{
+		LoadFromBundle ();
+	}
+
+	static void LoadFromBundle ()
+	{
+		Common.NormalAssetItem item = new Common.NormalAssetItem (@"data/t_ball_rank_award.u");
+		// Singleton is stored before Release so the table stays reachable.
+		item.Load (() => {
+			Singleton = item.AssetObj as Config_t_ball_rank_award;
+			item.Release ();
+		});
+	}
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using JallaRa;
+
+[Serializable]
+public class Item_t_home_purchase
+{
+	public UInt32 f_ItemID;
+	public string f_ItemName_old;
+	public Int32 f_ItemType;
+	public string f_Icon;
+	public Int32 f_SonType;
+	public string f_UpTime;
+	public string f_DownTime;
+	public Int32 f_Show;
+	public Int32 f_First;
+	public string f_ShowEffects;
+	public Int32 f_OriginalPrice;
+	public string f_Describe_old;
+	public Int32 f_Off;
+	public UInt32 f_HomeLevelOfIntroduction;
+	public UInt32 f_Input;
+	public UInt32 f_Time;
+	public string f_Output;
+	public string f_bonus;
+	public Int32 f_Shotcut;
+	public string f_Vertical_Pic;
+	public string f_Diagram;
+	public UInt32 f_First_on;
+	public UInt32 f_second_on;
+	public UInt32 f_third_on;
+    public string f_ItemName
+    {
+        get { return Localization.Get(f_ItemName_old); }
+    }
+    public string f_Describe
+    {
+        get { return Localization.Get(f_Describe_old); }
+    }
+}
+public class Config_t_home_purchase : ScriptableObject 
+{
+	private Dictionary<UInt32, Item_t_home_purchase> m_configDic = null;
+	public Dictionary<UInt32, Item_t_home_purchase> configDic
+	{
+		get
+		{
+			if (m_configDic == null)
+			{
+				m_configDic = new Dictionary<UInt32, Item_t_home_purchase>();
+
+				Item_t_home_purchase[] items = Array;
+				for (int i = 0, imax = items.Length; i < imax; ++i)
+				{
+					m_configDic.Add(items[i].f_ItemID, items[i]);
+				}
+			}
+
+			return m_configDic;
+		}
+	}
+
+    public Item_t_home_purchase GetConfig(uint itemId)
+    {
+        if(!configDic.ContainsKey(itemId))
+        {
+            return null;
+        }
+
+        return configDic[itemId];
+    }
+
+    /// <summary>
+    /// Keeps shown offers of the given type, or any type for EHIT_None, whose sale window contains
+    /// the local now. Empty up or down times leave that side open.
+    /// </summary>
+    public List<Item_t_home_purchase> GetSelectPruchhase(JallaRa.EHomeItemType type)
+    {
+        List<Item_t_home_purchase> tempList = new List<Item_t_home_purchase>();
+        foreach (var var in this.configDic)
+        {
+            // Both bounds are inclusive; an unparseable date throws.
+            bool isTimeBegin = string.IsNullOrEmpty(var.Value.f_UpTime) || (Convert.ToDateTime(var.Value.f_UpTime) <= DateTime.Now);
+            bool isTimeEnd = string.IsNullOrEmpty(var.Value.f_DownTime) || (Convert.ToDateTime(var.Value.f_DownTime) >= DateTime.Now);
+            if (var.Value.f_Show == 1)
+            {
+                if (type == EHomeItemType.EHIT_None || type == (EHomeItemType)var.Value.f_ItemType)
+                {
+                    if (isTimeBegin && isTimeEnd)
+                    {
+                        tempList.Add(var.Value);
+                    }
+                }
+            }
+        }
+
+        // List.Sort is not stable, so offers with equal f_First may come in any order.
+        tempList.Sort(delegate (Item_t_home_purchase s1, Item_t_home_purchase s2)
+        {
+            return s1.f_First.CompareTo(s2.f_First);
+        });
+
+        return tempList;
+    }
+
+	public Item_t_home_purchase[] Array;
+
+	public static Config_t_home_purchase Singleton { get; private set; }
+	
+	public static void Init()
+	{
+        LoadFromBundle();
+	}
+
+	static private void LoadFromBundle()
+	{
+		var loadItem = new Common.NormalAssetItem("data/t_home_purchase.u");
+		loadItem.Load(delegate {
+			Singleton = loadItem.AssetObj as Config_t_home_purchase;
+			loadItem.Release();
+		});
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// PC or any other platform.
+/// </summary>
+public enum CurrentPlatform
+{
+    PC,
+    Default
+}

@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+namespace Dance.Behavior
+{
+    public class BattleShowTimeDaiJiState : CharacterState
+    {
+        private AnimationState   animState;
+        public string  animName ="";
+        public Action animFinish;
+
+        private bool skipFirstFrame;
+
+        public BattleShowTimeDaiJiState() : base(eCharState.BattleShowTimeDaiJi)
+        {
+
+        }
+        
+        public bool ChangeSpeed(float speed)
+        {
+            if (animState == null) return false;
+            animState.speed = speed;
+            return true;
+        }
+
+        
+        public override void Enter()
+        {
+            base.Enter();
+            
+             PlayerCtrl.PrepareAnim(animName, () =>
+             {
+                 // The clip is played only after PrepareAnim has loaded it, so animState stays
+                 // null until then.
+                 animState = this.PlayerCtrl.CharacterCrossAnim(animName);
+                 animState.speed = animTime > 0 ? animState.length / animTime : 1;
+
+                 if (animSpeed > 0)
+                 {
+                     animState.speed = animSpeed;
+                 }
+
+                 animState.normalizedTime = 0;
+                 // normalizedTime is 0 right after the reset, which the finish check treats as
+                 // done, so one Update is skipped.
+                 skipFirstFrame = true;
+             });
+
+
+        }
+
+        public override void Update()
+        {
+            base.Update();
+
+
+            if (skipFirstFrame)
+            {
+                skipFirstFrame = false;
+                return;
+            }
+            
+            // Done means reaching 1 or sitting at 0 or below. The callback is cleared so it runs
+            // only once.
+            if (this.animState != null && this.animFinish != null && (animState.normalizedTime >= 1f || animState.normalizedTime <= 0f))
+            {
+                this.animFinish();
+                this.animFinish = null;
+            }
+        }
+    }
+}

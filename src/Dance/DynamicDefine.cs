@@ -1,0 +1,14 @@
+using UnityEngine;
+using Common;
+using KeySeat;
+using ClientData;
+
+namespace Dance
+{
+    /// <summary>
+    /// Empty type holding no definitions for this mode.
+    /// </summary>
+    class DynamicDefine
+    {
+    }
+}

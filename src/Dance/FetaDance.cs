@@ -1,0 +1,9 @@
+namespace Dance
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    public class FetaDance
+    {
+    }
+}

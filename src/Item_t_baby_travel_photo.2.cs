@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+[System.Serializable]
+public class Item_t_baby_travel_photo
+{
+	public uint f_PhotoID;
+	public uint f_Quality;
+	public string f_Resource;
+	public float f_Scale;
+	public int f_Position_X;
+	public int f_Position_Y;
+	public string f_Action;
+}

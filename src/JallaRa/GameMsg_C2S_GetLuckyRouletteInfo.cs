@@ -1,0 +1,18 @@
+using JallaRa.Network.Utility;
+using JallaRa.Network;
+using JallaRa.UI;
+
+namespace JallaRa
+{
+	/// <summary>
+	/// Wheel-info request with an empty body.
+	/// </summary>
+	public class GameMsg_C2S_GetLuckyRouletteInfo : GameMsgBase
+	{
+		public GameMsg_C2S_GetLuckyRouletteInfo() : base(GameMsgType.MSG_C2S_GetLuckyRouletteInfo) { }
+
+		public override bool doEncode(NetWriteBuffer DataOut) {
+			return true;
+		}
+	}
+}

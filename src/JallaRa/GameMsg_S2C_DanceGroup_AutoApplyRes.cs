@@ -1,0 +1,25 @@
+using JallaRa.Network;
+using JallaRa.Network.Utility;
+
+namespace JallaRa
+{
+	/// <summary>
+	/// Reply to the automatic apply request, carrying only a result code.
+	/// </summary>
+	public class GameMsg_S2C_DanceGroup_AutoApplyRes: GameMsgBase
+	{
+		public uint m_nMsgCode;
+		public GameMsg_S2C_DanceGroup_AutoApplyRes(): base(GameMsgType.MSG_S2C_DanceGroup_AutoApplyRes)	
+		{
+		}
+		public override bool doDecode(NetReadBuffer DataIn)
+		{
+			m_nMsgCode= DataIn.GetUInt();
+			return true;
+		}
+		public static GameMsgBase CreateMsg() 
+		{
+			return new GameMsg_S2C_DanceGroup_AutoApplyRes();
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using JallaRa.Network;
+using JallaRa.Network.Utility;
+
+namespace JallaRa
+{
+    /// <summary>
+    /// Reply to Quit, made of a single result code.
+    /// </summary>
+    public class GameMsg_S2C_DanceGroup_QuitRes : GameMsgBase
+    {
+        public uint m_nMsgCode;
+        public GameMsg_S2C_DanceGroup_QuitRes() : base(GameMsgType.MSG_S2C_DanceGroup_QuitRes)
+        {
+        }
+
+        public override bool doDecode(NetReadBuffer DataIn)
+        {
+			m_nMsgCode = DataIn.GetUInt();
+            return true;
+        }
+        public static GameMsgBase CreateMsg()
+        {
+            return new GameMsg_S2C_DanceGroup_QuitRes();
+        }
+    }
+}

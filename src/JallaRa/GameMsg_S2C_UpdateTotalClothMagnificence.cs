@@ -1,0 +1,41 @@
+using JallaRa.Network;
+using JallaRa.Network.Utility;
+
+namespace JallaRa
+{
+    /// <summary>
+    /// A role's total outfit score.
+    /// </summary>
+    public class GameMsg_S2C_UpdateTotalClothMagnificence : GameMsgBase
+    {
+        public uint m_nRoleID;
+
+        public uint m_nTotalClothMagnificence;
+
+        public GameMsg_S2C_UpdateTotalClothMagnificence()
+            : base(GameMsgType.MSG_S2C_UpdateTotalClothMagnificence)
+        {
+
+        }
+
+
+        public override bool doDecode(NetReadBuffer DataIn)
+        {
+            // Wire order is the role id, then the 4-byte score. The buffer must be non-null.
+            m_nRoleID = DataIn.GetUInt();
+            m_nTotalClothMagnificence = DataIn.GetUInt();
+
+            return true;
+        }
+
+        public static GameMsgBase CreateMsg()
+        {
+            return new GameMsg_S2C_UpdateTotalClothMagnificence();
+        }
+
+
+
+
+
+    }
+}

@@ -1,0 +1,13 @@
+using ClientData;
+using Common;
+using Modules.UI.View;
+
+/// <summary>
+/// Extra context carried along with a jump: chat parameters and the kind of room to create.
+/// </summary>
+public class JumpExtend
+{
+	public ChatParam chatParam;
+
+	public CreateRoomType roomType;
+}

@@ -1,0 +1,16 @@
+using ClientData;
+using Common;
+using Common.Messenger;
+using GameDefine;
+using UnityEngine;
+using JallaRa;
+
+namespace Modules.UI
+{
+    //扩展界面
+    public class ExtendIdolCombinationWnd
+    {
+        //上一个界面
+        public UIFlag preWnd;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Dance;
+
+public class PCActivityClickProcessUpDate : MonoBehaviour
+{
+    private void OnGUI()
+    {
+        InputManager.PCActivityClickProcess.UpDate();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Dance;
+
+public class PCAuditionClickProcessUpDate : MonoBehaviour
+{
+    private void OnGUI()
+    {
+        InputManager.PCAuditionClickProcess.UpDate();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Dance;
+
+public class PCBurstAuClickProcessUpDate : MonoBehaviour
+{
+    private void OnGUI()
+    {
+        InputManager.PCBurstAuClickProcess.UpDate();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Dance;
+
+public class PCDynamicProcessUpDate : MonoBehaviour
+{
+    private void OnGUI()
+    {
+        InputManager.PCDynamicClickProcess.UpDate();
+    }
+}

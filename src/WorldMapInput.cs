@@ -1,0 +1,18 @@
+using Common.AppInterface.GUIModule;
+using UnityEngine;
+
+public class WorldMapInput : MonoBehaviour
+{
+    /// <summary>
+    /// Only horizontal drag moves the map; delta.y is ignored.
+    /// </summary>
+    private void OnDrag(Vector2 delta)
+    {
+        WorldMapCtrl.DragMap(delta.x);
+    }
+
+    private void OnClick()
+    {
+        WorldMapCtrl.View.ClickMap();
+    }
+}
