@@ -1,9 +1,8 @@
 using UnityEngine;
 using JallaRa;
-using Litjson;
+using LitJson;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using ClientData.Follow;
 
 /// <summary>
 /// The static field makes a direct reference to CGameClient.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.AppInterface;
 
 /// <summary>
 /// 编辑界面的双人动作展示

@@ -4,7 +4,7 @@ using Modules;
 using UnityEngine.Networking;
 using JallaRa.Network.Utility;
 using ClientData;
-using Litjson;
+using LitJson;
 using System.Security.Cryptography;
 using System.Text;
 

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using System.Linq;
 using UnityEngine;
 using Common;
@@ -390,16 +390,16 @@ public class AutoCreateRobot : MonoBehaviour
         switch (quality)
         {
             case RobotClothQuality.Low:
-                labelType = (int)RobotCreateClothLevel.Low;
+                labelType = (int)RobotClothQuality.Low;
                 break;
             case RobotClothQuality.Medium:
-                labelType = (int)RobotCreateClothLevel.Medium;
+                labelType = (int)RobotClothQuality.Medium;
                 break;
             case RobotClothQuality.High:
-                labelType = (int)RobotCreateClothLevel.High;
+                labelType = (int)RobotClothQuality.High;
                 break;
             case RobotClothQuality.Max:
-                labelType = (int)RobotCreateClothLevel.Max;
+                labelType = (int)RobotClothQuality.Max;
                 break;
                  
         }
@@ -412,7 +412,7 @@ public class AutoCreateRobot : MonoBehaviour
             if (boyOnlyNoWear.Contains(type))
             {
                 //男装
-                List<Item_t_item> boy = lstConfig.FindAll(s => s.f_SexNeed == (int)RobotClothSex.Boy && s.f_Type2 == type && s.f_LabelType == labelType);
+                List<Item_t_item> boy = lstConfig.FindAll(s => s.f_SexNeed == (int)ClientData.Sex_Type.Boy && s.f_Type2 == type && s.f_LabelType == labelType);
                 if (boy.Count > 0)
                 {
                     int randBoyCloth = UnityEngine.Random.Range(0, boy.Count);
@@ -423,8 +423,8 @@ public class AutoCreateRobot : MonoBehaviour
             else
             {
                 //公用装备和女用装备
-                List<Item_t_item> public_cloth = lstConfig.FindAll(s => s.f_SexNeed == (int)RobotClothSex.Public && s.f_Type2 == type && s.f_LabelType == labelType);
-                List<Item_t_item> woman = lstConfig.FindAll(s => s.f_SexNeed == (int)RobotClothSex.Girl && s.f_Type2 == type && s.f_LabelType == labelType);
+                List<Item_t_item> public_cloth = lstConfig.FindAll(s => s.f_SexNeed == (int)ClientData.Sex_Type.Both && s.f_Type2 == type && s.f_LabelType == labelType);
+                List<Item_t_item> woman = lstConfig.FindAll(s => s.f_SexNeed == (int)ClientData.Sex_Type.Girl && s.f_Type2 == type && s.f_LabelType == labelType);
                 // Boys get a public item and girls a girl-only item for the same type; an empty
                 // match just leaves that slot unworn.
                 if (public_cloth.Count > 0)

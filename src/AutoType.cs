@@ -1,9 +1,8 @@
 using UnityEngine;
 using JallaRa;
-using Litjson;
+using LitJson;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using ClientData.Follow;
 
 public class AutoType : MonoBehaviour
 {

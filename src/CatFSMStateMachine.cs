@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Common;
 using UnityEngine;
 using Dance;
-using Audio;
 
 /// <summary>
 /// Base state. Enter resets the timer and draws one hold time per visit. Subclasses read

@@ -1,9 +1,6 @@
 using UnityEngine;
 using Modules.UI;
-using JallaRa.Network.Table;
-using JallaRa.Config;
 using JallaRa.Network.Utility;
-using fogs.proto.msg;
 using JallaRa;
 using Common.Messenger;
 

@@ -1,6 +1,6 @@
 /*Client Config*/
 using ClientData;
-using static GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,7 @@
 /*Client Config*/
 using System;
 using System.Collections.Generic;
-using static GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using UnityEngine;
 
 /// <summary>

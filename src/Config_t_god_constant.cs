@@ -1,4 +1,4 @@
-using Common;
+using Common; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -2,16 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_home_furniture_suit
-{
-	public UInt32 f_SuitID;
-	public string f_SuitName;
-	public string f_FurnitureList;
-	public string f_SuitBonus1;
-	public string f_SuitBonus2;
-	public string f_SuitBonus3;
-}
 /// <summary>
 /// Built once on first access from Array; a duplicate f_SuitID makes Add throw and leaves the
 /// dictionary half filled.

@@ -2,13 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_home_helppoint
-{
-	public uint f_HelpPointStageNumber;
-	public uint f_HelpPointStageLine;
-	public uint f_RewardGold;
-}
 public class Config_t_home_helppoint : ScriptableObject 
 {
 	/// <summary>

@@ -2,13 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_home_level
-{
-	public uint f_HomeLevel;
-	public uint f_Upprice;
-	public uint f_Reward;
-}
 public class Config_t_home_level : ScriptableObject 
 {
 	/// <summary>

@@ -2,17 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_home_npc
-{
-	public UInt32 f_ID;
-	public string f_ModelPath;
-	public string f_ActionTime;
-	public byte f_Direction;
-	public string f_RandomActive;
-	public UInt32 f_RandomRate;
-	public uint f_InteractivePoints;
-}
 public class Config_t_home_npc : ScriptableObject 
 {
 	/// <summary>

@@ -2,15 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_home_order_number
-{
-	public UInt32 f_OrderID;
-	public UInt32 f_Task0;
-	public UInt32 f_Task1;
-	public UInt32 f_Task2;
-	public UInt32 f_Task3;
-}
 public class Config_t_home_order_number : ScriptableObject 
 {
 	/// <summary>

@@ -3,42 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
 
-[Serializable]
-public class Item_t_home_purchase
-{
-	public UInt32 f_ItemID;
-	public string f_ItemName_old;
-	public Int32 f_ItemType;
-	public string f_Icon;
-	public Int32 f_SonType;
-	public string f_UpTime;
-	public string f_DownTime;
-	public Int32 f_Show;
-	public Int32 f_First;
-	public string f_ShowEffects;
-	public Int32 f_OriginalPrice;
-	public string f_Describe_old;
-	public Int32 f_Off;
-	public UInt32 f_HomeLevelOfIntroduction;
-	public UInt32 f_Input;
-	public UInt32 f_Time;
-	public string f_Output;
-	public string f_bonus;
-	public Int32 f_Shotcut;
-	public string f_Vertical_Pic;
-	public string f_Diagram;
-	public UInt32 f_First_on;
-	public UInt32 f_second_on;
-	public UInt32 f_third_on;
-    public string f_ItemName
-    {
-        get { return Localization.Get(f_ItemName_old); }
-    }
-    public string f_Describe
-    {
-        get { return Localization.Get(f_Describe_old); }
-    }
-}
 public class Config_t_home_purchase : ScriptableObject 
 {
 	private Dictionary<UInt32, Item_t_home_purchase> m_configDic = null;

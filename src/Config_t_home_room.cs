@@ -2,21 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_home_room
-{
-	public UInt32 f_RoomID;
-	public string f_RoomName_old;
-	public string f_Map_R;
-	public string f_Map_L;
-	public string f_Map_T;
-	public string f_Map_B;
-	public string f_RoomColor;
-    public string f_RoomName
-    {
-        get { return Localization.Get(f_RoomName_old); }
-    }
-}
 public class Config_t_home_room : ScriptableObject 
 {
 	/// <summary>

@@ -2,14 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_idollevel
-{
-	public UInt32 f_IdolLevel;
-	public UInt32 f_Popularity;
-	public UInt32 f_AffectionGroup;
-	public UInt32 f_AffectionRange_name ;
-}
 public class Config_t_idollevel : ScriptableObject 
 {
 	/// <summary>

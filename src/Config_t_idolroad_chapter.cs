@@ -3,22 +3,6 @@ using System.Collections.Generic;
 using Common;
 using UnityEngine;
 
-[Serializable]
-public class Item_t_idolroad_chapter
-{
-    public uint f_ChapterID;
-    public string f_ChapterName_old;
-    public uint f_Class;
-    public string f_LevelID_List;
-    public string f_ChapterResource;
-    public uint f_ChapterType;
-    public uint Class;
-
-    public string f_ChapterName
-    {
-        get { return Localization.Get(f_ChapterName_old); }
-    }
-}
 
 /// <summary>
 /// Read-only chapter table loaded from an asset bundle; rows are looked up by f_ChapterID.

@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 
 using System;
 using System.Collections.Generic;

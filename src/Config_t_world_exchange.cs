@@ -1,5 +1,5 @@
 #pragma warning disable
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 /// <summary>
 /// Table of exchange rows keyed by f_ExchangeID; each row's ExchangeItem and MaterialItem are

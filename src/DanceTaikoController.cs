@@ -9,8 +9,6 @@ using Dance;
 
 using Common;
 using Common.Messenger;
-using Common.Utils;
-using Common.DataStruct;
 using JallaRa.Network;
 using JallaRa;
 

@@ -1,9 +1,7 @@
 using System;
 using Common.Messenger;
-using JetBrains.Annotations;
 using UnityEngine;
 
-using QF;
 using JallaRa.Network.Utility;
 public class DraritoSDK : MonoBehaviour
 {

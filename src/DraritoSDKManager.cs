@@ -8,7 +8,7 @@ using LitJson;
 using Modules.UI;
 using Drarito;
 using Drarito.Framework.Log;
-using Drarito.Sdk;
+using static Drarito.Sdk;
 using UnityEngine;
 
 

@@ -1,7 +1,7 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 using Common;
-using UnityEngine;
+using UnityEngine; using Room;
 
 
 

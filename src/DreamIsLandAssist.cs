@@ -1,6 +1,6 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using Common;
-using UnityEngine;
+using UnityEngine; using Room;
 
 /// <summary>
 ///  MaiHuaDao 辅助系统

@@ -1,9 +1,8 @@
 using UnityEngine;
 using UnityEngine.AI;
 using Common.Messenger;
-using Main;
 using NewPlayer;
-using Common.AppInterface;
+using static Common.AppInterface;
 using ClientData;
 
 /// <summary>

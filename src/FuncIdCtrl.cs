@@ -1,4 +1,3 @@
-using Modules.UI.WorldMapView;
 using UnityEngine;
 
 /// <summary>

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using Common.Messenger;
 using ClientData;
 using JallaRa.Network.Utility;
-using Modules.UI.WorldMapView;
+using static Modules.UI.WorldMapView;
 using UnityEngine;
-using Config;
 
 /// <summary>
 /// Remembers a locked button and its original click handler so the handler can be restored when the

@@ -1,4 +1,4 @@
-using ClientData;
+using ClientData; using GameHelper = JallaRa.GameHelper;
 using Common;
 using UnityEngine;
 

@@ -1,30 +1,17 @@
 using Common;
 using Common.Messenger;
 using ClientData;
-using GameDefine;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using Modules.UI;
 using System.Collections.Generic;
 using System.Collections;
-using Lobby;
-using Common.MsgParse;
-using Common.AppInterface.ClientModule;
-using Common.AppInterface;
-using Common.AppInterface.GUIModule;
-using GuildSpace;
+using static Common.AppInterface;
 using Modules;
-using Common.Config;
 using System;
-using Common.Utils;
 using UnityEngine.SceneManagement;
-using Common.CGEffect;
 using Room;
-using Common.AppInterface.EffectModule;
-using GameSpace;
 using JallaRa;
-using Config;
-using UnityAssets;
 
 public class GameLogic : CSingleton<GameLogic>
 {

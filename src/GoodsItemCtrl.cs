@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 
 /// <summary>
 /// Shows one item slot. Callers set it up through one of the Show overloads; each stores its

@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 
 [System.Serializable]
 public class Item_t_aquarium_recycle { 

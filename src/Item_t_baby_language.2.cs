@@ -1,10 +1,8 @@
 using UnityEngine;
 
 
-[System.Serializable]
-public class Item_t_baby_language
+public partial class Item_t_baby_language
 {
-	public uint f_ID;
 	public string f_Desc_old;
 	/// <summary>
 	/// Localization.Get is called on every access and nothing is cached. Callers that read this

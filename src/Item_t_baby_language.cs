@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class Item_t_baby_language { 
+public partial class Item_t_baby_language { 
 	public uint f_ID;
 	public uint f_Phase;
 }

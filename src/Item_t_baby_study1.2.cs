@@ -1,10 +1,8 @@
 using UnityEngine;
 
 
-[System.Serializable]
-public class Item_t_baby_study1
+public partial class Item_t_baby_study1
 {
-	public uint f_AbilityLevel;
 	public uint f_AbilityValue;
 	public string f_LanguageID;
 	public string f_UnlockDesc_old;

@@ -1,10 +1,8 @@
 using UnityEngine;
 
 
-[System.Serializable]
-public class Item_t_baby_study2
+public partial class Item_t_baby_study2
 {
-	public uint f_AbilityLevel;
 	public uint f_AbilityValue;
 	public string f_AnimCardID;
 	public string f_UnlockDesc_old;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
 [System.Serializable]
-public class Item_t_baby_study2 { 
+public partial class Item_t_baby_study2 { 
 	public uint f_AbilityLevel;
 }

@@ -1,10 +1,8 @@
 using UnityEngine;
 
 
-[System.Serializable]
-public class Item_t_baby_study3
+public partial class Item_t_baby_study3
 {
-	public uint f_AbilityLevel;
 	public uint f_AbilityValue;
 	public string f_FormulaID_M;
 	public string f_FormulaID_F;

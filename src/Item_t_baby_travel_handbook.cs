@@ -1,6 +1,6 @@
 using UnityEngine;
 
 [System.Serializable]
-public class Item_t_baby_travel_handbook { 
+public partial class Item_t_baby_travel_handbook { 
 	public uint f_ItemID;
 }

@@ -1,10 +1,8 @@
 using UnityEngine;
 
 
-[System.Serializable]
-public class Item_t_baby_travel_photo
+public partial class Item_t_baby_travel_photo
 {
-	public uint f_PhotoID;
 	public uint f_Quality;
 	public string f_Resource;
 	public float f_Scale;

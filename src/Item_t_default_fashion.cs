@@ -1,4 +1,4 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using Common;
 using UnityEngine;
 

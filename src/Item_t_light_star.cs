@@ -6,21 +6,6 @@ using TFloat = System.Single;
 using TString = System.String;
 using TUShort = System.UInt16;
 using TUInt = System.UInt32;
-[Serializable]
-public class Item_t_light_star {
-	public TUInt f_StarID;
-	public TUShort f_Layer;
-	public TUShort f_ConsumeNum;
-	public TUInt f_ConguerNum;
-	public TUInt f_HP;
-	public TUInt f_ATT;
-	public TUInt f_MAT;
-	public TUInt f_DEF;
-	public TUInt f_MAD;
-	public TUShort f_Critical;
-	public TUShort f_Deadly;
-	public TUShort f_Toughness;
-}
 
 public class Config_t_light_star : ScriptableObject {
 	public Item_t_light_star[] Array;

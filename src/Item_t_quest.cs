@@ -4,9 +4,7 @@ using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
 using ClientData;
-using GameLogic;
 using Common;
-using Main;
 
 
 /// <summary>

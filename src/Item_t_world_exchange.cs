@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 
 /// <summary>
 /// World exchange row; ExchangeItem and MaterialItem are filled elsewhere, not parsed by this

@@ -1,6 +1,5 @@
 using ClientData;
 using Common;
-using Modules.UI.View;
 
 /// <summary>
 /// Extra context carried along with a jump: chat parameters and the kind of room to create.

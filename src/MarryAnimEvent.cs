@@ -1,5 +1,4 @@
 using ClientData;
-using valletor.Core;
 using UnityEngine;
 using Common;
 

@@ -4,7 +4,7 @@ using System;
 using System.Linq;
 using Modules.UI;
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using ClientData;
 using JallaRa.Network.Utility;

@@ -1,6 +1,5 @@
 using Common;
 using global::Common;
-using GuiderData = Modules.Guider.GuiderData;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Dance.MusicTool;
 using Common;
-using Config;
-using Modules.Data;
 using Modules.UI;
 using Object = UnityEngine.Object;
 using UnityEngine;

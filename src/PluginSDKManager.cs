@@ -1,4 +1,3 @@
-using QF;
 using UnityEngine;
 
 public class PluginSDKManager

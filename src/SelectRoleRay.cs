@@ -1,7 +1,6 @@
 using Cinemachine;
 using ClientData;
 using Common;
-using DarkTonic.MasterAudio;
 using RootMotion.FinalIK;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using Common;
 using Common.Messenger;
-using Common.PlayerPrefsHandle;
-using Config;
 using Modules.UI;
 using NewPlayer;
 using System.Collections;

@@ -2,11 +2,7 @@ using UnityEngine;
 using Common.Messenger;
 using Modules.UI;
 using JallaRa;
-using JallaRa.Network.Resource;
 using JallaRa.Network.Utility;
-using JallaRa.Network.Model;
-using JallaRa.Network.Table;
-using JallaRa.Config;
 
 public class UI_CellRoomMotion : MonoBehaviour {
 

@@ -1,4 +1,4 @@
-using ClientData;
+using ClientData; using GameHelper = JallaRa.GameHelper;
 using Modules.UI;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using JallaRa.Logic;
-using HotFix;
 using Common;
 using System;
 using ClientData;

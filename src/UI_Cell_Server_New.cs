@@ -4,7 +4,6 @@ using Common;
 using Common.Messenger;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using Modules.PacketHandlers;
 using UnityEngine;
 using System.Collections.Generic;
 /// <summary>

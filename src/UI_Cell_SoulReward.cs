@@ -1,9 +1,7 @@
 using UnityEngine;
 using Common;
-using Common.Utils;
 using Modules.UI;
 using JallaRa;
-using Common.DataStruct;
 using JallaRa.Network;
 
 /// <summary>

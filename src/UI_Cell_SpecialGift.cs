@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using Modules.UI;
 using System.Collections.Generic;
 using Analysis;
@@ -164,7 +164,7 @@ public class UI_Cell_SpecialGift : UI_BaseWidget
     void ShowReward(string strMaleReward, string strFemaleReward)
     {
         UIPanel panel = scrollView.GetComponent<UIPanel>();
-        List<GameHelper.RewardItem> rewardItems = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)RoleSex.Boy ? GameHelper.ParseRewards(strMaleReward) : GameHelper.ParseRewards(strFemaleReward);
+        List<GameHelper.RewardItem> rewardItems = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? GameHelper.ParseRewards(strMaleReward) : GameHelper.ParseRewards(strFemaleReward);
         // With up to three rewards there is room for the large icon and a single reward row; more
         // rewards shrink the icon and open a taller clip area.
         if (rewardItems.Count <= 3)
@@ -235,7 +235,7 @@ public class UI_Cell_SpecialGift : UI_BaseWidget
             ShowLeftTimes(times, shopConfig.f_PurchaseTimes);
             if (showRewardUI)
             {
-                strReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)RoleSex.Boy ? shopConfig.f_RewardM : shopConfig.f_RewardF;
+                strReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? shopConfig.f_RewardM : shopConfig.f_RewardF;
             }
         }
         else if (shopConfig1 != null)
@@ -244,7 +244,7 @@ public class UI_Cell_SpecialGift : UI_BaseWidget
             ShowLeftTimes(times, shopConfig1.f_PurchaseTimes);
             if (showRewardUI)
             {
-                strReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)RoleSex.Boy ? shopConfig1.f_RewardM : shopConfig1.f_RewardF;
+                strReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? shopConfig1.f_RewardM : shopConfig1.f_RewardF;
             }
         }
 

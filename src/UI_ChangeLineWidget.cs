@@ -1,5 +1,4 @@
 using System;
-using Config;
 using UnityEngine;
 using JallaRa;
 

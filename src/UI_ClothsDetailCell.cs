@@ -1,6 +1,5 @@
 using ClientData;
 using Common.Messenger;
-using Main;
 using UnityEngine;
 
 /// <summary>

@@ -1,17 +1,11 @@
 using System;
 using UnityEngine;
 using ClientData;
-using Common.Game_Enum;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common;
-using Common.DataMode;
 using JallaRa;
 using JallaRa.Network.Utility;
 using LitJson;
-using Common.ClientBase.Extends;
-using Common.SdkInterface;
-using Common.ClientBase;
-using Common.ClientBase.Enums;
 using Modules.UI;
 
 public class UI_CoupleInfo : MonoBehaviour

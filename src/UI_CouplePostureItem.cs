@@ -1,6 +1,5 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using Common;
-using Common.DataMode;
 using JallaRa.Network.Utility;
 using ClientData;
 using Modules.UI;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Common;
 using Config;
 using Modules.UI;
-using UnityEngine;
+using UnityEngine; using Room;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine.SceneManagement;

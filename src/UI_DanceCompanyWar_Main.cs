@@ -4,7 +4,6 @@ using ClientData;
 using Common.Messenger;
 using UnityEngine;
 using JallaRa;
-using JallaRa.Network.Provider;
 using JallaRa.Network.Utility;
 using Localization = Localization;
 

@@ -1,15 +1,11 @@
 using ClientData;
-using Common.Client;
 using Common.Messenger;
-using Common.TimeMgr;
 using Modules.UI;
 using System;
 using System.Collections.Generic;
 using UIAnimation;
 using UnityEngine;
 using JallaRa;
-using JallaRa.Event;
-using JallaRa.Network.Provider;
 using JallaRa.Network.Utility;
 using Localization = Localization;
 

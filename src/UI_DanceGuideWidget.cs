@@ -1,5 +1,4 @@
-using Common.ClientData;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 using JallaRa.Network.Utility;
 using ClientData;
@@ -63,8 +63,8 @@ public class UI_FirstRechargeWidget : UI_BaseWidget
         lblRightContent.text = cfg_2.f_description;
         RefreshButton();
 
-        var rewardcfg_1 = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)RoleSex.Boy ? cfg_1.f_MaleRewardItem : cfg_1.f_FeMaleRewardItem;
-        var rewardcfg_2 = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)RoleSex.Boy ? cfg_2.f_MaleRewardItem : cfg_2.f_FeMaleRewardItem;
+        var rewardcfg_1 = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? cfg_1.f_MaleRewardItem : cfg_1.f_FeMaleRewardItem;
+        var rewardcfg_2 = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? cfg_2.f_MaleRewardItem : cfg_2.f_FeMaleRewardItem;
 
         List<GameHelper.RewardItem> leftReawrd = GameHelper.ParseRewards(rewardcfg_1);
         List<GameHelper.RewardItem> rightReward = GameHelper.ParseRewards(rewardcfg_2);
@@ -131,7 +131,7 @@ public class UI_FirstRechargeWidget : UI_BaseWidget
             }
             CSingleton<ClientVIP>.Singleton.ReceiveFirstChargeReward(cfg_1.f_id, delegate
             {
-                Modules.UI.UI_ItemRewardWnd.ShowItemRewardWnd(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)RoleSex.Boy ? cfg_1.f_MaleRewardItem : cfg_1.f_FeMaleRewardItem, Modules.UI.UIFlag.ui_vip);
+                Modules.UI.UI_ItemRewardWnd.ShowItemRewardWnd(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? cfg_1.f_MaleRewardItem : cfg_1.f_FeMaleRewardItem, Modules.UI.UIFlag.ui_vip);
                 // The analytics event fires only when the claim comes less than 48 hours after
                 // sign-in.
                 if (CSingleton<ClientPlayer>.Singleton.GetSignInTime().TotalHours < 48.0f)
@@ -153,7 +153,7 @@ public class UI_FirstRechargeWidget : UI_BaseWidget
             }
             CSingleton<ClientVIP>.Singleton.ReceiveFirstChargeReward(cfg_2.f_id, delegate
             {
-                Modules.UI.UI_ItemRewardWnd.ShowItemRewardWnd(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)RoleSex.Boy ? cfg_2.f_MaleRewardItem : cfg_2.f_FeMaleRewardItem, Modules.UI.UIFlag.ui_vip);
+                Modules.UI.UI_ItemRewardWnd.ShowItemRewardWnd(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? cfg_2.f_MaleRewardItem : cfg_2.f_FeMaleRewardItem, Modules.UI.UIFlag.ui_vip);
                 RefreshButton();
             });
         }

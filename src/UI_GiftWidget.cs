@@ -1,11 +1,7 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
-using Common.DataMode;
 using ClientData;
-using Common.AppInterface;
-using Common.SdkInterface;
 using Common;
-using Common.ClientBase.Extends;
 using JallaRa.Network.Utility;
 using Modules.UI;
 

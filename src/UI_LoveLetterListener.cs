@@ -1,4 +1,3 @@
-using Common.AppInterface;
 using Common.Messenger;
 using ClientData;
 using Modules.UI;

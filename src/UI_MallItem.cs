@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Modules.UI;
-using ClientData.NetWork;
 using JallaRa.Network.Utility;
 using UnityEngine;
 

@@ -2,9 +2,7 @@ using System;
 using Common;
 using UnityEngine;
 #if TIMESYNCHRO_OPEN
-using TimeSynchro;
 #endif
-using JallaRa.Network.Protocol;
 using Modules.UI;
 
 // 查看大图

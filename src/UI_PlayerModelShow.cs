@@ -1,9 +1,7 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.DataMode;
 using JallaRa.Network.Utility;
-using Common.ClientBase.Extends;
 
 public class FamilySendListExData
 {

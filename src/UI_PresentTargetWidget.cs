@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
 using ClientData;
-using Common.DataMode;
-using Common.AppInterface;
-using Common.SdkInterface;
 using Common;
-using Common.ClientBase.Extends;
 using JallaRa.Network.Utility;
 
 public class UI_PresentTargetWidget : MonoBehaviour

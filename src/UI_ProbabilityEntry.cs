@@ -1,11 +1,5 @@
 using UnityEngine;
-using Logic;
-using fogs.proto.msg;
-using fogs.proto.config;
-using JallaRa.Resource;
 using Modules.UI;
-using Common.Utility;
-using Hotfix.ProBability;
 
 public class UI_ProbabilityEntry : MonoBehaviour
 {

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.AppInterface;
-using Common.SdkInterface;
+using static Common.AppInterface;
 using Common;
-using Common.DataMode;
-using Common.ClientBase.Extends;
-using Common.ClientBase;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;

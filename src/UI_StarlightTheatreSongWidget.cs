@@ -7,7 +7,6 @@ using JallaRa.Network;
 using System.Collections.Generic;
 using Dance;
 using Dance.MusicTool;
-using HotFix;
 
 public class UI_StarlightTheatreSongWidget : UI_BaseWidget
 {

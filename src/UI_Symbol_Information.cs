@@ -1,5 +1,4 @@
 using Modules.UI;
-using ClientData.NetWork;
 using UnityEngine;
 using System.Collections.Generic;
 

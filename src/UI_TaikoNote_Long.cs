@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using Common.Utils;
 using Modules.UI;
 using JallaRa;
 using Dance.MusicTool;

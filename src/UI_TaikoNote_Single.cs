@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Common;
-using Common.Utils;
 using Modules.UI;
 using JallaRa;
 using Dance.MusicTool;

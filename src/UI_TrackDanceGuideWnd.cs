@@ -1,5 +1,4 @@
 using Common;
-using Common.CustomData;
 using Common.Messenger;
 using Modules.UI;
 using System.Collections;

@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using ClientData;
 
 public class UI_VipCardRewardItem : UI_BaseWidget

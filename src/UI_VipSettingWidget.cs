@@ -1,12 +1,10 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using GameProtocol;
 using Modules.UI;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine;
-using UniversalModules.UI;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Common.AppInterface.GUIModule;
 using UnityEngine;
 
 public class WorldMapInput : MonoBehaviour

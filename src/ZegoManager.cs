@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Text;
 using ClientData;
-using valletor.Core;
-using Sproto;
 using UnityEngine;
 using Common;
 using Common.Messenger;
-using Main;
 using JallaRa.Network.Utility;
 
 /// <summary>

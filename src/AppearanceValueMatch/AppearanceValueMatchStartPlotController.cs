@@ -1,9 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Dance;
-using GameDefine;
+using static GameDefine;
 using UnityEngine;
 
 namespace AppearanceValueMatch

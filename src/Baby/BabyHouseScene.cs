@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Task.Core;
 using JallaRa.Network.Utility;
-using Common.Res;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Modules.Logger;
 using Baby;
-using Common.DataAnalysis;
 using JallaRa;
 
 namespace Baby

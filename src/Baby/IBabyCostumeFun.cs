@@ -2,7 +2,6 @@ using UnityEngine;
 using Baby;
 using System.Collections.Generic;
 using Baby.Behavior;
-using StarLightCore;
 
 namespace Baby
 {

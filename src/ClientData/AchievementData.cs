@@ -1,4 +1,3 @@
-using Config;
 using JallaRa;
 using JallaRa.Network.Utility;
 

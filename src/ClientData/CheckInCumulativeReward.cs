@@ -1,13 +1,10 @@
 using Common;
-using GameSrc.EventMgr;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Config;
-using Config.Client;
 
 namespace ClientData
 {

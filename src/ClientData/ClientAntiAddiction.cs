@@ -1,5 +1,4 @@
-using Common.AppInterface;
-using GameCore.UI;
+using static Common.AppInterface;
 using System;
 using JallaRa.Network.Utility;
 

@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using Modules.UI;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 using Modules.UI;
 using Room;
 using System;

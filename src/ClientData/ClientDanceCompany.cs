@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Common.Messenger;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Modules.UI;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -1,10 +1,9 @@
 namespace ClientData
 {
     using Common;
-    using Common.AppInterface;
+    using static Common.AppInterface;
     using Common.Messenger;
     using Modules.UI;
-    using Modules.UI.WndComponent;
     using System;
     using System.Collections;
     using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 
 namespace ClientData

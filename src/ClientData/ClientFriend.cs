@@ -1,7 +1,6 @@
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
-using Common.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -5,9 +5,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
-using JallaRa.CClientCore;
 using JallaRa.Network.Utility;
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 namespace ClientData
 {
 	public class ClientIdol : CSingleton<ClientIdol>, IClentDataProcesser

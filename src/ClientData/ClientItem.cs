@@ -4,7 +4,7 @@ using System.Linq;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 
 namespace ClientData

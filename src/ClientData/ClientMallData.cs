@@ -1,4 +1,3 @@
-using CFClient;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

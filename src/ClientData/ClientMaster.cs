@@ -1,12 +1,10 @@
-using Common.AppInterface;
+using static Common.AppInterface;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Event;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using EventSystem.Extend;
 
 namespace ClientData
 {

@@ -1,4 +1,4 @@
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using Modules.UI;
 using System;
@@ -10,17 +10,6 @@ using UYooAsset;
 
 namespace ClientData
 {
-    /// <summary>
-    /// Result of comparing server time with the catwalk config dates; End is set only once server
-    /// time is past the end date of the last config entry.
-    /// </summary>
-    public enum FashionBattleOpenState
-    {
-        Started,
-        WaitingToOpen,
-        End
-    }
-
     /// <summary>
     /// Client state for the catwalk mini-game: active config, current stage, remaining plays, saved
     /// outfit, leaderboard page and settlement data.

@@ -1,10 +1,8 @@
-using DataModel;
 using Dance;
 using Modules.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using UnityEngine;
 using JallaRa;
 using Common;

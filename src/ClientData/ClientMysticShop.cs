@@ -1,6 +1,5 @@
 using Common;
 using Common.Messenger;
-using Protocol;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,15 +1,10 @@
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
-using LinRender.Avatar;
-using Modules.DanceMusic;
-using Modules.Gameplay.Module;
-using Modules.Shop;
 using Modules.UI;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
-using JallaRa.CClientCore;
 using JallaRa.Network.Utility;
 using static ClientTool;
 

@@ -1,4 +1,4 @@
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Dance;
-using DreamIsland;
-using Holiday;
-using MessageBoxUI;
-using anu;
 using UnityEngine;
 using JallaRa;
-using JallaRa.Client.Network;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 

@@ -2,13 +2,8 @@ using UnityEngine;
 using Common;
 using JallaRa;
 using Common.Messenger;
-using Modules.Gameplay.Module;
-using Common.AppInterface;
-using JallaRa.CClientCore;
-using Manager;
 using JallaRa.Network.Utility;
 using Modules.UI;
-using Modules.Shop;
 
 namespace ClientData
 {

@@ -1,5 +1,5 @@
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using Modules.UI;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ using JallaRa;
 using JallaRa.Network.Utility;
 using Common.Messenger;
 using Config;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Modules.UI;
 using Vectrosity;
 using STCClient;

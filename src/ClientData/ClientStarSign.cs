@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Common.AppInterface;
-using Game.Res;
+using static Common.AppInterface;
 using JallaRa;
-using JallaRa.CClientCore;
-using JallaRa.GameMsg;
 using JallaRa.Network.Utility;
 
 namespace ClientData

@@ -2,7 +2,7 @@ using JallaRa.Network.Utility;
 using System.Collections.Generic;
 using JallaRa;
 using System;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 
 namespace ClientData

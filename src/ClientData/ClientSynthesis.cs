@@ -1,15 +1,8 @@
 using System.Collections.Generic;
-using Common.AppInterface;
-using Core.Data;
-using Game.App.AppScene;
-using Game.Res;
-using NGUI_U3D_AGS;
+using static Common.AppInterface;
 using Room;
-using JallaRa.GameEntity;
-using JallaRa.GameMsg;
 using JallaRa.Network.Utility;
 using JallaRa;
-using JallaRa.CClientCore;
 
 namespace ClientData
 {

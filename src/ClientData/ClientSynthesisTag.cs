@@ -1,40 +1,7 @@
-using Core.Data;
-using Game.App.AppScene;
-using JallaRa.GameEntity;
 using JallaRa.Network.Utility;
 
 namespace ClientData
 {
-    /// <summary>
-    /// 合成菜单
-    /// </summary>
-    public enum TagType
-    {
-        /// <summary>
-        /// 服饰
-        /// </summary>
-        Cloth,
-
-        /// <summary>
-        /// 首饰
-        /// </summary>
-        Jewelry,
-
-        /// <summary>
-        /// 道具
-        /// </summary>
-        Props,
-
-        /// <summary>
-        /// 装备
-        /// </summary>
-        Equip,
-        /// <summary>
-        /// 家具
-        /// </summary>
-        Furniture
-    }
-
     /// <summary>
     /// 合成进入时的参数封装
     /// </summary>

@@ -1,28 +1,16 @@
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Event;
 using Common.Messenger;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using Modules;
 using Modules.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UIMessageMgr = Management.UIMessageMgr;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
 using static JallaRa.CClientCore;
-using Item_t_active = JallaRa.Item_t_active;
-using Item_t_activie_doublepoint = JallaRa.Item_t_activie_doublepoint;
-using Item_t_equip = JallaRa.Item_t_equip;
-using Item_t_gain_quest_obtain = JallaRa.Item_t_gain_quest_obtain;
-using Item_t_gain_quest_obtain_suit = JallaRa.Item_t_gain_quest_obtain_suit;
-using Item_t_quest = JallaRa.Item_t_quest;
-using Item_t_quest_monthly = JallaRa.Item_t_quest_monthly;
-using Item_t_quest_monthly_config = JallaRa.Item_t_quest_monthly_config;
-using Item_t_activity_Activeweeklytask = JallaRa.Item_t_activity_Activeweeklytask;
-using Item_t_sundry = JallaRa.Item_t_sundry;
-using Item_t_master_active = JallaRa.Item_t_master_active;
 using XLua;
 
 namespace ClientData

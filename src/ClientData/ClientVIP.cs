@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using JallaRa;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Utility;
 using ClientData;
 using Common.Messenger;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
-using Config;
+using static Common.AppInterface;
 using JallaRa;
 using JallaRa.Network.Utility;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
 using JallaRa.Network;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Modules.UI;
 using Common.OutputMsg;
 using Common.Messenger;

@@ -1,7 +1,5 @@
 using System;
 using Common;
-using Config;
-using GameSrc.EventMgr;
 using Modules.UI;
 using UnityEngine;
 using UnityEngine.Playables;
@@ -9,7 +7,6 @@ using UnityEngine.Rendering;
 
 using JallaRa;
 using JallaRa.Network.Utility;
-using Config.Client;
 using Object = UnityEngine.Object;
 
 

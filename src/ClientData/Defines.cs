@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
-using StarLightCore;
-using Launch;
 
 namespace ClientData
 {
@@ -652,6 +650,11 @@ namespace ClientData
         Boy = 0,
         Girl = 1,
         Both = 2,
+        // Other names the code uses for the same values; Sex_Typle_Max is past every sex.
+        Male = Boy, MALE = Boy, Man = Boy, ST_MALE = Boy, ST_Male = Boy, SEX_MALE = Boy, SEX_Male = Boy, SEX_TYPE_MALE = Boy, Sex_Boy = Boy, Sex_Male = Boy, Sex_Man = Boy, Sex_Type_Male = Boy, eSex_Male = Boy, en_Male = Boy, MT_MALE = Boy, E_SEX_TYPE_MALE = Boy,
+        Female = Girl, SEX_Female = Girl, Sex_Female = Girl,
+        BOTHS = Both, Neutral = Both, SEX_BABY = Both,
+        Sex_Typle_Max = 3,
     }
 
     public enum ReportType
@@ -1371,13 +1374,6 @@ public enum IllMallObjType : int
     Accessory = 4,
     Props = 5,
     Material = 6,
-}
-
-public enum TryClothType : int
-{
-    Fail = 0,
-    TryOn = 1,
-    TryOff = 2,
 }
 
 public enum eGuideNoteJudgeLevel : int

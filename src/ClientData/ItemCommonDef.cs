@@ -1,5 +1,4 @@
 using Common;
-using GameSrc.EventMgr;
 using Modules.UI;
 using System;
 using System.Collections.Generic;
@@ -10,8 +9,6 @@ using UnityEngine.Playables;
 using UnityEngine.Rendering;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Config;
-using Config.Client;
 
 namespace ClientData
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using Common.Utility;
 using JallaRa;
 
 namespace ClientData

@@ -1,5 +1,4 @@
 using JallaRa;
-using Config;
 
 namespace ClientData
 {

@@ -1,4 +1,3 @@
-using GuildDefine;
 using JallaRa;
 using Object = UnityEngine.Object;
 

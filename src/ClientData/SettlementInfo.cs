@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.Restrict;
 using Dance.MusicTool;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Logic.UI.Star.OpenScript;
 
 using UnityEngine;
 

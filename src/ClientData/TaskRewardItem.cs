@@ -1,4 +1,3 @@
-using Common.AppInterface;
 
 namespace ClientData
 {

@@ -20,7 +20,7 @@ namespace Common
                 // then comes from a per-language folder.
                 if (m_needLocalize && global::LanguageSetting.CurrentLanguage != global::Language.Chinese)
                 {
-                    return $"Localize/texture/{global::LanguageSetting.CurrentLanguage}/{SubFolder}/{Name}";
+                    return $"Localize/texture/{(global::LanguageSetting.CurrentLanguage)}/{SubFolder}/{Name}";
                 }
 
                 return string.Format("{0}{1}/{2}", ImageAssetHelp.AssetAbsPath, SubFolder, Name);

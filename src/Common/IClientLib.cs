@@ -1188,7 +1188,7 @@ namespace Common
         void SendMsgSwitchLine(int line,Action<GameMsg_S2C_SwitchLineRes> onRet);
         //facebook
         void FacebookSyncInfoHandler(Action<GameMsg_S2C_Facebook_SynInfo> onRes);
-        void SendMsg_Activity_GetFacebookShareReward(Action<GameMsg_C2S_GetFacebookShareReward> onRes);
+        void SendMsg_Activity_GetFacebookShareReward(Action<GameMsg_C2S_GetFacebookShareReward> onRes = null);
         void GetFacebookShareRewardRes(Action<GameMsg_S2C_GetFacebookShareRewardRes> onRes);
 
         //充值

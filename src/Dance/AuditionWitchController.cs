@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using Common;
 using UnityEngine.UI;
 using UnityEngine;
-using Config_t_system_config;
+using static Config_t_system_config;
 using Common.Messenger;
 using Dance.MusicTool;
-using Dance.MVCS.MVCS_Common;
 using ClientData;
 using UnityEngine.EventSystems;
-using Dance.MVCS;
 using JallaRa.Network.Utility;
 
 namespace Dance
@@ -20,7 +18,7 @@ namespace Dance
 		private List<AuditionWitchGroup> totalGroup = new List<AuditionWitchGroup>();
 		private MusicData musicData;
 		private AudioSource playSource;
-		private BubbleComboRatio[] comboRatios;
+		private Config_t_system_config.BubbleComboRatio[] comboRatios;
 		private AuditionWitchGroup currGroup;
 
 		private float musicBeginTime;

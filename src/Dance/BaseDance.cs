@@ -13,7 +13,6 @@ using DG.Tweening;
 using JallaRa.Network.Utility;
 using Cinemachine;
 using NewPlayer;
-using LuaInterface;
 using Dance.DanceAnim;
 using Dance.MusicTool;
 using Room;

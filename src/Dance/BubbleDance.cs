@@ -1,7 +1,6 @@
 using ClientData;
 using Common;
 using Dance.MusicTool;
-using GameDefine;
 using Modules.UI;
 using System;
 using System.Collections;

@@ -7,7 +7,6 @@ using System.Linq;
 using Common;
 using Dance.MusicTool;
 using Dance.DanceAnim;
-using GameDefine;
 
 /// <summary>
 /// 舞会舞蹈组模型动画控制器

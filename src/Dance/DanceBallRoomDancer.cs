@@ -2,7 +2,6 @@ using UnityEngine;
 using Common;
 using ClientData;
 using NewPlayer;
-using Character;
 using Room;
 
 namespace Dance

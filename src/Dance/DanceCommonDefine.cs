@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Dance.MusicTool;
-using TrackUIPools;
+using static TrackUIPools;
 
 namespace Dance
 {

@@ -15,7 +15,7 @@ using JallaRa.Network.Analytics;
 using JallaRa.Network.Net;
 using JallaRa.Network.Utility;
 using Interface;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Game.Camera;
 using GameHotFix.Core;
 using GameHotFix.Game;

@@ -1,16 +1,9 @@
 using Common;
-using Logic;
-using ProtoCS;
-using Sp;
 using UnityEngine;
 using UnityEngine.UI;
-using XKGame;
 using Common.Messenger;
 using System.Collections.Generic;
 using ClientData;
-using Modules.UI.Framework;
-using GameDefine.UI.Battle.Simple;
-using Dance.Sound;
 using Dance.MusicTool;
 
 namespace Dance

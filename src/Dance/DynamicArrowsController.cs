@@ -6,7 +6,7 @@ using System;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Common.AppInterface;
+using static Common.AppInterface;
 using ClientData;
 using Dance.MusicTool;
 

@@ -1,9 +1,7 @@
 using Modules.UI;
 using UnityEngine;
-using MathLib;
 using System.Collections.Generic;
 using JallaRa;
-using Modules.Env;
 using UIAnimation;
 using Modules;
 using System.Collections;
@@ -11,7 +9,6 @@ using ClientData;
 using Common.Messenger;
 using Dance.MusicTool;
 using Common;
-using JallaRa.Utility;
 
 namespace Dance
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using KeySeat;
 using ClientData;
 
 namespace Dance

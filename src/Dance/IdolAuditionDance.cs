@@ -1,4 +1,3 @@
-using DanceCommon;
 
 namespace Dance
 {

@@ -5,7 +5,6 @@ using ClientData;
 using UnityEngine;
 using Common.Messenger;
 using JallaRa;
-using IK.Scripts.Data;
 using System.Collections;
 using System.Collections.Generic;
 using Dance.MusicTool;

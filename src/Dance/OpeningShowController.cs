@@ -1,7 +1,6 @@
 using Common;
 using Common.Messenger;
-using GameDefine;
-using GameLogic;
+using static GameDefine;
 using Modules.UI;
 using System.Collections;
 using System.Collections.Generic;

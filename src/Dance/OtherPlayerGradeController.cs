@@ -1,4 +1,3 @@
-using Common.Service;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -4,10 +4,9 @@ using ClientData;
 using Modules;
 using System.Collections;
 using UnityEngine;
-using GameLogic;
 using Common.Messenger;
 using Modules.UI;
-using GameDefine;
+using static GameDefine;
 using JallaRa;
 
 namespace Dance

@@ -4,7 +4,6 @@ using Common;
 using Common.Messenger;
 using Dance.DanceAnim;
 using Dance.MusicTool;
-using UITool;
 using UnityEngine;
 
 namespace Dance

@@ -10,7 +10,6 @@ using ClientData;
 using System.Collections.Generic;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using Common.AppInterface;
 
 namespace Dance
 {

@@ -8,9 +8,8 @@ using JallaRa.Network;
 using JallaRa.Network.Utility;
 using Modules.UI;
 using ClientData;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
-using Common.AppInterface.GUIModule;
 
 namespace Dance
 {

@@ -1,7 +1,6 @@
-using Common;
+using Common; using GameHelper = JallaRa.GameHelper;
 using Dance.MusicTool;
 using ClientData;
-using MathLib;
 using Modules;
 using Modules.UI;
 using System;

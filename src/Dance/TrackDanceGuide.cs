@@ -1,9 +1,7 @@
 using Modules.UI;
 using UnityEngine;
-using MathLib;
 using System.Collections.Generic;
 using JallaRa;
-using Modules.Env;
 using UIAnimation;
 using Modules;
 using System.Collections;

@@ -1,8 +1,6 @@
 using System;
 using JallaRa.Network.Utility;
 using Network;
-using Common.Data;
-using Common.Data.HomeConfig;
 namespace JallaRa
 {
     public partial class CClientCore : CSingletonBase<CClientCore>

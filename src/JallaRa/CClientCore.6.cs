@@ -1,5 +1,4 @@
 using JallaRa.Network.Utility;
-using JallaRa.WLCommonDefine.GameEnum;
 
 namespace JallaRa
 {

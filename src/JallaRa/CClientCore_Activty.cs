@@ -1,5 +1,4 @@
 using System;
-using Main;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 namespace JallaRa

@@ -1,5 +1,3 @@
-using GameClient;
-using Main;
 using System;
 using JallaRa;
 using JallaRa.Network;

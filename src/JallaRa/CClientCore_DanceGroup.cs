@@ -54,7 +54,6 @@ namespace JallaRa
         /// <summary>
         /// 同步舞团信息
         /// </summary>
-        public delegate void PushDanceGroup_SyncInfo(GameMsg_S2C_DanceGroup_SyncInfo msg);
         /// <summary>
         /// Push handlers are not tied to a request. The server can trigger them at any time, and
         /// each call replaces the previously registered handler.
@@ -70,7 +69,6 @@ namespace JallaRa
         /// <summary>
         /// 同步舞团类设施给客户端
         /// </summary>
-        public delegate void PushMsgDanceGroup_SyncFacility(GameMsg_S2C_DanceGroup_SyncFacility msg);
         /// <summary>
         /// Facility sync has a single handler slot. A second registration drops the first one.
         /// </summary>
@@ -82,7 +80,6 @@ namespace JallaRa
         /// <summary>
         /// 获取舞团列表
         /// </summary>
-        public delegate void DanceGroup_GetListRes(GameMsg_S2C_DanceGroup_GetListRes msg);
         /// <summary>
         /// Storing the callback before SendMessage matters because the reply may be dispatched
         /// before this method returns. Calling again while a list request is pending redirects that
@@ -97,7 +94,6 @@ namespace JallaRa
         /// <summary>
         /// 获取自己申请的舞团列表
         /// </summary>
-        public delegate void DanceGroup_GetSelfApplyListRes(GameMsg_S2C_DanceGroup_GetSelfApplyListRes msg);
         /// <summary>
         /// The self-apply list callback is separate from the general list callback, so both queries
         /// can be outstanding together.
@@ -111,7 +107,6 @@ namespace JallaRa
         /// <summary>
         /// 搜索舞团
         /// </summary>
-        public delegate void DanceGroup_SearchGroupRes(GameMsg_S2C_DanceGroup_SearchGroupRes msg);
         /// <summary>
         /// Each new search replaces the pending callback. If searches overlap, every result reaches
         /// the latest callback.
@@ -125,7 +120,6 @@ namespace JallaRa
         /// <summary>
         /// 申请加入舞团
         /// </summary>
-        public delegate void DanceGroup_ApplyRes(GameMsg_S2C_DanceGroup_ApplyRes msg);
         /// <summary>
         /// Register first, then send. Applying to several groups in quick succession leaves only
         /// the last callback set.
@@ -138,7 +132,6 @@ namespace JallaRa
         /// <summary>
         /// 取消加入舞团申请
         /// </summary>
-        public delegate void DanceGroup_CancelApplyRes(GameMsg_S2C_DanceGroup_CancelApplyRes msg);
         /// <summary>
         /// The cancel reply has its own slot, separate from the apply reply.
         /// </summary>
@@ -151,7 +144,6 @@ namespace JallaRa
         /// <summary>
         /// 快速申请加入舞团
         /// </summary>
-        public delegate void DanceGroup_AutoApplyRes(GameMsg_S2C_DanceGroup_AutoApplyRes msg);
         /// <summary>
         /// Quick apply uses its own reply slot, independent of the normal apply request.
         /// </summary>
@@ -164,7 +156,6 @@ namespace JallaRa
         /// <summary>
         /// 创建舞团
         /// </summary>
-        public delegate void DanceGroup_CreateResRes(GameMsg_S2C_DanceGroup_CreateRes msg);
         /// <summary>
         /// The creation reply callback is set before the request is sent.
         /// </summary>
@@ -177,8 +168,6 @@ namespace JallaRa
         /// <summary>
         /// 修改舞团名称
         /// </summary>
-        public delegate void DanceGroup_RenameRes(GameMsg_S2C_DanceGroup_RenameRes msg);
-        public delegate void PushMsgDanceGroupRename(GameMsg_S2C_DanceGroup_PushRename msg);
         /// <summary>
         /// Sends with no callback. Any confirmation must come through the handler registered with
         /// PushNotifyChangedPhoto.
@@ -209,8 +198,6 @@ namespace JallaRa
         /// <summary>
         /// 修改舞团公告
         /// </summary>
-        public delegate void DanceGroup_UpdateAnnouncementRes(GameMsg_S2C_DanceGroup_UpdateAnnouncementRes msg);
-        public delegate void PushMsgDanceGroupUpdateAnnouncement(GameMsg_S2C_DanceGroup_PushUpdateAnnouncement msg);
         /// <summary>
         /// The requester's reply and the broadcast to members use separate slots, so the same
         /// client may receive both.
@@ -232,7 +219,6 @@ namespace JallaRa
         /// <summary>
         /// 创建职位
         /// </summary>
-        public delegate void DanceGroup_AddTitleRes(GameMsg_S2C_DanceGroup_AddTitleRes msg);
         /// <summary>
         /// Adding a title has only a reply callback. No push handler is registered for it here.
         /// </summary>
@@ -245,8 +231,6 @@ namespace JallaRa
         /// <summary>
         /// 修改职位
         /// </summary>
-        public delegate void DanceGroup_UpdateTitleRes(GameMsg_S2C_DanceGroup_UpdateTitleRes msg);
-        public delegate void PushMsgDanceGroupUpdateTitle(GameMsg_S2C_DanceGroup_PushUpdateTitle msg);
         /// <summary>
         /// The direct reply arrives through this callback, and the broadcast arrives through the
         /// handler set below.
@@ -268,8 +252,6 @@ namespace JallaRa
         /// <summary>
         /// 删除职位
         /// </summary>
-        public delegate void DanceGroup_RemoveTitleRes(GameMsg_S2C_DanceGroup_RemoveTitleRes msg);
-        public delegate void PushMsgDanceGroupRemoveTitle(GameMsg_S2C_DanceGroup_PushRemoveTitle msg);
         /// <summary>
         /// Stored in the processor field named removeTitle, not a ...Res field like the others, so
         /// keep this name when touching the processor.
@@ -291,8 +273,6 @@ namespace JallaRa
         /// <summary>
         /// 舞团的领队改变
         /// </summary>
-        public delegate void DanceGroup_ChangeLeaderRes(GameMsg_S2C_DanceGroup_ChangeLeaderRes msg);
-        public delegate void PushMsgDanceGroupChangeLeader(GameMsg_S2C_DanceGroup_PushChangeLeader msg);
 
         /// <summary>
         /// The leader-change reply is delivered to this callback. Other members are notified
@@ -314,8 +294,6 @@ namespace JallaRa
         /// <summary>
         /// 舞团解散
         /// </summary>
-        public delegate void DanceGroup_DismissRes(GameMsg_S2C_DanceGroup_DismissRes msg);
-        public delegate void PushMsgDanceGroupDismiss(GameMsg_S2C_DanceGroup_PushDismiss msg);
 
         /// <summary>
         /// Register before sending so the dismiss reply is caught.
@@ -336,7 +314,6 @@ namespace JallaRa
         /// <summary>
         /// 发送舞团邮件
         /// </summary>
-        public delegate void DanceGroup_SendMailRes(GameMsg_S2C_DanceGroup_SendMailRes msg);
         /// <summary>
         /// Overlapping mail sends share one callback slot. The last one registered gets every
         /// reply.
@@ -350,8 +327,6 @@ namespace JallaRa
         /// <summary>
         /// 指派职位
         /// </summary>
-        public delegate void DanceGroup_AssignTitleRes(GameMsg_S2C_DanceGroup_AssignTitleRes msg);
-        public delegate void PushMsgDanceGroupAssignTitle(GameMsg_S2C_DanceGroup_PushAssignTitle msg);
         /// <summary>
         /// The assign reply goes to this callback, and the broadcast to other members goes to the
         /// push handler below.
@@ -373,7 +348,6 @@ namespace JallaRa
         /// <summary>
         /// 把成员踢出舞团
         /// </summary>
-        public delegate void DanceGroup_KickMemberRes(GameMsg_S2C_DanceGroup_KickMemberRes msg);
         /// <summary>
         /// Kick has only a reply callback. Any change in membership reaches others through the
         /// member-out push.
@@ -387,7 +361,6 @@ namespace JallaRa
         /// <summary>
         /// 获取舞团申请玩家列表
         /// </summary>
-        public delegate void DanceGroup_GetApplyListRes(GameMsg_S2C_DanceGroup_GetApplyListRes msg);
         /// <summary>
         /// Stored in the processor field getApplyList. Repeating the request replaces the pending
         /// callback.
@@ -401,7 +374,6 @@ namespace JallaRa
         /// <summary>
         /// 审批舞团申请
         /// </summary>
-        public delegate void DanceGroup_ReplyApplyRes(GameMsg_S2C_DanceGroup_ReplyApplyRes msg);
         /// <summary>
         /// The single-reply and batch-reply requests use different callback slots.
         /// </summary>
@@ -414,7 +386,6 @@ namespace JallaRa
         /// <summary>
         /// 批量回复申请
         /// </summary>
-        public delegate void DanceGroup_BatchReplyApplyRes(GameMsg_S2C_DanceGroup_BatchReplyApplyRes msg);
         /// <summary>
         /// Batch replies keep their own slot, so they do not override a pending single reply.
         /// </summary>
@@ -427,7 +398,6 @@ namespace JallaRa
         /// <summary>
         /// 推送舞团申请无效
         /// </summary>
-        public delegate void PushMsgDanceGroupeApplyApplyInvalid(GameMsg_S2C_DanceGroup_PushApplyInvalid msg);
         /// <summary>
         /// Despite the method name, this registers the handler for
         /// GameMsg_S2C_DanceGroup_PushApplyInvalid.
@@ -440,7 +410,6 @@ namespace JallaRa
         /// <summary>
         /// 推送舞团成员信息变化
         /// </summary>
-        public delegate void PushMsgDanceGroupeUpdateMemberInfo(GameMsg_S2C_DanceGroup_PushUpdateMemberInfo msg);
         /// <summary>
         /// Member info changes have one handler slot, replaced on each registration.
         /// </summary>
@@ -452,7 +421,6 @@ namespace JallaRa
         /// <summary>
         /// 推送成员进入舞团
         /// </summary>
-        public delegate void PushMsgDanceGroupeMemberIn(GameMsg_S2C_DanceGroup_PushMemberIn msg);
         /// <summary>
         /// Member-in and member-out are separate slots, so each must be registered on its own.
         /// </summary>
@@ -464,7 +432,6 @@ namespace JallaRa
         /// <summary>
         /// 推送成员离开舞团
         /// </summary>
-        public delegate void PushMsgDanceGroupemberOut(GameMsg_S2C_DanceGroup_PushMemberOut msg);
         /// <summary>
         /// Replaces the previous member-out handler.
         /// </summary>
@@ -476,7 +443,6 @@ namespace JallaRa
         /// <summary>
         /// 推送成员分数重置
         /// </summary>
-        public delegate void PushMsgDanceGroupResetContribute(GameMsg_S2C_DanceGroup_PushResetContribute msg);
         /// <summary>
         /// Despite the method name, this registers the handler for
         /// GameMsg_S2C_DanceGroup_PushResetContribute.
@@ -490,7 +456,6 @@ namespace JallaRa
         /// <summary>
         /// 获取舞团加入设置
         /// </summary>
-        public delegate void DanceGroup_GetApplySettingRes(GameMsg_S2C_DanceGroup_GetApplySettingRes msg);
         /// <summary>
         /// Reading the join settings and updating them use separate callback slots.
         /// </summary>
@@ -503,7 +468,6 @@ namespace JallaRa
         /// <summary>
         /// 修改舞团加入设置
         /// </summary>
-        public delegate void DanceGroup_UpdateApplySettingRes(GameMsg_S2C_DanceGroup_UpdateApplySettingRes msg);
         /// <summary>
         /// Register before sending. A second update before the reply redirects that reply to the
         /// newer callback.
@@ -517,7 +481,6 @@ namespace JallaRa
         /// <summary>
         /// 获取舞团事件
         /// </summary>
-        public delegate void DanceGroup_GetRecordListRes(GameMsg_S2C_DanceGroup_GetRecordListRes msg);
         /// <summary>
         /// Record list requests share one slot, so the latest callback receives every reply.
         /// </summary>
@@ -530,7 +493,6 @@ namespace JallaRa
         /// <summary>
         /// 舞团签到
         /// </summary>
-        public delegate void DanceGroupSignRes(GameMsg_S2C_DanceGroup_SignRes msg);
         /// <summary>
         /// The sign-in reply callback is set before the request is sent.
         /// </summary>
@@ -543,7 +505,6 @@ namespace JallaRa
         /// <summary>
         /// 舞团抽签
         /// </summary>
-        public delegate void DanceGroupDrawLotsRes(GameMsg_S2C_DanceGroup_DrawLotsRes msg);
         /// <summary>
         /// The draw-lots reply has a single pending callback.
         /// </summary>
@@ -556,7 +517,6 @@ namespace JallaRa
         /// <summary>
         /// 修改设施
         /// </summary>
-        public delegate void DanceGroupUpdateFacilityRes(GameMsg_S2C_DanceGroup_UpdateFacilityRes msg);
         /// <summary>
         /// This reply goes to the requester. Level changes seen by every member come through
         /// PushMsgDanceGroupUpdateFacilityHandle.
@@ -569,7 +529,6 @@ namespace JallaRa
         /// <summary>
         /// 推送设施等级发生变化
         /// </summary>
-        public delegate void PushMsgDanceGroupUpdateFacility(GameMsg_S2C_DanceGroup_PushUpdateFacility msg);
         /// <summary>
         /// The facility level push handler is replaced on each call.
         /// </summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using protocols;
-using protocols.dancegroup;
 
 namespace JallaRa
 {

@@ -1,6 +1,5 @@
 using JallaRa.Network.Utility;
 using JallaRa.Network;
-using JallaRa.UI;
 
 namespace JallaRa
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using JallaRa.Network.Utility;
 using JallaRa.Network;
-using JallaRa.UI;
 
 namespace JallaRa
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using protocols;
 using Cinemachine;
 
 namespace JallaRa

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using JallaRa.Res;
 
 namespace JallaRa
 {

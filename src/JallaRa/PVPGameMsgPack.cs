@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Common.Utility;
 using Network.Core.Network;
 using UnityEngine;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using UnityProfilerScript.MemoryProfilers;
 using Object = System.Object;
 
 namespace JallaRa

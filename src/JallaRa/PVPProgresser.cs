@@ -2,7 +2,7 @@ using System;
 using Network.Core.Network;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using Common.AppInterface;
+using static Common.AppInterface;
 
 namespace JallaRa
 {

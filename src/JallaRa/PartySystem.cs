@@ -1,4 +1,3 @@
-using protocols;
 using UnityEngine;
 
 namespace JallaRa

@@ -1,4 +1,3 @@
-using protocols;
 
 namespace JallaRa
 {

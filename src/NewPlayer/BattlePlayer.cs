@@ -1,4 +1,3 @@
-using Config;
 using Dance;
 using Dance.Behavior;
 using Common;

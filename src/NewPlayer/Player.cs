@@ -8,10 +8,8 @@ using Dance;
 using UnityEngine.UI;
 using JallaRa.Network.Utility;
 using Baby;
-using Common.AnimInterface;
 using System;
 using Dance.Behavior;
-using GameDefine;
 using Object = UnityEngine.Object;
 
 namespace NewPlayer

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ClientData;
-using NewPlayerPart;
 using Common;
 using Dance;
 

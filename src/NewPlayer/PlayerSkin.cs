@@ -1,6 +1,5 @@
 using UnityEngine;
 using ClientData;
-using NewPlayerPart;
 using Dance;
 
 namespace NewPlayer

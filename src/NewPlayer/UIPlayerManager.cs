@@ -5,7 +5,6 @@ namespace NewPlayer
     using System.Collections.Generic;
     using Common;
     using ClientData;
-    using ClientData.UI;
     using UnityEngine;
     using Room;
 

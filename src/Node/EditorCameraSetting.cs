@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.Messenger;
-using Common.PathFind;
 
 namespace Node{
     /// <summary>

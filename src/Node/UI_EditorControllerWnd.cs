@@ -1,13 +1,10 @@
 using Common;
 using ClientData;
-using Common.Utility;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using ProtoCmd;
 using Modules.UI;
 using Room;
-using SG;
 
 namespace Node
 {

@@ -1,18 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using GM.Network;
 using NewPlayer;
 using System.Collections.Generic;
-using GM.ConfigTable;
 using Common;
 using Common.Messenger;
 using ClientData;
-using GM.Actor.ShaderAssistant;
 using System.Efun.Core;
-using Lib;
 using Modules.UI;
-using GM.Actor;
 using JallaRa;
 using JallaRa.Network.Utility;
 

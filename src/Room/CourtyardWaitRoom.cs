@@ -1,19 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
-using ClientData.RoleData;
-using ClientData.RoleData.Player;
 using Common;
 using Common.Messenger;
-using Common.ResLoader;
-using Common.Utils;
-using GameDefine;
-using Modules.CutScenes;
-using Modules.LoadProcessModule;
 using Modules.UI;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using ClientData;
-using Net;
 
 namespace Room
 {

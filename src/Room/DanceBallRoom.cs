@@ -2,10 +2,9 @@ using System;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using GameDefine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,7 +83,7 @@ namespace Room{
             Messenger<uint, bool>.RemoveListener("str_UpdateOtherPlayerPowerEffect", UpdateOherPlayerPowerEffect);
         }
 
-        public override void Start(RoomBase.RoomParam param)
+        public override void Start(RoomParam param)
         {
             base.Start(param);
         }

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.AI;
 
 using Dance.Behavior;
-using Common.Define;
 using Common.Messenger;
 
 namespace Room

@@ -5,7 +5,6 @@ using System;
 using UnityEngine;
 
 using Common.Messenger;
-using Common.Define;
 
 namespace Room
 {

@@ -1,7 +1,7 @@
 using Common;
 using ClientData;
 using Dance;
-using Modules.UI;
+using Modules.UI; using UI = Modules.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -1531,7 +1531,7 @@ namespace Room
         /// spirit go back under DanceRoot and the pivot is destroyed. A second sit by the same role
         /// throws on Add unless the role stood up first.
         /// </summary>
-        private void SetPlayerSitRotation(JallaRa.Item_t_scene_interaction config, Transform tran, Room.RoomPlayer player, bool isSitdown)
+        private void SetPlayerSitRotation(Item_t_scene_interaction config, Transform tran, Room.RoomPlayer player, bool isSitdown)
         {
             if (DanceRoot == null)
             {

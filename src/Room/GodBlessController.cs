@@ -5,7 +5,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using NewPlayer;
 using JallaRa.Network.Utility;
-using Util;
 
 namespace Room
 {

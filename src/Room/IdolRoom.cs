@@ -1,7 +1,6 @@
 using System.Collections;
 using Common;
 using Dance;
-using GameDefine;
 using ClientData;
 using UnityEngine;
 using NewPlayer;

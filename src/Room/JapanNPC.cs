@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Common;
 using Common.Messenger;
-using Config;
 using Modules.UI;
 using UIAnimation;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ClientData;
 using ClientData.Define;
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using Dance.Behavior;
 using Modules;

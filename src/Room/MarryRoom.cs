@@ -1,14 +1,11 @@
 using System.Collections;
 using Common;
 using Dance;
-using GameDefine;
 using ClientData;
 using UnityEngine;
 using NewPlayer;
 using System.Collections.Generic;
 using JallaRa;
-using XmlConfig;
-using Modules.Message;
 using Modules.UI;
 using Common.Messenger;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDefine;
 using Dance.Behavior;
 
 namespace Room

@@ -2,9 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using ClientData;
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
-using GameDefine;
+using static GameDefine;
 using Modules.UI;
 using NewPlayer;
 using UnityEngine;
@@ -14,7 +14,7 @@ using UnityEngine.Timeline;
 using JallaRa.Network.Utility;
 using UYooAsset;
 using WeddingSite;
-using WeddingSite.WeddingSiteControl;
+using static WeddingSite.WeddingSiteControl;
 using YooAsset;
 
 namespace Room

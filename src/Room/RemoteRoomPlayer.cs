@@ -1,15 +1,9 @@
-using ASCIIProtocolProto;
 using ClientData;
-using ClientData.Define;
 using Common;
-using Common.AppInterface;
 using Dance.Behavior;
-using Dance.Protocol;
-using Game.Protocol;
 using Modules;
 using Modules.UI;
 using NewPlayer;
-using UI;
 using UnityEngine;
 using UnityEngine.AI;
 using JallaRa.Network.Utility;

@@ -14,7 +14,6 @@ using UI;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using static GameDefine;
-using ClothColor = ClothColor.ClothColor;
 
 namespace Room
 {

@@ -6,7 +6,7 @@ using Common;
 using Common.Messenger;
 using DG.Tweening;
 using Dance;
-using GameDefine;
+using static GameDefine;
 using Modules.UI;
 using UnityEngine;
 using JallaRa.Network.Utility;

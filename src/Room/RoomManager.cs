@@ -1,15 +1,8 @@
 using UnityEngine;
 using Common;
-using Common.FileProtocol;
 using ClientData;
-using Common.Report;
-using Common.ResLoader;
-using Common.Utils;
-using GameDefine;
 using Modules.UI;
-using GameTools;
 using JallaRa.Network.Utility;
-using Config;
 
 namespace Room
 {

@@ -11,7 +11,6 @@ using Common;
 using Common.Messenger;
 using Dance;
 using Dance.Behavior;
-using Config;
 
 namespace Room
 {

@@ -78,7 +78,7 @@ namespace Room
         /// InvalidCastException. A type with no case is silently dropped rather than pooled.
         /// Nothing stops the same state being enqueued twice, which would hand it to two owners.
         /// </summary>
-        public static void DisposeState(ClientData.eRoomSpiritState type, RoomSpiritState state)
+        public static void DisposeState(eRoomSpiritState type, RoomSpiritState state)
         {
             switch (type)
             {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using JallaRa.Network.Utility;
 using ClientData;
-using Dance.Const;
 using UnityEngine.Audio;
 
 namespace Room

@@ -1,15 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
-using ASCIIProtocolProto;
 using ClientData;
-using ClientData.Define;
 using Common;
-using Common.AppInterface;
+using static Common.AppInterface;
 using Common.Messenger;
 using Dance;
-using Dance.Physical;
-using Dance.Protocol;
-using HotFixDance;
 using Modules;
 using Modules.UI;
 using UnityEngine;

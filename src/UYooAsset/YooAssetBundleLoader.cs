@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityGameFramework.Runtime;
 using YooAsset;
 using ResourceManager = Framework.ResourceManager;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using ClientData;
 using Common;
-using GameDefine;
+using static GameDefine;
 using GameplayDynamics.GPFile;
 using Modules.UI;
 using Station;

@@ -630,5 +630,15 @@ namespace Common.Messenger
         /// switch labels apply.
         /// </summary>
         public static string BindAccountBack = "BindAccountBack";
+        public const string OnSelfUseSpiritSkill = "OnSelfUseSpiritSkill";
+        public const string OnSpiritCarrySkillReward = "OnSpiritCarrySkillReward";
+        public const string OnSpiritChangeCarriedSucceed = "OnSpiritChangeCarriedSucceed";
+        public const string OnSpiritEvolutionSucceed = "OnSpiritEvolutionSucceed";
+        public const string OnSpiritGetCarrySkillRewardRes = "OnSpiritGetCarrySkillRewardRes";
+        public const string RoomLocalPlayerRideStatusChange = "RoomLocalPlayerRideStatusChange";
+        public const string RoomRemotePlayerRideStatusChange = "RoomRemotePlayerRideStatusChange";
+        public const string SelectClothGroupRes = "SelectClothGroupRes";
+        public const string Str_OnChangeLeadingSpiritName = "Str_OnChangeLeadingSpiritName";
+        public const string UpdateCurrentClothGroupRes = "UpdateCurrentClothGroupRes";
     }
 }

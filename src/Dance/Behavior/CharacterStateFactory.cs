@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dance.DanceAnim;
 using NewPlayer;
-using AnimData;
 using System;
 using System.Collections.Generic;
 

@@ -211,7 +211,7 @@ namespace Dance.Behavior
                     }
                     else
                     {
-                        if (PlayerCtrl.PlayerSex == PlayerSex.Boy)
+                        if (PlayerCtrl.PlayerSex == ClientData.Sex_Type.Boy)
                         {
                             strMoveAnim = "ride_" + Vehicle.ItemID.ToString() + "_daiji_b";
 

@@ -37,7 +37,7 @@ namespace Dance.Behavior
             {
                 PlayerCtrl.transform.SetPositionAndRotation(beginTrans.position, beginTrans.rotation);
             }
-            if (PlayerCtrl.PlayerSex == PlayerSex.Boy)
+            if (PlayerCtrl.PlayerSex == ClientData.Sex_Type.Boy)
             {
                 PlayerCtrl.transform.localScale = Vector3.one;
             }

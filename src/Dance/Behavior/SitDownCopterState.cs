@@ -51,7 +51,7 @@ namespace Dance.Behavior
             // The state time is in clip time, so real seconds are scaled by speed.
             copterAnimState.time = flyTime * copterAnimState.speed;
             PlayerCtrl.IsSitDownIng = true;
-            if (PlayerCtrl.PlayerSex == PlayerSex.Boy)
+            if (PlayerCtrl.PlayerSex == ClientData.Sex_Type.Boy)
             {
                 PlayerCtrl.transform.localScale = Vector3.one;
             }

@@ -32,7 +32,7 @@ namespace Dance.Behavior
             Quaternion quaternion = Quaternion.LookRotation(sitPos.forward);
             PlayerCtrl.transform.SetPositionAndRotation(pos, quaternion);
             PlayerCtrl.IsSitDownIng = true;
-            if (PlayerCtrl.PlayerSex == PlayerSex.Boy)
+            if (PlayerCtrl.PlayerSex == ClientData.Sex_Type.Boy)
             {
                 PlayerCtrl.transform.localScale = Vector3.one;
             }

@@ -35,7 +35,7 @@ namespace Dance.Behavior
             PlayerCtrl.transform.SetPositionAndRotation(pos, quaternion);
             isLoadAnim = false;
             PlayerCtrl.IsSitDownIng = true;
-            if (PlayerCtrl.PlayerSex == PlayerSex.Boy)
+            if (PlayerCtrl.PlayerSex == ClientData.Sex_Type.Boy)
             {
                 PlayerCtrl.transform.localScale = Vector3.one;
             }

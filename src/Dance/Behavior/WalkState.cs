@@ -1,6 +1,5 @@
 using System;
 using ClientData;
-using UGC;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using UnityEngine.AI;

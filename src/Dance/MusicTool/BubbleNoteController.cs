@@ -663,7 +663,7 @@ namespace Dance.MusicTool
 					removeSingleNoteList[i].CachedTransform.position);
                 NotePool.DisposeSingleNote(removeSingleNoteList[i]);
                 singleNoteUIList.Remove(removeSingleNoteList[i]);
-                if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCPaoPaoClickProcess.RemoveNode(removeSingleNoteList[i]);
                 }
@@ -717,7 +717,7 @@ namespace Dance.MusicTool
 					removeSlideNoteList[i].CachedTransform.position);
                 NotePool.DisposeSlideNote(removeSlideNoteList[i]);
                 slideNoteUIList.Remove(removeSlideNoteList[i]);
-                if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCPaoPaoClickProcess.RemoveSlideNode(removeSlideNoteList[i]);
                 }
@@ -761,7 +761,7 @@ namespace Dance.MusicTool
 					removeDoubleNoteList[i].trs_note2.position);
                 NotePool.DisposeDoubleNote(removeDoubleNoteList[i]);
                 doubleNoteUIList.Remove(removeDoubleNoteList[i]);
-                if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCPaoPaoClickProcess.RemoveDoubleNode(removeDoubleNoteList[i]);
                 }
@@ -840,7 +840,7 @@ namespace Dance.MusicTool
 					removeLongNoteList[i].CachedTransform.position);
                 NotePool.DisposeLongNote(removeLongNoteList[i]);
                 longNoteUIList.Remove(removeLongNoteList[i]);
-                if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCPaoPaoClickProcess.RemoveLongNode(removeLongNoteList[i]);
                 }
@@ -887,7 +887,7 @@ namespace Dance.MusicTool
 
                     //保存出来，到时会更新他
                     singleNoteUIList.Add(singleNote);
-                    if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCPaoPaoClickProcess.AddNode(singleNote);
                     }
@@ -921,7 +921,7 @@ namespace Dance.MusicTool
                     //保存出来，到时会更新他
                     slideNoteUIList.Add(slideNote);
 
-                    if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCPaoPaoClickProcess.AddSlideNode(slideNote);
                     }
@@ -964,7 +964,7 @@ namespace Dance.MusicTool
                     //保存出来，到时会更新他
                     doubleNoteUIList.Add(doubleNote);
 
-                    if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCPaoPaoClickProcess.AddDoubleNode(doubleNote);
                     }
@@ -997,7 +997,7 @@ namespace Dance.MusicTool
                     //保存出来，到时会更新他
                     longNoteUIList.Add(longNote);
 
-                    if (InputManager.CurrentPlatform == eInputPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCPaoPaoClickProcess.AddLongNode(longNote);
                     }

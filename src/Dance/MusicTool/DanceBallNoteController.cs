@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common;
 using Cinemachine;
-using Actor;
-using Actor.CharacterEffect;
 using System.Linq;
-using Instruments;
 using Dance.MusicTool;
 using JallaRa.Network.Utility;
 using ClientData;
@@ -583,7 +580,7 @@ namespace Dance.MusicTool
                 //生成击杀特效
                 NotePool.DisposeNote(eDanceNoteChannel.Single, removeSingleNoteList[i].gameObject);
                 singleNoteUIList.Remove(removeSingleNoteList[i]);
-                if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCDanceBallClickProcess.RemoveNote(eDanceNoteChannel.Single, removeSingleNoteList[i]);
                 }
@@ -631,7 +628,7 @@ namespace Dance.MusicTool
                 //生成击杀特效
                 NotePool.DisposeNote(eDanceNoteChannel.Slide, removeSlideNoteList[i].gameObject);
                 slideNoteUIList.Remove(removeSlideNoteList[i]);
-                if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCDanceBallClickProcess.RemoveNote(eDanceNoteChannel.Slide, removeSlideNoteList[i]);
                 }
@@ -667,7 +664,7 @@ namespace Dance.MusicTool
                 //生成击杀特效
                 NotePool.DisposeNote(eDanceNoteChannel.DragSignle, removeLongSingleNoteList[i].gameObject);
                 longSingleNoteUIList.Remove(removeLongSingleNoteList[i]);
-                if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCDanceBallClickProcess.RemoveNote(eDanceNoteChannel.DragSignle, removeLongSingleNoteList[i] );
                 }
@@ -726,7 +723,7 @@ namespace Dance.MusicTool
                 //生成击杀特效
                 NotePool.DisposeNote(eDanceNoteChannel.Long, removeLongNoteList[i].gameObject);
                 longNoteUIList.Remove(removeLongNoteList[i]);
-                if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCDanceBallClickProcess.RemoveNote(eDanceNoteChannel.Long, removeLongNoteList[i]);
                 }
@@ -747,7 +744,7 @@ namespace Dance.MusicTool
                     noteUI.CachedTransform.localPosition = new Vector3(nextNote.Position.x, nextNote.Position.y,0);
                     noteUI.Init(nextNote, noteLeadTime, this.musicData.BPM, onClickSingleNote, currentComboLvl);
                     singleNoteUIList.Add(noteUI);
-                    if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCDanceBallClickProcess.AddNote(eDanceNoteChannel.Single, noteUI);
                     }
@@ -760,7 +757,7 @@ namespace Dance.MusicTool
                     noteUI.CachedTransform.localPosition = new Vector3(nextNote.Position.x, nextNote.Position.y, 0);
                     noteUI.Init(nextNote, noteLeadTime, this.musicData.BPM, onDragOverSlideNote, currentComboLvl);
                     slideNoteUIList.Add(noteUI);
-                    if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCDanceBallClickProcess.AddNote(eDanceNoteChannel.Slide, noteUI);
                     }
@@ -773,7 +770,7 @@ namespace Dance.MusicTool
                     noteUI.CachedTransform.localPosition = new Vector3(nextNote.Position.x, nextNote.Position.y, 0);
                     noteUI.Init(nextNote, noteLeadTime, this.musicData.BPM, onClickLongSingleNote, currentComboLvl);
                     longSingleNoteUIList.Add(noteUI);
-                    if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCDanceBallClickProcess.AddNote(eDanceNoteChannel.DragSignle, noteUI);
                     }
@@ -786,7 +783,7 @@ namespace Dance.MusicTool
                     noteUI.CachedTransform.localPosition = new Vector3(nextNote.Position.x, nextNote.Position.y, 0);
                     noteUI.Init(nextNote, noteLeadTime, this.musicData.BPM, onPressDownLongNote, onPressUpLongNote, currentComboLvl);
                     longNoteUIList.Add(noteUI);
-                    if (InputManager.CurrentPlatform == InputManager.TouchPlatform.PC)
+                    if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                     {
                         InputManager.PCDanceBallClickProcess.AddNote(eDanceNoteChannel.Long, noteUI);
                     }

@@ -1,4 +1,3 @@
-using Common.AppInterface.DanceModule;
 using Modules.UI;
 using System.Collections.Generic;
 using JallaRa.Network.Utility;

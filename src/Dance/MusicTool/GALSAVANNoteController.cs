@@ -5,7 +5,6 @@ using Common.Messenger;
 using ClientData;
 using UnityEngine;
 using Dance.MusicTool;
-using JallaRa.Network.Entity.Protocol;
 using JallaRa.Network.Utility;
 using Modules.UI;
 
@@ -610,7 +609,7 @@ namespace Dance.MusicTool
                     NotePool.DisPoseSimpleNote(ui_removeList[i].gameObject);
                 }
                 ui_list.Remove(ui_removeList[i]);
-                if (InputManager.CurrentPlatform == InputManager.Platform.WinEditor)
+                if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                 {
                     InputManager.PCGalsavanClickProcess.RemoveNode(ui_removeList[i]);
                 }
@@ -795,7 +794,7 @@ namespace Dance.MusicTool
                         ui_list.Add(ui_tempScript);
                         ui_tempScript.Init(nextNote, noteLeadTime, musicData.BPM, onClickSingleNote, NoteSkinNum);
                         //销毁逻辑
-                        if (InputManager.CurrentPlatform == InputManager.Platform.WinEditor)
+                        if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                         {
                             InputManager.PCGalsavanClickProcess.AddNode(ui_tempScript);
                         }
@@ -821,7 +820,7 @@ namespace Dance.MusicTool
                             ui_tempScript.ShowDoubleLink();
                         }
                         //销毁逻辑
-                        if (InputManager.CurrentPlatform == InputManager.Platform.WinEditor)
+                        if (InputManager.CurrentPlatform == CurrentPlatform.PC)
                         {
                             InputManager.PCGalsavanClickProcess.AddNode(ui_tempScript);
                         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Common.AppInterface.DanceModule;
 using Common.Tables;
 using UnityEngine;
 using Vectrosity;

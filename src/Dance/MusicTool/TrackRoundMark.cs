@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using CSProtocol;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using GM;
 
 
 /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using JallaRa;
-using JallaRa.CClientCore;
+using static JallaRa.CClientCore;
 using JallaRa.Network.Utility;
 
 namespace JallaRa.Network

@@ -27,6 +27,9 @@ namespace JallaRa.Network
 			Type = MsgType;
 		}
 
+		public GameMsgBase( int MsgType ) : this((GameMsgType)MsgType) {
+		}
+
 		
 	} 
 } 

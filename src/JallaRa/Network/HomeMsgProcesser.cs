@@ -1,12 +1,10 @@
 using System;
 using JallaRa;
-using JallaRa.CClientCore;
+using static JallaRa.CClientCore;
 using UnityEngine;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 using UnityEngine.Profiling;
-using Main;
-using JallaRa.Logic;
 
 namespace JallaRa.Network
 {

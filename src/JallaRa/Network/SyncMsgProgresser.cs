@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using JallaRa;
-using JallaRa.CClientCore;
+using static JallaRa.CClientCore;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 

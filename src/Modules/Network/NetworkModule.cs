@@ -3,15 +3,11 @@ using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using JallaRa.Network.MessagePacket;
 using System;
 using System.Text;
 
 using Modules;
 using Common;
-using Cmd;
-using Utility;
-using Google.ProtocolBuffers;
 
 namespace Modules.Network
 {

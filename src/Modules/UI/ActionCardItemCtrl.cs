@@ -3,7 +3,6 @@ using JallaRa.Network.Utility;
 using ClientData;
 using Common;
 using Dance;
-using Common.AppInterface;
 using Common.Messenger;
 
 namespace Modules.UI

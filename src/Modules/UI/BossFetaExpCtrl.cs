@@ -4,7 +4,6 @@ using JallaRa;
 using ClientData;
 using Common.Messenger;
 using Common;
-using Common.AppInterface;
 
 namespace Modules.UI
 {

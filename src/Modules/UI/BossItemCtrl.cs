@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using JallaRa.Network.Utility;
 using JallaRa;

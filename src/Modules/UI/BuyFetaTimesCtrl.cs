@@ -1,6 +1,5 @@
 using UnityEngine;
 using JallaRa;
-using Common.AppInterface;
 using ClientData;
 using JallaRa.Network.Utility;
 using Common.Messenger;
@@ -54,7 +53,7 @@ namespace Modules.UI
                     // Waiting overlay is shown until the server answers and hidden in the reply
                     // callback.
                     UIMessageMgr.ShowMsgWait(true, "");
-                    ClientHandle.SendMsgGod_BuySacrificeCount(new GameMsg_C2S_God_BuySacrificeCount(), delegate(GameMsg_S2C_God_BuySacrificeCountRes res)
+                    Common.AppInterface.ClientHandle.SendMsgGod_BuySacrificeCount(new GameMsg_C2S_God_BuySacrificeCount(), delegate(GameMsg_S2C_God_BuySacrificeCountRes res)
                     {
                         UIMessageMgr.ShowMsgWait(false, "");
                         // Only a zero code applies the server's bought and remaining counts and

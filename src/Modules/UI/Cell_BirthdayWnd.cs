@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Common;
-using Config_t_Enum;
 using JallaRa;
 using Object = UnityEngine.Object;
 

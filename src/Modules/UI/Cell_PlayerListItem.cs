@@ -1,8 +1,7 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using UIAnimation;
 using ClientData;
 using Common;
-using GameLogic;
 using Dlugin;
 using JallaRa.Sheets;
 namespace Modules.UI

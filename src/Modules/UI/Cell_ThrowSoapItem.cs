@@ -1,10 +1,7 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
 using Common;
-using GameCmd;
 using ClientData;
-using Modules.MallSystem;
-using Table;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 

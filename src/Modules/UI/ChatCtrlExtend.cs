@@ -3,9 +3,7 @@ using JallaRa.Network.Utility;
 using UnityEngine;
 using Room;
 using Modules.UI;
-using CrossChian;
 using Common;
-using Framework.Data.ErrorCode;
 
 namespace Modules.UI
 {

@@ -1,4 +1,3 @@
-using GameCmd;
 using UnityEngine;
 using Common;
 using Common.Messenger;

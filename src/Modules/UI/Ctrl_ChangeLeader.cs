@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameCmd;
 using ClientData;
 using Common;
 using Common.Messenger;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using GameCmd;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 

@@ -3,7 +3,6 @@ using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
 using Common.Messenger;
-using Common.AppInterface;
 
 namespace Modules.UI
 {
@@ -165,7 +164,7 @@ namespace Modules.UI
                 GameMsg_C2S_FriendApplication msg = new GameMsg_C2S_FriendApplication();
                 msg.m_RoleID = CurrData.m_nRoleID;
 
-                ClientHandle.SendMsgFriendApply(msg, (GameMsg_S2C_FriendApplicationRes res) =>
+                Common.AppInterface.ClientHandle.SendMsgFriendApply(msg, (GameMsg_S2C_FriendApplicationRes res) =>
                 {
                     UIMessageMgr.ShowMsgWait(false, "");
 
@@ -195,7 +194,7 @@ namespace Modules.UI
             GameMsg_C2S_AcceptApplication msg = new GameMsg_C2S_AcceptApplication();
             msg.m_RoleID = CurrData.m_nRoleID;
 
-            ClientHandle.SendMsgFriendAcceptApply(msg, 
+            Common.AppInterface.ClientHandle.SendMsgFriendAcceptApply(msg, 
                 (GameMsg_S2C_AcceptApplicationSuc sucRes) => {
                 UIMessageMgr.ShowMsgWait(false, "");
                 // The friend is looked up after the accept succeeds, so the entry is expected to

@@ -4,7 +4,6 @@ using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
 using Common.Messenger;
-using Common.AppInterface;
 using System.Text;
 
 

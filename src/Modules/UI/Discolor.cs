@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.Misc;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

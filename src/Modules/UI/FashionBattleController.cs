@@ -7,8 +7,6 @@ using Common;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using GameDefine;
-using Common.Timer;
 using Common.Messenger;
 using Dance;
 using Dance.Behavior;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using JallaRa;
-using Common.AppInterface;
 using Common;
 using ClientData;
 using JallaRa.Network.Utility;

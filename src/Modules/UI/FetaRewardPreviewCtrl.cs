@@ -1,6 +1,5 @@
 using UnityEngine;
 using JallaRa;
-using Common.AppInterface;
 using System.Collections.Generic;
 
 namespace Modules.UI

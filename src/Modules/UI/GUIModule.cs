@@ -106,7 +106,7 @@ namespace Modules.UI
             // directly, so the rest of the startup path is the same either way.
             if (GameConfig.HotPatching)
             {
-                UI_DownloadBundleWnd.Show(this);
+                UI_DownloadBundleWnd.Show(this, false);
             }
             else
             {
@@ -352,7 +352,7 @@ namespace Modules.UI
                 ownerCha = result;
                 ownerCha.model.Land();
                 ownerCha.RideDownVehicle();
-            }, isPlayEnterAnim: false, isShowAction: true);
+            }, isPlayCostumsAnim: false, isShowAction: true);
 
             // If the load callback never fires, this loop waits forever and onLoaded is never
             // called.
@@ -366,7 +366,7 @@ namespace Modules.UI
                 coupleCha = result;
                 coupleCha.model.Land();
                 coupleCha.RideDownVehicle();
-            }, isPlayEnterAnim: false);
+            }, isPlayCostumsAnim: false);
 
             while (coupleCha == null)
             {
@@ -391,7 +391,7 @@ namespace Modules.UI
                 ownerCha = result;
                 ownerCha.model.Land();
                 ownerCha.RideDownVehicle();
-            }, isPlayEnterAnim: false, isShowAction: true);
+            }, isPlayCostumsAnim: false, isShowAction: true);
 
             while (ownerCha == null)
             {
@@ -407,7 +407,7 @@ namespace Modules.UI
                     coupleCha = result;
                     coupleCha.model.Land();
                     coupleCha.RideDownVehicle();
-                }, isPlayEnterAnim: false);
+                }, isPlayCostumsAnim: false);
 
                 while (coupleCha == null)
                 {

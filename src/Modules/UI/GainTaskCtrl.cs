@@ -4,7 +4,6 @@ using ClientData;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using JallaRa;
-using Modules.ResourceManager;
 using System.Linq;
 using Common.Messenger;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Common;
-using Common.AppInterface;
 using NewPlayer;
 using UnityEngine;
 using JallaRa;
@@ -35,7 +34,7 @@ namespace Modules.UI
         public void Init(uint nowGodId, uint nextGodId, Action loadComplete)
         {
             onLoadComplete = loadComplete;
-            if (GUIModule.PlayerManager == null)
+            if (Common.AppInterface.GUIModule.PlayerManager == null)
             {
                 lightObj.SetActive(true);
             }

@@ -6,7 +6,6 @@ using JallaRa;
 using JallaRa.Network;
 using UnityEngine.AI;
 using Room;
-using Common.AppInterface;
 using System;
 using Common.Messenger;
 using Modules.UI;
@@ -65,7 +64,7 @@ namespace Modules.UI
             m_agentPet = null;
             if (topUI)
             {
-                GUIModule.BillboardUI.RecycleSpiritUI(topUI);
+                Common.AppInterface.GUIModule.BillboardUI.RecycleSpiritUI(topUI);
                 topUI = null;
             }
             Messenger<string, uint>.RemoveListener("str_OnChangePetNameRes", ChangeTopUI);
@@ -248,14 +247,14 @@ namespace Modules.UI
                         }
                         // Petting and feeding snap the pet onto the interacting player's position
                         // and rotation.
-                        petTrans.position = RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.position;
-                        petTrans.rotation = RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.rotation;
+                        petTrans.position = Common.AppInterface.RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.position;
+                        petTrans.rotation = Common.AppInterface.RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.rotation;
                         break;
                     case PetFSMStateType.WeiShi:
                         if (!m_anim.IsPlaying("weishi"))
                             m_anim.CrossFade("weishi");
-                        petTrans.position = RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.position;
-                        petTrans.rotation = RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.rotation;
+                        petTrans.position = Common.AppInterface.RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.position;
+                        petTrans.rotation = Common.AppInterface.RoomModule.GetRoom().GetRoomPlayer(res.m_nRoleID).player.transform.rotation;
                         break;
                     case PetFSMStateType.KeepStop:
                         if (!m_anim.IsPlaying("idle"))
@@ -478,7 +477,7 @@ namespace Modules.UI
             // Taking control locally stops server positions from moving the pet during the
             // interaction.
             petControl_Self = true;
-            RoomBase room = RoomModule.GetRoom();
+            RoomBase room = Common.AppInterface.RoomModule.GetRoom();
             uint cardId = 0;
             if (room.LocalPlayer.player.CanPetJiaoHu)
             {
@@ -499,7 +498,7 @@ namespace Modules.UI
         public void WeiShi()
         {
             petControl_Self = true;
-            RoomBase room = RoomModule.GetRoom();
+            RoomBase room = Common.AppInterface.RoomModule.GetRoom();
             uint cardId = 0;
             if (room.LocalPlayer.player.CanPetJiaoHu)
             {

@@ -109,7 +109,7 @@ namespace Modules.UI
 
             nameLbl.text = CurrInfo.name;
             // Sex is compared as a byte because the request info carries it in that form.
-            nameLbl.color = CurrInfo.sex == (byte)Sex.Boy ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;
+            nameLbl.color = CurrInfo.sex == (byte)Sex_Type.Boy ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;
             levelLbl.text = CurrInfo.idolLevel.ToString();
             musicFeelLbl.text = CurrInfo.feel.ToString();
             rythmLbl.text = CurrInfo.beat.ToString();

@@ -1,8 +1,6 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using GameDefine;
-using GuiderData;
 using NewPlayer;
 using System.Collections;
 using System.Collections.Generic;

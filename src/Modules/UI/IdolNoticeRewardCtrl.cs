@@ -1,5 +1,4 @@
-using UnityEngine;
-using UGUI;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using ClientData;
 using JallaRa.Network.Utility;
 using Common;

@@ -1,8 +1,7 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using GameDefine;
-using GuiderData;
+using static GuiderData;
 using NewPlayer;
 using System.Collections;
 using System.Collections.Generic;

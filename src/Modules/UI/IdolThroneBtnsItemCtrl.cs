@@ -1,7 +1,6 @@
 using UnityEngine;
 using JallaRa;
 using ClientData;
-using GameDefine;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

@@ -5,9 +5,7 @@ using JallaRa;
 using JallaRa.Network.Utility;
 using NewPlayer;
 using ClientData;
-using GuiderData;
 using UnityEngine;
-using GameDefine;
 
 namespace Modules.UI
 {

@@ -1,6 +1,5 @@
 using ClientData;
 using Common.Messenger;
-using Config;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using ClientData;
-using Config;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;

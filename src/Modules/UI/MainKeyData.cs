@@ -1,4 +1,3 @@
-using Config;
 using System.Collections.Generic;
 using UnityEngine;
 namespace Modules.UI

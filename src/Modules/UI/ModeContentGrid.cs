@@ -3,7 +3,6 @@ using ClientData;
 using Common;
 using Common.Messenger;
 using UnityEngine;
-using JallaRa.Sheets;
 
 namespace Modules.UI
 {

@@ -1,5 +1,4 @@
 using ClientData;
-using Common.AppInterface;
 using Common.Messenger;
 using System.Collections;
 using System.Collections.Generic;
@@ -337,7 +336,7 @@ namespace Modules.UI
             byte modelId = CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
             // Starts with no equipment. Costumes are applied inside the callback only after the
             // player object exists, together with its camera and target binding.
-            GUIModule.ShowUIPlayer(modelId, new List<ClientItemData>(), (result) =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(modelId, new List<ClientItemData>(), (result) =>
             {
                 this.m_SelfCharacter = result;
                 this.m_SelfCharacter.CreateRoleCamera();
@@ -574,7 +573,7 @@ namespace Modules.UI
         {
             if (m_SelfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(m_SelfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(m_SelfCharacter.number);
                 this.m_CharacterCtr.TargetPlayer = null;
                 this.m_SelfCharacter = null;
             }

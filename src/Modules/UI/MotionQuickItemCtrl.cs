@@ -3,7 +3,6 @@ using Common;
 using Common.Messenger;
 using UIAnimation.Actions;
 using UnityEngine;
-using Tweens;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 
@@ -125,7 +124,7 @@ namespace Modules.UI
             var iconName = CSingleton<ClientItem>.Singleton.GetItemIconName(cfg.ConfigData);
             // The previous m_IconElem is overwritten here without Destroy, so Clear should run
             // before InitUI is called again.
-            m_IconElem = new MainImageAssetItem("ItemIcon/", iconName ,isUpdate: true);
+            m_IconElem = new MainImageAssetItem("ItemIcon/", iconName);
 
             m_IconElem.Load(() => {
                 icomTex.mainTexture = m_IconElem.TexObject;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using NewPlayer;
-using Modules.GamePlay.PlayerComp;
 
 namespace Modules.UI
 {

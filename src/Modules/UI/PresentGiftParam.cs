@@ -1,8 +1,6 @@
-using Common.ResMgr;
 using ClientData;
 using UnityEngine;
 using JallaRa;
-using Common.Utility;
 using Common.Messenger;
 
 namespace Modules.UI

@@ -102,11 +102,4 @@ namespace Modules.UI
         Question,//谜题
         Ordinary,//刷奖励
     }
-    //首饰界面翻页方式
-    public enum eSlideInPage
-    {
-        None,
-        Horizontal,//水平
-        Vertical,//垂直
-    }
 }

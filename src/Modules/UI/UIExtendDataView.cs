@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Manager;
-using uTools;
 using UnityEngine;
 
 namespace Modules.UI

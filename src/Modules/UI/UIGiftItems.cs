@@ -1,4 +1,3 @@
-using Config_t_Enum;
 using Common;
 using Common.Messenger;
 using JallaRa;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using Config_t_Enum;
 using JallaRa;
 
 using ClientData;

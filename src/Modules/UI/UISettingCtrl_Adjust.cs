@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common.ResPath;
 using UnityEngine;
 
 namespace Modules.UI

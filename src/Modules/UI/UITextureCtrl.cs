@@ -1,8 +1,7 @@
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
-using GameDefine;
+using static GameDefine;
 using NewPlayer;
 using System.Collections;
 using System.Collections.Generic;
@@ -137,7 +136,7 @@ namespace Modules.UI
 
         public IEnumerator ShowDoubleCharacter(uint firstModelID, List<ClientItemData> firstEquips, uint secondModelID, List<ClientItemData> secondEquips, string audioName = "", string firstAnim = "", string secondAnim = "")
         {
-            var coroutine = GUIModule.ShowCoupleModels(firstModelID, firstEquips, secondModelID, secondEquips, (p1, p2) =>
+            var coroutine = Common.AppInterface.GUIModule.ShowCoupleModels(firstModelID, firstEquips, secondModelID, secondEquips, (p1, p2) =>
              {
                  // Only the first avatar gets the role camera, so the pair is framed from p1.
                  p1.CreateRoleCamera();
@@ -222,7 +221,7 @@ namespace Modules.UI
                 return;
             }
 
-            GUIModule.ShowUIPlayer(modelID, equips, (UIPlayer result) =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(modelID, equips, (UIPlayer result) =>
             {
                 m_CharacterPlayer = result;
                 if (playerCameraFOV != null)
@@ -311,7 +310,7 @@ namespace Modules.UI
             m_UICharacterTextureCtrl.TargetPlayer = null;
             if (m_CharacterPlayer != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(m_CharacterPlayer.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(m_CharacterPlayer.number);
                 m_CharacterPlayer = null;
             }
         }

@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using ClientData;
 using Common.Messenger;
-using NGUI.Manager;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using JallaRa.PubDefine;
-using JallaRa.ShortDefine;
-using JallaRa.Utility;
 
 
 namespace Modules.UI

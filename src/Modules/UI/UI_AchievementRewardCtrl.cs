@@ -1,13 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
-using ClientData;
+using ClientData; using GameMsg_S2C_GetAchievementRewardRes = JallaRa.GameMsg_S2C_GetAchievementRewardRes;
 using Common;
 using Common.Messenger;
-using NGUI.Manager;
 using UnityEngine;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using JallaRa.ShortDefine;
 
 
 namespace Modules.UI

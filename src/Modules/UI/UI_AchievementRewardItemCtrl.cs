@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ClientData;
 using Common;
 using Common.Messenger;
-using NGUI.Manager;
 using UnityEngine;
 using JallaRa.Network;
 using JallaRa.Network.Utility;

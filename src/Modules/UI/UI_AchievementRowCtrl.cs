@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ClientData;
 using Common.Messenger;
-using NGUI.Manager;
 using UnityEngine;
 
 namespace Modules.UI

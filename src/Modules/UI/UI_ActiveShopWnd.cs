@@ -4,6 +4,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using JallaRa;
 using JallaRa.Network.Utility;
+using Messenger = Common.Messenger;
 /// <summary>
 /// 活跃点商店界面
 /// </summary>

@@ -5,7 +5,6 @@ using Common.Messenger;
 using Common;
 using ClientData;
 using JallaRa.Network.Utility;
-using ZegoSDK;
 
 namespace Modules.UI
 {

@@ -1,9 +1,8 @@
-using ClientData;
+using ClientData; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using JallaRa.Network.Utility;
 
@@ -231,7 +230,7 @@ namespace Modules.UI
         private IEnumerator loadModel()
         {
             bool isLoad = false;
-            GUIModule.ShowUIPlayer(
+            Common.AppInterface.GUIModule.ShowUIPlayer(
                 CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
                 CSingleton<ClientData.ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
                 (result) => { isLoad = true; selfCharacter = result; selfCharacter.CreateRoleCamera(); m_CharacterCtrl.TargetPlayer = selfCharacter; }, CSingleton<ClientSpirit>.Singleton.LeadingSpirit, false, true, true);
@@ -265,7 +264,7 @@ namespace Modules.UI
             // The preview character and its camera are released only if loading completed.
             if (selfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
                 selfCharacter.DestroyRoleCamera();
                 GameHelper.HideSelfCharacter(m_CharacterCtrl);
             }

@@ -1,6 +1,5 @@
 namespace Modules.UI
 {
-    using Dance.BurstModule;
     using UnityEngine;
 
     /// <summary>

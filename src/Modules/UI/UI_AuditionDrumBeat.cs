@@ -1,6 +1,5 @@
 namespace Modules.UI
 {
-    using Dance.NewDanceModule;
     using UnityEngine;
 
     /// <summary>

@@ -8,7 +8,6 @@ using JallaRa;
 using JallaRa.Network.Utility;
 using System;
 using System.Linq;
-using UI.Comm;
 
 namespace Modules.UI
 {

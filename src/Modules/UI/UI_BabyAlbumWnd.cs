@@ -3,8 +3,6 @@ using Common;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using GameMain.UI;
-using Config;
 using Analysis;
 using System.Collections.Generic;
 using Common.Messenger;

@@ -24,7 +24,7 @@ namespace Modules.UI {
             s_onHide = onHide;
             // The baby ID travels as ExData and is unboxed to uint in OnShowWnd, so it must stay a
             // uint.
-            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_change_sex, UIFlag.none, ExData: babyID);
+            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_change_sex, UIFlag.none, exData: babyID);
         }
 
         public override void InitWndOnAwake() {

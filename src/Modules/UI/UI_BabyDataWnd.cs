@@ -26,7 +26,7 @@ namespace Modules.UI {
         [SerializeField] GameObject m_btnCloseDetail;
 
         public static void Create(uint babyID) {
-            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_data, UIFlag.none, ExData: babyID);
+            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_data, UIFlag.none, exData: babyID);
         }
 
         public override void InitWndOnAwake() {

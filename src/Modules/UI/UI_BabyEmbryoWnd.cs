@@ -37,7 +37,7 @@ namespace Modules.UI {
         /// 胚胎界面
         /// </summary>
         public static void Create(uint babyID) {
-            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_embryo, UIFlag.none, ExData: babyID);
+            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_embryo, UIFlag.none, exData: babyID);
         }
 
         JallaRa.BabyInfo BabyInfo => CSingleton<ClientBaby>.Singleton.GetBabyByID(m_babyID);

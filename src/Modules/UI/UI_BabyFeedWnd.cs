@@ -21,7 +21,7 @@ namespace Modules.UI {
         [SerializeField] GameObject m_helpBtn;
 
         public static void Create(uint babyID) {
-            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_feed, UIFlag.none, ExData: babyID);
+            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_feed, UIFlag.none, exData: babyID);
         }
 
         public override void InitWndOnAwake() {

@@ -48,7 +48,7 @@ namespace Modules.UI
 
         public static void Create(BabyInfo baby)
         {
-            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_fix_name, UIFlag.none, autoDestroy: false, data: baby);
+            UIManager.ShowUISync(UIFlag.ui_baby_house, UIFlag.ui_baby_fix_name, UIFlag.none, false, baby);
         }
 
         public override void InitWndOnAwake()

@@ -43,7 +43,7 @@ namespace Modules.UI
 
             // The background is loaded on each show and released in OnHideWnd, which keeps the
             // load and release paired.
-            m_assetImage = new MainImageAssetItem("Baby/", "albumBg", keepAfterSceneChange: false);
+            m_assetImage = new MainImageAssetItem("Baby/", "albumBg");
             m_assetImage.Load(() => {
                 m_bg.mainTexture = m_assetImage.TexObject;
             });

@@ -418,7 +418,7 @@ namespace Modules.UI
             {
                 m_babyScene.CreateFriendBaby(() =>
                 {
-                    string color = m_babyScene.friendBabyModel.BabySex==EBabySex.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
+                    string color = m_babyScene.friendBabyModel.BabySex==ClientData.Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
                     m_friendBabyName.text = string.Format(color, Localization.Get("好友宝宝"));
                     m_friendBabyName.cachedGameObject.SetActive(true);
                 });

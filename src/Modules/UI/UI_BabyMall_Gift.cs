@@ -6,7 +6,7 @@ using ClientData;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 using Baby;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 
 //宝宝商城礼包
 

@@ -1,6 +1,5 @@
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using System.Collections.Generic;
 using UnityEngine;
@@ -216,7 +215,7 @@ namespace Modules.UI
             {
                 listPlatform[i].DestroyTopUI();
             }
-            GUIModule.DestroyRankCtrl();
+            Common.AppInterface.GUIModule.DestroyRankCtrl();
         }
 
         private void ClickGoBackBtn(GameObject go)
@@ -230,7 +229,7 @@ namespace Modules.UI
         /// </summary>
         private void Update()
         {
-            GUIModule.RankCtrl.Update();
+            Common.AppInterface.GUIModule.RankCtrl.Update();
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ namespace Modules.UI
     using ClientData;
     using Common;
     using Common.Messenger;
-    using ProtoBuf;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -1,6 +1,6 @@
 using Common;
 using ClientData;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using UnityEngine;
 using JallaRa;
 using System.Collections;

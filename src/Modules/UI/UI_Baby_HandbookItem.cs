@@ -2,7 +2,6 @@ namespace Modules.UI
 {
     using ClientData;
     using Common;
-    using ProtoBuf;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

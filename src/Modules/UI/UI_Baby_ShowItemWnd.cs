@@ -1,8 +1,6 @@
 using UnityEngine;
 using Common;
 using ClientData;
-using GameMain.UI;
-using Config;
 using Analysis;
 using System.Collections.Generic;
 using Common.Messenger;

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Config;
 using Common;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using GameMain.UI;
 
 namespace Modules.UI
 {

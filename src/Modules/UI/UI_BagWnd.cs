@@ -1,9 +1,8 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using System.Collections;
 using System.Collections.Generic;
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using NewPlayer;
 using UnityEngine;
@@ -562,7 +561,7 @@ namespace Modules.UI
 
 		private IEnumerator LoadModel()
 		{
-			GUIModule.ShowUIPlayer(
+			Common.AppInterface.GUIModule.ShowUIPlayer(
 				Utility.CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
 				Utility.CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
 				result =>
@@ -634,7 +633,7 @@ namespace Modules.UI
 
 			if (_selfCharacter != null)
 			{
-				GUIModule.PlayerManager.DestroyUICharacter(_selfCharacter.number);
+				Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(_selfCharacter.number);
 				_selfCharacter.DestroyRoleCamera();
 				GameHelper.HideSelfCharacter(m_CharacterCtrl);
 			}
@@ -703,7 +702,7 @@ namespace Modules.UI
 
 			if (_selfCharacter != null)
 			{
-				GUIModule.PlayerManager.DestroyUICharacter(_selfCharacter.number);
+				Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(_selfCharacter.number);
 				_selfCharacter = null;
 			}
 		}
@@ -1588,7 +1587,7 @@ namespace Modules.UI
             // afterwards.
             if (isEnterPreview)
             {
-				UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_bag_preview, PreUIID, false, wndData: true, hideFlag: UIID);
+				UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_bag_preview, PreUIID, false, exData: true, hideFlag: UIID);
 				
 			}
 			isEnterPreview = false;

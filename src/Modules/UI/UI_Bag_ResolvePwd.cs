@@ -1,7 +1,5 @@
 using ClientData;
 using Common;
-using Common.ExtendComponent;
-using NewResourceSolution;
 using System;
 using UnityEngine;
 using JallaRa.Network.Utility;

@@ -1,8 +1,5 @@
 using Common;
-using Common.PrefabRefs;
 using ClientData;
-using Common.ExtendComponent;
-using NewResourceSolution;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using JallaRa.Network;

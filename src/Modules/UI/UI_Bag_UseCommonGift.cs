@@ -1,7 +1,5 @@
 using Common;
 using ClientData;
-using Common.ExtendComponent;
-using NewResourceSolution;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -1,4 +1,4 @@
-using Common.Messenger;
+using Common.Messenger; using MainImageAssetItem = Common.MainImageAssetItem;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UIAnimation;
 using ClientData;
 using Common;
-using Common.Data;
 using Common.Messenger;
 using JallaRa;
 

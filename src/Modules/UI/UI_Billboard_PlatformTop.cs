@@ -1,5 +1,4 @@
 using ClientData;
-using Common.AppInterface;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;

@@ -4,7 +4,6 @@ using JallaRa.Network.Utility;
 using JallaRa;
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 
 namespace Modules.UI
@@ -56,7 +55,7 @@ namespace Modules.UI
             if (CSingleton<ClientLogin>.Singleton.IsDraritoLogin && !CSingleton<ClientPlayer>.Singleton.RoleInfo.BindAccountReward)
             {
                 GameMsg_C2S_ClaimBindAccountReward cReq = new GameMsg_C2S_ClaimBindAccountReward();
-                ClientHandle.SendMsgClaimBindAccountReward(cReq, (GameMsg_S2C_ClaimBindAccountRewardRes cRes) =>
+                Common.AppInterface.ClientHandle.SendMsgClaimBindAccountReward(cReq, (GameMsg_S2C_ClaimBindAccountRewardRes cRes) =>
                 {
                     this.ClaimBindAccountRewardRes(cRes);
                 });

@@ -3,7 +3,6 @@ using JallaRa.Network.Utility;
 using JallaRa;
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using SimpleJSON;
 

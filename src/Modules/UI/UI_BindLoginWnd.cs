@@ -1,6 +1,5 @@
 using ClientData;
 using Common;
-using Common.AppInterface;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
@@ -109,7 +108,7 @@ namespace Modules.UI
                             // The reward claim is sent only after a successful bind. Its reply is
                             // handled in ClaimBindAccountRewardRes.
                             GameMsg_C2S_ClaimBindAccountReward msg = new GameMsg_C2S_ClaimBindAccountReward();
-                            ClientHandle.SendMsgClaimBindAccountReward(msg, ClaimBindAccountRewardRes);
+                            Common.AppInterface.ClientHandle.SendMsgClaimBindAccountReward(msg, ClaimBindAccountRewardRes);
 
                             return;
                         }

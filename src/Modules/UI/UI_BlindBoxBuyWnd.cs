@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Config;
-using Helper;
 using NewPlayer;
 using UnityEngine;
-using GameHelper = GameHelper;
+using GameHelper = JallaRa.GameHelper;
 using UnityEngine.Scripting;
 using JallaRa;
 using JallaRa.Network;
@@ -107,7 +105,7 @@ namespace  Modules.UI
         /// </summary>
         public static void Create(BliendBuyExtend data)
         {
-            UIManager.ShowUISync(UIFlag.ui_blind_box, UIFlag.ui_blind_box_buy, data: data);
+            UIManager.ShowUISync(UIFlag.ui_blind_box, UIFlag.ui_blind_box_buy, exData: data);
             CSingleton<ClientBlindBox>.Singleton.GuideModule = ClientBlindBox.CurrGuideModule.Buy;
         }
 

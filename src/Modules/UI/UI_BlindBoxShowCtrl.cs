@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 using Common;
 using ClientData;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using ClientData;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 using UnityEngine;
 
 namespace Modules.UI

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using NewPlayer;
 using UIAnimation.Actions;
@@ -332,7 +331,7 @@ namespace Modules.UI
 			backToType = eChangeType.None;
 			if (selfUICharacter != null)
 			{
-				GUIModule.PlayerManager.DestroyUICharacter(selfUICharacter.number);
+				Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(selfUICharacter.number);
 			}
 			m_CharacterCtrl.TargetPlayer = null;
 			BulimRewardRowCellCtrl[] componentsInChildren = rewardWrapContent.gameObject.GetComponentsInChildren<BulimRewardRowCellCtrl>();
@@ -618,7 +617,7 @@ namespace Modules.UI
 		{
 			UIMessageMgr.ShowMsgWait(true);
 			bool isLoad = false;
-			GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(), delegate(UIPlayer result)
+			Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(), delegate(UIPlayer result)
 			{
 				isLoad = true;
 				selfUICharacter = result;

@@ -9,7 +9,6 @@ using Common.Utils;
 using UI;
 using ClientData;
 using JallaRa.Network.Utility;
-using Common.AppInterface;
 using JallaRa;
 
 namespace Modules.UI
@@ -339,7 +338,7 @@ namespace Modules.UI
         {
             bool isLoad = false;
 
-            GUIModule.ShowUIModel("npc_nvpu", Quaternion.identity, (result) =>
+            Common.AppInterface.GUIModule.ShowUIModel("npc_nvpu", Quaternion.identity, (result) =>
             {
                 isLoad = true;
                 _selfCharacter = result;
@@ -442,7 +441,7 @@ namespace Modules.UI
             {
                 if (_selfCharacter != null)
                 {
-                    GUIModule.PlayerManager.ResetModel();
+                    Common.AppInterface.GUIModule.PlayerManager.ResetModel();
                 }
                 m_UIModelTextureCtrl.TargetModel = null;
 
@@ -581,7 +580,7 @@ namespace Modules.UI
             base.OnHideWnd();
             if (_selfCharacter != null)
             {
-                GUIModule.PlayerManager.ResetModel();
+                Common.AppInterface.GUIModule.PlayerManager.ResetModel();
                 m_UIModelTextureCtrl.TargetModel = null;
             }
 

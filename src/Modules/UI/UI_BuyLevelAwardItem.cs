@@ -2,8 +2,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Modules;
-using GameHelper;
-using Common.AppInterface;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 #endregion
 
 

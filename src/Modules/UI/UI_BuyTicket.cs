@@ -1,11 +1,7 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using System.Linq;
 using AnimationOrTween;
-using Common.DataCenter;
-using Common.DataCenter.Event;
-using Common.Events;
 using Common.Messenger;
-using GMClient.System.Data;
 using UnityEngine;
 
 namespace Modules.UI

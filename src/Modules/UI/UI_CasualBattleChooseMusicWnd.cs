@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Text;
 using Common;
 using Common.Messenger;
-using Common.XMLDefine;
 using ClientData;
-using ClientData.UI;
 using Dance;
-using Dance.Effect;
 using UnityEngine;
 using JallaRa;
 

@@ -2,8 +2,6 @@ using System;
 using System.Text;
 
 using Common;
-using Common.XMLDefine;
-using UIWidgets;
 using ClientData;
 
 

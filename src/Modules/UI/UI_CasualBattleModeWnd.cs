@@ -1,5 +1,4 @@
 using UnityEngine;
-using GUIModule;
 using ClientData;
 using Common;
 using Common.Messenger;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Common;
-using MusicSetData;
-using GUIModule;
 using ClientData;
 using Common.Messenger;
 using System.Collections;

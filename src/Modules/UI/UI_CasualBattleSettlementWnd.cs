@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.AppInterface.DanceModule;
 using ClientData;
 using Dance;
 using UIAnimation;

@@ -1,12 +1,9 @@
 using Common;
 using ClientData;
-using ExoticModel;
-using GameClass;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Self_Utility.Impl;
 
 namespace Modules.UI
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using JallaRa;
 using ClientData;
-using GameData;
 using Common;
 using JallaRa.Network.Utility;
-using Self_Utility.Impl;
 
 namespace Modules.UI
 {

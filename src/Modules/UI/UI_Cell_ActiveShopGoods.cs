@@ -1,9 +1,7 @@
-using Config;
 using System;
 using System.Linq;
 using ClientData;
 using Common.Messenger;
-using UI;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;

@@ -1,16 +1,12 @@
 using UnityEngine;
 using Common;
-using JallaRa.Item;
 using JallaRa;
 using ClientData;
 using JallaRa.Network;
-using JallaRa.BabyInfo;
 
 using JallaRa.Network.Utility;
-using JallaRa.Network.FamilyGrass.Message;
 using Baby;
-using GameHelper;
-using Modules.Shop;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 
 //宝宝商城礼包内单行
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using Common;
 using ClientData;
 using JallaRa.Network;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 //宝宝商城礼包单个单元
 
 namespace Modules.UI

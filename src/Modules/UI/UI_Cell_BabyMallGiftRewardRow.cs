@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common;
 using ClientData;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 
 //宝宝商城礼包内一页展示
 namespace Modules.UI

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Config;
-using GameMain.UI;
 using ClientData;
 using Common.Messenger;
 using Common;

@@ -1,4 +1,4 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using JallaRa.Network.Utility;
 using ClientData;
 using System;

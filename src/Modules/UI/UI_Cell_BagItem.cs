@@ -3,7 +3,6 @@ using System.Collections;
 using Common;
 using Common.Messenger;
 using ClientData;
-using JallaRa.Network.Command;
 using JallaRa.Network.Utility;
 using System.Collections.Generic;
 

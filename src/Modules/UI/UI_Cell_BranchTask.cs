@@ -1,5 +1,3 @@
-using Config;
-using UI;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ClientData;
 using Common.Messenger;
-using Config;
-using UI;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;

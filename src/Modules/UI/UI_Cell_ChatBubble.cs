@@ -1,4 +1,4 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
 using System.Text;
 using System.Collections.Generic;

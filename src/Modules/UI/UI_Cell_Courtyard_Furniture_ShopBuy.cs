@@ -1,4 +1,3 @@
-using GameGlobal;
 using ClientData;
 using Room;
 using UnityEngine;

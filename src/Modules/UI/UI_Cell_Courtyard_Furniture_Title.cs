@@ -1,4 +1,3 @@
-using GameGlobal;
 using UnityEngine;
 using ClientData;
 using Common.Messenger;

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
 
 using ClientData;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ClientData;
 using Common;
-using EntityModel;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

@@ -1,5 +1,4 @@
 using Common;
-using Dance.Datas;
 using UnityEngine;
 
 namespace Modules.UI

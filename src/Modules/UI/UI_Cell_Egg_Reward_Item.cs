@@ -1,10 +1,6 @@
 using UnityEngine;
 using ClientData;
 using JallaRa;
-using Common.CommonLogic;
-using Common.Struct;
-using Common.Define;
-using Common.Utils;
 using Modules;
 
 namespace Modules.UI

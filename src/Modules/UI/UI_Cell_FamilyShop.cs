@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataCenter;
 using JallaRa.Network.Utility;
 using ClientData;
 using Modules;

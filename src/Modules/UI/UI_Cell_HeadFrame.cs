@@ -1,9 +1,8 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 
 using ClientData;
 using Common;
 using JallaRa.Network.Utility;
-using EntityModel;
 
 namespace Modules.UI
 {

@@ -1,8 +1,5 @@
-using Config;
 using ClientData;
-using UIAnimationCommon;
 using UnityEngine;
-using UIAnimationHelp;
 using Common;
 
 namespace Modules.UI

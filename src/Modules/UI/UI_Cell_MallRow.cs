@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Common;
 using ClientData;
-using Config;
-using UIAnimationCommon;
 using UnityEngine;
-using UIAnimationHelp;
 
 namespace Modules.UI
 {

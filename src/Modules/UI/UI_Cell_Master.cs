@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Modules.UI;
 using Common;
-using Network.Utility;
 using JallaRa;
 using ClientData;
 

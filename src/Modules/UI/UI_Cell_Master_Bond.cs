@@ -1,8 +1,6 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using ClientData;
 using Common;
-using Config;
-using Network.Utility;
 using UnityEngine;
 using static Config_t_consume;
 

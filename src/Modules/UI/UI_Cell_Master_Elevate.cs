@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ClientData;
-using Config;
 using UnityEngine;
 using Network;
-using Network.Utility;
 using JallaRa;
 using Common;
 

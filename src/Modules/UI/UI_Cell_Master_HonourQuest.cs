@@ -1,8 +1,6 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using ClientData;
-using Config;
 using UnityEngine;
-using Network.Utility;
 
 namespace Modules.UI
 {

@@ -1,8 +1,6 @@
-using Config;
 using UnityEngine;
 using JallaRa;
 using Network;
-using Network.Utility;
 using ClientData;
 using Modules.UI;
 

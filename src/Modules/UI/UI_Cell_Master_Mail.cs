@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Network;
-using Network.Utility;
 using JallaRa;
 using Modules.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Baby;
-using NewResourceSolution;
 using JallaRa.Network.Utility;
 using ClientData;
 using JallaRa;
@@ -10,8 +9,6 @@ using Common;
 using Common.Messenger;
 using Object=UnityEngine.Object;
 using Random=UnityEngine.Random;
-using Common.Plugin;
-using Common.AppInterface;
 
 namespace Modules.UI
 {

@@ -9,8 +9,6 @@ using Object=UnityEngine.Object;
 using Random=UnityEngine.Random;
 using Common;
 using Common.Messenger;
-using Common.AppInterface;
-using Common.Plugin;
 
 namespace Modules.UI
 {
@@ -240,7 +238,7 @@ namespace Modules.UI
                  playerCostumes = curConfig.MaleComposeList;
             }
             textureCtrl.gameObject.SetActive(false);
-            GUIModule.ShowUIPlayer(roleTypeId, playerCostumes, result =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(roleTypeId, playerCostumes, result =>
                 {
                     isLoad = true;
                     player = result;

@@ -1,15 +1,12 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NewResourceSolution;
-using Spirit;
 using JallaRa.Network.Utility;
 using ClientData;
 using JallaRa;
 using Common;
 using Object=UnityEngine.Object;
 using Random=UnityEngine.Random;
-using Common.AppInterface;
 
 namespace Modules.UI
 {
@@ -51,7 +48,7 @@ namespace Modules.UI
         {
             if (spiritCtrl.TargetSpirit != null)
             {
-                GUIModule.DestroyUISpirit(spiritCtrl.TargetSpirit.number);
+                Common.AppInterface.GUIModule.DestroyUISpirit(spiritCtrl.TargetSpirit.number);
                 spiritCtrl.TargetSpirit = null;
             }
         }
@@ -146,7 +143,7 @@ namespace Modules.UI
             DestoryModelAndCamera();
             bool isLoad = false;
             
-            GUIModule.CreateUISpirit(spiritId, (sp) =>
+            Common.AppInterface.GUIModule.CreateUISpirit(spiritId, (sp) =>
             {        
                 isLoad = true;
                 spirit = sp;

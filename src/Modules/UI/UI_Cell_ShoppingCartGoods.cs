@@ -1,8 +1,6 @@
 using Common;
 using ClientData;
-using UIAnimationCommon;
 using UnityEngine;
-using UIAnimationHelp;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

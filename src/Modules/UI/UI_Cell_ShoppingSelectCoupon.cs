@@ -1,6 +1,5 @@
 using Common;
 using ClientData;
-using UIAnimationCommon;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

@@ -1,4 +1,3 @@
-using Common.AppInterface.Define;
 using System;
 using System.Linq;
 using UnityEngine;

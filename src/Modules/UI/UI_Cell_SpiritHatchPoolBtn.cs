@@ -1,7 +1,6 @@
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using JallaRa.Define;
 using YooAsset;
 using Common.Messenger;
 using UnityEngine.SceneManagement;

@@ -4,7 +4,6 @@ using DG.Tweening;
 using Common;
 using JallaRa.Network.Utility;
 using JallaRa;
-using Task;
 
 namespace Modules.UI
 {

@@ -3,7 +3,6 @@ using Common;
 using JallaRa.Network.Utility;
 using JallaRa;
 using ClientData;
-using Data;
 
 namespace Modules.UI
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using JallaRa.Network.Utility;
-using JallaRa.Define;
 using System.Linq;
 using JallaRa;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using ClientData;
-using Config;
 using JallaRa.Network.Utility;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using ClientData;
-using Config;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine;

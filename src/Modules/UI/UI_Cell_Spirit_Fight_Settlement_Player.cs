@@ -1,6 +1,5 @@
 using System.Linq;
 using ClientData;
-using Config;
 using UnityEngine;
 
 namespace Modules.UI

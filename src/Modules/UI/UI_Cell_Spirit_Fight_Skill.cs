@@ -1,5 +1,4 @@
 using Common.Messenger;
-using Config;
 using UnityEngine;
 
 namespace Modules.UI

@@ -1,6 +1,5 @@
 using ClientData;
 using Common.Messenger;
-using NGUI.Manager;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

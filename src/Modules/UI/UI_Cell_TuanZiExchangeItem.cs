@@ -3,12 +3,7 @@ using System.Linq;
 using JallaRa;
 using JallaRa.Network.Utility;
 using ClientData;
-using Task;
 using Common.Messenger;
-using ClientData.Account;
-using WELTAREX.UI;
-using Config;
-using TaskManager;
 
 namespace Modules.UI
 {

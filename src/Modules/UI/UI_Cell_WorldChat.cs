@@ -1,5 +1,4 @@
 using ClientData;
-using Common.AppInterface;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -409,7 +408,7 @@ namespace Modules.UI
                             UIMessageMgr.ShowMsgWait(true, "");
                             // The wait mask closes in the callback, so a reply must always arrive.
                             // Any nonzero code is shown as a tip, using the code as the tip id.
-                            ClientHandle.SendMsgDanceGroupApply(applyMsg, (res) =>
+                            Common.AppInterface.ClientHandle.SendMsgDanceGroupApply(applyMsg, (res) =>
                             {
                                 UIMessageMgr.ShowMsgWait(false, "");
                                 if (res.m_nMsgCode != 0)

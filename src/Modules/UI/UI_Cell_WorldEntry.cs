@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using ClientData;
 using Common;
-using GameDefine;
 using Room;
 using UIAnimation.Actions;
 using Utility = JallaRa.Network.Utility;

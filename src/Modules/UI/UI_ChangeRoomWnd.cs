@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using JallaRa;
 using ClientData;
 using Common;
-using EntityModule;
-using StageLoad;
-using GCGame;
-using AppGame;
-using ExMessageID;
+using Common.Messenger;
 
 namespace Modules.UI
 {

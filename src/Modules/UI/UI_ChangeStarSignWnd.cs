@@ -4,7 +4,6 @@ using Modules.UI;
 using Common;
 using ClientData;
 using NewPlayer;
-using Common.AppInterface;
 using JallaRa;
 
 namespace Modules.UI
@@ -107,7 +106,7 @@ namespace Modules.UI
             // before the next model loads.
             if (mOtherCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
                 mOtherCharacter = null;
                 yield return null;
             }
@@ -128,7 +127,7 @@ namespace Modules.UI
             bool isLoad = false;
             // The boss outfit is shown on the local player's own model, not on a separate boss
             // model.
-            GUIModule.ShowUIPlayer(JallaRa.Network.Utility.CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
+            Common.AppInterface.GUIModule.ShowUIPlayer(JallaRa.Network.Utility.CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
                 itemList, delegate (UIPlayer result)
                 {
                     isLoad = true;
@@ -162,7 +161,7 @@ namespace Modules.UI
 
             if (mOtherCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
                 mOtherCharacter = null;
             }
 

@@ -3,11 +3,9 @@ using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
 using ClientData;
-using GameMessage;
 using JallaRa.Network;
 using Common.Messenger;
 using UnityEngine.UI;
-using Config;
 
 namespace Modules.UI
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using ClientData;
-using Config;
-using GameMessage;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine;
@@ -400,7 +397,7 @@ namespace Modules.UI
         {
             // Clicks do nothing while dancing, during dance logic, while blessing in a dance
             // regiment, or on the local player's own cell.
-            if ((UIManager.IsUIShowing(UIFlag.ui_dance) || DanceModule.DanceLogic != null || CSingleton<ClientDanceRegiment>.Singleton.CheckIsBlessingByRoleId(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)) //地图跳舞时
+            if ((UIManager.IsUIShowing(UIFlag.ui_dance) || Common.AppInterface.DanceModule.DanceLogic != null || CSingleton<ClientDanceRegiment>.Singleton.CheckIsBlessingByRoleId(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)) //地图跳舞时
                 || info.RoleID == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)
             {
                 return;

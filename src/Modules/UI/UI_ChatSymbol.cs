@@ -1,8 +1,6 @@
 using UnityEngine;
-using Message;
 using Common;
 using ClientData;
-using Config;
 using System.Collections.Generic;
 
 namespace Modules.UI

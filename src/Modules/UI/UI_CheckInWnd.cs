@@ -1,5 +1,4 @@
 using ClientData;
-using ClientData.RoleData;
 using Common;
 using Common.Messenger;
 using System;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using JallaRa.Event;
 
 namespace Modules.UI
 {

@@ -4,7 +4,7 @@ using ClientData;
 namespace Modules.UI
 {
     using Localization = global::Localization;
-    using Drarito.Sdk;
+    using static Drarito.Sdk;
     using UnityEngine;
     using JallaRa.Network.Utility;
 

@@ -1,5 +1,4 @@
 using System;
-using Macros;
 using UnityEngine;
 using Common;
 using Common.Messenger;

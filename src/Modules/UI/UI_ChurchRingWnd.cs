@@ -1,16 +1,11 @@
-using System.Collections;
+using System.Collections; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
-using UIDefine;
-using Data;
 using Common;
-using Common.LOD;
 using UnityEngine;
 using ClientData;
 using NewPlayer;
-using NewResourceSolution;
 using Common.Messenger;
 using JallaRa.Network.Utility;
-using Sound;
 
 namespace Modules.UI
 {

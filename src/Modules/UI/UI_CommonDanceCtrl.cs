@@ -1,6 +1,5 @@
 using ClientData;
 using Common;
-using Common.AppInterface.DanceModule;
 using Common.Messenger;
 using Dance;
 using System;
@@ -71,7 +70,7 @@ namespace Modules.UI
                 selfIndex = 0;
                 m_transformList.localPosition = new Vector3(0.0f, -70.0f, 0);
             }
-            else if (DanceModule.DanceLogic != null && DanceModule.DanceLogic.Type == eDanceGameType.IdolCompete)
+            else if (Common.AppInterface.DanceModule.DanceLogic != null && Common.AppInterface.DanceModule.DanceLogic.Type == eDanceGameType.IdolCompete)
             {
                 roleHeads[0].InitInfo(CSingleton<ClientRoom>.Singleton.CurrRoomInfo.meInfo);
                 selfIndex = 0;
@@ -154,7 +153,7 @@ namespace Modules.UI
                     }
                 }
 
-                if (DanceModule.DanceLogic != null && DanceModule.DanceLogic.IsIdolDance())
+                if (Common.AppInterface.DanceModule.DanceLogic != null && Common.AppInterface.DanceModule.DanceLogic.IsIdolDance())
                 {
                     m_transformList.localPosition = new Vector3(0.0f, -70.0f, 0);
                 }
@@ -166,9 +165,9 @@ namespace Modules.UI
                 }
             }
             //设置积分分值
-            if (DanceModule.DanceLogic != null)
+            if (Common.AppInterface.DanceModule.DanceLogic != null)
             {
-                bool isIdolMode = DanceModule.DanceLogic.IsIdolDance();
+                bool isIdolMode = Common.AppInterface.DanceModule.DanceLogic.IsIdolDance();
                 if (totalScoreLbl != null)
                 {
                     totalScoreLbl.cachedTransform.parent.gameObject.SetActive(isIdolMode);
@@ -178,7 +177,7 @@ namespace Modules.UI
                     // The cheer total starts at 0 until the first score arrives.
                     totalScoreLbl.text = string.Format(Localization.Get("IdolCall"), 0);
                 }
-                if (DanceModule.DanceLogic.Type == eDanceGameType.IdolCompete)
+                if (Common.AppInterface.DanceModule.DanceLogic.Type == eDanceGameType.IdolCompete)
                 {
                     m_isAdd = true;
                     Messenger<int, int>.AddListener("BubbleModeScoreChange", onScoreChange);
@@ -255,18 +254,18 @@ namespace Modules.UI
                 // goes to slot 0.
                 pos = 0;
             }
-            if (score > 0 && DanceModule.DanceLogic != null)
+            if (score > 0 && Common.AppInterface.DanceModule.DanceLogic != null)
             {
-                DanceModule.DanceLogic.isAllScoreZero = false;
+                Common.AppInterface.DanceModule.DanceLogic.isAllScoreZero = false;
             }
             if ((pos >= 0) && (pos < roleHeads.Length))
             {
                 roleHeads[pos].RefreshScoreValue(score);
-                if (DanceModule.DanceLogic != null)
+                if (Common.AppInterface.DanceModule.DanceLogic != null)
                 {
                     // Progress is the share of rounds done, e.g. round 3 of 12 gives 0.25; clamped
                     // so it never passes 1.
-                    float progress = Mathf.Clamp01((roundIndex * 1.0f) / DanceModule.DanceLogic.TotalDanceRound);
+                    float progress = Mathf.Clamp01((roundIndex * 1.0f) / Common.AppInterface.DanceModule.DanceLogic.TotalDanceRound);
                     roleHeads[pos].RefreshProgressRatio(progress);
                 }
             }
@@ -285,7 +284,7 @@ namespace Modules.UI
 
         private void RefreshCommonTotalScore()
         {
-            if (DanceModule.DanceLogic != null && DanceModule.DanceLogic.IsIdolDance())
+            if (Common.AppInterface.DanceModule.DanceLogic != null && Common.AppInterface.DanceModule.DanceLogic.IsIdolDance())
             {
                 int totalScore = 0;
                 for (int i = 0, length = roleHeads.Length; i < length; i++)
@@ -294,7 +293,7 @@ namespace Modules.UI
                     // total.
                     totalScore += roleHeads[i].CurrentScore;
                 }
-                if (DanceModule.DanceLogic.Type == eDanceGameType.IdolNotice)
+                if (Common.AppInterface.DanceModule.DanceLogic.Type == eDanceGameType.IdolNotice)
                 {
                     // In IdolNotice the combined total is also stored on ClientIdol.
                     CSingleton<ClientIdol>.Singleton.noticeScore = totalScore;
@@ -310,10 +309,10 @@ namespace Modules.UI
         {
             if (selfIndex >= 0
                 && roleHeads[selfIndex].cachedGameObject.activeSelf
-                && DanceModule.DanceLogic != null)
+                && Common.AppInterface.DanceModule.DanceLogic != null)
             {
                 roleHeads[selfIndex].RefreshProgressRatio((index * 1.0f)
-                    / DanceModule.DanceLogic.TotalDanceRound);
+                    / Common.AppInterface.DanceModule.DanceLogic.TotalDanceRound);
             }
         }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.SceneModule;
 using Common;
 
 namespace Modules.UI

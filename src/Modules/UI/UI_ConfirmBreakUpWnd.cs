@@ -3,7 +3,6 @@ using System;
 using Common;
 using ClientData;
 using Room;
-using Common.AppInterface;
 using Common.Messenger;
 using JallaRa;
 using JallaRa.Network.Utility;
@@ -71,7 +70,7 @@ namespace Modules.UI {
                 ResetValidateCode();
             } else if (CSingleton<ClientCouple>.Singleton.Single) {
                 UIMessageMgr.ShowMessageTips(Localization.Get("你正处于单身状态"));
-            } else if (RoomModule.GetRoom() != null && RoomModule.GetRoom().EModel == eRoomModel.MarryRoom) {
+            } else if (Common.AppInterface.RoomModule.GetRoom() != null && Common.AppInterface.RoomModule.GetRoom().EModel == eRoomModel.MarryRoom) {
                 var allroles = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.AllPlayer;
                 bool isHost = false;
                 for (int i = 0; i < allroles.Count; i++) {
@@ -103,7 +102,7 @@ namespace Modules.UI {
         /// </summary>
         void BreakUp () {
             UIMessageMgr.ShowMsgWait(true);
-            ClientHandle.SendMsg_Couple_CoupleSeparateRequest(CSingleton<ClientCouple>.Singleton.CoupleId,
+            Common.AppInterface.ClientHandle.SendMsg_Couple_CoupleSeparateRequest(CSingleton<ClientCouple>.Singleton.CoupleId,
                 s => {
                     UIMessageMgr.ShowMsgWait(false);
                     CloseWindow();

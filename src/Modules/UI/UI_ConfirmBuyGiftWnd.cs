@@ -1,5 +1,4 @@
 using ClientData;
-using Common.AppInterface;
 using UnityEngine;
 using JallaRa;
 

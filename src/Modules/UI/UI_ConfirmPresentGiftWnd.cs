@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ClientData;
-using Common.AppInterface;
 using Common.Messenger;
 using UnityEngine;
 using JallaRa;

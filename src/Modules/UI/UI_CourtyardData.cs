@@ -2,7 +2,6 @@ using System;
 using ClientData;
 using Common;
 using UnityEngine;
-using Common.AppInterface;
 using Common.Messenger;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -1,5 +1,4 @@
 using ClientData;
-using ClientData.Common.Util;
 using UnityEngine;
 using Room;
 using Common.Messenger;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using ClientData;
-using ClientData.Common.Util;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
 using Common.Messenger;
-using GameGlobal;
 using Room;
 
 namespace Modules.UI

@@ -1,4 +1,3 @@
-using Common.AppInterface;
 
 using ClientData;
 
@@ -128,7 +127,7 @@ namespace Modules.UI
             }
             else
             {
-                Room.CourtyardInternalRoom courtyardInternalRoom = (Room.CourtyardInternalRoom)RoomModule.GetRoom();
+                Room.CourtyardInternalRoom courtyardInternalRoom = (Room.CourtyardInternalRoom)Common.AppInterface.RoomModule.GetRoom();
                 ClientCourtyard.Singleton.GetChangeHomeBuildingName(courtyardInternalRoom.GetRoomId(), value);
             }
             // The window closes right after sending, without waiting for the server reply.

@@ -1,5 +1,4 @@
 using System;
-using Common.AppInterface;
 using ClientData;
 using Common;
 using Common.Messenger;

@@ -1,4 +1,3 @@
-using Common.AppInterface;
 
 using Common.Messenger;
 
@@ -678,7 +677,7 @@ namespace Modules.UI
 
             bool isLoad = false;
 
-            GUIModule.ShowUIModel("NPC_guanjia", Quaternion.Euler(0.0f, -30.0f, 0.0f),
+            Common.AppInterface.GUIModule.ShowUIModel("NPC_guanjia", Quaternion.Euler(0.0f, -30.0f, 0.0f),
 
                 delegate (UIModel result)
 

@@ -4,10 +4,8 @@ namespace Modules.UI
 	using System.Collections.Generic;
 
 	using Common;
-	using Common.AppInterface;
     using Common.Messenger;
 
-	using Config;
 
 	using Node;
 
@@ -18,7 +16,6 @@ namespace Modules.UI
 	using JallaRa;
 	using JallaRa.Network.Utility;
 	using ClientData;
-	using JallaRa.Util;
 
 	public class UI_Courtyard_DecorationWnd : UIWndBase
 	{
@@ -204,7 +201,7 @@ namespace Modules.UI
 		public override void OnShowWnd(UIWndData wndData)
 		{
 			base.OnShowWnd(wndData);
-			m_Room = (CourtyardInternalRoom)RoomModule.GetRoom();
+			m_Room = (CourtyardInternalRoom)Common.AppInterface.RoomModule.GetRoom();
 			m_SelfPreview = (bool)wndData.ExData;
 			m_IsSingle = true;
 			HideRightBtn();

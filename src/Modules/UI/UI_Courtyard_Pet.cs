@@ -1,15 +1,12 @@
 using Room;
 using System.Collections.Generic;
 using JallaRa;
-using CConfigTable;
 using UnityEngine;
 using Common;
 using Common.Messenger;
 using System.Linq;
 using ClientData;
-using Config;
 using JallaRa.Network.Utility;
-using ServerMessage;
 
 namespace Modules.UI
 {
@@ -96,7 +93,7 @@ namespace Modules.UI
             base.InitWndOnAwake();
             if (imageAssetItem==null)
             {
-                imageAssetItem = new MainImageAssetItem("Courtyard/", "warehouse_bg", dynamicReadFileMode: false, loadTextureImmediately: false);
+                imageAssetItem = new MainImageAssetItem("Courtyard/", "warehouse_bg");
             }
             // Texture loads asynchronously; the background stays empty until the callback runs.
             imageAssetItem?.Load((() =>
@@ -278,7 +275,7 @@ namespace Modules.UI
                        
                         Button1.SetActive(false);
                         string iconPath = Config_t_home_pet.Singleton.GetConfig(homePetInfo.m_nTypeID).f_PetResources;
-                        _assetItem = new MainImageAssetItem("ItemIcon/", iconPath, dynamicReadFileMode: true, loadTextureImmediately: false);  
+                        _assetItem = new MainImageAssetItem("ItemIcon/", iconPath);  
                         // The callback reads _assetItem when it runs; if the slot changes first it
                         // reads the newer item.
                         _assetItem.Load((() =>
@@ -308,7 +305,7 @@ namespace Modules.UI
                        
                         Button2.SetActive(false);
                         string iconPath = Config_t_home_pet.Singleton.GetConfig(homePetInfo.m_nTypeID).f_PetResources;
-                        _assetItem1 = new MainImageAssetItem("ItemIcon/", iconPath, dynamicReadFileMode: true, loadTextureImmediately: false);  
+                        _assetItem1 = new MainImageAssetItem("ItemIcon/", iconPath);  
                         _assetItem1.Load((() =>
                         {
                             Icon2.mainTexture = _assetItem1.TexObject as Texture;

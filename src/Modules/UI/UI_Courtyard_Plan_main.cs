@@ -1,6 +1,5 @@
 using Common;
 using Common.Messenger;
-using HomeCourtyard;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

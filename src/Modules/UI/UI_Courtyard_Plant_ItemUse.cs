@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using ClientData;
-using GameSys;
 
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Modules.BI;
 using Room;
 using UnityEngine;
 using JallaRa;

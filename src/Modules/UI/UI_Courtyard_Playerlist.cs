@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ClientData;
 using Common;
 using Common.Messenger;
-using HomeCourtyard;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HomeCourtyard;
 using Common;
 using ClientData;
 using JallaRa;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Config;
 using UnityEngine;
 using JallaRa;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Config;
 using UnityEngine;
 using JallaRa;
 

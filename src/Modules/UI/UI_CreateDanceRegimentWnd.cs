@@ -1,5 +1,4 @@
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using ClientData;
 using UDB;
@@ -156,7 +155,7 @@ namespace Modules.UI
             enterParam.m_StageName = ClientDanceRegiment.DanceGroupStageName;
             // Fixed stage id for the group room, paired with the group stage name.
             enterParam.m_StageID = 60001u;
-            RoomModule.EnterRoom(Room.eRoomModel.DanceGroup, enterParam);
+            Common.AppInterface.RoomModule.EnterRoom(Room.eRoomModel.DanceGroup, enterParam);
         }
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using Common.Utils;
 using Modules.UI;
@@ -117,7 +116,7 @@ namespace Modules.UI
                 tipper = null;
                 this.tex_Tipper.mainTexture = null;
             }
-            SelectRoleModule.Dispose();
+            Common.AppInterface.SelectRoleModule.Dispose();
         }
 
         void SetInfoState(bool activeInfo)

@@ -5,10 +5,7 @@ using Common;
 using ClientData;
 using JallaRa;
 using JallaRa.Network;
-using JallaRa.Network.NetMessage;
 using JallaRa.Network.Utility;
-using JallaRa.Network.Service;
-using JallaRa.Network.TcpClient;
 using Common.Messenger;
 
 namespace Modules.UI

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Common;
 using ClientData;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 
 namespace Modules.UI
 {

@@ -7,7 +7,6 @@ using Modules.UI;
 using Common;
 using NewPlayer;
 using Common.Messenger;
-using GameFramework;
 
 namespace Modules.UI
 {    

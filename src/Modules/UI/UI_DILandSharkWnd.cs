@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ClientData;
+using ClientData; using Room;
 using Common;
 using Common.Messenger;
 using UIAnimation;

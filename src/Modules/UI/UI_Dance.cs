@@ -3,10 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 
 using Common;
-using Common.Samples;
 using Common.Messenger;
-using Common.AppInterface;
-using Config;
 using JallaRa;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
@@ -609,7 +606,7 @@ namespace Modules.UI
         private void ShowResultEffect()
         {
             // Spectators see no end-of-song effect or sound.
-            if (DanceModule.DanceLogic.IsAudience)
+            if (Common.AppInterface.DanceModule.DanceLogic.IsAudience)
             {
                 return;
             }
@@ -619,7 +616,7 @@ namespace Modules.UI
             }
             else
             {
-                switch ( DanceModule.DanceLogic.mineDanceResult )
+                switch ( Common.AppInterface.DanceModule.DanceLogic.mineDanceResult )
                 {
                     case eDanceResult.AP:
                         this.allPerfectEffect.SetActive( true );
@@ -656,7 +653,7 @@ namespace Modules.UI
         }
         private void ShowTimeHideStage()
         {
-            DanceModule.ShowStage(false);
+            Common.AppInterface.DanceModule.ShowStage(false);
         }
         private void OnEndShowTime()
         {
@@ -664,7 +661,7 @@ namespace Modules.UI
             // never hidden by OnBeginShowTime.
             isInShowTime = false;
             if (m_ToggleScene.value)
-                DanceModule.ShowStage(true);
+                Common.AppInterface.DanceModule.ShowStage(true);
         }
 
         private void OnChangeSelfScore( int selfScore, int totalNoteScore )
@@ -746,13 +743,13 @@ namespace Modules.UI
                 {
                     return;
                 }
-                DanceModule.ShowStage( m_ToggleScene.value );
+                Common.AppInterface.DanceModule.ShowStage( m_ToggleScene.value );
                 CSingleton<ClientSetting>.Singleton.IsOpenScene = m_ToggleScene.value;
             }
 
             public void OnClickCamToggle()
             {
-                DanceModule.EnableCameraMove( m_ToggleCam.value );
+                Common.AppInterface.DanceModule.EnableCameraMove( m_ToggleCam.value );
                 CSingleton<ClientSetting>.Singleton.IsOpenCameraMove = m_ToggleCam.value;
             }
 

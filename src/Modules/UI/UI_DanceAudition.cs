@@ -4,7 +4,7 @@ using Common.Messenger;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 using eNoteJudgeLevel = Dance.MusicTool.eNoteJudgeLevel;
 
 namespace Modules.UI
@@ -199,7 +199,7 @@ namespace Modules.UI
             // heart positions for the fly animation.
             this.isCoupleLove = ClientData.ClientRoom.Singleton.CurrRoomInfo.teamType == JallaRa.ERoomTeamType.ERoomTeamType_Couple ? true : false;
             InputManager.Singleton.Init(DanceMode.Audition);
-            if (InputManager.CurrentPlatform == InputPlatform.PC)
+            if (InputManager.CurrentPlatform == CurrentPlatform.PC)
             {
                 // On PC, key input is routed to this window through the Audition click handler.
                 InputManager.PCAuditionClickProcess.UI_DanceAudition = this;

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Common.Messenger;
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 using ClientData;
 using Common;
 using UnityEngine;

@@ -6,7 +6,6 @@ using JallaRa.Network.Utility;
 using ClientData;
 using Common;
 using Common.Messenger;
-using CEvent;
 using Dance.MusicTool;
 using Dance;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Item;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Config;
 using ClientData;
 
 namespace Modules.UI

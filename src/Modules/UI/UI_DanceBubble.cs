@@ -1,5 +1,4 @@
 using System;
-using Common.AppInterface;
 using Common.Messenger;
 using UnityEngine;
 using Common;
@@ -50,7 +49,7 @@ namespace Modules.UI
 		public override void OnShowWnd(UIWndData wndData)
 		{
 			base.OnShowWnd(wndData);
-			if (DanceModule.DanceLogic.Type == Dance.eDanceGameType.SpiritOrdeal)
+			if (Common.AppInterface.DanceModule.DanceLogic.Type == Dance.eDanceGameType.SpiritOrdeal)
 			{
 				targetUI.Show();
 			}
@@ -77,7 +76,7 @@ namespace Modules.UI
 
 		private void OnShowUltimateChallengeEffect()
 		{
-			if (DanceModule.DanceLogic.IsCoupleDance)
+			if (Common.AppInterface.DanceModule.DanceLogic.IsCoupleDance)
 			{
 				return;
 			}

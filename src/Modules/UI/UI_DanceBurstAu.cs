@@ -152,7 +152,7 @@ namespace Modules.UI
             InputManager.Singleton.Init(DanceMode.BurstAu);
 
             // The PC click handler is attached only in the macOS editor.
-            if (InputManager.CurrentPlatform == RuntimePlatform.OSXEditor)
+            if (InputManager.CurrentPlatform == CurrentPlatform.PC)
             {
                 InputManager.PCBurstAuClickProcess.UI_DanceBurstAu = this;
             }

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameUtility;
 using ClientData;
 using Common.Messenger;
 using JallaRa;
-using Common.Network;
 namespace Modules.UI
 {
     /// <summary>

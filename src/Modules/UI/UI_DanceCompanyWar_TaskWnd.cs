@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameUtility;
 using ClientData;
 using JallaRa;
 using Common.Messenger;
-using Common.Network;
 using Modules;
 
 namespace Modules.UI

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Objects;
 using ClientData;
 using JallaRa;
 using Random = UnityEngine.Random;

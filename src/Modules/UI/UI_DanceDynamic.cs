@@ -1,11 +1,10 @@
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using ClientData;
 using JallaRa;
-using Gameplay;
 using Common;
 using Common.Messenger;
 

@@ -1,5 +1,4 @@
 using Common;
-using Common.AppInterface.DanceModule;
 using Common.Messenger;
 using Dance.MusicTool;
 using UnityEngine;

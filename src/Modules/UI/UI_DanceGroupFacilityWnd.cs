@@ -2,7 +2,6 @@ using Common;
 using Common.Messenger;
 using System.Collections;
 using System.Collections.Generic;
-using UDB;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

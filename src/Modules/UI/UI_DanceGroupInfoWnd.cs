@@ -2,7 +2,6 @@ using Common;
 using ClientData;
 using UnityEngine;
 using JallaRa;
-using UDB;
 
 namespace Modules.UI
 {

@@ -1,13 +1,10 @@
 using ClientData;
 using Common;
-using Common.AppInterface;
-using Common.AppInterface.GUIModule;
 using Common.Messenger;
 using Common.Sound;
 using Common.State;
 using ExcelConfig;
 using Framework;
-using GameDefine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -309,7 +306,7 @@ namespace Modules.UI{
                     m_ListCellNpc.Add(cellItem);
                 }
             }
-            uint sceneId = RoomModule.GetRoom().RoomParam.m_StageID;//舞团房间所在场景ID
+            uint sceneId = Common.AppInterface.RoomModule.GetRoom().RoomParam.m_StageID;//舞团房间所在场景ID
             // npcConfigList is never cleared, so showing the window again appends the scene's NPCs
             // a second time.
             for (int i = 0; i < Config_t_world_npc.Singleton.Array.Length; i++)
@@ -737,7 +734,7 @@ namespace Modules.UI{
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
-            RoomModule.QuitRoom();
+            Common.AppInterface.RoomModule.QuitRoom();
             CSingleton<GameLogic>.Singleton.LoadWorldUI();
         }
 

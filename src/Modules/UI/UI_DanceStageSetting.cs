@@ -1,13 +1,9 @@
-using Client;
 using ClientData;
 using Common.Messenger;
-using CoreRpc;
 using DG.Tweening;
-using EntitySystem;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UGUI.InfiniteScrollView;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

@@ -179,7 +179,7 @@ namespace Modules.UI
             InputManager.Singleton.Init(DanceMode.TaiGu);
             // On PC the keyboard handler needs a reference back to this window to route drum
             // input.
-            if (InputManager.CurrentPlatform == ePlatform.PC && InputManager.PCTaiGuClickProcess != null)
+            if (InputManager.CurrentPlatform == CurrentPlatform.PC && InputManager.PCTaiGuClickProcess != null)
             {
                 InputManager.PCTaiGuClickProcess._uiDanceTaiko = this;
             }

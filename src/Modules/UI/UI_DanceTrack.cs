@@ -2,7 +2,6 @@
 using System;
 using UnityEngine;
 using Common;
-using Common.Data;
 using Common.Messenger;
 using Dance.MusicTool;
 

@@ -1,7 +1,6 @@
 //------------------------------ 音乐跳舞机 节奏游戏区 ------------------------------
 using UnityEngine;
 using Common;
-using Common.Data;
 using Common.Messenger;
 using Dance.MusicTool;
 

@@ -1,6 +1,5 @@
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using NewPlayer;
 using System.Collections;
@@ -176,7 +175,7 @@ namespace Modules.UI
             bool isLoad = false;
 
             byte modelId = CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
-            GUIModule.ShowUIPlayer(modelId, m_ListPlayerEquip, (result) =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(modelId, m_ListPlayerEquip, (result) =>
             {
                 isLoad = true;
                 m_SelfCharacter = result;
@@ -244,7 +243,7 @@ namespace Modules.UI
             // it doesn't keep referencing a destroyed player.
             if (m_SelfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(m_SelfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(m_SelfCharacter.number);
                 m_CharacterCtr.TargetPlayer = null;
                 m_SelfCharacter = null;
             }

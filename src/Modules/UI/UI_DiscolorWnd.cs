@@ -1,5 +1,4 @@
-using Common.AppInterface;
-using ClientData;
+using ClientData; using GameHelper = JallaRa.GameHelper;
 using GameUnity;
 using HotClientData;
 using NewPlayer;

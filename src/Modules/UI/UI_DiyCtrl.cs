@@ -1,6 +1,5 @@
-using ClientData;
+using ClientData; using GameHelper = JallaRa.GameHelper;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using NewPlayer;
 using System;
@@ -509,7 +508,7 @@ namespace Modules.UI
             bool isLoad = false;
             List<ClientData.ClientItemData> clothList = null;
             CSingleton<ClientData.ClientItem>.Singleton.IdolCombinationSplitClothList(CSingleton<ClientData.ClientClothGroups>.Singleton.GetCurrentEquipedCloth(), ref clothList);
-            GUIModule.ShowUIPlayer(CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.ModelID, clothList, (result) =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.ModelID, clothList, (result) =>
             {
                 isLoad = true;
                 selfCharacter = result;
@@ -563,7 +562,7 @@ namespace Modules.UI
             m_FittingClothes.CleanData();
             if (selfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
                 selfCharacter.DestroyRoleCamera();
                 GameHelper.HideSelfCharacter(m_CharacterCtrl);
             }

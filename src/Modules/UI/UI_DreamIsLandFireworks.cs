@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using JallaRa;
 using JallaRa.Network.Utility;
 using ClientData;
-using GameDefine.UI;
 using System;
 using Common;
 

@@ -2,7 +2,6 @@ namespace Modules.UI
 {
     using ClientData;
     using Common;
-    using Common.AppInterface;
     using Common.Messenger;
     using System;
     using UIAnimation;
@@ -179,7 +178,7 @@ namespace Modules.UI
             // The wait overlay is cleared inside the reply callback, before OnPresent runs, so it
             // is hidden on both success and error.
             UIMessageMgr.ShowMsgWait(true, "");
-            ClientHandle.SendMsgSendPresent(data, (r) =>
+            Common.AppInterface.ClientHandle.SendMsgSendPresent(data, (r) =>
             {
                 UIMessageMgr.ShowMsgWait(false, "");
                 if (this.m_content.OnPresent != null)

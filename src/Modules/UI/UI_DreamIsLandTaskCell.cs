@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.Intermediary;
 using Common.Messenger;
 using UnityEngine;
 using JallaRa;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Config;
 using ClientData;
 using JallaRa.Network.Utility;
 using JallaRa;

@@ -4,7 +4,6 @@ using UnityEngine;
 using Common;
 using TableConfig;
 using System;
-using Common.AppInterface;
 using Common.Messenger;
 using Dance.Card;
 using RoomUtility;
@@ -19,7 +18,7 @@ using UI.FashionPreview;
 using System.Linq;
 using Dance;
 using UI_Friend;
-using ClientData;
+using ClientData; using Room;
 
 namespace Modules.UI
 {

@@ -1,8 +1,6 @@
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
-using ENUM;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Events;
 using Room;
 using ClientData;
 using System;

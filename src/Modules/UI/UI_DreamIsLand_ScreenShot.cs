@@ -1,5 +1,4 @@
 using Common;
-using Common.Events;
 using ClientData;
 using UnityEngine;
 using System;

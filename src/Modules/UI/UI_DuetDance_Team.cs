@@ -2,7 +2,6 @@ using UnityEngine;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Common.JsonData;
 using Dance;
 using Modules.UI;
 

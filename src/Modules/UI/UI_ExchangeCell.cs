@@ -1,4 +1,4 @@
-using Common;
+using Common; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
 
 namespace Modules.UI

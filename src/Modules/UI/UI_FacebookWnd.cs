@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
 using UnityEngine;
-using ClientService.SDKManager;
 using ClientData;
 using UnityEngine.UI;
 using JallaRa;
@@ -52,7 +50,7 @@ namespace Modules.UI
             EventDelegate.Add(m_BtnCloseShare.onClick, MainCloseClick);
             EventDelegate.Add(m_BtnShare.onClick, ShareClick);
             EventDelegate.Add(m_BtnLike.onClick, LikeClick);
-            ClientHandle.GetFacebookShareRewardRes(OnGetFacebookShareRewardRes);
+            Common.AppInterface.ClientHandle.GetFacebookShareRewardRes(OnGetFacebookShareRewardRes);
         }
 
         public override void OnShowWnd(UIWndData wndData)
@@ -110,7 +108,7 @@ namespace Modules.UI
         /// </summary>
         void sharedSuceess()
         {
-            ClientHandle.SendMsg_Activity_GetFacebookShareReward();
+            Common.AppInterface.ClientHandle.SendMsg_Activity_GetFacebookShareReward();
             CSingleton<ClientFacebook>.Singleton.SetIsSharedToday(true);
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using ClientData;
 using UnityEngine;
@@ -74,7 +73,7 @@ namespace Modules.UI
 
 		public static void CreateWnd(bool isLovers)
 		{
-			UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_family_invite, UIFlag.none, showMask: false, isLovers);
+			UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_family_invite, UIFlag.none, false, isLovers);
 		}
 
 		protected override void SetWndFlag()
@@ -130,7 +129,7 @@ namespace Modules.UI
 			{
 				lblTitle.text = Localization.Get("向TA表白");
 				UIMessageMgr.ShowMsgWait(show: true);
-				ClientHandle.SendMsg_Couple_RequestSingleList(delegate(GameMSG_S2C_RequestSingleListResult r)
+				Common.AppInterface.ClientHandle.SendMsg_Couple_RequestSingleList(delegate(GameMSG_S2C_RequestSingleListResult r)
 				{
 					UIMessageMgr.ShowMsgWait(show: false);
 					if (!string.IsNullOrEmpty(r.m_strError))
@@ -162,7 +161,7 @@ namespace Modules.UI
 			cellContent.cachedTransform.localPosition = new Vector3(0f, 102f, 0f);
 			lblTitle.text = Localization.Get("家属邀请");
 			UIMessageMgr.ShowMsgWait(show: true);
-			ClientHandle.SendMsgGetFamilyMemberSuggestionList(delegate(GameMsg_S2C_GetFamilyMemberSuggestionListRes r)
+			Common.AppInterface.ClientHandle.SendMsgGetFamilyMemberSuggestionList(delegate(GameMsg_S2C_GetFamilyMemberSuggestionListRes r)
 			{
 				UIMessageMgr.ShowMsgWait(show: false);
 				if (r.m_nMsgCode != 0)
@@ -225,7 +224,7 @@ namespace Modules.UI
 			if (isLovers)
 			{
 				Close();
-				UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_express_love, UIFlag.ui_family_invite, showMask: false, roleID);
+				UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_express_love, UIFlag.ui_family_invite, false, roleID);
 				return;
 			}
 			UIMessageMgr.ShowMessageBoxOKCancel(string.Format(Localization.Get("向{0}发送家属邀请吗？"), name), delegate

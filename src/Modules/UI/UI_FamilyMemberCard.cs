@@ -71,7 +71,7 @@ namespace Modules.UI
 				playerInfo = playerInfo,
 				member = member
 			};
-			UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_family_member_card, preID, showMask: false, data);
+			UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_family_member_card, preID, false, data);
 		}
 
 		protected override void SetWndFlag()
@@ -202,7 +202,7 @@ namespace Modules.UI
 			{
 				UIManager.GetUIWnd(UIFlag.ui_idol_member).CachedGameObject.SetActive(value: true);
 			}
-			UIManager.ShowUISync(UIFlag.ui_world, UIFlag.ui_chat, UIFlag.ui_world, showMask: false, value);
+			UIManager.ShowUISync(UIFlag.ui_world, UIFlag.ui_chat, UIFlag.ui_world, false, value);
 		}
 
 		private void OnClickAddFriend(GameObject go)

@@ -24,7 +24,7 @@ namespace Modules.UI
 
 		public static void CreateWnd(ClientFamilyMember member)
 		{
-			UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_family_remarks, UIFlag.none, showMask: false, member);
+			UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_family_remarks, UIFlag.none, false, member);
 		}
 
 		protected override void SetWndFlag()

@@ -6,7 +6,6 @@ using UnityEngine;
 using JallaRa.Network.Utility;
 using JallaRa;
 using ClientData;
-using Self_Utility.Impl;
 using AppearanceValueMatch;
 
 namespace Modules.UI

@@ -2,7 +2,6 @@ using System.Collections;
 using AppearanceValueMatch;
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using NewPlayer;
 using UnityEngine;
@@ -79,7 +78,7 @@ namespace Modules.UI
                 base.OnShowWnd(wndData);
                 // The world map is hidden while the lobby is open; OnClickBtnGoBack turns it back
                 // on.
-                GUIModule.WorldMapCtrl.SetActive(false);
+                Common.AppInterface.GUIModule.WorldMapCtrl.SetActive(false);
                 
                 // 设置UIWorld聊天
                 UIWndBase uiWorld = UIManager.GetUIWnd(UIFlag.ui_world);
@@ -263,9 +262,9 @@ namespace Modules.UI
                 UIManager.HideUIWnd(UIID);
                 UIManager.HideUIWnd(UIFlag.ui_fashion_battle_main);
                 
-                GUIModule.FashionBattleCtrl.Dispose();
-                GUIModule.FashionBattleCtrl.DestoryLight();
-                GUIModule.WorldMapCtrl.SetActive(true);
+                Common.AppInterface.GUIModule.FashionBattleCtrl.Dispose();
+                Common.AppInterface.GUIModule.FashionBattleCtrl.DestoryLight();
+                Common.AppInterface.GUIModule.WorldMapCtrl.SetActive(true);
                 
                 // 显示World界面
                 UIWndBase uiWorld = UIManager.GetUIWnd(UIFlag.ui_world);
@@ -284,7 +283,7 @@ namespace Modules.UI
                     CSingleton<GameLogic>.Singleton.LoadWorldUI(true);
                 }
                 
-                BGMModule.GetBGM().SetDataState(true);
+                Common.AppInterface.BGMModule.GetBGM().SetDataState(true);
             }
             
             void OnClickBtnRank(GameObject go)
@@ -389,7 +388,7 @@ namespace Modules.UI
             IEnumerator loadModel()
             {
                 bool isLoad = false;
-                GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
+                Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
                     CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(), (result) =>
                     {
                         isLoad = true;
@@ -412,7 +411,7 @@ namespace Modules.UI
                 m_CharacterCtr.TargetPlayer = null;
                 if (mSelfCharacter != null)
                 {
-                    GUIModule.PlayerManager.DestroyUICharacter(mSelfCharacter.number);
+                    Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mSelfCharacter.number);
                 }
 
             }

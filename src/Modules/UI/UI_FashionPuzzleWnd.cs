@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ClientData;
 using Common;
-using Config.Tables.Tbl;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -6,7 +6,7 @@ using JallaRa.Network.Utility;
 using Common;
 using ClientData;
 using Common.Messenger;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 
 namespace Modules.UI
 {

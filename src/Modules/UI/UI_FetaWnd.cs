@@ -293,12 +293,12 @@ namespace Modules.UI
         public void OpenFetaStartWnd()
         {
             // Replaces this window with the start screen, passing m_UIID along as the caller.
-            UIManager.ShowUISync(UIFlag.ui_guardian_angle, UIFlag.ui_start_feta, UIFlag.none, destroy_current: true, null, m_UIID);
+            UIManager.ShowUISync(UIFlag.ui_guardian_angle, UIFlag.ui_start_feta, UIFlag.none, true, null, m_UIID);
         }
 
         private void OnClickRankBtn(GameObject go)
         {
-            UIManager.ShowUISync(UIFlag.ui_guardian_angle, UIFlag.ui_feta_rank, UIFlag.none, destroy_current: true, null, m_UIID);
+            UIManager.ShowUISync(UIFlag.ui_guardian_angle, UIFlag.ui_feta_rank, UIFlag.none, true, null, m_UIID);
         }
 
         private void OnClickRewardBtn(GameObject go)

@@ -3,7 +3,6 @@ using UnityEngine;
 using ClientData;
 using Common;
 using Room;
-using Config;
 
 namespace Modules.UI
 {

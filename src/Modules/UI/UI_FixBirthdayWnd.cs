@@ -1,7 +1,5 @@
-using ActivityLimitTime.Protocol;
 using ClientData;
 using DG.Tweening;
-using Modules.LimitTask;
 using UnityEngine;
 using UnityEngine.UI;
 using JallaRa;

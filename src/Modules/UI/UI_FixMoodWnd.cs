@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using ActivityLimitTime.Protocol;
 using ClientData;
 using DG.Tweening;
-using Modules.LimitTask;
 using UnityEngine;
 using UnityEngine.UI;
 using JallaRa;

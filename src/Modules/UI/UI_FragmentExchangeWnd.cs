@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ClientData;
 using Common;
-using Config.Tables.Tbl;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -3,7 +3,6 @@ using Common;
 using Common.Messenger;
 using UnityEngine;
 using JallaRa;
-using JallaRa.Encoding;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

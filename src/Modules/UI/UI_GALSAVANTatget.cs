@@ -5,7 +5,6 @@ using Modules.UI;
 using Dance;
 using Common;
 using Dance.MusicTool;
-using DM;
 using ClientData;
 using Common.Messenger;
 

@@ -1,10 +1,9 @@
-using UnityEngine;
+using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using System.Collections;
 using System.Collections.Generic;
 using ClientData;
 using JallaRa.Network.Utility;
 using Common;
-using Modules.SceneModule;
 using UIAnimation.Actions;
 
 namespace Modules.UI

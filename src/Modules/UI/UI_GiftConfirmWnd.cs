@@ -1,6 +1,5 @@
 using System;
 using ClientData;
-using Common.AppInterface;
 using UnityEngine;
 using UnityEngine.Networking;
 using JallaRa;
@@ -179,7 +178,7 @@ namespace Modules.UI
             };
 
             UIMessageMgr.ShowMsgWait();
-            ClientHandle.SendMsgSendPresent(msg, r =>
+            Common.AppInterface.ClientHandle.SendMsgSendPresent(msg, r =>
             {
                 UIMessageMgr.ShowMsgWait(false);
 

@@ -5,7 +5,7 @@ using JallaRa.Network.Utility;
 using Common.Messenger;
 using ClientData;
 using Common;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 
 namespace Modules.UI
 {

@@ -65,7 +65,7 @@ namespace Modules.UI
             }
             if (uIFlag != 0)
             {
-                UIManager.ShowUISync(UIFlag.ui_guardian_angle, uIFlag, UIFlag.none, destroy_current: true);
+                UIManager.ShowUISync(UIFlag.ui_guardian_angle, uIFlag, UIFlag.none, true);
             }
         }
 

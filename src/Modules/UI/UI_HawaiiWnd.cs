@@ -6,7 +6,6 @@ using JallaRa.Network.Utility;
 using Common.Messenger;
 using ClientData;
 using Room;
-using Common.AppInterface;
 using JallaRa;
 
 namespace Modules.UI
@@ -247,7 +246,7 @@ namespace Modules.UI
                 }
             }
 
-            uint sceneId = RoomModule.GetRoom().RoomParam.m_StageID;
+            uint sceneId = Common.AppInterface.RoomModule.GetRoom().RoomParam.m_StageID;
             for (int i = 0; i < Config_t_world_guide.Singleton.Array.Length; i++)
             {
                 if(Config_t_world_guide.Singleton.Array[i].f_SceneID == sceneId)
@@ -435,7 +434,7 @@ namespace Modules.UI
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
-            RoomModule.QuitRoom();
+            Common.AppInterface.RoomModule.QuitRoom();
             CSingleton<GameLogic>.Singleton.LoadWorldUI(true);
         }
         void QuitRoomFailed(EQuitRoomRes res)
@@ -448,8 +447,8 @@ namespace Modules.UI
         void ReveciveDoAcion(Item_t_animation_card config, uint inviteRoleId)
         {
             // 游泳中或者飞行中不能进行交互动作
-            if (RoomModule.RoomPlayer.IsSwimming || RoomModule.RoomPlayer.player.IsInFlight) return;
-            RoomPlayer player = RoomModule.GetRoom().GetRoomPlayer(inviteRoleId);
+            if (Common.AppInterface.RoomModule.RoomPlayer.IsSwimming || Common.AppInterface.RoomModule.RoomPlayer.player.IsInFlight) return;
+            RoomPlayer player = Common.AppInterface.RoomModule.GetRoom().GetRoomPlayer(inviteRoleId);
             if (player == null) return;
             if (player.IsSwimming || player.player.IsInFlight) return;
 
@@ -583,12 +582,12 @@ namespace Modules.UI
                 UIMessageMgr.ShowMessageBoxOKCancel(content, () =>
                 {
                     // 游泳中或者飞行中不能进行交互动作
-                    if (RoomModule.RoomPlayer.IsSwimming || RoomModule.RoomPlayer.player.IsInFlight)
+                    if (Common.AppInterface.RoomModule.RoomPlayer.IsSwimming || Common.AppInterface.RoomModule.RoomPlayer.player.IsInFlight)
                     {
                         UIMessageMgr.ShowMessageTips(Localization.Get("游泳中无法使用交互动作!"));
                         return;
                     }
-                    RoomPlayer roomPlayer = RoomModule.GetRoom().GetRoomPlayer(data.inviteRoleId);
+                    RoomPlayer roomPlayer = Common.AppInterface.RoomModule.GetRoom().GetRoomPlayer(data.inviteRoleId);
                     if (roomPlayer == null) return;
                     if (roomPlayer.IsSwimming || roomPlayer.player.IsInFlight)
                     {
@@ -701,7 +700,7 @@ namespace Modules.UI
         /// </summary>
         void OnClickBtnDancing(GameObject go)
         {
-            RoomPlayer role = RoomModule.RoomPlayer;
+            RoomPlayer role = Common.AppInterface.RoomModule.RoomPlayer;
             if (role.roomPlayer.moveType == RoomRoleMoveType.DriveCar || CSingleton<ClientSpirit>.Singleton.SpriteIsUseSkillByType(eSpiritSkillType.SpiritMount))
             {
                 UIMessageMgr.ShowMessageTips(Localization.Get("请先解除坐骑状态再执行此操作。"));

@@ -1,7 +1,6 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using GameDefine;
 using Room;
 using System;
 using System.Collections;

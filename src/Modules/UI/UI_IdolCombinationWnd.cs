@@ -7,7 +7,6 @@ using JallaRa;
 using ClientData;
 using JallaRa.Network.Utility;
 using System.Collections.Generic;
-using Common.AppInterface;
 
 namespace Modules.UI
 {
@@ -125,7 +124,7 @@ namespace Modules.UI
         {
             base.OnHideWnd();
             SetPreWndStatus(true);
-            GUIModule.DestroyIdolStageCtrl();
+            Common.AppInterface.GUIModule.DestroyIdolStageCtrl();
         }
         #region  协议回包监听
         /// <summary>
@@ -363,7 +362,7 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowLoadingWnd(50, true);
             yield return new WaitForSeconds(1);
-            while (!GUIModule.GetIdolStageCtrl().IsLoadAllModelFinished)
+            while (!Common.AppInterface.GUIModule.GetIdolStageCtrl().IsLoadAllModelFinished)
             {
                 yield return null;
             }
@@ -378,8 +377,8 @@ namespace Modules.UI
         {
             SetPreWndStatus(false);
             ParamIdolStage param = new ParamIdolStage("IdoDance_Waiting", IdolStageType.IdolCombination);
-            GUIModule.IdolStageCtrlStart(param);
-            while (!GUIModule.GetIdolStageCtrl().IsLoadAllModelFinished)
+            Common.AppInterface.GUIModule.IdolStageCtrlStart(param);
+            while (!Common.AppInterface.GUIModule.GetIdolStageCtrl().IsLoadAllModelFinished)
             {
                 yield return null;
             }
@@ -400,7 +399,7 @@ namespace Modules.UI
                 {
                     wnd.SetActiveByRoot(active);
                 }
-                GUIModule.WorldMapCtrl.SetActive(active);
+                Common.AppInterface.GUIModule.WorldMapCtrl.SetActive(active);
             }
         }
         /// <summary>

@@ -6,7 +6,6 @@ using Common;
 using Dance;
 using JallaRa;
 using Common.Messenger;
-using Common.AppInterface;
 
 namespace Modules.UI
 {
@@ -598,7 +597,7 @@ namespace Modules.UI
                 danceParameter.DancePlayerDataList.Add(roomPlayerData);
                 // The room's meInfo is set to the same player data passed into the dance.
                 CSingleton<ClientRoom>.Singleton.CurrRoomInfo.meInfo = roomPlayerData;
-                DanceModule.StartDance(gameMode, danceParameter);
+                Common.AppInterface.DanceModule.StartDance(gameMode, danceParameter);
                 // The menu music is stopped after the dance is started.
                 AudioManager.Stop(eAudioChannel.BGM);
             }

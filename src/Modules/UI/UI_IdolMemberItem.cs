@@ -4,7 +4,6 @@ using UnityEngine;
 using ClientData;
 using JallaRa.Network.Utility;
 using NewPlayer;
-using Asset.Config;
 
 namespace Modules.UI
 {

@@ -1,14 +1,11 @@
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using Asset.Config;
 using ClientData;
 using NewPlayer;
-using ModelPart;
 
 namespace Modules.UI
 {
@@ -245,7 +242,7 @@ namespace Modules.UI
                     CSingleton<ClientItem>.Singleton.IdolCombinationSplitClothList(msg.Value.equip, ref cloths);
 
                     bool isLoad = false;
-                    GUIModule.ShowUIPlayer(msg.Value.modelId, cloths, delegate (UIPlayer result)
+                    Common.AppInterface.GUIModule.ShowUIPlayer(msg.Value.modelId, cloths, delegate (UIPlayer result)
                     {
                         isLoad = true;
                         result.isUpdateAni = false;
@@ -398,7 +395,7 @@ namespace Modules.UI
 
                 if (m_uiCharacterDic.ContainsKey(roleId) == true)
                 {
-                    GUIModule.PlayerManager.DestroyUICharacter(m_uiCharacterDic[roleId].number);               
+                    Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(m_uiCharacterDic[roleId].number);               
                     m_uiCharacterDic.Remove(roleId);
                 }
 
@@ -415,7 +412,7 @@ namespace Modules.UI
         {
             foreach (var item in m_uiCharacterDic)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(item.Value.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(item.Value.number);
             }
 
             m_uiCharacterDic.Clear();

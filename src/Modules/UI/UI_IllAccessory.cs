@@ -1,6 +1,5 @@
 using Common;
 using ClientData;
-using DataAnalysis;
 using JallaRa.Network;
 using System.Collections.Generic;
 using Cinemachine;

@@ -2,6 +2,7 @@ using Common;
 using UnityEngine;
 using System.Collections.Generic;
 using ClientData;
+using Messenger = Common.Messenger;
 
 namespace Modules.UI
 {

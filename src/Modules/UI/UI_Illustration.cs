@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using Common;
-using Common.Data;
-using Common.Utility;
 using UnityEngine;
 using ClientData;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using Common.Messenger;
 using System.Text;
-using Config;
 using JallaRa;
 using JallaRa.Network.Utility;
 

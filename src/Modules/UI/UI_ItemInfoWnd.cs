@@ -5,7 +5,6 @@ using System.Text;
 using JallaRa.Network.Utility;
 
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 
 using ClientData;
@@ -426,7 +425,7 @@ namespace Modules.UI
 
                 m_UIModelCtrl.gameObject.SetActive(true);
                 bool isLoad = false;
-                GUIModule.ShowUIFurnitureModel(modelRes, isComplexFurniture, (FurnitureType)furniture.f_FurnitureType, localRot, (NewPlayer.UIModel result) =>
+                Common.AppInterface.GUIModule.ShowUIFurnitureModel(modelRes, isComplexFurniture, (FurnitureType)furniture.f_FurnitureType, localRot, (NewPlayer.UIModel result) =>
                 {
                     isLoad = true;
                     m_Model = result;
@@ -560,7 +559,7 @@ namespace Modules.UI
 
             if(m_SelfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(m_SelfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(m_SelfCharacter.number);
                 m_CharacterCtr.TargetPlayer = null;
                 m_SelfCharacter = null;
             }

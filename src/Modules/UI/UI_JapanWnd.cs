@@ -2,12 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using JallaRa.Network.Utility;
 using JallaRa;
-using Common.AppInterface.GUIModule;
 using ClientData;
 using System;
 using Common.Messenger;
 using Room;
-using Common.AppInterface;
 
 namespace Modules.UI
 {
@@ -243,7 +241,7 @@ namespace Modules.UI
 
             // Guide NPCs are the configured ones for the current stage whose f_open is 1, rebuilt
             // on every show.
-            uint curStage = RoomModule.GetRoom().RoomParam.m_StageID;
+            uint curStage = Common.AppInterface.RoomModule.GetRoom().RoomParam.m_StageID;
             npcConfigList.Clear();
             for (int i = 0; i < Config_t_world_guide.Singleton.Array.Length; i++)
             {
@@ -412,7 +410,7 @@ namespace Modules.UI
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
-            RoomModule.QuitRoom();
+            Common.AppInterface.RoomModule.QuitRoom();
             CSingleton<GameLogic>.Singleton.LoadWorldUI(true);
         }
 
@@ -569,7 +567,7 @@ namespace Modules.UI
         // 点击体感舞
         void OnClickBtnDancing(GameObject go)
         {
-            RoomPlayer rPlayer = RoomModule.RoomPlayer;
+            RoomPlayer rPlayer = Common.AppInterface.RoomModule.RoomPlayer;
             // Dancing is refused while riding, mid-animation, in avatar form or sitting; each case
             // shows its own tip and stops.
             if (rPlayer.roomPlayer.moveType == RoomRoleMoveType.DriveCar || CSingleton<ClientSpirit>.Singleton.SpriteIsUseSkillByType(eSpiritSkillType.SpiritMount))

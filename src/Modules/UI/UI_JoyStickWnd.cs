@@ -2,14 +2,7 @@ using UnityEngine;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Common.ExportExcel;
-using DataTable;
-using JaldeLio;
-using JaldeLio.Table;
-using ClientDataExtend;
-using Modules.Special_Effect.Table;
 using UnityEngine.UI;
-using Modules.Sound;
 
 
 namespace Modules.UI

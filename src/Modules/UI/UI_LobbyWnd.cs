@@ -1,4 +1,4 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
@@ -494,15 +494,15 @@ namespace Modules.UI
             {
                 if (PreUIID == UIFlag.ui_guide_growth)
                 {
-                    UIManager.ShowUISync(PreUIID, UIFlag.none, showWay: ShowWay.needClearOld, uiFlag: UIID);
+                    UIManager.ShowUISync(PreUIID, UIFlag.none, null, UIID);
                 }
                 else if(PreUIID == UIFlag.ui_task)
                 {
-                    UIManager.ShowUISync(UIFlag.ui_task, UIFlag.none, showWay: ShowWay.needClearOld, uiFlag: UIID);
+                    UIManager.ShowUISync(UIFlag.ui_task, UIFlag.none, null, UIID);
                 }
                 else if (PreUIID == UIFlag.ui_constellation)
                 {
-                    UIManager.ShowUISync(UIFlag.ui_constellation, UIFlag.ui_world, Modules.UI.ShowWay.needClearOld, UIID);
+                    UIManager.ShowUISync(UIFlag.ui_constellation, UIFlag.ui_world, null, UIID);
                 }else
                 { 
                     Close();
@@ -512,19 +512,19 @@ namespace Modules.UI
 
             if (PreUIID == UIFlag.ui_task)
             {
-                UIManager.ShowUISync(UIFlag.ui_task, UIFlag.none, showWay: ShowWay.needClearOld, uiFlag: UIID);
+                UIManager.ShowUISync(UIFlag.ui_task, UIFlag.none, null, UIID);
             }
             else if (PreUIID != UIFlag.none)
             {
-                UIManager.ShowUISync(PreUIID, UIFlag.none, showWay: ShowWay.needClearOld, uiFlag: UIID);
+                UIManager.ShowUISync(PreUIID, UIFlag.none, null, UIID);
             }
             else if (PreUIID == UIFlag.ui_seven_days_of_battle)
             {
-                UIManager.ShowUISync(UIFlag.ui_seven_days_of_battle, UIFlag.none, showWay: ShowWay.needClearOld, uiFlag: UIID);
+                UIManager.ShowUISync(UIFlag.ui_seven_days_of_battle, UIFlag.none, null, UIID);
             }
             else if (PreUIID == UIFlag.ui_star_light)
             {
-                UIManager.ShowUISync(UIFlag.ui_star_light, UIFlag.none, showWay: ShowWay.needClearOld, uiFlag: UIID);
+                UIManager.ShowUISync(UIFlag.ui_star_light, UIFlag.none, null, UIID);
             }
             else
             { 
@@ -534,7 +534,7 @@ namespace Modules.UI
 
         private void ClickCreateRoom(GameObject go)
         {
-            UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_create_room, ShowWay.needBack, new UI_CreateRoomWnd.Payload
+            UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_create_room, UIFlag.none, false, new UI_CreateRoomWnd.Payload
             {
                 createRoomType = curRoomType
             });
@@ -542,7 +542,7 @@ namespace Modules.UI
 
         public void OnClickRoomItemBGHandle()
         {
-            UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_create_room, ShowWay.needBack, new UI_CreateRoomWnd.Payload
+            UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_create_room, UIFlag.none, false, new UI_CreateRoomWnd.Payload
             {
                 createRoomType = curRoomType
             });
@@ -583,7 +583,7 @@ namespace Modules.UI
             // lobby type.
             if (res == EQuickEnterRoomRes.EQuickEnterRoomRes_NoEmptyRoom)
             {
-                UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_create_room, ShowWay.needBack, new UI_CreateRoomWnd.Payload
+                UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_create_room, UIFlag.none, false, new UI_CreateRoomWnd.Payload
                 {
                     createRoomType = curRoomType
                 });
@@ -849,7 +849,7 @@ namespace Modules.UI
 
         private void OnHelpClick(GameObject go)
         {
-            UIManager.ShowUISync(UIFlag.ui_help, UIFlag.ui_help, payload:HelpType.DanceHall);
+            UIManager.ShowUISync(UIFlag.ui_help, UIFlag.ui_help, exData: HelpType.DanceHall);
         }
 
         public void InviteEnterRoom(RoomInviterInfo info)

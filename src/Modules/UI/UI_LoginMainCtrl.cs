@@ -1,6 +1,5 @@
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ namespace Modules.UI
 {
     using Common;
     using Localization = global::Localization;
-    using Drarito.Sdk;
+    using static Drarito.Sdk;
     using UnityEngine;
     using JallaRa.Network.Utility;
 

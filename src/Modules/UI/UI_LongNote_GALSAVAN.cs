@@ -1,6 +1,5 @@
 using Common;
 using Dance.MusicTool;
-using UI;
 using UnityEngine;
 
 namespace Modules.UI

@@ -5,7 +5,6 @@ using Common;
 using ClientData;
 using NewPlayer;
 using JallaRa.Network.Utility;
-using GameDefine;
 using Dance;
 using Modules.SceneModule;
 using Network;

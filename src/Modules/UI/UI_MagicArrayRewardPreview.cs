@@ -1,4 +1,3 @@
-using Common.ResTable;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -9,15 +9,10 @@ using JallaRa.Network.Utility;
 using NewPlayer;
 using ClientData;
 using System;
-using Config;
 using Common.Messenger;
-using Common.Resource;
 using Common;
-using Common.Pool;
 
-using Litjson;
-using Pathfinding;
-using GameDefine;
+using LitJson;
 
 namespace Modules.UI
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using ClientData;
 using Guide;
@@ -96,7 +95,7 @@ namespace Modules.UI
 
         public static void Create(UIFlag preFlag, UIFlag hideFlag)
         {
-            UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_mall, preFlag, false, hideUiFlag: hideFlag);
+            UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_mall, preFlag, false, hideFlag: hideFlag);
         }
 
         public override void InitWndOnAwake()
@@ -227,7 +226,7 @@ namespace Modules.UI
 
             // Both UI models are destroyed on hide. The next show loads the self model again.
             if(mSelfCharacter != null)
-                GUIModule.PlayerManager.DestroyUICharacter(mSelfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mSelfCharacter.number);
             DestroyOtherCharacter();
             hotCtrl.Hide();
 
@@ -319,7 +318,7 @@ namespace Modules.UI
         {
             bool isLoad = false;
             
-            GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
+            Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
                 result =>
                 {
                     isLoad = true;
@@ -350,7 +349,7 @@ namespace Modules.UI
 
         void DestroyOtherCharacter() {
             if (mOtherCharacter != null) {
-                GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
                 mOtherCharacter = null;
             }
         }
@@ -896,19 +895,19 @@ namespace Modules.UI
             if (PreUIID == UIFlag.ui_task)
             {
                 //如果从任务界面进入趣味商城，需从商城直接返回到任务界面，同时，需要重新加载一次当前任务界面
-                UIManager.ShowUISync(UIFlag.ui_task, UIFlag.ui_task, UIID, true, hideUiFlag:UIID);
+                UIManager.ShowUISync(UIFlag.ui_task, UIFlag.ui_task, UIID, true, hideFlag:UIID);
             }
             else if (PreUIID == UIFlag.ui_guide_growth)
             {
-                UIManager.ShowUISync(UIFlag.ui_guide_growth, UIFlag.none, false, hideUiFlag:UIID);
+                UIManager.ShowUISync(UIFlag.ui_guide_growth, UIFlag.none, false, hideFlag:UIID);
             }
             else if (PreUIID == UIFlag.ui_marry_lobby)
             {
-                UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_marry_lobby, UIID, hideUiFlag: UIID);
+                UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_marry_lobby, UIID, hideFlag: UIID);
             }
             else if (PreUIID == UIFlag.ui_seven_days_of_battle)
             {
-                UIManager.ShowUISync(UIFlag.ui_seven_days_of_battle, UIFlag.none, hideUiFlag: UIID);
+                UIManager.ShowUISync(UIFlag.ui_seven_days_of_battle, UIFlag.none, null, UIID);
             }
             else
             {
@@ -978,7 +977,7 @@ namespace Modules.UI
                 m_FittingLogic.GetOriginClothItemList(ref items);
                 bool isLoad = false;
 
-                GUIModule.ShowUIPlayer(m_FittingLogic.modelID, items, result => {
+                Common.AppInterface.GUIModule.ShowUIPlayer(m_FittingLogic.modelID, items, result => {
                     isLoad = true;
                     mOtherCharacter = result;
                     SetSwitchRideShow();
@@ -1027,7 +1026,7 @@ namespace Modules.UI
         }
         
         void OnClickBtnOpenBag(GameObject go) {
-            UIManager.ShowUISync(UIFlag.ui_bag, UIID, false, hideUiFlag: UIID);
+            UIManager.ShowUISync(UIFlag.ui_bag, UIID, false, hideFlag: UIID);
         }
         void OnClickBtnOpenShoppingCar(GameObject go) {
             if (m_SelfSex == m_SelectedSex) {

@@ -1,6 +1,5 @@
 using ClientData;
-using Common.AppInterface.GUIModule;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine; 
 using System.Collections; 
-using Common.Utils; 
 using System.Collections.Generic;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common;
 using Common.Messenger;
-using Common.AppInterface;
 using JallaRa.Network.Utility;
 using ClientData;
 using JallaRa;

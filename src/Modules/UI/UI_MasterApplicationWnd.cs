@@ -1,6 +1,5 @@
 using System.Linq;
 using ClientData;
-using Common.ResMgr;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -1,9 +1,7 @@
-using Common.ResMgr;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine;
-using Common.Utility;
 
 namespace Modules.UI
 {

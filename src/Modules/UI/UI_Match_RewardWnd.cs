@@ -6,7 +6,6 @@ using JallaRa;
 using ClientData;
 using System.Linq;
 using System.Collections;
-using ClientData.ConstValues;
 
 namespace Modules.UI
 {

@@ -4,9 +4,7 @@ using Common.Messenger;
 using ClientData;
 using UIAnimation.Actions;
 using UnityEngine.UI;
-using Common.UI;
 using JallaRa.Network.Utility;
-using Modules.UI.ChatBottom;
 
 namespace Modules.UI
 {

@@ -5,7 +5,7 @@ namespace Modules.UI
 {
     using System.Collections.Generic;
     using Localization = global::Localization;
-    using Drarito.Sdk;
+    using static Drarito.Sdk;
     using UnityEngine;
     using JallaRa.Network.Utility;
 

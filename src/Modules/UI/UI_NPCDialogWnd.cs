@@ -1,17 +1,13 @@
-using Common.Config;
 using Common.Messenger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UIMgr=UIManager;
+using UIMgr = Modules.UI.UIManager;
 using ClientData;
-using Common.AppInterface;
 using JallaRa.Network.Utility;
 using Modules.UI;
-using Modules.UI.Avatar;
 using Room;
-using Common.Utility;
 
 
 namespace Modules.UI
@@ -139,7 +135,7 @@ namespace Modules.UI
         /// </summary>
         void ResetNPCPhoto()
         {
-            Room.IWorldWideRoom room = RoomModule.GetRoom() as Room.IWorldWideRoom;
+            Room.IWorldWideRoom room = Common.AppInterface.RoomModule.GetRoom() as Room.IWorldWideRoom;
             if (room == null)
             {
                 Debug.LogError("This is not a worldwide room");

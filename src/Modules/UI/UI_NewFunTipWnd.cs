@@ -4,7 +4,6 @@ using Modules.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Toggle;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -1,10 +1,8 @@
 using UnityEngine;
-using Config;
 using ClientData;
 using System;
 using System.Collections.Generic;
 using JallaRa;
-using URUI;
 using Common.Messenger;
 using JallaRa.Network.Utility;
 using System.Linq;

@@ -1,10 +1,9 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using System.Collections;
 using System.Collections.Generic;
 using Baby;
 using ClientData;
 using Common.Messenger;
-using MessageProtoType;
 using NewPlayer;
 using UnityEngine;
 using JallaRa.Network.Utility;

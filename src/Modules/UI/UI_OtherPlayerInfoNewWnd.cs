@@ -1,17 +1,11 @@
 using Common;
 using Common.Messenger;
-using Config;
 using ClientData;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.Manager;
-using Common.ExtendComponent;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Common.AppInterface;
-using Common.ServerInterface;
-using Modules.ServerCommon;
 using NewPlayer;
 
 namespace Modules.UI
@@ -183,7 +177,7 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowMsgWait(true, "");
             
-            GUIModule.ShowUIPlayer(m_RoleInfo.ModelID, equips, (result) =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(m_RoleInfo.ModelID, equips, (result) =>
             {
                 m_otherCharacter = result;
                 m_otherCharacter.CreateRoleCamera();
@@ -209,7 +203,7 @@ namespace Modules.UI
                 UIMessageMgr.ShowMsgWait(true, "");
                 
                 bool isLoad = false;
-                GUIModule.ShowUIPlayer(m_RoleInfo.ModelID, m_RoleInfo.Equip, (result) =>
+                Common.AppInterface.GUIModule.ShowUIPlayer(m_RoleInfo.ModelID, m_RoleInfo.Equip, (result) =>
                 {
                     isLoad = true;
                     m_otherCharacter = result;
@@ -279,7 +273,7 @@ namespace Modules.UI
             m_CharacterCtrl.TargetPlayer = null;
             if (m_otherCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(m_otherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(m_otherCharacter.number);
                 m_otherCharacter = null;
             }
 

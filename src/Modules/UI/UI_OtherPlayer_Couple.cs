@@ -1,8 +1,7 @@
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using Config;
-using ClientData;
+using ClientData; using NewPlayer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -225,7 +224,7 @@ namespace Modules.UI
             }
             
             UIMessageMgr.ShowMsgWait(true, "");
-            ClientHandle.SendMsg_Couple_GetCoupleInfo(selfInfo.RoleID, (r) =>
+            Common.AppInterface.ClientHandle.SendMsg_Couple_GetCoupleInfo(selfInfo.RoleID, (r) =>
             {
                 UIMessageMgr.ShowMsgWait(false, "");
                 m_CoupleInfo = r.m_coupleInfo;

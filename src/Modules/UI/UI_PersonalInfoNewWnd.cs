@@ -1,4 +1,4 @@
-using Common;
+using Common; using GameHelper = JallaRa.GameHelper;
 using Common.Messenger;
 using ClientData;
 using SimpleJSON;

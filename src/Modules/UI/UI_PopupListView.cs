@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Module;
 using Common;
-using Common.Utils;
-using Hotfix.UI;
 using ClientData;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using Common.Messenger;
 using JallaRa.Network.Utility;
 using UnityEngine;
 using JallaRa;
-using UIExtend;
 
 namespace Modules.UI
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Common;
 using Common.Messenger;
 using UnityEngine;
-using Common.Utility;
 using ClientData;
 using JallaRa.Network.Utility;
 

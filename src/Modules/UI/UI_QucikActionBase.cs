@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common;
-using Common.AppInterface;
 using System.Collections.Generic;
 using Common.Messenger;
 using ClientData;

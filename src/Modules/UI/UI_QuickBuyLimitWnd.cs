@@ -4,7 +4,6 @@ using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine;
-using UIExtend;
 
 namespace Modules.UI
 {

@@ -3,7 +3,6 @@ using ClientData;
 using Common;
 using Common.Messenger;
 using JallaRa.Network.Utility;
-using UIExtend;
 using UnityEngine;
 using JallaRa;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UIExtend;
 using ClientData;
 using JallaRa;
-using Modules.AssetManage;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

@@ -1,10 +1,8 @@
 using Common;
 using Common.Messenger;
 using ClientData;
-using JallaRa.Script.UI;
 using JallaRa.Network.Utility;
 using Modules.UI;
-using Modules.UI.CommonItems;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

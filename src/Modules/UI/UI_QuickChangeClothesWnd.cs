@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Common.Utility;
-using Common.ClientConfig;
 using Common;
 using ClientData;
 using JallaRa.Network.Utility;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.AppInterface;
 using NewPlayer;
 using JallaRa;
 using ClientData;
@@ -287,7 +286,7 @@ namespace Modules.UI
 
             // The platform flags are turned on only after the podium models are shown, since the
             // flags are placed over them.
-            GUIModule.RankCtrl.ShowPlatformModel(() =>
+            Common.AppInterface.GUIModule.RankCtrl.ShowPlatformModel(() =>
             {
                 ActivePaltformFlag(true);
 
@@ -344,7 +343,7 @@ namespace Modules.UI
             }
             // RankCtrl is destroyed here, and OnChooseTagRank relies on GUIModule.RankCtrl giving
             // a usable controller again afterwards.
-            GUIModule.DestroyRankCtrl();
+            Common.AppInterface.GUIModule.DestroyRankCtrl();
         }
 
         private void ClickGoBackBtn(GameObject go)
@@ -378,7 +377,7 @@ namespace Modules.UI
             // RankCtrl is only updated while the podium hall is showing.
             if (CurrSelectRankType == ERankType.None)
             {
-                GUIModule.RankCtrl.Update();
+                Common.AppInterface.GUIModule.RankCtrl.Update();
             }
         }
 
@@ -431,8 +430,8 @@ namespace Modules.UI
 
             if (CurrSelectRankType == ERankType.None)
             {
-                GUIModule.RankCtrl.Root.SetActive(true);
-                GUIModule.RankCtrl.LoadModel();
+                Common.AppInterface.GUIModule.RankCtrl.Root.SetActive(true);
+                Common.AppInterface.GUIModule.RankCtrl.LoadModel();
                 GetRankHallData();
                 ActivePaltformFlag(true);
                 goUserHomeBtn.SetActive(false);
@@ -441,7 +440,7 @@ namespace Modules.UI
             {
                 // The weekly and all-time switch is hidden for ERankType_Clothagnificence.
                 checkBoxWeek.transform.parent.gameObject.SetActive(CurrSelectRankType != ERankType.ERankType_Clothagnificence);
-                GUIModule.RankCtrl.Root.SetActive(false);
+                Common.AppInterface.GUIModule.RankCtrl.Root.SetActive(false);
                 rankTitleLbl.text = GetRankTitleName((ERankType)(byte)currSelectIndex);
 
                 GetCurrRankData();
@@ -661,7 +660,7 @@ namespace Modules.UI
                 List<ClientItemData> equipList = new List<ClientItemData>();
                 equipList.Clear();
                 InitEquipData(data.m_ListEquip, ref equipList);
-                GUIModule.ShowUIPlayer(data.m_ModelID, equipList,
+                Common.AppInterface.GUIModule.ShowUIPlayer(data.m_ModelID, equipList,
                     delegate (UIPlayer result)
                     {
                         isLoad = true;
@@ -719,7 +718,7 @@ namespace Modules.UI
 
             if (otherCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(otherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(otherCharacter.number);
                 otherCharacter = null;
             }
 

@@ -1,5 +1,4 @@
 using System;
-using Common.AppInterface;
 using ClientData;
 using Common;
 using Common.Messenger;
@@ -190,7 +189,7 @@ namespace Modules.UI
                 }
                 else
                 {
-                    ClientHandle.SendMsg_Couple_ProcessLoveLetter(CurrentLetter.SenderId, accept, null);
+                    Common.AppInterface.ClientHandle.SendMsg_Couple_ProcessLoveLetter(CurrentLetter.SenderId, accept, null);
                 }
                 CSingleton<ClientCouple>.Singleton.ClearLoveLetter(CurrentLetter);
             }

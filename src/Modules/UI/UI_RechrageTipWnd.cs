@@ -2,9 +2,6 @@ using Common;
 using ClientData;
 using System.Linq;
 using JallaRa.Network.Utility;
-using JallaRa.CSScript.Network;
-using JallaRa.CSScript;
-using JallaRa.Script.UI;
 
 namespace Modules.UI
 {

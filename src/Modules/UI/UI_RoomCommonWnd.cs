@@ -11,7 +11,6 @@ using JallaRa.Network.Utility;
 using Room;
 using Dance;
 using Common.GameDef;
-using Common.AppInterface;
 using System.Collections.Generic;
 using System.Linq;
 

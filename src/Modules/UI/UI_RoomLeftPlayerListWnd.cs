@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using ClientData;
 using Common;
-using JallaRa.NetProto;
 
 namespace Modules.UI
 {

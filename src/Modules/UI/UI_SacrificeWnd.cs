@@ -1,5 +1,4 @@
 using Common;
-using Config;
 using ClientData;
 using UnityEngine;
 using JallaRa;

@@ -1,20 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
-using ClientData;
+using ClientData; using NewPlayer;
 using Common;
 
-using Common.AppInterface;
-using Common.Config;
 using Common.Messenger;
-using Common.Utility;
-using ECMD_EMOTION;
 using EInspectUiType = JallaRa.EInspectUiType;
 using EUIItemObjType = JallaRa.EUIItemObjType;
 using EWorldTourExchangeType = JallaRa.EWorldTourExchangeType;
-using Modules.UI.Avatar;
 using UnityEngine;
 using UnityEngine.UI;
-using XNetwork;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

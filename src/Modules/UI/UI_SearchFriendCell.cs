@@ -1,12 +1,8 @@
 using System;
 using UnityEngine;
-using Module;
 using Common;
-using Common.Utils;
-using Hotfix.UI;
 using UnityEngine.UI;
 using ClientData;
-using Common.Enum;
 using JallaRa;
 using JallaRa.Network.Utility;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zego;
 
 namespace Modules.UI
 {

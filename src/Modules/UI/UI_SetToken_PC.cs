@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ClientData;
 using Drarito;
-using Drarito.Sdk;
+using static Drarito.Sdk;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

@@ -91,7 +91,7 @@ public sealed class UI_ShoppingCartWnd : UI_WndExBase
 			OpenType = openType,
 			BuyerSex = buyerSex
 		};
-		UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_shopping_cart, UIFlag.ui_mall, _bLoadingWnd: false, o);
+		UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_shopping_cart, UIFlag.ui_mall, false, o);
 	}
 
 	public static void BabyMallCreate(OpenShoppingCartType openType, Sex_Type buyerSex)
@@ -101,7 +101,7 @@ public sealed class UI_ShoppingCartWnd : UI_WndExBase
 			OpenType = openType,
 			BuyerSex = buyerSex
 		};
-		UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_shopping_cart, UIFlag.ui_baby_mall, _bLoadingWnd: false, o);
+		UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_shopping_cart, UIFlag.ui_baby_mall, false, o);
 	}
 
 	public static void Create(OpenShoppingCartType openType)
@@ -541,7 +541,7 @@ public sealed class UI_ShoppingCartWnd : UI_WndExBase
 		selectCouponBackParam.m_selectBack = OnSelectCouponBack;
 		// Totals are worked out without a coupon so the chooser sees the full price.
 		RefreshPrice(isSend, useCoupon: false);
-		UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_shopping_selectcoupon, UIFlag.none, _bLoadingWnd: false, selectCouponBackParam);
+		UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_shopping_selectcoupon, UIFlag.none, false, selectCouponBackParam);
 	}
 
 	private void OnSelectCouponBack(Item_t_activity_coupon coupon)

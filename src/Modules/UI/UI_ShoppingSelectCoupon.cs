@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ClientData;
-using Common.Utils;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

@@ -1,7 +1,5 @@
-using UIWidgetEx;
 using System;
 using ClientData;
-using Item_Common;
 using Common;
 using UnityEngine;
 using Modules;

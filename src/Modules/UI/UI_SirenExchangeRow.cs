@@ -1,7 +1,5 @@
-using UIWidgetEx;
 using System.Collections.Generic;
 using ClientData;
-using Item_Common;
 using Modules.UI;
 using Common;
 using UnityEngine;

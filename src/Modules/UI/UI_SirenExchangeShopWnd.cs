@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using ClientData;
 using Common;
 using Common.Messenger;
-using UIWidgetEx;
-using Item_Common;
 using NewPlayer;
 using UnityEngine;
 using JallaRa;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameCmd;
 using ClientData;
 using Common.Messenger;
 using JallaRa;

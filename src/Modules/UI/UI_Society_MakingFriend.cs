@@ -475,7 +475,7 @@ namespace Modules.UI
 				return;
 			}
 			ChatParam param = new ChatParam(friend.RoleID, friend.Name, friend.VipLevel, friend.IsHideVIP, friend.Sex);
-			UIManager.ShowUISync(UIFlag.ui_world, UIFlag.ui_chat, UIFlag.ui_world, hideSameLevel: false, param, UIFlag.ui_society);
+			UIManager.ShowUISync(UIFlag.ui_world, UIFlag.ui_chat, UIFlag.ui_world, false, param, UIFlag.ui_society);
 		}
 
 		private void DestroyEffect()

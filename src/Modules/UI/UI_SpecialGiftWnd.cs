@@ -1,11 +1,8 @@
-using System;
+using System; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Config;
-using GameMain;
-using GameUtility;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

@@ -1,11 +1,6 @@
 using Common;
-using Common.Data.Model.Charge;
 using Common.Messenger;
-using Common.MoveController;
-using Common.Utils.MapJumper;
-using Module.Chat;
 using Modules;
-using Modules.Network.Data;
 using Modules.UI;
 using Room;
 using System;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ClientData;
 using Common;
-using Common.AppInterface;
 using Common.Messenger;
 using Room;
 using UnityEngine;
@@ -609,13 +608,13 @@ namespace Modules.UI
             // before a new one is requested.
             if (this.infoTextureCtrl.TargetSpirit != null)
             {
-                GUIModule.DestroyUISpirit(this.infoTextureCtrl.TargetSpirit.number);
+                Common.AppInterface.GUIModule.DestroyUISpirit(this.infoTextureCtrl.TargetSpirit.number);
                 this.infoTextureCtrl.TargetSpirit = null;
             }
 
             // Model creation is asynchronous; the camera is placed once the callback arrives,
             // using config offsets stored in hundredths (for example, f_ShowYPot 150 gives y 1.5).
-            GUIModule.CreateUISpirit(selectedSpirit.ConfigID, (sp) =>
+            Common.AppInterface.GUIModule.CreateUISpirit(selectedSpirit.ConfigID, (sp) =>
             {
                 this.infoTextureCtrl.TargetSpirit = sp;
 
@@ -735,14 +734,14 @@ namespace Modules.UI
 
             if (this.infoTextureCtrl.TargetSpirit != null)
             {
-                GUIModule.DestroyUISpirit(this.infoTextureCtrl.TargetSpirit.number);
+                Common.AppInterface.GUIModule.DestroyUISpirit(this.infoTextureCtrl.TargetSpirit.number);
                 this.infoTextureCtrl.TargetSpirit = null;
 
                 yield return null;
             }
 
             bool isLoad = false;
-            GUIModule.CreateUISpirit(selectedSpirit.ConfigID, (sp) =>
+            Common.AppInterface.GUIModule.CreateUISpirit(selectedSpirit.ConfigID, (sp) =>
             {
                 this.infoTextureCtrl.TargetSpirit = sp;
                 isLoad = true;
@@ -888,7 +887,7 @@ namespace Modules.UI
         // 关闭按钮
         private void OnClickBtnClose(GameObject go)
         {
-            if (RoomModule.GetRoom() is SpiritCityGuideRoom)
+            if (Common.AppInterface.RoomModule.GetRoom() is SpiritCityGuideRoom)
             {
                 var item             = Config_t_scene.Singleton.GetSceneByType(SceneType.Spirit);
                 var roomParamExtend = new RoomParamExtend();
@@ -899,8 +898,8 @@ namespace Modules.UI
                     m_StageName = item.f_Resources, m_StageID = item.f_SceneID, extend = roomParamExtend
                 };
 
-                RoomModule.QuitRoom();
-                RoomModule.EnterRoom(eRoomModel.SpiritCity, roomParam);
+                Common.AppInterface.RoomModule.QuitRoom();
+                Common.AppInterface.RoomModule.EnterRoom(eRoomModel.SpiritCity, roomParam);
                 return;
             }
             if (isOpenLevelUpUI)
@@ -2146,7 +2145,7 @@ namespace Modules.UI
 
             if (this.infoTextureCtrl.TargetSpirit != null)
             {
-                GUIModule.DestroyUISpirit(this.infoTextureCtrl.TargetSpirit.number);
+                Common.AppInterface.GUIModule.DestroyUISpirit(this.infoTextureCtrl.TargetSpirit.number);
                 this.infoTextureCtrl.TargetSpirit = null;
             }
 

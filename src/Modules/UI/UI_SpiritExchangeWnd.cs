@@ -1,8 +1,6 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using Common.ResPipeline;
-using HotFix;
 using HybridCLR;
 using NewPlayer;
 using System;

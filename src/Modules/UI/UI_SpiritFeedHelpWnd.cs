@@ -1,4 +1,3 @@
-using HotFix;
 using UnityEngine;
 using JallaRa;
 

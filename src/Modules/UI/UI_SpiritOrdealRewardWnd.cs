@@ -3,7 +3,6 @@ using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
 using Common;
-using TableConfig;
 
 namespace Modules.UI
 {

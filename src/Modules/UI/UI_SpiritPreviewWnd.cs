@@ -5,14 +5,7 @@ using UnityEngine;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 using ClientData;
-using ClientDataType;
-using JallaRa.ClientSystem.Game;
-using JallaRa.ClientSystem.Helper;
-using Message;
-using JallaRa.ClientSystem.Common;
-using Protocol;
 using NewPlayer;
-using Modules.PanelSpirit;
 using Common;
 
 namespace Modules.UI

@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using ClientData;
 using Room;
 using System.Text;
-using Common.AppInterface;
-using Common.AppInterface.GUIModule;
 
 namespace Modules.UI
 {
@@ -294,7 +292,7 @@ namespace Modules.UI
                 }
             }
 
-            sceneID = RoomModule.GetRoom().RoomParam.m_StageID;
+            sceneID = Common.AppInterface.RoomModule.GetRoom().RoomParam.m_StageID;
             npcConfigList.Clear();
             for (int i = 0; i < Config_t_world_guide.Singleton.Array.Length; i++)
             {
@@ -308,16 +306,16 @@ namespace Modules.UI
             InitNextRefreshTips();
             InvokeRepeating("RefreshRefreshTipsLabel", 0.0f, 1.0f);
 
-            spiritCityRoom = RoomModule.GetRoom() as SpiritCityRoom;
+            spiritCityRoom = Common.AppInterface.RoomModule.GetRoom() as SpiritCityRoom;
             jumpObjs = spiritCityRoom.JumpingPointObj;
 
             if (SystemLevel.Level() == SystemLevel.SysLevel.Midding)
             {
-                RoomModule.RoomCamera.fieldOfView = 28;
+                Common.AppInterface.RoomModule.RoomCamera.fieldOfView = 28;
             }
             else if (SystemLevel.Level() == SystemLevel.SysLevel.Low)
             {
-                RoomModule.RoomCamera.fieldOfView = 26;
+                Common.AppInterface.RoomModule.RoomCamera.fieldOfView = 26;
             }
         }
 
@@ -402,7 +400,7 @@ namespace Modules.UI
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()), null);
             }
-            RoomModule.QuitRoom();
+            Common.AppInterface.RoomModule.QuitRoom();
             CSingleton<GameLogic>.Singleton.LoadWorldUI();
         }
 

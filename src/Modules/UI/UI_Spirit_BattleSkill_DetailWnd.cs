@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using common;
-using mj.pb.common;
 using UnityEngine.AI;
-using HighlightingSystem;
 using System.Linq;
 
 namespace Modules.UI

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
-using common;
-using mj.pb.common;
 using UInt32 = System.UInt32;
 
 namespace Modules.UI

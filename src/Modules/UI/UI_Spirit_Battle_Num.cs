@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using common;
 using JallaRa;
 using Random = UnityEngine.Random;
 using System.Collections;

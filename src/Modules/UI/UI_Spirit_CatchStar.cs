@@ -5,8 +5,6 @@ using System.Globalization;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Config;
-using ET;
 using Room;
 using UnityEngine;
 using JallaRa.Network.Utility;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JallaRa.Network.JS;
 using Common.Messenger;
 using UnityEngine;
 using JallaRa.Network.Utility;

@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Linq;
-using GameMain;
 using Modules.UI;
 using JallaRa.Network.Utility;
 using System.Collections.Generic;
-using Module.Log;
-using Common.Utils;
 using Common.Messenger;
-using Common.Data;
 using ClientData;
 
 namespace Modules.UI

@@ -4,8 +4,6 @@ using UnityEngine.Internal;
 using DG.Tweening;
 using Modules;
 using JallaRa.Network.Utility;
-using Common.Utils;
-using Common.Data;
 using Common.Messenger;
 using ClientData;
 

@@ -5,7 +5,6 @@ using UnityEngine.Internal;
 using DG.Tweening;
 using Modules;
 using JallaRa.Network.Utility;
-using Common.Data;
 using ClientData;
 using Common.Messenger;
 

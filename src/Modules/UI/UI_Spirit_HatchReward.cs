@@ -1,16 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using ClientData;
-using GameDefine;
 using Common;
 using Common.Messenger;
-using Config;
-using UI_Mall;
-using UITween;
-using UULM;
 using JallaRa;
 using JallaRa.Network.Utility;
-using GameMain;
 using UnityEngine;
 
 namespace Modules.UI {

@@ -2,12 +2,9 @@ using System.Collections;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Config;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using GameMain;
-using MenuInfo = GameMain.MenuInfo;
 
 namespace Modules.UI
 {

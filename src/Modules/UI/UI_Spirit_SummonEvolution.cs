@@ -1,13 +1,12 @@
 #region Using Declarations
 using System.Collections.Generic;
 using Common;
-using GameHelper;
+using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using UnityEngine;
 using Modules;
 using ClientData;
 using Common.Messenger;
 using JallaRa.Network.Utility;
-using JallaRa.Util;
 using JallaRa;
 using System.Collections;
 #endregion

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UICoroutineManager;
 using UIAnimation;
-using Common.AppInterface;
 using Common.Asset;
 using NewPlayer;
 using System.Linq;
@@ -331,7 +330,7 @@ namespace Modules.UI
         IEnumerator loadModel()
         {
             bool isLoad = false;
-            GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
+            Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
                 (result) =>
                 {
                     isLoad = true;
@@ -721,7 +720,7 @@ namespace Modules.UI
             // nothing to destroy.
             if (selfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
                 selfCharacter.DestroyRoleCamera();
                 GameHelper.HideSelfCharacter(m_CharacterCtrl);
             }

@@ -7,7 +7,6 @@ using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using ZG;
 namespace Modules.UI
 {
     /// <summary>

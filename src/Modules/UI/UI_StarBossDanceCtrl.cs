@@ -10,7 +10,6 @@ namespace Modules.UI {
     using MessageHeads.PushMessage;
     using UnityEngine;
     using JallaRa.Network.Utility;
-    using Common.AppInterface;
     using ElleVo;
     using Dance.NewDanceModule;
     using System.Linq;
@@ -203,7 +202,7 @@ namespace Modules.UI {
             if (score > 0)
             {
                 // Only ever cleared here, never set back to true by this panel.
-                DanceModule.DanceLogic.isAllScoreZero = false;
+                Common.AppInterface.DanceModule.DanceLogic.isAllScoreZero = false;
             }
 
             if (pos >= 0 && pos < this.roleHeads.Length)
@@ -223,7 +222,7 @@ namespace Modules.UI {
                 ChangeVsSlider();
                 if (index != 0)
                 {
-                    this.roleHeads[pos].RefreshProgressRatio((float)(index * 1f / DanceModule.DanceLogic.TotalDanceRound));
+                    this.roleHeads[pos].RefreshProgressRatio((float)(index * 1f / Common.AppInterface.DanceModule.DanceLogic.TotalDanceRound));
                 }
             }
         }
@@ -238,7 +237,7 @@ namespace Modules.UI {
             int selfpos = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.meInfo.rolePos;
             if (null != roleHeads[selfpos])
             {
-                roleHeads[selfpos].RefreshProgressRatio((float)(index * 1f / DanceModule.DanceLogic.TotalDanceRound));
+                roleHeads[selfpos].RefreshProgressRatio((float)(index * 1f / Common.AppInterface.DanceModule.DanceLogic.TotalDanceRound));
             }
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ClientData;
 using Common;
 using Common.Messenger;
-using UILib;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using GUIModule = Common.AppInterface.GUIModule;

@@ -1,4 +1,3 @@
-using Common.AppInterface;
 using ClientData;
 using Common;
 using NewPlayer;
@@ -119,7 +118,7 @@ namespace Modules.UI
             // new one is requested.
             if (null != mOtherCharacter)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
                 mOtherCharacter = null;
                 yield return null;
             }
@@ -146,7 +145,7 @@ namespace Modules.UI
             bool isLoad = false;
 
             //玩家模型
-            GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, modelEquipList, (result) =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, modelEquipList, (result) =>
             {
                 isLoad = true;
                 mOtherCharacter = result;
@@ -207,7 +206,7 @@ namespace Modules.UI
 
             if (null != mOtherCharacter)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
                 mOtherCharacter = null;
             }
         }

@@ -1,7 +1,7 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
 using Common;
-using Dance;
+using Dance; using MusicTool = Dance.MusicTool;
 using ClientData;
 
 namespace Modules.UI

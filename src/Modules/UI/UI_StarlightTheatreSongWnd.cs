@@ -8,8 +8,6 @@ using UnityEngine;
 using Common;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Common.CRData;
-using Common.Utility;
 
 namespace Modules.UI
 {

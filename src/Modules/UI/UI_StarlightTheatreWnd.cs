@@ -5,7 +5,6 @@ using Dance.MusicTool;
 using Modules.UI;
 using UnityEngine;
 using Common;
-using Common.Utility;
 using JallaRa.Network.Utility;
 using ClientData;
 

@@ -1,5 +1,4 @@
 using ClientData;
-using Config;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

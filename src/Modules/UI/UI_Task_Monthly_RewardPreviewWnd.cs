@@ -3,10 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ClientData;
-using Common.Events;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using Common.AppInterface;
 using JallaRa;
 using NewPlayer;
 namespace Modules.UI
@@ -124,7 +122,7 @@ namespace Modules.UI
             var roleModelId = CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
             // The player is built with no equipment and dressed afterwards in the callback, so the
             // preview shows only the configured display costumes.
-            GUIModule.ShowUIPlayer(roleModelId, new List<ClientItemData>(), result =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(roleModelId, new List<ClientItemData>(), result =>
             {
                 this.m_SelfCharacter = result;
                 var realCamera = this.m_SelfCharacter.CreateRoleCamera();
@@ -266,7 +264,7 @@ namespace Modules.UI
         {
             if (this.m_SelfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(this.m_SelfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(this.m_SelfCharacter.number);
                 this.m_CharacterCtr.TargetPlayer = null;
                 this.m_SelfCharacter = null;
             }

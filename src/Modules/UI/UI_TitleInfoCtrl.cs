@@ -88,7 +88,7 @@ namespace Modules.UI
                 this.titleName.cachedTransform.localPosition = new Vector3(0, CSingleton<ClientHonor>.Singleton.GetTitleLabelOffYByLevel(titleInfo.Config.f_TitleQuality), 0);
                 // The background offset depends on the local player's sex: 7 for boys and 6
                 // otherwise.
-                int nOffY = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex.Boy ? 7 : 6;
+                int nOffY = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? 7 : 6;
                 this.titleBG.cachedTransform.localPosition = new Vector3(0, nOffY, 0);
             }
             else if (1 == config.f_TitleType)

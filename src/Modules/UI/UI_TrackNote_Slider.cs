@@ -1,5 +1,4 @@
 using Dance.MusicTool;
-using Lucky.Common;
 using UnityEngine;
 
 

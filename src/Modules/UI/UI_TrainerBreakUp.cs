@@ -1,9 +1,7 @@
 using System.Linq;
 using Common;
 using ClientData;
-using JaldeLio.Table;
 using UnityEngine;
-using Modules.Sound;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 

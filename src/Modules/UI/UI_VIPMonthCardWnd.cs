@@ -1,6 +1,5 @@
 using ClientData;
 using Common;
-using GMDataBase;
 using Modules.UI;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System;
 using Modules.UI;
 using ClientData;
 using Common.Messenger;
-using GMDataBase;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

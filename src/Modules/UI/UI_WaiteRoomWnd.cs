@@ -9,7 +9,7 @@ using JallaRa.Network.Utility;
 using Dance;
 using Common;
 using Modules.UI;
-using GameDefine;
+using static GameDefine;
 using UnityEngine.EventSystems;
 
 namespace Modules.UI

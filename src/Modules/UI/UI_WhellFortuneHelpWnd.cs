@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common.AppInterface;
 using ClientData;
 using UnityEngine;
 

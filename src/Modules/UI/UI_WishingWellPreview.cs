@@ -5,7 +5,6 @@ using UnityEngine;
 using ClientData;
 using JallaRa.Network.Utility;
 using JallaRa;
-using Common.AppInterface;
 using Init;
 using NewPlayer;
 
@@ -63,7 +62,7 @@ namespace Modules.UI
             var req = new GameMsg_C2S_Item_GetDrawCount();
             req.m_nType = 1;
             req.m_nID = themeID;
-            ClientHandle.SendMsg_GetDrawCount(req, (GameMsg_S2C_Item_GetDrawCountRes res) =>
+            Common.AppInterface.ClientHandle.SendMsg_GetDrawCount(req, (GameMsg_S2C_Item_GetDrawCountRes res) =>
             {
                 this.gameObject.SetActive(true);
                 m_leftRoot.PlayForward();
@@ -162,7 +161,7 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowMsgWait(true, "");
             bool isLoad = false;
-            GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
+            Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
                 CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(), (UIPlayer result) =>
                 {
                     isLoad = true;
@@ -200,7 +199,7 @@ namespace Modules.UI
             {
                 // The UI character is destroyed at once, but the panel stays visible for the 0.3 s
                 // slide-out in HidePanel.
-                GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
             }
             m_CharacterCtrl.TargetPlayer = null;
             m_FittingClothes.CleanData();

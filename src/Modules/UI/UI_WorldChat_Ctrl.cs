@@ -7,6 +7,7 @@ using Common;
 using JallaRa.Network;
 using JallaRa;
 using ClientData.Define;
+using Messenger = Common.Messenger;
 
 namespace Modules.UI
 {

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using System;
 using UnityEngine;
 using XLua;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ClientData;
 using Common.Messenger;
-using NewResourceSolution;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

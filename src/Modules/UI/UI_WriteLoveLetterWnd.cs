@@ -1,5 +1,4 @@
 using System;
-using Common.AppInterface;
 using ClientData;
 using Common;
 using UnityEngine;
@@ -118,7 +117,7 @@ namespace Modules.UI
             // The wait indicator blocks input until the server replies; both callbacks hide it and
             // close the window.
             UIMessageMgr.ShowMsgWait(true, "");
-            ClientHandle.SendMsg_Couple_SendCoupleRequest(m_content.TargetId, (byte)m_content.Style, message,
+            Common.AppInterface.ClientHandle.SendMsg_Couple_SendCoupleRequest(m_content.TargetId, (byte)m_content.Style, message,
                 delegate(JallaRa.GameMSG_S2C_SendCoupleRequestSuc sucMsg)
                 {
                     UIMessageMgr.ShowMsgWait(false, "");

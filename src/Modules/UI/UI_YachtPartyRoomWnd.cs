@@ -8,8 +8,6 @@ using Cfg;
 using Common;
 using Common.Messenger;
 using Modules.UI;
-using Common.AppInterface.GUIModule;
-using Common.AppInterface;
 namespace Modules.UI
 {
     

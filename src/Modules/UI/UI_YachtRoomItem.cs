@@ -145,12 +145,12 @@ namespace Modules.UI
                      // least as many entries as m_listPlayerSex.
                      if (null != PlayersIcon[index])
                      {
-                         if (info.m_listPlayerSex[i] == (int)PlayerSex.PlayerSex_man)
+                         if (info.m_listPlayerSex[i] == (int)Sex_Type.Boy)
                          {
                              num++;
                              resName = "y_player_blue";
                          }
-                         else if (info.m_listPlayerSex[i] == (int)PlayerSex.PlayerSex_women)
+                         else if (info.m_listPlayerSex[i] == (int)Sex_Type.Girl)
                          {
                              num++;
                              resName = "y_player_red";                           

@@ -1,6 +1,5 @@
-using Common.Messenger;
+using Common.Messenger; using GameHelper = JallaRa.GameHelper;
 using ClientData;
-using Cmd;
 using System.Collections.Generic;
 using UnityEngine;
 

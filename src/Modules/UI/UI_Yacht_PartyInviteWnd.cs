@@ -1,6 +1,5 @@
 using ClientData;
 using System.Collections.Generic;
-using UIUtil;
 using UnityEngine;
 using JallaRa;
 using Common.Messenger;

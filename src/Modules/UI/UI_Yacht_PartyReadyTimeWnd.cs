@@ -1,6 +1,5 @@
 using Common;
 using UnityEngine;
-using UIUtil;
 
 namespace Modules.UI
 {

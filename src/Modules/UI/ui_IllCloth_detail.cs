@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using ClientData;
 using UIAnimation;
 using UIWidget = UIWidgetEx;
-using FrameSyncData;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 using Common;
 using Common.Messenger;
-using Core.Utility;
-using GameClientInterface;
-using GameStateInterface;
 using NewPlayer;
 
 namespace Modules.UI

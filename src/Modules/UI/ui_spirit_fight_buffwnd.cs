@@ -1,5 +1,4 @@
 using Common.Messenger;
-using NG;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using Common;
 using Common.Messenger;
-using NG;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using JallaRa.Network.Packet.GMClient.Msg;
 using JallaRa.Network.Utility;
 namespace Modules.UI
 {

@@ -1,4 +1,3 @@
-using SakashoUISystem;
 using UnityEngine;
 
 namespace UIAnimation.Actions

@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Opens and closes a panel with the tweens on its object: Show activates the object and plays
+/// them forward, Hide plays them back and then deactivates it. OnShow / OnHide run once the
+/// tweens have finished (at once when the object has none), e.g. a window sets OnHide = Close.
+/// </summary>
+public class BackAndForthWindow : MonoBehaviour
+{
+    public Action OnShow;
+    public Action OnHide;
+
+    private UITweener[] m_tweens;
+    private int m_pending;
+    private bool m_forward;
+
+    private UITweener[] Tweens
+    {
+        get
+        {
+            if (m_tweens == null)
+                m_tweens = GetComponents<UITweener>() ?? new UITweener[0];
+            return m_tweens;
+        }
+    }
+
+    public void Show()
+    {
+        gameObject.SetActive(true);
+        Play(true);
+    }
+
+    public void Hide()
+    {
+        if (!gameObject.activeInHierarchy)
+        {
+            Finished(false);
+            return;
+        }
+        Play(false);
+    }
+
+    private void Play(bool forward)
+    {
+        m_forward = forward;
+        UITweener[] tweens = Tweens;
+        m_pending = 0;
+        foreach (UITweener tween in tweens)
+        {
+            if (tween == null)
+                continue;
+            m_pending++;
+            tween.SetOnFinished(OnTweenFinished);
+            tween.Play(forward);
+        }
+        if (m_pending == 0)
+            Finished(forward);
+    }
+
+    private void OnTweenFinished()
+    {
+        if (m_pending > 0 && --m_pending == 0)
+            Finished(m_forward);
+    }
+
+    private void Finished(bool shown)
+    {
+        if (shown)
+        {
+            if (OnShow != null)
+                OnShow();
+        }
+        else
+        {
+            gameObject.SetActive(false);
+            if (OnHide != null)
+                OnHide();
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Common;
+using UnityEngine;
+
+/// <summary>
+/// Party-island piano songs, keyed by f_MusicID.
+/// </summary>
+public class Config_t_partyisland_piano : ScriptableObject
+{
+	private static Config_t_partyisland_piano instance;
+	public static Config_t_partyisland_piano Singleton { get { return instance; } private set { instance = value; } }
+
+	[NonSerialized]
+	Dictionary<uint, Item_t_partyisland_piano> m_configDic;
+	public Item_t_partyisland_piano[] Array;
+
+	/// <summary>
+	/// Built once from Array on first use; a later row with the same f_MusicID replaces an earlier one.
+	/// </summary>
+	public Dictionary<uint, Item_t_partyisland_piano> configDic
+	{
+		get
+		{
+			if (null == m_configDic)
+			{
+				m_configDic = new Dictionary<uint, Item_t_partyisland_piano>();
+				if (Array != null)
+				{
+					for (int i = 0; i < Array.Length; ++i)
+					{
+						Item_t_partyisland_piano element = Array[i];
+						m_configDic[element.f_MusicID] = element;
+					}
+				}
+			}
+			return m_configDic;
+		}
+	}
+
+	public Item_t_partyisland_piano GetConfig(uint key)
+	{
+		Item_t_partyisland_piano item;
+		if (configDic.TryGetValue(key, out item))
+		{
+			return item;
+		}
+		return null;
+	}
+
+	public static void Init()
+	{
+		LoadFromBundle();
+	}
+
+	private static void LoadFromBundle()
+	{
+		NormalAssetItem item = new NormalAssetItem("data/t_partyisland_piano.u");
+		// Singleton is assigned inside the load callback, and the asset item is released once its
+		// object has been taken.
+		item.Load(() =>
+		{
+			Singleton = item.AssetObj as Config_t_partyisland_piano;
+			item.Release();
+		});
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The window a head item sits in.
+/// </summary>
+public enum CurWndType
+{
+    None = 0,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How the peak-match window was opened.
+/// </summary>
+public enum EnterPeakMachType
+{
+    None = 0,
+    BtnEnter = 1,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a blind-box good has been bought.
+/// </summary>
+public enum GoodBuyState
+{
+    NoPurchase = 0,
+    Purchased = 1,
+}

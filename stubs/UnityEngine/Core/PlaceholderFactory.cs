@@ -1,0 +1,278 @@
+// Stands in for the Unity engine (UnityEngine): blank placeholder assets. PlaceholderFactory is a stand-in-only helper
+// (not Unity API): engine assets that are not written (prefabs, textures, ...) load as blank objects of the asked type.
+// On a placeholder GameObject, Transform.Find and GetComponent create what they ask for, and the [SerializeField]
+// references of the game's components on it are filled with blank objects.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    public static class PlaceholderFactory
+    {
+        /// <summary>How many blank elements fill an empty serialized array/list of object references.</summary>
+        public static int ArrayLength = 1;
+        /// <summary>How deep blank children are made for serialized references (guards reference cycles).</summary>
+        public static int MaxDepth = 4;
+
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static Dictionary<string, string> s_PrefabList;
+        static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+
+        /// <summary>A blank object of type t named name. GameObject/Component types: a placeholder prefab (an asset, not in the scene).</summary>
+        public static Object Create(Type t, string name)
+        {
+            name = name ?? "";
+            if (t == null || t == typeof(Object) || t == typeof(GameObject)) return CreatePrefab(name, null);
+            if (t.IsInterface) return null;
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                if (t.IsAbstract) t = ConcreteOf(t);
+                if (t == null) return null;
+                var go = CreatePrefab(name, t);
+                return go.GetComponent(t);
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(t))
+            {
+                if (t.IsAbstract) t = ConcreteOf(t);
+                if (t == null) return null;
+                var so = ScriptableObject.CreateInstance(t); so.name = name; return so;
+            }
+            if (t.IsAbstract) t = ConcreteOf(t);
+            if (t == null) return null;
+            Object o;
+            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                o = (Object)Activator.CreateInstance(t, true);
+            else
+            {
+                o = (Object)RuntimeHelpers.GetUninitializedObject(t);
+                o.EnsureId();
+            }
+            o.m_Name = name;
+            PlayerLoopDriver.RegisterAsset(o);
+            return o;
+        }
+
+        /// <summary>A blank prefab (asset) GameObject named name carrying componentType (may be null), its serialized references filled.</summary>
+        public static GameObject CreatePrefab(string name, Type componentType)
+        {
+            var go = new GameObject(name, true, typeof(Transform)) { m_IsPlaceholder = true };
+            if (componentType != null) Lifecycle.AddComponent(go, componentType, false);
+            return go;
+        }
+
+        /// <summary>Marks a (scene) GameObject as a placeholder, so Find/GetComponent create on demand.</summary>
+        public static void MakePlaceholder(GameObject go) { if (go != null) go.m_IsPlaceholder = true; }
+        public static bool IsPlaceholder(GameObject go) => go != null && go.m_IsPlaceholder;
+
+        /// <summary>
+        /// Loads an asset by path: a file under AssetsRoot (`path`, or path with its extension replaced by .json/.txt/.bytes)
+        /// for ScriptableObjects (JSON fields) and text assets; a window prefab named in `assets/ui_prefabs.txt`; else a blank
+        /// placeholder of the asked type. The same object is returned for the same path and type.
+        /// </summary>
+        public static Object Load(string path, Type type)
+        {
+            if (string.IsNullOrEmpty(path)) return null;
+            type = type ?? typeof(Object);
+            string key = path.Replace('\\', '/').ToLowerInvariant() + "|" + type.FullName;
+            if (s_Cache.TryGetValue(key, out var cached) && cached) return cached;
+            var o = LoadUncached(path.Replace('\\', '/'), type);
+            if (o != null) s_Cache[key] = o;
+            return o;
+        }
+
+        static Object LoadUncached(string path, Type type)
+        {
+            string name = Path.GetFileNameWithoutExtension(path);
+            string file = FindFile(path);
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+            {
+                var so = ScriptableObject.CreateInstance(type);
+                so.name = name;
+                if (file != null && (file.EndsWith(".json") || file.EndsWith(".txt")))
+                {
+                    try { JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so); }
+                    catch (Exception e) { Debug.LogError("Cannot read " + file + ": " + e.Message); }
+                }
+                return so;
+            }
+            if (file != null && !typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
+            {
+                Type t = type == typeof(Object) ? FindType("UnityEngine.TextAsset") : type;
+                var ctor = t?.GetConstructor(new[] { typeof(string) });
+                if (ctor != null && t.Name == "TextAsset")
+                {
+                    var o = (Object)ctor.Invoke(new object[] { File.ReadAllText(file) });
+                    o.name = name;
+                    return o;
+                }
+            }
+            if (type == typeof(Object) || typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type))
+            {
+                string cls = PrefabComponent(path);
+                if (cls != null || type == typeof(GameObject) || type == typeof(Object))
+                {
+                    Type ct = cls != null ? FindType(cls) : null;
+                    if (cls != null && ct == null) Debug.LogWarning("ui_prefabs.txt: unknown component class " + cls + " for " + path);
+                    var go = CreatePrefab(name, ct);
+                    if (type == typeof(GameObject) || type == typeof(Object)) return go;
+                    return go.GetComponent(type);
+                }
+            }
+            return Create(type, name);
+        }
+
+        static string FindFile(string path)
+        {
+            string root = PlayerLoopDriver.AssetsRoot;
+            if (root == null) return null;
+            string full = Path.Combine(root, path);
+            if (File.Exists(full)) return full;
+            string noExt = Path.Combine(Path.GetDirectoryName(full) ?? root, Path.GetFileNameWithoutExtension(full));
+            foreach (var ext in new[] { ".json", ".txt", ".bytes" })
+                if (File.Exists(noExt + ext)) return noExt + ext;
+            if (File.Exists(full + ".json")) return full + ".json";
+            return null;
+        }
+
+        static string PrefabComponent(string path)
+        {
+            if (s_PrefabList == null)
+            {
+                s_PrefabList = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                string f = Path.Combine(PlayerLoopDriver.AssetsRoot ?? "", "ui_prefabs.txt");
+                if (File.Exists(f))
+                    foreach (var line in File.ReadAllLines(f))
+                    {
+                        var l = line.Trim();
+                        if (l.Length == 0 || l.StartsWith("#")) continue;
+                        var parts = l.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (parts.Length >= 2) s_PrefabList[Norm(parts[0])] = parts[1];
+                    }
+            }
+            return s_PrefabList.TryGetValue(Norm(path), out var c) ? c : null;
+        }
+        static string Norm(string p)
+        {
+            p = p.Replace('\\', '/').TrimStart('/');
+            if (p.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase)) p = p.Substring(0, p.Length - 7);
+            return p;
+        }
+
+        internal static void ClearCache() { s_Cache.Clear(); s_PrefabList = null; }
+
+        /// <summary>Finds a type by full name (or simple name) in every loaded assembly.</summary>
+        public static Type FindType(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            lock (s_Types)
+            {
+                if (s_Types.TryGetValue(name, out var t)) return t;
+                var asms = AppDomain.CurrentDomain.GetAssemblies();
+                foreach (var a in asms) { t = a.GetType(name, false); if (t != null) break; }
+                if (t == null)
+                    foreach (var a in asms)
+                    {
+                        Type[] types;
+                        try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+                        t = types.FirstOrDefault(x => x.Name == name);
+                        if (t != null) break;
+                    }
+                s_Types[name] = t;
+                return t;
+            }
+        }
+
+        static Type ConcreteOf(Type t)
+        {
+            Type[] types;
+            try { types = t.Assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+            return types.FirstOrDefault(x => !x.IsAbstract && t.IsAssignableFrom(x) && !x.ContainsGenericParameters && x.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+        }
+
+        // ---- on-demand creation on placeholders ----
+        internal static Transform CreateChildPath(Transform t, string path)
+        {
+            Transform cur = t;
+            foreach (var part in path.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                var next = cur.FindNoCreate(part);
+                if (next == null) next = CreateChild(cur.m_GameObject, part).m_Transform;
+                cur = next;
+            }
+            return cur;
+        }
+
+        static GameObject CreateChild(GameObject owner, string name)
+        {
+            var go = new GameObject(name, owner.m_IsAsset, typeof(Transform)) { m_IsPlaceholder = true, m_PlaceholderDepth = owner.m_PlaceholderDepth + 1 };
+            go.layer = owner.layer;
+            go.m_Transform.SetParentRaw(owner.m_Transform);
+            return go;
+        }
+
+        internal static void FillFields(Component c)
+        {
+            var stubs = typeof(Object).Assembly;
+            if (c.GetType().Assembly == stubs) return;
+            var owner = c.m_GameObject;
+            for (var t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!ObjectCloner.IsSerializedField(f)) continue;
+                    var ft = f.FieldType;
+                    try
+                    {
+                        if (typeof(Object).IsAssignableFrom(ft))
+                        {
+                            if (!(f.GetValue(c) as Object)) { var v = MakeFor(ft, f.Name, owner); if (v != null) f.SetValue(c, v); }
+                        }
+                        else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        {
+                            var cur = f.GetValue(c) as Array;
+                            if (cur != null && cur.Length > 0) continue;
+                            var et = ft.GetElementType();
+                            var a = Array.CreateInstance(et, ArrayLength);
+                            for (int i = 0; i < ArrayLength; i++) a.SetValue(MakeFor(et, f.Name + i, owner), i);
+                            f.SetValue(c, a);
+                        }
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
+                        {
+                            var cur = f.GetValue(c) as IList;
+                            if (cur != null && cur.Count > 0) continue;
+                            var et = ft.GetGenericArguments()[0];
+                            var l = (IList)Activator.CreateInstance(ft);
+                            for (int i = 0; i < ArrayLength; i++) l.Add(MakeFor(et, f.Name + i, owner));
+                            f.SetValue(c, l);
+                        }
+                    }
+                    catch (Exception e) { Debug.LogWarning("Placeholder: cannot fill " + t.Name + "." + f.Name + ": " + e.Message); }
+                }
+            }
+        }
+
+        static Object MakeFor(Type ft, string name, GameObject owner)
+        {
+            bool sceneType = ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
+            if (sceneType)
+            {
+                if (owner.m_PlaceholderDepth >= MaxDepth) return null;
+                if (ft.IsInterface) return null;
+                if (ft.IsAbstract) { ft = ConcreteOf(ft); if (ft == null) return null; }
+                var existing = owner.m_Transform.FindNoCreate(name);
+                var child = existing != null ? existing.m_GameObject : CreateChild(owner, name);
+                if (ft == typeof(GameObject)) return child;
+                if (ft == typeof(Transform)) return child.m_Transform;
+                return child.GetComponent(ft);
+            }
+            if (ft == typeof(Object)) return null;
+            return Create(ft, name);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Stands in for xLua (XLua): the Lua environment, tables and functions. No Lua runs here: scripts are accepted and
+// do nothing, and a lookup in a table finds nothing (default value).
+using System;
+using System.Collections.Generic;
+
+namespace XLua
+{
+    public abstract class LuaBase : IDisposable
+    {
+        public virtual void Dispose() { }
+    }
+
+    public class LuaTable : LuaBase
+    {
+        private readonly Dictionary<object, object> values = new Dictionary<object, object>();
+
+        public T Get<T>(string key) => Get<string, T>(key);
+
+        public TValue Get<TKey, TValue>(TKey key)
+            => values.TryGetValue(key, out var value) && value is TValue typed ? typed : default(TValue);
+
+        public void Set<TKey, TValue>(TKey key, TValue value) { values[key] = value; }
+    }
+
+    public class LuaFunction : LuaBase
+    {
+        public object[] Call(params object[] args) => new object[0];
+        public T Cast<T>() => default(T);
+    }
+
+    public class LuaEnv : IDisposable
+    {
+        public delegate byte[] CustomLoader(ref string filepath);
+
+        public LuaTable Global { get; } = new LuaTable();
+        public LuaTable NewTable() => new LuaTable();
+        public void AddLoader(CustomLoader loader) { }
+        public object[] DoString(string chunk, string chunkName = "chunk", LuaTable env = null) => new object[0];
+        public object[] DoString(byte[] chunk, string chunkName = "chunk", LuaTable env = null) => new object[0];
+        public void Tick() { }
+        public void FullGc() { }
+        public void Dispose() { }
+    }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public class LuaCallCSharpAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public class CSharpCallLuaAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public class HotfixAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public class BlackListAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public class ReflectionUseAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public class GCOptimizeAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
+    public class DoNotGenAttribute : Attribute { }
+}

@@ -1,0 +1,80 @@
+// Stands in for YooAsset (YooAsset): YooAssets and ResourcePackage; init, update and download succeed locally, loads come from assets/.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace YooAsset
+{
+    public static class YooAssets
+    {
+        private static readonly Dictionary<string, ResourcePackage> packages = new Dictionary<string, ResourcePackage>();
+        private static ResourcePackage defaultPackage;
+
+        public static void Initialize() { }
+
+        public static ResourcePackage CreatePackage(string packageName)
+        {
+            var package = new ResourcePackage(packageName);
+            packages[packageName] = package;
+            return package;
+        }
+
+        public static ResourcePackage GetPackage(string packageName)
+        {
+            packages.TryGetValue(packageName, out var package);
+            return package;
+        }
+
+        public static void SetDefaultPackage(ResourcePackage package) { defaultPackage = package; }
+
+        public static void DestroyPackage(string packageName)
+        {
+            if (packages.TryGetValue(packageName, out var package) && package == defaultPackage) defaultPackage = null;
+            packages.Remove(packageName);
+        }
+    }
+
+    public class ResourcePackage
+    {
+        public string PackageName { get; }
+
+        internal ResourcePackage(string packageName) { PackageName = packageName; }
+
+        public InitializationOperation InitializeAsync(InitializeParameters parameters) => new InitializationOperation();
+
+        public UpdatePackageVersionOperation UpdatePackageVersionAsync(bool appendTimeTicks = true, int timeout = 60)
+            => new UpdatePackageVersionOperation { PackageVersion = "local" };
+
+        public UpdatePackageManifestOperation UpdatePackageManifestAsync(string packageVersion, bool autoSaveVersion = true, int timeout = 60)
+            => new UpdatePackageManifestOperation();
+
+        public ResourceDownloaderOperation CreateBundleDownloader(string[] locations, int downloadingMaxNumber, int failedTryAgain, int timeout = 60)
+            => new ResourceDownloaderOperation();
+
+        public ResourceDownloaderOperation CreateResourceDownloader(string tag, int downloadingMaxNumber, int failedTryAgain, int timeout = 60)
+            => new ResourceDownloaderOperation();
+
+        public ClearAllCacheFilesOperation ClearAllCacheFilesAsync() => new ClearAllCacheFilesOperation();
+
+        public void UnloadUnusedAssets() { }
+
+        public AssetHandle LoadAssetSync<TObject>(string location) where TObject : UnityEngine.Object
+            => new AssetHandle { Info = Info(location, typeof(TObject)), AssetObject = AssetSource.Load(location, typeof(TObject)) };
+
+        public AssetHandle LoadAssetAsync<TObject>(string location, uint priority = 0) where TObject : UnityEngine.Object
+            => LoadAssetSync<TObject>(location);
+
+        /// <summary>One object of the asked type: the asset's file where there is one, else a blank placeholder.</summary>
+        public AllAssetsHandle LoadAllAssetsSync<TObject>(string location) where TObject : UnityEngine.Object
+            => new AllAssetsHandle { Info = Info(location, typeof(TObject)), AllAssetObjects = new[] { AssetSource.Load(location, typeof(TObject)) } };
+
+        /// <summary>Scenes are engine assets; the handle completes with nothing loaded.</summary>
+        public SceneHandle LoadSceneAsync(string location, LoadSceneMode sceneMode = LoadSceneMode.Single, bool suspendLoad = false, uint priority = 100)
+            => new SceneHandle { Info = Info(location, null), SceneName = System.IO.Path.GetFileNameWithoutExtension(location) };
+
+        /// <summary>Every location is known here: engine art that is not written loads as a placeholder.</summary>
+        public AssetInfo GetAssetInfo(string location) => Info(location, null);
+
+        private static AssetInfo Info(string location, Type type) => new AssetInfo { AssetPath = location, AssetType = type };
+    }
+}
