@@ -1,8 +1,6 @@
-using MessageID;
 using Network;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using JallaRa.Network.Message;
 using ClientData;
 using LitJson;
 using System.Collections.Generic;

@@ -1,11 +1,7 @@
-using Bag;
 using ClientData;
 using Common;
 using Common.Messenger;
-using Framework.AssetManage;
-using Modules.Character.ModelViewLogic.Act;
 using Modules.UI;
-using Network.GameSocket;
 using Room;
 using System;
 using System.Collections;
@@ -14,7 +10,6 @@ using System.Runtime.CompilerServices;
 using UIAnimation;
 using UnityEngine;
 using JallaRa;
-using JallaRa.Actives;
 using JallaRa.Network.Utility;
 
 public class CommonFunJump

@@ -4,7 +4,7 @@ using Common;
 using UnityEngine;
 
 /// <summary>
-/// Party-island mini games, keyed by f_GameID.
+/// Party-island mini games, keyed by f_GameId.
 /// </summary>
 public class Config_t_partyisland_game : ScriptableObject
 {
@@ -16,7 +16,7 @@ public class Config_t_partyisland_game : ScriptableObject
 	public Item_t_partyisland_game[] Array;
 
 	/// <summary>
-	/// Built once from Array on first use; a later row with the same f_GameID replaces an earlier one.
+	/// Built once from Array on first use; a later row with the same f_GameId replaces an earlier one.
 	/// </summary>
 	public Dictionary<uint, Item_t_partyisland_game> configDic
 	{
@@ -30,7 +30,7 @@ public class Config_t_partyisland_game : ScriptableObject
 					for (int i = 0; i < Array.Length; ++i)
 					{
 						Item_t_partyisland_game element = Array[i];
-						m_configDic[element.f_GameID] = element;
+						m_configDic[element.f_GameId] = element;
 					}
 				}
 			}

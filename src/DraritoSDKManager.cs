@@ -7,7 +7,6 @@ using Common.Messenger;
 using LitJson;
 using Modules.UI;
 using Drarito;
-using Drarito.Framework.Log;
 using static Drarito.Sdk;
 using UnityEngine;
 
@@ -414,7 +413,7 @@ public class DraritoSDKManager {
     }
 
     private void WebPay(string roleId) {
-        OpenURL("http://gate.example/payment?roleid=" + roleId);
+        OpenURL((string)Main.JsonNode["webPayUrl"] + roleId);
     }
 
     private void AndroidPay(string param) {
@@ -622,9 +621,9 @@ public class DraritoSDKManager {
 
     public static Drarito.Sdk.SdkLoginInfCache sdkLonginInfoCache;
 
-    private const string ApiAddress = "http://sdkserver.example/api/";
+    private static string ApiAddress => Main.JsonNode["sdkApi"];
 
-    private string payUrl = "https://pay.example/payment/pc?";
+    private string payUrl => Main.JsonNode["payUrl"];
 
     /// <summary>
     /// Maps a recharge row ID (key) to the row whose pricing it copies (value). FixConfigRecharge

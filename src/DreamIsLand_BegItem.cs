@@ -25,7 +25,7 @@ public class DreamIsLand_BegItem : MonoBehaviour
         lb_self.text = self.ToString();
         m_self = self;
         BetType = (JallaRa.EGuessBetResult)type;
-        Config.Item_t_partyisland_bet config = Config.Config_t_partyisland_bet.Singleton.GetCurConfig();
+        Item_t_partyisland_bet config = Config_t_partyisland_bet.Singleton.GetCurConfig();
         if (config != null)
         {
             lb_reward.text = string.Format(Common.Localization.Get("{0}倍奖励"),config.f_WinMultiple);

@@ -4,7 +4,6 @@ using Common;
 using JallaRa;
 using UnityEngine;
 using ClientData;
-using UIExtent;
 
 /// <summary>
 /// One ranking row: shows the top player's head and name, the amount won, the rank title and the
@@ -44,7 +43,7 @@ public class DreamIsLand_BetRankItem : MonoBehaviour
         headItem.InitInfo(info.m_listPlayersInfo[0]);
         lb_getCount.text = string.Format(Localization.Get("已获得：{0}"),info.m_nValue.ToString());
         lb_rank.text = info.m_nRank.ToString();
-        list = Config.Config_t_partyisland_bet_rank.Singleton.GetItemListString(info.m_nRank);
+        list = Config_t_partyisland_bet_rank.Singleton.GetItemListString(info.m_nRank);
         CreateItem(list);
         SetTitle(info.m_nRank);
         lb_name.text = info.m_listPlayersInfo[0].m_Info.m_strName;

@@ -20,7 +20,7 @@ public class DreamIsLand_RecardItem : MonoBehaviour
     /// </summary>
     public void InitItem(JallaRa.DreamIslandGuessBetResult res)
     {
-        Config.Item_t_partyisland_bet config = Config.Config_t_partyisland_bet.Singleton.GetCurConfig();
+        Item_t_partyisland_bet config = Config_t_partyisland_bet.Singleton.GetCurConfig();
         m_type = (ClientData.ClientDreamIsLand.EBetConsumeType)config.f_BetType;
         spr_icon.spriteName = spr_icon2.spriteName = "new/"+ m_type.ToString();
         System.DateTime time = Common.CommonFunc.ConvertIntDateTime(res.m_nOpenTime);

@@ -42,7 +42,7 @@ public class GameLogic : CSingleton<GameLogic>
         Resources.UnloadUnusedAssets();
         yield return null;
         UIMessageMgr.ShowLoadingWnd(60, true);
-        GUIModule.WorldMapCtrl.LoadModel(OnLoadWorldMapFinish);
+        Common.AppInterface.GUIModule.WorldMapCtrl.LoadModel(OnLoadWorldMapFinish);
 
         while (!wasLoadWorldMapFinish)
         {
@@ -100,11 +100,11 @@ public class GameLogic : CSingleton<GameLogic>
         UIMessageMgr.ShowLoadingWnd(60, true);
 
         wasLoadWorldMapFinish = false;
-        GUIModule.DestroyWorldMap();
+        Common.AppInterface.GUIModule.DestroyWorldMap();
         yield return null;
         if (isLoadWorldMap)
         {
-            GUIModule.WorldMapCtrl.LoadModel(OnLoadWorldMapFinish);
+            Common.AppInterface.GUIModule.WorldMapCtrl.LoadModel(OnLoadWorldMapFinish);
 
             while (!wasLoadWorldMapFinish)
             {
@@ -151,7 +151,7 @@ public class GameLogic : CSingleton<GameLogic>
             //在显示world界面的时候，先开始显示组合界面，组合界面显示完成后再显示world界面
             UIManager.ShowUISync(UIFlag.ui_idol, UIFlag.ui_idol_combination, UIFlag.ui_world, false, data);
 
-            while (!GUIModule.GetIdolStageCtrl().IsLoadAllModelFinished)
+            while (!Common.AppInterface.GUIModule.GetIdolStageCtrl().IsLoadAllModelFinished)
             {
                 yield return null;
             }
@@ -353,12 +353,12 @@ public class GameLogic : CSingleton<GameLogic>
         yield return null;
         UIManager.CleanAllWnd();
         wasLoadWorldMapFinish = false;
-        GUIModule.DestroyWorldMap();
+        Common.AppInterface.GUIModule.DestroyWorldMap();
         yield return null;
         if (isLoadWorldMap)
         {
             //world场景额外独立处理
-            GUIModule.WorldMapCtrl.LoadModel(OnLoadWorldMapFinish);
+            Common.AppInterface.GUIModule.WorldMapCtrl.LoadModel(OnLoadWorldMapFinish);
             while (!wasLoadWorldMapFinish)
             {
                 yield return null;
@@ -416,7 +416,7 @@ public class GameLogic : CSingleton<GameLogic>
         DanceModule.FinishDance();
         Room.RoomParam param = new Room.RoomParam();
         param.m_StageName = "SpiritStage";
-        RoomModule.EnterRoom(Room.eRoomModel.SpiritCity, param);
+        Common.AppInterface.RoomModule.EnterRoom(Room.eRoomModel.SpiritCity, param);
     }
 
     public void ChallengeWitchDanceBackLoadSpiritCity(bool isWin)
@@ -430,7 +430,7 @@ public class GameLogic : CSingleton<GameLogic>
         {
             CSingleton<ClientSpirit>.Singleton.SendMsgEndCatching();
         }
-        RoomModule.EnterRoom(Room.eRoomModel.SpiritCity, param);
+        Common.AppInterface.RoomModule.EnterRoom(Room.eRoomModel.SpiritCity, param);
     }
 
     public void GotoLoversCreateMarryRoom(uint roomID, string roomPwd)

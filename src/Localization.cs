@@ -17,7 +17,12 @@ public static class Localization
 
     private static Dictionary<string, string> s_Texts = new Dictionary<string, string>();
 
-    public static string Get(string key)
+    /// <summary>
+    /// The text of key in the current language, or key itself when the table has none.
+    /// warnIfMissing is kept for the callers that pass it: with no table loaded every key is
+    /// "missing", so nothing is logged.
+    /// </summary>
+    public static string Get(string key, bool warnIfMissing = true)
     {
         if (key == null)
             return string.Empty;

@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using HotFix;
 using Common;
 using ClientData;
 using JallaRa;
-using JallaRa.Logic;
 using JallaRa.Network;
 using Modules.UI;
 

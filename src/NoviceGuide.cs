@@ -759,7 +759,7 @@ public class NoviceGuide : MonoBehaviour
                 uinoviceGuide.gameObject.SetActive(false);
                 uiWorldTask.gameObject.SetActive(false);
                 UIMessageMgr.ShowMsgEmptyMask(true);
-                GUIModule.WorldMapCtrl.View.MoveBuildingToCenter(WorldMapView.BuildingType.Theatre, () =>
+                Common.AppInterface.GUIModule.WorldMapCtrl.View.MoveBuildingToCenter(WorldMapView.BuildingType.Theatre, () =>
                 {
                     uiWorld.gameObject.SetActive(true);
                     uiWorldBtn.gameObject.SetActive(true);

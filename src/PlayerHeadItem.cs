@@ -39,11 +39,11 @@ public class PlayerHeadItem : MonoBehaviour
 
     public void InitRobotInfo(int index)
     {
-        string[] headNames = Config.Config_t_partyisland_bet_bot.Singleton.GetBetBotInfo(index);
+        string[] headNames = Config_t_partyisland_bet_bot.Singleton.GetBetBotInfo(index);
         // Random.Range with int arguments excludes the upper bound, so this always picks
         // headNames[0].
         m_headName = headNames[Random.Range(0, 1)];
-        m_robName = Config.Config_t_name.Singleton.GetRandomNameNew();
+        m_robName = Config_t_name.Singleton.GetRandomNameNew();
         m_IconElem = new MainImageAssetItem("RoleIcon/", m_headName, false, false);
         m_IconElem.Load(() =>
         {

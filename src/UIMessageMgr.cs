@@ -75,12 +75,12 @@ public class UIMessageMgr
         UIMessageMgr.ShowMessageBox(type, tip, content, ok, null, customContent);
     }
 
-    public static void ShowMessageBoxOnlyOK(string content, Callback ok, GameObject customContent = null)
+    public static void ShowMessageBoxOnlyOK(string content, Callback ok = null, GameObject customContent = null)
     {
         UIMessageMgr.ShowMessageBox(MsgBoxType.OK, content, ok, null, customContent);
     }
 
-    public static void ShowMessageBoxOKCancel(string content, Callback ok, Callback cancel, GameObject customContent = null)
+    public static void ShowMessageBoxOKCancel(string content, Callback ok, Callback cancel = null, GameObject customContent = null)
     {
         UIMessageMgr.ShowMessageBox(MsgBoxType.OKAndCancel, content, ok, cancel, customContent);
     }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using JallaRa;
 using JallaRa.Network.Utility;
+using ClientData;
 
 public class UIWeekLeftTimer : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using Common;
-using Config;
 using Modules.UI;
 using NewPlayer;
 using System.Collections;

@@ -3,7 +3,6 @@ using Common.Messenger;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Localization = Localization;
 
 public class UI_DGVoteMemberItem : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Common;
-using Config;
 using Modules.UI;
 using UnityEngine; using Room;
 using JallaRa;

@@ -5,7 +5,6 @@ using Common.Messenger;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Localization = Localization;
 
 /// <summary>
 /// Panel body of the dance-group contest window; the owning window calls Init, which fills every

@@ -7,7 +7,6 @@ using UIAnimation;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Localization = Localization;
 
 /// <summary>
 /// Reward window with two tabs: tab 0 lists personal score rewards, tab 1 lists group rank rewards.

@@ -5,7 +5,6 @@ using Modules.UI;
 using JallaRa;
 using ClientData;
 using JallaRa.Network.Utility;
-using JallaRa.Network.Message;
 
 internal sealed class UI_FixNameWnd : UIWndBase
 {

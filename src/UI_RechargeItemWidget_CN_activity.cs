@@ -1,5 +1,6 @@
 using UnityEngine;
 using JallaRa.Network.Utility;
+using ClientData;
 /**
 /// @Description：充值界面Item以旧换新和老玩家回归
 */

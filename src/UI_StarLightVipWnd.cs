@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Modules.UI;
 using ClientData;
-using GameData;
 using System;
 using Common;
 using Common.Messenger;

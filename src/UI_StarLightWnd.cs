@@ -7,7 +7,6 @@ using Common.Messenger;
 using JallaRa;
 using JallaRa.Network.Utility;
 using Modules.UI;
-using Process;
 using UYooAsset;
 using UnityEngine;
 

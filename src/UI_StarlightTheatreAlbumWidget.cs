@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ClientData;
-using Config;
 using UnityEngine;
 
 /// <summary>
@@ -82,7 +81,7 @@ public class UI_StarlightTheatreAlbumWidget : UI_BaseWidget
     public void Reset(short albumId, int index, UIScrollView scroll, UIGrid grid, bool unlocked)
     {
         m_albumId = albumId;
-        m_configAlbum = Config.Config_t_perform_album.Singleton.GetById(m_albumId);
+        m_configAlbum = Config_t_perform_album.Singleton.GetById(m_albumId);
         m_index = index;
         m_scroll = scroll;
         m_grid = grid;

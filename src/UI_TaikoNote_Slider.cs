@@ -15,7 +15,7 @@ public class UI_TaikoNote_Slider:UI_TaikoNoteBase
         // Base setup runs first so that it cannot overwrite the sprite chosen below for the note's
         // direction.
         base.InitData(noteData);
-        if (noteData.direction == TaikoNoteDirection.Left)
+        if (noteData.direction == eTaikoDirection.Left)
         {
             spNote.spriteName = leftSpName;
         }

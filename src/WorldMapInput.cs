@@ -7,11 +7,11 @@ public class WorldMapInput : MonoBehaviour
     /// </summary>
     private void OnDrag(Vector2 delta)
     {
-        WorldMapCtrl.DragMap(delta.x);
+        Common.AppInterface.GUIModule.WorldMapCtrl.DragMap(delta.x);
     }
 
     private void OnClick()
     {
-        WorldMapCtrl.View.ClickMap();
+        Common.AppInterface.GUIModule.WorldMapCtrl.View.ClickMap();
     }
 }

@@ -454,7 +454,7 @@ namespace ClientData
         /// Stored callback is never invoked here; its being non-null only triggers the ChangeCloth
         /// broadcast on success.
         /// </summary>
-        public void UpdateClothGroup(Dictionary<byte, long> dicClothInfo, byte groupID = byte.MaxValue, Action updateCloth = null)
+        public void UpdateClothGroup(Dictionary<byte, long> dicClothInfo, byte groupID, Action updateCloth = null)
         {
             UIMessageMgr.ShowMsgWait(true);
 
@@ -478,7 +478,7 @@ namespace ClientData
                 UIMessageMgr.ShowMsgWait(false);
             }
             var resultObj = onReturn as GameMsg_S2C_Item_UpdateClothGroupRes;
-            if (resultObj.m_nMsgCode == (uint)ClothGroupMsgCode.Success)
+            if (resultObj.m_nMsgCode == 0u)
             {
                 if (m_DicClothGroups.ContainsKey(resultObj.m_nGroupID))
                 {
@@ -525,7 +525,7 @@ namespace ClientData
         {
             UIMessageMgr.ShowMsgWait(false);
             var resultObj = param as GameMsg_S2C_Item_UnlockClothGroupRes;
-            if (resultObj.m_nMsgCode == (uint)ClothGroupMsgCode.Success)
+            if (resultObj.m_nMsgCode == 0u)
             {
                 // The unlocked ID is taken from the request, so only one unlock may be in flight
                 // at a time.
@@ -556,7 +556,7 @@ namespace ClientData
         {
             UIMessageMgr.ShowMsgWait(false);
             var resultObj = param as GameMsg_S2C_Item_RenameClothGroupRes;
-            if (resultObj.m_nMsgCode == (uint)ClothGroupMsgCode.Success)
+            if (resultObj.m_nMsgCode == 0u)
             {
                 if (m_DicClothGroups.ContainsKey(updateGroupID))
                 {
@@ -583,7 +583,7 @@ namespace ClientData
         {
             UIMessageMgr.ShowMsgWait(false);
             var resultObj = param as GameMsg_S2C_Item_SelectClothGroupRes;
-            if (resultObj.m_nMsgCode == (uint)ClothGroupMsgCode.Success)
+            if (resultObj.m_nMsgCode == 0u)
             {
                 // The current group switches only once the server accepts.
                 m_CurGroupID = updateGroupID;

@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.Data.Client;
 using Common.Messenger;
-using Config;
 using UnityEngine;
 using UnityEngine.Networking;
 using JallaRa;
-using JallaRa.Network.Threading;
 using JallaRa.Network.Utility;
 
 namespace ClientData

@@ -224,9 +224,9 @@ namespace ClientData
                 // The room info is stored before quitting any current room so the ball room starts
                 // from the new data.
                 ClientRoom.Singleton.CurrRoomInfo.Serialize(msg.m_RoomInfo);
-                if (RoomModule.GetRoom() != null)
+                if (Common.AppInterface.RoomModule.GetRoom() != null)
                 {
-                    RoomModule.QuitRoom();
+                    Common.AppInterface.RoomModule.QuitRoom();
                 }
                 Item_t_scene scene = Config_t_scene.Singleton.GetSceneByType(SceneType.DanceBall);
                 RoomParam param = new RoomParam
@@ -234,7 +234,7 @@ namespace ClientData
                     m_StageID = scene.f_SceneID,
                     m_StageName = scene.f_Resources
                 };
-                RoomModule.EnterRoom(eRoomModel.DanceBallRoom, param);
+                Common.AppInterface.RoomModule.EnterRoom(eRoomModel.DanceBallRoom, param);
             }
         }
 
@@ -578,7 +578,7 @@ namespace ClientData
         {
             // Invites are ignored while dancing or during the novice guide; while invitations are
             // off they are only logged.
-            if (DanceModule.DanceLogic != null)
+            if (Common.AppInterface.DanceModule.DanceLogic != null)
             {
                 return;
             }
@@ -648,7 +648,7 @@ namespace ClientData
             {
                 ClientRoom.Singleton.CurrRoomInfo.isInRoom = true;
                 RoomParam param = new RoomParam ();
-                RoomModule.EnterRoom(eRoomModel.DanceBallWaitRoom, param);
+                Common.AppInterface.RoomModule.EnterRoom(eRoomModel.DanceBallWaitRoom, param);
             }
             else
             {
@@ -886,7 +886,7 @@ namespace ClientData
                     {
                         if (!dancingTeam.m_mapPlayer.ContainsKey(0))
                         {
-                            DanceBallRoom ball = RoomModule.GetRoom() as DanceBallRoom;
+                            DanceBallRoom ball = Common.AppInterface.RoomModule.GetRoom() as DanceBallRoom;
                             if (ball != null)
                             {
                                 ball.ChangeUnderLineRoleID(msg.m_nRoleIDs);
@@ -941,7 +941,7 @@ namespace ClientData
 
         private void RegDancePartyNotifyDanceTeam(GameMsg_S2C_DanceParty_NotifyDanceTeam msg)
         {
-            DanceBallRoom ballRoom = RoomModule.GetRoom() as DanceBallRoom;
+            DanceBallRoom ballRoom = Common.AppInterface.RoomModule.GetRoom() as DanceBallRoom;
             // Team notices that arrive before the ball room exists or has finished loading are
             // queued and replayed by ReNotifyDanceTeam, because the dancer lookup below needs the
             // room's players.
@@ -982,7 +982,7 @@ namespace ClientData
                 {
                     uint firstRoleId = teamInfo.m_mapPlayer.Keys.ToList()[0];
                     uint npcID = 0;
-                    DanceBallRoom danceBall = RoomModule.GetRoom() as DanceBallRoom;
+                    DanceBallRoom danceBall = Common.AppInterface.RoomModule.GetRoom() as DanceBallRoom;
                     RoomPlayer rpleayer = danceBall.GetRoomPlayer(firstRoleId);
                     // A sex type of 0 gets a girl helper and any other value a boy helper.
                     Sex_Type sexNpc = rpleayer.roomPlayer.sextype == 0 ? Sex_Type.Girl : Sex_Type.Boy;

@@ -11,7 +11,6 @@ using UnityEngine;
 using static Drarito.Sdk;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Zego;
 
 namespace ClientData
 {
@@ -434,7 +433,7 @@ namespace ClientData
                     Token = CurrDraritoSDKInfo.token
                 };
 
-                string url = "http://sdkserver.example/api/";
+                string url = Main.JsonNode["sdkApi"];
 
                 IsDraritoLogin = false;
                 m_isFaceBook = false;
@@ -539,7 +538,7 @@ namespace ClientData
                 UserType = 4
             };
 
-            string url = "http://sdkserver.example/api/";
+            string url = Main.JsonNode["sdkApi"];
             WebServer.instance.Post(url, "security/updatethirdlogin", JsonUtility.ToJson(cInfo), (string result) =>
             {
                 Debug.Log("bind result = " + result);

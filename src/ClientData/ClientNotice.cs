@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using XMLConfig;
 using Common;
 using System.Text;
 using SimpleJSON;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
-using static ClientTool;
 
 namespace ClientData
 {

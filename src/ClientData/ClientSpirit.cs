@@ -6,11 +6,9 @@ using Common;
 using JallaRa;
 using JallaRa.Network.Utility;
 using Common.Messenger;
-using Config;
 using static Common.AppInterface;
 using Modules.UI;
 using Vectrosity;
-using STCClient;
 using UnityEngine.AI;
 
 namespace ClientData
@@ -403,7 +401,7 @@ namespace ClientData
             }
             for (int i = 0; i < materialList.Count; i++)
             {
-                string iconName = Config.Config_t_item.Singleton.GetConfig(materialList[i].ItemID).f_IconName;
+                string iconName = Config_t_item.Singleton.GetConfig(materialList[i].ItemID).f_IconName;
                 uint needCount = materialList[i].Count;
                 if (ClientItem.Singleton.GetItemAllCount(materialList[i].ItemID) < needCount)
                     return false;

@@ -1,5 +1,4 @@
 using static Common.AppInterface;
-using Common.Event;
 using Common.Messenger;
 using GameHelper = JallaRa.GameHelper; using static JallaRa.GameHelper;
 using Modules;
@@ -213,7 +212,7 @@ namespace ClientData
             if (configData != null)
             {
                 //寻找性别
-                List<GameHelper.RewardItem> list = GameHelper.ParseRewards(ClientPlayer.Singleton.RoleInfo.RoleSex == EServerSex.EServerSex_Male ? configData.f_MaleReward : configData.f_FemaleReward);
+                List<GameHelper.RewardItem> list = GameHelper.ParseRewards(ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? configData.f_MaleReward : configData.f_FemaleReward);
                 for (int i = 0, imax = list.Count; i < imax; i++)
                 {
                     var item = ClientItemData.CreateItem(list[i].ItemID, (uint)list[i].ItemCount, (int)list[i].HoldTime);
@@ -1740,7 +1739,7 @@ namespace ClientData
         public List<RewardItemElem> GetCoreRewardNeedShow(uint style)
         {
              var rewardList = new List<RewardItemElem>();
-            if (ClientPlayer.Singleton.RoleInfo.RoleSex == EServerSex.EServerSex_Male)
+            if (ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy)
             {
                 if (style == 1)
                 {
@@ -1855,7 +1854,7 @@ namespace ClientData
             // With no month info, nothing is treated as unclaimed and the method returns true.
             if (questMonthInfo != null)
             {
-                if (ClientPlayer.Singleton.RoleInfo.RoleSex == EServerSex.EServerSex_Male)
+                if (ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy)
                 {
                     // A reachable stage not yet in m_listCommon is unclaimed, but only if it
                     // defines a reward for this sex. An empty reward string means the stage has
@@ -1972,7 +1971,7 @@ namespace ClientData
             //月度任务中 已经能领取的奖励阶段列表
             List<uint> availableStageList = new List<uint>();
             var tempData = GetCurrentMonthlyTaskConfigInfo().Where(x => x.f_ActivityStage <= activeLevel);
-            if (ClientPlayer.Singleton.RoleInfo.RoleSex == EServerSex.EServerSex_Male)
+            if (ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy)
             {
                 // OrderBy makes the first non-empty match the lowest stage on this track. The
                 // break keeps only that one stage per track.

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using JallaRa;
 using static Common.AppInterface;
-using Utility;
 using ClientData;
 using Common.Messenger;
 using Common;

@@ -7,7 +7,6 @@ using JallaRa.Network.Utility;
 using JallaRa.Network;
 using static Common.AppInterface;
 using Modules.UI;
-using Common.OutputMsg;
 using Common.Messenger;
 using SimpleJSON;
 using LitJson;
@@ -142,7 +141,7 @@ namespace ClientData
         public void WorldTourGetExchangeListRes(GameMsg_S2C_WorldTour_GetExchangeListRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res.m_nMsgCode == (uint) EM_MessageCode.MessageCode_Success)
+            if (res.m_nMsgCode == 0u)
             {
                 // The server's map replaces the local one as a whole, so later local marks write
                 // into that instance.
@@ -169,7 +168,7 @@ namespace ClientData
         public void WorldTourExchangeRefreshRes(GameMsg_S2C_WorldTour_ExchangeRefreshRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res.m_nMsgCode == (uint) EM_MessageCode.MessageCode_Success)
+            if (res.m_nMsgCode == 0u)
             {
                 mapExchangeItem.Clear();
                 for (int i = 0; i < res.m_setExchangeItem.Count; i++)
@@ -194,7 +193,7 @@ namespace ClientData
         public void WorldTourExchangeRes(GameMsg_S2C_WorldTour_ExchangeRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res.m_nMsgCode == (uint) EM_MessageCode.MessageCode_Success)
+            if (res.m_nMsgCode == 0u)
             {
                 mapExchangeItem[m_exchangeID] = 1;
             }
@@ -484,7 +483,7 @@ namespace ClientData
             ClientHandle.SendMsg_WorldTour_JigsawOpen(puzzleID, cellIndex, res =>
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+                if (res.m_nMsgCode == 0u)
                 {
                     m_dicPuzzleInfo[res.m_nJigsaw] = res.m_nRecord;
                 }
@@ -501,7 +500,7 @@ namespace ClientData
             ClientHandle.SendMsg_WorldTour_JigsawLock(puzzleID, res =>
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+                if (res.m_nMsgCode == 0u)
                 {
                     m_lockPuzzleID = res.m_nLockID;
                 }
@@ -546,7 +545,7 @@ namespace ClientData
             ClientHandle.SendMsg_WorldTour_JigsawInteraction(res => 
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+                if (res.m_nMsgCode == 0u)
                 {
                     m_deerInteractCount = res.m_nInteraction;
                 }
@@ -563,7 +562,7 @@ namespace ClientData
             ClientHandle.SendMsg_WorldTour_JigsawSend(itemID, friendID, res => 
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+                if (res.m_nMsgCode == 0u)
                 {
                     m_friendsSendedFrag.Add(res.m_nFriendID);
                 }
@@ -606,7 +605,7 @@ namespace ClientData
         private void OnGetScenePayRes(GameMsg_S2C_WorldTour_GetScenePayRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+            if (res.m_nMsgCode == 0u)
             {
                 m_paySceneDic.Clear();
                 foreach (var config in Config_t_scene_pay.Singleton.Array)
@@ -648,7 +647,7 @@ namespace ClientData
             ClientHandle.SendMsg_WorldTour_UseTicket(id, type, (res)=> 
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+                if (res.m_nMsgCode == 0u)
                 {
                     Messenger.Broadcast(Str_UseTicketRes);
                     if (action != null)
@@ -668,7 +667,7 @@ namespace ClientData
             ClientHandle.SendMsg_WorldTour_InviteUser(sceneID, otherID, (res) =>
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+                if (res.m_nMsgCode == 0u)
                 {
                     NeedSendMsg = true;
                     // This re-request is sent without the wait mask. OnGetScenePayRes hides the
@@ -689,7 +688,7 @@ namespace ClientData
             ClientHandle.SendMsg_worldTour_CheckPayScene(sceneID, (res) => 
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+                if (res.m_nMsgCode == 0u)
                 {
                     if (action != null)
                         action();
@@ -806,7 +805,7 @@ namespace ClientData
         private void OnPushPopConfigRes(GameMsg_S2C_PushPopConfigRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res.m_nMsgCode == (uint)EM_MessageCode.MessageCode_Success)
+            if (res.m_nMsgCode == 0u)
             {
                 ReadWorldWndPop();
                 if(res.m_bChange)

@@ -436,7 +436,7 @@ namespace Common
         /// </summary>
         /// <param name="audio"></param>
         /// <param name="channel"></param>
-        public static void PlayAudio(string audio, eAudioChannel channel, Action<AudioAssetItem> callback = null, float vol = -1)
+        public static void PlayAudio(string audio, eAudioChannel channel = eAudioChannel.Sound_UI, Action<AudioAssetItem> callback = null, float vol = -1)
         {
             AudioAssetItem audioAsset;
             AudioAssets.TryGetValue(audio, out audioAsset);
@@ -538,7 +538,7 @@ namespace Common
         /// <summary>
         /// 预加载音频。注意界面关闭的销毁。
         /// </summary>
-        public static void PreLoadAudio(string subFolder, string audio, Action callback, Action<AudioAssetItem> _callback = null)
+        public static void PreLoadAudio(string subFolder, string audio, Action callback = null, Action<AudioAssetItem> _callback = null)
         {
             AudioAssetItem audioAsset;
             AudioAssets.TryGetValue(audio, out audioAsset);

@@ -152,7 +152,7 @@ namespace  Common
         }
 
         //唱片保存名字
-        public static string GetTextureName(uint _serverID, uint _playerID,uint _index,bool _isHeadicon)
+        public static string GetTextureName(uint _serverID, uint _playerID,uint _index,bool _isHeadicon = false)
         {
             if (_isHeadicon)
             {

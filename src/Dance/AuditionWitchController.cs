@@ -66,12 +66,12 @@ namespace Dance
 			leadDisplayTime = 4 * oneBeatTime;
 			if(musicBeginTime < leadDisplayTime)
 				musicBeginTime = leadDisplayTime + oneBeatTime;
-			comboRatios = Config_t_system_config.Config_t_system_config.Singleton.AuPerfectComboRank;
+			comboRatios = Config_t_system_config.Singleton.AuPerfectComboRank;
 			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Miss, 0);
-			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Bad, Config_t_system_config.Config_t_system_config.Singleton.AuBadRatio);
-			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Cool, Config_t_system_config.Config_t_system_config.Singleton.AuCoolRatio);
-			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Great, Config_t_system_config.Config_t_system_config.Singleton.AuCreateRatio);
-			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Perfect, Config_t_system_config.Config_t_system_config.Singleton.AuPerfectRatio);
+			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Bad, Config_t_system_config.Singleton.AuBadRatio);
+			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Cool, Config_t_system_config.Singleton.AuCoolRatio);
+			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Great, Config_t_system_config.Singleton.AuCreateRatio);
+			judgeLevelRatioDic.Add(Dance.MusicTool.eNoteJudgeLevel.Perfect, Config_t_system_config.Singleton.AuPerfectRatio);
 			CreateGroupData(difficulty);
 			if(groupQueue.Count > 0)
 			{
@@ -85,12 +85,12 @@ namespace Dance
 			#region 巫婆预制数据表
 			List<int> ListLevelWeight = new List<int>();
 			List<int> ListAttackWeight = new List<int>();
-			string[] vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(97).f_value.Split('|');
+			string[] vs = Config_t_system_config.Singleton.GetConfig(97).f_value.Split('|');
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				ListLevelWeight.Add(int.Parse(vs[i]));
 			}
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(98).f_value.Split('|');
+			vs = Config_t_system_config.Singleton.GetConfig(98).f_value.Split('|');
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				ListAttackWeight.Add(int.Parse(vs[i]));
@@ -117,50 +117,50 @@ namespace Dance
 			}
 			#endregion
 
-			MaxHp = int.Parse(Config_t_system_config.Config_t_system_config.Singleton.GetConfig(85).f_value);
+			MaxHp = int.Parse(Config_t_system_config.Singleton.GetConfig(85).f_value);
 			CurrentSelfHp = MaxHp;
 			CurrentWitchHp = MaxHp;
-			BaseATK = int.Parse(Config_t_system_config.Config_t_system_config.Singleton.GetConfig(86).f_value);
-			BaseDEF = int.Parse(Config_t_system_config.Config_t_system_config.Singleton.GetConfig(87).f_value);
-			BaseHPS = int.Parse(Config_t_system_config.Config_t_system_config.Singleton.GetConfig(88).f_value);
-			CritRatio = int.Parse(Config_t_system_config.Config_t_system_config.Singleton.GetConfig(95).f_value);
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(96).f_value.Split('|');
+			BaseATK = int.Parse(Config_t_system_config.Singleton.GetConfig(86).f_value);
+			BaseDEF = int.Parse(Config_t_system_config.Singleton.GetConfig(87).f_value);
+			BaseHPS = int.Parse(Config_t_system_config.Singleton.GetConfig(88).f_value);
+			CritRatio = int.Parse(Config_t_system_config.Singleton.GetConfig(95).f_value);
+			vs = Config_t_system_config.Singleton.GetConfig(96).f_value.Split('|');
 			ListCritWeight = new List<int>();
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				ListCritWeight.Add(int.Parse(vs[i]));
 			}
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(89).f_value.Split('|');
+			vs = Config_t_system_config.Singleton.GetConfig(89).f_value.Split('|');
 			RatioATK = new int[vs.Length];
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				RatioATK[i] = int.Parse(vs[i]);
 			}
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(90).f_value.Split('|');
+			vs = Config_t_system_config.Singleton.GetConfig(90).f_value.Split('|');
 			RatioDEF = new int[vs.Length];
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				RatioDEF[i] = int.Parse(vs[i]);
 			}
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(91).f_value.Split('|');
+			vs = Config_t_system_config.Singleton.GetConfig(91).f_value.Split('|');
 			RatioHPS = new int[vs.Length];
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				RatioHPS[i] = int.Parse(vs[i]);
 			}
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(92).f_value.Split('|');
+			vs = Config_t_system_config.Singleton.GetConfig(92).f_value.Split('|');
 			PerfectRatioATK = new int[vs.Length];
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				PerfectRatioATK[i] = int.Parse(vs[i]);
 			}
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(93).f_value.Split('|');
+			vs = Config_t_system_config.Singleton.GetConfig(93).f_value.Split('|');
 			PerfectRatioDEF = new int[vs.Length];
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
 				PerfectRatioDEF[i] = int.Parse(vs[i]);
 			}
-			vs = Config_t_system_config.Config_t_system_config.Singleton.GetConfig(94).f_value.Split('|');
+			vs = Config_t_system_config.Singleton.GetConfig(94).f_value.Split('|');
 			PerfectRatioHPS = new int[vs.Length];
 			for(int i = 0, length = vs.Length; i < length; i++)
 			{
@@ -211,7 +211,7 @@ namespace Dance
 			{
 				difficultyRounds = CreateHardDifficultyRound();
 			}
-			float[] timeRange = Config_t_system_config.Config_t_system_config.Singleton.AuJudgeRange;
+			float[] timeRange = Config_t_system_config.Singleton.AuJudgeRange;
 			
 			float showArrowsTime = 0;
 			AddFirstWaitGroup();

@@ -391,16 +391,16 @@ namespace Dance
 
                             // The second argument is when the UI should begin relative to the
                             // audio, that is the first beat minus the lead time.
-                            Messenger<float, float>.Broadcast(MessengerEvent.AuditionDisplayUI, leadDisplayTime, musicBeginTime - leadDisplayTime);
+                            Messenger<float, float>.Broadcast(MessengerEventDef.AuditionDisplayUI, leadDisplayTime, musicBeginTime - leadDisplayTime);
                         }
                         else
                         {
-                            Messenger<BurstAuGroup, float>.Broadcast(MessengerEvent.BurstAuDisplayArrows, currGroup, oneBeatTime);
+                            Messenger<BurstAuGroup, float>.Broadcast(MessengerEventDef.BurstAuDisplayArrows, currGroup, oneBeatTime);
                         }
                     }
                     else if (currGroup.isHitBeat || sourceTime >= currGroup.hideTime)
                     {
-                        Messenger.Broadcast(MessengerEvent.AuditionHideArrows);
+                        Messenger.Broadcast(MessengerEventDef.AuditionHideArrows);
 
                         if (currGroup.isShowTime)
                         {
@@ -437,11 +437,11 @@ namespace Dance
                             {
                                 // The argument is the time left until the next group shows, so the
                                 // warning can count down to it.
-                                Messenger<float>.Broadcast(MessengerEvent.BurstReverseKeyWarning, currGroup.displayTime - sourceTime);
+                                Messenger<float>.Broadcast(MessengerEventDef.BurstReverseKeyWarning, currGroup.displayTime - sourceTime);
                             }
                             else if (currGroup.isShowTime)
                             {
-                                Messenger<float>.Broadcast(MessengerEvent.BurstDoubleKeyWarning, currGroup.displayTime - sourceTime);
+                                Messenger<float>.Broadcast(MessengerEventDef.BurstDoubleKeyWarning, currGroup.displayTime - sourceTime);
                             }
                         }
                     }
@@ -454,7 +454,7 @@ namespace Dance
                 if (sourceTime >= musicEndTime || sourceTime == 0)
                 {
                     IsEnd = true;
-                    Messenger.Broadcast(MessengerEvent.AuditionHideUI);
+                    Messenger.Broadcast(MessengerEventDef.AuditionHideUI);
                 }
             }
 
@@ -465,7 +465,7 @@ namespace Dance
                 if (sourceTime >= showUITime && !isSendDisplayUI)
                 {
                     isSendDisplayUI = true;
-                    Messenger<float, float>.Broadcast(MessengerEvent.AuditionDisplayUI, leadDisplayTime, musicBeginTime - leadDisplayTime);
+                    Messenger<float, float>.Broadcast(MessengerEventDef.AuditionDisplayUI, leadDisplayTime, musicBeginTime - leadDisplayTime);
                 }
 
                 if (sourceTime >= showtimeEndTime)
@@ -510,12 +510,12 @@ namespace Dance
                 // the two are the same object.
                 if (group.judgeLevel == eNoteJudgeLevel.Miss && !currGroup.isShowTime)
                 {
-                    Messenger.Broadcast(MessengerEvent.AuditionHitMiss);   
+                    Messenger.Broadcast(MessengerEventDef.AuditionHitMiss);   
                 }
 
                 if (perfectComboNum != 0)
                 {
-                    Messenger<uint>.Broadcast(MessengerEvent.HideCharacterFootEff, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID);
+                    Messenger<uint>.Broadcast(MessengerEventDef.HideCharacterFootEff, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID);
                 }
                 perfectComboNum = 0;
 
@@ -537,7 +537,7 @@ namespace Dance
                     }
                 }
             }
-            Messenger<eNoteJudgeLevel, ushort>.Broadcast(MessengerEvent.AuditionShowJudgeLevel, group.judgeLevel, perfectComboNum);
+            Messenger<eNoteJudgeLevel, ushort>.Broadcast(MessengerEventDef.AuditionShowJudgeLevel, group.judgeLevel, perfectComboNum);
 
             // The live score uses the combo count after this hit has been counted, so the first
             // Perfect scores at combo 1, as in the maximum score total.
@@ -547,13 +547,13 @@ namespace Dance
 
             SendRoundScoreToServer(group, round);
 
-            Messenger<int>.Broadcast(MessengerEvent.RefreshDanceProgressRatio, group.groupIndex + 1);
+            Messenger<int>.Broadcast(MessengerEventDef.RefreshDanceProgressRatio, group.groupIndex + 1);
 
-            Messenger<int, int>.Broadcast(MessengerEvent.BubbleModeScoreChange, totalScore, totalNoteScore);
+            Messenger<int, int>.Broadcast(MessengerEventDef.BubbleModeScoreChange, totalScore, totalNoteScore);
 
             if (isCoupleDance && coupleMode.CalculateSelfLoveValue(group.judgeLevel, (byte)group.levelState) != 0)
             {
-                Messenger<uint, uint>.Broadcast(MessengerEvent.RefreshSelfLoveValue, coupleMode.SelfLoveValue, coupleMode.MaxLoveValue);
+                Messenger<uint, uint>.Broadcast(MessengerEventDef.RefreshSelfLoveValue, coupleMode.SelfLoveValue, coupleMode.MaxLoveValue);
             }
 
             // lv is the number of combo thresholds the combo has strictly passed; with thresholds
@@ -575,7 +575,7 @@ namespace Dance
                 // In couple dance the level is recorded but the foot effect is not shown.
                 if (!isCoupleDance)
                 {
-                    Messenger<uint, byte, Transform>.Broadcast(MessengerEvent.ShowCharacterFootEff, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, (byte)lv, AppInterface.DanceModule.DanceLogic.Player.BoneFoot);
+                    Messenger<uint, byte, Transform>.Broadcast(MessengerEventDef.ShowCharacterFootEff, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, (byte)lv, AppInterface.DanceModule.DanceLogic.Player.BoneFoot);
                 }    
             }
         }
@@ -682,7 +682,7 @@ namespace Dance
 
             // The normal dance UI is hidden during showtime and shown again four beats before it
             // ends.
-            Messenger.Broadcast(MessengerEvent.AuditionHideUI);
+            Messenger.Broadcast(MessengerEventDef.AuditionHideUI);
 
             #region 这里刷新角色和npc的showTime动作
 

@@ -37,13 +37,13 @@ namespace Dance
             base.RegisterMessenger();
             // A miss in CheckHitRoundLevel triggers the player's miss animation through this
             // listener.
-            Messenger.AddListener(MessengerEvent.AuditionHitMiss, OnPlayMissAnim);
+            Messenger.AddListener(MessengerEventDef.AuditionHitMiss, OnPlayMissAnim);
         }
 
         public override void RemoveMessenger()
         {
             base.RemoveMessenger();
-            Messenger.RemoveListener(MessengerEvent.AuditionHitMiss, OnPlayMissAnim);
+            Messenger.RemoveListener(MessengerEventDef.AuditionHitMiss, OnPlayMissAnim);
         }
 
         /// <summary>

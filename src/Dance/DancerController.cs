@@ -1,24 +1,13 @@
 using NewPlayer;
-using Biology;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ClientData;
 using Common;
-using MapObj;
 using Modules.UI;
-using Audio;
 using JallaRa;
-using JallaRa.Data;
-using JallaRa.Game;
-using JallaRa.Network.Analytics;
-using JallaRa.Network.Net;
 using JallaRa.Network.Utility;
-using Interface;
 using static Common.AppInterface;
-using Game.Camera;
-using GameHotFix.Core;
-using GameHotFix.Game;
 
 namespace Dance
 {
@@ -292,7 +281,7 @@ namespace Dance
                 {
                     // Zoarium dresses the dancer in the leading spirit's costume for the dancer's
                     // sex.
-                    uint[] cloths = playerData.sextype == eSexType.MALE
+                    uint[] cloths = playerData.sextype == ClientData.Sex_Type.Boy
                         ? CSingleton<ClientSpirit>.Singleton.LeadingSpirit.Config.ClothArrayM
                         : CSingleton<ClientSpirit>.Singleton.LeadingSpirit.Config.ClothArrayF;
                     player.LoadAndPutOnCostume(new List<uint>(cloths));
@@ -306,7 +295,7 @@ namespace Dance
                 }
                 else if (playerData.IsUseSpriteSkill(eSpiritSkillType.Zoarium))
                 {
-                    uint[] cloths = playerData.sextype == eSexType.MALE
+                    uint[] cloths = playerData.sextype == ClientData.Sex_Type.Boy
                         ? playerData.leadingSpirit.Config.ClothArrayM
                         : playerData.leadingSpirit.Config.ClothArrayF;
                     player.LoadAndPutOnCostume(new List<uint>(cloths));
@@ -456,7 +445,7 @@ namespace Dance
                 player.Destroy();
                 if (playerTopUI != null)
                 {
-                    GUIModule.BillboardUI.RecycleCharacterUI(playerTopUI);
+                    Common.AppInterface.GUIModule.BillboardUI.RecycleCharacterUI(playerTopUI);
                 }
                 playerTopUI = null;
             }
@@ -465,7 +454,7 @@ namespace Dance
                 baby.Destroy();
                 if (babyTopUI != null)
                 {
-                    GUIModule.BillboardUI.RecycleBabyUI(babyTopUI);
+                    Common.AppInterface.GUIModule.BillboardUI.RecycleBabyUI(babyTopUI);
                 }
                 babyTopUI = null;
             }

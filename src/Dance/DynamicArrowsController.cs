@@ -1,5 +1,4 @@
 using Common;
-using Config;
 using System.Collections.Generic;
 using Common.Messenger;
 using System;
@@ -62,12 +61,12 @@ namespace Dance
         int curComboLevel;
         public void Init(AudioSource _playSource, MusicTool.MusicData _musicData, int difficulty, StarBossController starBossCtrl)
         {
-            isAudience = DanceModule.DanceLogic.IsAudience;
-            isCoupleDance = DanceModule.DanceLogic.IsCoupleDance;
+            isAudience = Common.AppInterface.DanceModule.DanceLogic.IsAudience;
+            isCoupleDance = Common.AppInterface.DanceModule.DanceLogic.IsCoupleDance;
 
             AudioManager.InitAndroidAudio(eDanceGameMode.Dynamic);
 
-            Item_t_music musicCfg = Config_t_music.Singleton.GetConfigById(DanceModule.DanceLogic.DanceMusicID);
+            Item_t_music musicCfg = Config_t_music.Singleton.GetConfigById(Common.AppInterface.DanceModule.DanceLogic.DanceMusicID);
             isDeath = musicCfg.f_Death == 1 ? true : false;
 
             this.starBossCtrl = starBossCtrl;
@@ -134,7 +133,7 @@ namespace Dance
                 InitBossScore();
             }
 
-            DanceModule.DanceLogic.TotalDanceRound = this.totalGroup.Count;
+            Common.AppInterface.DanceModule.DanceLogic.TotalDanceRound = this.totalGroup.Count;
 
             Messenger.Broadcast(DanceInterface.UIMessage.DynShowUI);
             Messenger.AddListener(DanceInterface.UIMessage.DynOneGroupFinished, OnOneGroupFinish);
@@ -484,13 +483,13 @@ namespace Dance
         {
             isShowtime = true;
             showtimeEndTime = _showtimeGroup.displayTime + oneBeatTime * _showtimeGroup.beat;
-            DanceModule.BeginShowTime();
+            Common.AppInterface.DanceModule.BeginShowTime();
         }
 
         void QuitShowtime()
         {
             isShowtime = false;
-            DanceModule.QuitShowTime();
+            Common.AppInterface.DanceModule.QuitShowTime();
         }
         #endregion
         /// <summary>
@@ -566,16 +565,16 @@ namespace Dance
                     // or AC to Finish.
                     if (this.curGroup.judgeLevel == eNoteJudgeLevel.Bad || this.curGroup.judgeLevel == eNoteJudgeLevel.Cool)
                     {
-                        if (DanceModule.DanceLogic.mineDanceResult == eDanceResult.SSS)
+                        if (Common.AppInterface.DanceModule.DanceLogic.mineDanceResult == eDanceResult.SSS)
                         {
-                            DanceModule.DanceLogic.mineDanceResult = eDanceResult.AC;
+                            Common.AppInterface.DanceModule.DanceLogic.mineDanceResult = eDanceResult.AC;
                         }
                     }
                     if (this.curGroup.judgeLevel == eNoteJudgeLevel.Miss)
                     {
-                        if (DanceModule.DanceLogic.mineDanceResult == eDanceResult.SSS || DanceModule.DanceLogic.mineDanceResult == eDanceResult.AC)
+                        if (Common.AppInterface.DanceModule.DanceLogic.mineDanceResult == eDanceResult.SSS || Common.AppInterface.DanceModule.DanceLogic.mineDanceResult == eDanceResult.AC)
                         {
-                            DanceModule.DanceLogic.mineDanceResult = eDanceResult.Finish;
+                            Common.AppInterface.DanceModule.DanceLogic.mineDanceResult = eDanceResult.Finish;
                         }
                     }
                 }
@@ -604,7 +603,7 @@ namespace Dance
                     curComboLevel = combolevelIndex;
                     if (!isCoupleDance)
                     {
-                        Messenger<uint, byte, Transform>.Broadcast(DanceInterface.UIMessage.ShowCharacterFootEff, CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID, (byte)combolevelIndex, DanceModule.DanceLogic.Player.BoneFoot);
+                        Messenger<uint, byte, Transform>.Broadcast(DanceInterface.UIMessage.ShowCharacterFootEff, CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID, (byte)combolevelIndex, Common.AppInterface.DanceModule.DanceLogic.Player.BoneFoot);
                     }
                 }
 

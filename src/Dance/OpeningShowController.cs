@@ -54,8 +54,8 @@ namespace Dance
         public void Init(bool bOpenVote, Transform danceRoot, List<DancerController> dancers, bool bBeginDancing, System.Action callback)
         {
 			isCoupleDance = AppInterface.DanceModule.DanceLogic.IsCoupleDance;
-            Messenger.AddListener(eMessengerEvent.DanceInfoPanelAnimOver, OnDanceInfoPanelShowOver);
-            Messenger.AddListener(eMessengerEvent.DanceVoteTimeCountDownClose, OnDanceVoteCountDownClose);
+            Messenger.AddListener(MessengerEventDef.DanceInfoPanelAnimOver, OnDanceInfoPanelShowOver);
+            Messenger.AddListener(MessengerEventDef.DanceVoteTimeCountDownClose, OnDanceVoteCountDownClose);
             Messenger.AddListener(ClientData.ClientRoom.str_EndGuideDance_New, OnEndGuideDance_New);
 
 			isOpenVote = bOpenVote;
@@ -200,8 +200,8 @@ namespace Dance
         /// </summary>
         public void Close()
         {
-            Messenger.RemoveListener(eMessengerEvent.DanceInfoPanelAnimOver, OnDanceInfoPanelShowOver);
-            Messenger.RemoveListener(eMessengerEvent.DanceVoteTimeCountDownClose, OnDanceVoteCountDownClose);
+            Messenger.RemoveListener(MessengerEventDef.DanceInfoPanelAnimOver, OnDanceInfoPanelShowOver);
+            Messenger.RemoveListener(MessengerEventDef.DanceVoteTimeCountDownClose, OnDanceVoteCountDownClose);
             Messenger.RemoveListener(ClientData.ClientRoom.str_EndGuideDance_New, OnEndGuideDance_New);
             if (danceRoot != null)
             {
@@ -570,7 +570,7 @@ namespace Dance
 
             yield return new WaitForSeconds(2.4f);
 
-			Messenger.Broadcast(Common.eMessengerEvent.ShowSongInfoPanel);
+			Messenger.Broadcast(Common.MessengerEventDef.ShowSongInfoPanel);
 		}
         public void StartDancing()
         {

@@ -39,7 +39,7 @@ namespace Dance
             }
             // Init and Dispose must stay paired, or a second Init adds ShowGrade as a listener
             // twice.
-            Common.Messenger.Messenger<int, int>.AddListener(Common.eMessengerEvent.ShowOtherPlayerGrade, ShowGrade);
+            Common.Messenger.Messenger<int, int>.AddListener(Common.Messenger.MessengerEventDef.ShowOtherPlayerGrade, ShowGrade);
         }
 
         public void Dispose()
@@ -54,7 +54,7 @@ namespace Dance
                     }
                 }
             }
-            Common.Messenger.Messenger<int, int>.RemoveListener(Common.eMessengerEvent.ShowOtherPlayerGrade, ShowGrade);
+            Common.Messenger.Messenger<int, int>.RemoveListener(Common.Messenger.MessengerEventDef.ShowOtherPlayerGrade, ShowGrade);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using Common;
-using Common.Service;
 using ClientData;
 using Modules;
 using System.Collections;
@@ -23,13 +22,13 @@ namespace Dance
 		public override void RegisterMessenger()
 		{
 			base.RegisterMessenger();
-			Messenger.AddListener(eMessengerEvent.AuditionHitMiss, OnPlayMissAnim);
+			Messenger.AddListener(MessengerEventDef.AuditionHitMiss, OnPlayMissAnim);
 		}
 
 		public override void RemoveMessenger()
 		{
 			base.RemoveMessenger();
-			Messenger.RemoveListener(eMessengerEvent.AuditionHitMiss, OnPlayMissAnim);
+			Messenger.RemoveListener(MessengerEventDef.AuditionHitMiss, OnPlayMissAnim);
 		}
 		protected override void LoadUI()
 		{

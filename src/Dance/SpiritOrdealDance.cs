@@ -43,14 +43,14 @@ namespace Dance
         public override void RegisterMessenger()
         {
             base.RegisterMessenger();
-            Messenger<List<RewardItemElem>>.AddListener(MessengerName.PushSpiritOrdealReward, NotifyGetReward);
+            Messenger<List<RewardItemElem>>.AddListener(MessengerEventDef.PushSpiritOrdealReward, NotifyGetReward);
 
         }
 
         public override void RemoveMessenger()
         {
             base.RemoveMessenger();
-            Messenger<List<RewardItemElem>>.RemoveListener(MessengerName.PushSpiritOrdealReward, NotifyGetReward);
+            Messenger<List<RewardItemElem>>.RemoveListener(MessengerEventDef.PushSpiritOrdealReward, NotifyGetReward);
         }
 
         protected override void LoadUI()
@@ -169,7 +169,7 @@ namespace Dance
 
         protected override void OnEndDancing(List<DancingResult> list)
         {
-            Messenger.Broadcast(MessengerName.DanceEndResult);
+            Messenger.Broadcast(MessengerEventDef.DanceEndResult);
             PlayEndAnim(list, false);
             // Runs on the UI coroutine host, and the rewards are read only after the end animation
             // has had three seconds.

@@ -44,16 +44,16 @@ namespace Dance
 
         public override void RegisterMessenger()
         {
-            Messenger<GameMsg_S2C_Sprite_ChallengeWitchRes>.AddListener(MessengerName.ChallengeWitchRes, OnChallengeWitchRes);
-            Messenger<bool>.AddListener(MessengerName.OnChallengeWitchResult, OnChallengeWitchResult);
-            Messenger<eChallengeWitchAttType, eChallengeWitchAttType>.AddListener(MessengerName.OnShowChallengeWitchAttackType, OnShowAttackEffect);
+            Messenger<GameMsg_S2C_Sprite_ChallengeWitchRes>.AddListener("ChallengeWitchRes", OnChallengeWitchRes);
+            Messenger<bool>.AddListener(MessengerEventDef.OnChallengeWitchResult, OnChallengeWitchResult);
+            Messenger<eChallengeWitchAttType, eChallengeWitchAttType>.AddListener(MessengerEventDef.OnShowChallengeWitchAttackType, OnShowAttackEffect);
         }
 
         public override void RemoveMessenger()
         {
-            Messenger<GameMsg_S2C_Sprite_ChallengeWitchRes>.RemoveListener(MessengerName.ChallengeWitchRes, OnChallengeWitchRes);
-            Messenger<bool>.RemoveListener(MessengerName.OnChallengeWitchResult, OnChallengeWitchResult);
-            Messenger<eChallengeWitchAttType, eChallengeWitchAttType>.RemoveListener(MessengerName.OnShowChallengeWitchAttackType, OnShowAttackEffect);
+            Messenger<GameMsg_S2C_Sprite_ChallengeWitchRes>.RemoveListener("ChallengeWitchRes", OnChallengeWitchRes);
+            Messenger<bool>.RemoveListener(MessengerEventDef.OnChallengeWitchResult, OnChallengeWitchResult);
+            Messenger<eChallengeWitchAttType, eChallengeWitchAttType>.RemoveListener(MessengerEventDef.OnShowChallengeWitchAttackType, OnShowAttackEffect);
         }
 
         public override void Start(DanceParameter param)
@@ -302,7 +302,7 @@ namespace Dance
 
         IEnumerator AsyncBeginGame()
         {
-            BillboardUI.SetParentRootActive(false);
+            Common.AppInterface.GUIModule.BillboardUI.SetParentRootActive(false);
             // The culling mask is cleared so the camera draws nothing during the intro animation
             // and entrance effect. The saved mask is restored after the six-second wait; ending
             // the coroutine before then leaves the camera blank.
@@ -326,16 +326,16 @@ namespace Dance
             enterEffObj.SetActive(true);
             yield return new WaitForSeconds(6);
             CameraCtrl.camera.cullingMask = tempMask;
-            BillboardUI.SetParentRootActive(true);
+            Common.AppInterface.GUIModule.BillboardUI.SetParentRootActive(true);
             enterEffObj.SetActive(false);
             witchWnd.PlayWhiteAnim();
 
          
             yield return new WaitForSeconds(1);
-            Messenger<uint, int>.Broadcast(MessengerName.ShowSongInfoPanelByWitch, danceParam.MusicID, danceParam.difficulty);
+            Messenger<uint, int>.Broadcast(MessengerEventDef.ShowSongInfoPanelByWitch, danceParam.MusicID, danceParam.difficulty);
             // This listener removes itself in OnDanceInfoPanelAnimOver, so it fires once per
             // intro. The wait below ends only when the info panel reports its animation finished.
-            Messenger.AddListener(MessengerName.DanceInfoPanelAnimOver, OnDanceInfoPanelAnimOver);
+            Messenger.AddListener(MessengerEventDef.DanceInfoPanelAnimOver, OnDanceInfoPanelAnimOver);
 
             while (!isPanelAnimOver)
             {
@@ -359,7 +359,7 @@ namespace Dance
         private void OnDanceInfoPanelAnimOver()
         {
             isPanelAnimOver = true;
-            Messenger.RemoveListener(MessengerName.DanceInfoPanelAnimOver, OnDanceInfoPanelAnimOver);
+            Messenger.RemoveListener(MessengerEventDef.DanceInfoPanelAnimOver, OnDanceInfoPanelAnimOver);
         }
         /// <summary>
         /// Overridden empty because the rival is never a room member who could leave.
@@ -465,7 +465,7 @@ namespace Dance
                 dancers[0].PlayDanceOnceAnim("shibai");
                 dancers[1].PlayDanceOnceAnim("guanjun");
             }
-            Messenger.Broadcast(MessengerName.AuditionHideUI);
+            Messenger.Broadcast(MessengerEventDef.AuditionHideUI);
             yield return new WaitForSeconds(5);
             
             // A win and the no-retries-left case both return to the city straight away; only a
@@ -549,10 +549,10 @@ namespace Dance
         {
             UIMessageMgr.ShowLoadingWnd(0);
             yield return null;
-            DanceModule.FinishDance();
+            Common.AppInterface.DanceModule.FinishDance();
             yield return null;
             AudioManager.Stop(eAudioChannel.BGM);
-            DanceModule.StartDance(eDanceGameMode.SpiritChallengeWith);
+            Common.AppInterface.DanceModule.StartDance(eDanceGameMode.SpiritChallengeWith);
         }
 
         public void OnShowAttackEffect(eChallengeWitchAttType selfType, eChallengeWitchAttType witchType)

@@ -8,7 +8,6 @@ using Dance.MusicTool;
 using System.Security.Cryptography;
 using JallaRa;
 using Dance.DanceAnim;
-using HotFix;
 
 
 namespace Dance

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Common;
 using Common.Messenger;
 using ClientData;
-using System.Efun.Core;
 using Modules.UI;
 using JallaRa;
 using JallaRa.Network.Utility;

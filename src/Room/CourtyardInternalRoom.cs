@@ -6,8 +6,6 @@ using System.Reflection;
 using System.Text;
 using Common;
 using Dance.Behavior;
-using GM.Network.RoomServer;
-using Modules.GM;
 using Modules.UI;
 using UnityEngine;
 using UnityEngine.AI;
@@ -15,12 +13,9 @@ using YooAsset;
 using UYooAsset;
 using ClientData;
 using Common.Messenger;
-using GM.Network.edata_Network;
 using JallaRa;
 using JallaRa.Network.Utility;
 using Node;
-using Modules.Systems.Room.Data;
-using Modules.Systems.Room.Behavior;
 using Object = UnityEngine.Object;
 
 namespace Room

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ClientData;
-using ClientData.Define;
 using Common;
 using static Common.AppInterface;
 using Common.Messenger;
@@ -9,7 +8,6 @@ using Dance.Behavior;
 using Modules;
 using Modules.UI;
 using NewPlayer;
-using UI;
 using UnityEngine;
 using JallaRa.Network.Utility;
 
@@ -81,7 +79,7 @@ namespace Room
                     // Zoarium replaces the outfit: the spirit's gendered cloth array becomes the
                     // base and only own items in slots it leaves free are kept.
                     removeItems.Clear();
-                    uint[] id = player.PlayerSex == (int)eGender.MALE ? spiritData.Config.ClothArrayM : spiritData.Config.ClothArrayF;
+                    uint[] id = player.PlayerSex == (int)ClientData.Sex_Type.Boy ? spiritData.Config.ClothArrayM : spiritData.Config.ClothArrayF;
 
                     var temp = new Dictionary<ItemCloth_3rdType, bool>(ItemCommonDef.ClothEnumComparer);
                     for (int i = 0; i < id.Length; i++)
@@ -345,7 +343,7 @@ namespace Room
 				return;
 			}
             // The link end is sent in room-root local space.
-            CSingleton<ClientRoom>.Singleton.EnterHotSpring(true, RoomModule.GetRoom().RoomRoot.InverseTransformPoint(this.meshLinkEndPos));
+            CSingleton<ClientRoom>.Singleton.EnterHotSpring(true, Common.AppInterface.RoomModule.GetRoom().RoomRoot.InverseTransformPoint(this.meshLinkEndPos));
         }
 
         private void AskIsExitPools()
@@ -360,7 +358,7 @@ namespace Room
 				UIMessageMgr.ShowMessageTips(Localization.Get("当前正处于动作状态中，请先解除动作才能出温泉！"));
                 return;
             }
-            CSingleton<ClientRoom>.Singleton.EnterHotSpring(false, RoomModule.GetRoom().RoomRoot.InverseTransformPoint(this.meshLinkEndPos));
+            CSingleton<ClientRoom>.Singleton.EnterHotSpring(false, Common.AppInterface.RoomModule.GetRoom().RoomRoot.InverseTransformPoint(this.meshLinkEndPos));
         }
 
         public override void EnterHotSpring(bool isEnter, Vector3 pos)
@@ -368,7 +366,7 @@ namespace Room
             this.isInHotSpring = isEnter;
             // The pos argument is ignored; the stored link end is used instead, so a call made
             // without crossing a link reuses the last link end.
-            base.EnterHotSpring(isEnter, RoomModule.GetRoom().RoomRoot.InverseTransformPoint(this.meshLinkEndPos));
+            base.EnterHotSpring(isEnter, Common.AppInterface.RoomModule.GetRoom().RoomRoot.InverseTransformPoint(this.meshLinkEndPos));
         }
 
         #endregion
@@ -402,15 +400,15 @@ namespace Room
                         this.player.ChangeSpiritStateFollow();
                         this.player.CurrSpirit.LoadShadow();
                         this.player.CurrSpirit.ShowTopUI(CSingleton<ClientSpirit>.Singleton.LeadingSpirit.SpiritName,
-                                                         RoomModule.RoomCamera, true);
+                                                         Common.AppInterface.RoomModule.RoomCamera, true);
 
                         // A skill trigger bubble has priority over the hunger bubble.
                         if (CSingleton<ClientSpirit>.Singleton.IsSkillTrigger)
                         {
                             string iconName =
                                 ClientData.SpiritCommonDef.GetSpiritTakeSkillIconName(CSingleton<ClientSpirit>.Singleton.LeadingSpirit.TakeSkillType);
-                            GUIModule.BillboardUI.ShowSpiritBubble(this.player.CurrSpirit.TopTrans,
-                                                                   RoomModule.RoomCamera, iconName, 0);
+                            Common.AppInterface.GUIModule.BillboardUI.ShowSpiritBubble(this.player.CurrSpirit.TopTrans,
+                                                                   Common.AppInterface.RoomModule.RoomCamera, iconName, 0);
                         }
                         else if (CSingleton<ClientSpirit>.Singleton.LeadingSpirit.CurrentSatiety <= CSingleton<ClientSpirit>.Singleton.SatietyLowerLimit)
                         {
@@ -421,14 +419,14 @@ namespace Room
                             uint randomID = foods[random.Next(0, foods.Length)];
                             Item_t_item config = Config_t_item.Singleton.GetConfig(randomID);
 
-                            GUIModule.BillboardUI.ShowSpiritBubble(this.player.CurrSpirit.TopTrans,
-                                                                   RoomModule.RoomCamera, config.f_IconName, randomID);
+                            Common.AppInterface.GUIModule.BillboardUI.ShowSpiritBubble(this.player.CurrSpirit.TopTrans,
+                                                                   Common.AppInterface.RoomModule.RoomCamera, config.f_IconName, randomID);
 
                             CSingleton<ClientSpirit>.Singleton.OnRefreshUIBubble?.Invoke(true);
                         }
                         else
                         {
-                            GUIModule.BillboardUI.HideSpiritBubble();
+                            Common.AppInterface.GUIModule.BillboardUI.HideSpiritBubble();
                         }
                     });
             }

@@ -36,7 +36,7 @@ namespace Room
                 {
                     if(null != rightState)
                         return "youlun_muwu_01";
-                    if (left.player.PlayerSex == eSex.MALE)
+                    if (left.player.PlayerSex == ClientData.Sex_Type.Boy)
                         return "youlun_muwu_b";
 
                     return "youlun_muwu_g";
@@ -45,7 +45,7 @@ namespace Room
                 {
                     if (null != leftState)
                         return "youlun_muwu_02";
-                    if (right.player.PlayerSex == eSex.MALE)
+                    if (right.player.PlayerSex == ClientData.Sex_Type.Boy)
                         return "youlun_muwu_b";
 
                     return "youlun_muwu_g";

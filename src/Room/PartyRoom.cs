@@ -4,10 +4,8 @@ using ClientData;
 using Common;
 using static Common.AppInterface;
 using Common.Messenger;
-using Common.ModelAsset;
 using Dance.Behavior;
 using Modules.UI;
-using Modules.UI.AllUi;
 using UIAnimation;
 using UnityEngine;
 using JallaRa.Network.Utility;
@@ -402,7 +400,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
         var enumerator = dicFireworksTop.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            BillboardUI.RecycleModelUI(enumerator.Current.Value);
+            Common.AppInterface.GUIModule.BillboardUI.RecycleModelUI(enumerator.Current.Value);
         }
         dicFireworksTop.Clear();
         base.Dispose();
@@ -417,7 +415,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
     protected override void LoadStageComplete()
     {
         base.LoadStageComplete();
-        LightObject = RoomModule.GetRoomLight(RoomRoot, 0.8f);
+        LightObject = Common.AppInterface.RoomModule.GetRoomLight(RoomRoot, 0.8f);
         StageObject = Object.Instantiate(StageAsset.Prefab, Vector3.zero, Quaternion.identity) as GameObject;
         StageObject.transform.parent = RoomRoot;
         StageObject.transform.localScale = Vector3.one;
@@ -1027,7 +1025,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
                 dicFirework.Remove(num);
                 if (dicFireworksTop.ContainsKey(num))
                 {
-                    BillboardUI.RecycleModelUI(dicFireworksTop[num]);
+                    Common.AppInterface.GUIModule.BillboardUI.RecycleModelUI(dicFireworksTop[num]);
                     dicFireworksTop.Remove(num);
                 }
             }
@@ -1047,7 +1045,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
                 dicFirework[num] = gameObject;
                 if (!dicFireworksTop.ContainsKey(num))
                 {
-                    UI_Billboard_ModelName modelTopUI = BillboardUI.GetModelTopUI(gameObject.transform.Find("TopPos"), CurrentCamera, 0.1f);
+                    UI_Billboard_ModelName modelTopUI = Common.AppInterface.GUIModule.BillboardUI.GetModelTopUI(gameObject.transform.Find("TopPos"), CurrentCamera, 0.1f);
                     modelTopUI.Show(item_t_world_firework.f_Name, null, false, 0u);
                     dicFireworksTop[num] = modelTopUI;
                 }
@@ -1069,7 +1067,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
                 dicFirework.Remove(pos);
                 if (dicFireworksTop.ContainsKey(pos))
                 {
-                    BillboardUI.RecycleModelUI(dicFireworksTop[pos]);
+                    Common.AppInterface.GUIModule.BillboardUI.RecycleModelUI(dicFireworksTop[pos]);
                     dicFireworksTop.Remove(pos);
                 }
             }
@@ -1098,7 +1096,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
             dicFirework.Remove(pos);
             if (dicFireworksTop.ContainsKey(pos))
             {
-                BillboardUI.RecycleModelUI(dicFireworksTop[pos]);
+                Common.AppInterface.GUIModule.BillboardUI.RecycleModelUI(dicFireworksTop[pos]);
                 dicFireworksTop.Remove(pos);
             }
         }

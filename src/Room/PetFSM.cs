@@ -3,7 +3,6 @@ using NewPlayer;
 using Modules.UI;
 using JallaRa.Network.Utility;
 using ClientData;
-using ArabicSupport;
 using UnityEngine;
 using Common.Messenger;
 

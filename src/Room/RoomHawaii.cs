@@ -10,7 +10,6 @@ using static GameDefine;
 using Modules.UI;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using Drag;
 using JallaRa;
 
 namespace Room
@@ -658,7 +657,7 @@ namespace Room
                         target.y = swimAreaList[0].position.y;
                         if (Time.time - displayTipsTime > 3)
                         {
-                            Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先取消宝宝视角!"));
+                            UIMessageMgr.ShowMessageTips(Localization.Get("请先取消宝宝视角!"));
                             displayTipsTime = Time.time;
                         }
                     }
@@ -667,7 +666,7 @@ namespace Room
                         target.y = swimAreaList[0].position.y;
                         if (Time.time - displayTipsTime > 3)
                         {
-                            Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先取消已使用的精灵技能!"));
+                            UIMessageMgr.ShowMessageTips(Localization.Get("请先取消已使用的精灵技能!"));
                             displayTipsTime = Time.time;
                         }
                     }
@@ -995,7 +994,7 @@ namespace Room
                         {
                             if (!isDisplayTips)
                             {
-                                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先取消宝宝视角!"));
+                                UIMessageMgr.ShowMessageTips(Localization.Get("请先取消宝宝视角!"));
                             }
                             isDisplayTips = true;
                             return;
@@ -1004,7 +1003,7 @@ namespace Room
                         {  
                             if (!isDisplayTips)
                             {
-                                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先取消已使用的精灵技能!"));
+                                UIMessageMgr.ShowMessageTips(Localization.Get("请先取消已使用的精灵技能!"));
                             }
                             isDisplayTips = true;
                             return;
@@ -1118,7 +1117,7 @@ namespace Room
             if (IsPutOnRenYuCloth(player))
             {
                 isRenYu = true;
-                List<uint> renyuList = new List<uint>((player.roomPlayer.sextype == (byte)eSexType.MALE)
+                List<uint> renyuList = new List<uint>((player.roomPlayer.sextype == (byte)ClientData.Sex_Type.Boy)
                     ? ItemCommonDef.RenYuTransformIDsBoy : ItemCommonDef.RenYuTransformIDsGirl);
                 player.player.LoadAndPutOnCostume(renyuList);
                 player.player.ChangeOneCostumeActive(ItemCloth_3rdType.Shoes, false);
@@ -1146,7 +1145,7 @@ namespace Room
 
             if (IsPutOnRenYuCloth(player))
             {
-                List<uint> itemSexList = new List<uint>((player.roomPlayer.sextype == (byte)eSexType.MALE)
+                List<uint> itemSexList = new List<uint>((player.roomPlayer.sextype == (byte)ClientData.Sex_Type.Boy)
                     ? ItemCommonDef.RenYuItemIDsBoy : ItemCommonDef.RenYuItemIDsGirl);
                 player.player.LoadAndPutOnCostume(itemSexList);
                 player.player.ChangeOneCostumeActive(ItemCloth_3rdType.Shoes, true);
@@ -1298,7 +1297,7 @@ namespace Room
                     if (config201102.f_FireworkID == Config_t_world_firework.BigBoxID && openCount != 3)
                     {
                         dicBoxObj[pos].GetComponent<Animation>().CrossFade(openCount == 1 ? "open_1" : "open_2");
-                        Modules.UI.UIMessageMgr.ShowMessageBoxOnlyOK(string.Format(Localization.Get("开启进度：{0}/{1}\n大宝箱，需要3人协作才能开启，开启奖励会通过邮件发送。"), openCount, 3));
+                        UIMessageMgr.ShowMessageBoxOnlyOK(string.Format(Localization.Get("开启进度：{0}/{1}\n大宝箱，需要3人协作才能开启，开启奖励会通过邮件发送。"), openCount, 3));
                         return;
                     }
                     //生成奖励提示
@@ -1324,7 +1323,7 @@ namespace Room
             }
             else
             {
-                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("该宝箱已被打开！"));
+                UIMessageMgr.ShowMessageTips(Localization.Get("该宝箱已被打开！"));
             }
         }
 
@@ -1366,38 +1365,38 @@ namespace Room
             if (LocalPlayer.roomPlayer.moveType == RoomRoleMoveType.DriveCar ||
                LocalPlayer.roomPlayer.moveType == RoomRoleMoveType.Sprite)
             {
-                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先解除坐骑状态再执行此操作。"));
+                UIMessageMgr.ShowMessageTips(Localization.Get("请先解除坐骑状态再执行此操作。"));
                 return false;
             }
 
             if (LocalPlayer.player.IsPlayingAnimCard)
             {
-                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先解除当前动作再执行此操作。"));
+                UIMessageMgr.ShowMessageTips(Localization.Get("请先解除当前动作再执行此操作。"));
                 return false;
             }
 
             if (LocalPlayer.player.IsSpiritAvatar)
             {
-                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先解除化身技能再执行此操作。"));
+                UIMessageMgr.ShowMessageTips(Localization.Get("请先解除化身技能再执行此操作。"));
                 return false;
             }
 
             if (LocalPlayer.IsSitDownIng)
             {
-                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先站立再执行此操作。"));
+                UIMessageMgr.ShowMessageTips(Localization.Get("请先站立再执行此操作。"));
                 return false;
             }
 
 
             if (LocalPlayer.roomPlayer.moveType == RoomRoleMoveType.Fly)
             {
-                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先解除飞行状态再执行此操作。"));
+                UIMessageMgr.ShowMessageTips(Localization.Get("请先解除飞行状态再执行此操作。"));
                 return false;
             }
 
             if (LocalPlayer.roomPlayer.IsFlight)
             {
-                Modules.UI.UIMessageMgr.ShowMessageTips(Localization.Get("请先解除飞行状态再执行此操作。"));
+                UIMessageMgr.ShowMessageTips(Localization.Get("请先解除飞行状态再执行此操作。"));
                 return false;
             }
 

@@ -16,7 +16,7 @@ namespace Room
         /// position are taken from it.
         /// </summary>
         public static ushort SpiritPoint = 30;
-        public SpiritCityGuideRoom() : base((eRoomModel)RoomModel.SpiritGiudeRoom) { }
+        public SpiritCityGuideRoom() : base(eRoomModel.Guide_SpiritCity) { }
         /// <summary>
         /// Filters the base list down to the local player's own entry, so other players in the room
         /// are not loaded. A null base list gives an empty list.

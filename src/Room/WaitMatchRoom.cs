@@ -54,7 +54,7 @@ namespace Room
         {
             base.LoadStageComplete();
             // Light is made before the stage so the stage appears already lit.
-            this.LightObject = RoomModule.GetRoomLight(RoomRoot, 0.75f);
+            this.LightObject = Common.AppInterface.RoomModule.GetRoomLight(RoomRoot, 0.75f);
             this.StageObject = GameObject.Instantiate(StageAsset.Prefab, Vector3.zero, Quaternion.identity) as GameObject;
             StageObject.transform.parent = RoomRoot;
             this.StageObject.name = this.RoomParam.m_StageName;

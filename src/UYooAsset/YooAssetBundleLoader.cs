@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using YooAsset;
-using ResourceManager = Framework.ResourceManager;
 
 namespace UYooAsset
 {

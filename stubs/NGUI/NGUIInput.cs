@@ -1,5 +1,5 @@
-// Stands in for NGUI's touch input (UICamera's event dispatch): a stand-in-only helper that the
-// Player and tests call in place of the touch screen and the keyboard.
+// Stands in for NGUI: the touch input that UICamera dispatches. NGUIInput is a stand-in-only helper that
+// the Player and tests call in place of the touch screen and the keyboard.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,6 +1,6 @@
 // Stands in for NGUI: UIInput, UIToggle, UICheckBox (the game's NGUI checkbox), UIButtonColor, UIButton,
-// UIButtonScale, UIProgressBar, UISlider, UIScrollBar, UIPopupList and small helpers (UIToggledObjects,
-// UIKeyNavigation, UIDragObject, UILocalize). Values and handlers behave; nothing is drawn.
+// UIButtonScale, UIProgressBar, UISlider, UIScrollBar, UIPopupList and UIToggledObjects.
+// Values and handlers behave; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -485,29 +485,7 @@ public class UIButtonScale : MonoBehaviour
     public float duration = 0.2f;
 }
 
-public class UIButtonOffset : MonoBehaviour
-{
-    public Transform tweenTarget;
-    public Vector3 hover = Vector3.zero;
-    public Vector3 pressed = new Vector3(2f, -2f);
-    public float duration = 0.2f;
-}
 
-public class UIButtonMessage : MonoBehaviour
-{
-    public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
-    public GameObject target;
-    public string functionName;
-    public Trigger trigger = Trigger.OnClick;
-    public bool includeChildren = false;
-    void OnClick() { if (trigger == Trigger.OnClick) Send(); }
-    void OnDoubleClick() { if (trigger == Trigger.OnDoubleClick) Send(); }
-    void Send()
-    {
-        if (string.IsNullOrEmpty(functionName)) return;
-        NGUIInput.Send(target != null ? target : gameObject, functionName, gameObject);
-    }
-}
 
 public class UIProgressBar : UIWidgetContainer
 {
@@ -665,45 +643,6 @@ public class UIToggledObjects : MonoBehaviour
     }
 }
 
-public class UIKeyNavigation : MonoBehaviour
-{
-    public enum Constraint { None, Vertical, Horizontal, Explicit }
-    public static BetterList<UIKeyNavigation> list = new BetterList<UIKeyNavigation>();
-    public Constraint constraint = Constraint.None;
-    public GameObject onUp, onDown, onLeft, onRight, onClick, onTab;
-    public bool startsSelected = false;
-}
 
-public class UIDragObject : MonoBehaviour
-{
-    public enum DragEffect { None, Momentum, MomentumAndSpring }
-    public Transform target;
-    public UIPanel panelRegion;
-    public Vector3 scrollMomentum = Vector3.zero;
-    public bool restrictWithinPanel = false;
-    public UIRect contentRect = null;
-    public DragEffect dragEffect = DragEffect.MomentumAndSpring;
-    public float momentumAmount = 35f;
-    public Vector3 scale = new Vector3(1f, 1f, 0f);
-    public float scrollWheelFactor = 0f;
-    void OnDrag(Vector2 delta)
-    {
-        if (!enabled || target == null) return;
-        target.localPosition += Vector3.Scale(new Vector3(delta.x, delta.y, 0f), scale);
-    }
-}
 
-public class UIDragDropItem : MonoBehaviour
-{
-    public enum Restriction { None, Horizontal, Vertical, PressAndHold }
-    public Restriction restriction = Restriction.None;
-    public bool cloneOnDrag = false;
-    public float pressAndHoldDelay = 1f;
-    public bool interactable = true;
-}
 
-public class UILocalize : MonoBehaviour
-{
-    public string key;
-    public string value { set { var lbl = NGUITools.Peek<UILabel>(gameObject); if (lbl != null) lbl.text = value; } }
-}

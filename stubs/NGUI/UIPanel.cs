@@ -1,4 +1,4 @@
-// Stands in for NGUI: UIPanel, UIRoot, UIDrawCall, UIAnchor, UIStretch and UIOrthoCamera
+// Stands in for NGUI: UIPanel, UIRoot, UIDrawCall and UIAnchor
 // (depth, alpha and the clip region that scroll views move; nothing is drawn).
 using System;
 using System.Collections.Generic;
@@ -305,7 +305,6 @@ public class UIDrawCall : MonoBehaviour
     public static void Destroy(UIDrawCall dc) { if (dc != null) { activeList.Remove(dc); UnityEngine.Object.Destroy(dc.gameObject); } }
 }
 
-public class UIOrthoCamera : MonoBehaviour { }
 
 public class UIAnchor : MonoBehaviour
 {
@@ -319,15 +318,3 @@ public class UIAnchor : MonoBehaviour
     public UIWidget widgetContainer;
 }
 
-public class UIStretch : MonoBehaviour
-{
-    public enum Style { None, Horizontal, Vertical, Both, BasedOnHeight, FillKeepingRatio, FitInternalKeepingRatio }
-    public Camera uiCamera = null;
-    public GameObject container = null;
-    public Style style = Style.None;
-    public bool runOnlyOnce = true;
-    public Vector2 relativeSize = Vector2.one;
-    public Vector2 initialSize = Vector2.one;
-    public Vector2 borderPadding = Vector2.zero;
-    public UIWidget widgetContainer;
-}

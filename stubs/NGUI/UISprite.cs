@@ -1,4 +1,4 @@
-// Stands in for NGUI: UIBasicSprite, UISprite, UITexture, UI2DSprite, UIAtlas, UIFont and UISpriteData
+// Stands in for NGUI: UIBasicSprite, UISprite, UITexture, UIAtlas, UIFont and UISpriteData
 // (what a sprite shows is kept by name; nothing is drawn).
 using System;
 using System.Collections.Generic;
@@ -101,13 +101,6 @@ public class UITexture : UIBasicSprite
     public override void MakePixelPerfect() { }
 }
 
-public class UI2DSprite : UIBasicSprite
-{
-    [SerializeField] Sprite mSprite;
-    public Sprite nextSprite;
-    public Sprite sprite2D { get => mSprite; set => mSprite = value; }
-    public override void MakePixelPerfect() { }
-}
 
 [Serializable]
 public class UISpriteData

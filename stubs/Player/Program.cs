@@ -24,8 +24,10 @@ static class Program
         for (int i = 0; i + 1 < args.Length; i += 2)
             if (args[i] == "--assets") PlayerLoopDriver.AssetsRoot = args[i + 1];
 
-        var boot = Type.GetType("GameMain, Game", true);
-        new GameObject("GameMain").AddComponent(boot);
+        // The first scene, GameMain: NGUI's "UI Root" with its camera, and the root object that
+        // carries the game's boot behaviour.
+        NGUIInput.CreateUIRoot();
+        new GameObject("GameMain").AddComponent<GameMain>();
         Run(0.5f);
 
         string line;
@@ -69,11 +71,15 @@ static class Program
     static IEnumerable<GameObject> Windows() =>
         PlayerLoopDriver.AllGameObjects.Where(go => go != null && go.activeInHierarchy && go.GetComponents<Component>().Any(IsWindow));
 
+    // A window goes by its object's name (without "(Clone)") or by its window class's name.
+    static string NameOf(GameObject window) => window.name.Replace("(Clone)", "");
+    static string ClassOf(GameObject window) => window.GetComponents<Component>().First(IsWindow).GetType().Name;
+
     static void Show()
     {
         foreach (var window in Windows())
         {
-            Console.WriteLine("window " + window.name);
+            Console.WriteLine("window " + NameOf(window) + " (" + ClassOf(window) + ")");
             foreach (var label in window.GetComponentsInChildren<UILabel>())
                 if (!string.IsNullOrEmpty(label.text))
                     Console.WriteLine("  label " + PathOf(label.transform, window.transform) + ": " + label.text);
@@ -89,12 +95,12 @@ static class Program
         return string.Join("/", parts);
     }
 
-    static void Act(string[] words, Action<GameObject> action)
+    static void Act(string[] words, Func<GameObject, bool> action)
     {
         if (words.Length < 3) { Console.WriteLine("usage: " + words[0] + " WINDOW PATH ..."); return; }
-        var window = Windows().FirstOrDefault(w => w.name == words[1] || w.name == words[1] + "(Clone)");
+        var window = Windows().FirstOrDefault(w => NameOf(w) == words[1] || ClassOf(w) == words[1]);
         var target = window == null ? null : window.transform.Find(words[2]);
         if (target == null) { Console.WriteLine("no such object: " + words[1] + " " + words[2]); return; }
-        action(target.gameObject);
+        if (!action(target.gameObject)) Console.WriteLine("not active: " + words[1] + " " + words[2]);
     }
 }

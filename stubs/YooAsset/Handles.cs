@@ -16,7 +16,6 @@ namespace YooAsset
         internal AssetInfo Info;
         public EOperationStatus Status { get; internal set; } = EOperationStatus.Succeed;
         public string LastError { get; internal set; }
-        public float Progress => 1f;
         public bool IsDone => true;
         public AssetInfo GetAssetInfo() => Info;
         public void Release() { }
@@ -39,18 +38,10 @@ namespace YooAsset
     public class AllAssetsHandle : HandleBase
     {
         public UnityEngine.Object[] AllAssetObjects { get; internal set; }
-
-        public event Action<AllAssetsHandle> Completed
-        {
-            add { value?.Invoke(this); }
-            remove { }
-        }
     }
 
     public class SceneHandle : HandleBase
     {
-        public string SceneName { get; internal set; }
-
         public event Action<SceneHandle> Completed
         {
             add { value?.Invoke(this); }

@@ -70,7 +70,7 @@ namespace YooAsset
 
         /// <summary>Scenes are engine assets; the handle completes with nothing loaded.</summary>
         public SceneHandle LoadSceneAsync(string location, LoadSceneMode sceneMode = LoadSceneMode.Single, bool suspendLoad = false, uint priority = 100)
-            => new SceneHandle { Info = Info(location, null), SceneName = System.IO.Path.GetFileNameWithoutExtension(location) };
+            => new SceneHandle { Info = Info(location, null) };
 
         /// <summary>Every location is known here: engine art that is not written loads as a placeholder.</summary>
         public AssetInfo GetAssetInfo(string location) => Info(location, null);

@@ -1,6 +1,5 @@
 using ClientData;
 using NewPlayer;
-using NewJalveVex;
 using UnityEngine;
 
 namespace Dance.Behavior
@@ -110,7 +109,7 @@ namespace Dance.Behavior
                 }
                 else
                 {
-                    if (PlayerCtrl.PlayerSex == eGender.Male)
+                    if (PlayerCtrl.PlayerSex == ClientData.Sex_Type.Boy)
                     {
                         _pose = "ride_" + Vehicle.ItemID.ToString() + "_daiji_b";
                     }

@@ -1,5 +1,3 @@
-using Common.Event;
-using Common.State;
 using UnityEngine;
 using UnityEngine.AI;
 

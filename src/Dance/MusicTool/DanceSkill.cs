@@ -18,7 +18,7 @@ namespace Dance.MusicTool
         {
             // Outside company fights the dictionary stays empty, so every Change and Improve call
             // below does nothing.
-            if (!DanceLogic.IsDanceCompanyFight)
+            if (!Common.AppInterface.DanceModule.DanceLogic.IsDanceCompanyFight)
                 return;
             foreach (var skill in CSingleton<ClientPlayer>.Singleton.RoleInfo.DanceCompanySkill)
             {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Common.Tables;
 using UnityEngine;
 using Vectrosity;
 
@@ -179,7 +178,7 @@ namespace Dance.MusicTool
         private void DisposeCritBall(Cell_CritCrystal cell)
         {
             // After the dance ends, crystals are not pooled; they stay active.
-            if (DanceLogic.IsDanceEnd)
+            if (Common.AppInterface.DanceModule.DanceLogic.IsDanceEnd)
                 return;
             cell.gameObject.SetActive(false);
             critBallQueue.Enqueue(cell);

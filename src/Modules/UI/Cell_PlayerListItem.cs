@@ -2,8 +2,6 @@ using UnityEngine; using GameHelper = JallaRa.GameHelper;
 using UIAnimation;
 using ClientData;
 using Common;
-using Dlugin;
-using JallaRa.Sheets;
 namespace Modules.UI
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExMessageID;
 using ClientData;
 
 namespace Modules.UI

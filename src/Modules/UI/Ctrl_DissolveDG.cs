@@ -2,6 +2,7 @@ using UnityEngine;
 using Common;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
+using ClientData;
 
 namespace Modules.UI
 {

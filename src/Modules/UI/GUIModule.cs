@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using XLua;
 using UnityEngine.Networking;
-using Module.Log;
 using ClientData;
-using Protocol;
 using NewPlayer;
 using Common;
 using Common.Messenger;
@@ -234,7 +232,7 @@ namespace Modules.UI
                     }
                     catch(Exception loadEx)
                     {
-                        UIMessageMgr.ShowMessageBoxNew(MsgBoxType.OK, "Load Main Error", loadEx.ToString());
+                        UIMessageMgr.ShowMessageBoxNew(MsgBoxType.OK, "Load Main Error", loadEx.ToString(), null, null);
 
                     }
                     finally

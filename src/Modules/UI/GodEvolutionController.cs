@@ -57,14 +57,14 @@ namespace Modules.UI
             if (info != null)
             {
                 curGod = new Player(info.f_ModeResource, Sex_Type.Sex_Male, new System.Collections.Generic.List<string>(), false);
-                curGod.BeginLoad(OnLoadComplete, null);
+                curGod.BeginLoad(OnLoadComplete);
             }
 
             var nextInfo = Config_t_god.Singleton.GetConfig(nextGodId);
             if (nextInfo != null)
             {
                 nextGod = new Player(nextInfo.f_ModeResource, Sex_Type.Sex_Male, new System.Collections.Generic.List<string>(), false);
-                nextGod.BeginLoad(OnLoadComplete, null);
+                nextGod.BeginLoad(OnLoadComplete);
             }
         }
 

@@ -1,4 +1,3 @@
-using Character = Dance.Behavior.Character;
 using Common;
 using UnityEngine;
 using ClientData;

@@ -1,5 +1,4 @@
 using ClientData;
-using UGUI;
 using UnityEngine;
 
 namespace Modules.UI

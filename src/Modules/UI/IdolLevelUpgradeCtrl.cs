@@ -1,5 +1,4 @@
 using UnityEngine;
-using UGUI;
 using ClientData;
 using JallaRa.Network.Utility;
 using Common;

@@ -2,7 +2,6 @@ namespace Modules.UI
 {
     using ClientData;
     using Common;
-    using Common.Uimodel;
     using System;
     using System.Collections;
     using System.Collections.Generic;

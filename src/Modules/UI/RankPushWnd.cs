@@ -7,7 +7,6 @@ using System.Linq;
 using UIAnimation;
 using UnityEngine;
 using JallaRa;
-using JallaRa.Geometry;
 using JallaRa.Network.Utility;
 using UYooAsset;
 

@@ -23,7 +23,7 @@ namespace Modules.UI
         /// <summary>
         /// Every loaded window by flag, shown or hidden.
         /// </summary>
-        private readonly Dictionary<UIFlag, UIWndBase> m_AllUIWnd = new Dictionary<UIFlag, UIWndBase>(new UIFlagEnumComparer());
+        private readonly Dictionary<UIFlag, UIWndBase> m_AllUIWnd = new Dictionary<UIFlag, UIWndBase>();
 
         /// <summary>
         /// The shown windows, in the order they were shown.
@@ -164,6 +164,11 @@ namespace Modules.UI
 
         private void Show(UIFlag packageFlag, UIFlag uiFlag, UIWndData wndData, UIFlag hideFlag)
         {
+            // (package, none) names the package's own window.
+            if (uiFlag == UIFlag.none)
+                uiFlag = packageFlag;
+            if (uiFlag == UIFlag.none)
+                return;
             UIWndBase wnd = GetOrLoad(packageFlag, uiFlag);
             if (wnd != null)
             {
@@ -196,7 +201,8 @@ namespace Modules.UI
                     return null;
                 }
                 GameObject go = asset.AddToUIRoot();
-                wnd = go.GetComponent<UIWndBase>();
+                UIWndBase[] wnds = go.GetComponents<UIWndBase>();
+                wnd = wnds != null && wnds.Length > 0 ? wnds[0] : null;
                 if (wnd == null)
                 {
                     Debug.LogError("UIManager: prefab " + asset.FullPath + " has no window component");
@@ -321,7 +327,14 @@ namespace Modules.UI
 
         public static bool IsUIShowing(UIFlag uiFlag)
         {
-            return SingleUIMgr.m_ShowUIIDs.Contains(uiFlag);
+            UIManager mgr = SingleUIMgr;
+            if (!mgr.m_ShowUIIDs.Contains(uiFlag))
+                return false;
+            if (GetUIWnd(uiFlag) != null)
+                return true;
+            // The window was destroyed without a hide.
+            mgr.m_ShowUIIDs.Remove(uiFlag);
+            return false;
         }
 
         /// <summary>

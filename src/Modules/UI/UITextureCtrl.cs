@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
-using Character = Dance.Behavior.Character;
 
 namespace Modules.UI
 {
@@ -126,7 +125,7 @@ namespace Modules.UI
         {
             bool isOwner = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID == m_RoleID;
             List<ClientItemData> equips = isOwner
-                ? global::GameHelper.GetSelfEquip()
+                ? global::JallaRa.GameHelper.GetSelfEquip()
                 : m_OtherSelfInfo.Equip;
             uint modelId = isOwner
                 ? CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID

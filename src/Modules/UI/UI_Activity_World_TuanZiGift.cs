@@ -48,7 +48,7 @@ namespace Modules.UI
             { Close(); };
             UIEventListener.Get(m_Spr_Box.gameObject).onClick = OnClickBox;
             tweenRotation = m_Spr_Box.gameObject.GetComponent<TweenRotation>();
-            activityADGifitInfo = Network.Utility.CSingleton<ClientActivity>.Singleton.ActivityTuanZiGifit;
+            activityADGifitInfo = JallaRa.Network.Utility.CSingleton<ClientActivity>.Singleton.ActivityTuanZiGifit;
         }
         public override void OnShowWnd(UIWndData wndData)
         {
@@ -63,14 +63,14 @@ namespace Modules.UI
         public override void RegisterMessage()
         {
             base.RegisterMessage();
-            Messenger<GameMsg_S2C_GetADGiftRewardRes>.AddListener(MessengerType.Str_OnOpenActivityTuanZiGiftReward, OnActivityReward);
-            Messenger<EADType>.AddListener(MessengerType.Str_ActivityADRes, ADRewardRes);
+            Messenger<GameMsg_S2C_GetADGiftRewardRes>.AddListener("Str_OnOpenActivityTuanZiGiftReward", OnActivityReward);
+            Messenger<EADType>.AddListener("Str_ActivityADRes", ADRewardRes);
         }
         public override void RemoveMessage()
         {
             base.RemoveMessage();
-            Messenger<GameMsg_S2C_GetADGiftRewardRes>.RemoveListener(MessengerType.Str_OnOpenActivityTuanZiGiftReward, OnActivityReward);
-            Messenger<EADType>.RemoveListener(MessengerType.Str_ActivityADRes, ADRewardRes);
+            Messenger<GameMsg_S2C_GetADGiftRewardRes>.RemoveListener("Str_OnOpenActivityTuanZiGiftReward", OnActivityReward);
+            Messenger<EADType>.RemoveListener("Str_ActivityADRes", ADRewardRes);
         }
         void Update()
         {
@@ -88,7 +88,7 @@ namespace Modules.UI
         }
         void ShowTimeTips()
         {
-            int severTime = Network.Utility.CSingleton<ClientPlayer>.Singleton.SavedServerTime;
+            int severTime = JallaRa.Network.Utility.CSingleton<ClientPlayer>.Singleton.SavedServerTime;
             // Seconds left until the event ends, measured against the saved server time rather
             // than the device clock. For example, an end time of 1000 and a server time of 940
             // gives 60.
@@ -123,7 +123,7 @@ namespace Modules.UI
         {
             GameMsg_C2S_GetADGiftReward request = new GameMsg_C2S_GetADGiftReward();
             request.m_nGiftAD = _id;
-            Network.Utility.CSingleton<ClientActivity>.Singleton.SendMsg_GetADGiftReward(request);
+            JallaRa.Network.Utility.CSingleton<ClientActivity>.Singleton.SendMsg_GetADGiftReward(request);
         }
 
         #region animation
@@ -171,7 +171,7 @@ namespace Modules.UI
             UIMessageMgr.ShowMsgEmptyMask(false);
             UI_ItemRewardWnd.Create(res.m_listReward);
             // Tells listeners elsewhere that the gift has been opened, passing false.
-            Messenger<bool>.Broadcast(MessengerType.Str_OnOpenActivityTuanZiGift, false);
+            Messenger<bool>.Broadcast("Str_OnOpenActivityTuanZiGift", false);
             Close();
         }
         #endregion
@@ -191,7 +191,7 @@ namespace Modules.UI
             // and are ignored.
             if (eADType == EADType.EADType_Gift)
             {
-                AdDataInfo adDataInfo = Network.Utility.CSingleton<ClientActivity>.Singleton.GetAdInfo(eADType);
+                AdDataInfo adDataInfo = JallaRa.Network.Utility.CSingleton<ClientActivity>.Singleton.GetAdInfo(eADType);
                 OnSendGetReward(adDataInfo.m_AdConfig.m_nID);
             }
         }

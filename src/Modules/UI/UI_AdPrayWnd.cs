@@ -39,13 +39,13 @@ namespace Modules.UI
         {
             base.RegisterMessage();
 
-            Common.Messenger.Messenger<GameMsg_S2C_GetActivityADRewardRes>.AddListener(MessengerType.Str_GetActivityADRewardRes,ADRewardRes);
+            Common.Messenger.Messenger<GameMsg_S2C_GetActivityADRewardRes>.AddListener("Str_GetActivityADRewardRes",ADRewardRes);
         }
         public override void RemoveMessage()
         {
             base.RemoveMessage();
 
-            Common.Messenger.Messenger<GameMsg_S2C_GetActivityADRewardRes>.RemoveListener(MessengerType.Str_GetActivityADRewardRes, ADRewardRes);
+            Common.Messenger.Messenger<GameMsg_S2C_GetActivityADRewardRes>.RemoveListener("Str_GetActivityADRewardRes", ADRewardRes);
         }
         public override void OnShowWnd(UIWndData wndData)
         {
@@ -85,7 +85,7 @@ namespace Modules.UI
                 {
                     // The VIP skip is requested only when the box is ticked and at least one free
                     // pass is left.
-                    Network.Utility.CSingleton<ClientData.ClientActivity>.Singleton.SendGetActivityADReward(m_AdDataInfo.m_AdConfig.m_nID, m_Check.value && m_AdDataInfo.m_nVIPLeft>0, UI_AdWnd.m_Option);
+                    JallaRa.Network.Utility.CSingleton<ClientData.ClientActivity>.Singleton.SendGetActivityADReward(m_AdDataInfo.m_AdConfig.m_nID, m_Check.value && m_AdDataInfo.m_nVIPLeft>0, UI_AdWnd.m_Option);
                 }
                 DraritoSDKManager.Singleton.ListenAdVideoShow(null);
                 UIMessageMgr.ShowMsgWait(false);

@@ -8,6 +8,7 @@ using JallaRa;
 using JallaRa.Network.Utility;
 using System;
 using System.Linq;
+using ClientData;
 
 namespace Modules.UI
 {

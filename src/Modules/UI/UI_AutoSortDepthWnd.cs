@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Common;
-using Define;
 using UnityEngine;
 
 namespace Modules.UI

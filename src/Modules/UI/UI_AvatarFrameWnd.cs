@@ -5,8 +5,6 @@ using ClientData;
 using System.Collections;
 using Common.Messenger;
 using System.Collections.Generic;
-using Module;
-using Account;
 using Vectrosity;
 using JallaRa;
 using JallaRa.Network;

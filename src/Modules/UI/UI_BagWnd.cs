@@ -796,7 +796,7 @@ namespace Modules.UI
 		/// <param name="result"></param>
 		private void OnSellItemResHandle(byte result)
 		{
-			if (result != (byte)ItemErrorCode.Success)
+			if (result != 0)
 			{
 				Messenger<string>.Broadcast("ShowMsgTipsById", "ItemError_" + result);
 				return;
@@ -990,10 +990,10 @@ namespace Modules.UI
 								// Coat, pants, full body and hair replace the outfit's main
 								// pieces, so any pending entrance animation is dropped before it
 								// may be set again.
-								if (item.ConfigData.f_Type2 == (byte)ClothType.Coat
-								|| item.ConfigData.f_Type2 == (byte)ClothType.Pants
-								|| item.ConfigData.f_Type2 == (byte)ClothType.AllBody
-								|| item.ConfigData.f_Type2 == (byte)ClothType.Hair)
+								if (item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.Coat
+								|| item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.Pants
+								|| item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.AllBody
+								|| item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.Hair)
 									m_CurrentEnterAnimItem = null;
 							}
 							// The new item becomes the entrance animation source only if it allows
@@ -1383,10 +1383,10 @@ namespace Modules.UI
 				// later main piece clears an earlier one unless that piece has its own scene.
 				if (m_CurrentEnterAnimItem != null)
 				{
-					if (item.ConfigData.f_Type2 == (byte)ClothType.Coat
-					|| item.ConfigData.f_Type2 == (byte)ClothType.Pants
-					|| item.ConfigData.f_Type2 == (byte)ClothType.AllBody
-					|| item.ConfigData.f_Type2 == (byte)ClothType.Hair)
+					if (item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.Coat
+					|| item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.Pants
+					|| item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.AllBody
+					|| item.ConfigData.f_Type2 == (byte)ItemCloth_3rdType.Hair)
 						m_CurrentEnterAnimItem = null;
 				}
 				if (Config_t_cloth_scene.Singleton.GetConfig(item.ItemID) != null)

@@ -1,11 +1,8 @@
 using ClientData; using GameHelper = JallaRa.GameHelper;
 using Common;
-using Item;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UI_Common;
-using UI_Mall;
 using UnityEngine;
 
 namespace Modules.UI

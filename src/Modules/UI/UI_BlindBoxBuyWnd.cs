@@ -768,8 +768,8 @@ namespace  Modules.UI
                 {
                     // New cells are parented under the grid, so the grid's child count grows and
                     // later openings take the reuse branch for them.
-                    GameObject go = Object.Instantiate(m_CellCoupon.gameObject, m_GridCoupon.transform);
-                    go.GetComponent<UI_CellCouponItem>().Show(couponList[i], this);
+                    GameObject goCell = Object.Instantiate(m_CellCoupon.gameObject, m_GridCoupon.transform);
+                    goCell.GetComponent<UI_CellCouponItem>().Show(couponList[i], this);
                 }
                 else
                 {

@@ -55,7 +55,7 @@ namespace Modules.UI
             // StarBoss games.
             if (m_SettlementInfo.isWin && m_SettlementInfo.selfLv == eSettlementLevel.S)
             {
-                if (DanceLogic.Type == eDanceGameType.Common || DanceLogic.Type == eDanceGameType.StarBoss)
+                if (Common.AppInterface.DanceModule.DanceLogic.Type == eDanceGameType.Common || Common.AppInterface.DanceModule.DanceLogic.Type == eDanceGameType.StarBoss)
                 {
                     UI_CommonShareWnd.CreateUI(UIID, null, null, false, null, false, null);
 

@@ -27,7 +27,7 @@ namespace Modules.UI
         /// <summary>
         /// preID is the window to return to; hideID is the window hidden when this one opens.
         /// </summary>
-        public static void CreateView(UIFlag preID, UIFlag hideID)
+        public static void CreateView(UIFlag preID = UIFlag.none, UIFlag hideID = UIFlag.none)
         {
             UIManager.ShowUISync(UIFlag.ui_casual_battle, UIFlag.ui_casual_battle, preID, false, null, hideID);
         }

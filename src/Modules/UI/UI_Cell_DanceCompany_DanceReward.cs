@@ -56,7 +56,7 @@ namespace Modules.UI
 				m_SpriteRank.gameObject.SetActive(true);
 			}
 			List<ClientItemData> items = null;
-			if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)OccupationGender.eOGMale)
+			if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy)
 			{
 				items = GameHelper.ParseItemList(data.f_RewardMale, true);
 			}

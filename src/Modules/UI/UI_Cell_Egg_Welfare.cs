@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common.Define;
 using Common.Messenger;
-using Common.ResourceManager;
-using Common.Struct;
-using Common.Utils;
 using ClientData;
 using Modules;
 using UnityEngine;
@@ -95,7 +91,7 @@ namespace Modules.UI
             m_Grid.repositionNow = true;
             lbl_Title.text = string.Format(Localization.Get("使用{0}个彩蛋可以领取以下奖励！"),info.f_UseNum);
             // The reward list depends on the player's sex and is split on '|', one item per entry.
-            string rewardString = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == EnumRoleSex.Male ? info.f_RewardMale : info.f_RewardFemale;
+            string rewardString = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? info.f_RewardMale : info.f_RewardFemale;
             var rewardItems = rewardString.Split('|');
             // All pooled cells are hidden first, so cells left over from a longer earlier list do
             // not stay visible.

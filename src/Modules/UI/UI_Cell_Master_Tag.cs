@@ -43,7 +43,7 @@ namespace Modules.UI
       }
     }
 
-    public void Show(Item_t_master_tag tag, Action<Item_t_master_tag> action)
+    public void Show(Item_t_master_tag tag, Action<Item_t_master_tag> action = null)
     {
       this.itemTag = tag;
       this.actionTag = action;

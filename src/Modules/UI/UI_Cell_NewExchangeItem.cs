@@ -62,7 +62,7 @@ namespace Modules.UI
         {
             Messenger<GameMsg_S2C_SpriteShopExchangeItemRes>.AddListener
                 (
-                    EMessengerType.Str_SpiritNewShopExchangeItemRes,
+                    "Str_SpiritNewShopExchangeItemRes",
                     OnExchangeRes
                 );
             UIEventListener.Get(m_BtnTips).onClick = OnClickTips;
@@ -75,7 +75,7 @@ namespace Modules.UI
         {
             Messenger<GameMsg_S2C_SpriteShopExchangeItemRes>.RemoveListener
                 (
-                    EMessengerType.Str_SpiritNewShopExchangeItemRes,
+                    "Str_SpiritNewShopExchangeItemRes",
                     OnExchangeRes
                 );
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Config;
 using UnityEngine;
 using System.Linq;
 using JallaRa.Network.Utility;

@@ -2,7 +2,6 @@ using YooAsset;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Task;
 using System.Linq;
 using System;
 using UnityEngine;

@@ -60,7 +60,7 @@ namespace Modules.UI
         /// Only the Gain and Carry types change the icon here; the FullSkill types only turn the
         /// cell on. Sprite names are 1-based, so index 0 gives skill_1_1.
         /// </summary>
-        public void Show(byte skillIndex, uint lvl,UI_SpiritCultivateWnd wnd)
+        public void Show(byte skillIndex, uint lvl,UI_SpiritCultivateWnd wnd = null)
         {
             cachedGameObject.SetActive(true);
 

@@ -3,6 +3,7 @@ using Common.Messenger;
 using JallaRa;
 using JallaRa.Network.Utility;
 using UnityEngine;
+using ClientData;
 
 namespace Modules.UI
 {

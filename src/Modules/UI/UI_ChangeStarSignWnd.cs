@@ -118,7 +118,7 @@ namespace Modules.UI
             List<ClientItemData> itemList = new List<ClientItemData>();
             // The equipment list is a '|' separated list of item ids, chosen by the local player's
             // sex. Any entry that is not a number throws in uint.Parse.
-            string[] strItems = (JallaRa.Network.Utility.CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == eSex.Man ? config.f_BossEquipM : config.f_f_BossEquipF).Split('|');
+            string[] strItems = (JallaRa.Network.Utility.CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? config.f_BossEquipM : config.f_f_BossEquipF).Split('|');
             for (int i = 0, length = strItems.Length; i < length; i++)
             {
                 itemList.Add(ClientItemData.CreateItem(uint.Parse(strItems[i])));

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message;
 using Common;
 using Common.Messenger;
 using ClientData;

@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Cinemachine;
 using Common;
-using Common.Data;
 using Common.Messenger;
-using Config;
 using NewPlayer;
 using Room;
-using Room.HouseLanding;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
@@ -506,7 +503,7 @@ namespace Modules.UI
 
             RefreshLevelUpEft();
             // The level has changed, so the plot locks and the lock tip are worked out again.
-            SetLockTipObj(Config.Config_t_home_field.Singleton.Array.Length, level);
+            SetLockTipObj(Config_t_home_field.Singleton.Array.Length, level);
 
             SeLevel();
         }

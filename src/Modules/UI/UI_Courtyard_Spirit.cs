@@ -377,8 +377,8 @@ namespace Modules.UI
             // Owned spirits go through a DistinctBy on ID, then are kept only if displayable and
             // of this tab's type, sorted by ID. A plain substring test means "1" would also match
             // "12".
-            _spirits = CSingleton<ClientSpirit>.Singleton.GetAllOwnedSpiritList()
-                .DistinctBy( p => p.Config.f_SpiritID).Where( x=> _hasSprite.Contains(x.Config.f_SpiritID)).Where(x => x.Config.f_BelongType.Contains( stringType)).OrderBy(x => x.Config.f_SpiritID).ToList();
+            _spirits = Help.Linq.DistinctBy(CSingleton<ClientSpirit>.Singleton.GetAllOwnedSpiritList()
+                , p => p.Config.f_SpiritID).Where( x=> _hasSprite.Contains(x.Config.f_SpiritID)).Where(x => x.Config.f_BelongType.Contains( stringType)).OrderBy(x => x.Config.f_SpiritID).ToList();
 
             RefreshItemList();
         }

@@ -1,7 +1,6 @@
 using Common;
 using Common.Messenger;
 using ClientData;
-using UDB;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

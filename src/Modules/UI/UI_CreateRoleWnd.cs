@@ -2,12 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using Common;
 using Common.Messenger;
-using Common.Utils;
 using Modules.UI;
 using JallaRa.Network.Utility;
 using ClientData;
 using Analysis;
-using ClientData.Utility;
 
 namespace Modules.UI
 {

@@ -525,7 +525,7 @@ namespace Modules.UI
 
         void QuitDanceGroupRes(GameMsg_S2C_DanceGroup_QuitRes msg)
         {
-            if (msg.m_nMsgCode != (uint)ErrorCode.ErrorCode_Success)
+            if (msg.m_nMsgCode != 0u)
             {
                 // Error codes are turned into text with the code number as the tip key.
                 UIMessageMgr.ShowMessageTipsById(msg.m_nMsgCode.ToString());
@@ -743,7 +743,7 @@ namespace Modules.UI
 
         void DismissDanceGroupRes(GameMsg_S2C_DanceGroup_DismissRes msg)
         {
-            if (msg != null && msg.m_nMsgCode != (uint)ErrorCode.ErrorCode_Success)
+            if (msg != null && msg.m_nMsgCode != 0u)
             {
                 // This uses ShowMessageTips with the raw code text, unlike the other handlers,
                 // which look the code up by ID.
@@ -776,7 +776,7 @@ namespace Modules.UI
             // tip.
             if (msg != null)
             {
-                if (msg.m_nMsgCode == (uint)ErrorCode.ErrorCode_Success)
+                if (msg.m_nMsgCode == 0u)
                 {
                     changeDGNameCtrl.Hide();
                 }
@@ -811,7 +811,7 @@ namespace Modules.UI
             if (msg != null)
             {
                 // The notice editor closes only on success.
-                if (msg.m_nMsgCode == (uint)ErrorCode.ErrorCode_Success)
+                if (msg.m_nMsgCode == 0u)
                 {
                     editNoticeCtrl.Hide();
                 }
@@ -849,7 +849,7 @@ namespace Modules.UI
         {
             if (msg != null)
             {
-                if (msg.m_nMsgCode != (uint)ErrorCode.ErrorCode_Success)
+                if (msg.m_nMsgCode != 0u)
                 {
                     UIMessageMgr.ShowMessageTipsById(msg.m_nMsgCode.ToString());
                 }
@@ -1079,7 +1079,7 @@ namespace Modules.UI
         {
             if (msg != null)
             {
-                if (msg.m_nMsgCode == (uint)ErrorCode.ErrorCode_Success)
+                if (msg.m_nMsgCode == 0u)
                 {
                     RefreshApplyList();
                 }
@@ -1107,7 +1107,7 @@ namespace Modules.UI
         {
             if (msg != null)
             {
-                if (msg.m_nMsgCode == (uint)ErrorCode.ErrorCode_Success)
+                if (msg.m_nMsgCode == 0u)
                 {
                     RefreshApplyList();
                 }

@@ -109,35 +109,35 @@ namespace Modules.UI
 		public override void RegisterMessage()
 		{
 			base.RegisterMessage();
-			Messenger<float, float>.AddListener(EMessengerType.AuditionDisplayUI, OnDisplayUI);
-			Messenger.AddListener(EMessengerType.AuditionHideUI, OnHideUI);
-			Messenger<AuditionWitchGroup, float>.AddListener(EMessengerType.AuditionDisplayArrowsByWitch, OnDisplayArrows);
-			Messenger.AddListener(EMessengerType.AuditionHideArrows, OnHideArrows);
-			Messenger<MusicTool.eNoteJudgeLevel, ushort>.AddListener(EMessengerType.AuditionShowJudgeLevel, OnShowJudgeLevel);
+			Messenger<float, float>.AddListener(MessengerEventDef.AuditionDisplayUI, OnDisplayUI);
+			Messenger.AddListener(MessengerEventDef.AuditionHideUI, OnHideUI);
+			Messenger<AuditionWitchGroup, float>.AddListener(MessengerEventDef.AuditionDisplayArrowsByWitch, OnDisplayArrows);
+			Messenger.AddListener(MessengerEventDef.AuditionHideArrows, OnHideArrows);
+			Messenger<MusicTool.eNoteJudgeLevel, ushort>.AddListener(MessengerEventDef.AuditionShowJudgeLevel, OnShowJudgeLevel);
 
-			Messenger<int, int>.AddListener(EMessengerType.ChallengeWitchRefreshSelfHp, OnRefreshSelfHp);
-			Messenger<int, int>.AddListener(EMessengerType.ChallengeWitchRefreshWitchHp, OnRefreshWitchHp);
-			Messenger<bool>.AddListener(EMessengerType.OnChallengeWitchResult, OnChallengeWitchResult);
-			Messenger<int, bool>.AddListener(EMessengerType.OnShowWitchChangeHp, OnShowWitchChangeHp);
-			Messenger<int, bool>.AddListener(EMessengerType.OnShowSelfChangeHp, OnShowSelfChangeHp);
-			Messenger<Dance.eChallengeWitchAttType>.AddListener(EMessengerType.OnShowWitchNextSkillType, OnChangeWitchNextSkillType);
+			Messenger<int, int>.AddListener(MessengerEventDef.ChallengeWitchRefreshSelfHp, OnRefreshSelfHp);
+			Messenger<int, int>.AddListener(MessengerEventDef.ChallengeWitchRefreshWitchHp, OnRefreshWitchHp);
+			Messenger<bool>.AddListener(MessengerEventDef.OnChallengeWitchResult, OnChallengeWitchResult);
+			Messenger<int, bool>.AddListener(MessengerEventDef.OnShowWitchChangeHp, OnShowWitchChangeHp);
+			Messenger<int, bool>.AddListener(MessengerEventDef.OnShowSelfChangeHp, OnShowSelfChangeHp);
+			Messenger<Dance.eChallengeWitchAttType>.AddListener(MessengerEventDef.OnShowWitchNextSkillType, OnChangeWitchNextSkillType);
 		}
 
 		public override void RemoveMessage()
 		{
 			base.RemoveMessage();
-			Messenger<float, float>.RemoveListener(EMessengerType.AuditionDisplayUI, OnDisplayUI);
-			Messenger.RemoveListener(EMessengerType.AuditionHideUI, OnHideUI);
-			Messenger<AuditionWitchGroup, float>.RemoveListener(EMessengerType.AuditionDisplayArrowsByWitch, OnDisplayArrows);
-			Messenger.RemoveListener(EMessengerType.AuditionHideArrows, OnHideArrows);
-			Messenger<MusicTool.eNoteJudgeLevel, ushort>.RemoveListener(EMessengerType.AuditionShowJudgeLevel, OnShowJudgeLevel);
+			Messenger<float, float>.RemoveListener(MessengerEventDef.AuditionDisplayUI, OnDisplayUI);
+			Messenger.RemoveListener(MessengerEventDef.AuditionHideUI, OnHideUI);
+			Messenger<AuditionWitchGroup, float>.RemoveListener(MessengerEventDef.AuditionDisplayArrowsByWitch, OnDisplayArrows);
+			Messenger.RemoveListener(MessengerEventDef.AuditionHideArrows, OnHideArrows);
+			Messenger<MusicTool.eNoteJudgeLevel, ushort>.RemoveListener(MessengerEventDef.AuditionShowJudgeLevel, OnShowJudgeLevel);
 
-			Messenger<int, int>.RemoveListener(EMessengerType.ChallengeWitchRefreshSelfHp, OnRefreshSelfHp);
-			Messenger<int, int>.RemoveListener(EMessengerType.ChallengeWitchRefreshWitchHp, OnRefreshWitchHp);
-			Messenger<bool>.RemoveListener(EMessengerType.OnChallengeWitchResult, OnChallengeWitchResult);
-			Messenger<int, bool>.RemoveListener(EMessengerType.OnShowWitchChangeHp, OnShowWitchChangeHp);
-			Messenger<int, bool>.RemoveListener(EMessengerType.OnShowSelfChangeHp, OnShowSelfChangeHp);
-			Messenger<Dance.eChallengeWitchAttType>.RemoveListener(EMessengerType.OnShowWitchNextSkillType, OnChangeWitchNextSkillType);
+			Messenger<int, int>.RemoveListener(MessengerEventDef.ChallengeWitchRefreshSelfHp, OnRefreshSelfHp);
+			Messenger<int, int>.RemoveListener(MessengerEventDef.ChallengeWitchRefreshWitchHp, OnRefreshWitchHp);
+			Messenger<bool>.RemoveListener(MessengerEventDef.OnChallengeWitchResult, OnChallengeWitchResult);
+			Messenger<int, bool>.RemoveListener(MessengerEventDef.OnShowWitchChangeHp, OnShowWitchChangeHp);
+			Messenger<int, bool>.RemoveListener(MessengerEventDef.OnShowSelfChangeHp, OnShowSelfChangeHp);
+			Messenger<Dance.eChallengeWitchAttType>.RemoveListener(MessengerEventDef.OnShowWitchNextSkillType, OnChangeWitchNextSkillType);
 		}
 
 		public override void OnShowWnd(UIWndData wndData)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ClientData;
 using Common.Messenger;
-using Config;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

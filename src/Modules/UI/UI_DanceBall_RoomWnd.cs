@@ -7,7 +7,6 @@ using Common;
 using JallaRa.Network.Utility;
 using Common.Messenger;
 using JallaRa;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine.Profiling;
 
 /// <summary>

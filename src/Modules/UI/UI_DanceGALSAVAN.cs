@@ -57,7 +57,7 @@ namespace Modules.UI
         /// </summary>
         private void OnShowUltimateChallengeEffect()
         {
-            if(DanceLogic.IsCoupleDance)
+            if(Common.AppInterface.DanceModule.DanceLogic.IsCoupleDance)
             {
                 return;
             }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
+using ClientData;
 
 namespace Modules.UI
 {

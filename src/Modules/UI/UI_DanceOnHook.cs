@@ -1,6 +1,5 @@
 using ClientData;
 using Common.Messenger;
-using ProtoCmd.World;
 using UIAnimation;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,13 +41,13 @@ namespace Modules.UI
         public override void RegisterMessage()
         {
             base.RegisterMessage();
-            Messenger.AddListener(EMessengerType.Str_RefreshSakuraCoin, OnRefreshSakuraCoin);
+            Messenger.AddListener("Str_RefreshSakuraCoin", OnRefreshSakuraCoin);
         }
 
         public override void RemoveMessage()
         {
             base.RemoveMessage();
-            Messenger.RemoveListener(EMessengerType.Str_RefreshSakuraCoin, OnRefreshSakuraCoin);
+            Messenger.RemoveListener("Str_RefreshSakuraCoin", OnRefreshSakuraCoin);
         }
 
         public override void InitWndOnAwake()
@@ -122,7 +121,7 @@ namespace Modules.UI
 
         private void OnClickBtnHide(GameObject go)
         {
-            Messenger<bool>.Broadcast(EMessengerType.OnChangeUIDisplayState, false);
+            Messenger<bool>.Broadcast(MessengerEventDef.OnChangeUIDisplayState, false);
         }
 
         private void OnClickClose(GameObject go)

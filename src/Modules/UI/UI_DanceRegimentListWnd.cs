@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using ClientData;
 using Room;
 using Common;
-using Config;
 using JallaRa;
 
 namespace Modules.UI

@@ -1,10 +1,6 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using Common.Sound;
-using Common.State;
-using ExcelConfig;
-using Framework;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +9,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Utility;
 
 namespace Modules.UI{
 	
@@ -711,7 +706,7 @@ namespace Modules.UI{
                 {
                     chatWnd.SetActiveByRoot(state);
                 }
-                BillboardUI.SetParentRootActive(state);
+                Common.AppInterface.GUIModule.BillboardUI.SetParentRootActive(state);
             }
         }
 

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using JallaRa;
 using JallaRa.Network.Utility;
-using JallaRa.Protocol;
 using UYooAsset;
 
 namespace Modules.UI
@@ -66,14 +65,14 @@ namespace Modules.UI
             base.RegisterMessage();
             // When the rewards message arrives, the window closes through the same path as the
             // hide button, so the model and assets are released either way.
-            Messenger<uint>.AddListener(EMessengerType.Activity_DancerGiftRewards, ShowGetRewards);
+            Messenger<uint>.AddListener("Activity_DancerGiftRewards", ShowGetRewards);
 
         }
 
         public override void RemoveMessage()
         {
             base.RemoveMessage();
-            Messenger<uint>.RemoveListener(EMessengerType.Activity_DancerGiftRewards, ShowGetRewards);
+            Messenger<uint>.RemoveListener("Activity_DancerGiftRewards", ShowGetRewards);
         }
 
         private void ShowGetRewards(uint arg1)

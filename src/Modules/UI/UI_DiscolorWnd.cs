@@ -1,6 +1,4 @@
 using ClientData; using GameHelper = JallaRa.GameHelper;
-using GameUnity;
-using HotClientData;
 using NewPlayer;
 using System;
 using System.Collections;

@@ -256,7 +256,7 @@ namespace Modules.UI
                 {
                     var start = 0.1f;
                     barValue = start + barValue * (1 - start);
-                    LoadDllUI.Reset(msg, tip, barValue);
+                    LoadDllUI.Reset(msg, tip, barValue.Value);
                 }
                 return;
             }

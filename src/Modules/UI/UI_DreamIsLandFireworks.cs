@@ -929,7 +929,7 @@ namespace Modules.UI
         /// </summary>
         IEnumerator PlayBombEffect()
         {
-            var room = Common.AppInterface.RoomModule.GetRoom() as DreamIsLandRoom;
+            var room = Common.AppInterface.RoomModule.GetRoom() as Room.DreamIsLandRoom;
             m_FireworksEffect001.SetActive(false);
             m_FireworksEffect001.SetActive(true);
             yield return new WaitForSeconds(0.5f);

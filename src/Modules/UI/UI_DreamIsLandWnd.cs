@@ -2,22 +2,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using TableConfig;
 using System;
 using Common.Messenger;
-using Dance.Card;
-using RoomUtility;
-using TableTennis;
 using Vectrosity;
 using ZEGO;
-using UI_Joystickinterface;
-using ENUM;
 using JallaRa;
 using JallaRa.Network.Utility;
-using UI.FashionPreview;
 using System.Linq;
 using Dance;
-using UI_Friend;
 using ClientData; using Room;
 
 namespace Modules.UI
@@ -1476,9 +1468,9 @@ namespace Modules.UI
                         // While in the kowtow state the clap is not sent.
                         if (!isKowtow)
                         {
-                            if (room.LocalPlayer.player.stateController.CurrState.State != Behavior.eCharState.Idle
-                                && room.LocalPlayer.player.stateController.CurrState.State != Behavior.eCharState.RideIdle
-                                && room.LocalPlayer.player.stateController.CurrState.State != Behavior.eCharState.SitDownIng)
+                            if (room.LocalPlayer.player.stateController.CurrState.State != Dance.Behavior.eCharState.Idle
+                                && room.LocalPlayer.player.stateController.CurrState.State != Dance.Behavior.eCharState.RideIdle
+                                && room.LocalPlayer.player.stateController.CurrState.State != Dance.Behavior.eCharState.SitDownIng)
                             {
                                 Messenger.Broadcast("RoomSelfPlayerStopMove");//打招呼停止移动
                             }

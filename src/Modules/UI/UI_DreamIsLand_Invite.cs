@@ -127,7 +127,7 @@ namespace Modules.UI
             m_listFriends.Clear();
             // Assumes the current room is a DreamIsLandRoom; the mini-game branches dereference it
             // without a null check.
-            DreamIsLandRoom room = AppInterface.RoomModule.GetRoom() as DreamIsLandRoom;
+            Room.DreamIsLandRoom room = AppInterface.RoomModule.GetRoom() as Room.DreamIsLandRoom;
             if (inviteType == EDancePartyType.EDancePartyType_Friend)
             {
                 // For mini-games only players already in this room can be invited, so the friend

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common.Utils;
-using Common.Define;
 using Common.Messenger;
 using JallaRa.Network.Utility;
 using JallaRa;
@@ -189,7 +187,7 @@ namespace Modules.UI
             var __config = Config_t_activity_welfare_egg.Singleton.Array.FirstOrDefault(x => x.f_Index == index);
             if(__config != null)
             {
-                var list = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == EnumRoleSex.Male ? __config.f_RewardMale : __config.f_RewardFemale);
+                var list = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? __config.f_RewardMale : __config.f_RewardFemale);
                 UIManager.ShowUISync(UIFlag.ui_item_reward,UIFlag.none,list,UIFlag.none);
                 RefreshView();
             }

@@ -1,5 +1,6 @@
 using Common; using GameHelper = JallaRa.GameHelper;
 using UnityEngine;
+using ClientData;
 
 namespace Modules.UI
 {

@@ -2,9 +2,7 @@ using System.Collections.Generic; using GameHelper = JallaRa.GameHelper;
 using ClientData;
 using Common;
 using Common.Messenger;
-using GamePreferenceData;
 using UnityEngine;
-using JallaRa.Funny.Unit;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI

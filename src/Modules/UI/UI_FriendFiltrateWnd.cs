@@ -4,6 +4,7 @@ using Common.Messenger;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
+using ClientData;
 
 namespace Modules.UI
 {

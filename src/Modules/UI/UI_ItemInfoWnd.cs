@@ -8,11 +8,7 @@ using Common;
 using Common.Messenger;
 
 using ClientData;
-using UIController;
 
-using ProtocolObject.Helper;
-using Config;
-using ProtocolObject;
 using Room;
 using UnityEngine;
 using XLua;

@@ -3,7 +3,6 @@ using ClientData;
 using Common.Messenger;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using Localization = global::Localization;
 
 namespace Modules.UI
 {

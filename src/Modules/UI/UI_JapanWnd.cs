@@ -196,7 +196,7 @@ namespace Modules.UI
                 wnd.SetActiveByRoot(state);
             }
 
-            BillboardUI.SetParentRootActive(state);
+            Common.AppInterface.GUIModule.BillboardUI.SetParentRootActive(state);
         }
 
         public override void OnShowWnd(UIWndData wndData)
@@ -482,7 +482,7 @@ namespace Modules.UI
             // until the timeout declines it.
             if (player != null)
             {
-                string playerName = string.Format(Localization.Get(player.sextype == (byte)ESex.Male ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), player.roleName);
+                string playerName = string.Format(Localization.Get(player.sextype == (byte)ClientData.Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), player.roleName);
                 var item = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string msg = null;
                 if (data.config.f_type != (byte)EActionCardType.Dance)

@@ -3,12 +3,7 @@ using System.Collections;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Common.ExportExcel;
-using DataTable;
-using JaldeLio;
-using JaldeLio.Table;
 using System.Collections.Generic;
-using Modules.Sound;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 

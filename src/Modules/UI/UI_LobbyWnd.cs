@@ -827,7 +827,7 @@ namespace Modules.UI
         {
             if (curRoomType == CreateRoomType.StarSignRoom)
             {
-                UIManager.ShowUISync(UIFlag.ui_constellation, UIFlag.ui_constellation_boss_info, ShowWay.needBack, (uint)(this.m_selectedStarSign != null? this.m_selectedStarSign.Config.f_BossID : 0));
+                UIManager.ShowUISync(UIFlag.ui_constellation, UIFlag.ui_constellation_boss_info, UIFlag.none, false, (uint)(this.m_selectedStarSign != null? this.m_selectedStarSign.Config.f_BossID : 0));
             }
         }
 

@@ -4,7 +4,6 @@ using Analysis;
 using Common;
 using Common.Messenger;
 using ClientData;
-using Config;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

@@ -6,7 +6,6 @@ using ClientData;
 using NewPlayer;
 using JallaRa.Network.Utility;
 using Dance;
-using Modules.SceneModule;
 using Network;
 
 namespace Modules.UI
@@ -119,11 +118,11 @@ namespace Modules.UI
 
                 this.txCtrl.TargetPlayer = playerMode1;
                 
-                if (this.playerMode1.model.PlayerSex == ModelSex.Female)
+                if (this.playerMode1.model.PlayerSex == ClientData.Sex_Type.Girl)
                 {
                     this.playerMode1.model.transform.localScale = Vector3.one;
                 }
-                if (this.playerMode2.model.PlayerSex == ModelSex.Female)
+                if (this.playerMode2.model.PlayerSex == ClientData.Sex_Type.Girl)
                 {
                     this.playerMode2.model.transform.localScale = Vector3.one;
                 }

@@ -7,7 +7,6 @@ using Common.Messenger;
 using NewPlayer;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using Localization = global::Localization;
 
 namespace Modules.UI
 {

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using Common.Messenger;
 using JallaRa.Network;
 using JallaRa;
-using Config;
-using JallaRa.Utility;
 using Room;
 
 namespace Modules.UI

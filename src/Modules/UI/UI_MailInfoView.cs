@@ -1,18 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Module.Log;
 using Common;
-using Common.Utils;
-using Hotfix.UI;
 using ClientData;
 using UnityEngine.UI;
 using JallaRa;
-using JallaRa.Event;
-using Module.UI;
-using Res;
 using Common.Messenger;
-using Common.Model;
-using Modules.Hotfix.UI;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
 

@@ -7,6 +7,7 @@ using JallaRa.Network.Utility;
 using JallaRa.Network;
 using XLua;
 using Common;
+using ClientData;
 namespace Modules.UI
 {
     /// <summary>

@@ -1,12 +1,9 @@
 using Common;
 using Common.Messenger;
-using Config;
 using ClientData; using NewPlayer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ServerCommon;
-using Common.ServerInterface;
 using JallaRa;
 using JallaRa.Network.Utility;
 
@@ -303,7 +300,7 @@ namespace Modules.UI
             // either side.
             if (m_selfInfo.RoleSex != m_otherInfo.RoleSex)
             {
-                if (m_selfInfo.RoleSex == (byte) ERoleSex.ERS_Male)
+                if (m_selfInfo.RoleSex == (byte) ClientData.Sex_Type.Boy)
                 {
                     roleData[m_selfInfo.RoleID].nameColor = new Color32(24, 170, 255, 255);
                     roleData[m_otherInfo.RoleID].nameColor = new Color32(255, 59, 128, 255);

@@ -16,6 +16,9 @@ namespace Modules.UI
     {
         public static RoleInfoData roleInfo;
 
+        [SerializeField]
+        private GameObject m_jumpUI;
+
         public class Content
         {
             public TagType SelectedTag;
@@ -155,7 +158,7 @@ namespace Modules.UI
 
         #region 成员方法
 
-        public static void Create(UIFlag preID, Content exData, UIFlag hideID)
+        public static void Create(UIFlag preID = UIFlag.none, Content exData = null, UIFlag hideID = UIFlag.none)
         {
             UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_personal_info_new, preID, false, exData, hideID);
         }
@@ -292,7 +295,7 @@ namespace Modules.UI
                     ShowSelfCharacter();
                     break;
                 case TagType.Sprite:
-                    m_UISpriteCtrl.InitData();
+                    m_UISpriteCtrl.InitData(true);
                     ShowSelfCharacter();
                     break;
                 default:

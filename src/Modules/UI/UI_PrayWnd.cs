@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Common;
-using Config;
 using ClientData;
 using JallaRa.Network.Utility;
 using JallaRa;

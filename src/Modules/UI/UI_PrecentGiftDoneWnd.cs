@@ -4,9 +4,7 @@ using ClientData;
 using Common;
 using Common.Messenger;
 using JallaRa.Network.Utility;
-using Modules.AssetManage;
 using UnityEngine;
-using UIExtend;
 
 namespace Modules.UI
 {

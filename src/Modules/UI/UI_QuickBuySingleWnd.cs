@@ -27,7 +27,7 @@ namespace Modules.UI
 
         private ClientGoodsData goodsData = null;
 
-        public static void CreateWnd(uint itemID, System.Action onBuyFinished)
+        public static void CreateWnd(uint itemID, System.Action onBuyFinished = null)
         {
             UI_QuickBuyWnd.QuickBuyExData exdata = new UI_QuickBuyWnd.QuickBuyExData();
             exdata.buyID = itemID;

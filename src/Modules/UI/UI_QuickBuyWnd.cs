@@ -114,7 +114,7 @@ namespace Modules.UI
         /// Opens with fromType None, so after a successful buy only the generic gift-pack handling
         /// in OnMallBuyResCallback runs.
         /// </summary>
-        public static void CreateWnd(uint buyID, uint buyCount, Action onBuyFinished, bool m_isOpenSelectCount = true)
+        public static void CreateWnd(uint buyID, uint buyCount, Action onBuyFinished = null, bool m_isOpenSelectCount = true)
         {
             var exdata = new QuickBuyExData();
             exdata.buyID = buyID;

@@ -1,16 +1,11 @@
 using System;
 using Common.Messenger;
 using UnityEngine;
-using Config;
 using ClientData;
 using JallaRa;
-using JallaRa.utility.Inspector;
-using JallaRa.Network.Protocol;
-using Logic;
 using JallaRa.Network.Utility;
 using Room;
 using Dance;
-using Common.GameDef;
 using System.Collections.Generic;
 using System.Linq;
 

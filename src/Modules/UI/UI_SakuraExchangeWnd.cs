@@ -4,8 +4,6 @@ using ClientData; using NewPlayer;
 using Common;
 
 using Common.Messenger;
-using EInspectUiType = JallaRa.EInspectUiType;
-using EUIItemObjType = JallaRa.EUIItemObjType;
 using EWorldTourExchangeType = JallaRa.EWorldTourExchangeType;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using Common;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Network = JallaRa.Network;
 using Common.Messenger;
 using UIAnimation;
 using UnityEngine;
@@ -13,6 +12,7 @@ using YooAsset;
 
 namespace Modules.UI
 {
+    using Network = JallaRa.Network;
     public class UI_SelectRoomWnd : UIWndBase, IRoomFun
     {
         public class RoomExtendData

@@ -3,7 +3,6 @@ using JallaRa.Network;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UIUtil;
 using UnityEngine;
 using UYooAsset;
 using YooAsset;

@@ -3,7 +3,6 @@ namespace Modules.UI
     using UnityEngine;
     using JallaRa.Network.Utility;
     using JallaRa;
-    using UI.Define;
     using Common.Messenger;
     using System.Collections;
     using System.Collections.Generic;
@@ -190,7 +189,7 @@ namespace Modules.UI
 
 		protected override void SetWndFlag()
 		{
-			m_UIID = UI.Define.UIFlag.ui_settlement;
+			m_UIID = UIFlag.ui_settlement;
 		}
 
 		public override void InitWndOnStart()
@@ -816,7 +815,7 @@ namespace Modules.UI
 
 		private void OnClickExpLblBtn(GameObject go)
 		{
-            UIManager.ShowUISync(Define.UIFlag.ui_settlement, Define.UIFlag.ui_expaddbuff, Define.UIFlag.none, false, m_SettlementInfo.m_ExpAdditionInfo);
+            UIManager.ShowUISync(UIFlag.ui_settlement, UIFlag.ui_expaddbuff, UIFlag.none, false, m_SettlementInfo.m_ExpAdditionInfo);
         }
 
         private void RefreshGodFetaDegree()

@@ -4,8 +4,6 @@ using Common.Messenger;
 using Modules.UI;
 using System;
 using System.Collections;
-using UI.Friend;
-using UI.UserControl;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;

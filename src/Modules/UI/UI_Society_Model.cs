@@ -1,5 +1,4 @@
 using Modules.UI;
-using static Common.AppInterface.GUIModule;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -220,7 +219,7 @@ namespace Modules.UI
             m_CharacterCtr.TargetPlayer = null;
             if (mOtherCharacter != null)
             {
-                PlayerManager.DestroyUICharacter(mOtherCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(mOtherCharacter.number);
                 mOtherCharacter = null;
             }
         }
@@ -247,7 +246,7 @@ namespace Modules.UI
             // The texture stays hidden during loading so the stale or empty render is not visible.
             m_CharacterCtr.ui_Tx.cachedGameObject.SetActive(false);
             bool isLoad = false;
-            ShowUIPlayer(modeID, equipList, (result) =>
+            Common.AppInterface.GUIModule.ShowUIPlayer(modeID, equipList, (result) =>
             {
                 isLoad=true;
                 mOtherCharacter = result;

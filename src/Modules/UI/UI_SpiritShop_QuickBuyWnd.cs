@@ -4,7 +4,6 @@ using Analysis;
 using ClientData;
 using Common;
 using Common.Messenger;
-using ProtoTable;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network.Utility;
@@ -107,14 +106,14 @@ namespace Modules.UI
         {
             base.RegisterMessage();
             Messenger<List<HomeItemInfo>>.AddListener(MessengerTypeStr.str_OnBuyItemRes, OnUpdateItem);
-            Messenger.AddListener(MessengerType.OnPurchaseShopItemRes, OnPurchaseShopItemRes);
+            Messenger.AddListener("OnPurchaseShopItemRes", OnPurchaseShopItemRes);
         }
 
         public override void RemoveMessage()
         {
             base.RemoveMessage();
             Messenger<List<HomeItemInfo>>.RemoveListener(MessengerTypeStr.str_OnBuyItemRes, OnUpdateItem);
-            Messenger.RemoveListener(MessengerType.OnPurchaseShopItemRes, OnPurchaseShopItemRes);
+            Messenger.RemoveListener("OnPurchaseShopItemRes", OnPurchaseShopItemRes);
         }
         private void ShowInfo()
         {
@@ -274,7 +273,7 @@ namespace Modules.UI
                 AnalysisManager.FireBaseVirtual(AnalysisEventType.SPEND_VIRTUAL_SURRENCY, (int)shopAnalysisInfo[i].costCount, "3", shopAnalysisInfo[i].buyItemIDs.ToString());
             }
             GameHelper.buyGoodsDataForStats.Clear();
-            Messenger.Broadcast(MessengerType.OnItemUpdate);
+            Messenger.Broadcast("OnItemUpdate");
             //显示道具
             List<RewardItemElem> rewards = new List<RewardItemElem>();
             for (int i = 0; i < info.Count; i++)

@@ -353,7 +353,7 @@ namespace Modules.UI
         void OnSportsBettingRes(GameMsg_S2C_Sprite_SportsBettingRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res.m_nRes == (uint)E_SPIRIT_SPORTS_BETTING_RESULT.RS_SUCCESS)
+            if (res.m_nRes == 0u)
             {
                 // The server's returned level replaces the local count, so the display follows
                 // what was actually accepted rather than what was requested.
@@ -411,7 +411,7 @@ namespace Modules.UI
         void OnDoSportsMeetingRes(GameMsg_S2C_Sprite_DoSportsMeetingRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res.m_nRes != (uint)E_SPIRIT_SPORTS_MEETING_RESULT.RS_SUCCESS)
+            if (res.m_nRes != 0u)
             {
                 //弹框显示错误描述信息, 返回城池
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(res.m_nRes.ToString()), null);

@@ -236,7 +236,7 @@ namespace Modules.UI
                 {
                     ltr.SetActiveByRoot(state);
                 }
-                BillboardUI.SetParentRootActive(state);
+                Common.AppInterface.GUIModule.BillboardUI.SetParentRootActive(state);
             }
         }
 

@@ -111,7 +111,7 @@ namespace Modules.UI
         Action quiteSucess;
         bool isFirstDiffDragScroll;
 
-        public static void Create(uint id, UIFlag preFlag, UIFlag hideFlag)
+        public static void Create(uint id, UIFlag preFlag = UIFlag.none, UIFlag hideFlag = UIFlag.none)
         {
             UIManager.ShowUISync(UIFlag.ui_spirit_new, UIFlag.ui_spirit_fight_area_chapter, preFlag, true, id, hideFlag);
         }

@@ -27,7 +27,7 @@ namespace Modules.UI
 
         SpiritBattleRoom spiritBattleRoom;
 
-        public static void Create(UIFlag hideFlag)
+        public static void Create(UIFlag hideFlag = UIFlag.none)
         {
             UIManager.ShowUISync(UIFlag.ui_spirit_new, UIFlag.ui_spirit_fight_area, UIFlag.none,false,null, hideFlag);
         }

@@ -61,7 +61,7 @@ namespace Modules.UI
             ResetData(true);
         }
 
-        protected override void SendMsgInvitePlayers(List<uint> chooseID, InviteType inviteType)
+        protected override void SendMsgInvitePlayers(List<uint> chooseID, ClientData.InviteType inviteType)
         {
             CSingleton<ClientSpirit>.Singleton.SendMsgPVPSpriteInvitePlayer(chooseID);
         }

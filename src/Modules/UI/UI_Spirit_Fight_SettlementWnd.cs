@@ -1,8 +1,6 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using Common.Res;
-using Config;
 using UnityEngine;
 using JallaRa;
 

@@ -1,7 +1,6 @@
 using ClientData;
 using Common;
 using Common.Messenger;
-using Config;
 using UnityEngine;
 using JallaRa;
 using System.Collections.Generic;

@@ -1,18 +1,13 @@
 using ClientData;
 using Common;
 using JallaRa;
-using Common.AppSdk;
-using Common.ExportExcelData;
 using JallaRa.Network.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UICoroutineManager;
 using UIAnimation;
-using Common.Asset;
 using NewPlayer;
 using System.Linq;
-using UIQueueManager;
 using Common.Messenger;
 using SpriteTeam = JallaRa.SpriteTeam;
 

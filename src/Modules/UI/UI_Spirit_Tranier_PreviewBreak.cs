@@ -1,4 +1,3 @@
-using Config;
 using ClientData;
 using System.Collections.Generic;
 using UnityEngine;

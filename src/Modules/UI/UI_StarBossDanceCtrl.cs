@@ -3,15 +3,9 @@ namespace Modules.UI {
     using Dance;
     using ClientData;
     using Common;
-    using Common.CommonTask;
     using Common.Messenger;
-    using Dance.Log;
-    using Item;
-    using MessageHeads.PushMessage;
     using UnityEngine;
     using JallaRa.Network.Utility;
-    using ElleVo;
-    using Dance.NewDanceModule;
     using System.Linq;
 
     /// <summary>

@@ -5,7 +5,6 @@ using Common;
 using Common.Messenger;
 using UnityEngine;
 using JallaRa.Network.Utility;
-using GUIModule = Common.AppInterface.GUIModule;
 
 namespace Modules.UI
 {
@@ -100,7 +99,7 @@ namespace Modules.UI
             renderTex.antiAliasing = 2; // 为该RenderTexture开启2倍抗锯齿
             renderTex.filterMode = FilterMode.Bilinear; // 为该RenderTexture启用双线性过滤模式
             renderTex.wrapMode = TextureWrapMode.Clamp; // 为该RenderTexture设置WrapMode值为Clamp。
-            GUIModule.WishingWellCtrl.SetCameraTargetTx(renderTex);
+            Common.AppInterface.GUIModule.WishingWellCtrl.SetCameraTargetTx(renderTex);
             m_background.mainTexture = renderTex;
             m_FittingClothes.InitData();
             // The model loads in a coroutine, so selfCharacter stays null for a short time;
@@ -179,7 +178,7 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowMsgWait(true);
             bool isLoad = false;
-            GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
+            Common.AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
                 CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
                 (result) =>
                 {
@@ -205,7 +204,7 @@ namespace Modules.UI
             base.OnHideWnd();
             if (selfCharacter != null)
             {
-                GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(selfCharacter.number);
             }
 
             m_CharacterCtrl.TargetPlayer = null;

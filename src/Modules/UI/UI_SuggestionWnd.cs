@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.Utility;
 using UnityEngine;
 using JallaRa.Network.Utility;
 using ClientData;

@@ -1,11 +1,6 @@
 using UnityEngine;
 using ClientData;
-using UGUI;
-using Modules.Title;
-using JallaRa.Network.Serialization;
-using Logic;
 using Common;
-using Item_t;
 using Common.Messenger;
 using JallaRa.Network.Utility;
 

@@ -1,7 +1,6 @@
 using ClientData; using GameHelper = JallaRa.GameHelper;
 using Common;
 using Common.Messenger;
-using UI;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

@@ -2,8 +2,6 @@ using System; using GameHelper = JallaRa.GameHelper;
 using System.Collections.Generic;
 using System.Linq;
 using ClientData;
-using Config;
-using GameUtility;
 using UnityEngine;
 using JallaRa.Network.Utility;
 

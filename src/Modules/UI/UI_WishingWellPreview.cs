@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using UI.CommonDialog;
 using UnityEngine;
 using ClientData;
 using JallaRa.Network.Utility;
 using JallaRa;
-using Init;
 using NewPlayer;
 
 namespace Modules.UI

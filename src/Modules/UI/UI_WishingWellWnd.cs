@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using XLua;
 using UnityEngine;
-using Utility;
 using JallaRa.Network.Utility;
 namespace Modules.UI
 {

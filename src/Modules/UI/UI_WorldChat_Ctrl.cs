@@ -6,7 +6,6 @@ using System.Text;
 using Common;
 using JallaRa.Network;
 using JallaRa;
-using ClientData.Define;
 using Messenger = Common.Messenger;
 
 namespace Modules.UI

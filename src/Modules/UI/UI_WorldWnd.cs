@@ -8,12 +8,11 @@ using Modules;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI.CommonTips;
-using UI.SceneWorld;
 using UIAnimation;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
+using JallaRa.Network.Utility;
 
 #endregion Using Directives
 
@@ -464,7 +463,7 @@ namespace Modules.UI
 
         void OnClickFamily(GameObject go)
         {
-            UI_FamilyWnd.CreateUI(ClientPlayer.Singleton.RoleInfo.RoleID);
+            UI_FamilyWnd.CreateUI(ClientPlayer.Singleton.RoleInfo.RoleID, true, null, UIID);
         }
 
         void ClickOpenVIP(GameObject go)
@@ -533,21 +532,21 @@ namespace Modules.UI
 
             timer = TimerManager.AddTimerReturn(2, CheckIsClose);
 
-            Singleton<ClientTask>.Singleton.TaskChangeEvent += OnTaskGet;
-            Singleton<ClientItem>.Singleton.NewGetEvent += OnBagGet;
-            Singleton<ClientVIP>.Singleton.VIPCardEvent += OnVIPCardChange;
-            Singleton<ClientFish>.Singleton.FishChangeEvent += OnFishChange;
+            CSingleton<ClientTask>.Singleton.TaskChangeEvent += OnTaskGet;
+            CSingleton<ClientItem>.Singleton.NewGetEvent += OnBagGet;
+            CSingleton<ClientVIP>.Singleton.VIPCardEvent += OnVIPCardChange;
+            CSingleton<ClientFish>.Singleton.FishChangeEvent += OnFishChange;
 
             //师徒
-            Singleton<ClientMaster>.Singleton.NotifyMasterConsume              += NotifyMasterConsume;
-            Singleton<ClientMaster>.Singleton.GetPromoteRewardRes              += GetPromoteRewardRes;
-            Singleton<ClientMaster>.Singleton.GetBondRewardRes                 += GetBondRewardRes;
-            Singleton<ClientMaster>.Singleton.GetReputationRewardRes           += GetReputationRewardRes;
-            Singleton<ClientMaster>.Singleton.MasterInfoRes                    += OnMasterInfoRes;
-            Singleton<ClientMaster>.Singleton.CheckMasterInfo                  += CheckMasterInfo;
+            CSingleton<ClientMaster>.Singleton.NotifyMasterConsume              += NotifyMasterConsume;
+            CSingleton<ClientMaster>.Singleton.GetPromoteRewardRes              += GetPromoteRewardRes;
+            CSingleton<ClientMaster>.Singleton.GetBondRewardRes                 += GetBondRewardRes;
+            CSingleton<ClientMaster>.Singleton.GetReputationRewardRes           += GetReputationRewardRes;
+            CSingleton<ClientMaster>.Singleton.MasterInfoRes                    += OnMasterInfoRes;
+            CSingleton<ClientMaster>.Singleton.CheckMasterInfo                  += CheckMasterInfo;
             //礼包
-            Singleton<ClientActivity>.Singleton.RechargeBuyActivity += RefreshGift;
-            Singleton<ClientVIP>.Singleton.ActDailyRewardTime += RefreshGift;
+            CSingleton<ClientActivity>.Singleton.RechargeBuyActivity += RefreshGift;
+            CSingleton<ClientVIP>.Singleton.ActDailyRewardTime += RefreshGift;
         }
         public override void RemoveMessage()
         {
@@ -573,20 +572,20 @@ namespace Modules.UI
             Messenger<bool>.RemoveListener("Str_CheckEggWelfareRedPointState", SetEggWelfareRedPointState);
             Messenger.RemoveListener(ClientWorld.Str_RefreshPopWnd, RefreshPopWnd);
 
-            Singleton<ClientTask>.Singleton.TaskChangeEvent -= OnTaskGet;
-            Singleton<ClientItem>.Singleton.NewGetEvent -= OnBagGet;
-            Singleton<ClientVIP>.Singleton.VIPCardEvent -= OnVIPCardChange;
-            Singleton<ClientFish>.Singleton.FishChangeEvent -= OnFishChange;
+            CSingleton<ClientTask>.Singleton.TaskChangeEvent -= OnTaskGet;
+            CSingleton<ClientItem>.Singleton.NewGetEvent -= OnBagGet;
+            CSingleton<ClientVIP>.Singleton.VIPCardEvent -= OnVIPCardChange;
+            CSingleton<ClientFish>.Singleton.FishChangeEvent -= OnFishChange;
             //师徒
-            Singleton<ClientMaster>.Singleton.NotifyMasterConsume   -= NotifyMasterConsume;
-            Singleton<ClientMaster>.Singleton.GetPromoteRewardRes   -= GetPromoteRewardRes;
-            Singleton<ClientMaster>.Singleton.GetBondRewardRes      -= GetBondRewardRes;
-            Singleton<ClientMaster>.Singleton.GetReputationRewardRes-= GetReputationRewardRes;
-            Singleton<ClientMaster>.Singleton.MasterInfoRes         -= OnMasterInfoRes;
-            Singleton<ClientMaster>.Singleton.CheckMasterInfo       -= CheckMasterInfo;
+            CSingleton<ClientMaster>.Singleton.NotifyMasterConsume   -= NotifyMasterConsume;
+            CSingleton<ClientMaster>.Singleton.GetPromoteRewardRes   -= GetPromoteRewardRes;
+            CSingleton<ClientMaster>.Singleton.GetBondRewardRes      -= GetBondRewardRes;
+            CSingleton<ClientMaster>.Singleton.GetReputationRewardRes-= GetReputationRewardRes;
+            CSingleton<ClientMaster>.Singleton.MasterInfoRes         -= OnMasterInfoRes;
+            CSingleton<ClientMaster>.Singleton.CheckMasterInfo       -= CheckMasterInfo;
 
-            Singleton<ClientActivity>.Singleton.RechargeBuyActivity -= RefreshGift;
-            Singleton<ClientVIP>.Singleton.ActDailyRewardTime -= RefreshGift;
+            CSingleton<ClientActivity>.Singleton.RechargeBuyActivity -= RefreshGift;
+            CSingleton<ClientVIP>.Singleton.ActDailyRewardTime -= RefreshGift;
             //红点
             global::LittleRedPointManager.Singleton.RemoveEventDrive(m_BRBtnCtrl.RedPointParent_Bag.GetHashCode().ToString());
             global::LittleRedPointManager.Singleton.RemoveEventDrive(m_BRBtnCtrl.RedPointParent_Mission.GetHashCode().ToString());
@@ -654,7 +653,7 @@ namespace Modules.UI
             // here and stops the rest of OnShowWnd.
             triggerShowLevel = int.Parse(Config_t_system_config.Singleton.GetConfig(218).f_value);
             triggerShowTime = int.Parse(Config_t_system_config.Singleton.GetConfig(217).f_value);
-            Singleton<ClientActivity>.Singleton.GetEggWelfareInfo();
+            CSingleton<ClientActivity>.Singleton.GetEggWelfareInfo();
             // Registration uses GetLittleRedPoint. The dot refreshes below follow so the initial
             // states are set.
             LittleRedPointManager.Singleton.Register(this);
@@ -805,7 +804,7 @@ namespace Modules.UI
         /// </summary>
         void RefreshHeadFrame()
         {
-            var info = Singleton<ClientPlayer>.Singleton.RoleInfo;
+            var info = CSingleton<ClientPlayer>.Singleton.RoleInfo;
             // The frame id is mapped to an icon name. The dynamic effect is layered over the icon
             // offset by -3 on y.
             var framedem= ItemCommonDef.GetPlayerFrameName(info.HeadFrame);
@@ -915,12 +914,12 @@ namespace Modules.UI
             else if (NEEDOPENUI == UIFlag.ui_baby_house)
             {
                 // The notice is shown first, and the baby house is still opened afterwards.
-                if (Singleton<ClientCouple>.Singleton.Single)
+                if (CSingleton<ClientCouple>.Singleton.Single)
                 {
                     UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("您的情侣解除了与您的关系，别太伤心，失去一棵树前面还有一片森林"));
                 }
 
-                Singleton<ClientBaby>.Singleton.OpenBabyHouse(false);
+                CSingleton<ClientBaby>.Singleton.OpenBabyHouse(false);
             }
             else if (NEEDOPENUI == UIFlag.ui_idol_entry)
             {
@@ -932,7 +931,7 @@ namespace Modules.UI
             }
             else if (NEEDOPENUI == UIFlag.ui_dream_is_land)
             {
-                Singleton <ClientDreamIsLand>.Singleton.SendDreamIslandQuickEnterRoom();
+                CSingleton<ClientDreamIsLand>.Singleton.SendDreamIslandQuickEnterRoom();
             }
 
             // Both pending flags are cleared after one dispatch, so a requested screen opens only
@@ -946,13 +945,13 @@ namespace Modules.UI
         }
         public void CreateRoomSucHandle(GameMsg_S2C_CreateRoomSuc msg)
         {
-            ClientRoomInfo curInfo = Singleton<ClientRoom>.Singleton.CurrRoomInfo;
+            ClientRoomInfo curInfo = CSingleton<ClientRoom>.Singleton.CurrRoomInfo;
             // Any waiting indicator from the create request is closed before routing.
             UIMessageMgr.ShowMsgWait(false, "");
             if (curInfo.roomType == CreateRoomType.MarryRoom)
             {
                 // This is reset before entering the marry room.
-                Singleton<ClientRoom>.Singleton.IsEnterMarryRoom = false;
+                CSingleton<ClientRoom>.Singleton.IsEnterMarryRoom = false;
                 Room.RoomParam param = new Room.RoomParam();
                 // An unknown song id leaves the music name unset, and the room is still entered.
                 Item_t_music item = Config_t_music.Singleton.GetConfigById(curInfo.chooseSongId);
@@ -970,7 +969,7 @@ namespace Modules.UI
                 if (curInfo.roomType == CreateRoomType.Meet)
                 {
                     // The UI is loaded only when the meet room was not entered from another stage.
-                    param.isNeedLoadUI = !Singleton<ClientCouple>.Singleton.isEnterMeetRoomFromOtherStage;//不是来自其他场景，就需要加载UI
+                    param.isNeedLoadUI = !CSingleton<ClientCouple>.Singleton.isEnterMeetRoomFromOtherStage;//不是来自其他场景，就需要加载UI
                 }
                 Item_t_music item = Config_t_music.Singleton.GetConfigById(curInfo.chooseSongId);
                 if (item != null)
@@ -1360,8 +1359,8 @@ namespace Modules.UI
         }
         void RefreshPopWnd()
         {
-            Singleton<ClientWorld>.Singleton.SaveWorldWndCount(false);
-            Singleton<ClientWorld>.Singleton.SendMsgPushPopConfig();            
+            CSingleton<ClientWorld>.Singleton.SaveWorldWndCount(false);
+            CSingleton<ClientWorld>.Singleton.SendMsgPushPopConfig();            
         }
 
         void CheckMasterInfo()
@@ -1404,15 +1403,15 @@ namespace Modules.UI
         }
         void RefreshMasterRedPoint()
         {
-          bool state= Singleton<ClientMaster>.Singleton.RedPoint(EMasterRedPointType.All);
+          bool state= CSingleton<ClientMaster>.Singleton.RedPoint(EMasterRedPointType.All);
             LittleRedPointManager.Singleton.Show(m_BtnMaster.GetHashCode().ToString(),state);
         }
         void RefreshGift()
         {
             // The gift button is visible when a recharge activity id is set or the special gift is
             // open. Its dot follows the daily reward state.
-            m_BtnGift.SetActive(Singleton<ClientActivity>.Singleton.rechargeBuyActivityID > 0 || Singleton<ClientActivity>.Singleton.SpecialGiftIsOpen);
-            LittleRedPointManager.Singleton.Show(m_BtnGift.GetHashCode().ToString(),Singleton<ClientVIP>.Singleton.CanDailyReward());
+            m_BtnGift.SetActive(CSingleton<ClientActivity>.Singleton.rechargeBuyActivityID > 0 || CSingleton<ClientActivity>.Singleton.SpecialGiftIsOpen);
+            LittleRedPointManager.Singleton.Show(m_BtnGift.GetHashCode().ToString(),CSingleton<ClientVIP>.Singleton.CanDailyReward());
         }
 
         /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ClientData;
 using JallaRa;
 using JallaRa.Network.Utility;
-using Config;
-using Cfg;
 using Common;
 using Common.Messenger;
 using Modules.UI;

@@ -72,7 +72,7 @@ namespace Modules.UI
 		void GetBuyRes(GameMsg_S2C_Party_BuyRes msg)
 		{
 			// The window closes only after success is confirmed. Any other code does nothing here.
-			if (msg.m_nMsgCode == (uint)EErrorCode.SUCCESS)
+			if (msg.m_nMsgCode == 0u)
 			{
 				UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("购买游艇成功，您可以永久使用游艇房间功能"), () => 
 				{

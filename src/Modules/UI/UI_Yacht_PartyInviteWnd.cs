@@ -81,7 +81,7 @@ namespace Modules.UI
             base.OnHideWnd();
             for (int i = 0; i < listContentCell.Count; i++)
                 listContentCell[i].HideItem();
-            Network.Utility.CSingleton<ClientRoom>.Singleton.CleanInvitePlayerData();
+            JallaRa.Network.Utility.CSingleton<ClientRoom>.Singleton.CleanInvitePlayerData();
         }
 
         void ShowCurrentTypeItem()
@@ -93,7 +93,7 @@ namespace Modules.UI
                 inviteeType = InviteType.Lobby;
             else if (currInvitePlayerType == InvitePlayerType.MyFriends)
                 inviteeType = InviteType.Friend;
-            Network.Utility.CSingleton<ClientRoom>.Singleton.GetInvitePlayerListByType(currInvitePlayerType);
+            JallaRa.Network.Utility.CSingleton<ClientRoom>.Singleton.GetInvitePlayerListByType(currInvitePlayerType);
         }
 
         void OnEnterPowerChange(UICheckBox checkBox)
@@ -148,7 +148,7 @@ namespace Modules.UI
         {
             if (inviteePlayerRoleIdList.Count == 0)
                 return;
-            Network.Utility.CSingleton<ClientParty>.Singleton.SendMsgPartyInviteRole(inviteePlayerRoleIdList);
+            JallaRa.Network.Utility.CSingleton<ClientParty>.Singleton.SendMsgPartyInviteRole(inviteePlayerRoleIdList);
         }
 
         void OnClickClose(GameObject go)

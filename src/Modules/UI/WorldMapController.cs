@@ -11,7 +11,7 @@ namespace Modules.UI
         public bool Showing { get { return m_view && m_view.Show; } }
         public WorldMapView View { get { return m_view; } }
 
-        public void LoadModel(Action callback)
+        public void LoadModel(Action callback = null)
         {
             // Already loaded: the callback runs at once and no second view is created.
             if (m_view != null)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ClientData;
 using UIAnimation;
-using UIWidget = UIWidgetEx;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;

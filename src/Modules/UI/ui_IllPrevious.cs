@@ -1,5 +1,3 @@
-using GameClientInterface;
-using UIWidget = UIWidgetEx;
 using UnityEngine;
 using UIAnimation;
 using Common;
@@ -8,7 +6,6 @@ using ClientData;
 using System.Collections.Generic;
 using JallaRa.Network;
 using JallaRa.Network.Utility;
-using Core.Utility;
 
 namespace Modules.UI
 {

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvent with runtime listeners.
+// Stands in for the Unity engine (UnityEngine): UnityEngine.Events, UnityAction delegates and UnityEvent with runtime listeners.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine.Networking): UnityWebRequest doing real HTTP with HttpClient (file:// reads files),
+// Stands in for the Unity engine (UnityEngine): UnityEngine.Networking, UnityWebRequest doing real HTTP with HttpClient (file:// reads files),
 // download/upload handlers, and UnityEngine.WWW / WWWForm built on it. Completion is published on the main thread at the next frame.
 using System;
 using System.Collections;

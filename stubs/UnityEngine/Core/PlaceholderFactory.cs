@@ -44,10 +44,20 @@ namespace UnityEngine
             }
             if (t.IsAbstract) t = ConcreteOf(t);
             if (t == null) return null;
-            Object o;
-            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                o = (Object)Activator.CreateInstance(t, true);
-            else
+            Object o = null;
+            // the simplest constructor, with blank arguments (e.g. Texture2D(2, 2)); else an uninitialized object
+            foreach (var ctor in t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length))
+            {
+                try
+                {
+                    var args = ctor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 2 : p.ParameterType == typeof(string) ? (object)name
+                        : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
+                    o = (Object)ctor.Invoke(args);
+                    break;
+                }
+                catch { }
+            }
+            if (o == null)
             {
                 o = (Object)RuntimeHelpers.GetUninitializedObject(t);
                 o.EnsureId();

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine.SceneManagement): scenes. Scenes are engine assets with no content here:
+// Stands in for the Unity engine (UnityEngine): UnityEngine.SceneManagement, the scenes. Scenes are engine assets with no content here:
 // loading one (at the next frame) destroys the objects not kept by DontDestroyOnLoad (Single mode) and raises sceneLoaded.
 using System;
 using System.Collections.Generic;

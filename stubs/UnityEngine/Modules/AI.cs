@@ -7,9 +7,7 @@ namespace UnityEngine.AI
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
     public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
     public enum NavMeshObstacleShape { Capsule = 0, Box = 1 }
-    public enum OffMeshLinkType { LinkTypeManual = 0, LinkTypeDropDown = 1, LinkTypeJumpAcross = 2 }
     public enum NavMeshBuildSourceShape { Mesh = 0, Terrain = 1, Box = 2, Sphere = 3, Capsule = 4, ModifierBox = 5 }
-    public enum NavMeshCollectGeometry { RenderMeshes = 0, PhysicsColliders = 1 }
 
     public sealed class NavMeshPath
     {
@@ -29,7 +27,6 @@ namespace UnityEngine.AI
         public bool hit { get; set; }
     }
 
-    public struct NavMeshQueryFilter { public int areaMask { get; set; } public int agentTypeID { get; set; } }
 
     public struct NavMeshBuildSettings
     {
@@ -55,13 +52,6 @@ namespace UnityEngine.AI
         public Component component { get; set; }
     }
 
-    public struct NavMeshBuildMarkup
-    {
-        public bool overrideArea { get; set; }
-        public int area { get; set; }
-        public bool ignoreFromBuild { get; set; }
-        public Transform root { get; set; }
-    }
 
     public sealed class NavMeshData : Object
     {
@@ -85,8 +75,6 @@ namespace UnityEngine.AI
         public static NavMeshData BuildNavMeshData(NavMeshBuildSettings buildSettings, List<NavMeshBuildSource> sources, Bounds localBounds, Vector3 position, Quaternion rotation) { return new NavMeshData { position = position, rotation = rotation }; }
         public static bool UpdateNavMeshData(NavMeshData data, NavMeshBuildSettings buildSettings, List<NavMeshBuildSource> sources, Bounds localBounds) { if (data != null) data.sourceBounds = localBounds; return data != null; }
         public static AsyncOperation UpdateNavMeshDataAsync(NavMeshData data, NavMeshBuildSettings buildSettings, List<NavMeshBuildSource> sources, Bounds localBounds) { UpdateNavMeshData(data, buildSettings, sources, localBounds); return new AsyncOperation(); }
-        public static void CollectSources(Bounds includedWorldBounds, int includedLayerMask, NavMeshCollectGeometry geometry, int defaultArea, List<NavMeshBuildMarkup> markups, List<NavMeshBuildSource> results) { results.Clear(); }
-        public static void CollectSources(Transform root, int includedLayerMask, NavMeshCollectGeometry geometry, int defaultArea, List<NavMeshBuildMarkup> markups, List<NavMeshBuildSource> results) { results.Clear(); }
         public static void Cancel(NavMeshData data) { }
     }
 
@@ -106,13 +94,11 @@ namespace UnityEngine.AI
             path.status = NavMeshPathStatus.PathComplete;
             return true;
         }
-        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, NavMeshQueryFilter filter, NavMeshPath path) { return CalculatePath(sourcePosition, targetPosition, filter.areaMask, path); }
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0, mask = 1, hit = true };
             return true;
         }
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, NavMeshQueryFilter filter) { return SamplePosition(sourcePosition, out hit, maxDistance, filter.areaMask); }
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
         {
             hit = new NavMeshHit { position = targetPosition, normal = Vector3.zero, distance = Vector3.Distance(sourcePosition, targetPosition), mask = 1, hit = false };
@@ -130,20 +116,16 @@ namespace UnityEngine.AI
         public static NavMeshDataInstance AddNavMeshData(NavMeshData navMeshData, Vector3 position, Quaternion rotation) { return AddNavMeshData(navMeshData); }
         public static void RemoveNavMeshData(NavMeshDataInstance handle) { s_Data.Remove(handle.id); }
         public static void RemoveAllNavMeshData() { s_Data.Clear(); }
-        public static NavMeshTriangulation CalculateTriangulation() { return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0], areas = new int[0] }; }
     }
 
     public struct OffMeshLinkData
     {
         public bool valid { get; internal set; }
         public bool activated { get; internal set; }
-        public OffMeshLinkType linkType { get; internal set; }
         public Vector3 startPos { get; internal set; }
         public Vector3 endPos { get; internal set; }
-        public OffMeshLink offMeshLink { get { return null; } }
     }
 
-    public struct NavMeshTriangulation { public Vector3[] vertices; public int[] indices; public int[] areas; }
 
     public class NavMeshAgent : Behaviour
     {
@@ -226,15 +208,4 @@ namespace UnityEngine.AI
         public float carvingTimeToStationary = 0.5f;
     }
 
-    public class OffMeshLink : Behaviour
-    {
-        public Transform startTransform, endTransform;
-        public bool activated = true;
-        public bool biDirectional = true;
-        public float costOverride = -1f;
-        public bool occupied { get { return false; } }
-        public int area;
-        public bool autoUpdatePositions;
-        public void UpdatePositions() { }
-    }
 }

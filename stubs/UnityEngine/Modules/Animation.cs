@@ -7,36 +7,17 @@ namespace UnityEngine
 {
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
     public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
     public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2, BasedOnRenderers = 1 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-    public enum AvatarIKHint { LeftKnee = 0, RightKnee = 1, LeftElbow = 2, RightElbow = 3 }
-    public enum AvatarTarget { Root = 0, Body = 1, LeftFoot = 2, RightFoot = 3, LeftHand = 4, RightHand = 5 }
-    public enum HumanBodyBones
-    {
-        Hips = 0, LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot, Spine, Chest, Neck, Head,
-        LeftShoulder, RightShoulder, LeftUpperArm, RightUpperArm, LeftLowerArm, RightLowerArm, LeftHand, RightHand, LeftToes, RightToes,
-        LeftEye, RightEye, Jaw, LeftThumbProximal, LeftThumbIntermediate, LeftThumbDistal, LeftIndexProximal, LeftIndexIntermediate, LeftIndexDistal,
-        LeftMiddleProximal, LeftMiddleIntermediate, LeftMiddleDistal, LeftRingProximal, LeftRingIntermediate, LeftRingDistal, LeftLittleProximal,
-        LeftLittleIntermediate, LeftLittleDistal, RightThumbProximal, RightThumbIntermediate, RightThumbDistal, RightIndexProximal, RightIndexIntermediate,
-        RightIndexDistal, RightMiddleProximal, RightMiddleIntermediate, RightMiddleDistal, RightRingProximal, RightRingIntermediate, RightRingDistal,
-        RightLittleProximal, RightLittleIntermediate, RightLittleDistal, UpperChest, LastBone
-    }
 
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent, inWeight, outWeight;
         public int tangentMode;
-        public WeightedMode weightedMode;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; inWeight = outWeight = 1f / 3; tangentMode = 0; weightedMode = WeightedMode.None; }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; inWeight = outWeight = 1f / 3; tangentMode = 0; }
         public Keyframe(float time, float value, float inTangent, float outTangent) : this(time, value) { this.inTangent = inTangent; this.outTangent = outTangent; }
         public Keyframe(float time, float value, float inTangent, float outTangent, float inWeight, float outWeight) : this(time, value, inTangent, outTangent) { this.inWeight = inWeight; this.outWeight = outWeight; }
     }
-    public enum WeightedMode { None = 0, In = 1, Out = 2, Both = 3 }
 
     [Serializable]
     public class AnimationCurve
@@ -114,10 +95,6 @@ namespace UnityEngine
         public Object objectReferenceParameter;
         public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
         public AnimationState animationState { get; internal set; }
-        public AnimatorStateInfo animatorStateInfo { get; internal set; }
-        public AnimatorClipInfo animatorClipInfo { get; internal set; }
-        public bool isFiredByLegacy { get { return animationState != null; } }
-        public bool isFiredByAnimator { get { return animationState == null; } }
     }
 
     public class Motion : Object
@@ -144,16 +121,8 @@ namespace UnityEngine
         public void EnsureQuaternionContinuity() { }
     }
 
-    public class TrackedReference
-    {
-        public static bool operator ==(TrackedReference x, TrackedReference y) { return ReferenceEquals(x, y); }
-        public static bool operator !=(TrackedReference x, TrackedReference y) { return !ReferenceEquals(x, y); }
-        public override bool Equals(object o) { return ReferenceEquals(this, o); }
-        public override int GetHashCode() { return base.GetHashCode(); }
-        public static implicit operator bool(TrackedReference exists) { return !ReferenceEquals(exists, null); }
-    }
 
-    public sealed class AnimationState : TrackedReference
+    public sealed class AnimationState
     {
         internal Animation owner;
         bool m_Enabled;
@@ -163,7 +132,6 @@ namespace UnityEngine
         public float weight;
         public WrapMode wrapMode;
         public int layer;
-        public AnimationBlendMode blendMode;
         public float length { get { return clip != null ? clip.length : 0f; } }
         // Time runs with game time while enabled; a Once/Default state disables itself at its end.
         public bool enabled
@@ -199,9 +167,6 @@ namespace UnityEngine
         public float speed { get { return m_Speed; } set { m_Time = time; m_Stamp = Time.time; m_Speed = value; } }
         public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
         public float normalizedSpeed { get { return length > 0 ? speed / length : 0f; } set { speed = value * length; } }
-        public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
-        public void RemoveMixingTransform(Transform mix) { }
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -267,12 +232,8 @@ namespace UnityEngine
         public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
         public void Blend(string animation, float targetWeight, float fadeLength) { var s = Find(animation); if (s != null) { s.enabled = true; s.weight = targetWeight; } }
         public AnimationState PlayQueued(string animation) { Play(animation); return Find(animation); }
-        public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation); }
-        public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return PlayQueued(animation); }
         public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
         public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation); }
         public void Stop() { foreach (var s in m_States) { s.enabled = false; s.time = 0; } }
         public void Stop(string name) { var s = Find(name); if (s != null) { s.enabled = false; s.time = 0; } }
         public void Rewind() { foreach (var s in m_States) s.time = 0; }
@@ -300,29 +261,8 @@ namespace UnityEngine
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
 
-    public struct AnimatorClipInfo
-    {
-        public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
-    }
 
-    public struct AnimatorTransitionInfo
-    {
-        public int fullPathHash { get { return 0; } }
-        public int nameHash { get { return 0; } }
-        public float normalizedTime { get { return 0; } }
-        public bool IsName(string name) { return false; }
-    }
 
-    public class AnimatorControllerParameter
-    {
-        public string name = "";
-        public AnimatorControllerParameterType type;
-        public float defaultFloat;
-        public int defaultInt;
-        public bool defaultBool;
-        public int nameHash { get { return Animator.StringToHash(name); } }
-    }
 
     public class RuntimeAnimatorController : Object
     {
@@ -356,7 +296,6 @@ namespace UnityEngine
         public bool isValid { get { return true; } }
         public bool isHuman { get { return true; } }
     }
-    public class AvatarMask : Object { public int transformCount { get; set; } }
 
     public class Animator : Behaviour
     {
@@ -370,7 +309,6 @@ namespace UnityEngine
         public bool applyRootMotion;
         public float speed = 1f;
         public AnimatorCullingMode cullingMode;
-        public AnimatorUpdateMode updateMode;
         public bool keepAnimatorControllerStateOnDisable;
         public bool logWarnings = true;
         public bool fireEvents = true;
@@ -389,7 +327,6 @@ namespace UnityEngine
         public float humanScale { get { return 1f; } }
         public int layerCount { get { return 1; } }
         public int parameterCount { get { return m_Params.Count; } }
-        public AnimatorControllerParameter[] parameters { get { return new AnimatorControllerParameter[0]; } }
 
         public static int StringToHash(string name)
         {
@@ -453,68 +390,25 @@ namespace UnityEngine
             return new AnimatorStateInfo { m_Name = h, m_Path = h, m_FullPath = h, m_NormalizedTime = t, m_Length = 1f, m_Speed = speed, m_SpeedMultiplier = 1f };
         }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
-        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
-        public void GetCurrentAnimatorClipInfo(int layerIndex, List<AnimatorClipInfo> clips) { clips.Clear(); }
-        public int GetCurrentAnimatorClipInfoCount(int layerIndex) { return 0; }
         public bool IsInTransition(int layerIndex) { return false; }
         public bool HasState(int layerIndex, int stateID) { return true; }
         public string GetLayerName(int layerIndex) { return layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex; }
         public int GetLayerIndex(string layerName) { return layerName == "Base Layer" ? 0 : -1; }
         public float GetLayerWeight(int layerIndex) { float w; return m_LayerWeights.TryGetValue(layerIndex, out w) ? w : (layerIndex == 0 ? 1f : 0f); }
         public void SetLayerWeight(int layerIndex, float weight) { m_LayerWeights[layerIndex] = weight; }
-        public AnimatorControllerParameter GetParameter(int index) { return null; }
-        public Transform GetBoneTransform(HumanBodyBones humanBoneId) { return null; }
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
-        public Vector3 GetIKPosition(AvatarIKGoal goal) { return Vector3.zero; }
-        public Quaternion GetIKRotation(AvatarIKGoal goal) { return Quaternion.identity; }
-        public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { }
-        public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { }
-        public void SetLookAtPosition(Vector3 lookAtPosition) { }
-        public void SetLookAtWeight(float weight) { }
-        public void SetLookAtWeight(float weight, float bodyWeight) { }
-        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight) { }
-        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight) { }
-        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) { }
-        public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart, MatchTargetWeightMask weightMask, float startNormalizedTime) { }
         public void Rebind() { m_LayerState.Clear(); m_LayerTime.Clear(); m_LayerStamp.Clear(); }
         public void Update(float deltaTime) { foreach (var k in new List<int>(m_LayerTime.Keys)) m_LayerTime[k] += deltaTime * speed; }
-        public void StartPlayback() { }
-        public void StopPlayback() { }
-        public void StartRecording(int frameCount) { }
-        public void StopRecording() { }
         public void WriteDefaultValues() { }
         public void ApplyBuiltinRootMotion() { }
     }
 
-    public struct MatchTargetWeightMask
-    {
-        public Vector3 positionXYZWeight;
-        public float rotationWeight;
-        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight) { this.positionXYZWeight = positionXYZWeight; this.rotationWeight = rotationWeight; }
-    }
 
-    public abstract class StateMachineBehaviour : ScriptableObject
-    {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
-    }
 
     [Serializable]
     public class Gradient
     {
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-        public GradientMode mode;
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
         public Color Evaluate(float time)
         {
@@ -537,7 +431,6 @@ namespace UnityEngine
             return c;
         }
     }
-    public enum GradientMode { Blend = 0, Fixed = 1 }
     public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color col, float time) { color = col; this.time = time; } }
     public struct GradientAlphaKey { public float alpha; public float time; public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; } }
 }

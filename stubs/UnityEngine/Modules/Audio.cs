@@ -1,17 +1,11 @@
-// Stands in for the Unity engine (UnityEngine, UnityEngine.Audio): AudioSource, AudioClip, AudioListener, AudioSettings, Microphone, AudioMixer. Nothing is heard; a playing source's time runs with game time.
+// Stands in for the Unity engine (UnityEngine, UnityEngine.Audio): AudioSource, AudioClip, AudioListener, AudioSettings, AudioMixer. Nothing is heard; a playing source's time runs with game time.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
-    public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
-    public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
-    public enum AudioSourceCurveType { CustomRolloff = 0, SpatialBlend = 1, ReverbZoneMix = 2, Spread = 3 }
     public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
-    public enum AudioSpeakerMode { Raw = 0, Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
 
     public sealed class AudioClip : Object
     {
@@ -47,11 +41,9 @@ namespace UnityEngine
         public int channels { get; internal set; } = 2;
         public int frequency { get; internal set; } = 44100;
         public bool isReadyToPlay { get { return true; } }
-        public AudioClipLoadType loadType { get { return AudioClipLoadType.DecompressOnLoad; } }
         public bool preloadAudioData { get { return true; } }
         public bool ambisonic { get { return false; } }
         public bool loadInBackground { get { return false; } }
-        public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
         public AudioClip() { }
         public delegate void PCMReaderCallback(float[] data);
         public delegate void PCMSetPositionCallback(int position);
@@ -80,9 +72,7 @@ namespace UnityEngine
         }
     }
 
-    public class AudioBehaviour : Behaviour { }
-
-    public class AudioSource : AudioBehaviour
+    public class AudioSource : Behaviour
     {
         AudioClip m_Clip;
         bool m_Playing, m_Paused;
@@ -105,7 +95,6 @@ namespace UnityEngine
         public float maxDistance = 500f;
         public int priority = 128;
         public AudioRolloffMode rolloffMode;
-        public AudioVelocityUpdateMode velocityUpdateMode;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
@@ -152,84 +141,41 @@ namespace UnityEngine
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
         public void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
-        public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) { }
-        public AnimationCurve GetCustomCurve(AudioSourceCurveType type) { return new AnimationCurve(); }
     }
 
-    public class AudioListener : AudioBehaviour
+    public class AudioListener : Behaviour
     {
         public static float volume = 1f;
         public static bool pause;
-        public AudioVelocityUpdateMode velocityUpdateMode;
         public static void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
         public static void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
     }
 
-    public class AudioReverbZone : Behaviour { public float minDistance = 10f, maxDistance = 15f; }
-    public class AudioLowPassFilter : Behaviour { public float cutoffFrequency = 5000f; }
-    public class AudioHighPassFilter : Behaviour { public float cutoffFrequency = 5000f; }
-    public class AudioEchoFilter : Behaviour { public float delay = 500f; }
-    public class AudioReverbFilter : Behaviour { }
-    public class AudioChorusFilter : Behaviour { }
-    public class AudioDistortionFilter : Behaviour { }
 
-    public struct AudioConfiguration
-    {
-        public AudioSpeakerMode speakerMode;
-        public int dspBufferSize;
-        public int sampleRate;
-        public int numRealVoices;
-        public int numVirtualVoices;
-    }
 
     public sealed class AudioSettings
     {
-        static AudioConfiguration s_Config = new AudioConfiguration { speakerMode = AudioSpeakerMode.Stereo, dspBufferSize = 1024, sampleRate = 44100, numRealVoices = 32, numVirtualVoices = 512 };
         public static double dspTime { get { return Time.realtimeSinceStartup; } }
-        public static int outputSampleRate { get { return s_Config.sampleRate; } set { s_Config.sampleRate = value; } }
-        public static AudioSpeakerMode driverCapabilities { get { return AudioSpeakerMode.Stereo; } }
-        public static AudioSpeakerMode speakerMode { get { return s_Config.speakerMode; } set { s_Config.speakerMode = value; } }
+        public static int outputSampleRate = 44100;
         public delegate void AudioConfigurationChangeHandler(bool deviceWasChanged);
         public static event AudioConfigurationChangeHandler OnAudioConfigurationChanged;
-        public static AudioConfiguration GetConfiguration() { return s_Config; }
-        public static bool Reset(AudioConfiguration config) { s_Config = config; if (OnAudioConfigurationChanged != null) OnAudioConfigurationChanged(false); return true; }
-        public static void GetDSPBufferSize(out int bufferLength, out int numBuffers) { bufferLength = s_Config.dspBufferSize; numBuffers = 4; }
     }
 
-    // No microphone device is present.
-    public sealed class Microphone
-    {
-        public static string[] devices { get { return new string[0]; } }
-        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { return null; }
-        public static void End(string deviceName) { }
-        public static bool IsRecording(string deviceName) { return false; }
-        public static int GetPosition(string deviceName) { return 0; }
-        public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq) { minFreq = 0; maxFreq = 0; }
-    }
 }
 
 namespace UnityEngine.Audio
 {
-    public enum AudioMixerUpdateMode { Normal = 0, UnscaledTime = 1 }
 
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> m_Params = new Dictionary<string, float>();
         public AudioMixerGroup outputAudioMixerGroup;
-        public AudioMixerUpdateMode updateMode;
         public bool SetFloat(string name, float value) { m_Params[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return m_Params.TryGetValue(name, out value); }
         public bool ClearFloat(string name) { return m_Params.Remove(name); }
         public AudioMixerGroup[] FindMatchingGroups(string subPath) { return new AudioMixerGroup[0]; }
-        public AudioMixerSnapshot FindSnapshot(string name) { return new AudioMixerSnapshot { name = name }; }
-        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { }
     }
 
     public class AudioMixerGroup : Object { public AudioMixer audioMixer { get; internal set; } }
 
-    public class AudioMixerSnapshot : Object
-    {
-        public AudioMixer audioMixer { get; internal set; }
-        public void TransitionTo(float timeToReach) { }
-    }
 }

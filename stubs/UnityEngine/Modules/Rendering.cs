@@ -5,8 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20, ETC_RGB4 = 34, ETC2_RGBA8 = 47, ASTC_4x4 = 48, ASTC_6x6 = 50, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16 }
     public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
@@ -14,20 +12,7 @@ namespace UnityEngine
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3, Rectangle = 3, Disc = 4 }
     public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-    public enum LightRenderMode { Auto = 0, ForcePixel = 1, ForceVertex = 2 }
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
-    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
-    public enum ShadowQuality { Disable = 0, HardOnly = 1, All = 2 }
-    public enum ShadowResolution { Low = 0, Medium = 1, High = 2, VeryHigh = 3 }
-    public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
-    public enum SkinQuality { Auto = 0, Bone1 = 1, Bone2 = 2, Bone4 = 4 }
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-    public enum LineTextureMode { Stretch = 0, Tile = 1, DistributePerSegment = 2, RepeatPerSegment = 3 }
-    public enum LineAlignment { View = 0, Local = 1, TransformZ = 1 }
-    public enum ColorSpace { Uninitialized = -1, Gamma = 0, Linear = 1 }
-    public enum LightmapsMode { NonDirectional = 0, CombinedDirectional = 1 }
 
     public class Camera : Behaviour
     {
@@ -68,8 +53,6 @@ namespace UnityEngine
         public bool allowHDR;
         public bool allowMSAA = true;
         public bool useOcclusionCulling = true;
-        public DepthTextureMode depthTextureMode;
-        public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
         public int targetDisplay;
         public float[] layerCullDistances = new float[32];
         public bool layerCullSpherical;
@@ -98,10 +81,6 @@ namespace UnityEngine
             orthographic = other.orthographic; orthographicSize = other.orthographicSize; depth = other.depth; aspect = other.aspect;
             cullingMask = other.cullingMask; backgroundColor = other.backgroundColor; clearFlags = other.clearFlags; rect = other.rect; targetTexture = other.targetTexture;
         }
-        public void AddCommandBuffer(Rendering.CameraEvent evt, Rendering.CommandBuffer buffer) { }
-        public void RemoveCommandBuffer(Rendering.CameraEvent evt, Rendering.CommandBuffer buffer) { }
-        public void RemoveCommandBuffers(Rendering.CameraEvent evt) { }
-        public void RemoveAllCommandBuffers() { }
 
         // A simple pinhole projection around the camera transform.
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -158,15 +137,9 @@ namespace UnityEngine
         public int sortingOrder;
         public int sortingLayerID;
         public string sortingLayerName = "Default";
-        public int lightmapIndex = -1;
-        public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
-        public int realtimeLightmapIndex = -1;
         public uint renderingLayerMask = 1;
         public bool allowOcclusionWhenDynamic = true;
         public bool forceRenderingOff;
-        public Rendering.LightProbeUsage lightProbeUsage = Rendering.LightProbeUsage.BlendProbes;
-        public Rendering.ReflectionProbeUsage reflectionProbeUsage = Rendering.ReflectionProbeUsage.BlendProbes;
-        public Transform probeAnchor;
         public bool motionVectors;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } set { } }
         public Matrix4x4 localToWorldMatrix { get { return transform.localToWorldMatrix; } }
@@ -218,7 +191,6 @@ namespace UnityEngine
         public Mesh sharedMesh;
         public Transform[] bones = new Transform[0];
         public Transform rootBone;
-        public SkinQuality quality;
         public bool updateWhenOffscreen;
         public bool skinnedMotionVectors;
         public Bounds localBounds;
@@ -229,17 +201,6 @@ namespace UnityEngine
         public void BakeMesh(Mesh mesh, bool useScale) { BakeMesh(mesh); }
     }
 
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
-        public SpriteDrawMode drawMode;
-        public Vector2 size = Vector2.one;
-        public SpriteMaskInteraction maskInteraction;
-    }
-    public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
 
     public class LineRenderer : Renderer
     {
@@ -251,8 +212,6 @@ namespace UnityEngine
         public int numCornerVertices, numCapVertices;
         public AnimationCurve widthCurve = new AnimationCurve();
         public Gradient colorGradient = new Gradient();
-        public LineTextureMode textureMode;
-        public LineAlignment alignment;
         public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
         public int numPositions { get { return positionCount; } set { positionCount = value; } }
         public void SetVertexCount(int count) { positionCount = count; }
@@ -278,7 +237,6 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    public class BillboardRenderer : Renderer { }
 
     public class MeshFilter : Component
     {
@@ -330,13 +288,6 @@ namespace UnityEngine
         public static void WarmupAllShaders() { }
     }
 
-    public class ShaderVariantCollection : Object
-    {
-        public bool isWarmedUp { get; private set; }
-        public int shaderCount { get { return 0; } }
-        public int variantCount { get { return 0; } }
-        public void WarmUp() { isWarmedUp = true; }
-    }
 
     public class Material : Object
     {
@@ -348,7 +299,6 @@ namespace UnityEngine
         public Shader shader;
         public int renderQueue = -1;
         public bool enableInstancing;
-        public MaterialGlobalIlluminationFlags globalIlluminationFlags;
         public int passCount { get { return 1; } }
 
         internal Material() : this((Shader)null) { }
@@ -415,7 +365,6 @@ namespace UnityEngine
         public void CopyPropertiesFromMaterial(Material mat) { Own(); if (mat != null) foreach (var kv in mat.m_Props) m_Props[kv.Key] = kv.Value; }
         public void Lerp(Material start, Material end, float t) { }
     }
-    [Flags] public enum MaterialGlobalIlluminationFlags { None = 0, RealtimeEmissive = 1, BakedEmissive = 2, EmissiveIsBlack = 4, AnyEmissive = 3 }
 
     public sealed class MaterialPropertyBlock
     {
@@ -451,7 +400,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         public static int masterTextureLimit;
-        public static AnisotropicFiltering anisotropicFiltering;
         protected int m_Width, m_Height;
         public virtual int width { get { return m_Width; } set { m_Width = value; } }
         public virtual int height { get { return m_Height; } set { m_Height = value; } }
@@ -548,8 +496,6 @@ namespace UnityEngine
         public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable) { return tex.LoadImage(data, markNonReadable); }
     }
 
-    public class Cubemap : Texture { }
-    public class Texture3D : Texture { }
 
     public class RenderTexture : Texture
     {
@@ -595,8 +541,6 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" }; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) { return Create(texture, rect, pivot, pixelsPerUnit); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border) { var s = Create(texture, rect, pivot, pixelsPerUnit); s.border = border; return s; }
     }
 
     public class Mesh : Object
@@ -611,11 +555,9 @@ namespace UnityEngine
         public Color[] colors = new Color[0];
         public Color32[] colors32 = new Color32[0];
         public int[] triangles = new int[0];
-        public BoneWeight[] boneWeights = new BoneWeight[0];
         public Matrix4x4[] bindposes = new Matrix4x4[0];
         public Bounds bounds;
         public int subMeshCount = 1;
-        public Rendering.IndexFormat indexFormat;
         public int vertexCount { get { return m_Vertices.Length; } }
         sealed class BlendFrame { public float weight; public Vector3[] v, n, t; }
         List<KeyValuePair<string, List<BlendFrame>>> m_Shapes = new List<KeyValuePair<string, List<BlendFrame>>>();
@@ -662,7 +604,6 @@ namespace UnityEngine
         public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
         public void SetTriangles(int[] t, int submesh) { triangles = t; }
         public void SetTriangles(List<int> t, int submesh) { triangles = t.ToArray(); }
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh) { triangles = indices; }
         public int[] GetTriangles(int submesh) { return triangles; }
         public int[] GetIndices(int submesh) { return triangles; }
         public void GetVertices(List<Vector3> v) { v.Clear(); v.AddRange(m_Vertices); }
@@ -690,15 +631,9 @@ namespace UnityEngine
         public Mesh mesh;
         public int subMeshIndex;
         public Matrix4x4 transform;
-        public Vector4 lightmapScaleOffset;
         public Vector4 realtimeLightmapScaleOffset;
     }
 
-    public struct BoneWeight
-    {
-        public float weight0, weight1, weight2, weight3;
-        public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-    }
 
     public class Light : Behaviour
     {
@@ -715,67 +650,12 @@ namespace UnityEngine
         public int cullingMask = -1;
         public Texture cookie;
         public float cookieSize = 10f;
-        public LightRenderMode renderMode;
-        public Flare flare;
         public float colorTemperature = 6570f;
-        public LightmapBakeType lightmapBakeType = LightmapBakeType.Realtime;
-        public Rendering.LightShadowResolution shadowResolution = Rendering.LightShadowResolution.FromQualitySettings;
         public static Light[] GetLights(LightType type, int layer) { return new Light[0]; }
     }
-    public enum LightmapBakeType { Realtime = 4, Baked = 2, Mixed = 1 }
-    public class Flare : Object { }
-    public class LensFlare : Behaviour { public Flare flare; public float brightness = 1f; public float fadeSpeed = 3f; public Color color = Color.white; }
     public class Skybox : Behaviour { public Material material; }
-    public class Projector : Behaviour { public Material material; public float nearClipPlane = 0.1f, farClipPlane = 100f, fieldOfView = 30f, aspectRatio = 1f, orthographicSize = 10f; public bool orthographic; public int ignoreLayers; }
-    public class ReflectionProbe : Behaviour { public Vector3 size = Vector3.one * 10; public Vector3 center; public float intensity = 1f; public Texture customBakedTexture; public Texture bakedTexture; public int RenderProbe() { return 0; } }
-    public class LightProbeGroup : Behaviour { public Vector3[] probePositions = new Vector3[0]; }
-    public class LightProbes : Object { public int count { get { return 0; } } }
-    public class OcclusionArea : Component { public Vector3 center, size; }
-    public class OcclusionPortal : Component { public bool open = true; }
 
-    public class LODGroup : Component
-    {
-        LOD[] m_Lods = new LOD[0];
-        public Vector3 localReferencePoint;
-        public float size = 1f;
-        public int lodCount { get { return m_Lods.Length; } }
-        public bool enabled = true;
-        public bool animateCrossFading;
-        public LODFadeMode fadeMode;
-        public static float crossFadeAnimationDuration = 0.5f;
-        public LOD[] GetLODs() { return (LOD[])m_Lods.Clone(); }
-        public void SetLODs(LOD[] lods) { m_Lods = lods == null ? new LOD[0] : (LOD[])lods.Clone(); }
-        public void RecalculateBounds() { }
-        public void ForceLOD(int index) { }
-    }
-    public enum LODFadeMode { None = 0, CrossFade = 1, SpeedTree = 2 }
-    public struct LOD
-    {
-        public float screenRelativeTransitionHeight;
-        public float fadeTransitionWidth;
-        public Renderer[] renderers;
-        public LOD(float screenRelativeTransitionHeight, Renderer[] renderers) { this.screenRelativeTransitionHeight = screenRelativeTransitionHeight; this.renderers = renderers; fadeTransitionWidth = 0; }
-    }
 
-    public static class Graphics
-    {
-        public static RenderTexture activeColorBuffer { get { return RenderTexture.active; } }
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void Blit(Texture source, Material mat) { }
-        public static void Blit(Texture source, Material mat, int pass) { }
-        public static void Blit(Texture source, RenderTexture dest, Vector2 scale, Vector2 offset) { }
-        public static void CopyTexture(Texture src, Texture dst) { }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
-        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
-        public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
-        public static void DrawTexture(Rect screenRect, Texture texture) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
-        public static void SetRenderTarget(RenderTexture rt) { RenderTexture.active = rt; }
-        public static void ClearRandomWriteTargets() { }
-    }
 
     public static class GL
     {
@@ -822,27 +702,19 @@ namespace UnityEngine
         public static int antiAliasing;
         public static int vSyncCount = 1;
         public static int pixelLightCount = 4;
-        public static ShadowQuality shadows = ShadowQuality.All;
-        public static ShadowResolution shadowResolution = ShadowResolution.Medium;
         public static float shadowDistance = 150f;
         public static int shadowCascades = 1;
         public static int masterTextureLimit;
         public static float lodBias = 1f;
         public static int maximumLODLevel;
-        public static AnisotropicFiltering anisotropicFiltering = AnisotropicFiltering.Enable;
         public static bool softParticles;
         public static bool realtimeReflectionProbes = true;
         public static bool billboardsFaceCameraPosition;
-        public static SkinQuality skinWeights = SkinQuality.Bone4;
-        public static BlendWeights blendWeights = BlendWeights.FourBones;
         public static int particleRaycastBudget = 4096;
         public static int asyncUploadTimeSlice = 2;
         public static int asyncUploadBufferSize = 4;
-        public static ColorSpace activeColorSpace { get { return ColorSpace.Gamma; } }
-        public static ColorSpace desiredColorSpace { get { return ColorSpace.Gamma; } }
         public static int streamingMipmapsMemoryBudget;
     }
-    public enum BlendWeights { OneBone = 1, TwoBones = 2, FourBones = 4 }
 
     public static class RenderSettings
     {
@@ -852,19 +724,16 @@ namespace UnityEngine
         public static float fogDensity = 0.01f;
         public static float fogStartDistance;
         public static float fogEndDistance = 300f;
-        public static Rendering.AmbientMode ambientMode;
         public static Color ambientLight = Color.gray;
         public static Color ambientSkyColor = Color.gray;
         public static Color ambientEquatorColor = Color.gray;
         public static Color ambientGroundColor = Color.gray;
         public static float ambientIntensity = 1f;
-        public static Rendering.SphericalHarmonicsL2 ambientProbe;
         public static Material skybox;
         public static Light sun;
         public static float reflectionIntensity = 1f;
         public static int reflectionBounces = 1;
         public static Texture customReflection;
-        public static Rendering.DefaultReflectionMode defaultReflectionMode;
         public static int defaultReflectionResolution = 128;
         public static float haloStrength = 0.5f;
         public static float flareStrength = 1f;
@@ -872,94 +741,10 @@ namespace UnityEngine
         public static Color subtractiveShadowColor = Color.gray;
     }
 
-    public class LightmapData
-    {
-        public Texture2D lightmapColor;
-        public Texture2D lightmapDir;
-        public Texture2D shadowMask;
-        public Texture2D lightmapLight { get { return lightmapColor; } set { lightmapColor = value; } }
-        public Texture2D lightmapFar { get { return lightmapColor; } set { lightmapColor = value; } }
-        public Texture2D lightmapNear { get { return lightmapDir; } set { lightmapDir = value; } }
-    }
 
-    public static class LightmapSettings
-    {
-        public static LightmapData[] lightmaps = new LightmapData[0];
-        public static LightmapsMode lightmapsMode;
-        public static LightProbes lightProbes;
-    }
 }
 
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2, CustomProvided = 4 }
-    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
-    public enum LightShadowResolution { FromQualitySettings = -1, Low = 0, Medium = 1, High = 2, VeryHigh = 3 }
-    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
-    public enum DefaultReflectionMode { Skybox = 0, Custom = 1 }
-    public enum IndexFormat { UInt16 = 0, UInt32 = 1 }
-    public enum CameraEvent { BeforeDepthTexture = 0, AfterDepthTexture = 1, BeforeForwardOpaque = 6, AfterForwardOpaque = 7, BeforeSkybox = 10, AfterSkybox = 11, BeforeImageEffects = 12, AfterImageEffects = 13, AfterEverything = 14, BeforeForwardAlpha = 15, AfterForwardAlpha = 16 }
-    public enum BlendMode { Zero = 0, One = 1, DstColor = 2, SrcColor = 3, OneMinusDstColor = 4, SrcAlpha = 5, OneMinusSrcColor = 6, DstAlpha = 7, OneMinusDstAlpha = 8, SrcAlphaSaturate = 9, OneMinusSrcAlpha = 10 }
-    public enum CompareFunction { Disabled = 0, Never = 1, Less = 2, Equal = 3, LessEqual = 4, Greater = 5, NotEqual = 6, GreaterEqual = 7, Always = 8 }
-    public enum CullMode { Off = 0, Front = 1, Back = 2 }
-    public enum StencilOp { Keep = 0, Zero = 1, Replace = 2, IncrementSaturate = 3, DecrementSaturate = 4, Invert = 5, IncrementWrap = 6, DecrementWrap = 7 }
-    public enum ColorWriteMask { Alpha = 1, Blue = 2, Green = 4, Red = 8, All = 15 }
-    public enum RenderQueue { Background = 1000, Geometry = 2000, AlphaTest = 2450, GeometryLast = 2500, Transparent = 3000, Overlay = 4000 }
-    public enum GraphicsDeviceType { OpenGLES2 = 8, OpenGLES3 = 11, Metal = 16, OpenGLCore = 17, Direct3D11 = 2, Direct3D12 = 18, Vulkan = 21, Null = 4 }
-    public enum BuiltinRenderTextureType { CameraTarget = 2, CurrentActive = 1, None = 0 }
-    public struct SphericalHarmonicsL2 { }
-
-    public class CommandBuffer : System.IDisposable
-    {
-        public string name = "";
-        public int sizeInBytes { get { return 0; } }
-        public void Clear() { }
-        public void Release() { }
-        public void Dispose() { }
-        public void ClearRenderTarget(bool clearDepth, bool clearColor, Color backgroundColor) { }
-        public void DrawRenderer(Renderer renderer, Material material) { }
-        public void DrawRenderer(Renderer renderer, Material material, int submeshIndex) { }
-        public void DrawRenderer(Renderer renderer, Material material, int submeshIndex, int shaderPass) { }
-        public void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material) { }
-        public void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int submeshIndex) { }
-        public void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int submeshIndex, int shaderPass) { }
-        public void SetRenderTarget(RenderTargetIdentifier rt) { }
-        public void Blit(RenderTargetIdentifier source, RenderTargetIdentifier dest) { }
-        public void Blit(RenderTargetIdentifier source, RenderTargetIdentifier dest, Material mat) { }
-        public void GetTemporaryRT(int nameID, int width, int height) { }
-        public void GetTemporaryRT(int nameID, int width, int height, int depthBuffer) { }
-        public void GetTemporaryRT(int nameID, int width, int height, int depthBuffer, FilterMode filter) { }
-        public void ReleaseTemporaryRT(int nameID) { }
-        public void SetGlobalFloat(string name, float value) { }
-        public void SetGlobalTexture(string name, RenderTargetIdentifier value) { }
-        public void SetGlobalTexture(int nameID, RenderTargetIdentifier value) { }
-    }
-
-    public struct RenderTargetIdentifier
-    {
-        readonly object m_Target;
-        public RenderTargetIdentifier(BuiltinRenderTextureType type) { m_Target = type; }
-        public RenderTargetIdentifier(int nameID) { m_Target = nameID; }
-        public RenderTargetIdentifier(string name) { m_Target = name; }
-        public RenderTargetIdentifier(Texture tex) { m_Target = tex; }
-        public static implicit operator RenderTargetIdentifier(BuiltinRenderTextureType type) { return new RenderTargetIdentifier(type); }
-        public static implicit operator RenderTargetIdentifier(int nameID) { return new RenderTargetIdentifier(nameID); }
-        public static implicit operator RenderTargetIdentifier(string name) { return new RenderTargetIdentifier(name); }
-        public static implicit operator RenderTargetIdentifier(Texture tex) { return new RenderTargetIdentifier(tex); }
-    }
-
-    public class SortingGroup : Behaviour
-    {
-        public int sortingOrder;
-        public int sortingLayerID;
-        public string sortingLayerName = "Default";
-    }
-
-    public static class GraphicsSettings
-    {
-        public static Object renderPipelineAsset;
-        public static bool useScriptableRenderPipelineBatching;
-        public static bool lightsUseLinearIntensity;
-    }
 }

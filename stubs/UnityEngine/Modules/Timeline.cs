@@ -6,69 +6,11 @@ namespace UnityEngine.Playables
 {
     public enum PlayState { Paused = 0, Playing = 1, Delayed = 2 }
     public enum DirectorWrapMode { Hold = 0, Loop = 1, None = 2 }
-    public enum DirectorUpdateMode { DSPClock = 0, GameTime = 1, UnscaledGameTime = 2, Manual = 3 }
-    public enum DataStreamType { Animation = 0, Audio = 1, Texture = 2, None = 3 }
-
-    public interface IPlayableAsset
-    {
-        double duration { get; }
-        IEnumerable<PlayableBinding> outputs { get; }
-        Playable CreatePlayable(PlayableGraph graph, GameObject owner);
-    }
-
-    public interface IPlayableBehaviour { }
-    public interface INotification { PropertyName id { get; } }
-    public interface INotificationReceiver { void OnNotify(Playable origin, INotification notification, object context); }
-    public interface IExposedPropertyTable
-    {
-        void SetReferenceValue(PropertyName id, Object value);
-        Object GetReferenceValue(PropertyName id, out bool idValid);
-        void ClearReferenceValue(PropertyName id);
-    }
-
-    public struct PlayableGraph
-    {
-        public bool IsValid() { return false; }
-        public void Destroy() { }
-        public void Play() { }
-        public void Stop() { }
-        public void Evaluate() { }
-        public void Evaluate(float deltaTime) { }
-        public bool IsPlaying() { return false; }
-        public int GetRootPlayableCount() { return 0; }
-        public static PlayableGraph Create() { return new PlayableGraph(); }
-        public static PlayableGraph Create(string name) { return new PlayableGraph(); }
-    }
 
     public struct Playable
     {
         public static Playable Null { get { return new Playable(); } }
         public bool IsValid() { return false; }
-        public PlayableGraph GetGraph() { return new PlayableGraph(); }
-        public double GetTime() { return 0; }
-        public double GetDuration() { return 0; }
-        public static Playable Create(PlayableGraph graph) { return new Playable(); }
-        public static Playable Create(PlayableGraph graph, int inputCount) { return new Playable(); }
-    }
-
-    public struct FrameData
-    {
-        public float deltaTime { get; internal set; }
-        public float weight { get; internal set; }
-        public float effectiveSpeed { get; internal set; }
-    }
-
-    public abstract class PlayableBehaviour : IPlayableBehaviour, ICloneable
-    {
-        public virtual void OnGraphStart(Playable playable) { }
-        public virtual void OnGraphStop(Playable playable) { }
-        public virtual void OnPlayableCreate(Playable playable) { }
-        public virtual void OnPlayableDestroy(Playable playable) { }
-        public virtual void OnBehaviourPlay(Playable playable, FrameData info) { }
-        public virtual void OnBehaviourPause(Playable playable, FrameData info) { }
-        public virtual void PrepareFrame(Playable playable, FrameData info) { }
-        public virtual void ProcessFrame(Playable playable, FrameData info, object playerData) { }
-        public virtual object Clone() { return MemberwiseClone(); }
     }
 
     public struct PlayableBinding
@@ -78,31 +20,26 @@ namespace UnityEngine.Playables
         public string streamName { get; set; }
         public Object sourceObject { get; set; }
         public Type outputTargetType { get; internal set; }
-        public DataStreamType streamType { get; internal set; }
         public PlayableBinding(string streamName, Object sourceObject, Type outputTargetType) : this() { this.streamName = streamName; this.sourceObject = sourceObject; this.outputTargetType = outputTargetType; }
     }
 
-    public abstract class PlayableAsset : ScriptableObject, IPlayableAsset
+    public abstract class PlayableAsset : ScriptableObject
     {
         public virtual double duration { get { return PlayableBinding.DefaultDuration; } }
         public virtual IEnumerable<PlayableBinding> outputs { get { return PlayableBinding.None; } }
-        public virtual Playable CreatePlayable(PlayableGraph graph, GameObject owner) { return Playable.Null; }
     }
 
-    public class PlayableDirector : Behaviour, IExposedPropertyTable
+    public class PlayableDirector : Behaviour
     {
         [NonSerialized] readonly Dictionary<Object, Object> m_Bindings = new Dictionary<Object, Object>();
-        [NonSerialized] readonly Dictionary<PropertyName, Object> m_References = new Dictionary<PropertyName, Object>();
         PlayState m_State = PlayState.Paused;
         bool m_Started;
         double m_Offset;
         float m_Stamp;
         public PlayableAsset playableAsset;
         public DirectorWrapMode extrapolationMode = DirectorWrapMode.Hold;
-        public DirectorUpdateMode timeUpdateMode = DirectorUpdateMode.GameTime;
         public bool playOnAwake = true;
         public double initialTime;
-        public PlayableGraph playableGraph { get { return new PlayableGraph(); } }
         public double duration { get { var d = playableAsset != null ? playableAsset.duration : 0; return double.IsInfinity(d) ? 0 : d; } }
         public event Action<PlayableDirector> played;
         public event Action<PlayableDirector> paused;
@@ -137,47 +74,12 @@ namespace UnityEngine.Playables
         public void SetGenericBinding(Object key, Object value) { if (key != null) m_Bindings[key] = value; }
         public Object GetGenericBinding(Object key) { Object v; return key != null && m_Bindings.TryGetValue(key, out v) ? v : null; }
         public void ClearGenericBinding(Object key) { if (key != null) m_Bindings.Remove(key); }
-        public void SetReferenceValue(PropertyName id, Object value) { m_References[id] = value; }
-        public Object GetReferenceValue(PropertyName id, out bool idValid) { Object v; idValid = m_References.TryGetValue(id, out v); return v; }
-        public void ClearReferenceValue(PropertyName id) { m_References.Remove(id); }
-    }
-}
-
-namespace UnityEngine
-{
-    public struct PropertyName : IEquatable<PropertyName>
-    {
-        readonly string m_Name;
-        public PropertyName(string name) { m_Name = name ?? ""; }
-        public static bool IsNullOrEmpty(PropertyName prop) { return string.IsNullOrEmpty(prop.m_Name); }
-        public bool Equals(PropertyName other) { return (m_Name ?? "") == (other.m_Name ?? ""); }
-        public override bool Equals(object other) { return other is PropertyName p && Equals(p); }
-        public override int GetHashCode() { return (m_Name ?? "").GetHashCode(); }
-        public override string ToString() { return m_Name ?? ""; }
-        public static bool operator ==(PropertyName a, PropertyName b) { return a.Equals(b); }
-        public static bool operator !=(PropertyName a, PropertyName b) { return !a.Equals(b); }
-        public static implicit operator PropertyName(string name) { return new PropertyName(name); }
-    }
-
-    [Serializable]
-    public struct ExposedReference<T> where T : Object
-    {
-        public PropertyName exposedName;
-        public Object defaultValue;
-        public T Resolve(Playables.IExposedPropertyTable resolver)
-        {
-            if (resolver != null) { bool ok; var v = resolver.GetReferenceValue(exposedName, out ok); if (ok) return v as T; }
-            return defaultValue as T;
-        }
     }
 }
 
 namespace UnityEngine.Timeline
 {
     using UnityEngine.Playables;
-
-    public enum ClipCaps { None = 0, Looping = 1, Extrapolation = 2, ClipIn = 4, SpeedMultiplier = 8, Blending = 16, All = 31 }
-    public interface ITimelineClipAsset { ClipCaps clipCaps { get; } }
 
     public class TimelineClip
     {
@@ -192,7 +94,6 @@ namespace UnityEngine.Timeline
         public Object asset { get; set; }
         public TrackAsset parentTrack { get; set; }
         public AnimationClip animationClip { get { return asset as AnimationClip; } }
-        public ClipCaps clipCaps { get { var c = asset as ITimelineClipAsset; return c != null ? c.clipCaps : ClipCaps.None; } }
         public double ToLocalTime(double time) { return (time - start) * timeScale + clipIn; }
         public bool IsExtrapolatedTime(double sequenceTime) { return false; }
         public override string ToString() { return displayName; }
@@ -216,28 +117,8 @@ namespace UnityEngine.Timeline
         public IEnumerable<TrackAsset> GetChildTracks() { return m_Children.ToArray(); }
         public TimelineClip CreateDefaultClip() { var c = new TimelineClip { parentTrack = this, duration = 5 }; m_Clips.Add(c); return c; }
         public bool DeleteClip(TimelineClip clip) { return m_Clips.Remove(clip); }
-        public virtual Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount) { return Playable.Create(graph, inputCount); }
-        public IEnumerable<IMarker> GetMarkers() { return new IMarker[0]; }
         public int GetMarkerCount() { return 0; }
     }
-
-    public interface IMarker { double time { get; set; } TrackAsset parent { get; } }
-
-    public class GroupTrack : TrackAsset { public override IEnumerable<PlayableBinding> outputs { get { return PlayableBinding.None; } } }
-    public class AnimationTrack : TrackAsset
-    {
-        public override IEnumerable<PlayableBinding> outputs { get { yield return new PlayableBinding(name, this, typeof(Animator)); } }
-        public TimelineClip CreateClip(AnimationClip clip) { var c = CreateDefaultClip(); c.asset = clip; c.displayName = clip != null ? clip.name : ""; if (clip != null) c.duration = clip.length; return c; }
-    }
-    public class AudioTrack : TrackAsset { public override IEnumerable<PlayableBinding> outputs { get { yield return new PlayableBinding(name, this, typeof(AudioSource)); } } }
-    public class ActivationTrack : TrackAsset { public override IEnumerable<PlayableBinding> outputs { get { yield return new PlayableBinding(name, this, typeof(GameObject)); } } }
-    public class ControlTrack : TrackAsset { }
-    public class PlayableTrack : TrackAsset { }
-    public class SignalTrack : TrackAsset { }
-    public class AnimationPlayableAsset : PlayableAsset { public AnimationClip clip; }
-    public class AudioPlayableAsset : PlayableAsset { public AudioClip clip; public bool loop; }
-    public class ControlPlayableAsset : PlayableAsset { public ExposedReference<GameObject> sourceGameObject; public GameObject prefabGameObject; }
-    public class ActivationPlayableAsset : PlayableAsset { }
 
     public class TimelineAsset : PlayableAsset
     {
@@ -256,7 +137,7 @@ namespace UnityEngine.Timeline
         {
             var all = new List<TrackAsset>();
             var stack = new Stack<TrackAsset>(); for (int i = m_Tracks.Count - 1; i >= 0; i--) stack.Push(m_Tracks[i]);
-            while (stack.Count > 0) { var t = stack.Pop(); if (!(t is GroupTrack)) all.Add(t); for (int i = t.m_Children.Count - 1; i >= 0; i--) stack.Push(t.m_Children[i]); }
+            while (stack.Count > 0) { var t = stack.Pop(); all.Add(t); for (int i = t.m_Children.Count - 1; i >= 0; i--) stack.Push(t.m_Children[i]); }
             return all;
         }
         public TrackAsset GetOutputTrack(int index) { int i = 0; foreach (var t in GetOutputTracks()) if (i++ == index) return t; return null; }
@@ -278,9 +159,6 @@ namespace UnityEngine.Video
 {
     public enum VideoRenderMode { CameraFarPlane = 0, CameraNearPlane = 1, RenderTexture = 2, MaterialOverride = 3, APIOnly = 4 }
     public enum VideoSource { VideoClip = 0, Url = 1 }
-    public enum VideoAspectRatio { NoScaling = 0, FitVertically = 1, FitHorizontally = 2, FitInside = 3, FitOutside = 4, Stretch = 5 }
-    public enum VideoAudioOutputMode { None = 0, AudioSource = 1, Direct = 2, APIOnly = 3 }
-    public enum VideoTimeSource { AudioDSPTimeSource = 0, GameTimeSource = 1 }
 
     public sealed class VideoClip : Object
     {
@@ -298,16 +176,10 @@ namespace UnityEngine.Video
     {
         public delegate void EventHandler(VideoPlayer source);
         public delegate void ErrorEventHandler(VideoPlayer source, string message);
-        public delegate void FrameReadyEventHandler(VideoPlayer source, long frameIdx);
-        public delegate void TimeEventHandler(VideoPlayer source, double seconds);
         public event EventHandler prepareCompleted;
         public event EventHandler loopPointReached;
         public event EventHandler started;
-        public event EventHandler frameDropped;
         public event ErrorEventHandler errorReceived;
-        public event EventHandler seekCompleted;
-        public event TimeEventHandler clockResyncOccurred;
-        public event FrameReadyEventHandler frameReady;
 
         bool m_Playing, m_Paused, m_Prepared;
         double m_Offset;
@@ -320,7 +192,6 @@ namespace UnityEngine.Video
         public RenderTexture targetTexture;
         public Renderer targetMaterialRenderer;
         public string targetMaterialProperty = "_MainTex";
-        public VideoAspectRatio aspectRatio = VideoAspectRatio.FitHorizontally;
         public float targetCameraAlpha = 1f;
         public bool playOnAwake = true;
         public bool waitForFirstFrame = true;
@@ -328,8 +199,6 @@ namespace UnityEngine.Video
         public bool skipOnDrop = true;
         public float playbackSpeed = 1f;
         public bool sendFrameReadyEvents;
-        public VideoAudioOutputMode audioOutputMode = VideoAudioOutputMode.AudioSource;
-        public VideoTimeSource timeSource;
         public ushort controlledAudioTrackCount;
         public Texture texture { get { return targetTexture; } }
         public bool isPrepared { get { return m_Prepared; } }

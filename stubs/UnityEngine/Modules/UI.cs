@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.EventSystems): RectTransform, Canvas, CanvasGroup, Font, uGUI's Image, the EventSystem, pointer events and EventTrigger. Values are stored; nothing is drawn.
+// Stands in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.EventSystems): RectTransform, Canvas, Font, uGUI's Image, the EventSystem, pointer events and EventTrigger. Values are stored; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 
     public class RectTransform : Transform
     {
@@ -47,13 +46,6 @@ namespace UnityEngine
         public static void ForceUpdateCanvases() { }
     }
 
-    public sealed class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
-    }
 
     public sealed class Font : Object
     {

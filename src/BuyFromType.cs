@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of BuyFromType as UI_MallWnd uses them.
+/// </summary>
+public enum BuyFromType
+{
+    All = 0,
+}

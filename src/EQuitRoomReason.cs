@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of EQuitRoomReason as UI_YachtPartyRoomWnd uses them.
+/// </summary>
+public enum EQuitRoomReason
+{
+    ENone = 0,
+}

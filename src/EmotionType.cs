@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of EmotionType as CharacterEmotionCtrl uses them.
+/// </summary>
+public enum EmotionType
+{
+    Eyelids = 0,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Values of FunType as UI_WorldUpButtonWnd uses them.
+/// </summary>
+public enum FunType
+{
+    IdolThrone = 0,
+    WishingWell = 1,
+}

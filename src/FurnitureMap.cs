@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of FurnitureMap as CourtyardInternalRoom uses them.
+/// </summary>
+public enum FurnitureMap
+{
+    Pos = 0,
+}

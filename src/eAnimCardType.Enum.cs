@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of eAnimCardType as UI_DanceBall_RoomWnd uses them.
+/// </summary>
+public enum eAnimCardType
+{
+    Num1 = 0,
+}

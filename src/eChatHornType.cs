@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of eChatHornType as UI_WorldChat_Ctrl uses them.
+/// </summary>
+public enum eChatHornType
+{
+    Primary = 0,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Values of eSysConfigTable as UI_DanceRegimentListWnd uses them.
+/// </summary>
+public enum eSysConfigTable
+{
+    AutoJoinTribeCDTime = 0,
+}
