@@ -167,7 +167,7 @@ public class CommonFunJump
     /// hidden while the target shows. IDs without a C# branch fall through to the Lua
     /// XLuaGUIManager.FunWndSkip, and only when Lua is enabled. Otherwise the ID is ignored.
     /// </summary>
-    public void FunWndSkip(uint traceID, UIFlag preID, UIFlag hideID)
+    public void FunWndSkip(uint traceID, UIFlag preID, UIFlag hideID = UIFlag.none)
     {
         if (traceID == 5)
         {
@@ -415,7 +415,7 @@ public class CommonFunJump
     /// Types without a case do nothing. Several cases go through FunWndSkip trace IDs, so those IDs
     /// and their branches there must stay in step.
     /// </summary>
-    public void QuestJump(EQuest_Complete_Type questType, UIFlag preID, UIFlag hideID)
+    public void QuestJump(EQuest_Complete_Type questType, UIFlag preID = UIFlag.none, UIFlag hideID = UIFlag.none)
     {
         switch (questType)
         {

@@ -453,7 +453,7 @@ public class Config_t_Illustratedhandbook : ScriptableObject
                 spilitList = new List<Item_t_Illustratedhandbook>();
                 foreach (Item_t_Illustratedhandbook item in Array)
                 {
-                    if (item.f_Type == (int) HandBookType.Spilit && item.f_Next == 0)
+                    if (item.f_Type == (int) HandBookType.Spirit && item.f_Next == 0)
                     {
                         spilitList.Add(item);
                     }

@@ -59,7 +59,7 @@ public class Config_t_animation_card : ScriptableObject
     public static bool IsLockedBabyAction(Item_t_animation_card card)
     {
         var gbbaby = CSingleton<ClientData.ClientBaby>.Singleton.GetCarriedBaby();
-        for (int i = 0; i < gbbaby.lockedActionList.Length; i++)
+        for (int i = 0; i < gbbaby.lockedActionList.Count; i++)
         {
             if (gbbaby.lockedActionList[i] == card.f_id)
             {

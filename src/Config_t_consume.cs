@@ -221,6 +221,8 @@ public class Config_t_consume : ScriptableObject
 
 		DCHightCoin = 61,//舞团战精英币
         ShootingStar2 = 841,//流星
+        eCIT_studentHonour = 842,
+        eCIT_masterHonour = 843,
     }
 }
 

@@ -43,7 +43,7 @@ public class Config_t_equip_score_constant : ScriptableObject {
     {
         if (configDic.ContainsKey(rate))
         {
-            return ParseUIntArray(configDic[rate].f_Score)[star];
+            return GameHelper.ParseUIntArray(configDic[rate].f_Score)[star];
         }
         return 0;
     }

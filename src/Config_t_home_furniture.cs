@@ -156,7 +156,7 @@ public class Config_t_home_furniture : ScriptableObject
         if (m_FixPosItems == null)
         {
             m_FixPosItems = new Dictionary<byte, List<uint>>();
-            var posItemids = m_TypeDic[FurnitureType.StylePos];
+            var posItemids = m_TypeDic[FurnitureType.Pos];
             foreach (var itemid in posItemids)
             {
                 if (!string.IsNullOrEmpty(configDic[itemid].f_FurniturePosition))
@@ -252,11 +252,11 @@ public class Config_t_home_furniture : ScriptableObject
         {
             case FurnitureShow.StyleFloor:
                 //地板
-                items.AddRange(m_TypeDic[FurnitureType.StyleFloor]);
+                items.AddRange(m_TypeDic[FurnitureType.Floor]);
                 break;
             case FurnitureShow.StyleWall:
                 //墙壁
-                items.AddRange(m_TypeDic[FurnitureType.StyleWall]);
+                items.AddRange(m_TypeDic[FurnitureType.Wallpaper]);
                 break;
             case FurnitureShow.StylePos:
                 //固定家具 风格设置-点位

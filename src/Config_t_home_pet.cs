@@ -4,6 +4,7 @@ using UnityEngine;
 using ClientData;
 using JallaRa;
 using JallaRa.Network;
+using Utility = JallaRa.Network.Utility;
 [Serializable]
 public class Item_t_home_pet
 {

@@ -49,7 +49,7 @@ public class Config_t_home_purchase : ScriptableObject
             bool isTimeEnd = string.IsNullOrEmpty(var.Value.f_DownTime) || (Convert.ToDateTime(var.Value.f_DownTime) >= DateTime.Now);
             if (var.Value.f_Show == 1)
             {
-                if (type == EHomeItemType.EHIT_None || type == (EHomeItemType)var.Value.f_ItemType)
+                if (type == EHomeItemType.EHomeItemType_All || type == (EHomeItemType)var.Value.f_ItemType)
                 {
                     if (isTimeBegin && isTimeEnd)
                     {

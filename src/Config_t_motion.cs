@@ -41,7 +41,7 @@ public class Config_t_motion : ScriptableObject
                 {
                     // A row's f_motion_type is an offset from Motion_Loiter, so type n belongs to
                     // filter Motion_Loiter + n. A filter with no rows gets an empty list.
-                    List<Item_t_motion> motions = all.FindAll(s =>s.f_motion_type + ClientData.ItemBagFilter_Special.Motion_Loiter == filter);
+                    List<Item_t_motion> motions = all.FindAll(s => (ClientData.ItemBagFilter_Special)(s.f_motion_type + (int)ClientData.ItemBagFilter_Special.Motion_Loiter) == filter);
                     if (!m_configDicType.ContainsKey(filter))
                     {
                         m_configDicType.Add(filter, motions);

@@ -11,6 +11,11 @@ public class DFSItemCtrl : MonoBehaviour
     protected int dataIndex;
     private Transform mTrans;
 
+    public GameObject cachedGameObject
+    {
+        get { return gameObject; }
+    }
+
     public Transform cachedTransform
     {
         get
@@ -21,6 +26,14 @@ public class DFSItemCtrl : MonoBehaviour
             }
             return mTrans;
         }
+    }
+
+    /// <summary>
+    /// The cell's own widget (its size and visibility in the scroll view).
+    /// </summary>
+    protected UIWidget widget
+    {
+        get { return GetComponent<UIWidget>(); }
     }
 
     public ChatInfo Data

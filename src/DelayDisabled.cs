@@ -2,12 +2,15 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Hides the children of its object delayTime02 seconds after the object is enabled.
+/// Hides target02 (or, when it is unset, the children of its object) delayTime02 seconds after
+/// the object is enabled.
 /// Disabling the object stops the wait.
 /// </summary>
 public class DelayDisabled : MonoBehaviour
 {
     public float delayTime02 = 0f;
+    /// <summary>When set, this object is hidden after the delay instead of the children.</summary>
+    public GameObject target02;
 
     private Coroutine routine;
 
@@ -32,6 +35,11 @@ public class DelayDisabled : MonoBehaviour
             yield return new WaitForSeconds(delayTime02);
         }
         routine = null;
+        if (target02 != null)
+        {
+            target02.SetActive(false);
+            yield break;
+        }
         Transform trans = transform;
         for (int i = 0; i < trans.childCount; i++)
         {

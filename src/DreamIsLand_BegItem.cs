@@ -28,7 +28,7 @@ public class DreamIsLand_BegItem : MonoBehaviour
         Item_t_partyisland_bet config = Config_t_partyisland_bet.Singleton.GetCurConfig();
         if (config != null)
         {
-            lb_reward.text = string.Format(Common.Localization.Get("{0}倍奖励"),config.f_WinMultiple);
+            lb_reward.text = string.Format(Localization.Get("{0}倍奖励"),config.f_WinMultiple);
         }
         lb_sum.gameObject.SetActive(true);
         lb_self.gameObject.SetActive(true);

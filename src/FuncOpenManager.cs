@@ -155,6 +155,8 @@ public class FuncOpenManager
 	/// <summary>
 	/// A key with no config entry unlocks at level 0, i.e. always open.
 	/// </summary>
+	public uint GetNeedRoleLevelByActivityID(eFuncOpenKey key) => GetOpenLevel(key);
+
 	private uint GetOpenLevel(eFuncOpenKey key)
 	{
 		uint result = 0u;

@@ -12,6 +12,7 @@ using System;
 using UnityEngine.SceneManagement;
 using Room;
 using JallaRa;
+using YooAssetLoadAot = UYooAsset.YooAssetLoadAot;
 
 public class GameLogic : CSingleton<GameLogic>
 {
@@ -83,7 +84,7 @@ public class GameLogic : CSingleton<GameLogic>
         }
         Messenger.Broadcast("LoadWorldUIComplete");
     }
-    public void LoadWorldUI(bool isLoadWorldMap)
+    public void LoadWorldUI(bool isLoadWorldMap = true)
     {
         UICoroutine.uiCoroutine.StartCoroutine(LoadWorldUIAsync(isLoadWorldMap));
     }

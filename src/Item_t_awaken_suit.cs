@@ -43,27 +43,27 @@ public class Item_t_awaken_suit {
                     _clothTypes = new List<ClientData.ItemCloth_3rdType>();
                     if (f_Hair == 1)
                     {
-                        _clothTypes.Add(ClientData.ItemCloth_3rdType.emHair);
+                        _clothTypes.Add(ClientData.ItemCloth_3rdType.Hair);
                     }
                     if (f_Coat == 1)
                     {
-                        _clothTypes.Add(ClientData.ItemCloth_3rdType.emCoat);
+                        _clothTypes.Add(ClientData.ItemCloth_3rdType.Coat);
                     }
                     if (f_Pants == 1)
                     {
-                        _clothTypes.Add(ClientData.ItemCloth_3rdType.emPants);
+                        _clothTypes.Add(ClientData.ItemCloth_3rdType.Pants);
                     }
                     if (f_Shoes == 1)
                     {
-                        _clothTypes.Add(ClientData.ItemCloth_3rdType.emShoes);
+                        _clothTypes.Add(ClientData.ItemCloth_3rdType.Shoes);
                     }
                     if (f_Socks == 1)
                     {
-                        _clothTypes.Add(ClientData.ItemCloth_3rdType.emSocks);
+                        _clothTypes.Add(ClientData.ItemCloth_3rdType.Socks);
                     }
                     if (f_Gloves == 1)
                     {
-                        _clothTypes.Add(ClientData.ItemCloth_3rdType.emGloves);
+                        _clothTypes.Add(ClientData.ItemCloth_3rdType.Gloves);
                     }
                 }
                 return _clothTypes;

@@ -15,6 +15,7 @@ public enum TryClothType
     Fail,//觉得试穿的服饰与正在穿的相同，试衣失败
     TryOn,//试穿
     TryOff,//脱
+    OnlyDebug,
 }
 
 /// <summary>
@@ -163,7 +164,7 @@ public class MallFittingClothesLogic
             // playerData stays null and the next line throws.
             foreach (var pair in dic)
             {
-                if (pair.Value.f_Gender != m_PlayerType)
+                if (pair.Value.f_Gender != (uint)m_PlayerType)
                 {
                     playerData = pair.Value;
                     break;

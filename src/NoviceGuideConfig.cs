@@ -30,6 +30,7 @@ public class NoviceGuideConfig
         DoNothing,//不处理，只有文字和大背景显示（用于动画播放过程中）
         PriviewWorld,//用来引导预览新世界（播放ray2）
         TextAndEffect,// 文字和特效--有时候步骤需要指引单纯特效
+        Empty,
     }
 
     public enum ConditionType

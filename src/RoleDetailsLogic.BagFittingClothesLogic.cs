@@ -84,17 +84,17 @@ public class BagFittingClothesLogic
         // A worn Suit covers Coat and Pants, NativeUpper covers Hair and Coat, and NativeAll
         // covers Hair, Coat, Pants and Shoes. The covered entries are dropped from the current
         // set.
-        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.Suit))
+        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
         {
             RemoveSuitData(ItemCloth_3rdType.All);
         }
 
-        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeUpper))
+        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
         {
             RemoveSuitData(ItemCloth_3rdType.UpBody);
         }
 
-        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
         {
             RemoveSuitData(ItemCloth_3rdType.AllBody);
         }
@@ -223,43 +223,43 @@ public class BagFittingClothesLogic
                     if (pos == ItemCloth_3rdType.All)
                     {
                         RemoveSuitData(ItemCloth_3rdType.All);
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeUpper))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
                         {
                             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeUpper);
+                            m_CurClothes.Remove(ItemCloth_3rdType.UpBody);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
                         {
                             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
                             PutOnDefaultCloth(ItemCloth_3rdType.Shoes);
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+                            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
                         }
                     }
                     else if (pos == ItemCloth_3rdType.UpBody)
                     {
                         RemoveSuitData(ItemCloth_3rdType.UpBody);
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.Suit))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
                         {
                             PutOnDefaultCloth(ItemCloth_3rdType.Pants);
-                            m_CurClothes.Remove(ItemCloth_3rdType.Suit);
+                            m_CurClothes.Remove(ItemCloth_3rdType.All);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
                         {
                             PutOnDefaultCloth(ItemCloth_3rdType.Pants);
                             PutOnDefaultCloth(ItemCloth_3rdType.Shoes);
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+                            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
                         }
                     }
                     else if (pos == ItemCloth_3rdType.AllBody)
                     {
                         RemoveSuitData(ItemCloth_3rdType.AllBody);
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.Suit))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.Suit);
+                            m_CurClothes.Remove(ItemCloth_3rdType.All);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeUpper))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeUpper);
+                            m_CurClothes.Remove(ItemCloth_3rdType.UpBody);
                         }
                     }
                     else if (pos == ItemCloth_3rdType.ColorCloth)
@@ -275,30 +275,30 @@ public class BagFittingClothesLogic
                             }
                         }
 
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.Suit))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.Suit);
+                            m_CurClothes.Remove(ItemCloth_3rdType.All);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeUpper))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeUpper);
+                            m_CurClothes.Remove(ItemCloth_3rdType.UpBody);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+                            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
                         }
                     }
                     else if (pos == ItemCloth_3rdType.Hair)
                     {
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeUpper))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeUpper);
+                            m_CurClothes.Remove(ItemCloth_3rdType.UpBody);
                             //如果是原生的衣服，要将默认的Coat对应的衣服穿上
                             PutOnDefaultCloth(ItemCloth_3rdType.Coat);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+                            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
                             PutOnDefaultCloth(ItemCloth_3rdType.Coat);
                             PutOnDefaultCloth(ItemCloth_3rdType.Pants);
                             PutOnDefaultCloth(ItemCloth_3rdType.Shoes);
@@ -306,19 +306,19 @@ public class BagFittingClothesLogic
                     }
                     else if (pos == ItemCloth_3rdType.Coat)
                     {
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.Suit))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.Suit);
+                            m_CurClothes.Remove(ItemCloth_3rdType.All);
                             PutOnDefaultCloth(ItemCloth_3rdType.Pants);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeUpper))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeUpper);
+                            m_CurClothes.Remove(ItemCloth_3rdType.UpBody);
                             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+                            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
                             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
                             PutOnDefaultCloth(ItemCloth_3rdType.Pants);
                             PutOnDefaultCloth(ItemCloth_3rdType.Shoes);
@@ -326,14 +326,14 @@ public class BagFittingClothesLogic
                     }
                     else if (pos == ItemCloth_3rdType.Pants)
                     {
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.Suit))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.Suit);
+                            m_CurClothes.Remove(ItemCloth_3rdType.All);
                             PutOnDefaultCloth(ItemCloth_3rdType.Coat);
                         }
-                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+                        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+                            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
                             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
                             PutOnDefaultCloth(ItemCloth_3rdType.Coat);
                             PutOnDefaultCloth(ItemCloth_3rdType.Shoes);
@@ -341,9 +341,9 @@ public class BagFittingClothesLogic
                     }
                     else if (pos == ItemCloth_3rdType.Shoes)
                     {
-                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+                        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
                         {
-                            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+                            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
                             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
                             PutOnDefaultCloth(ItemCloth_3rdType.Coat);
                             PutOnDefaultCloth(ItemCloth_3rdType.Pants);
@@ -390,16 +390,16 @@ public class BagFittingClothesLogic
     {
         RemoveSuitData(ItemCloth_3rdType.All);
         //先要脱掉下面的衣服
-        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeUpper))
+        if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
         {
             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
-            m_CurClothes.Remove(ItemCloth_3rdType.NativeUpper);
+            m_CurClothes.Remove(ItemCloth_3rdType.UpBody);
         }
-        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.NativeAll))
+        else if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
         {
             PutOnDefaultCloth(ItemCloth_3rdType.Hair);
             PutOnDefaultCloth(ItemCloth_3rdType.Shoes);
-            m_CurClothes.Remove(ItemCloth_3rdType.NativeAll);
+            m_CurClothes.Remove(ItemCloth_3rdType.AllBody);
         }
     }
 
@@ -506,7 +506,7 @@ public class BagFittingClothesLogic
 
     public List<ClientItemData> CurrentVehicles()
     {
-        return CurrentClothDatas().FindAll(x => Config_t_item.Singleton.GetConfig(x.ItemID).f_Type2 == ItemType_DB.ItemType_Vehicle);
+        return CurrentClothDatas().FindAll(x => (ItemType_DB)Config_t_item.Singleton.GetConfig(x.ItemID).f_Type2 == ItemType_DB.ItemType_Vehicle);
     }
 
     public void ResetCurrentCloth()

@@ -28,7 +28,7 @@ public class UIMessageMgr
     /// <summary>
     /// False hides the wait indicator; calls that show and hide it should be paired.
     /// </summary>
-    public static void ShowMsgWait(bool isShow, string content = "")
+    public static void ShowMsgWait(bool isShow = true, string content = "")
     {
         Messenger<bool, string>.Broadcast("ShowMsgWait", isShow, content);
     }
@@ -53,7 +53,7 @@ public class UIMessageMgr
     /// <summary>
     /// Same arguments as ShowMessageBox, but sent to a separate "ShowMsgBox_New" listener.
     /// </summary>
-    public static void ShowMessageBoxNew(MsgBoxType type, string tip, string content, Callback ok, Callback cancel, GameObject customContent = null)
+    public static void ShowMessageBoxNew(MsgBoxType type, string tip, string content, Callback ok = null, Callback cancel = null, GameObject customContent = null)
     {
         Messenger<MsgBoxType, string, string, Callback, Callback, GameObject>.Broadcast("ShowMsgBox_New", type, tip, content, ok, cancel, customContent);
     }
@@ -111,7 +111,7 @@ public class UIMessageMgr
     /// <summary>
     /// rate is forwarded as given; bAutoClose defaults to true.
     /// </summary>
-    public static void ShowLoadingWnd(float rate, bool bAutoClose = true)
+    public static void ShowLoadingWnd(float rate = 0, bool bAutoClose = true)
     {
         Messenger<float, bool>.Broadcast("ShowLoading", rate, bAutoClose);
     }

@@ -45,7 +45,7 @@ public class UI_Cell_SpiritFilterBtn : MonoBehaviour
         {
             SetDefaultSpriteNameAndColor();
         }
-        Messenger.Messenger<GameObject>.Broadcast("Str_OnClickFilterOption", go);
+        Common.Messenger.Messenger<GameObject>.Broadcast("Str_OnClickFilterOption", go);
     }
 
     /// <summary>

@@ -228,7 +228,7 @@ public class UI_Cell_Spirit_Skill : MonoBehaviour
                 
                 string str = "";
                 string sformat = Localization.Get("[40528C]携带[-][ff517a]{0}[-][40528C]时，每分钟有[-][ff517a]{1}%[-][40528C]的几率获得[-][ff517a]{2}{3}[-]");
-                if (spiritData.TakeSkillType == ClientData.eSpiritTakeSkillType.Coin)
+                if (spiritData.TakeSkillType == ClientData.eSpiritTakeSkillType.Gold)
                 {
                     // Config rates are in units of 1/10000; e.g. 250 gives 2.5%, formatted without
                     // trailing zeros.
@@ -259,7 +259,7 @@ public class UI_Cell_Spirit_Skill : MonoBehaviour
                 sprite_Skill.spriteName = string.Format("skill_1_{0}", (int)spiritData.Config.f_GainSkill + 1);
                 
                 string gainFormat = Localization.Get("[40528C]当您将[-][ff517a]{0}[-][40528C]携带在身边，让它陪伴您在游戏大厅房间进行的对局，结算时会额外获得[-][ff517a]{1}%[-][40528C]的[-][ff517a]{2}[-][40528C]增益哦。[-]");
-                if (spiritData.GainSkillType == ClientData.eSpiritGainSkillType.Coin)
+                if (spiritData.GainSkillType == ClientData.eSpiritGainSkillType.Gold)
                 {
                     float rate = (float)config.f_CoinGain / 10000 * 100;
                     lbl_SkillDesc.text = string.Format(gainFormat, spiritData.Config.f_SpiritName, rate.ToString("0.##"), Localization.Get("金币"));

@@ -46,7 +46,7 @@ public class UI_Cell_WarehouseItem : MonoBehaviour
     {
         UIEventListener.Get(m_cell).onClick = OnItemClicked;
 
-        Messenger.AddListener(MainMessage.UpdateItem, OnUpdateItem);
+        Messenger.AddListener(ClientCourtyard.OnUpdateWarehouseItem, OnUpdateItem);
     }
 
     #region// 选中此电池，在详情窗口更新
@@ -160,7 +160,7 @@ public class UI_Cell_WarehouseItem : MonoBehaviour
 
     private void OnDestroy()
     {
-        Messenger.RemoveListener(MainMessage.UpdateItem, OnUpdateItem);
+        Messenger.RemoveListener(ClientCourtyard.OnUpdateWarehouseItem, OnUpdateItem);
         ClearIcon();
     }
 }

@@ -179,7 +179,7 @@ public class UI_Cell_WarehouseSellAllItem : MonoBehaviour
 
     private void OnDestroy()
     {
-        Messenger.RemoveListener(MainMessage.UpdateItem, OnUpdateItem);
+        Messenger.RemoveListener(ClientCourtyard.OnUpdateWarehouseItem, OnUpdateItem);
         ClearIcon();
     }
 }

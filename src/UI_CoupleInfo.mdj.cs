@@ -164,7 +164,7 @@ public class UI_CoupleInfo : MonoBehaviour
         m_playerHeadLeft.Reset(info1.RoleID, info1.SereverID, info1.VIPInfo.m_bHideVIP ? 0 : info1.VipLevel, info1.RoleSex,
             info1.RoleName, info1.Level, info1.HeadFrame);
         m_playerHeadRight.Reset(couplePlayerInfo.RoleID, couplePlayerInfo.SereverID, couplePlayerInfo.IsHideVIP ? 0 : couplePlayerInfo.VipLevel,
-            (byte)couplePlayerInfo.RoleSex, couplePlayerInfo.Name, couplePlayerInfo.Level, couplePlayerInfo.HeadFrame);
+            (ClientData.Sex_Type)couplePlayerInfo.RoleSex, couplePlayerInfo.Name, couplePlayerInfo.Level, couplePlayerInfo.HeadFrame);
         m_playerHeadLeft.Show = true;
         m_playerHeadRight.Show = true;
 

@@ -171,7 +171,7 @@ public class UI_DILandConheartGame : MonoBehaviour
     {
         Item_t_item config = Config_t_item.Singleton.GetConfig(priceOfTip.ItemID);
         var type = Config_t_consume.Singleton.GetConsumeItemType(priceOfTip.ItemID);
-        if (type == Config_t_consume.eConsumeItemType.INVALID)
+        if (type == Config_t_consume.eConsumeItemType.None)
         {
             UIMessageMgr.ShowMessageTips(Localization.Get(string.Format("货币类型不存在{0}", priceOfTip.ItemID)));
             return false;

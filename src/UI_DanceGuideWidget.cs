@@ -174,7 +174,7 @@ public class UI_DanceGuideWidget : UI_BaseWidget
         GameObject target,
         string content,
         NoviceGuideConfig.ContentPos contentPos,
-        bool useFrame1)
+        bool useFrame1 = true)
     {
         UISprite frame = useFrame1 ? m_frameOfTarget1 : m_frameOfTarget2;
         this.ShowFinger(fingerType, target, useFrame1);

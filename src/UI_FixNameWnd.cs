@@ -136,7 +136,7 @@ internal sealed class UI_FixNameWnd : UIWndBase
 
             // Pt cost may be covered partly by gems. The out values give how much pt and how many
             // gems will be spent.
-            if(item.f_CurrencyType == (byte)MallCurrencyType.Pt)//如果是pt则依次检测
+            if(item.f_CurrencyType == (byte)MallCurrencyType.MallCurrencyType_Pt)//如果是pt则依次检测
             {
                 isCurrencyEnough = false;
                 uint residuePt = 0;//还差多少pt
@@ -236,7 +236,7 @@ internal sealed class UI_FixNameWnd : UIWndBase
             Item_t_sundry item = CommonFunc.GetSundryConfigByType(ClientData.SundryType.ChangeNickNamePrice);
             if (item != null)
             {
-                if(item.f_CurrencyType == (byte)MallCurrencyType.Pt)
+                if(item.f_CurrencyType == (byte)MallCurrencyType.MallCurrencyType_Pt)
                 {
                     if (isCurrencyEnough)
                     {

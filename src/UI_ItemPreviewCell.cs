@@ -104,9 +104,9 @@ public class UI_ItemPreviewCell : UI_BaseWidget
             {
                 m_btnAttribute.SetActive(true);
                 StringBuilder attrText = new StringBuilder();
-                for (int i = 0; i < tmpcfg.Attribute.Length; ++i)
+                for (int i = 0; i < tmpcfg.Attribute.Count; ++i)
                 {
-                    int attrid = tmpcfg.Attribute[i];
+                    int attrid = System.Linq.Enumerable.ElementAt(tmpcfg.Attribute, i);
                     // Names are joined with newlines; a missing attribute adds nothing, so no
                     // empty line appears.
                     if (attrText.Length > 0)

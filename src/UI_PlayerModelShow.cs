@@ -44,7 +44,7 @@ public class UI_PlayerModelShow : MonoBehaviour
         for (int i = 0, count = rewardItemElems.Count; i < count; i++)
         {
             Item_t_item cfg = Config_t_item.Singleton.GetConfig(rewardItemElems[i].m_nItemID);
-            if (cfg != null && cfg.f_Type1 == (byte)(JallaRa.Item_Type.IT_Equip))
+            if (cfg != null && cfg.f_Type1 == (byte)(ItemType.Equip))
             {
                 ClientData.ClientItemData item = ClientData.ClientItemData.CreateItem(rewardItemElems[i].m_nItemID);
                 list.Add(item);

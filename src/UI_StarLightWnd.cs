@@ -303,7 +303,7 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
         //刷新个人信息
         GetCurrRankData();
         
-        m_RoadCtrl.GetShowData((int)res.m_nLevel);
+        m_RoadCtrl.GetShowData((uint)res.m_nLevel);
         ShowCurrentTypeItem();
         
     }
@@ -320,7 +320,7 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
     
     private void Activity_GetStarAvenueInfoRes(ActivityStarAvenue res)
     {
-        m_RoadCtrl.GetShowData((int)res.m_nLevel);
+        m_RoadCtrl.GetShowData((uint)res.m_nLevel);
         OnShowWndAsync();
         ShowCurrentTypeItem();
         cachedTagScroll.Clear();

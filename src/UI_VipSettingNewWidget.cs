@@ -150,7 +150,7 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
         ushort selectedEnterRoomIndex;
         // A missing key leaves the index at 0, so the card with f_Index 0, if any, becomes the
         // default.
-        dic.TryGetValue(EBeautifySetting.EBeautifySetting_EnterRoom, out selectedEnterRoomIndex);
+        dic.TryGetValue(EBeautifySetting.VIPRoomAction, out selectedEnterRoomIndex);
         // Find returns the first card with a matching index across all types, so an equal index in
         // another category can win; null only refreshes the cards.
         UI_VipCardCtrl defaultCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedEnterRoomIndex);
@@ -158,7 +158,7 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
 
         m_selectedBeautyEffectCard = null;
         ushort selectedBeautyEffectIndex;
-        dic.TryGetValue(EBeautifySetting.EBeautifySetting_BeautyEffect, out selectedBeautyEffectIndex);
+        dic.TryGetValue(EBeautifySetting.VIPShowEffect, out selectedBeautyEffectIndex);
         UI_VipCardCtrl defaultBeaytyEffectCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedBeautyEffectIndex);
         ((UI_VipCardCtrl.IHandler)this).OnClick(defaultBeaytyEffectCard);
     }
@@ -286,13 +286,13 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
     private void ResetCardWidgets()
     {
         ushort useEnterRoomIndex;
-        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.EBeautifySetting_EnterRoom, out useEnterRoomIndex);
+        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.VIPRoomAction, out useEnterRoomIndex);
 
         ushort useDanceActionIndex;
-        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.EBeautifySetting_DanceAction, out useDanceActionIndex);
+        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.VIPShowAction, out useDanceActionIndex);
 
         ushort useBeautyEffectIndex;
-        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.EBeautifySetting_BeautyEffect, out useBeautyEffectIndex);
+        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.VIPShowEffect, out useBeautyEffectIndex);
 
         for (int i = 0; i < m_cardWidgets.Count; i++)
         {
@@ -332,7 +332,7 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
         switch (w.Config.f_Type)
         {
             case 0:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_EnterRoom] = useIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPRoomAction] = useIndex;
                 // Using a card also previews it, but the toggle is skipped when it is already
                 // previewed so the preview is not turned off.
                 if (m_selectedAnimCard != w)
@@ -341,14 +341,14 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
                 }
                 break;
             case 1:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_DanceAction] = useIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowAction] = useIndex;
                 if (m_selectedAnimCard != w)
                 {
                     ClickAnimCard(w);
                 }
                 break;
             case 2:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_BeautyEffect] = useIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowEffect] = useIndex;
                 if (m_selectedBeautyEffectCard != w)
                 {
                     ClickBeautyEffect(w);
@@ -374,7 +374,7 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
         switch (w.Config.f_Type)
         {
             case 0:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_EnterRoom] = emptyIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPRoomAction] = emptyIndex;
                 // Stops the preview only when this card is the one shown, via the same toggle.
                 if (m_selectedAnimCard == w)
                 {
@@ -382,14 +382,14 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
                 }
                 break;
             case 1:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_DanceAction] = emptyIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowAction] = emptyIndex;
                 if (m_selectedAnimCard == w)
                 {
                     ClickAnimCard(w);
                 }
                 break;
             case 2:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_BeautyEffect] = emptyIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowEffect] = emptyIndex;
                 if (m_selectedBeautyEffectCard == w)
                 {
                     ClickBeautyEffect(w);

@@ -104,14 +104,14 @@ public class UI_VipSettingWidget : UI_BaseWidget, UI_VipCardWidget.IHandler
         m_selectedAnimCard = null;
         ushort selectedEnterRoomIndex;
         // A missing key yields 0, so a card with f_Index 0 becomes the default.
-        dic.TryGetValue(EBeautifySetting.EBeautifySetting_EnterRoom, out selectedEnterRoomIndex);
+        dic.TryGetValue(EBeautifySetting.VIPRoomAction, out selectedEnterRoomIndex);
         // First card with this index in any category; null just refreshes the cards.
         UI_VipCardWidget defaultCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedEnterRoomIndex);
         ((UI_VipCardWidget.IHandler)this).OnClick(defaultCard);
 
         m_selectedBeautyEffectCard = null;
         ushort selectedBeautyEffectIndex;
-        dic.TryGetValue(EBeautifySetting.EBeautifySetting_BeautyEffect, out selectedBeautyEffectIndex);
+        dic.TryGetValue(EBeautifySetting.VIPShowEffect, out selectedBeautyEffectIndex);
         UI_VipCardWidget defaultBeaytyEffectCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedBeautyEffectIndex);
         ((UI_VipCardWidget.IHandler)this).OnClick(defaultBeaytyEffectCard);
     }
@@ -227,13 +227,13 @@ public class UI_VipSettingWidget : UI_BaseWidget, UI_VipCardWidget.IHandler
     private void ResetCardWidgets()
     {
         ushort useEnterRoomIndex;
-        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.EBeautifySetting_EnterRoom, out useEnterRoomIndex);
+        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.VIPRoomAction, out useEnterRoomIndex);
 
         ushort useDanceActionIndex;
-        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.EBeautifySetting_DanceAction, out useDanceActionIndex);
+        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.VIPShowAction, out useDanceActionIndex);
 
         ushort useBeautyEffectIndex;
-        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.EBeautifySetting_BeautyEffect, out useBeautyEffectIndex);
+        CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.VIPShowEffect, out useBeautyEffectIndex);
 
         for (int i = 0; i < m_cardWidgets.Count; i++)
         {
@@ -272,7 +272,7 @@ public class UI_VipSettingWidget : UI_BaseWidget, UI_VipCardWidget.IHandler
         switch (w.Config.f_Type)
         {
             case 0:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_EnterRoom] = useIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPRoomAction] = useIndex;
                 // Skipped when already previewed, since ClickAnimCard would toggle the preview
                 // off.
                 if (m_selectedAnimCard != w)
@@ -281,14 +281,14 @@ public class UI_VipSettingWidget : UI_BaseWidget, UI_VipCardWidget.IHandler
                 }
                 break;
             case 1:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_DanceAction] = useIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowAction] = useIndex;
                 if (m_selectedAnimCard != w)
                 {
                     ClickAnimCard(w);
                 }
                 break;
             case 2:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_BeautyEffect] = useIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowEffect] = useIndex;
                 if (m_selectedBeautyEffectCard != w)
                 {
                     ClickBeautyEffect(w);
@@ -314,21 +314,21 @@ public class UI_VipSettingWidget : UI_BaseWidget, UI_VipCardWidget.IHandler
         switch (w.Config.f_Type)
         {
             case 0:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_EnterRoom] = emptyIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPRoomAction] = emptyIndex;
                 if (m_selectedAnimCard == w)
                 {
                     ClickAnimCard(w);
                 }
                 break;
             case 1:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_DanceAction] = emptyIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowAction] = emptyIndex;
                 if (m_selectedAnimCard == w)
                 {
                     ClickAnimCard(w);
                 }
                 break;
             case 2:
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.EBeautifySetting_BeautyEffect] = emptyIndex;
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic[EBeautifySetting.VIPShowEffect] = emptyIndex;
                 if (m_selectedBeautyEffectCard == w)
                 {
                     ClickBeautyEffect(w);

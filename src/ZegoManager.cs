@@ -562,7 +562,7 @@ public class ZegoManager
     public string PackRoomId(uint id)
     {
         //平台_线路_id+区服id
-        return ((int)Main.Main.resLoadType).ToString() + "_" + CSingleton<ClientLogin>.Singleton.CurrentLine.ToString() + "_" + id.ToString()
+        return ((int)Main.resLoadType).ToString() + "_" + CSingleton<ClientLogin>.Singleton.CurrentLine.ToString() + "_" + id.ToString()
             + CSingleton<ClientServer>.Singleton.GetSelectServer().id.ToString() + "russ";
     }
     #endregion

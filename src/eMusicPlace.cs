@@ -5,4 +5,5 @@ public enum eMusicPlace
 {
     Job_WorldWide = 0,
     WhenNull = 1,
+    Hawaii = 2,
 }

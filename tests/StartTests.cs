@@ -50,6 +50,7 @@ namespace Game.Tests
             PlayerLoopDriver.Reset();
             PlayerLoopDriver.AssetsRoot = AssetsRoot();
             NGUIInput.CreateUIRoot();
+            new GameObject("DanceRoot");
             new GameObject("GameMain").AddComponent<GameMain>();
 
             Assert.True(RunUntil(() => UIManager.IsUIShowing(UIFlag.ui_login) && UIManager.GetUIWnd(UIFlag.ui_login).ReadyShow, 30),

@@ -9,7 +9,7 @@ namespace Analysis
     /// </summary>
     public static class AnalysisManager
     {
-        public static void TrackCommonEvent(AnalysisEventType eventType)
+        public static void TrackCommonEvent(AnalysisEventType eventType, params object[] args)
         {
             DraritoSDKManager.Singleton.SendFBEvent((int)eventType);
         }
@@ -27,9 +27,9 @@ namespace Analysis
         /// <summary>
         /// Virtual currency gained or spent: count of currencyId, spent on spendcurrencyId.
         /// </summary>
-        public static void FireBaseVirtual(AnalysisEventType eventType, int count, string currencyId, string spendcurrencyId)
+        public static void FireBaseVirtual(AnalysisEventType eventType, long count, string currencyId, string spendcurrencyId)
         {
-            DraritoSDKManager.Singleton.FireBaseVirtual(eventType.ToString(), count, currencyId, spendcurrencyId);
+            DraritoSDKManager.Singleton.FireBaseVirtual(eventType.ToString(), (int)count, currencyId, spendcurrencyId);
         }
 
         public static void FireBaseServerEvent(AnalysisEventType eventType, string roleid, string time)

@@ -167,7 +167,7 @@ namespace AppearanceValueMatch
         {
             // 定义Config_t_catwalk_npc表中对应的f_Sex
             char charSex = '1';
-            if (ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.RoleSex.EnumRoleSex_Girl)
+            if (ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Girl)
             {
                 charSex = '2';
             }
@@ -234,7 +234,7 @@ namespace AppearanceValueMatch
             this.lead_player = new NewPlayer.Player((uint)ClientData.ClientPlayer.Singleton.RoleInfo.ModelID, actionNames);
             // The lead takes role id 998 or 999 so its lines and its t_catwalk_npc outfit row
             // match the story rows that use those ids.
-            this.lead_player.RoleId = ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.RoleSex.EnumRoleSex_Girl ? (uint)998 : (uint)999;
+            this.lead_player.RoleId = ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Girl ? (uint)998 : (uint)999;
             List<uint> leadEquipList = ClientData.ClientClothGroups.Singleton.AppendDefaultClothGroup(this.GetEquipBy_Config_t_catwalk_npc(this.lead_player.RoleId), (byte)ClientData.ClientPlayer.Singleton.RoleInfo.ModelID);
             this.lead_player.BeginLoad(null, leadEquipList, false);
 
@@ -418,7 +418,7 @@ namespace AppearanceValueMatch
                     UnityEngine.AI.NavMeshAgent navMeshAgent = this.players[i].gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
                     navMeshAgent.acceleration = 40f;
                     navMeshAgent.updateRotation = false;
-                    navMeshAgent.obstacleAvoidanceType = UnityEngine.AI.ObstacleAvoidanceType.NoAvoidance;
+                    navMeshAgent.obstacleAvoidanceType = UnityEngine.AI.ObstacleAvoidanceType.NoObstacleAvoidance;
                     navMeshAgent.autoTraverseOffMeshLink = false;
                     navMeshAgent.enabled = false;
                 }

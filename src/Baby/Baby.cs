@@ -204,7 +204,7 @@ namespace Baby
         }
 
         //播放卡牌动作
-        public void PlayCardAnimation(BabyAnimationCard card, Room.RoomPlayer owner)
+        public void PlayCardAnimation(BabyAnimationCard card, Room.RoomPlayer owner = null)
         {
             if (card.CardType == eAnimationCardType.Child || card.CardType == eAnimationCardType.Baby)
             {
@@ -242,7 +242,7 @@ namespace Baby
         }
 
         //停止卡牌动作
-        public void StopCardAnimation(AnimationCard card, Player owner)
+        public void StopCardAnimation(AnimationCard card, Player owner = null)
         {
             if (card.CardType == eAnimationCardType.Child || card.CardType == eAnimationCardType.Baby)
             {
@@ -621,7 +621,7 @@ namespace Baby
                             continue;
                         }
                         if (type == ItemCloth_3rdType.All || type == ItemCloth_3rdType.AllBody
-                            || type == ItemCloth_3rdType.Coat || type == ItemCloth_3rdType.JacketSkin
+                            || type == ItemCloth_3rdType.Coat || type == ItemCloth_3rdType.Hair
                             || type == ItemCloth_3rdType.Pants || type == ItemCloth_3rdType.Shoes
                             || type == ItemCloth_3rdType.UpBody || type == ItemCloth_3rdType.Gloves
                             || type == ItemCloth_3rdType.Face)
@@ -757,13 +757,13 @@ namespace Baby
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.UpBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                 }
                 // AllBody also covered jacket and shoes, so both return to their default ids.
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes].ItemID;
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Coat))
@@ -793,9 +793,9 @@ namespace Baby
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.Pants);
                 }
-                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.JacketSkin))
+                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                 {
-                    mOriginCostumeDic.Remove(ItemCloth_3rdType.JacketSkin);
+                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Hair);
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Shoes))
                 {
@@ -817,16 +817,16 @@ namespace Baby
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.All);
                     mOriginCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants].ItemID;
                 }
-                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.JacketSkin))
+                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                 {
-                    mOriginCostumeDic.Remove(ItemCloth_3rdType.JacketSkin);
+                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Hair);
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Coat))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.Coat);
                 }
             }
-            else if (clothType == ItemCloth_3rdType.JacketSkin)
+            else if (clothType == ItemCloth_3rdType.Hair)
             {
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                 {
@@ -848,13 +848,13 @@ namespace Baby
                     // The jacket entry is removed and then set to the default id. The result is
                     // the default jacket, whatever was there before.
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.UpBody);
-                    mOriginCostumeDic.Remove(ItemCloth_3rdType.JacketSkin);
-                    mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Hair);
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes].ItemID;
                 }
@@ -869,7 +869,7 @@ namespace Baby
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes].ItemID;
                 }
@@ -884,7 +884,7 @@ namespace Baby
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants].ItemID;
                 }
@@ -904,7 +904,7 @@ namespace Baby
             mPutOnDefaultCostumeList.Clear();
             // Dress costumes take part in the slot clash rules. Equip and Vehicle only replace
             // their own slot.
-            if (costume.CostumeType == eCostumeType.Dress)
+            if (costume.CostumeType == eCostumeType.Cloth)
             {
                 if (costume.ItemType == ItemCloth_3rdType.All)
                 {
@@ -915,12 +915,12 @@ namespace Baby
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.UpBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.JacketSkin);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                     }
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.JacketSkin);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Shoes);
                     }
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Coat))
@@ -954,9 +954,9 @@ namespace Baby
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Pants]);
                     }
-                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.JacketSkin))
+                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                     {
-                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.JacketSkin]);
+                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Hair]);
                     }
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Shoes))
                     {
@@ -980,20 +980,20 @@ namespace Baby
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.All]);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Pants);
                     }
-                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.JacketSkin))
+                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                     {
-                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.JacketSkin]);
+                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Hair]);
                     }
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Coat))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Coat]);
                     }
                 }
-                else if (costume.ItemType == ItemCloth_3rdType.JacketSkin)
+                else if (costume.ItemType == ItemCloth_3rdType.Hair)
                 {
-                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.JacketSkin))
+                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                     {
-                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.JacketSkin]);
+                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Hair]);
                     }
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                     {
@@ -1017,12 +1017,12 @@ namespace Baby
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.UpBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.JacketSkin);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                     }
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.JacketSkin);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Pants);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Shoes);
                     }
@@ -1041,7 +1041,7 @@ namespace Baby
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.JacketSkin);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Coat);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Shoes);
                     }
@@ -1060,7 +1060,7 @@ namespace Baby
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.JacketSkin);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Coat);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Pants);
                     }
@@ -1158,14 +1158,14 @@ namespace Baby
                     }
                     else if (itemType == ItemCloth_3rdType.AllBody)
                     {
-                        mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                        mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                         mOriginCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat].ItemID;
                         mOriginCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants].ItemID;
                         mOriginCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes].ItemID;
                     }
                     else if (itemType == ItemCloth_3rdType.UpBody)
                     {
-                        mOriginCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin].ItemID;
+                        mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                         mOriginCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat].ItemID;
                     }
                     //只单独脱戴，不脱戴依附装备，其余不处理
@@ -1205,21 +1205,21 @@ namespace Baby
                         mCurrentCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat];
                         mDefaultClothDic[ItemCloth_3rdType.Pants].PutOn(this);
                         mCurrentCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants];
-                        mDefaultClothDic[ItemCloth_3rdType.JacketSkin].PutOn(this);
-                        mCurrentCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin];
+                        mDefaultClothDic[ItemCloth_3rdType.Hair].PutOn(this);
+                        mCurrentCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair];
                         mDefaultClothDic[ItemCloth_3rdType.Shoes].PutOn(this);
                         mCurrentCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes];
                     }
                     else if (itemType == ItemCloth_3rdType.UpBody)
                     {
-                        mDefaultClothDic[ItemCloth_3rdType.JacketSkin].PutOn(this);
-                        mCurrentCostumeDic[ItemCloth_3rdType.JacketSkin] = mDefaultClothDic[ItemCloth_3rdType.JacketSkin];
+                        mDefaultClothDic[ItemCloth_3rdType.Hair].PutOn(this);
+                        mCurrentCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair];
                         mDefaultClothDic[ItemCloth_3rdType.Coat].PutOn(this);
                         mCurrentCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat];
                     }
                     // Only dress changes replace skin meshes. Equip and vehicle removals leave
                     // skin color as it was.
-                    if (costumeType == eCostumeType.Dress && !DefaultSkinColor.Equals(SkinColor))
+                    if (costumeType == eCostumeType.Cloth && !DefaultSkinColor.Equals(SkinColor))
                     {
                         SetSkinColor(SkinColor);
                     }
@@ -1478,7 +1478,7 @@ namespace Baby
             }
         }
 
-        public void UsingBabyView(Player owner, bool isUsing)
+        public void UsingBabyView(Player owner, bool isUsing = false)
         {
             if (isUsing)
             {
@@ -1552,9 +1552,9 @@ namespace Baby
                 // speed.
                 if (IsFly)
                 {
-                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Effect))
+                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Wing))
                     {
-                        return mCurrentCostumeDic[ItemCloth_3rdType.Effect].EquipConfig.f_Speed;
+                        return mCurrentCostumeDic[ItemCloth_3rdType.Wing].EquipConfig.f_Speed;
                     }
                 }
                 if (IsRideOnVehicle)
@@ -1582,9 +1582,9 @@ namespace Baby
             {
                 // Flying needs an Effect item whose config allows action, and no vehicle being
                 // ridden.
-                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Effect) && !IsRideOnVehicle)
+                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Wing) && !IsRideOnVehicle)
                 {
-                    Item_t_equip equip = Config_t_equip.Singleton.GetConfig(mOriginCostumeDic[ItemCloth_3rdType.Effect]);
+                    Item_t_equip equip = Config_t_equip.Singleton.GetConfig(mOriginCostumeDic[ItemCloth_3rdType.Wing]);
                     if (equip != null)
                     {
                         if (equip.f_CanAction == 1)

@@ -194,7 +194,7 @@ namespace ClientData
 
          public static string GetChatTagName(eChatTagType type)
         {
-            if (type == eChatTagType.All)
+            if (type == eChatTagType.Total)
                 return Localization.Get("Chat_Total");
             if (type == eChatTagType.Current)
                 return Localization.Get("Chat_Current");

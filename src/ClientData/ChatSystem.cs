@@ -236,7 +236,7 @@ namespace ClientData
         //设置累计达标（已签到）/未达标（已签到）- 补签
         public void SetState(bool checkIn)
         {
-               m_CheckState = checkIn? CheckInItemState.CheckIn:CheckInItemState.DoubleCheckIn;
+               m_CheckState = checkIn? CheckInItemState.CheckIn:CheckInItemState.FillCheckIn;
         }
 
         public CheckInItemState GetCheckState()

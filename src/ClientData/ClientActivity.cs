@@ -1929,7 +1929,7 @@ namespace ClientData
             Messenger<GameMsg_S2C_GetActivityEggRes>.Broadcast(Str_OnGetEggWelfareInfoRes, res);
         }
 
-        public void RefreshEggWelfareRedPoint(bool bChange)
+        public void RefreshEggWelfareRedPoint(bool bChange = false)
         {
             if (bChange)
             {

@@ -1059,7 +1059,7 @@ namespace ClientData
             UIMessageMgr.ShowMsgWait(true);
             ClientHandle.SendMsg_GetBabyHandbookReward(handbookId, res =>
             {
-                m_handbookDic[handbookId] = EHandlbookState.EHandbookState_GetReward;
+                m_handbookDic[handbookId] = EHandlbookState.EHandbookState_Rewarded;
                 isHasNewHandbook = false;
                 foreach (var handbook in m_handbookDic)
                 {
@@ -1424,7 +1424,7 @@ namespace ClientData
             ClientHandle.SendMsg_BabyExecuteAction(babyID, actionID, r =>
             {
                 UIMessageMgr.ShowMsgWait(false);
-                if (r.m_nRes == EExecuteActionRes.EEAR_Successed)
+                if (r.m_nRes == EExecuteActionRes.EExecuteActionRes_Success)
                 {
                     Messenger<uint, uint>.Broadcast(MessengerEventDef.Baby_OnExecuteActionRes, r.m_nBabyID, r.m_nActionID);
                 }

@@ -745,9 +745,9 @@ namespace ClientData
                 // are created from their ID so the shared outfit can still be shown.
                 if (msg.m_mapCloth.ContainsKey((byte)i))
                 {
-                    cloth = ClientItem.Singleton.GetItemByItemID(msg.m_mapCloth[(byte)i]);
+                    cloth = ClientItem.Singleton.GetItemByItemID((uint)msg.m_mapCloth[(byte)i]);
                     if (cloth == null)
-                        cloth = ClientItemData.CreateItem(msg.m_mapCloth[(byte)i]);
+                        cloth = ClientItemData.CreateItem((uint)msg.m_mapCloth[(byte)i]);
                     info.shareClothes.Add(cloth);
                 }
                 cloth = null;
@@ -952,9 +952,9 @@ namespace ClientData
             {
                 if (msg.m_mapCloth.ContainsKey((byte)i))
                 {
-                    cloth = ClientItem.Singleton.GetItemByItemID(msg.m_mapCloth[(byte)i]);
+                    cloth = ClientItem.Singleton.GetItemByItemID((uint)msg.m_mapCloth[(byte)i]);
                     if (cloth == null)
-                        cloth = ClientItemData.CreateItem(msg.m_mapCloth[(byte)i]);
+                        cloth = ClientItemData.CreateItem((uint)msg.m_mapCloth[(byte)i]);
                     info.shareClothes.Add(cloth);
                 }
                 cloth = null;

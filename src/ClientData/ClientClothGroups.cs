@@ -294,16 +294,16 @@ namespace ClientData
                         // helmet or glove, pants under a helmet or glove, and shoes under a
                         // helmet, so a default never goes into a slot those pieces occupy.
                         if (category == ItemCloth_3rdType.Hair
-                    && (clothIDs.ContainsKey(ItemCloth_3rdType.Hat) || clothIDs.ContainsKey(ItemCloth_3rdType.Helmet)))
+                    && (clothIDs.ContainsKey(ItemCloth_3rdType.UpBody) || clothIDs.ContainsKey(ItemCloth_3rdType.AllBody)))
                             continue;
                         if (category == ItemCloth_3rdType.Coat
-                            && (clothIDs.ContainsKey(ItemCloth_3rdType.Hat) || clothIDs.ContainsKey(ItemCloth_3rdType.Helmet) || clothIDs.ContainsKey(ItemCloth_3rdType.Glove)))
+                            && (clothIDs.ContainsKey(ItemCloth_3rdType.UpBody) || clothIDs.ContainsKey(ItemCloth_3rdType.AllBody) || clothIDs.ContainsKey(ItemCloth_3rdType.All)))
                             continue;
                         if (category == ItemCloth_3rdType.Pants
-                            && (clothIDs.ContainsKey(ItemCloth_3rdType.Helmet) || clothIDs.ContainsKey(ItemCloth_3rdType.Glove)))
+                            && (clothIDs.ContainsKey(ItemCloth_3rdType.AllBody) || clothIDs.ContainsKey(ItemCloth_3rdType.All)))
                             continue;
                         if (category == ItemCloth_3rdType.Shoes
-                            && (clothIDs.ContainsKey(ItemCloth_3rdType.Helmet)))
+                            && (clothIDs.ContainsKey(ItemCloth_3rdType.AllBody)))
                             continue;
                         clothIDs[category] = defaultClothIDs[category].ItemID;
                     }
@@ -418,16 +418,16 @@ namespace ClientData
                 if (!group.dicCloths.ContainsKey(cat))
                 {
                     if (cat == ItemCloth_3rdType.Hair
-                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.Hat) || group.dicCloths.ContainsKey(ItemCloth_3rdType.Helmet)))
+                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.UpBody) || group.dicCloths.ContainsKey(ItemCloth_3rdType.AllBody)))
                         continue;
                     if (cat == ItemCloth_3rdType.Coat
-                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.Hat) || group.dicCloths.ContainsKey(ItemCloth_3rdType.Helmet) || group.dicCloths.ContainsKey(ItemCloth_3rdType.Glove)))
+                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.UpBody) || group.dicCloths.ContainsKey(ItemCloth_3rdType.AllBody) || group.dicCloths.ContainsKey(ItemCloth_3rdType.All)))
                         continue;
                     if (cat == ItemCloth_3rdType.Pants
-                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.Helmet) || group.dicCloths.ContainsKey(ItemCloth_3rdType.Glove)))
+                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.AllBody) || group.dicCloths.ContainsKey(ItemCloth_3rdType.All)))
                         continue;
                     if (cat == ItemCloth_3rdType.Shoes
-                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.Helmet)))
+                        && (group.dicCloths.ContainsKey(ItemCloth_3rdType.AllBody)))
                         continue;
                     group.dicCloths[cat] = m_DicDefaultCloth[cat];
                 }

@@ -675,7 +675,7 @@ namespace ClientData
             }
         }
 
-        public void GetFurnitureShopPrice(out uint gold, out uint pt, out uint gem, out uint courtyard, Action<FurnitureSuitItem> act)
+        public void GetFurnitureShopPrice(out uint gold, out uint pt, out uint gem, out uint courtyard, Action<FurnitureSuitItem> act = null)
         {
             gold = 0;
             pt = 0;
@@ -2539,7 +2539,7 @@ namespace ClientData
         /// <summary>
         /// 改变宠物在线状态
         /// </summary>
-        public void ChangeHomeShowState(uint petID, byte showType, byte state, int indexPos, float petPosX, float petPosY, float petPosZ, float petVecX, float petVecY, float petVecZ, uint roleID, uint interactRoleID, uint holdTime)
+        public void ChangeHomeShowState(uint petID, byte showType, byte state, int indexPos, float petPosX, float petPosY, float petPosZ, float petVecX, float petVecY, float petVecZ, uint roleID, uint interactRoleID, uint holdTime = 0)
         {
             GameMsg_C2S_ChangeHomeShowState msg = new GameMsg_C2S_ChangeHomeShowState();
             msg.m_nShowTypeID = (uint)petID;

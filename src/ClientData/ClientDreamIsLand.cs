@@ -487,6 +487,8 @@ namespace ClientData
 
         #region 请求队友列表信息
 
+        public void SendMsgDreamIslandGetIdleInviteList(EDreamIslandStatus type) => SendMsgDreamIslandGetIdleInviteList((byte)type);
+
         public void SendMsgDreamIslandGetIdleInviteList(byte type)
         {
             UIMessageMgr.ShowMsgWait(true);
@@ -511,7 +513,7 @@ namespace ClientData
         #endregion
 
         #region 请求邀请玩家
-        public void SendMsgDreamIslandInvitePlayer(EDreamIslandInviteType type, uint roleId)
+        public void SendMsgDreamIslandInvitePlayer(EDreamIslandInviteType type, uint roleId = 0)
         {
             byte param = 0;
             if (type == EDreamIslandInviteType.EDreamIslandInviteType_TeasePlayer)
@@ -1435,7 +1437,7 @@ namespace ClientData
                 info.inviterCount = 0;
                 info.GameType = eGamesType.SharkPlaying;
                 // m_nRoleIndex is 1-based, so the player whose turn it is sits at index - 1.
-                canClick = info.allPlayers[res.m_nRoleIndex - 1] == myRoleid;
+                canClick = info.allPlayers[(int)res.m_nRoleIndex - 1] == myRoleid;
                 if (isFIrstStart)
                 {
                     // Single mode is decided only on the first start message of a game, from the
@@ -1453,7 +1455,7 @@ namespace ClientData
                 }
                 if (BiteWhoseTurn != null)
                 {
-                    BiteWhoseTurn(info.allPlayers[res.m_nRoleIndex - 1]);
+                    BiteWhoseTurn(info.allPlayers[(int)res.m_nRoleIndex - 1]);
                 }
                 if (BiteToothInfo != null)
                 {
@@ -2025,7 +2027,7 @@ namespace ClientData
                 m_nPage = page,
                 m_nCount = perPageMaxCount,
                 m_nDetailType = 0,
-                m_nType = (byte)JallaRa.ERankType.RANK_GAME_GUESS
+                m_nType = (byte)JallaRa.ERankType.ERankDataType_GuessBetGem
             };
             ClientHandle.SendMsgDreamIslandGetGuessBetRank(msg, OnDreamIslandGetGuessBetRankRes);
         }

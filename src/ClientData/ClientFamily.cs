@@ -284,7 +284,7 @@ namespace ClientData
             Messenger<uint, uint>.Broadcast(strSendFamilyMemberKinshipGiftRes, msg.m_nRoleId, msg.m_nKinship);
         }
 
-        public void SendMsgFamilySendExchangeGift(uint roleID, uint exchangeID, bool buyType)
+        public void SendMsgFamilySendExchangeGift(uint roleID, uint exchangeID, bool buyType = false)
         {
             UIMessageMgr.ShowMsgWait(true, "");
 

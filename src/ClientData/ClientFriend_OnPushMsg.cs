@@ -554,7 +554,7 @@ namespace ClientData
         {
             UIMessageMgr.ShowMsgWait(false);
             // Every response type except Dislike reports the making-friend quest action.
-            if (msg.m_nTypeIndex != (byte)eMakePairType.Dislike)
+            if (msg.m_nTypeIndex != (byte)eMakePairType.eMakePairType_Dislike)
             {
                 ClientTask.Singleton.SendMsgGetQuestAction(EQuestAction.EQuestAction_MakingFriend, 0);
             }

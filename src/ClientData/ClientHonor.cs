@@ -798,7 +798,7 @@ namespace ClientData
                 return;
             }
 
-            for (ePokedexType pokedexType = ePokedexType.XZHX; pokedexType < ePokedexType.End; pokedexType++)
+            for (ePokedexType pokedexType = ePokedexType.XZHX; pokedexType < ePokedexType.Max; pokedexType++)
             {
                 var perItem = new PersonalShowPokedexItem();
                 perItem.pokedexType = pokedexType;

@@ -1996,7 +1996,7 @@ namespace ClientData
                 {
                     result.Add(item.Value);
                 }
-                else if (type == NewBagFilter_Jewelry.Walk &&
+                else if (type == NewBagFilter_Jewelry.Vehicle &&
                          item.Value.IsCloth3rdType_ByType(ItemCloth_3rdType.Vehicle))
                 {
                     result.Add(item.Value);
@@ -2404,7 +2404,7 @@ namespace ClientData
                 {
                     result.Add(item.Value);
                 }
-                else if (type == NewBagFilter_Props.GiftBox && (item.Value.IsExpendable2ndType_ByType(ItemExpendable_2ndType.Packet) ||
+                else if (type == NewBagFilter_Props.Package && (item.Value.IsExpendable2ndType_ByType(ItemExpendable_2ndType.Packet) ||
                                                             item.Value.IsExpendable2ndType_ByType(ItemExpendable_2ndType.BabyGift)))
                 {
                     result.Add(item.Value);

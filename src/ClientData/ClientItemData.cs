@@ -601,7 +601,7 @@ namespace ClientData
 			if (this.IsEquip())
 			{
 				ItemCloth_3rdType itemCloth_3rdType = (ItemCloth_3rdType)this.m_ConfigData.f_Type2;
-				if (itemCloth_3rdType != ItemCloth_3rdType.Head && itemCloth_3rdType != ItemCloth_3rdType.Coat && itemCloth_3rdType != ItemCloth_3rdType.Pants && itemCloth_3rdType != ItemCloth_3rdType.AllBody && itemCloth_3rdType != ItemCloth_3rdType.UpBody && itemCloth_3rdType != ItemCloth_3rdType.All && itemCloth_3rdType != ItemCloth_3rdType.Shoes && itemCloth_3rdType != ItemCloth_3rdType.Socks)
+				if (itemCloth_3rdType != ItemCloth_3rdType.Hair && itemCloth_3rdType != ItemCloth_3rdType.Coat && itemCloth_3rdType != ItemCloth_3rdType.Pants && itemCloth_3rdType != ItemCloth_3rdType.AllBody && itemCloth_3rdType != ItemCloth_3rdType.UpBody && itemCloth_3rdType != ItemCloth_3rdType.All && itemCloth_3rdType != ItemCloth_3rdType.Shoes && itemCloth_3rdType != ItemCloth_3rdType.Socks)
 				{
 					if (itemCloth_3rdType == ItemCloth_3rdType.ColorCloth)
 					{
@@ -622,7 +622,7 @@ namespace ClientData
 			if (this.IsEquip())
 			{
 				ItemCloth_3rdType itemCloth_3rdType = (ItemCloth_3rdType)this.m_ConfigData.f_Type2;
-				if (itemCloth_3rdType == ItemCloth_3rdType.Head || itemCloth_3rdType == ItemCloth_3rdType.Coat || itemCloth_3rdType == ItemCloth_3rdType.Pants || itemCloth_3rdType == ItemCloth_3rdType.AllBody || itemCloth_3rdType == ItemCloth_3rdType.UpBody || itemCloth_3rdType == ItemCloth_3rdType.All || itemCloth_3rdType == ItemCloth_3rdType.Shoes || itemCloth_3rdType == ItemCloth_3rdType.Socks || itemCloth_3rdType == ItemCloth_3rdType.Gloves || itemCloth_3rdType == ItemCloth_3rdType.ColorCloth)
+				if (itemCloth_3rdType == ItemCloth_3rdType.Hair || itemCloth_3rdType == ItemCloth_3rdType.Coat || itemCloth_3rdType == ItemCloth_3rdType.Pants || itemCloth_3rdType == ItemCloth_3rdType.AllBody || itemCloth_3rdType == ItemCloth_3rdType.UpBody || itemCloth_3rdType == ItemCloth_3rdType.All || itemCloth_3rdType == ItemCloth_3rdType.Shoes || itemCloth_3rdType == ItemCloth_3rdType.Socks || itemCloth_3rdType == ItemCloth_3rdType.Gloves || itemCloth_3rdType == ItemCloth_3rdType.ColorCloth)
 				{
 					result = true;
 				}
@@ -641,7 +641,7 @@ namespace ClientData
 				ItemCloth_3rdType itemCloth_3rdType = (ItemCloth_3rdType)this.m_ConfigData.f_Type2;
 				switch (itemCloth_3rdType)
 				{
-				case ItemCloth_3rdType.Head:
+				case ItemCloth_3rdType.Hair:
 				case ItemCloth_3rdType.Coat:
 				case ItemCloth_3rdType.Pants:
 				case ItemCloth_3rdType.AllBody:
@@ -733,7 +733,7 @@ namespace ClientData
 			if (this.IsExpandable())
 			{
 				ItemExpendable_2ndType itemExpendable_2ndType = (ItemExpendable_2ndType)this.m_ConfigData.f_Type2;
-				if (itemExpendable_2ndType == ItemExpendable_2ndType.Packet || itemExpendable_2ndType == ItemExpendable_2ndType.BabyGift || itemExpendable_2ndType == ItemExpendable_2ndType.Material || itemExpendable_2ndType == ItemExpendable_2ndType.SpiritChip || itemExpendable_2ndType == ItemExpendable_2ndType.SpiritExp || itemExpendable_2ndType == ItemExpendable_2ndType.SpiritFood || itemExpendable_2ndType == ItemExpendable_2ndType.Function || itemExpendable_2ndType == ItemExpendable_2ndType.Present || itemExpendable_2ndType == ItemExpendable_2ndType.CurrencyOther || itemExpendable_2ndType == ItemExpendable_2ndType.Other)
+				if (itemExpendable_2ndType == ItemExpendable_2ndType.Packet || itemExpendable_2ndType == ItemExpendable_2ndType.BabyGift || itemExpendable_2ndType == ItemExpendable_2ndType.Material || itemExpendable_2ndType == ItemExpendable_2ndType.SpiritChip || itemExpendable_2ndType == ItemExpendable_2ndType.SpiritExp || itemExpendable_2ndType == ItemExpendable_2ndType.SpiritFood || itemExpendable_2ndType == ItemExpendable_2ndType.Social || itemExpendable_2ndType == ItemExpendable_2ndType.Present || itemExpendable_2ndType == ItemExpendable_2ndType.CurrencyOther || itemExpendable_2ndType == ItemExpendable_2ndType.Other)
 				{
 					result = true;
 				}

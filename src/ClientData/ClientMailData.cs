@@ -65,7 +65,7 @@ namespace ClientData
 			{
 				// Setting true only moves New to Read, so a GotItem mail is never downgraded;
 				// setting false is ignored.
-				if (value && this.m_MailState == eMailState.EMailState_New)
+				if (value && this.m_MailState == eMailState.EMailState_Init)
 				{
 					this.m_MailState = eMailState.EMailState_Read;
 				}

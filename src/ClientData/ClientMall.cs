@@ -125,12 +125,12 @@ namespace ClientData
             CurrentSortType = eMallGoodsSortType.DefaultSort;
             Common.AppInterface.ClientHandle.RegPushMsg_Mall_Sync(new Action<object>(OnPushMsgMallAllGoodsInfo));
             //消息处理
-            Messenger.AddListener(Messenger.SwitchLineSuccess, CleanData);
+            Messenger.AddListener(MessengerEventDef.SwitchLineSuccess, CleanData);
         }
 
         public void RemoveMessage()
         {
-            Messenger.RemoveListener(Messenger.SwitchLineSuccess, CleanData);
+            Messenger.RemoveListener(MessengerEventDef.SwitchLineSuccess, CleanData);
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace ClientData
             roleKey.Append(ClientPlayer.Singleton.RoleInfo.RoleID);
             roleKey.Append("EasterEggs");
             PlayerPrefs.SetString(roleKey.ToString(),stringBuilder.ToString());
-            Messenger.Broadcast(Messenger.Str_RefeshWorldEasterEggs);
+            Messenger.Broadcast(MessengerEventDef.Str_RefeshWorldEasterEggs);
         }
 
         private void ReadEasterEggs(List<uint> list)

@@ -1,4 +1,5 @@
 using static Common.AppInterface;
+using AppInterface = Common.AppInterface;
 using Common.Messenger;
 using Modules.UI;
 using System;

@@ -222,7 +222,7 @@ namespace ClientData
             }
         }
 
-        public void RandomSongAndPlay(Action callback, bool isPlayRandomPlay = false)
+        public void RandomSongAndPlay(Action callback = null, bool isPlayRandomPlay = false)
         {
             SongItemData selSongItemData = null;         
             // Rebuilds currBGMDataList for the default language with no search text before

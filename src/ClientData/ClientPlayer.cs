@@ -399,7 +399,7 @@ namespace ClientData
             return count;
         }
 
-        public bool CheckCurrencyEnoughAndTurnBuy(MallCurrencyType type, uint price,bool isNewStyle = false)
+        public bool CheckCurrencyEnoughAndTurnBuy(MallCurrencyType type, uint price,bool isNewStyle = false, bool bShowMsgBoxHint = true)
         {
 
              CurGemInfo info = new CurGemInfo();
@@ -410,6 +410,9 @@ namespace ClientData
 
             if (!CheckCurrencyEnough(type, price))
             {
+                // Without the hint flag a shortfall only answers false.
+                if (!bShowMsgBoxHint)
+                    return false;
                 switch (type)
                 {
                     case MallCurrencyType.MallCurrencyType_Gem:
@@ -995,7 +998,7 @@ namespace ClientData
             // level or VIP level for that player.
             if (msg.roleID == 0 || msg.roleID == RoleInfo.RoleID)
             {
-                for (EM_ENTITYL_ATTR item = EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_ROLEID; item < EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_MAX; item++)
+                for (EM_ENTITYL_ATTR item = EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_ROLEID; item < EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_NUMBER; item++)
                 {
                     // Only attributes whose bit is set in this push are applied. Every other field
                     // keeps its value.
@@ -1087,7 +1090,7 @@ namespace ClientData
             }
             else
             {
-                for (EM_ENTITYL_ATTR item = EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_ROLEID; item < EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_MAX; item++)
+                for (EM_ENTITYL_ATTR item = EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_ROLEID; item < EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_NUMBER; item++)
                 {
                     if (msg.bitArray[(int)item] != 1)
                     {

@@ -4,6 +4,7 @@ using JallaRa;
 using JallaRa.Network.Utility;
 using Common;
 using Common.Messenger;
+using static Common.AppInterface;
 
 namespace ClientData
 {

@@ -25,7 +25,7 @@ namespace ClientData
 
         public uint bossId = 0;
         //游戏逻辑关卡难度
-        public SongLevel chooseGameLevel = SongLevel.SongLevel_Easy;
+        public SongLevel chooseGameLevel = SongLevel.Easy;
         //游戏模式
         public Dance.eDanceGameMode chooseGameMode = Dance.eDanceGameMode.Bubble;
         public ERoomTeamType teamType = ERoomTeamType.ERoomTeamType_None;
@@ -1060,7 +1060,7 @@ namespace ClientData
         public static string GetSpiritTakeSkillName(eSpiritTakeSkillType skillType)
         {
             string skillTypeStr = "";
-            if (skillType == eSpiritTakeSkillType.Coin)
+            if (skillType == eSpiritTakeSkillType.Gold)
             {
                 skillTypeStr = Localization.Get("金币探索");
             }
@@ -1085,7 +1085,7 @@ namespace ClientData
         public static string GetSpiritTakeSkillIconName(eSpiritTakeSkillType skillType)
         {
             string skillIconName = "";
-            if (skillType == eSpiritTakeSkillType.Coin)
+            if (skillType == eSpiritTakeSkillType.Gold)
             {
                 skillIconName = "item_gold_coins1";
             }

@@ -1020,7 +1020,7 @@ namespace ClientData
                         {
                             FriendInfo tempf = tempArr[i];
                             // Only online friends in the normal state can be invited.
-                            if (tempf.IsOnline && tempf.State == eFriendState.eFriendState_Normal)
+                            if (tempf.IsOnline && (eFriendState)tempf.State == eFriendState.eFriendState_Normal)
                             {
                                 PlayerInviteEnterRoom t = new PlayerInviteEnterRoom();
                                 t.InitData(tempf.RoleID, tempf.Name, tempf.Sex, tempf.VipLevel, tempf.IsHideVIP, tempf.Level, tempf.CityName, tempf.Constellation,tempf.frameID);
@@ -1037,7 +1037,7 @@ namespace ClientData
                 }
                 Messenger<List<PlayerInviteEnterRoom>>.Broadcast("RefreshInviteePlayerList", inviteeFriendsList);
             }
-            else if (inviteType == InvitePlayerType.LobbyPlayer)
+            else if (inviteType == InvitePlayerType.FreePlayer)
             {
                 if (!isGetLobbyPlayerList)
                 {
@@ -1224,7 +1224,7 @@ namespace ClientData
             currRoomInfo.StopAnimCard(ntf.m_action);
             Messenger<uint, uint, uint>.Broadcast("AniCardStop", ntf.m_action.m_nActionID, ntf.m_action.m_nRoleID, ntf.m_action.m_nTargetRoleID);
         }
-        public void ReqPlayerUseAniCard(uint cardId, uint targetRoleId)
+        public void ReqPlayerUseAniCard(uint cardId, uint targetRoleId = 0)
         {
             GameMsg_C2S_ExecuteAction card=new GameMsg_C2S_ExecuteAction();
             card.m_nAniCardID = cardId;

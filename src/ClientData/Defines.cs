@@ -29,6 +29,7 @@ namespace ClientData
        DanceBall = 15, //舞会
        DreamIsLand = 16, // 梦想岛
        DanceCompanyWar = 17, // 舞团战
+       AreaGarden = 18,
        
     }
 
@@ -66,6 +67,7 @@ namespace ClientData
         GroupHorn,
         Master,
         Max,
+        Normal,
     }
 
     public enum RoomQuitTo : byte
@@ -148,6 +150,9 @@ namespace ClientData
         MallCurrencyType_ActivePoint,    //活动提示
         MallCurrencyTYpe_Courtyard = 90, //庭院货币
         Max = 91,
+        Love = 92,
+        k好感度券 = 93,
+        IP = 94,
     };
 
     public enum Item_1stType : byte
@@ -259,6 +264,16 @@ namespace ClientData
         Motion_Fly = 32,
 
         Max = 33,
+        LeftPart = 34,
+        RightPart = 35,
+        Pifei = 36,
+        Hat = 37,
+        HeadHat = 38,
+        WaistBelt = 39,
+        Bowknot = 40,
+        Coordinate = 41,
+        Mantle = 42,
+        Finishing = 43,
     }
 
     // 背包物品 标签
@@ -330,6 +345,12 @@ public enum HandBookType : int
     BabyHead,
     BabyHand,
     BabyRide,
+    Constellation,
+    WhileCloth,
+    FishCloth,
+    LightCloth,
+    Bag,
+    MainHandRing,
 }
 
 public enum FlightItemType : int
@@ -519,6 +540,8 @@ namespace ClientData
         Motion_Run = 6,
         Motion_Fly = 7,
         Max = 8,
+        Motion_T = Motion_Fly,
+        Motion_Loiter = Motion_Walk,
     };
 
     public enum MallFilter_Main : byte
@@ -539,6 +562,7 @@ namespace ClientData
         Japanese = 1,
         Hawaii = 2,
         Max = 3,
+        Korea = 4,
     };
 
     public enum MallFilter_CountryType2 : byte
@@ -546,6 +570,7 @@ namespace ClientData
         Normal = 0,
         Gift = 1,
         Max = 2,
+        Hot = 3,
     };
 
     public enum MallFilter_Recommend : byte
@@ -561,6 +586,7 @@ namespace ClientData
         Jewelry = 1,
         Props = 2,
         Max = 3,
+        All = 4,
     };
 
     public enum MallFilter_Clothing : byte
@@ -572,6 +598,9 @@ namespace ClientData
         Shoes = 4,
         Gloves = 5,
         Max = 6,
+        All = 7,
+        Suit = 8,
+        Leginseam = 9,
     };
     public enum MallFilter_Cloth_Shoes : byte
     {
@@ -591,6 +620,13 @@ namespace ClientData
         Body = 5,
         Special = 6,
         Max = 7,
+        Scrawl = 8,
+        NoseAndEars = 9,
+        Back = 10,
+        Hat = 11,
+        Arms = 12,
+        Skin = 13,
+        ExpressionAndAnimation = 14,
     };
     public enum MallFilter_Jewelry_Head : byte
 	{
@@ -629,6 +665,8 @@ namespace ClientData
         Double = 1,
         Multiple = 2,
         Max = 3,
+        All = 4,
+        More = 5,
     };
     public enum MallFilter_Props : byte
     {
@@ -643,6 +681,14 @@ namespace ClientData
         God = 8,
         Native = 9,
         Max = 10,
+        Consumable = 11,
+        Spill = 12,
+        Coins = 13,
+        FoodAndCookies = 14,
+        BabyToys = 15,
+        BabyHygiene = 16,
+        BabyBody = 17,
+        BabyBrith = 18,
     };
 
     public enum Sex_Type : byte
@@ -663,6 +709,8 @@ namespace ClientData
         ChatReport = 1,
         InfoReport = 2,
         PhotoReport= 3,
+        Swipe = 4,
+        Abuse = 5,
     }
 
     /// <summary>
@@ -698,7 +746,9 @@ namespace ClientData
         Friend = 1,    // 房间列表:  好友与组队
         Global = 2,    // 房间列表:  所有的
         MasterMember = 3, //  大师房间 
-        DanceGroupMember = 4, //  舞团房间 
+        DanceGroupMember = 4, //  舞团房间
+        Idol = 5,
+        IT_Idol = 6, 
     }
 
     public enum InvitePlayerType
@@ -768,6 +818,7 @@ namespace ClientData
         PVP= 60, //pvp
         FashionBattle =  61, //时装对抗赛
         eRoomType_Max,
+        CreatePartyRoom = 62,
     }
 
     public enum FindPlayerType : byte
@@ -1186,6 +1237,7 @@ namespace ClientData
         EDanceGroupFightState_Settle = 8,
         EDanceGroupFightState_End = 16,
         EDanceGroupFightState_Max = 17,
+        EDanceGroupFightState_Preliminaries_byPerson = 18,
     }
 
     public enum DataType : int
@@ -1267,6 +1319,13 @@ namespace ClientData
         Group = 12,
         StarLight = 13,
         Max = 14,
+        Cloth = 15,
+        Equip = 16,
+        NPC = 17,
+        Task = 18,
+        FriendList = 19,
+        Exchang = 20,
+        GodBless = 21,
     }
 
     public static class HotfixMessengeType
@@ -1298,6 +1357,7 @@ namespace ClientData
         Motion_Run = 6,
         Motion_Fly = 7,
         Max = 8,
+        TeayEgg = 9,
     }
 
     public enum PermissionType : byte

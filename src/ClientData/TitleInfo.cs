@@ -16,7 +16,7 @@ namespace ClientData
 		private Item_t_title config;
         private TitleData data;
         
-        public TitleInfo(Item_t_title config, TitleData data)
+        public TitleInfo(Item_t_title config, TitleData data = null)
         {
             this.config = config;
             this.data = data;

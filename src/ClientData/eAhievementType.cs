@@ -16,5 +16,6 @@ namespace ClientData
         /// Count of the indexed types 0 to 5, including All.
         /// </summary>
         Max = 6,        //最大值
+        DTZL = 7,
     }
 }

@@ -24,5 +24,6 @@ namespace ClientData
         /// Channel count (12). The header limit of 128 applies to this value too.
         /// </summary>
         Max,                // 聊天频道总数
+        ECC_BallInvite,
     }
 }

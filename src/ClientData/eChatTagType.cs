@@ -22,5 +22,6 @@ namespace ClientData
         /// Tag count (11), which must stay below the 128 limit in the header.
         /// </summary>
         Max,//最大数
+        HornAzure,
     }
 }

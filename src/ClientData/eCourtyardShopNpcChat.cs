@@ -14,6 +14,10 @@ namespace ClientData
         Workshop = 207,
         Pet_Lock = 208,
         Pet_Normal = 209,
-        Pet_Get = 210
+        Pet_Get = 210,
+        Pet_No = 211,
+        Pet_All = 212,
+        Purchase_No = 213,
+        Purchase_All = 214,
     }
 }

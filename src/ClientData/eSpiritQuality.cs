@@ -12,6 +12,7 @@ namespace ClientData
         Quality_Purple , //SSR品 紫色
         Quality_Orange , //SP品 金色
         Quality_Red , //UR品 红色
+        Quality_Super,
         
     }
 }

@@ -13,5 +13,10 @@ namespace ClientData
         /// 工作队伍替换形象技能
         /// </summary>
         Avatar = 4,
+        Defend = 5,
+        six = 6,
+        Vitality = 7,
+        Assist = 8,
+        Base = 9,
     }
 }

@@ -962,7 +962,7 @@ namespace Common
         /// <summary>
         /// 播放安卓音频（SoundPool） 不循环播放文件
         /// </summary>
-        public static void PlayAndroidAudio(string _name,eAudioChannel channel)
+        public static void PlayAndroidAudio(string _name,eAudioChannel channel = eAudioChannel.Sound_Effect)
         {
             float vol = 1;
 

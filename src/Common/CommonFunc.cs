@@ -14,7 +14,7 @@ namespace Common
 	/// Static helpers shared across the client; ContentSB and CInfo are shared mutable state, so
 	/// these methods are not re-entrant.
 	/// </summary>
-	public class CommonFunc
+	public static class CommonFunc
 	{
 		/// <summary>
 		/// 时间格式化 1:返回例如2015-10-10 2：返回2015.10.10
@@ -119,7 +119,7 @@ namespace Common
 		/// <param name="layer"></param>
 		/// <param name="layerMask"></param>
 		/// <returns></returns>
-		public static bool IsInLayerMask(int layer, int layerMask)
+		public static bool IsInLayerMask(this int layer, int layerMask)
 		{
 			return ((layerMask & (1 << layer)) > 0);
 		}
@@ -192,7 +192,7 @@ namespace Common
         /// </summary>
         /// <param name="count"></param>
         /// <returns></returns>
-        public static string GetCurrencyStrNumb(uint count)
+        public static string GetCurrencyStrNumb(this uint count)
         {
             string Str = "";
             // Every language other than Chinese gets the K/M/B format.
@@ -435,7 +435,7 @@ namespace Common
         /// </summary>
         /// <param name="time"></param>
         /// <returns></returns>
-        public static double ConvertDateTimeInt(System.DateTime time)
+        public static double ConvertDateTimeInt(this System.DateTime time)
         {
             // The inverse of ConvertIntDateTime: a DateTime in server-local time becomes epoch
             // seconds.

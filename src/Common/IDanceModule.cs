@@ -18,6 +18,6 @@ namespace Common
         Vector3 GetPlayerPosByScreenPoint(int pos);
         void QuitShowTime();
         void ShowStage(bool state);
-        void StartDance(eDanceGameMode mode, DanceParameter param);
+        void StartDance(eDanceGameMode mode, DanceParameter param = null);
     }
 }

@@ -13,7 +13,7 @@ namespace Common
         RoomPlayer RoomPlayer { get; }
         void EnterRoom(eRoomModel model, RoomParam param);
         RoomBase GetRoom();
-        GameObject GetRoomLight(Transform parent, float intensity = 0.8f);
+        GameObject GetRoomLight(Transform parent = null, float intensity = 0.8f);
         void QuitRoom();
         void SetPlayerReadyEffectState(RoleRoomState state, RoomPlayerData playerInfo);
     }

@@ -63,6 +63,18 @@ namespace Common
         }
 
         /// <summary>
+        /// POSTs a JSON body to "url/action"; the callback gets the answer text, or an empty string
+        /// when the request failed.
+        /// </summary>
+        public void Post(string url, string action, string json, Action<string> callback, bool showWait = true)
+        {
+            byte[] body = System.Text.Encoding.UTF8.GetBytes(json ?? string.Empty);
+            var headers = new System.Collections.Generic.Dictionary<string, string> { { "Content-Type", "application/json" } };
+            StartCoroutine(Send(new WWW((url ?? string.Empty).TrimEnd('/') + "/" + action, body, headers),
+                www => { if (callback != null) callback(string.IsNullOrEmpty(www.error) ? www.text : string.Empty); }, showWait));
+        }
+
+        /// <summary>
         /// POSTs the fields to url.
         /// </summary>
         public void Post(string url, Hashtable fields, Action<WWW> callback, bool showWait = true)

@@ -482,7 +482,7 @@ namespace Dance
         public void AddClips(Player character, bool isAkser)
         {
             // Any sex other than male takes the female maps.
-            if (character.PlayerSex == NewPlayer.PlayerEnum.eGenderMale)
+            if (character.PlayerSex == ClientData.Sex_Type.Boy)
             {
                 // 男性角色
                 if (isAkser)

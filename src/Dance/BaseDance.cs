@@ -2280,7 +2280,7 @@ namespace Dance
 
 
             List<DancingResult> otherlist = new List<DancingResult>();
-            List<RoomPlayerData> dancingPlayerList = CSingleton<ClientCasualBattle>.Singleton.m_PvpTeamInfo.listPlayer;
+            var dancingPlayerList = CSingleton<ClientCasualBattle>.Singleton.m_PvpTeamInfo.listPlayer;
             for (int i = 0, b = list.Count; i < b; i++)
             {
                 DancingResult data = list[i];
@@ -2608,7 +2608,7 @@ namespace Dance
                     }
                     else//偶像打擂、偶像活动回到当前的界面
                     {
-                        if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.NoCompete || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.Compete || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.CompeteEnd)
+                        if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.SignUp || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.Compete || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.CompeteEnd)
                         {
 
                             UI_WorldWnd.SetNeedOpenUI(UIFlag.ui_idol_compete);
@@ -2693,7 +2693,7 @@ namespace Dance
         {
             if (CSingleton<ClientRoom>.Singleton.CurrRoomInfo.isInRoom)
             {
-                if (res == JallaRa.ERequestToStartRes.ERequestToStartRes_OK && CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == ClientData.CreateRoomType.Normal)  //房间舞
+                if (res == JallaRa.ERequestToStartRes.ERequestToStartRes_Success && CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == ClientData.CreateRoomType.Normal)  //房间舞
                 {
                     AppInterface.DanceModule.FinishDance();
                     UI_WaiteRoomWnd.EnterDanceRoom();

@@ -208,7 +208,7 @@ namespace Dance
             // Throws if pos has no group, or if a slot is null, because the lambda reads the slot
             // without a null check. It picks the local player's controller only when that
             // controller is a require dancer.
-            DanceBallRoomDancerController selfController = danceGroups[pos].FirstOrDefault(x => x.DancePlayerType == eDancePlayerType.require && x.playerData.roleId == ClientPlayer.Singleton.RoleInfo.RoleID);
+            DanceBallRoomDancerController selfController = danceGroups[pos].FirstOrDefault(x => (eDancePlayerType)x.DancePlayerType == eDancePlayerType.require && x.playerData.roleId == ClientPlayer.Singleton.RoleInfo.RoleID);
             if (selfController != null)
             {
                 selfController.BeginDance(musicID, onComplete, onLoadCall);

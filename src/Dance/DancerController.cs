@@ -353,7 +353,7 @@ namespace Dance
         /// <summary>
         /// Loop animations apply only to the player model; a baby model ignores them.
         /// </summary>
-        public void PlayModelLoopAnim(string animName, float? holdTime)
+        public void PlayModelLoopAnim(string animName, float? holdTime = null)
         {
             if (player != null)
             {

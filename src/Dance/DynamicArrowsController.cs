@@ -135,8 +135,8 @@ namespace Dance
 
             Common.AppInterface.DanceModule.DanceLogic.TotalDanceRound = this.totalGroup.Count;
 
-            Messenger.Broadcast(DanceInterface.UIMessage.DynShowUI);
-            Messenger.AddListener(DanceInterface.UIMessage.DynOneGroupFinished, OnOneGroupFinish);
+            Messenger.Broadcast(MessengerEventDef.DynShowUI);
+            Messenger.AddListener(MessengerEventDef.DynOneGroupFinished, OnOneGroupFinish);
 
             InputManager.Singleton.Init(DanceMode.Dynamic);
         }
@@ -423,7 +423,7 @@ namespace Dance
                 if (this.sourceTime >= this.displayTime)
                 {
                     this.isBegin = true;
-                    Messenger<DynamicGroup, float, bool>.Broadcast(DanceInterface.UIMessage.DynDisplayUI, this.curGroup, this.oneBeatTime, isDeath);
+                    Messenger<DynamicGroup, float, bool>.Broadcast(MessengerEventDef.DynDisplayUI, this.curGroup, this.oneBeatTime, isDeath);
                 }
             }
             else
@@ -435,7 +435,7 @@ namespace Dance
                         if (!this.curGroup.isShow)
                         {
                             this.curGroup.isShow = true;
-                            Messenger<DynamicGroup, float, bool>.Broadcast(DanceInterface.UIMessage.DynDisplayUI, this.curGroup, this.oneBeatTime, isDeath);
+                            Messenger<DynamicGroup, float, bool>.Broadcast(MessengerEventDef.DynDisplayUI, this.curGroup, this.oneBeatTime, isDeath);
                         }
                     }
 
@@ -476,7 +476,7 @@ namespace Dance
 
             m_danceSkill = null;
 
-            Messenger.RemoveListener(DanceInterface.UIMessage.DynOneGroupFinished, OnOneGroupFinish);
+            Messenger.RemoveListener(MessengerEventDef.DynOneGroupFinished, OnOneGroupFinish);
         }
 
         void BeginShowtime(DynamicGroup _showtimeGroup)
@@ -522,7 +522,7 @@ namespace Dance
 
             if (curGroup == null)
             {
-                Messenger.Broadcast(DanceInterface.UIMessage.DynHideUI);
+                Messenger.Broadcast(MessengerEventDef.DynHideUI);
             }
         }
         void CalculateScore()
@@ -558,7 +558,7 @@ namespace Dance
                 {
                     if (perfectComboNum != 0)
                     {
-                        Messenger<uint>.Broadcast(DanceInterface.UIMessage.HideCharacterFootEff, CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID);
+                        Messenger<uint>.Broadcast(MessengerEventDef.HideCharacterFootEff, CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID);
                     }
                     this.perfectComboNum = 0;
                     // Result grade only goes down: a Bad or Cool drops SSS to AC, a Miss drops SSS
@@ -594,7 +594,7 @@ namespace Dance
                         break;
                     }
                 }
-                Messenger<eNoteJudgeLevel, ushort, int>.Broadcast(DanceInterface.UIMessage.DynShowJudgeLevel, this.curGroup.judgeLevel, perfectComboNum, combolevelIndex);
+                Messenger<eNoteJudgeLevel, ushort, int>.Broadcast(MessengerEventDef.DynShowJudgeLevel, this.curGroup.judgeLevel, perfectComboNum, combolevelIndex);
 
                 // The foot effect is only re-sent when the combo level changes, and never in
                 // couple dance.
@@ -603,7 +603,7 @@ namespace Dance
                     curComboLevel = combolevelIndex;
                     if (!isCoupleDance)
                     {
-                        Messenger<uint, byte, Transform>.Broadcast(DanceInterface.UIMessage.ShowCharacterFootEff, CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID, (byte)combolevelIndex, Common.AppInterface.DanceModule.DanceLogic.Player.BoneFoot);
+                        Messenger<uint, byte, Transform>.Broadcast(MessengerEventDef.ShowCharacterFootEff, CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID, (byte)combolevelIndex, Common.AppInterface.DanceModule.DanceLogic.Player.BoneFoot);
                     }
                 }
 
@@ -624,13 +624,13 @@ namespace Dance
                 GetAllRobotScore(curGroup);
                 int scoreTemp = (int)tempScore;
                 SendRoundScoreToServer(curGroup, scoreTemp);
-                Messenger<int>.Broadcast(DanceInterface.UIMessage.RefreshDanceProgressRatio, curGroup.groupIndex);
-                Messenger<int, int>.Broadcast(DanceInterface.UIMessage.BubbleModeScoreChange, this.nowTotalScore, totalNoteScore);
+                Messenger<int>.Broadcast(MessengerEventDef.RefreshDanceProgressRatio, curGroup.groupIndex);
+                Messenger<int, int>.Broadcast(MessengerEventDef.BubbleModeScoreChange, this.nowTotalScore, totalNoteScore);
                 if (isCoupleDance)
                 {
                     if (coupleMode.CalculateSelfLoveValue(curGroup.judgeLevel, (byte)arrowCount) > 0)
                     {
-                        Messenger<uint, uint>.Broadcast(DanceInterface.UIMessage.RefreshSelfLoveValue, coupleMode.SelfLoveValue, coupleMode.MaxLoveValue);
+                        Messenger<uint, uint>.Broadcast(MessengerEventDef.RefreshSelfLoveValue, coupleMode.SelfLoveValue, coupleMode.MaxLoveValue);
                     }
                 }
             }

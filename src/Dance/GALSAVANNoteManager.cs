@@ -499,7 +499,7 @@ namespace Dance
             for (int i = 0; i < rankAssetDic.Count; i++)
             {
                 bool isComple = false;
-                eNoteJudgeLevel type = (eNoteJudgeLevel)(DanceCommonDefine.MinJudeLevelvalue + i);
+                eNoteJudgeLevel type = (eNoteJudgeLevel)((int)eNoteJudgeLevel.Miss + i);
                 EffectAssetItem asset;
                 rankAssetDic.TryGetValue(type, out asset);
                 GameObject go;

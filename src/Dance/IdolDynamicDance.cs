@@ -4,6 +4,8 @@ using UnityEngine;
 using Common.Messenger;
 using System.Collections;
 using JallaRa.Network.Utility;
+using UIManager = Modules.UI.UIManager;
+using UIFlag = Modules.UI.UIFlag;
 
 namespace Dance
 {

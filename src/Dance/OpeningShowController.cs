@@ -148,7 +148,7 @@ namespace Dance
                 {
                     yield return null;
                 }
-				Messenger.Broadcast(ClientData.ClientRoom.str_ShowDanceTimeCountDownVote);
+				Messenger.Broadcast(MessengerEventDef.ShowDanceTimeCountDownVote);
                 // Both the vote countdown and the start signal are needed before results show;
                 // either may arrive first.
                 while (!isEndVote || !isBeginDancing)
@@ -163,7 +163,7 @@ namespace Dance
                 {
                     yield return null;
                 }
-				Messenger.Broadcast(ClientData.ClientRoom.str_ShowDanceTimeCountDownSingle);
+				Messenger.Broadcast(MessengerEventDef.ShowDanceTimeCountDownSingle);
             }
         }
 
@@ -468,7 +468,7 @@ namespace Dance
 			// AsyncLoad waits on isBeginVote, so the vote countdown starts only once the pass is
 			// done and the camera is back.
 			isBeginVote = true;
-			Messenger<List<int>>.Broadcast(ClientData.ClientRoom.str_ShowDressSelectButton, dressIndex);
+			Messenger<List<int>>.Broadcast(MessengerEventDef.ShowDressSelectButton, dressIndex);
         }
 		private void OnTweenFinish()
 		{
@@ -570,7 +570,7 @@ namespace Dance
 
             yield return new WaitForSeconds(2.4f);
 
-			Messenger.Broadcast(Common.MessengerEventDef.ShowSongInfoPanel);
+			Messenger.Broadcast(Common.Messenger.MessengerEventDef.ShowSongInfoPanel);
 		}
         public void StartDancing()
         {

@@ -510,7 +510,7 @@ namespace Dance
             // unsigned subtraction stays positive. Each gem covers ten units of the shortfall,
             // rounded down: price 50 with 23 held gives 27 / 10 = 2 gems.
             int needMallGem = Mathf.FloorToInt((againPrices - needPt) / 10f);
-            if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_GM, (uint)needMallGem))
+            if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_Gem, (uint)needMallGem))
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("\u8D27\u5E01\u4E0D\u8DB3!"), PtToGemTipsCancelCallback);
                 return;

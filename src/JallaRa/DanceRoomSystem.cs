@@ -298,6 +298,7 @@ namespace JallaRa
         EDancingRewardType_StarSign = 1,
 
         EDancingRewardType_Sprite = 2,
+        EDancingRewardType_Room = 3,
     }
 
     /// <summary>

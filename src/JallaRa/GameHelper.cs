@@ -944,7 +944,7 @@ namespace JallaRa
             return new Vector3((screenPos.x / Screen.width - 0.5f) * size.x, (screenPos.y / Screen.height - 0.5f) * size.y);
         }
 
-        public static void ShowSelfCharacter(this UICharacterTextureCtrl characterCtrl, Action onFinished)
+        public static void ShowSelfCharacter(this UICharacterTextureCtrl characterCtrl, Action onFinished = null)
         {
             var cg = YieldShowSelfCharacter(characterCtrl, onFinished);
             UICoroutine.uiCoroutine.StartCoroutine(cg);
@@ -998,7 +998,7 @@ namespace JallaRa
             }
         }
 
-        public static void ShowSelfCharacterModelID(this UICharacterTextureCtrl characterCtrl, List<ClientItemData> items, bool showSpirit, Action onFinished)
+        public static void ShowSelfCharacterModelID(this UICharacterTextureCtrl characterCtrl, List<ClientItemData> items, bool showSpirit = true, Action onFinished = null)
         {
             var cg = YieldShowSelfCharacterModelID(characterCtrl, items, showSpirit, onFinished);
             UICoroutine.uiCoroutine.StartCoroutine(cg);
@@ -1057,7 +1057,7 @@ namespace JallaRa
         }
 
         public static void ShowMsgBoxWithCurrency(string content, int currency, Common.Messenger.Callback ok,
-            Common.Messenger.Callback cancel)
+            Common.Messenger.Callback cancel = null)
         {
             Common.Messenger.Messenger<MsgBoxType, string, MallCurrencyType, Common.Messenger.Callback, Common.Messenger.Callback>.Broadcast(
                 "ShowMsgBoxAndCurrency", MsgBoxType.OKAndCancel, content, (MallCurrencyType) (byte) currency, ok,
@@ -1065,7 +1065,7 @@ namespace JallaRa
         }
 
         public static void ShowMsgBoxNewWithCurrency(string content, int currency, Common.Messenger.Callback ok,
-            Common.Messenger.Callback cancel)
+            Common.Messenger.Callback cancel = null)
         {
             Common.Messenger.Messenger<MsgBoxType, string, MallCurrencyType, Common.Messenger.Callback, Common.Messenger.Callback>.Broadcast(
                 "ShowMsgBoxNewAndCurrency", MsgBoxType.OKAndCancel, content, (MallCurrencyType) (byte) currency, ok,
@@ -1155,7 +1155,7 @@ namespace JallaRa
 
 
         public static void LoadEffect_DynamicFrame(uint curUseFrameId, UITexture txFrame, UITexture txAvatar,
-            Vector3 vector3_Position, int wndMark)
+            Vector3 vector3_Position, int wndMark = 0)
         {
             // Old children are cleared first, so switching frames never stacks effects. Their
             // assets stay in effectDic until this window is unloaded.

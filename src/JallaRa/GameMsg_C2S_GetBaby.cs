@@ -123,7 +123,8 @@ namespace JallaRa
 		public enum Stage{
 			Embryo,
 			Baby,
-			Child
+			Child,
+			Unknown,
 		}
 
 		public uint m_nID;			
@@ -205,9 +206,9 @@ namespace JallaRa
 				if(m_languageList == null){
 					m_languageList = new List<uint>();
 					string languageStr = "";
-					if(m_mapAbility.ContainsKey((byte)EBabyAbilityType.Language)){
+					if(m_mapAbility.ContainsKey((byte)EBabyAbilityType.EBabyAbilityType_Language)){
 						// Without a Language skill, the first config row is used.
-						languageStr = Config_t_baby_study1.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.Language].m_nLevel).f_LanguageID;
+						languageStr = Config_t_baby_study1.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.EBabyAbilityType_Language].m_nLevel).f_LanguageID;
 					}
 					else{
 						languageStr = Config_t_baby_study1.Singleton.Array[0].f_LanguageID;
@@ -235,8 +236,8 @@ namespace JallaRa
 					// The last row is taken as the full action set.
 					string[] wholeActionList = Config_t_baby_study2.Singleton.Array[Config_t_baby_study2.Singleton.Array.Length - 1].f_AnimCardID.Split('|');
 					string actionStr = "";
-					if(m_mapAbility.ContainsKey((byte)EBabyAbilityType.Action)){
-						actionStr = Config_t_baby_study2.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.Action].m_nLevel).f_AnimCardID;
+					if(m_mapAbility.ContainsKey((byte)EBabyAbilityType.EBabyAbilityType_Motion)){
+						actionStr = Config_t_baby_study2.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.EBabyAbilityType_Motion].m_nLevel).f_AnimCardID;
 					}
 					else{
 						actionStr = Config_t_baby_study2.Singleton.Array[0].f_AnimCardID;
@@ -280,12 +281,12 @@ namespace JallaRa
 				if(m_unlockClothList == null){
 					m_unlockClothList = new List<uint>();
 					string clothStr = "";
-					if(m_mapAbility.ContainsKey((byte)EBabyAbilityType.Cloth)){
+					if(m_mapAbility.ContainsKey((byte)EBabyAbilityType.EBabyAbilityType_DIY)){
 						if(EnumSex == Sex_Type.Boy){
-							clothStr = Config_t_baby_study3.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.Cloth].m_nLevel).f_FormulaID_M;
+							clothStr = Config_t_baby_study3.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.EBabyAbilityType_DIY].m_nLevel).f_FormulaID_M;
 						}
 						else{
-							clothStr = Config_t_baby_study3.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.Cloth].m_nLevel).f_FormulaID_F;
+							clothStr = Config_t_baby_study3.Singleton.GetConfig(m_mapAbility[(byte)EBabyAbilityType.EBabyAbilityType_DIY].m_nLevel).f_FormulaID_F;
 						}
 					}
 					else{

@@ -95,7 +95,7 @@ namespace JallaRa
 
             // Below Matching the match fields are not read and keep their earlier values. A reused
             // instance can therefore carry stale match data; QuestId hides that through HadMatch.
-            if (m_nState >= EMeetState.EMeetState_Matching)
+            if (m_nState >= EMeetState.EMeetState_Meeting)
             {
                 m_nMatchRole = DataIn.GetUInt();
                 m_nMatchSex = DataIn.GetByte();

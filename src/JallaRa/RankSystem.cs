@@ -43,6 +43,9 @@ namespace JallaRa
     /// </summary>
     ERankDataType_GuessBetGem = 15,//竞猜活动		
     ERankDataType_Max = 16,
+    RANK_DIA = 17,
+    ERankDataType_PK = 18,
+    ERankDataType_HoldTime = 19,
 	}
 
 	/// <summary>

@@ -86,21 +86,21 @@ namespace NewPlayer
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.UpBody, 5);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Coat, 6);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Pants, 7);
-                    costumesSortType.Add(ClientData.ItemCloth_3rdType.Shirt, 8);
+                    costumesSortType.Add(ClientData.ItemCloth_3rdType.Hair, 8);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Shoes, 9);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Pifei, 10);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.HeadHat, 11);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.WaistBelt, 12);
-                    costumesSortType.Add(ClientData.ItemCloth_3rdType.Neck, 13);
+                    costumesSortType.Add(ClientData.ItemCloth_3rdType.Necklace, 13);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Bowknot, 14);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Face, 15);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.LeftHand, 16);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.RightHand, 17);
-                    costumesSortType.Add(ClientData.ItemCloth_3rdType.LeftWrist, 18);
-                    costumesSortType.Add(ClientData.ItemCloth_3rdType.RightWrist, 19);
+                    costumesSortType.Add(ClientData.ItemCloth_3rdType.LeftBangle, 18);
+                    costumesSortType.Add(ClientData.ItemCloth_3rdType.RightBangle, 19);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Gloves, 20);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Socks, 21);
-                    costumesSortType.Add(ClientData.ItemCloth_3rdType.Face_Decal, 22);
+                    costumesSortType.Add(ClientData.ItemCloth_3rdType.Finish, 22);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.LeftPart, 23);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.RightPart, 24);
                     costumesSortType.Add(ClientData.ItemCloth_3rdType.Skin, 25);
@@ -741,7 +741,7 @@ namespace NewPlayer
                                 case ItemCloth_3rdType.AllBody:
                                 case ItemCloth_3rdType.UpBody:
                                 case ItemCloth_3rdType.Coat:
-                                case ItemCloth_3rdType.Shirt:
+                                case ItemCloth_3rdType.Hair:
                                 case ItemCloth_3rdType.Pants:
                                 case ItemCloth_3rdType.Shoes:
                                 case ItemCloth_3rdType.Face: 
@@ -868,7 +868,7 @@ namespace NewPlayer
                                 case ItemCloth_3rdType.AllBody:
                                 case ItemCloth_3rdType.UpBody:
                                 case ItemCloth_3rdType.Coat:
-                                case ItemCloth_3rdType.Shirt:
+                                case ItemCloth_3rdType.Hair:
                                 case ItemCloth_3rdType.Pants:
                                 case ItemCloth_3rdType.Shoes:
                                 case ItemCloth_3rdType.Face:
@@ -1027,14 +1027,14 @@ namespace NewPlayer
                 {
                     ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.UpBody], false);
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.UpBody);
-                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                 }
 
                 if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.AllBody))
                 {
                     ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.AllBody], false);
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shoes] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shoes].ItemID;
                 }
 
@@ -1076,10 +1076,10 @@ namespace NewPlayer
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Pants);
                 }
 
-                if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Shirt))
+                if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Hair))
                 {
-                    ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt], false);
-                    mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Shirt);
+                    ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair], false);
+                    mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Hair);
                 }
 
                 if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Shoes))
@@ -1105,10 +1105,10 @@ namespace NewPlayer
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Pants] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Pants].ItemID;
                 }
 
-                if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Shirt))
+                if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Hair))
                 {
-                    ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt], false);
-                    mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Shirt);
+                    ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair], false);
+                    mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Hair);
                 }
 
                 if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Coat))
@@ -1117,7 +1117,7 @@ namespace NewPlayer
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Coat);
                 }
             }
-            else if (clothType == ClientData.ItemCloth_3rdType.Shirt)
+            else if (clothType == ClientData.ItemCloth_3rdType.Hair)
             {
                 if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.UpBody))
                 {
@@ -1141,15 +1141,15 @@ namespace NewPlayer
                 {
                     ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.UpBody], false);
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.UpBody);
-                    mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Shirt);
-                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                    mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.Hair);
+                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                 }
 
                 if (mOriginCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.AllBody))
                 {
                     ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.AllBody], false);
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Pants] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Pants].ItemID;
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shoes] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shoes].ItemID;
                 }
@@ -1167,7 +1167,7 @@ namespace NewPlayer
                 {
                     ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.AllBody], false);
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Coat] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Coat].ItemID;
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shoes] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shoes].ItemID;
                 }
@@ -1185,7 +1185,7 @@ namespace NewPlayer
                 {
                     ChangeCostumesAnimType(mOriginCostumeDic[ClientData.ItemCloth_3rdType.AllBody], false);
                     mOriginCostumeDic.Remove(ClientData.ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                    mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Coat] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Coat].ItemID;
                     mOriginCostumeDic[ClientData.ItemCloth_3rdType.Pants] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Pants].ItemID;
                 }
@@ -1262,13 +1262,13 @@ namespace NewPlayer
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.UpBody) == true)
                         {
                             mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.UpBody]);
-                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shirt);
+                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Hair);
                         }
 
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.AllBody) == true)
                         {
                             mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.AllBody]);
-                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shirt);
+                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Hair);
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shoes);
                         }
 
@@ -1310,9 +1310,9 @@ namespace NewPlayer
                             mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Pants]);
                         }
 
-                        if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Shirt) == true)
+                        if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Hair) == true)
                         {
-                            mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Shirt]);
+                            mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Hair]);
                         }
 
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Shoes) == true)
@@ -1341,9 +1341,9 @@ namespace NewPlayer
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Pants);
                         }
 
-                        if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Shirt) == true)
+                        if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Hair) == true)
                         {
-                            mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Shirt]);
+                            mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Hair]);
                         }
 
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Coat) == true)
@@ -1370,7 +1370,7 @@ namespace NewPlayer
 
                         // The suit config lists the cloth types the suit replaces. Every currently
                         // worn piece of those types is taken off.
-                        for (int i = 0; i < Config_t_awaken_suit.Singleton.GetConfig(costume.ItemID).ClothTypes.Length; i = i + 1)
+                        for (int i = 0; i < Config_t_awaken_suit.Singleton.GetConfig(costume.ItemID).ClothTypes.Count; i = i + 1)
                         {
                             var temp = Config_t_awaken_suit.Singleton.GetConfig(costume.ItemID).ClothTypes[i];
                             if (mCurrentCostumeDic.ContainsKey(temp))
@@ -1379,11 +1379,11 @@ namespace NewPlayer
                             }
                         }
                     }
-                    else if (costume.ItemType == ClientData.ItemCloth_3rdType.Shirt)
+                    else if (costume.ItemType == ClientData.ItemCloth_3rdType.Hair)
                     {
-                        if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Shirt) == true)
+                        if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.Hair) == true)
                         {
-                            mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Shirt]);
+                            mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Hair]);
                         }
 
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.UpBody) == true)
@@ -1410,13 +1410,13 @@ namespace NewPlayer
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.UpBody) == true)
                         {
                             mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.UpBody]);
-                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shirt);
+                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Hair);
                         }
 
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.AllBody) == true)
                         {
                             mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.AllBody]);
-                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shirt);
+                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Hair);
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Pants);
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shoes);
                         }
@@ -1437,7 +1437,7 @@ namespace NewPlayer
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.AllBody) == true)
                         {
                             mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.AllBody]);
-                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shirt);
+                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Hair);
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Coat);
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shoes);
                         }
@@ -1458,7 +1458,7 @@ namespace NewPlayer
                         if (mCurrentCostumeDic.ContainsKey(ClientData.ItemCloth_3rdType.AllBody) == true)
                         {
                             mPutOffCostumeList.Add(mCurrentCostumeDic[ClientData.ItemCloth_3rdType.AllBody]);
-                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Shirt);
+                            mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Hair);
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Coat);
                             mPutOnDefaultCostumeList.Add(ClientData.ItemCloth_3rdType.Pants);
                         }
@@ -1630,12 +1630,12 @@ namespace NewPlayer
                         continue;
                     }
                     //上装 不还原外套与上衣
-                    if (itemClothType == ClientData.ItemCloth_3rdType.UpBody && (t == ClientData.ItemCloth_3rdType.Coat || t == ClientData.ItemCloth_3rdType.Shirt))
+                    if (itemClothType == ClientData.ItemCloth_3rdType.UpBody && (t == ClientData.ItemCloth_3rdType.Coat || t == ClientData.ItemCloth_3rdType.Hair))
                     {
                         continue;
                     }
                     //上装 不还原上衣 外套 裤子 鞋子
-                    if (itemClothType == ClientData.ItemCloth_3rdType.UpBody && (t == ClientData.ItemCloth_3rdType.Shirt || t == ClientData.ItemCloth_3rdType.Coat || t == ClientData.ItemCloth_3rdType.Pants || t == ClientData.ItemCloth_3rdType.Shoes))
+                    if (itemClothType == ClientData.ItemCloth_3rdType.UpBody && (t == ClientData.ItemCloth_3rdType.Hair || t == ClientData.ItemCloth_3rdType.Coat || t == ClientData.ItemCloth_3rdType.Pants || t == ClientData.ItemCloth_3rdType.Shoes))
                     {
                         continue;
                     }
@@ -1689,14 +1689,14 @@ namespace NewPlayer
                     }
                     else if (itemType == ClientData.ItemCloth_3rdType.AllBody)
                     {
-                        mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                        mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                         mOriginCostumeDic[ClientData.ItemCloth_3rdType.Coat] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Coat].ItemID;
                         mOriginCostumeDic[ClientData.ItemCloth_3rdType.Pants] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Pants].ItemID;
                         mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shoes] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shoes].ItemID;
                     }
                     else if (itemType == ClientData.ItemCloth_3rdType.UpBody)
                     {
-                        mOriginCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].ItemID;
+                        mOriginCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].ItemID;
                         mOriginCostumeDic[ClientData.ItemCloth_3rdType.Coat] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Coat].ItemID;
                     }
                     else if (itemType == ClientData.ItemCloth_3rdType.ColorCloth)
@@ -1752,16 +1752,16 @@ namespace NewPlayer
                         mDefaultClothDic[ClientData.ItemCloth_3rdType.Pants].PutOn(this);
                         mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Pants] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Pants];
 
-                        mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].PutOn(this);
-                        mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt];
+                        mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].PutOn(this);
+                        mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair];
 
                         mDefaultClothDic[ClientData.ItemCloth_3rdType.Shoes].PutOn(this);
                         mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Shoes] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shoes];
                     }
                     else if (itemType == ClientData.ItemCloth_3rdType.UpBody)
                     {
-                        mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt].PutOn(this);
-                        mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Shirt] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Shirt];
+                        mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair].PutOn(this);
+                        mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Hair] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Hair];
                         mDefaultClothDic[ClientData.ItemCloth_3rdType.Coat].PutOn(this);
                         mCurrentCostumeDic[ClientData.ItemCloth_3rdType.Coat] = mDefaultClothDic[ClientData.ItemCloth_3rdType.Coat];
                     }
@@ -2317,7 +2317,7 @@ namespace NewPlayer
         }
 
         /** 获取正在使用的服装动作名称 */
-        public string GetUsingCostumesAnimName(eCostumesAnimType animType, string originName)
+        public string GetUsingCostumesAnimName(eCostumesAnimType animType, string originName = "zoulu")
         {
             if (animType == eCostumesAnimType.CostumeAnim_Enter)
             {
@@ -2780,7 +2780,7 @@ namespace NewPlayer
         }
 
         /** 播放循环动作 */
-        public void PlayLoopAnim(string animName, float? holdTime)
+        public void PlayLoopAnim(string animName, float? holdTime = null)
         {
             PrepareAnim(animName, () =>
             {
@@ -3441,7 +3441,7 @@ namespace NewPlayer
         /// </summary>
         /// <param name="card">animationCard</param>
         /// <param name="partner">搭档</param>
-        public void PlayCardAnimation(AnimationCard card, Player partner)
+        public void PlayCardAnimation(AnimationCard card, Player partner = null)
         {
             if (card.CardType == eAnimationCardType.Action || card.CardType == eAnimationCardType.HotSpring || card.CardType == eAnimationCardType.LoversAnim)
             {
@@ -3532,7 +3532,7 @@ namespace NewPlayer
         /// </summary>
         /// <param name="card">animationCard</param>
         /// <param name="partner">搭档</param>
-        public void PlayDoubleCardAnim(AnimationCard card, Player partner, System.Action callback)
+        public void PlayDoubleCardAnim(AnimationCard card, Player partner, System.Action callback = null)
         {
             if (card.CardType == eAnimationCardType.Action || card.CardType == eAnimationCardType.HotSpring || card.CardType == eAnimationCardType.LoversAnim || card.CardType == eAnimationCardType.Couple)
             {
@@ -4248,7 +4248,7 @@ namespace NewPlayer
         /// </summary>
         /// <param name="action"></param>
         /// <param name="isShow"></param>
-        public void SetPlantActionObjAssetShow(eCourtyardPlantAction action, bool isShow)
+        public void SetPlantActionObjAssetShow(eCourtyardPlantAction action, bool isShow = true)
         {
             // These objects exist only after LoadPlantActionMode has loaded them. Harvest has no
             // object.

@@ -153,7 +153,7 @@ namespace NewPlayer
             gapTime = gapDefault;
             playTimerFloat = 0;
             isTrail = curType == ItemTrack_Type.Trail;
-            if (curType == ItemTrack_Type.Default)
+            if (curType == ItemTrack_Type.Single)
             {
                 CostumeObj.SetActive(false);
             }
@@ -218,7 +218,7 @@ namespace NewPlayer
         {
             if (isplaying)
             {
-                if (curType == ItemTrack_Type.Default || curType == ItemTrack_Type.ComplexAnim1)
+                if (curType == ItemTrack_Type.Single || curType == ItemTrack_Type.ComplexAnim1)
                 {
                     playTimerFloat += Time.deltaTime;
                     // One print every gapTime seconds; with a gap of 0.3, at 60 fps a print comes

@@ -566,7 +566,7 @@ namespace NewPlayer
                     {
                         // This slot loops the animation from its animation card config, and the
                         // item must have such an entry.
-                        int animationID = Config_t_animation_card.Singleton.GetConfig(item.ItemID).f_animation;
+                        string animationID = Config_t_animation_card.Singleton.GetConfig(item.ItemID).f_animation;
                         model.PlayLoopAnim(animationID);
                         break;
                     }

@@ -434,7 +434,7 @@ namespace NewPlayer
             tran.localRotation = Quaternion.identity;
             tran.localScale = Vector3.one;
             // Everything under the parent goes on UI_TARGET so the boss camera's mask picks it up.
-            CommonFunc.SetLayer(parent.gameObject, (int)CommonFunc.LAYER.UI_TARGET);
+            CommonFunc.SetLayer(parent.gameObject, (int)Common.CameraLayer.UIModel);
             CreateBossCamera();
             model.CharacterAim.Play("idle");
             if (null != loadFinish)
@@ -491,7 +491,7 @@ namespace NewPlayer
                 cam.backgroundColor = new Color(0.0f, 0.0f, 0.0f, 0.0f);
                 cam.depth = -2f;
                 // UI_TARGET plus layer 0 (bit value 1).
-                cam.cullingMask = (1 << (int)CommonFunc.LAYER.UI_TARGET) | 1;
+                cam.cullingMask = (1 << (int)Common.CameraLayer.UIModel) | 1;
                 cam.fieldOfView = 15.0f;
                 cam.nearClipPlane = 1.0f;
                 // The range 1 to 14 contains the model at distance 8 and cuts off things far

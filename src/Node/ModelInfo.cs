@@ -948,7 +948,7 @@ namespace Node
                     }
                     else
                     {
-                        MapNode next = _node.GetNextstNode();
+                        MapNode next = (MapNode)_node.GetNextstNode();
                         if (next._nodeType == NodeBase.NodeType.None)
                         {
                             return false;

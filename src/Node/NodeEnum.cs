@@ -25,6 +25,8 @@ namespace Node
         Create,
         Move,
         Remove,
+        Upgrade,
+        Destroy,
     }
     #endregion
 

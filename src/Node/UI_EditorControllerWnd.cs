@@ -143,7 +143,7 @@ namespace Node
         /// 初始化
         /// </summary>
         /// <param name="isUsing"></param>
-        public void Init(bool isUsing)
+        public void Init(bool isUsing = false)
         {
             // Must run before SetActive(true), because OnEnable reads m_IsLock and starts tracking
             // m_Target.

@@ -2037,7 +2037,7 @@ namespace Room
             }
         }
 
-        public void RefreshFurnitureShow(bool isInit, bool editorCurRoom, bool editorPos, bool isSelect)
+        public void RefreshFurnitureShow(bool isInit, bool editorCurRoom = false, bool editorPos = false, bool isSelect = false)
         {
             for (int i = 0, max = m_ModelInfos.Count; i < max; i++)
             {
@@ -2204,7 +2204,7 @@ namespace Room
                             {
                                 GameObject modelObj = Object.Instantiate(m_FloorModel[roomId].Prefab) as GameObject;
                                 if (modelObj.GetComponent<BoxCollider>() == null) { modelObj.AddComponent<BoxCollider>(); }
-                                modelObj.layer = (int)CourtyabColliderLayer.FurnitureBottomCollider;
+                                modelObj.layer = (int)CameraLayer.Floor;
                                 m_FloorModelObj[roomId] = modelObj;
 
                                 //创建独立材质并设置贴图
@@ -2901,7 +2901,7 @@ namespace Room
             AddFurniture(itemId, num);
         }
 
-        public void AddFurniture(uint itemId, int count)
+        public void AddFurniture(uint itemId, int count = 1)
         {
             if (m_FurnitureCount == null)
             {

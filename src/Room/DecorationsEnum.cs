@@ -6,7 +6,8 @@ namespace Room
         Init,
         Preview,
         Style,
-        Furniture
+        Furniture,
+        Wall,
     }
     public enum FurnitureFilter
     {
@@ -66,6 +67,7 @@ namespace Room
 
         Other = 99,
         Empty=100,          //空家具
+        ShowBed = 101,
     }
     //派对屋-高级家具(带4个坐标)
    public enum FurnitureSpecialType

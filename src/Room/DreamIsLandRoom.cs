@@ -981,12 +981,12 @@ namespace Room
                 {
                     receive.player.StopCardAnimation();
                 }
-                Messenger<RoomRoleMoveType>.Broadcast(ClientRoom.str_RoomLocalPlayerRideStatusChange, RoomRoleMoveType.Sprite);
-                Messenger<int>.Broadcast(UI.UI_CharMenuChildBase.str_OnRefreshPlayerStatus, (int)RoomRoleMoveType.Sprite);
+                Messenger<RoomRoleMoveType>.Broadcast(MessengerEventDef.RoomLocalPlayerChangeMoveType, RoomRoleMoveType.Sprite);
+                Messenger<int>.Broadcast(Common.Messenger.MessengerEventDef.OnRefreshPlayerStatus, (int)RoomRoleMoveType.Sprite);
             }
             else
             {
-                LocalPlayer.ChangeMoveType(RoomRoleMoveType.Normal);
+                LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
                 LocalPlayer.SetPlayerRun(false);
                 Room.RoomPlayer e = GetRoomPlayer(ReceiveID);
                 Room.RoomPlayer s = GetRoomPlayer(InviterID);
@@ -1437,15 +1437,15 @@ namespace Room
             {
                 AppInterface.RoomModule.RoomPlayer.ChangeMoveType(RoomRoleMoveType.Fly);
                 //移动方式改为飞行姿势后，需要刷新人物状态（人物菜单），否则会显示不一致
-                Common.Messenger.Messenger<int>.Broadcast(Modules.UI.UI_CharMenuChildBase.str_OnRefreshPlayerStatus, (int)RoomRoleMoveType.Fly);
+                Common.Messenger.Messenger<int>.Broadcast(Common.Messenger.MessengerEventDef.OnRefreshPlayerStatus, (int)RoomRoleMoveType.Fly);
             }
             else
             {
                 //切换为精灵行走状态, 收坐骑
                 if (JallaRa.Network.Utility.CSingleton<ClientRoom>.Singleton.CurrRoomInfo != null && JallaRa.Network.Utility.CSingleton<ClientRoom>.Singleton.CurrRoomInfo.meInfo != null)
                 {
-                    Common.Messenger.Messenger<RoomRoleMoveType>.Broadcast(ClientRoom.str_RoomLocalPlayerRideStatusChange, RoomRoleMoveType.Sprite);
-                    Messenger<int>.Broadcast(UI.UI_CharMenuChildBase.str_OnRefreshPlayerStatus, (int)RoomRoleMoveType.Sprite);
+                    Common.Messenger.Messenger<RoomRoleMoveType>.Broadcast(MessengerEventDef.RoomLocalPlayerChangeMoveType, RoomRoleMoveType.Sprite);
+                    Messenger<int>.Broadcast(Common.Messenger.MessengerEventDef.OnRefreshPlayerStatus, (int)RoomRoleMoveType.Sprite);
                 }
             }
         }
@@ -1484,7 +1484,7 @@ namespace Room
             {
                 m_savePlayerDriveCarStatus = true;
                 m_hitTrans = hitTrans;
-                Messenger<RoomRoleMoveType>.Broadcast(ClientRoom.str_RoomLocalPlayerRideStatusChange, RoomRoleMoveType.Normal);
+                Messenger<RoomRoleMoveType>.Broadcast(MessengerEventDef.RoomLocalPlayerChangeMoveType, RoomRoleMoveType.Walk);
             }
             else
             {
@@ -1520,7 +1520,7 @@ namespace Room
             if (m_savePlayerDriveCarStatus && data.m_IsSetting == false && data.m_RoleID == LocalPlayer.roleId)
             {
                 m_savePlayerDriveCarStatus = false;
-                Messenger<RoomRoleMoveType>.Broadcast(ClientRoom.str_RoomLocalPlayerRideStatusChange, RoomRoleMoveType.DriveCar);
+                Messenger<RoomRoleMoveType>.Broadcast(MessengerEventDef.RoomLocalPlayerChangeMoveType, RoomRoleMoveType.DriveCar);
             }
         }
         Transform DanceRoot;
@@ -1565,7 +1565,7 @@ namespace Room
                         m_sitDownPlayerDic.Remove(player.roleId);
                         if (player.roleId == LocalPlayer.roleId)
                         {
-                            Messenger<bool, GameObject, float>.Broadcast(ClientRoom.str_ChangeRoomCameraState, true, player.player.gameObject, 6);
+                            Messenger<bool, GameObject, float>.Broadcast(MessengerEventDef.ChangeRoomCameraState, true, player.player.gameObject, 6);
                         }
                     }
                     if (player.roleId == LocalPlayer.roleId)
@@ -1589,7 +1589,7 @@ namespace Room
                 item.SetDragSpriteShow(showBtn);
                 if (showBtn)
                 {
-                    Messenger<bool, GameObject, float>.Broadcast(ClientRoom.str_ChangeRoomCameraState, true, chairTran.gameObject, 6);
+                    Messenger<bool, GameObject, float>.Broadcast(MessengerEventDef.ChangeRoomCameraState, true, chairTran.gameObject, 6);
                 }
             }
         }

@@ -94,7 +94,7 @@ namespace Room
                     {
                         // These body slots are always taken from the spirit outfit, never from the
                         // own clothes, even when the spirit array has no item for them.
-                        if (kvp.Key == ItemCloth_3rdType.Ear ||
+                        if (kvp.Key == ItemCloth_3rdType.Hair ||
                             kvp.Key == ItemCloth_3rdType.Coat ||
                             kvp.Key == ItemCloth_3rdType.Pants ||
                             kvp.Key == ItemCloth_3rdType.Shoes ||
@@ -190,18 +190,18 @@ namespace Room
             {
                 if (equipedVehicles != null)
                 {
-                    ChangeMoveType(RoomRoleMoveType.Vehicle);
+                    ChangeMoveType(RoomRoleMoveType.DriveCar);
                 }
                 else if (equipedVehicles == null && roomPlayer.moveType == RoomRoleMoveType.DriveCar)
                 {
-                    ChangeMoveType(RoomRoleMoveType.Standing);
+                    ChangeMoveType(RoomRoleMoveType.Walk);
                     SetPlayerRun(false);
                 }
             }
             // Lost the ability to fly through the outfit change: drop to standing.
             if (ifFly && player.IsCanFly == false)
             {
-                ChangeMoveType(RoomRoleMoveType.Standing);
+                ChangeMoveType(RoomRoleMoveType.Walk);
                 SetPlayerRun(false);
             }
             // Gained flying while not riding: switch to Fly. A player who was already flying is
@@ -227,7 +227,7 @@ namespace Room
             // Only Standing and Run feed the run flag; other move types leave it unchanged.
             if (GameDefine.IsMotionOpen == true)
             {
-                if (moveType == RoomRoleMoveType.Standing || moveType == RoomRoleMoveType.Run)
+                if (moveType == RoomRoleMoveType.Walk || moveType == RoomRoleMoveType.Run)
                 {
                     SetPlayerRun(moveType == RoomRoleMoveType.Run);
                 }
@@ -412,7 +412,7 @@ namespace Room
                         }
                         else if (CSingleton<ClientSpirit>.Singleton.LeadingSpirit.CurrentSatiety <= CSingleton<ClientSpirit>.Singleton.SatietyLowerLimit)
                         {
-                            uint[] foods = ClientData.Config_t_common.Singleton.GetSpiritFoods();
+                            uint[] foods = Config_t_common.Singleton.GetSpiritFoods();
                             System.Random random = new System.Random();
                             // Picks one food id in [0, Length); an empty food list would throw
                             // here.
@@ -445,7 +445,7 @@ namespace Room
             {
                 this.CurrinteractedConfig = config;
                 player.PlayRoomInterection(true, chairTrans, endEffect, config);
-                ChangeMoveType(RoomRoleMoveType.Standing);
+                ChangeMoveType(RoomRoleMoveType.Walk);
 				// The local player only sits down when a container transform is given; a null
 				// chair changes nothing.
 				SetPlayerRun(false);
@@ -454,7 +454,7 @@ namespace Room
         public override void PlayRoomInterection2(Transform chairTrans, Item_t_scene_interaction config, GameObject prefabItem)
         {
             base.PlayRoomInterection2(chairTrans, config, prefabItem);
-            ChangeMoveType(RoomRoleMoveType.Standing);
+            ChangeMoveType(RoomRoleMoveType.Walk);
         }
         #endregion
 
@@ -466,7 +466,7 @@ namespace Room
             // Camera switches to the wheel view at caPos; StandUpWheel switches it back.
             Messenger<bool, Transform>.Broadcast("ChangeSkyWheelView", true, caPos);
 
-            ChangeMoveType(RoomRoleMoveType.Standing);
+            ChangeMoveType(RoomRoleMoveType.Walk);
             SetPlayerRun(false);
         }
 
@@ -485,7 +485,7 @@ namespace Room
             // the server.
             SitDownCopterState state = CharacterStateFactory.GetSitDownCopterState(sitDownPos, copterAnim, true, flyTime);
             player.stateController.ChangeState(state);
-            ChangeMoveType(RoomRoleMoveType.Standing);
+            ChangeMoveType(RoomRoleMoveType.Walk);
 
 			SetPlayerRun(false);
 

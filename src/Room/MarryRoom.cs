@@ -141,7 +141,7 @@ namespace Room
 		/// </summary>
 		protected override bool PlayEnterRoomAction(RoomPlayer player)
 		{
-			if(player.player.stateController.CurrState.State != eCharState.Idle)
+			if(player.player.stateController.CurrState.State != Dance.Behavior.eCharState.Idle)
             {
 				return false;
 			}

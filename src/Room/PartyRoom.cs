@@ -285,7 +285,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
             player.ChangeMoveType(player.roomPlayer.moveType == RoomRoleMoveType.Run
                 ? RoomRoleMoveType.Run
                 : RoomRoleMoveType.Walk);
-            player.SetPlayerRun(isRun: false);
+            player.SetPlayerRun(false);
             if (player.roomPlayer.IsCarryBaby)
             {
                 BabyControl.RemoveOneBaby(player.roleId);
@@ -326,7 +326,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
         player.ChangeMoveType(moveType);
         if (moveType == RoomRoleMoveType.Run)
         {
-            player.SetPlayerRun(isRun: true);
+            player.SetPlayerRun(true);
         }
 
         if (player.roleId == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)
@@ -722,7 +722,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
                             }
 
                             LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
-                            LocalPlayer.SetPlayerRun(isRun: false);
+                            LocalPlayer.SetPlayerRun(false);
                         }
                         else
                         {
@@ -740,7 +740,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
                             }
 
                             LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
-                            LocalPlayer.SetPlayerRun(isRun: false);
+                            LocalPlayer.SetPlayerRun(false);
                         }
                         else
                         {
@@ -753,7 +753,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
                         if (roomPlayer.roleId == LocalPlayer.roleId)
                         {
                             LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
-                            LocalPlayer.SetPlayerRun(isRun: false);
+                            LocalPlayer.SetPlayerRun(false);
                         }
 
                         break;
@@ -933,16 +933,16 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
         RoomPlayer roomPlayer = GetRoomPlayer(CSingleton<ClientParty>.Singleton.CurrentPartyGame.targetID);
         if (roomPlayer != null)
         {
-            roomPlayer.ChangePartyGameWishState(isShow: true, isHide: true);
+            roomPlayer.ChangePartyGameWishState(true, true);
         }
 
         roomPlayer = GetRoomPlayer(CSingleton<ClientParty>.Singleton.CurrentPartyGame.otherID);
         if (roomPlayer != null)
         {
-            roomPlayer.ChangePartyGameWishState(isShow: true, isHide: true);
+            roomPlayer.ChangePartyGameWishState(true, true);
         }
 
-        LocalPlayer.ChangePartyGameWishState(isShow: true, isHide: false);
+        LocalPlayer.ChangePartyGameWishState(true, false);
         LocalPlayer.ChangePartyGameScore(0u);
         IsGameStart = true;
     }
@@ -952,16 +952,16 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
         RoomPlayer roomPlayer = GetRoomPlayer(lastGame.targetID);
         if (roomPlayer != null)
         {
-            roomPlayer.ChangePartyGameWishState(isShow: false, isHide: false);
+            roomPlayer.ChangePartyGameWishState(false, false);
         }
 
         roomPlayer = GetRoomPlayer(lastGame.otherID);
         if (roomPlayer != null)
         {
-            roomPlayer.ChangePartyGameWishState(isShow: false, isHide: false);
+            roomPlayer.ChangePartyGameWishState(false, false);
         }
 
-        LocalPlayer.ChangePartyGameWishState(isShow: false, isHide: false);
+        LocalPlayer.ChangePartyGameWishState(false, false);
         IsGameStart = false;
         if (wishBoomObj != null)
         {

@@ -1070,7 +1070,7 @@ namespace Room
                         // Idle and Run need only a move type and the run flag. Other types are
                         // either flight, which goes through the flight handler, or a special move
                         // type applied directly.
-                        if (loadingPlayer[i].roomPlayer.moveType != RoomRoleMoveType.Idle &&
+                        if (loadingPlayer[i].roomPlayer.moveType != RoomRoleMoveType.Walk &&
                             loadingPlayer[i].roomPlayer.moveType != RoomRoleMoveType.Run)
                         {
                             if (RoomCommonDef.IsFlightMoveType(loadingPlayer[i].roomPlayer.moveType))
@@ -1490,7 +1490,7 @@ namespace Room
             {
                 if (GameDefine.IsMotionOpen)
                 {//状态机异步调用 安卓移动问题    设置放这里
-                    if (moveType == RoomRoleMoveType.Idle || moveType == RoomRoleMoveType.Run)
+                    if (moveType == RoomRoleMoveType.Walk || moveType == RoomRoleMoveType.Run)
                     {
                         player.SetPlayerRun(moveType == RoomRoleMoveType.Run);
                     }
@@ -1511,7 +1511,7 @@ namespace Room
             LocalPlayer.ChangeMoveType(moveType);
             if (GameDefine.IsMotionOpen)
             {//状态机异步调用 安卓移动问题    设置放这里
-                if (moveType == RoomRoleMoveType.Idle || moveType == RoomRoleMoveType.Run)
+                if (moveType == RoomRoleMoveType.Walk || moveType == RoomRoleMoveType.Run)
                 {
                     LocalPlayer.SetPlayerRun(moveType == RoomRoleMoveType.Run);
                 }
@@ -1644,7 +1644,7 @@ namespace Room
                 // first. RefreshPlayerActionState is broadcast so the action UI can update.
                 if (askerId == LocalPlayer.roleId || recvId == LocalPlayer.roleId)
                 {
-                    LocalPlayer.ChangeMoveType(RoomRoleMoveType.Idle);
+                    LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
                     LocalPlayer.SetPlayerRun(false);
 
                     if (CSingleton<ClientSpirit>.Singleton.SpriteIsUseSkillByType(eSpiritSkillType.SpiritMount))
@@ -1692,7 +1692,7 @@ namespace Room
                         otherPlayer.PlayInviteCardVehicle(player.player.CurrentVehicle, cardId, false);
                         if (recvId == LocalPlayer.roleId)
                         {
-                            LocalPlayer.ChangeMoveType(RoomRoleMoveType.Idle, LocalPlayer.player.transform.localPosition);
+                            LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk, LocalPlayer.player.transform.localPosition);
                         }
                     }
                 }
@@ -1721,7 +1721,7 @@ namespace Room
 
                     if (recvId == LocalPlayer.roleId)
                     {
-                        LocalPlayer.ChangeMoveType(RoomRoleMoveType.Idle, LocalPlayer.player.transform.localPosition);
+                        LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk, LocalPlayer.player.transform.localPosition);
                     }
 
                     if (askerId == LocalPlayer.roleId)
@@ -1754,7 +1754,7 @@ namespace Room
                 // Only double baby cards stop the local asker and refresh the action UI.
                 if (askerId == LocalPlayer.roleId && _babyCards[cardId].IsDoubleAnim)
                 {
-                    LocalPlayer.ChangeMoveType(RoomRoleMoveType.Idle, LocalPlayer.player.transform.localPosition);
+                    LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk, LocalPlayer.player.transform.localPosition);
                     Messenger.Broadcast(MessengerEventDef.RefreshPlayerActionState);
                 }
             }
@@ -1939,7 +1939,7 @@ namespace Room
 
                     if (askerId == LocalPlayer.roleId || recvId == LocalPlayer.roleId)
                     {
-                        LocalPlayer.ChangeMoveType(RoomRoleMoveType.Idle);
+                        LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
                         LocalPlayer.SetPlayerRun(false);
                     }
                 }
@@ -3453,7 +3453,7 @@ namespace Room
                         remote.ChangeMoveType(remote.roomPlayer.moveType);
                         if (GameDefine.IsMotionOpen)
                         {
-                            if (remote.roomPlayer.moveType == RoomRoleMoveType.Idle || remote.roomPlayer.moveType == RoomRoleMoveType.Run)
+                            if (remote.roomPlayer.moveType == RoomRoleMoveType.Walk || remote.roomPlayer.moveType == RoomRoleMoveType.Run)
                             {
                                 remote.SetPlayerRun(remote.roomPlayer.moveType == RoomRoleMoveType.Run);
                             }
@@ -3611,7 +3611,7 @@ namespace Room
             if (ctrl != null)
             {
                 // KTV furniture uses the half-pause loop; all others loop fully.
-                ctrl.Idle(character, config.f_IdleAction, config.f_FurnitureName.Contains("KTV") ? eActionStatus.HalfPauseLoop : eActionStatus.LoopAction);
+                ctrl.Idle(character, config.f_IdleAction, config.f_FurnitureName.Contains("KTV") ? eActionStatus.KTV : eActionStatus.Swing);
             }
         }
 
@@ -3996,7 +3996,7 @@ namespace Room
                         // without it.
                         if (LocalPlayer.roomPlayer.moveType == RoomRoleMoveType.Fly)
                         {
-                            LocalPlayer.ChangeMoveType(RoomRoleMoveType.Idle);
+                            LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
                             LocalPlayer.SetPlayerRun(false);
                         }
                     }
@@ -4052,7 +4052,7 @@ namespace Room
 
                         if (LocalPlayer.roomPlayer.moveType == RoomRoleMoveType.Fly)
                         {
-                            LocalPlayer.ChangeMoveType(RoomRoleMoveType.Idle);
+                            LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
                             LocalPlayer.SetPlayerRun(false);
                         }
                     }

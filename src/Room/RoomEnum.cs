@@ -55,6 +55,6 @@ namespace Room
         void InitNPC(UnityEngine.GameObject objStage);
         void TrySpeakToNPC(Item_t_world_npc npcConfig);
         JapanNPC FindNPC(Item_t_world_npc npcConfig);
-        void TryMoveToPos(UnityEngine.Vector3 vec, System.Action finished);
+        void TryMoveToPos(UnityEngine.Vector3 vec, System.Action finished = null);
     }
 }

@@ -104,7 +104,7 @@ namespace Room
 
         public override void Start(RoomParam param)
         {
-            CSingleton<ClientMusicPlayer>.Singleton.CurrentMusicPlace = ClientMusicPlayer.MAP_SCENE_INDEX_.HAWAII;
+            CSingleton<ClientMusicPlayer>.Singleton.CurrentMusicPlace = (ushort)eMusicPlace.Hawaii;
             CSingleton<ClientMusicPlayer>.Singleton.RandomSongAndPlay(null, true);
             param.m_StageName = Config_t_scene.Singleton.GetConfig(param.m_StageID).f_Resources;
             this.RoomParam = param;
@@ -211,7 +211,7 @@ namespace Room
 
         public override void Dispose()
         {
-            CSingleton<ClientMusicPlayer>.Singleton.CurrentMusicPlace = ClientMusicPlayer.MAP_SCENE_INDEX_.NULL;
+            CSingleton<ClientMusicPlayer>.Singleton.CurrentMusicPlace = (ushort)eMusicPlace.WhenNull;
             if (dancerCtrl != null)
             {
                 dancerCtrl.Destroy();

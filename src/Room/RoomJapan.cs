@@ -108,7 +108,7 @@ namespace Room
 
     public override void Start(RoomParam param)
     {
-      ClientMusicPlayer.Singleton.CurrentMusicPlace = eMusicPlace.Job_WorldWide;
+      ClientMusicPlayer.Singleton.CurrentMusicPlace = (ushort)eMusicPlace.Job_WorldWide;
       ClientMusicPlayer.Singleton.RandomSongAndPlay();
 
       // The stage resource name comes from the scene config and must be set before LoadStage reads
@@ -228,7 +228,7 @@ namespace Room
 
     public override void Dispose()
     {
-      ClientMusicPlayer.Singleton.CurrentMusicPlace = eMusicPlace.WhenNull;
+      ClientMusicPlayer.Singleton.CurrentMusicPlace = (ushort)eMusicPlace.WhenNull;
       if (this.dancerCtrl != null)
       {
         this.dancerCtrl.Destroy();

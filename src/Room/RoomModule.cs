@@ -226,7 +226,7 @@ namespace Room
         }
 
         //获取房间的灯
-        public GameObject GetRoomLight(Transform parent, float intensity = 0.8f)
+        public GameObject GetRoomLight(Transform parent = null, float intensity = 0.8f)
         {
             // A single light is shared across rooms. It is created once under the first parent
             // passed in, and later calls never reparent it.

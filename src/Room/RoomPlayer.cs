@@ -794,7 +794,7 @@ namespace Room
 		/// </summary>
 		/// <param name="_player"></param>
 		/// <param name="_others"></param>
-		public void SetPlayerShow(bool _player, bool _others)
+		public void SetPlayerShow(bool _player, bool _others = false)
 		{
 			ChangeTopUIState(_player);
 			player.SetPlayerShow(_player, _others);

@@ -82,16 +82,16 @@ namespace Room
         {
             switch (type)
             {
-                case ClientData.eRoomSpiritState.SpiritIdle:
+                case eRoomSpiritState.SpiritIdle:
                     IdleQueue.Enqueue((RoomSpiritIdleState)state);
                     break;
-                case ClientData.eRoomSpiritState.SpiritMove:
+                case eRoomSpiritState.SpiritMove:
                     MoveQueue.Enqueue((RoomSpiritMoveState)state);
                     break;
-                case ClientData.eRoomSpiritState.SpiritOnceAnim:
+                case eRoomSpiritState.SpiritOnceAnim:
                     OnceAnimQueue.Enqueue((RoomSpiritOnceAnimState)state);
                     break;
-                case ClientData.eRoomSpiritState.SpiritRangeIdle:
+                case eRoomSpiritState.SpiritRangeIdle:
                     RangeIdleQueue.Enqueue((RoomSpiritRangeIdleState)state);
                     break;
             }

@@ -150,7 +150,7 @@ namespace Room
                 // Child object on the NPC layer carries the click collider; its name is the point
                 // number, which lets the clicked object be mapped back to the spirit.
                 GameObject hintObject = NGUITools.AddChild(sprite.SpiritObject);
-                hintObject.layer = (int)Define.eSceneObjectLayer.NPC;
+                hintObject.layer = Common.GameLayer.NPC;
                 hintObject.name = sprite.Point.ToString();
                 CapsuleCollider bodyCollider = hintObject.AddComponent<CapsuleCollider>();
                 bodyCollider.height = sprite.ConfigData.f_SpiritModeHeight;

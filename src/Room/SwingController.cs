@@ -57,10 +57,10 @@ namespace Room {
         }
 
         private string GetAnimNameByStatus(eSwingStatus status, eActionStatus actionStatus = eActionStatus.Swing) {
-            ClientData.Item_t_scene_interaction config = null;
+            Item_t_scene_interaction config = null;
             // Index 0 means no config entry, and the default names are used.
             if (0 != m_Index) {
-                config = ClientData.Config_t_scene_interaction.Singleton.GetConfig(m_SceneId, m_Index);
+                config = Config_t_scene_interaction.Singleton.GetConfig(m_SceneId, m_Index);
             }
 
             switch (status) {

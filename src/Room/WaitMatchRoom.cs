@@ -19,7 +19,7 @@ namespace Room
     public sealed class WaitMatchRoom : RoomBase
     {
         public WaitMatchRoom()
-            : base(ClientData.eRoomModel.Waite)
+            : base(eRoomModel.Waite)
         {
         }
 

@@ -394,7 +394,7 @@ namespace WeddingSite
                         PutOnOneCostume(mDefaultClothDic[clothType]);
                     }                    
                     else if (clothType == ItemCloth_3rdType.All || clothType == ItemCloth_3rdType.AllBody ||
-                         clothType == ItemCloth_3rdType.Coat || clothType == ItemCloth_3rdType.Glasses ||
+                         clothType == ItemCloth_3rdType.Coat || clothType == ItemCloth_3rdType.Hair ||
                          clothType == ItemCloth_3rdType.Pants || clothType == ItemCloth_3rdType.Shoes ||
                          clothType == ItemCloth_3rdType.UpBody || clothType == ItemCloth_3rdType.Gloves ||
                          clothType == ItemCloth_3rdType.Face)//换装
@@ -541,12 +541,12 @@ namespace WeddingSite
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.UpBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.Glasses] = mDefaultClothDic[ItemCloth_3rdType.Glasses].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.Glasses] = mDefaultClothDic[ItemCloth_3rdType.Glasses].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes].ItemID;
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Coat))
@@ -576,9 +576,9 @@ namespace WeddingSite
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.Pants);
                 }
-                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Glasses))
+                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                 {
-                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Glasses);
+                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Hair);
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Shoes))
                 {
@@ -598,16 +598,16 @@ namespace WeddingSite
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.All);
                     mOriginCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants].ItemID;
                 }
-                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Glasses))
+                if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                 {
-                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Glasses);
+                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Hair);
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.Coat))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.Coat);
                 }
             }
-            else if (clothType == ItemCloth_3rdType.Glasses)
+            else if (clothType == ItemCloth_3rdType.Hair)
             {
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                 {
@@ -627,13 +627,13 @@ namespace WeddingSite
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.UpBody);
-                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Glasses);
-                    mOriginCostumeDic[ItemCloth_3rdType.Glasses] = mDefaultClothDic[ItemCloth_3rdType.Glasses].ItemID;
+                    mOriginCostumeDic.Remove(ItemCloth_3rdType.Hair);
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                 }
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.Glasses] = mDefaultClothDic[ItemCloth_3rdType.Glasses].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes].ItemID;
                 }
@@ -648,7 +648,7 @@ namespace WeddingSite
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.Glasses] = mDefaultClothDic[ItemCloth_3rdType.Glasses].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Shoes] = mDefaultClothDic[ItemCloth_3rdType.Shoes].ItemID;
                 }
@@ -663,7 +663,7 @@ namespace WeddingSite
                 if (mOriginCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                 {
                     mOriginCostumeDic.Remove(ItemCloth_3rdType.AllBody);
-                    mOriginCostumeDic[ItemCloth_3rdType.Glasses] = mDefaultClothDic[ItemCloth_3rdType.Glasses].ItemID;
+                    mOriginCostumeDic[ItemCloth_3rdType.Hair] = mDefaultClothDic[ItemCloth_3rdType.Hair].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Coat] = mDefaultClothDic[ItemCloth_3rdType.Coat].ItemID;
                     mOriginCostumeDic[ItemCloth_3rdType.Pants] = mDefaultClothDic[ItemCloth_3rdType.Pants].ItemID;
                 }
@@ -687,7 +687,7 @@ namespace WeddingSite
 
             // Body cloths follow the cover rules below; Equip cloths only replace the same slot;
             // any other CostumeType is ignored.
-            if (costume.CostumeType == eCostumeType.Body)
+            if (costume.CostumeType == eCostumeType.Cloth)
             {
                 //全身服
                 if (costume.ItemType == ItemCloth_3rdType.All)
@@ -701,14 +701,14 @@ namespace WeddingSite
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.UpBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Glasses);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                     }
 
                     //当前身上存在全身套装
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Glasses);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Shoes);//穿上鞋子
                     }
 
@@ -750,9 +750,9 @@ namespace WeddingSite
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Pants]);
                     }
 
-                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Glasses))
+                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                     {
-                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Glasses]);
+                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Hair]);
                     }
 
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Shoes))
@@ -782,9 +782,9 @@ namespace WeddingSite
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Pants);//穿上下挂
                     }
 
-                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Glasses))
+                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                     {
-                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Glasses]);
+                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Hair]);
                     }
 
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Coat))
@@ -792,11 +792,11 @@ namespace WeddingSite
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Coat]);
                     }
                 }
-                else if (costume.ItemType == ItemCloth_3rdType.Glasses)
+                else if (costume.ItemType == ItemCloth_3rdType.Hair)
                 {
-                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Glasses))
+                    if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Hair))
                     {
-                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Glasses]);
+                        mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.Hair]);
                     }
 
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
@@ -823,13 +823,13 @@ namespace WeddingSite
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.UpBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.UpBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Glasses);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                     }
 
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Glasses);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Pants);//穿上下挂
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Shoes);//穿上鞋子
                     }
@@ -852,7 +852,7 @@ namespace WeddingSite
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Glasses);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Coat);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Shoes);
                     }
@@ -874,7 +874,7 @@ namespace WeddingSite
                     if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.AllBody))
                     {
                         mPutOffCostumeList.Add(mCurrentCostumeDic[ItemCloth_3rdType.AllBody]);
-                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Glasses);
+                        mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Hair);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Coat);
                         mPutOnDefaultCostumeList.Add(ItemCloth_3rdType.Pants);
                     }
@@ -926,9 +926,9 @@ namespace WeddingSite
                     SetSkinColor(SkinColor);
                 }
                 //穿上当前饰品
-                if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Equip_Necklace))
+                if (mCurrentCostumeDic.ContainsKey(ItemCloth_3rdType.Necklace))
                 {
-                    mCurrentCostumeDic[ItemCloth_3rdType.Equip_Necklace].PutOn(this);
+                    mCurrentCostumeDic[ItemCloth_3rdType.Necklace].PutOn(this);
                 }
             }
             else if (costume.CostumeType == eCostumeType.Equip)

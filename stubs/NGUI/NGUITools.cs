@@ -19,14 +19,14 @@ public static class NGUITools
     public static AudioSource PlaySound(AudioClip clip, float volume) => null;
     public static AudioSource PlaySound(AudioClip clip, float volume, float pitch) => null;
 
-    public static GameObject AddChild(GameObject parent) => AddChild(parent, true);
-    public static GameObject AddChild(GameObject parent, bool undo)
+    public static GameObject AddChild(this GameObject parent) => AddChild(parent, true);
+    public static GameObject AddChild(this GameObject parent, bool undo)
     {
         var go = new GameObject();
         Attach(parent, go);
         return go;
     }
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    public static GameObject AddChild(this GameObject parent, GameObject prefab)
     {
         if (prefab == null) return null;
         var go = Object.Instantiate(prefab);
@@ -34,19 +34,19 @@ public static class NGUITools
         Attach(parent, go);
         return go;
     }
-    public static GameObject AddChild(GameObject parent, GameObject prefab, int layer)
+    public static GameObject AddChild(this GameObject parent, GameObject prefab, int layer)
     {
         var go = AddChild(parent, prefab);
         if (go != null && layer != -1) SetLayer(go, layer);
         return go;
     }
-    public static T AddChild<T>(GameObject parent) where T : Component
+    public static T AddChild<T>(this GameObject parent) where T : Component
     {
         var go = AddChild(parent);
         go.name = typeof(T).Name;
         return go.AddComponent<T>();
     }
-    public static T AddChild<T>(GameObject parent, bool undo) where T : Component => AddChild<T>(parent);
+    public static T AddChild<T>(this GameObject parent, bool undo) where T : Component => AddChild<T>(parent);
     static void Attach(GameObject parent, GameObject go)
     {
         if (parent == null) return;
@@ -133,7 +133,7 @@ public static class NGUITools
         Transform t = go.transform;
         for (int i = 0; i < t.childCount; ++i) t.GetChild(i).gameObject.SetActive(state);
     }
-    public static void SetLayer(GameObject go, int layer)
+    public static void SetLayer(this GameObject go, int layer)
     {
         if (go == null) return;
         go.layer = layer;

@@ -326,7 +326,7 @@ public class UICheckBox : UIWidgetContainer
         if (radioButtonRoot != null) return cb.radioButtonRoot == radioButtonRoot || (cb.transform.parent == radioButtonRoot);
         return group != 0 && cb.group == group;
     }
-    public void Set(bool state) => Set(state, true);
+    public void Set(bool value) => Set(value, true);
     public void Set(bool state, bool notify)
     {
         if (!mStarted)

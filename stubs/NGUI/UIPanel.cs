@@ -146,6 +146,7 @@ public class UIPanel : UIRect
         return Mathf.Abs(p.x - cr.x) <= cr.z * 0.5f && Mathf.Abs(p.y - cr.y) <= cr.w * 0.5f;
     }
     public bool IsVisible(UIWidget w) => w != null && (!hasClipping || IsVisible(w.worldCenter));
+    public bool IsVisible(Transform t) => t != null && (!hasClipping || IsVisible(t.position));
     public bool Affects(UIWidget w) => w != null && w.panel == this;
     public Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
     {

@@ -5,8 +5,9 @@
 //   show                     prints each shown window with the text of its labels and inputs
 //   click WINDOW PATH        fires the click handlers of that object of the window
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
-//   wait SECONDS             runs the frame loop for that long
-//   quit                     ends the program (so does the end of the input)
+//   wait SECONDS             takes no further line for that long (the frames run on)
+//   quit                     ends the program (so does the end of the input, or Application.Quit)
+// The frame loop runs on at real time while nobody types; one line is taken between two frames.
 //
 //   dotnet run --project stubs/Player [-- --assets DIR]
 using System;
@@ -19,20 +20,40 @@ static class Program
 {
     const float FrameTime = 1f / 30f;
 
+    // The typed lines, read on their own thread so that the frame loop runs on while nobody types.
+    static readonly System.Collections.Concurrent.BlockingCollection<string> Lines = new System.Collections.Concurrent.BlockingCollection<string>();
+
     static int Main(string[] args)
     {
         for (int i = 0; i + 1 < args.Length; i += 2)
             if (args[i] == "--assets") PlayerLoopDriver.AssetsRoot = args[i + 1];
 
-        // The first scene, GameMain: NGUI's "UI Root" with its camera, and the root object that
-        // carries the game's boot behaviour.
-        NGUIInput.CreateUIRoot();
-        new GameObject("GameMain").AddComponent<GameMain>();
-        Run(0.5f);
-
-        string line;
-        while ((line = Console.ReadLine()) != null)
+        new Thread(() =>
         {
+            string read;
+            while ((read = Console.ReadLine()) != null) Lines.Add(read);
+            Lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        // The first scene, GameMain: NGUI's "UI Root" with its camera, the "DanceRoot" that the
+        // stages and role selection put their models under, and the root object that carries the
+        // game's boot behaviour.
+        NGUIInput.CreateUIRoot();
+        new GameObject("DanceRoot");
+        new GameObject("GameMain").AddComponent<GameMain>();
+
+        // The frame loop, paced at real time; one typed line is taken between two frames, none
+        // while a wait runs.
+        float waitUntil = 0;
+        while (!PlayerLoopDriver.QuitRequested)
+        {
+            PlayerLoopDriver.Step(FrameTime);
+            Thread.Sleep((int)(FrameTime * 1000));
+            if (Time.realtimeSinceStartup < waitUntil || !Lines.TryTake(out string line))
+            {
+                if (Lines.IsCompleted && Time.realtimeSinceStartup >= waitUntil) return 0;
+                continue;
+            }
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
@@ -42,23 +63,12 @@ static class Program
                 case "show": Show(); break;
                 case "click": Act(words, go => NGUIInput.Click(go)); break;
                 case "type": Act(words, go => NGUIInput.Type(go, words.Length > 3 ? words[3] : "")); break;
-                case "wait": Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "wait": waitUntil = Time.realtimeSinceStartup + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture); break;
                 case "quit": return 0;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
-            Run(FrameTime);
         }
         return 0;
-    }
-
-    // Runs frames for that much game time, paced at real time so that network replies arrive.
-    static void Run(float seconds)
-    {
-        for (float t = 0; t < seconds; t += FrameTime)
-        {
-            PlayerLoopDriver.Step(FrameTime);
-            Thread.Sleep((int)(FrameTime * 1000));
-        }
     }
 
     static bool IsWindow(Component c)

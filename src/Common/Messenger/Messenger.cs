@@ -108,11 +108,11 @@ namespace Common.Messenger
             MessengerTable.Remove(eventType, handler);
         }
 
-        public static void Broadcast(string eventType, T arg1)
+        public static void Broadcast(string eventType, T arg2)
         {
             Callback<T> callback = MessengerTable.Get<Callback<T>>(eventType);
             if (callback != null)
-                callback(arg1);
+                callback(arg2);
         }
     }
 

@@ -68,9 +68,9 @@ public class GALSAVANMusicData : ScriptableObject
         {
             // Skips long notes of the new-key type and composite type notes, so they add nothing
             // to the total.
-            if (data[i].Type == eGALSAVANNoteType.长键 && data[i].longNoteType == eLongNoteType.新键)
+            if (data[i].Type == eGALSAVANNoteType.长键 && data[i].longNoteType == eGALSAVANLongType.None)
                 continue;
-            if (data[i].Channel == eGALSAVANChannel.Type && data[i].typeNoteType == eTypeNoteType.复合)
+            if (data[i].Channel == eGALSAVANChannel.Type && data[i].typeNoteType == eGALSAVANTypeNote.End)
                 continue;
             list.Add(data[i].Clone());
         }

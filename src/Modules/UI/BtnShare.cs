@@ -55,6 +55,7 @@ namespace Modules.UI
             FengXiang,
             DianZan,
             FengXiang_New,
+            Queue,
         }
         public List<GameObject> gameObjects;
         /// <summary>

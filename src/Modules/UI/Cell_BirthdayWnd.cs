@@ -16,7 +16,7 @@ namespace Modules.UI
         /// num is inserted into a localized format, with a month or day suffix depending on
         /// isMonth.
         /// </summary>
-        public void Show(int num,bool isMonth)
+        public void Show(int num,bool isMonth = false)
         {
             if (isMonth)
             {

@@ -134,7 +134,7 @@ namespace Modules.UI
             {
                 IdolLevelIcon.gameObject.SetActive(true);
                 IdolLevel.gameObject.SetActive(true);
-                ClientIdolMemberInfo[] infos = ClientIdol.Singleton.groupInfo.GetMemberList();
+                var infos = ClientIdol.Singleton.groupInfo.GetMemberList();
                 // If the player is not in the group member list, the level widgets stay visible
                 // with their previous text.
                 foreach(var item in infos)

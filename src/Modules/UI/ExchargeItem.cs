@@ -46,7 +46,7 @@ namespace Modules.UI
             var toItem = Config_t_item.Singleton.GetConfig(excharge.ItemID);
            
             From.ShowItem(cost.ItemID, cost.ItemCount, cost.HoldTime, showCount: true);
-            To.ShowItem(excharge.ItemID, excharge.ItemCount, excharge.HoldTime, showCount: true, hideRoot: true);
+            To.ShowItem(excharge.ItemID, excharge.ItemCount, excharge.HoldTime, showCount: true);
             
             
             UIEventListener.Get(ChargeSprite.gameObject).onClick = OnChargeClick;

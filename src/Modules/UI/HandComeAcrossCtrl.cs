@@ -89,7 +89,7 @@ namespace Modules.UI
                 LabelTimer.Begin(labelTimer.gameObject, t, ETimerType.CommonFormat);
             }
             // 当前还未开始偶遇
-            else if (CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nState == EMeetState.EMeetState_UnMeet)
+            else if (CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nState == EMeetState.EMeetState_Init)
             {
                 infoNode.SetActive(true);
 

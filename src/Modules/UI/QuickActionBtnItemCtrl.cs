@@ -164,7 +164,7 @@ namespace Modules.UI
                     SetBtnState(true);
                 }
                 //互动中心开启时
-                if(roomInfo != null  && actionType == QuickActionType.Kick && CSingleton<ClientCourtyard>.Singleton.selfState != eCourtyardRoomState.None ){
+                if(roomInfo != null  && actionType == QuickActionType.Kick && CSingleton<ClientCourtyard>.Singleton.selfState != eCourtyardRoomState.none ){
                     if (CSingleton<ClientCourtyard>.Singleton.selfState == eCourtyardRoomState.SelfInRoom ||  CSingleton<ClientCourtyard>.Singleton.selfState == eCourtyardRoomState.SelfOutRoom)
                     {
                         SetBtnState(isOpenCourtyardKick);

@@ -91,7 +91,7 @@ namespace Modules.UI
         {
             // Gems are checked on the client before anything changes. If there are not enough, the
             // local quest list is left as it is.
-            if (!JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType._Diamond, (uint)JallaRa.Network.Utility.CSingleton<ClientData.ClientTask>.Singleton.ResetRandQuestCostDemCount))
+            if (!JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_Gem, (uint)JallaRa.Network.Utility.CSingleton<ClientData.ClientTask>.Singleton.ResetRandQuestCostDemCount))
             {
                 UIMessageMgr.ShowMessageTipsById("RefreshRandQuest_GemNotEnough");
                 return;

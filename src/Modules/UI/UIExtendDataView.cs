@@ -134,8 +134,8 @@ namespace Modules.UI
             // scrolling gives Horizontal layout (cells fill rows). The Approximately call only
             // compares 1 or 0 against 1.
             m_LayoutType = Mathf.Approximately(draggablePanel.movement == UIScrollView.Movement.Horizontal ? 1 : 0, 1)
-                ? LayoutType.Vertical
-                : LayoutType.Horizontal;
+                ? LayoutType.FlowVertical
+                : LayoutType.FlowHorizontal;
 
             m_ViewCount = DataCollection.capacity;
             // Estimate that assumes every cell is m_CellHeight tall. For example, 20 cells of
@@ -414,7 +414,7 @@ namespace Modules.UI
                 else
                 {
                     Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(cachedTransform, cell);
-                    if (m_LayoutType == LayoutType.Horizontal)
+                    if (m_LayoutType == LayoutType.FlowHorizontal)
                     {
                         // In row layout the next cell goes right of the previous one, top-aligned
                         // with it. In column layout it goes below the previous one.
@@ -435,7 +435,7 @@ namespace Modules.UI
                     {
                         // A new line starts when the cell would spill past the clip width (rows)
                         // or height (columns), measured from the clip's top-left.
-                        b = m_LayoutType == LayoutType.Horizontal
+                        b = m_LayoutType == LayoutType.FlowHorizontal
                             ? (anchorX - m_AnchorX + bounds.size.x >= draggablePanel.panel.finalClipRegion.z)
                             : (m_AnchorY - anchorY + bounds.size.y >= draggablePanel.panel.finalClipRegion.w);
                     }
@@ -447,7 +447,7 @@ namespace Modules.UI
 
                         lineInfo.m_MinIndex = index;
                         m_LineInfos.Add(lineInfo);
-                        if (m_LayoutType == LayoutType.Horizontal)
+                        if (m_LayoutType == LayoutType.FlowHorizontal)
                         {
                             anchorX = m_AnchorX;
                             anchorY = info != null ? m_LineInfos[info.m_LineIndex].m_MinY - m_PaddingY : anchorY;
@@ -473,7 +473,7 @@ namespace Modules.UI
                     AddToCells(index, cell, bounds, curLine);
 
                     m_LineInfos[curLine].m_MaxIndex = index;
-                    m_LineInfos[curLine].m_MinY = m_LayoutType == LayoutType.Horizontal
+                    m_LineInfos[curLine].m_MinY = m_LayoutType == LayoutType.FlowHorizontal
                         ? (index == 0 ? bounds.min.y : Math.Min(bounds.min.y, m_LineInfos[curLine].m_MinY))
                         : (index == 0 ? bounds.max.x : Math.Max(bounds.max.x, m_LineInfos[curLine].m_MinY));
                 }

@@ -604,5 +604,7 @@ ui_dance_bubble_guide_new,
         /// Last member. New screens appended after it keep every existing value unchanged.
         /// </summary>
         ui_account_transfer,
+        ui_gift_confirm,
+        ui_gift_confirm_buy,
     }
 }

@@ -240,8 +240,8 @@ namespace Modules.UI
             }, m_IsShowSpirit ? spiritData : null, m_IsShowSpirit, true, isShowAction);
         }
 
-        public void ShowCharacter(uint modelID, Dictionary<uint, ItemDiscolor> dic, List<ItemCloth_3rdType> hideCloths,
-            ClientSpiritData spiritData, string audioName = "", string firstAnim = "",
+        public void ShowCharacter(uint modelID, Dictionary<uint, ItemDiscolor> dic, List<ItemCloth_3rdType> hideCloths = null,
+            ClientSpiritData spiritData = null, string audioName = "", string firstAnim = "",
             float? playerCameraFOV = null, bool isShowAction = true)
         {
             if (m_CharacterPlayer != null)

@@ -150,6 +150,18 @@ namespace Modules.UI
             UIManager.HideUIWnd(m_UIID);
         }
 
+        /// <summary>
+        /// Shows or hides the window's jump buttons (the UI_Back_Btn_Node under it), e.g. while a
+        /// dressing panel covers the window.
+        /// </summary>
+        public void SetJumpUIShow(bool show)
+        {
+            foreach (var node in GetComponentsInChildren<UI_Back_Btn_Node>(true))
+            {
+                node.gameObject.SetActive(show);
+            }
+        }
+
         internal void DoShow(UIWndData wndData)
         {
             m_PreUIID = wndData != null ? wndData.PreUIID : UIFlag.none;

@@ -184,7 +184,7 @@ namespace Modules.UI
             gridTag.Reposition();
 
 
-            currSingleDoubleType = isClickSelf ? eSingleDouble.single : eSingleDouble.multiple;
+            currSingleDoubleType = isClickSelf ? eSingleDouble.Single : eSingleDouble.Double;
             //打开上滑界面
             if (null != tweenPos)
             {

@@ -220,7 +220,7 @@ namespace Modules.UI
             // example, a cost of 95 with 40 held gives 55/10, so 5 gems.
             int cost = Mathf.FloorToInt ( (float)(refreshCost - curNum) / 10f );
 
-            if ( !CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough ( MallCurrencyType._Diamond , ( uint ) cost ) )
+            if ( !CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough ( MallCurrencyType.MallCurrencyType_Gem , ( uint ) cost ) )
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK ( Localization.Get("货币不足!" ), new Messenger.Callback ( this.OnLoseMsgBoxCancel ) );
             }

@@ -185,7 +185,7 @@ namespace Modules.UI
             bool isContains = CSingleton<ClientActivity>.Singleton.ContainsAd(m_Type);
             // Opens only a closed, known advert. A button that is already open is never closed
             // again by a level change.
-            if (!m_IsOpen && isContains && m_Type != EADType.EADType_NULL)
+            if (!m_IsOpen && isContains && m_Type != EADType.EADType_None)
             {
                 // The advert unlocks when the role level is at or above the config level.
                 this.m_IsOpen = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.Level >= CSingleton<ClientActivity>.Singleton.GetAdInfo(m_Type).m_AdConfig.m_nLevel;
@@ -211,7 +211,7 @@ namespace Modules.UI
         {
 
             // 获取后台广告信息
-            if (m_Type == EADType.EADType_NULL)
+            if (m_Type == EADType.EADType_None)
                 return;
 
             m_ServermTime = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.SavedServerTime;

@@ -430,7 +430,7 @@ namespace Modules.UI
             if (posRightList.Count <= 0)
             {
                 for (ePosJurisdiction i = ePosJurisdiction.KickMember;
-                    i < ePosJurisdiction.CurrMaxCount; i++)
+                    i < ePosJurisdiction.Max; i++)
                 {
                     Cell_PosRightContent content = NGUITools.AddChild(posJusContentGrid.gameObject, posRightContentItem.CachedGameObject).GetComponent<Cell_PosRightContent>();
                     uint songID = 0;

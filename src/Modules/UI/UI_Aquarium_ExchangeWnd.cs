@@ -198,7 +198,7 @@ namespace Modules.UI
                     selfCharacter.PutOffOneCostumes(singleData, false);
                 }
 
-                bool isNeedRefresh = tryOnType != TryClothType.None;
+                bool isNeedRefresh = tryOnType != TryClothType.Fail;
 
                 // Any change in try-on state can affect other cells (e.g. same slot), so every
                 // marker is rechecked.

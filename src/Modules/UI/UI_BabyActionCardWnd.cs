@@ -187,7 +187,7 @@ namespace Modules.UI
             CSingleton<ClientBaby>.Singleton.ExecuteBabyAction(m_babyID, self.Config.f_id,
                 msgcode =>
                 {
-                    if (msgcode == EExecuteActionRes.Success)
+                    if (msgcode == EExecuteActionRes.EExecuteActionRes_Success)
                     {
                         Close();
                         return;

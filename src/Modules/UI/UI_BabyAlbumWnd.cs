@@ -195,7 +195,7 @@ namespace Modules.UI
                 m_pageLabel.cachedGameObject.SetActive(false);
             }
             // The server page is zero-based, so 1 is added to get the one-based page shown here.
-            UpdatePreAndNextBtn(res.page + 1);
+            UpdatePreAndNextBtn((uint)(res.page + 1));
             
             // Expects no more photos than there are item slots; each slot index is also its
             // PlayerPrefs key.

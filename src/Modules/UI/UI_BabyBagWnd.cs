@@ -87,9 +87,9 @@ namespace Modules.UI
 
             AddEvent();
 
-            SafeArea.AddComponent(transform.Find("Panel15/Anchor_CL"), ESafeArea.Left, null, addOffset: true, size: ESafeAreaOffset.Half);
-            SafeArea.AddComponent(transform.Find("Panel15/Anchor_TL"), ESafeArea.Left, null, addOffset: true, size: ESafeAreaOffset.Half);
-            SafeArea.AddComponent(transform.Find("Panel15/Anchor_CR"), ESafeArea.Right, null, addOffset: true, size: ESafeAreaOffset.Half);
+            SafeArea.AddComponent(transform.Find("Panel15/Anchor_CL"), ESafeArea.Left, null, IsAllOffset: true, offset: ESafeAreaOffset.Half);
+            SafeArea.AddComponent(transform.Find("Panel15/Anchor_TL"), ESafeArea.Left, null, IsAllOffset: true, offset: ESafeAreaOffset.Half);
+            SafeArea.AddComponent(transform.Find("Panel15/Anchor_CR"), ESafeArea.Right, null, IsAllOffset: true, offset: ESafeAreaOffset.Half);
         }
 
         private void SetCurrentTagIndex()
@@ -653,7 +653,7 @@ namespace Modules.UI
         public void OnClickBtnPresent(UI_BabyCellBagItem self)
         {
             ClientItemData item = self.BabyItem.ItemData;
-            int quantity = item.Count;
+            int quantity = (int)item.Count;
 
             Item_t_present product = System.Array.Find(Config_t_present.Singleton.Array, p => p.f_ItemID == item.ItemID);
 
@@ -747,7 +747,7 @@ namespace Modules.UI
                     }
                     // Every row is refreshed because trying an item on can take off another item
                     // in the same slot that sits in a different row.
-                    if (TryClothType.UnChange != type) // 为不变的时候不刷新
+                    if (TryClothType.Fail != type) // 为不变的时候不刷新
                     {
                         for (int i = 0, imax = itemRows.Count; i < imax; i++)
                         {

@@ -105,8 +105,8 @@ namespace Modules.UI
 
             // The rename cost always comes from the first row of the constant table.
             var cost = Config_t_baby_constant.Singleton.Array[0].f_ChangeNameCost;
-            var gemCount = ClientPlayer.Singleton.GetCurrencyCount(MallCurrencyType.SkyDiamond);
-            var ptCount = ClientPlayer.Singleton.GetCurrencyCount(MallCurrencyType.PersonalCurrency);
+            var gemCount = ClientPlayer.Singleton.GetCurrencyCount(MallCurrencyType.MallCurrencyType_Gem);
+            var ptCount = ClientPlayer.Singleton.GetCurrencyCount(MallCurrencyType.MallCurrencyType_Pt);
 
             if(gemCount >= cost)
             {

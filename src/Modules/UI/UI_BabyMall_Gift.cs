@@ -212,7 +212,7 @@ namespace Modules.UI
             {
                 isLoadModel = true;
                 UIMessageMgr.ShowMsgWait(true);
-                ClientData.ClientBabyData clientBaby = CSingleton<ClientBaby>.Singleton.GetBabyByID(babyMallWnd.ShowingBabyID);
+                var clientBaby = CSingleton<ClientBaby>.Singleton.GetBabyByID(babyMallWnd.ShowingBabyID);
                 uint currBabyId = clientBaby.modelId;
                 List<uint> tempEquipList = new List<uint>();
                 // An index out of range still dresses the baby with an empty list, which removes

@@ -376,7 +376,7 @@ namespace Modules.UI
                 {
                     // A missing next-level row means the top level, shown as full and blocking
                     // study.
-                    Item_t_baby_study1 config = Config_t_baby_study1.Singleton.GetConfig(this.currentAbility.m_nLevel + 1);
+                    Item_t_baby_study1 config = Config_t_baby_study1.Singleton.GetConfig((uint)(this.currentAbility.m_nLevel + 1));
                     if (config != null)
                     {
                         // Width of the current level. For example, next-level start 500 minus 300
@@ -394,7 +394,7 @@ namespace Modules.UI
                 }
                 case EBabyAbilityType.EBabyAbilityType_Motion:
                 {
-                    Item_t_baby_study2 config2 = Config_t_baby_study2.Singleton.GetConfig(this.currentAbility.m_nLevel + 1);
+                    Item_t_baby_study2 config2 = Config_t_baby_study2.Singleton.GetConfig((uint)(this.currentAbility.m_nLevel + 1));
                     if (config2 != null)
                     {
                         this.maxExp = config2.f_AbilityValue - this.preMaxExp;
@@ -408,7 +408,7 @@ namespace Modules.UI
                 }
                 case EBabyAbilityType.EBabyAbilityType_DIY:
                 {
-                    Item_t_baby_study3 config3 = Config_t_baby_study3.Singleton.GetConfig(this.currentAbility.m_nLevel + 1);
+                    Item_t_baby_study3 config3 = Config_t_baby_study3.Singleton.GetConfig((uint)(this.currentAbility.m_nLevel + 1));
                     if (config3 != null)
                     {
                         this.maxExp = config3.f_AbilityValue - this.preMaxExp;

@@ -30,7 +30,7 @@ namespace Modules.UI
         {
             // The icon loads only for unlocked entries, and only once in Start, so a later Refresh
             // from Default does not load it.
-            if (this.m_state != EBabyHandbookState.EBabyHandbookState_Default)
+            if (this.m_state != EBabyHandbookState.EBabyHandbookState_Init)
             {
                 // Init must run before Start so m_itemId and m_state are set when the icon is
                 // chosen.
@@ -99,7 +99,7 @@ namespace Modules.UI
             this.m_state = state;
             // Any state other than Default or Finished is treated as Rewarded: no red dot and no
             // cover.
-            if (state == EBabyHandbookState.EBabyHandbookState_Default)
+            if (state == EBabyHandbookState.EBabyHandbookState_Init)
             {
                 this.m_redPoint.SetActive(false);
                 this.m_unlockImage.SetActive(true);

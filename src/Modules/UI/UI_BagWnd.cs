@@ -7,6 +7,7 @@ using Common.Messenger;
 using NewPlayer;
 using UnityEngine;
 using JallaRa.Network;
+using Utility = JallaRa.Network.Utility;
 using JallaRa.Network.Utility;
 
 namespace Modules.UI
@@ -402,7 +403,7 @@ namespace Modules.UI
 					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfJewelry(NewBagFilter_Jewelry.Face);
 					break;
 				case RedPointTagCells.Type.Jewelry_Wing:
-					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfJewelry(NewBagFilter_Jewelry.Wing);
+					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfJewelry(NewBagFilter_Jewelry.Wings);
 					break;
 				case RedPointTagCells.Type.Jewelry_head:
 					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfJewelry(NewBagFilter_Jewelry.Head);
@@ -464,10 +465,10 @@ namespace Modules.UI
 				#endregion
 				#region 道具 二级菜单
 				case RedPointTagCells.Type.Props_Packet:
-					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfItem(NewBagFilter_Props.Packet);
+					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfItem(NewBagFilter_Props.Package);
 					break;
 				case RedPointTagCells.Type.Props_Material:
-					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfItem(NewBagFilter_Props.Material);
+					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfItem(NewBagFilter_Props.Materials);
 					break;
 				case RedPointTagCells.Type.Props_Spirit:
 					resPutOnList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfItem(NewBagFilter_Props.Spirit);

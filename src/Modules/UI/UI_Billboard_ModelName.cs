@@ -71,7 +71,7 @@ namespace Modules.UI
         /// <summary>
         /// npcID 0 means no chat lines are looked up, though the show/hide timers still run.
         /// </summary>
-        public void Show(string name, string formatStr, bool HaveNPCWords = false,uint npcID = 0)
+        public void Show(string name, string formatStr = null, bool HaveNPCWords = false,uint npcID = 0)
         {
             NPC_ID = npcID;
             FollowPos.QuickUpdate();

@@ -97,7 +97,7 @@ namespace Modules.UI
             //适配左上角钻石
             SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_13/Anchor_TL"), ESafeArea.Left);
             //适配右上角钻石
-            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_13/Anchor_TR"), ESafeArea.RightOrBottom, new List<string> { "CurrencyRoot/Sprite_TopCurrencyBG" });
+            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_13/Anchor_TR"), ESafeArea.Right, new List<string> { "CurrencyRoot/Sprite_TopCurrencyBG" });
             //右边红包图标
             SafeArea.AddComponent(transform.Find("Panel10_11/Anchor_CR"), ESafeArea.Right);
             SafeArea.AddComponent(transform.Find("Panel10_11/Anchor_CL"), ESafeArea.Left);

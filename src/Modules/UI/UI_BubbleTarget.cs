@@ -214,7 +214,7 @@ namespace Modules.UI
 			// held gives 8. The subtraction is unsigned, so holding more than the price would wrap
 			// to a huge value.
 			int needSpend = Mathf.FloorToInt((againNeedPrices - havePt) / 10f);
-			if (!JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.EMCT_Gem, (uint)needSpend))
+			if (!JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.MallCurrencyType_Gem, (uint)needSpend))
 			{
 				UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("货币不足!"), OnLoseMsgBoxCancel);
 				return;
@@ -235,7 +235,7 @@ namespace Modules.UI
 			// This reply only reports failure; on success the retry continues when the room start
 			// result arrives.
 			UIMessageMgr.ShowMsgWait(false);
-			if (res.m_nRes != (byte)JallaRa.ERequestToStartRes.ERTSRes_Success)
+			if (res.m_nRes != (byte)JallaRa.ERequestToStartRes.ERequestToStartRes_Success)
 			{
 				UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(res.m_nRes.ToString()), OnLoseMsgBoxCancel);
 				return;
@@ -244,7 +244,7 @@ namespace Modules.UI
 
 		private void OnStartDanceRes(JallaRa.ERequestToStartRes res)
 		{
-			if (res == JallaRa.ERequestToStartRes.ERTSRes_Success)
+			if (res == JallaRa.ERequestToStartRes.ERequestToStartRes_Success)
 			{
 				GameDefine.Mono.StartCoroutine(PlayAgain());
 			}

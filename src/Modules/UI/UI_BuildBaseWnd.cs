@@ -63,7 +63,7 @@ namespace Modules.UI
             string bgStr = "";
             // Base uses a separate if, and the else-if chain after it cannot match Base, so only
             // one title is chosen.
-            if (baseBuildType == eBaseBuildType.Base)
+            if (baseBuildType == eBaseBuildType.BaseBuild)
             {
                 bgStr = Localization.Get("DanceGroup_BaseBuild");
             }
@@ -101,7 +101,7 @@ namespace Modules.UI
             string countStr = "";
             uint curCount = 0;
             eBaseBuildType buildType = (eBaseBuildType)type;
-            if (buildType == eBaseBuildType.Base)
+            if (buildType == eBaseBuildType.BaseBuild)
             {
                 countStr = Localization.Get("DanceGroup_BaseBuildTimes");
                 curCount = CSingleton<ClientDanceRegiment>.Singleton.BuildCount;

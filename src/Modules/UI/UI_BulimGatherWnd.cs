@@ -448,7 +448,7 @@ namespace Modules.UI
 				// then broadcasts it so the matching detail view opens again.
 				backToType = (eChangeType)wndData.ExData;
 			}
-			if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.None)
+			if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.SignUp)
 			{
 				CSingleton<ClientIdol>.Singleton.isEnterSignUpWnd = true;
 			}
@@ -538,7 +538,7 @@ namespace Modules.UI
 				{
 					UIMessageMgr.ShowMessageTipsById("IdolCompeteCancel");
 				}
-				else if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.None || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.Compete || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.CompeteEnd)
+				else if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.SignUp || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.Compete || CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.CompeteEnd)
 				{
 					UIManager.ShowUISync(UIFlag.ui_idol, UIFlag.ui_idol_compete, UIFlag.ui_bulim_gather, false, null, UIFlag.none);
 				}
@@ -547,7 +547,7 @@ namespace Modules.UI
 					UIManager.ShowUISync(UIFlag.ui_idol, UIFlag.ui_idol_playoff, UIFlag.ui_bulim_gather, false, null, UIFlag.none);
 				}
 			}
-			else if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.None)
+			else if (CSingleton<ClientIdol>.Singleton.competeType == IdolCompeteType.SignUp)
 			{
 				CSingleton<ClientIdol>.Singleton.isEnterSignUpWnd = true;
 			}
@@ -1263,11 +1263,11 @@ namespace Modules.UI
 				TryClothType tryClothType = m_FittingClothes.TryOnCloth(data);
 				if (tryClothType == TryClothType.TryOn)
 				{
-					selfUICharacter.PutOnOneCostumes(data, isSetCamera: true);
+					selfUICharacter.PutOnOneCostumes(data);
 				}
 				else if (tryClothType == TryClothType.TryOff)
 				{
-					selfUICharacter.PutOffOneCostumes(data, isSetCamera: false);
+					selfUICharacter.PutOffOneCostumes(data);
 				}
 			}
 		}

@@ -635,7 +635,7 @@ namespace Modules.UI
 
         void RoomStartDanceHandle(JallaRa.ERequestToStartRes res)
         {
-            if (res == JallaRa.ERequestToStartRes.ERequestToStartRes_NoErr)
+            if (res == JallaRa.ERequestToStartRes.ERequestToStartRes_Success)
             {
                 Item_t_scene tmpScene = null;
 

@@ -73,7 +73,7 @@ namespace Modules.UI
         public int dataIndex;
         private MainImageAssetItem iconAsset;
 
-        private ClientData.ePriceType m_CurrChoosePrice = ClientData.ePriceType.Price;
+        private ClientData.ePriceType m_CurrChoosePrice = ClientData.ePriceType.ePriceType_SevenDay;
         private UI_BabyMall_Gift mallGiftWnd;
         private ClientGoodsData goodsData;
 

@@ -902,7 +902,7 @@ namespace Modules.UI
             if (null != this.m_NodeTitle)
             {
                 Item_t_title item =
-                    ClientData.Config_t_title.Singleton.GetConfig(titleId);
+                    Config_t_title.Singleton.GetConfig(titleId);
 
                 string m_titileSprite = "{0}";
                 m_NodeTitle.SetActive(false);

@@ -95,7 +95,7 @@ namespace Modules.UI
                     txFrame.mainTexture = frameAsset.TexObject;
                 }
             });
-            GameHelper.LoadEffect_DynamicFrame(player.FrameID, txFrame, txIcon, offset: new Vector3(0, -1, 0));
+            GameHelper.LoadEffect_DynamicFrame(player.FrameID, txFrame, txIcon, new Vector3(0, -1, 0));
             PhotoLoadHelp.instance.LoadPhotoHeadItem(CSingleton<ClientPlayer>.Singleton.RoleInfo.SereverID,player.roleId,player.sextype, (PhotoItem _data) =>
                 {
                     txIcon.mainTexture = _data.texture;

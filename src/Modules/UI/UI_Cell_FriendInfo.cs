@@ -81,7 +81,7 @@ namespace Modules.UI
 			else
 			{
 				m_BtnChat.SetActive(true);
-				if (tagType == UIFriendTagType.Friends)
+				if (tagType == UIFriendTagType.Friend)
 				{
 					m_BtnAdd.SetActive(false);
 					m_BtnDelete.SetActive(true);
@@ -153,7 +153,7 @@ namespace Modules.UI
 			m_SpriteSelBG.gameObject.SetActive(isSelected);
 			if (isSelected)
 			{
-				m_BtnDelete.SetActive(tagType == UIFriendTagType.Friends || tagType == UIFriendTagType.BlackList);
+				m_BtnDelete.SetActive(tagType == UIFriendTagType.Friend || tagType == UIFriendTagType.BlackList);
 			}
 			else
 			{
@@ -162,7 +162,7 @@ namespace Modules.UI
 
 			// Any non-empty comment replaces the real name, but only in the Friends tab; other
 			// tabs always show the name.
-			if (info.Comment != "" && tagType == UIFriendTagType.Friends)
+			if (info.Comment != "" && tagType == UIFriendTagType.Friend)
 			{
 				m_LabelName.text =info.Comment;
 				m_SpriteComment.gameObject.SetActive(true);
@@ -271,7 +271,7 @@ namespace Modules.UI
 				{
 					// Selected rows keep the background set by Show; only deselected rows reset it
 					// here.
-					m_BtnDelete.SetActive(CurrFriendTagType == UIFriendTagType.Friends || CurrFriendTagType == UIFriendTagType.BlackList);
+					m_BtnDelete.SetActive(CurrFriendTagType == UIFriendTagType.Friend || CurrFriendTagType == UIFriendTagType.BlackList);
 				}
 				else
 				{

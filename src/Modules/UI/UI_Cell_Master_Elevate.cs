@@ -117,7 +117,7 @@ namespace Modules.UI
 
         private void OnClickShow(GameObject go)
         {
-            UI_ItemInfoWnd.Create(item.f_ItemID);
+            UI_ItemInfoWnd.Create(ClientItemData.CreateItem(item.f_ItemID));
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Modules.UI
         UI_MasterWnd masterWnd;
         UInt32 value;
 
-        public void Show(EMasterFilter filter, UInt32 value, string _filterName, UI_MasterWnd baseWnd,bool isEnd)
+        public void Show(EMasterFilter filter, UInt32 value, string _filterName, UI_MasterWnd baseWnd,bool isEnd = false)
         {
             eMasterFilter = filter;
             this.value = value;

@@ -127,7 +127,7 @@ namespace Modules.UI
         /// Setting m_guideConfig before the NPC branch calls Reset(npc) is what makes that call use
         /// guide-style text.
         /// </summary>
-        public void Reset(Item_t_world_guide config,bool isInFireworkTime)
+        public void Reset(Item_t_world_guide config,bool isInFireworkTime = false)
         {
             m_guideConfig = config;
 

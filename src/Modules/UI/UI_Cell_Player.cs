@@ -133,7 +133,7 @@ namespace Modules.UI
                 m_gender.spriteName = "icon_male";
             }
 
-            string _frameName = ItemCommonDef.GetPlayerFrameName((int)info.m_nFriendHeadFrame);
+            string _frameName = ItemCommonDef.GetPlayerFrameName(info.m_nFriendHeadFrame);
             frameAsset = new MainImageAssetItem("ItemIcon/", _frameName, true, false);
             frameAsset.Load(() =>
             {
@@ -147,7 +147,7 @@ namespace Modules.UI
 
             // 551 is the same key that ClearTxIcon passes to UnLoadEffect_DynamicFrame, so load
             // and unload must keep the same number.
-            GameHelper.LoadEffect_DynamicFrame((int)info.m_nFriendHeadFrame, m_avatarFrame, m_playerAvatar, new Vector3(0, 0, 0), 551);
+            GameHelper.LoadEffect_DynamicFrame(info.m_nFriendHeadFrame, m_avatarFrame, m_playerAvatar, new Vector3(0, 0, 0), 551);
             
             PhotoLoadHelp.instance.LoadPhotoHeadItem(CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.SereverID,
                 info.m_nFriendRoleID, gender, _data =>

@@ -112,7 +112,7 @@ namespace Modules.UI
             TxIconBg.SetMainTexture("CommonTex/", spriteStr, true, false, false);
 
             //自动选中
-            int useCouponId = CSingleton<ClientMall>.Singleton.SelectCouponId;
+            uint useCouponId = CSingleton<ClientMall>.Singleton.SelectCouponId;
             // The coupon already chosen in ClientMall is selected again on display, but only if it
             // is still usable at the current cost.
             if (useCouponId == m_currentCoupon.f_ItemID)

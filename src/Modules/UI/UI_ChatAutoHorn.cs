@@ -167,7 +167,7 @@ namespace Modules.UI
                 return;
             }
 
-            if (m_SelectHornNum == (int) HornType.DanceTeam
+            if (m_SelectHornNum == (int) HornType.GroupHorn
                 && !CSingleton<ClientDanceRegiment>.Singleton.IsJoinDanceGroup)
             {
                 UIMessageMgr.ShowMessageTipsById("Chat_JoinInDanceGroup");

@@ -1050,7 +1050,7 @@ namespace Modules.UI
             }
         }
 
-        public void RefreshPopupsIcon(bool isSelect)
+        public void RefreshPopupsIcon(bool isSelect = false)
         {
             if (isSelect)
             {

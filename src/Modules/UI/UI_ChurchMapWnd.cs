@@ -88,7 +88,7 @@ namespace Modules.UI
                 // open here, when its switch is on.
                 for (int i = 0, count = m_Names.Length; i < count; i++)
                 {
-                    if (m_Names[i].Type == ChurchMapData.BuildingType.WeddingReservation)
+                    if (m_Names[i].Type == ChurchMapData.BuildingType.Wedding)
                         m_Names[i].isOpen = true;
 
                     if (m_Names[i].Type == ChurchMapData.BuildingType.Ring &&
@@ -140,7 +140,7 @@ namespace Modules.UI
                 // and a partner (CoupleInfo), so a couple who are not married can still use it.
                 for (int i = 0, count = m_Names.Length; i < count; i++)
                 {
-                    if (m_Names[i].Type == ChurchMapData.BuildingType.WeddingReservation)
+                    if (m_Names[i].Type == ChurchMapData.BuildingType.Wedding)
                         m_Names[i].isOpen = true;
 
                     // Diary is forced closed first, so the check below is the only way it reopens;

@@ -258,12 +258,12 @@ namespace Modules.UI
             base.RegisterMessage();
             // This pairs with the RemoveListener in RemoveMessage so the handler is not left
             // registered after the window goes.
-            Common.Messenger.Messenger.AddListener(CEvent.Str_GetActivityExchangeRewardSuccessWithoutParam, ExchangeSuccessfulHandle);
+            Common.Messenger.Messenger.AddListener(ClientData.ClientActivity.Str_GetActivityExchangeRewardSuccessWithoutParam, ExchangeSuccessfulHandle);
         }
         public override void RemoveMessage()
         {
             base.RemoveMessage();
-            Common.Messenger.Messenger.RemoveListener(CEvent.Str_GetActivityExchangeRewardSuccessWithoutParam, ExchangeSuccessfulHandle);
+            Common.Messenger.Messenger.RemoveListener(ClientData.ClientActivity.Str_GetActivityExchangeRewardSuccessWithoutParam, ExchangeSuccessfulHandle);
         }
 
         void ExchangeSuccessfulHandle()

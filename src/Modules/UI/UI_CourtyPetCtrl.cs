@@ -271,7 +271,7 @@ namespace Modules.UI
             // filter it.
             mItemList.Clear();           
             Item_t_home_pet[] itemArray = Config_t_home_pet.Singleton.Array;
-            byte sex = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex;          
+            byte sex = (byte)CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex;          
  
             for (int i = 0, imax = itemArray.Length; i < imax; ++i)
             {

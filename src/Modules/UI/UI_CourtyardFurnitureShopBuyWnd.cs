@@ -210,7 +210,7 @@ namespace Modules.UI
                 HomeItemInfo info = new HomeItemInfo();
                 info.m_nHomeItem = item.FurnitureItem.f_ItemID;
                 info.m_nItemNumber = item.ItemCount;
-                info.m_nHomeItemType = (int)EHomeItemType.Furniture;
+                info.m_nHomeItemType = (int)EHomeItemType.EHomeItemType_Furn;
                 itemInfos.Add(info);
             });
 
@@ -222,7 +222,7 @@ namespace Modules.UI
             bool courtyardIsEnough = courtyard != 0;
             if (goldIsEngouht)
             {
-                goldIsEngouht = CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.Gold, gold);
+                goldIsEngouht = CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_Gold, gold);
             }
             if(IPIsEnough)
             {
@@ -230,11 +230,11 @@ namespace Modules.UI
             }
             if(gemIsEnough)
             {
-                gemIsEnough = CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.Gem, gem);
+                gemIsEnough = CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_Gem, gem);
             }
             if(courtyardIsEnough)
             {
-                courtyardIsEnough = CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.Courtyard, courtyard);
+                courtyardIsEnough = CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyTYpe_Courtyard, courtyard);
             }
 
             // One short currency refuses the whole purchase and nothing is sent.

@@ -375,7 +375,7 @@ namespace Modules.UI
                 JallaRa.Network.Utility.CSingleton<GameLogic>.Singleton.LoadWorldUI();
 
             }
-            else if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Normal)
+            else if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
@@ -985,7 +985,7 @@ namespace Modules.UI
             if (show)
             {
                 m_Room.GetScene().ShowTop(selectRoomId, true);
-                if (type <= FurnitureShow.WallItem)
+                if (type <= FurnitureShow.WallCecoration)
                 {
                     m_Room.GetScene().HideRayObj(selectRoomId, 0, !isStyle);
                     m_Room.GetScene().PosShowStairs(selectRoomId, true);

@@ -313,7 +313,7 @@ namespace Modules.UI
 		{
 			// Every state from PreFurniture upward counts as editing. Back either asks to save
 			// unsaved changes or leaves editing directly. It does not close the window.
-			if (m_DecorationState >= DecorationState.PreFurniture)
+			if (m_DecorationState >= DecorationState.Style)
 			{
 				if (m_Room.HasChangeCommonAndSpecial())
 				{
@@ -357,7 +357,7 @@ namespace Modules.UI
 
 		private void ResetBack()
 		{
-			if (m_DecorationState >= DecorationState.PreFurniture)
+			if (m_DecorationState >= DecorationState.Style)
 			{
 				Messenger<DecorationState>.Broadcast("DecorationEditor", DecorationState.Init);
 			}
@@ -589,7 +589,7 @@ namespace Modules.UI
 			{
 				m_DecHideObj[i].SetActive(m_DecorationState <= DecorationState.Preview);
 			}
-			RefreshObjItem(m_DecorationState >= DecorationState.PreFurniture);
+			RefreshObjItem(m_DecorationState >= DecorationState.Style);
 		}
 
 		private void RefreshObjItem(bool show)

@@ -207,7 +207,7 @@ namespace Modules.UI
             }
 
             // Tab 0 sends a friend invite. Every other tab sends a public invite.
-            CSingleton<ClientRoom>.Singleton.SendMsgInvitePlayers(chooseRoleID, curState == 0?InviteType.InviteType_Friend: InviteType.InviteType_Public);
+            CSingleton<ClientRoom>.Singleton.SendMsgInvitePlayers(chooseRoleID, curState == 0?InviteType.Friend: InviteType.Global);
             UIMessageMgr.ShowMessageTips(Localization.Get("发送邀请成功"));
         }
 

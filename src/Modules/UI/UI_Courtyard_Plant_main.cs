@@ -125,12 +125,12 @@ public override void InitWndOnAwake()
             mainCamera = _courtyardExternalRoom.CurrentCamera;
             InitWaterSign();
             isSelfPlant = CSingleton<ClientCourtyard>.Singleton.selfState == eCourtyardRoomState.SelfOutRoom;
-            SafeArea.AddComponent(this.transform.Find("UI_CommonCurrency/Panel_1/Anchor_TL"), ESafeArea.Left,showTips: false,offsetPattern: ESafeAreaOffset.All);
-            SafeArea.AddComponent(this.transform.Find("UI_CommonCurrency/Panel_1/Anchor_TR"), ESafeArea.Right,new List<string>(){"CurrencyRoot/Sprite_TopCurrencyBG"},showTips: false,offsetPattern: ESafeAreaOffset.All);
+            SafeArea.AddComponent(this.transform.Find("UI_CommonCurrency/Panel_1/Anchor_TL"), ESafeArea.Left,IsAllOffset: false,offset: ESafeAreaOffset.All);
+            SafeArea.AddComponent(this.transform.Find("UI_CommonCurrency/Panel_1/Anchor_TR"), ESafeArea.Right,new List<string>(){"CurrencyRoot/Sprite_TopCurrencyBG"},IsAllOffset: false,offset: ESafeAreaOffset.All);
   
-            SafeArea.AddComponent(this.transform.Find("Panel_5/TR"), ESafeArea.Right,showTips: false,offsetPattern: ESafeAreaOffset.All);
-            SafeArea.AddComponent(this.transform.Find("Panel_5/R"), ESafeArea.Right,showTips: false,offsetPattern: ESafeAreaOffset.All);
-            SafeArea.AddComponent(this.transform.Find("Panel_5/BR"), ESafeArea.Right,showTips: false,offsetPattern: ESafeAreaOffset.All);
+            SafeArea.AddComponent(this.transform.Find("Panel_5/TR"), ESafeArea.Right,IsAllOffset: false,offset: ESafeAreaOffset.All);
+            SafeArea.AddComponent(this.transform.Find("Panel_5/R"), ESafeArea.Right,IsAllOffset: false,offset: ESafeAreaOffset.All);
+            SafeArea.AddComponent(this.transform.Find("Panel_5/BR"), ESafeArea.Right,IsAllOffset: false,offset: ESafeAreaOffset.All);
 
         }
 

@@ -144,8 +144,8 @@ namespace Modules.UI
                 GameObject item = GameObject.Instantiate<GameObject>(m_Prefab_Item, m_Grid.transform);
 				item.SetActive(true);
 				item.transform.Find("_@LabelItemName").GetComponent<UILabel>().text = config.f_Name;
-                item.transform.Find("Texture").GetComponent<UITextureEx>().SetMainTexture("Courtyard/","item_bg1", isAsync : true);
-                item.transform.Find("Sprite").GetComponent<UITextureEx>().SetMainTexture("ItemIcon/",config.f_IconName, isAsync : true);
+                item.transform.Find("Texture").GetComponent<UITextureEx>().SetMainTexture("Courtyard/","item_bg1");
+                item.transform.Find("Sprite").GetComponent<UITextureEx>().SetMainTexture("ItemIcon/",config.f_IconName);
             }
 			m_Grid.Reposition();
 			// Scroll arrows appear only above 3 items. Past 0.9 only the left arrow shows, below

@@ -95,7 +95,7 @@ namespace Modules.UI
         {
             base.OnInviteSend(roleId);
             // Tag 0 is the friend tab; any other tag counts as the idle tab.
-            InviteType inviteType = (m_CurTag == 0) ? InviteType.Firend : InviteType.Idol;
+            InviteType inviteType = (m_CurTag == 0) ? InviteType.Friend : InviteType.Idol;
             List<uint> list = new List<uint>();
             list.Add(roleId);
             SendMsgInvitePlayers(list, inviteType);

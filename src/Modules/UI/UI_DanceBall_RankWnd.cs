@@ -66,12 +66,12 @@ namespace Modules.UI
 
         public override void RegisterMessage()
         {
-            Messenger<GameMsg_S2C_DanceParty_RankRes>.AddListener(MsgID.str_CallDancePartyRankRes, GetRankDataRes);
+            Messenger<GameMsg_S2C_DanceParty_RankRes>.AddListener(ClientDanceBall.str_CallDancePartyRankRes, GetRankDataRes);
         }
 
         public override void RemoveMessage()
         {
-            Messenger<GameMsg_S2C_DanceParty_RankRes>.RemoveListener(MsgID.str_CallDancePartyRankRes,
+            Messenger<GameMsg_S2C_DanceParty_RankRes>.RemoveListener(ClientDanceBall.str_CallDancePartyRankRes,
                 GetRankDataRes);
         }
 

@@ -251,7 +251,7 @@ namespace Modules.UI
         }
         private void QuitRoom(JallaRa.GameMsg_S2C_QuitRoomSuc msg)
         {
-            if (msg.m_nQuitType != JallaRa.en_Quit_Type.en_Quit_Type_Normal)
+            if (msg.m_nQuitType != JallaRa.ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
@@ -542,7 +542,7 @@ namespace Modules.UI
             if (playerData != null)
             {
                 //这里颜色要转换
-                var nameStr = string.Format(Localization.Get((byte)playerData.sextype == (byte)JallaRa.en_Sex_Type.en_Male ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), playerData.roleName);
+                var nameStr = string.Format(Localization.Get((byte)playerData.sextype == (byte)ClientData.Sex_Type.en_Male ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), playerData.roleName);
                 Item_t_item configItem = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string msg = null;
                 if (data.config.f_type != (uint)eAnimCardType.Num1)

@@ -155,7 +155,7 @@ namespace Modules.UI{
             SafeArea.AddComponent(this.transform.Find("Panel_11/Anchor_BR"), ESafeArea.Right);
             SafeArea.AddComponent(this.transform.Find("Panel_11/AnchorTR"), ESafeArea.Right);
             SafeArea.AddComponent(this.transform.Find("Panel_11/HotSpringExpRoot"), ESafeArea.Right);
-            SafeArea.AddComponent(this.transform.Find("UI_CommonCurrency/Panel_1/Anchor_TR"), ESafeArea.TopRight, new List<string>{ "CurrencyRoot/img_bg" });
+            SafeArea.AddComponent(this.transform.Find("UI_CommonCurrency/Panel_1/Anchor_TR"), ESafeArea.Right, new List<string>{ "CurrencyRoot/img_bg" });
         }
 
 		public override void RegisterMessage()

@@ -119,7 +119,7 @@ namespace Modules.UI
 
             // The token count is looked up in the non-clothing bag; if the player holds none,
             // myCount is 0.
-            ClientItemData ticketOne = ClientItem.Singleton.GetFilteredBagOfItem(ItemBagFilter_Props.NOT_CLOTH).Find((ClientItemData x) => (x.ItemID == configDiscolor.consumeItemId));
+            ClientItemData ticketOne = ClientItem.Singleton.GetFilteredBagOfItem(ItemBagFilter_Props.All).Find((ClientItemData x) => (x.ItemID == configDiscolor.consumeItemId));
             uint myCount = (uint)(ticketOne != null ? ticketOne.Count : 0);
 
             // The count turns red while the player holds fewer tokens than one save costs, for
@@ -310,7 +310,7 @@ namespace Modules.UI
 
         void OnSaveClick(GameObject go)
         { 
-            ClientItemData ticketOne = ClientItem.Singleton.GetFilteredBagOfItem(ItemBagFilter_Props.NOT_CLOTH).Find((ClientItemData x) => (x.ItemID == configDiscolor.consumeItemId));
+            ClientItemData ticketOne = ClientItem.Singleton.GetFilteredBagOfItem(ItemBagFilter_Props.All).Find((ClientItemData x) => (x.ItemID == configDiscolor.consumeItemId));
             
             // Tokens are checked again at save time against the current bag, since the count shown
             // on opening may be out of date. Nothing is sent when the player is short.

@@ -138,7 +138,7 @@ namespace Modules.UI
             configDiscolor = Config_t_discolor.Singleton.GetConfig(chooseData.ItemData.ItemID);
             var config = Config_t_item.Singleton.GetConfig(configDiscolor.consumeItemId);
 
-            var itemData = CSingleton<ClientData.ClientItem>.Singleton.GetFilteredBagOfItem(ClientData.ItemBagFilter_Props.Discolor)
+            var itemData = CSingleton<ClientData.ClientItem>.Singleton.GetFilteredBagOfItem(ClientData.ItemBagFilter_Props.All)
                 .Find(x => { return x.ItemID == configDiscolor.consumeItemId; });
             if (itemData != null)
             {
@@ -356,7 +356,7 @@ namespace Modules.UI
 
         private void OnDiscolorClick(GameObject go)
         {
-            var itemData = CSingleton<ClientData.ClientItem>.Singleton.GetFilteredBagOfItem(ClientData.ItemBagFilter_Props.Discolor)
+            var itemData = CSingleton<ClientData.ClientItem>.Singleton.GetFilteredBagOfItem(ClientData.ItemBagFilter_Props.All)
                 .Find(x => { return x.ItemID == configDiscolor.consumeItemId; });
             // A missing stack and a stack below the required count are treated alike.
             if (itemData == null || itemData.Count < configDiscolor.consumeItemCount)

@@ -271,7 +271,7 @@ namespace Modules.UI
 			// Owned presents open the give-from-inventory confirm window, otherwise the buy
 			// window.
 			UIFlag flag = itemCnt > 0
-				? UIFlag.ui_dreamislandconfirm_owned_present_gift
+				? UIFlag.ui_dreamislandconfirm_present_gift
 				: UIFlag.ui_dreamislandconfirm_buy_gift;
 
 

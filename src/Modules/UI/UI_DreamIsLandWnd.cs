@@ -1570,7 +1570,7 @@ namespace Modules.UI
                         // After a ride, the kowtow request is deferred like the sit-down case, yet
                         // SendSwitchKowtowState also runs below straight away.
                         isSitDownGetGift = true;
-                        room.LocalPlayer.ChangeMoveType(RoomRoleMoveType.EUserJoystick);
+                        room.LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
                         room.LocalPlayer.SetPlayerRun(false);
 
                     }
@@ -2393,7 +2393,7 @@ namespace Modules.UI
         private void InvokeFirework()
         {
             if (IsInvoking("RefreshFireworkOpen")) { CancelInvoke("RefreshFireworkOpen"); }
-            InvokeRepeating("RefreshFireworkOpen", CSingleton<ClientDreamIsLand>.Singleton.FireWorkRepeatTime, CSingleton<ClientDreamIsLand>.Singleton.FireWorkRepeatTime);
+            InvokeRepeating("RefreshFireworkOpen", (float)CSingleton<ClientDreamIsLand>.Singleton.FireWorkRepeatTime, (float)CSingleton<ClientDreamIsLand>.Singleton.FireWorkRepeatTime);
         }
         public void OnExit()
         {

@@ -63,7 +63,7 @@ namespace Modules.UI
                 UIMessageMgr.ShowMessageTips(Localization.Get("您邀请的玩家可能掉线了"));
                 return;
             }
-            CSingleton<ClientDreamIsLand>.Singleton.SendMsgDreamIslandInvitePlayer(EDreamIslandInviteType.EDreamIslandInviteType_PullHands, RoleID);
+            CSingleton<ClientDreamIsLand>.Singleton.SendMsgDreamIslandInvitePlayer(JallaRa.EDreamIslandInviteType.EDreamIslandInviteType_PullHands, RoleID);
         }
 
         void OnClickGift(GameObject go)

@@ -128,10 +128,10 @@ namespace Modules.UI
 			if (isLovers)
 			{
 				lblTitle.text = Localization.Get("向TA表白");
-				UIMessageMgr.ShowMsgWait(show: true);
+				UIMessageMgr.ShowMsgWait(isShow: true);
 				Common.AppInterface.ClientHandle.SendMsg_Couple_RequestSingleList(delegate(GameMSG_S2C_RequestSingleListResult r)
 				{
-					UIMessageMgr.ShowMsgWait(show: false);
+					UIMessageMgr.ShowMsgWait(isShow: false);
 					if (!string.IsNullOrEmpty(r.m_strError))
 					{
 						UIMessageMgr.ShowMessageTips(Localization.Get(r.m_strError));
@@ -160,10 +160,10 @@ namespace Modules.UI
 			cellContent.WrapContent.CachedPanel.baseClipRegion = new Vector4(0f, -57f, 602f, 458f);
 			cellContent.cachedTransform.localPosition = new Vector3(0f, 102f, 0f);
 			lblTitle.text = Localization.Get("家属邀请");
-			UIMessageMgr.ShowMsgWait(show: true);
+			UIMessageMgr.ShowMsgWait(isShow: true);
 			Common.AppInterface.ClientHandle.SendMsgGetFamilyMemberSuggestionList(delegate(GameMsg_S2C_GetFamilyMemberSuggestionListRes r)
 			{
-				UIMessageMgr.ShowMsgWait(show: false);
+				UIMessageMgr.ShowMsgWait(isShow: false);
 				if (r.m_nMsgCode != 0)
 				{
 					UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(r.m_nMsgCode.ToString()));
@@ -318,14 +318,14 @@ namespace Modules.UI
 			gameMsg_C2S_FindPlayer.m_FindPlayerCondition.m_nType = (byte)findType;
 			gameMsg_C2S_FindPlayer.m_FindPlayerCondition.m_nRoleId = result;
 			gameMsg_C2S_FindPlayer.m_FindPlayerCondition.m_strRoleName = value;
-			UIMessageMgr.ShowMsgWait(show: true);
+			UIMessageMgr.ShowMsgWait(isShow: true);
 			CSingleton<ClientData.ClientFriend>.Singleton.FriendFindPlayer(gameMsg_C2S_FindPlayer);
 		}
 
 		private void OnFindPlayerResHandle(GameMsg_S2C_FindPlayerRes res)
 		{
 			// Clears the wait spinner shown when the search was sent.
-			UIMessageMgr.ShowMsgWait(show: false);
+			UIMessageMgr.ShowMsgWait(isShow: false);
 			if (res.m_nMsgCode != 0)
 			{
 				UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(res.m_nMsgCode.ToString()));

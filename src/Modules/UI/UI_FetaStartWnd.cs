@@ -88,7 +88,7 @@ namespace Modules.UI
             SafeArea.AddComponent (base.transform.Find ("Panel/AnchorR"), ESafeArea.Right);
             SafeArea.AddComponent (base.transform.Find ("Panel/AchorL"), ESafeArea.Left);
             SafeArea.AddComponent (base.transform.Find ("Panel/AchorTL"), ESafeArea.Left);
-            SafeArea.AddComponent (base.transform.Find ("UI_CommonCurrency/Panel_20/Anchor_TR"), ESafeArea.Right3, new List<string> () { "CurrencyRoot/Sprite_TopCurrencyBG" });
+            SafeArea.AddComponent (base.transform.Find ("UI_CommonCurrency/Panel_20/Anchor_TR"), ESafeArea.Right, new List<string> () { "CurrencyRoot/Sprite_TopCurrencyBG" });
         }
 
         public override void InitWndOnStart ()
@@ -453,7 +453,7 @@ namespace Modules.UI
         private void RoomStartHandle(ERequestToStartRes res)
         {
             UIMessageMgr.ShowMsgWait(false);
-            if (res == ERequestToStartRes.ERoomStartRes_Succeed)
+            if (res == ERequestToStartRes.ERequestToStartRes_Success)
             {
                 EnterDanceRoom();
             }

@@ -87,7 +87,7 @@ namespace Modules.UI
             SafeArea.AddComponent(base.transform.Find("Panel/AchorR"), ESafeArea.Right);
             // Only the top currency background is listed, so only that child gets the right
             // safe-area offset.
-            SafeArea.AddComponent(base.transform.Find("UI_CommonCurrency/Panel_20/Anchor_TR"), ESafeArea.Right, new List<string> { "CurrencyRoot/Sprite_TopCurrencyBG" }, isOriginalPos: false, ESafeAreaOffset.All);
+            SafeArea.AddComponent(base.transform.Find("UI_CommonCurrency/Panel_20/Anchor_TR"), ESafeArea.Right, new List<string> { "CurrencyRoot/Sprite_TopCurrencyBG" }, IsAllOffset: false, ESafeAreaOffset.All);
         }
 
         public override void RegisterMessage()

@@ -2,6 +2,7 @@ using ClientData;
 using Common;
 using JallaRa;
 using JallaRa.Network;
+using Utility = JallaRa.Network.Utility;
 using Common.Messenger;
 using System.Collections.Generic;
 using UnityEngine;

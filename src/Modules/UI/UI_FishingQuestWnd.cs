@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
+using Utility = JallaRa.Network.Utility;
 
 namespace Modules.UI
 {

@@ -4,6 +4,7 @@ using Common.Messenger;
 using UnityEngine;
 using JallaRa;
 using JallaRa.Network;
+using Utility = JallaRa.Network.Utility;
 
 namespace Modules.UI
 {

@@ -28,7 +28,7 @@ namespace Modules.UI
 
             public Action<int> OnPresent;
             
-            public Content(Texture2D icon, Item_t_present data, uint? receiverId, string receiverName, Action<int> onPresent)
+            public Content(Texture2D icon, Item_t_present data, uint? receiverId = null, string receiverName = null, Action<int> onPresent = null)
             {
                 Icon = icon;
                 Data = data;

@@ -102,7 +102,7 @@ namespace Modules.UI {
             transform.Find("Panel/AchorR").AddComponent(ESafeArea.Right);
             //传入的是 货币界面 货币TR的顶层节点
             var toTR = transform.Find("UI_CommonCurrency/Panel_20/Anchor_TR");
-            toTR.AddComponent(ESafeArea.TopRight, new System.Collections.Generic.List<string>() { "CurrencyRoot/Sprite_TopCurrencyBG" });
+            toTR.AddComponent(ESafeArea.Right, new System.Collections.Generic.List<string>() { "CurrencyRoot/Sprite_TopCurrencyBG" });
         }
 
         public override void OnShowWnd(UIWndData wndData) {

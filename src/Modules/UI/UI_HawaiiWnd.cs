@@ -430,7 +430,7 @@ namespace Modules.UI
         /// </summary>
         void QuitRoom(GameMsg_S2C_QuitRoomSuc msg)
         {
-            if (msg.m_nQuitType != JallaRa.EQuitRoomRes.Succ)
+            if (msg.m_nQuitType != JallaRa.ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }

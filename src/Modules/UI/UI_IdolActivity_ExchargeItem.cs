@@ -64,7 +64,7 @@ namespace Modules.UI
             List<GameHelper.RewardItem> rewards;
             // Only a male role gets f_RewardMale; every other RoleSex value falls through to
             // f_RewardFemale.
-            if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)GameHelper.Sex.Male)
+            if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy)
             {
                 rewards = GameHelper.ParseRewards(config.f_RewardMale);
             }
@@ -98,7 +98,7 @@ namespace Modules.UI
 
                 if (Config.f_ID == exchangeID)
                 {
-                    var rewards = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)GameHelper.Sex.Male?Config.f_RewardMale:Config.f_RewardFemale);
+                    var rewards = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy?Config.f_RewardMale:Config.f_RewardFemale);
                     foreach (var item in rewards)
                     {
                         // Each parsed count is multiplied by the exchange count, e.g. 3 per

@@ -364,7 +364,7 @@ namespace Modules.UI
             // The reward button shows only for Finished. The start button shows for Invalid,
             // InProcess and Waiting.
             getRewardBtn.SetActive(CurrNoticeInfo.state == EIdolNoticeState.EIdolNoticeState_Finished);
-            btnBear.SetActive(CurrNoticeInfo.state == EIdolNoticeState.EIdolNoticeState_Invalid ||
+            btnBear.SetActive(CurrNoticeInfo.state == EIdolNoticeState.EIdolNoticeState_Init ||
                 CurrNoticeInfo.state == EIdolNoticeState.EIdolNoticeState_InProcess ||
                 CurrNoticeInfo.state == EIdolNoticeState.EIdolNoticeState_Waiting);
             leftArrowBtn.SetActive(CurrIndex > 0);

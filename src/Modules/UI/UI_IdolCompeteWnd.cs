@@ -589,8 +589,8 @@ namespace Modules.UI
                 eDanceGameMode gameMode = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.chooseGameMode;
                 DanceParameter danceParameter = new DanceParameter();
                 danceParameter.MusicID = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.chooseSongId;
-                danceParameter.StageName = Config_t_scene.Singleton.GetConfig(CSingleton<ClientRoom>.Singleton.CurrRoomInfo.chooseSceneId).f_Resources;
-                danceParameter.difficulty = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.chooseGameLevel;
+                danceParameter.StageName = Config_t_scene.Singleton.GetConfig((uint)CSingleton<ClientRoom>.Singleton.CurrRoomInfo.chooseSceneId).f_Resources;
+                danceParameter.difficulty = (int)CSingleton<ClientRoom>.Singleton.CurrRoomInfo.chooseGameLevel;
                 danceParameter.gameType = eDanceGameType.IdolCompete;
                 danceParameter.DancePlayerDataList.Clear();
                 RoomPlayerData roomPlayerData = CSingleton<ClientRoom>.Singleton.GetSelfRoomData();

@@ -215,7 +215,7 @@ namespace Modules.UI
 
             // These states are not in the playoff phase, so the window closes instead of
             // redrawing.
-            if (JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.competeType == ClientData.IdolCompeteType.None
+            if (JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.competeType == ClientData.IdolCompeteType.SignUp
                 || JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.competeType == ClientData.IdolCompeteType.Compete
                 || JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.competeType == ClientData.IdolCompeteType.CompeteCancel)
             {

@@ -166,15 +166,15 @@ namespace Modules.UI
             uint currentHaveCount = 0;
             // The price currency decides which balance is checked: gold, Pt and gems come from the
             // role info, and any other item ID is counted in the inventory.
-            if (reward.ItemID == (uint)ClientShared.EResourceType.Gold)
+            if (reward.ItemID == Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Gold))
             {
                 currentHaveCount = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.GoldCount;
             }
-            else if (reward.ItemID == (uint)ClientShared.EResourceType.Pt)
+            else if (reward.ItemID == Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Pt))
             {
                 currentHaveCount = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.PtCount;
             }
-            else if (reward.ItemID == (uint)ClientShared.EResourceType.Gem)
+            else if (reward.ItemID == Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Gem))
             {
                 currentHaveCount = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.GemCount;
             }

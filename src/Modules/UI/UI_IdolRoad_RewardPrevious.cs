@@ -55,7 +55,7 @@ namespace Modules.UI
                 // they must be at least as long as the condition list.
                 List<uint> getRewardConditionList;
                 List<GameHelper.RewardItem> rewardList, comsumeList;
-                if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Client.Sex.Male)
+                if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy)
                 {
                     getRewardConditionList = Config.MaleGetRewardConditionList;
                     rewardList = Config.MaleRewardList;

@@ -289,7 +289,7 @@ namespace Modules.UI
                 UIManager.HideUIWnd(UIID);
                 if (PreUIID == UIFlag.ui_illustration)
                 {
-                    UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == UIFlag.none?_preFlag:UIFlag.ui_illustrated_handbook, false, _preFlag, UIID);
+                    UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == UIFlag.none?_preFlag:UIFlag.ui_personal_info_new, false, _preFlag, UIID);
                 }
                 else
                 {

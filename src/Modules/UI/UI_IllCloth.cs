@@ -89,7 +89,7 @@ namespace Modules.UI
             UIEventListener.Get(BtnBack).onClick = OnBackClick;
             
             SafeArea.AddComponent(transform.Find("Anchor_TL"), ESafeArea.Left);
-            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_27/Anchor_TR"), ESafeArea.Top, new List<string>(){ "CurrencyRoot/Sprite_TopCurrencyBG" });
+            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_27/Anchor_TR"), ESafeArea.Right, new List<string>(){ "CurrencyRoot/Sprite_TopCurrencyBG" });
             SafeArea.AddComponent(transform.Find("Anchor_Right"), ESafeArea.Right);
         }
 
@@ -269,7 +269,7 @@ namespace Modules.UI
             // opened this one, this window's id as well.
             if (PreUIID == UIFlag.ui_illustration)
             {
-                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == 0 ? _preFlag : UIFlag.ui_detail,false,_preFlag, UIID);
+                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == 0 ? _preFlag : UIFlag.ui_personal_info_new,false,_preFlag, UIID);
 
             }
             else{

@@ -56,7 +56,7 @@ namespace Modules.UI {
             UIEventListener.Get(BtnSilver).onClick = OnSilverClick;
 
             SafeArea.AddComponent(transform.Find("Anchor_TL"), ESafeArea.Left);
-            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_27/Anchor_TR"), ESafeArea.RightTop, new List<string>() { "CurrencyRoot/Sprite_TopCurrencyBG" });
+            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_27/Anchor_TR"), ESafeArea.Right, new List<string>() { "CurrencyRoot/Sprite_TopCurrencyBG" });
             SafeArea.AddComponent(transform.Find("Anchor_Right"), ESafeArea.Right);
             
         }

@@ -79,7 +79,7 @@ namespace Modules.UI
             sex = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex;
             m_FittingClothes = new BagFittingClothesLogic();
 
-            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_27/Anchor_TR"), ESafeArea.RightTop, new List<string>() { "CurrencyRoot/Sprite_TopCurrencyBG" });
+            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_27/Anchor_TR"), ESafeArea.Right, new List<string>() { "CurrencyRoot/Sprite_TopCurrencyBG" });
             SafeArea.AddComponent(transform.Find("Panel22-23/Anchor_CR"), ESafeArea.Right);
             SafeArea.AddComponent(transform.Find("Panel22-23/Anchor_CL"), ESafeArea.Left);
             SafeArea.AddComponent(transform.Find("Panel22-23/Anchor_TL"), ESafeArea.Left);

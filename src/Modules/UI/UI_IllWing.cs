@@ -255,7 +255,7 @@ namespace Modules.UI
                 // When the window was opened from the illustration screen, this returns there with
                 // extra routing. The third argument is _preFlag only when _preFlag is none;
                 // otherwise it is home.
-                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == UIFlag.none ? _preFlag : UIFlag.home, false, _preFlag, UIID);
+                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == UIFlag.none ? _preFlag : UIFlag.ui_personal_info_new, false, _preFlag, UIID);
             }
             else
             {

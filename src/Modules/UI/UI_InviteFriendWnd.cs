@@ -137,7 +137,7 @@ namespace Modules.UI
                         for (int i = 0; i < friends.Count; i++)
                         {
                             ClientData.FriendInfo friend = friends[i];
-                            if (friend.IsOnline && friend.State == ClientData.PlayerState.eFS_Normal)
+                            if (friend.IsOnline && friend.State == ClientData.FriendState.Idle)
                             {
                                 ClientData.PlayerInviteEnterRoom inviteEnterRoom = new ClientData.PlayerInviteEnterRoom();
                                 inviteEnterRoom.InitData(
@@ -175,7 +175,7 @@ namespace Modules.UI
                 {
                     // Skips the local player, who is also a key in the mentor map, and anyone
                     // offline or not in the normal state.
-                    if (item.Key != JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID && item.Value.m_nBase.m_bOnline && item.Value.m_nState == ClientData.PlayerState.eFS_Normal)
+                    if (item.Key != JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID && item.Value.m_nBase.m_bOnline && item.Value.m_nState == (byte)ClientData.FriendState.Idle)
                     {
                         ClientData.PlayerInviteEnterRoom inviteEnterRoom = new ClientData.PlayerInviteEnterRoom(item.Value.m_nBase.basePlayer);
                         listSearchList.Add(inviteEnterRoom);

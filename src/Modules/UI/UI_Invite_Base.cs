@@ -202,7 +202,7 @@ namespace Modules.UI
             }
 
             // Tab 0 sends a friend invite; any other tab sends an idol invite.
-            SendMsgInvitePlayers(m_ListChooseRoleIDs, m_CurTag == 0 ? ClientData.InviteType.IT_Friend : ClientData.InviteType.IT_Idol);
+            SendMsgInvitePlayers(m_ListChooseRoleIDs, m_CurTag == 0 ? ClientData.InviteType.Friend : ClientData.InviteType.IT_Idol);
             UIMessageMgr.ShowMessageTips(Localization.Get("发送邀请成功"));
         }
         public virtual void OnInviteSend(uint roleId)

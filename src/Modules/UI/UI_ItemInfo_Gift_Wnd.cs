@@ -458,7 +458,7 @@ namespace Modules.UI
             // A bag background of 0 means none is set, and the default background is used.
             bool hasBgId = data.m_nBagBackground == 0;
 
-            SetDressedUpBg(ClientData.ClientDressupData.CreateDressup(hasBgId ? 0 : data.m_nBagBackground, hasBgId ? ClientData.DataType.DefaultBg : ClientData.DataType.DressupItem));
+            SetDressedUpBg(ClientData.ClientDressupData.CreateDressup(hasBgId ? 0 : data.m_nBagBackground, hasBgId ? ClientData.DataType.DefaultBg : ClientData.DataType.Bg));
         }
 
         public void SetDressedUpBg(ClientData.ClientDressupData data)

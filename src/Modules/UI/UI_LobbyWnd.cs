@@ -553,7 +553,7 @@ namespace Modules.UI
             searchRoomCtrl.Show();
         }
         
-        public void EnterRoom(uint roomId, string pwd)
+        public void EnterRoom(uint roomId, string pwd = "")
         {
             UIMessageMgr.ShowMsgWait(true);
 
@@ -683,7 +683,7 @@ namespace Modules.UI
                 List<RoomBriefInfo> roomInfoList = Utility.CSingleton<ClientRoom>.Singleton.m_RoomBriefInfoList;
                 List<RoomBriefInfo> sortInfoList = new List<RoomBriefInfo>();
 
-                const byte sex = (byte) JallaRa.Global.Values.Sex_Type.SEX_Female;
+                const byte sex = (byte) ClientData.Sex_Type.SEX_Female;
                 
                 for (int index = 0, count = roomInfoList.Count; index < count; index++)
                 {

@@ -489,7 +489,7 @@ namespace Modules.UI
                     selfCharacter.PutOffOneCostumes(itemData);
                 }
 
-                if (tryClostType != TryClothType.None)
+                if (tryClostType != TryClothType.Fail)
                 {
                     ReFreshCloth();
                 }

@@ -567,17 +567,17 @@ namespace Modules.UI
             // Only Gem, Gold and Pt have icons here. Any other currency leaves currIcon null.
             if (currency == MallCurrencyType.MallCurrencyType_Gem)
             {
-                ConfigParseEx.ItemInfo zsZuanInfo = Config_t_item.Singleton.GetConfig(Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Gem));
+                Item_t_item zsZuanInfo = Config_t_item.Singleton.GetConfig(Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Gem));
                 currIcon = zsZuanInfo.f_IconName;
             }
             else if(currency == MallCurrencyType.MallCurrencyType_Gold)
             {
-                ConfigParseEx.ItemInfo situationGoldInfo = Config_t_item.Singleton.GetConfig(Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Gold));
+                Item_t_item situationGoldInfo = Config_t_item.Singleton.GetConfig(Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Gold));
                 currIcon = situationGoldInfo.f_IconName;
             }
             else if (currency == MallCurrencyType.MallCurrencyType_Pt)
             {
-                ConfigParseEx.ItemInfo ptInfo = Config_t_item.Singleton.GetConfig(Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Pt));
+                Item_t_item ptInfo = Config_t_item.Singleton.GetConfig(Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Pt));
                 currIcon = ptInfo.f_IconName;
             }
             

@@ -308,7 +308,7 @@ namespace Modules.UI
                 // the index always belongs to the pack now shown.
                 if (characterModel != null)
                 {
-                    PlayerManager.DestroyUICharacter(characterModel.number);
+                    Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(characterModel.number);
                     characterModel = null;
                     characterCtrl.TargetPlayer = null;
                     LoversClothsIndex = 0;
@@ -358,7 +358,7 @@ namespace Modules.UI
                 // The load completes through a callback, so the coroutine polls isLoad each frame
                 // and keeps the wait message up until the model exists.
                 isLoad = false;
-                PlayerManager.ShowUIPlayer(modelId, clothsItemList, delegate (NewPlayer.UIPlayer result)
+                Common.AppInterface.GUIModule.PlayerManager.CreateUIPlayer(modelId, clothsItemList, delegate (NewPlayer.UIPlayer result)
                 {
                     isLoad = true;
                     characterModel = result;
@@ -392,7 +392,7 @@ namespace Modules.UI
             {
                 if (characterModel != null)
                 {
-                    PlayerManager.DestroyUICharacter(characterModel.number);
+                    Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(characterModel.number);
                 }
                 curShowItemID = 0;
                 centerIndex = 0;

@@ -101,7 +101,7 @@ namespace Modules.UI
         {
             Sex_Type sex = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex;
             int count;
-            if (type != MallFilter_CountryType1.None)
+            if (type != MallFilter_CountryType1.Min)
                 count = CSingleton<ClientMall>.Singleton.GetCountryGoods(MallFilter_CountryType2.Gift, type, sex).Count;
             else
                 count = CSingleton<ClientMall>.Singleton.GetRecommendGoods(MallFilter_Recommend.Gift, sex).Count;
@@ -277,7 +277,7 @@ namespace Modules.UI
             type1 = (MallFilter_CountryType1)wndData.ExData;
 
             //类型为世界时，获取所有道具
-            if (type != MallFilter_CountryType1.None)
+            if (type != MallFilter_CountryType1.Min)
                 m_GiftListData = CSingleton<ClientMall>.Singleton.GetCountryGoods(MallFilter_CountryType2.Gift, type, m_SelectedSex);
             else
                 m_GiftListData = CSingleton<ClientMall>.Singleton.GetRecommendGoods(MallFilter_Recommend.Gift, m_SelectedSex);
@@ -302,7 +302,7 @@ namespace Modules.UI
             // The list is fetched again on every sort change so each sort starts from the unsorted
             // filter result for the current sex and country type.
             m_GiftListData = null;
-            if (type1 != MallFilter_CountryType1.None)
+            if (type1 != MallFilter_CountryType1.Min)
                 m_GiftListData = CSingleton<ClientMall>.Singleton.GetCountryGoods(MallFilter_CountryType2.Gift, type1, m_SelectedSex);
             else
                 m_GiftListData = CSingleton<ClientMall>.Singleton.GetRecommendGoods(MallFilter_Recommend.Gift, m_SelectedSex);
@@ -358,7 +358,7 @@ namespace Modules.UI
         private Color chooseColor = new Color(1, 0.9490196f, 0.1372549f);
         private Color unChooseColor = new Color(0.7411765f, 0.9372549f, 1);
 
-        private MallFilter_CountryType1 type1 = MallFilter_CountryType1.None;
+        private MallFilter_CountryType1 type1 = MallFilter_CountryType1.Min;
         void OnCheckBoxChange(UICheckBox checkbox)
         {
             if (checkbox.value)

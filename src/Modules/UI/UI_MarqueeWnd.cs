@@ -199,7 +199,7 @@ namespace Modules.UI
         {
             // Inside the island room it uses the bet handler; elsewhere it asks to join a room and
             // flags the entry as coming from the marquee.
-            if (DreamIsLandRoom.InDreamIsLand)
+            if (Room.DreamIsLandRoom.InDreamIsLand)
             {
                 ClientDreamIsLand.Singleton.OnClickEnterBet?.Invoke (this.gameObject);
             }

@@ -53,7 +53,7 @@ namespace Modules.UI
             // config.
             ClientItemData itemData = ClientItemData.CreateItem(Config_t_present.Singleton.Array.FirstOrDefault(s => s.f_PresentId == masterMailGift.m_nPresentID).f_ItemID, masterMailGift.m_nCount);
             GoodsItemCtrl goodsItemCtrl = GoodsItemCtrl.Create(grid.gameObject);
-            goodsItemCtrl.Show(itemData, showDesc: false, showCount: false, showLevelOrTimeLimit: true, isCanApply: false, idNum: 0, showCiTiao: false, showInfoWhenClick: true, style: GoodsItemCtrl.goodItemStyle.Default);
+            goodsItemCtrl.Show(itemData, isShowCount: false, style: GoodsItemCtrl.goodItemStyle.Default);
             goodsItemCtrl.SetScale(0.8f);
         }
 

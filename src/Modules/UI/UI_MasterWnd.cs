@@ -296,9 +296,9 @@ namespace Modules.UI
 
             // 调整边缘界限
 
-            SafeArea.AddComponent(transform.Find("Panel_10/Anchor_TL"), ESafeArea.Left, isOffset: false, fAreaOffset: ESafeAreaOffset.All);          //顶部信息
-            SafeArea.AddComponent(transform.Find("Panel_10/Anchor_L"), ESafeArea.Left, isOffset: false, fAreaOffset: ESafeAreaOffset.Half);           //左侧信息
-            SafeArea.AddComponent(transform.Find("Panel_10/Anchor_R"), ESafeArea.Right, isOffset: false, fAreaOffset: ESafeAreaOffset.Half);          //右侧信息
+            SafeArea.AddComponent(transform.Find("Panel_10/Anchor_TL"), ESafeArea.Left, IsAllOffset: false, offset: ESafeAreaOffset.All);          //顶部信息
+            SafeArea.AddComponent(transform.Find("Panel_10/Anchor_L"), ESafeArea.Left, IsAllOffset: false, offset: ESafeAreaOffset.Half);           //左侧信息
+            SafeArea.AddComponent(transform.Find("Panel_10/Anchor_R"), ESafeArea.Right, IsAllOffset: false, offset: ESafeAreaOffset.Half);          //右侧信息
 
         }
 

@@ -69,7 +69,7 @@ namespace Modules.UI
         /// Can be called again from outside to update the bond value and claimed rewards. Pass
         /// false to keep the scroll position.
         /// </summary>
-        public void RefreshWrapContent(bool refresh)
+        public void RefreshWrapContent(bool refresh = false)
         {
 
             if (!contentHelper.WasInitPrefab)

@@ -142,7 +142,7 @@ namespace Modules.UI
             {
                 // The empty message depends on the base class invite type, not on
                 // masterInviteType.
-                lblEmptyFriend.text = inviteType == DanceBallConst.InviteType.AllIdols ? Localization.Get("当前没有好友玩家在线") : Localization.Get("当前没有空闲玩家在线");
+                lblEmptyFriend.text = inviteType == JallaRa.EDancePartyType.EDancePartyType_Friend ? Localization.Get("当前没有好友玩家在线") : Localization.Get("当前没有空闲玩家在线");
 
             }
             // Each reply replaces the list rather than adding to it.

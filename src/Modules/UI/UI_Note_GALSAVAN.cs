@@ -148,7 +148,7 @@ namespace Modules.UI
 			bpm = _bpm;
 			clickHandle = callClick;
 			isJudge = false;
-            WorkRange range;
+            NoteJudgeRange range;
             judgeLevel = eNoteJudgeLevel.Miss;
 
 
@@ -261,7 +261,7 @@ namespace Modules.UI
 
             for (int i = 0; i < galsavanNote.RangeList.Count; i++)
             {
-                WorkRange range = galsavanNote.RangeList[i];
+                NoteJudgeRange range = galsavanNote.RangeList[i];
 				if (range.IsInRange(_clickTime))
 				{
 					isJudge = true;

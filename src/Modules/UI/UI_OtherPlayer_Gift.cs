@@ -120,7 +120,7 @@ namespace Modules.UI
 					UI_CellGiftItem widget = idx < m_giftItemList.Count ? m_giftItemList[idx] : null;
 					if (!widget)
 					{
-						widget = m_giftTemp.Instantiate<UI_CellGiftItem>(m_grid.transform);
+						widget = NGUITools.AddChild(m_grid.gameObject, m_giftTemp.gameObject).GetComponent<UI_CellGiftItem>();
 						m_giftItemList.Add(widget);
 					}
 					widget.ShowAndReset(config, item.m_nCount);
@@ -175,7 +175,7 @@ namespace Modules.UI
                     UI_CellSpecialItem widget = i < m_specialItemList.Count ? m_specialItemList[i] : null;
                     if (!widget)
                     {
-                        widget = m_SpecialTemp.Instantiate<UI_CellSpecialItem>(m_SpecialGrid.transform);
+                        widget = NGUITools.AddChild(m_SpecialGrid.gameObject, m_SpecialTemp.gameObject).GetComponent<UI_CellSpecialItem>();
                         m_specialItemList.Add(widget);
                     }
                     widget.Show(m_OtherPlayerRank[i]);

@@ -61,7 +61,7 @@ namespace Modules.UI
             Transform tran = this.transform.Find("UI_CommonCurrency/Panel_20/Anchor_TR");
             List<string> list = new List<string>();
             list.Add("CurrencyRoot/Sprite_TopCurrencyBG");
-            SafeArea.AddComponent(tran, ESafeArea.Top_Right, list);
+            SafeArea.AddComponent(tran, ESafeArea.Right, list);
         }
 
         public override void RegisterMessage()

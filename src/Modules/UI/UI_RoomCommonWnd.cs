@@ -1150,7 +1150,7 @@ namespace Modules.UI
 
                     // Spirit mount changes the move type on the server before the skill request
                     // below is sent.
-                    CSingleton<ClientRoom>.Singleton.SendMsgChangeRoleMoveType(RoomRoleMoveType.SpiritMount);
+                    CSingleton<ClientRoom>.Singleton.SendMsgChangeRoleMoveType(RoomRoleMoveType.Sprite);
 				}
                 else if (skillType == eSpiritSkillType.Avatar)
 				{
@@ -1231,7 +1231,7 @@ namespace Modules.UI
 		void OnMsgBoxOKUseSpiritMount()
 		{
 			CSingleton<ClientSpirit>.Singleton.SendMsgUseSpiritSkill(true, eSpiritSkillType.SpiritMount);
-			Common.AppInterface.RoomModule.RoomPlayer.ChangeMoveType(RoomRoleMoveType.SpiritMount);
+			Common.AppInterface.RoomModule.RoomPlayer.ChangeMoveType(RoomRoleMoveType.Sprite);
 		}
 
 		void OnMsgBoxOKUseAvatar()
@@ -1752,7 +1752,7 @@ namespace Modules.UI
                 OnClickBtnFight(null);
             }
             // Releasing the button sends Leave, which ends the vertical movement.
-            Messenger<RoomBase.eVerticalMoveType>.Broadcast("ChangePlayerVerticalMoveType", isPress ? RoomBase.eVerticalMoveType.Up : RoomBase.eVerticalMoveType.Leave);
+            Messenger<RoomBase.eVerticalMoveType>.Broadcast("ChangePlayerVerticalMoveType", isPress ? RoomBase.eVerticalMoveType.Up : RoomBase.eVerticalMoveType.None);
         }
 
         void OnPressBtnGoDown(GameObject go, bool isPress)
@@ -1769,7 +1769,7 @@ namespace Modules.UI
             }
             else
             {
-                Messenger<RoomBase.eVerticalMoveType>.Broadcast("ChangePlayerVerticalMoveType", isPress ? RoomBase.eVerticalMoveType.Down : RoomBase.eVerticalMoveType.Leave);
+                Messenger<RoomBase.eVerticalMoveType>.Broadcast("ChangePlayerVerticalMoveType", isPress ? RoomBase.eVerticalMoveType.Down : RoomBase.eVerticalMoveType.None);
             }
         }
 
@@ -1840,7 +1840,7 @@ namespace Modules.UI
         {
             // The loop runs over the special bag filters from RoomWalk to RoomFly; the checks i ==
             // 5, 6 and 7 below take these to be walk, run and fly, in that order.
-            for (int i = (int)ItemBagFilter_Special.RoomWalk; i <= (int)ItemBagFilter_Special.RoomFly; i++)
+            for (int i = (int)ItemBagFilter_Special.Motion_Walk; i <= (int)ItemBagFilter_Special.Motion_Fly; i++)
             {
                 ItemBagFilter_Special _type = (ItemBagFilter_Special)(byte)i;
                 List<ClientItemData> _filterClientList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfSpecial(_type);
@@ -1932,7 +1932,7 @@ namespace Modules.UI
 
         void RefreshPlayerAllMotion()
         {
-            for (int i = (int)ItemBagFilter_Special.RoomWalk; i <= (int)ItemBagFilter_Special.RoomFly; i++)
+            for (int i = (int)ItemBagFilter_Special.Motion_Walk; i <= (int)ItemBagFilter_Special.Motion_Fly; i++)
             {
                 ItemBagFilter_Special _type = (ItemBagFilter_Special)(byte)i;
                 List<ClientItemData> _filterClientList = CSingleton<ClientItem>.Singleton.GetFilteredBagOfSpecial(_type);

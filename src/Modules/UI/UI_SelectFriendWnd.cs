@@ -49,7 +49,7 @@ namespace Modules.UI
         /// Pass friends to restrict the choices; leave it null to offer every friend.
         /// canSelectMulti switches between toggle and single selection.
         /// </summary>
-        public static void Create(string buttonText, System.Action<List<FriendInfo>> onConfirm, bool canSelectMulti, List<FriendInfo> friends = null)
+        public static void Create(string buttonText, System.Action<List<FriendInfo>> onConfirm, bool canSelectMulti = true, List<FriendInfo> friends = null)
         {
             var content = new Content
             {

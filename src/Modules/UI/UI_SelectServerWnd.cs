@@ -1,5 +1,6 @@
 using Common;
 using JallaRa.Network;
+using Utility = JallaRa.Network.Utility;
 using System;
 using System.Collections;
 using System.Collections.Generic;

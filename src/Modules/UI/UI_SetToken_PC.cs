@@ -213,7 +213,7 @@ namespace Modules.UI
         /// <param name="go"></param>
         private void ClickBtnValidationPassWord(GameObject go)
         {
-            int id = CSingleton<ClientLogin>.Singleton.LoginInfo.LoginBack.UId;
+            string id = CSingleton<ClientLogin>.Singleton.LoginInfo.LoginBack.UId;
             string pass = m_Password.value;
             string token = CSingleton<ClientLogin>.Singleton.LoginInfo.LoginBack.Token;
 

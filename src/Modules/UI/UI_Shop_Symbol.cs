@@ -79,7 +79,7 @@ namespace Modules.UI
         /// </summary>
         private MallCurrencyType GetCurrencyType(string type)
         {
-            MallCurrencyType mallCurrencyType = MallCurrencyType.MallCurrencyType_Unspecified;
+            MallCurrencyType mallCurrencyType = MallCurrencyType.Min;
             if (type == "1")
             {
                 mallCurrencyType = MallCurrencyType.MallCurrencyType_Gold;

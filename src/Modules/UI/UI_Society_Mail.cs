@@ -353,7 +353,7 @@ namespace Modules.UI
                             RewardItemElem itemReward = new RewardItemElem
                             {
                                 m_nItemID = mailInfo.ListItems[k].ItemID,
-                                m_nCount = (int)mailInfo.ListItems[k].Count,
+                                m_nCount = (uint)mailInfo.ListItems[k].Count,
                                 m_nMatune = (int)mailInfo.ListItems[k].MatureTimestamp
                             };
                             listItem.Add(itemReward);

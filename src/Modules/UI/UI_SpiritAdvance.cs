@@ -404,7 +404,7 @@ namespace Modules.UI
                 return;
             }
 
-            if (!ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.GOLD, this.levelUpPrice))
+            if (!ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.MallCurrencyType_Gold, this.levelUpPrice))
             {
                 UIMessageMgr.ShowMessageBoxOKCancel(Localization.Get("All_GoldNotEnough"), MsgBoxCallbackByAskGoExchangGold_OK, null);
                 return;
@@ -434,7 +434,7 @@ namespace Modules.UI
             // Evolution needs exactly three materials and the configured gold.
             // CheckEvoluionBtnState uses the same condition for the button look.
             if(this.dic_SpiritEvolutionConsumables.Count != 3 || 
-                !ClientData.ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.GOLD, this.curSpirit.Config.f_EvolvedGold))
+                !ClientData.ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.MallCurrencyType_Gold, this.curSpirit.Config.f_EvolvedGold))
             {
                 UIMessageMgr.ShowMessageTips(Localization.Get("进化所需材料或金币不足"));
                 return;
@@ -657,7 +657,7 @@ namespace Modules.UI
 
         private void LoadSkillInfoByeSpiritTotalSkillStyle(ClientData.eSpiritTotalSkillStyle style, ref uint index)
         {
-            if(style == ClientData.eSpiritTotalSkillStyle.BattleSkill)
+            if(style == ClientData.eSpiritTotalSkillStyle.Battle)
             {
                 var battleSkill = curSpirit.BattleSkill;
 
@@ -1084,7 +1084,7 @@ namespace Modules.UI
                 }
             }
 
-            isEnabled = isEnabled && CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.GOLD, cost);
+            isEnabled = isEnabled && CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.MallCurrencyType_Gold, cost);
 
             SetBtnStyle(this.btn_ConfirmUpgrade, isEnabled);
 
@@ -1320,7 +1320,7 @@ namespace Modules.UI
         {
             // This checks f_EvolvedGold even at star level 3, where the label shows the price from
             // the break table.
-            bool isBtnActive = (this.dic_SpiritEvolutionConsumables.Count == 3 && ClientData.ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.GOLD, this.curSpirit.Config.f_EvolvedGold));
+            bool isBtnActive = (this.dic_SpiritEvolutionConsumables.Count == 3 && ClientData.ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.MallCurrencyType_Gold, this.curSpirit.Config.f_EvolvedGold));
 
             this.SetBtnStyle(btnEvolution, isBtnActive);
         }

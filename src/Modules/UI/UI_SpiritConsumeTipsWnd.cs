@@ -65,7 +65,7 @@ namespace Modules.UI
             {
                 returnParam = (TipsParam)wndData.ExData;
 
-                uint pointTicketPrice = CSingleton<ClientPlayer>.Singleton.GetCurrencyCount(MallCurrencyType.MCT_PointTicket);
+                uint pointTicketPrice = CSingleton<ClientPlayer>.Singleton.GetCurrencyCount(MallCurrencyType.MallCurrencyType_Pt);
                 // Gems cover the shortfall at 10 vouchers per gem, rounded down: need 125 with 40
                 // held gives 85, shown as 8. The subtraction is on uint, so it expects need to be
                 // greater than the balance held.

@@ -773,7 +773,7 @@ namespace Modules.UI
             if (tempLevel != level)
             {
                 tempLevel = level;
-                if (selectedSpirit.TakeSkillType == eSpiritTakeSkillType.GoldCoin)
+                if (selectedSpirit.TakeSkillType == eSpiritTakeSkillType.Gold)
                 {
                     // Config rates are in units of 1/10000, so 2500 becomes 0.25.
                     float rate = item_t_spirit_level.f_SkillCoin/10000f;
@@ -1344,7 +1344,7 @@ namespace Modules.UI
                 Item_t_spirit_level itemInfo =
                     Config_t_spirit_level.Singleton.GetConfig(this.selectedSpirit.CurrentLevel);
 
-                if (this.selectedSpirit.GainSkillType == eSpiritGainSkillType.Coin)
+                if (this.selectedSpirit.GainSkillType == eSpiritGainSkillType.Gold)
                 {
                     // Config stores the gain in 1/10000 units, so this turns it into a percentage:
                     // f_CoinGain 500 becomes 5 and is shown as "5".
@@ -1368,7 +1368,7 @@ namespace Modules.UI
 
                 Item_t_spirit_level itemInfo =
                     Config_t_spirit_level.Singleton.GetConfig(this.selectedSpirit.CurrentLevel);
-                if (this.selectedSpirit.TakeSkillType == eSpiritTakeSkillType.GoldCoin)
+                if (this.selectedSpirit.TakeSkillType == eSpiritTakeSkillType.Gold)
                 {
                     float rate = (float) itemInfo.f_SkillCoin/10000*100;
                     text = string.Format(takeInfo, this.selectedSpirit.Config.f_SpiritName, rate.ToString("0.##"),

@@ -398,10 +398,10 @@ namespace Modules.UI
 
             UIMessageMgr.ShowMsgWait(true);
             bool isLoad = false;
-            int model = CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
+            uint model = CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
             // The model starts in the clothes the player has equipped, which is also what
             // OnClickRefreshModel puts back.
-            List<uint> ownCloths = CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth();
+            List<ClientItemData> ownCloths = CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth();
             // 展示界面模型
             Common.AppInterface.GUIModule.ShowUIPlayer(model, ownCloths, (UIPlayer result) =>
             {

@@ -65,7 +65,7 @@ namespace Modules.UI
             {
                 lblTitle.text = Localization.Get("命运之轮规则");
             }
-            else if(gameExData.gameModel == eSpiritCatchType.Lottery)
+            else if(gameExData.gameModel == eSpiritCatchType.SlotMachine)
             {
                 lblTitle.text = Localization.Get("精灵乐透规则");
             }
@@ -141,7 +141,7 @@ namespace Modules.UI
                     UI_SpiritWhellFortune.Create(gameExData);
                     CloseWnd();
                 }
-                else if(gameExData.gameModel == eSpiritCatchType.Lottery)
+                else if(gameExData.gameModel == eSpiritCatchType.SlotMachine)
                 {
                     UIManager.ShowUISync(UIFlag.ui_spirit, UIFlag.ui_spirit_lottery, UIFlag.ui_spirit, false, gameExData.spiritPoint);
                     CloseWnd();
@@ -183,7 +183,7 @@ namespace Modules.UI
         /// </summary>
         void OnStartDanceRes(ERequestToStartRes res)
         {
-            if (res == ERequestToStartRes.Succ)
+            if (res == ERequestToStartRes.ERequestToStartRes_Success)
             {
                 CSingleton<ClientRoom>.Singleton.CanQuitHalfwayInDance = false;
                 BeginDance();

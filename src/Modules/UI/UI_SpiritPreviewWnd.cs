@@ -440,7 +440,7 @@ namespace Modules.UI
                     // The level entry is looked up with the preview level, not the selected form,
                     // so every form in the group shows the same numbers.
                     Item_t_spirit_level spiritLevel = Config_t_spirit_level.Singleton.GetConfig(currSpiritLevel);
-                    if (currSpiritData.GainSkillType == eSpiritGainSkillType.Coin)
+                    if (currSpiritData.GainSkillType == eSpiritGainSkillType.Gold)
                     {
                         // Config values are stored in units of 1/10000; 250 becomes 2.5 and is
                         // shown as "2.5%".
@@ -459,7 +459,7 @@ namespace Modules.UI
                     string txt = Localization.Get("　　携带[ff517a]{0}精灵[-]时每分钟有[ff517a]{1}%[-]的几率获得[ff517a]{2}{3}[-]，精灵携带时每分钟扣除[ff517a]{4}[-]饱食度，饱食度为0时不再触发技能。");
                     Item_t_spirit_level spiritLevel = Config_t_spirit_level.Singleton.GetConfig(currSpiritLevel);
 
-                    if (currSpiritData.TakeSkillType == eSpiritTakeSkillType.Coin)
+                    if (currSpiritData.TakeSkillType == eSpiritTakeSkillType.Gold)
                     {
                         float value = (float)spiritLevel.f_SkillCoin / 10000 * 100;
                         content = string.Format(txt, currSpiritData.Config.f_SpiritName, value.ToString("0.##"), spiritLevel.f_CoinNum, Localization.Get("金币"), spiritLevel.f_ConsumeSatiety);

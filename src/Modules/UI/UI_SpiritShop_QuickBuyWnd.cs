@@ -105,14 +105,14 @@ namespace Modules.UI
         public override void RegisterMessage()
         {
             base.RegisterMessage();
-            Messenger<List<HomeItemInfo>>.AddListener(MessengerTypeStr.str_OnBuyItemRes, OnUpdateItem);
+            Messenger<List<HomeItemInfo>>.AddListener(ClientCourtyard.str_OnBuyItemRes, OnUpdateItem);
             Messenger.AddListener("OnPurchaseShopItemRes", OnPurchaseShopItemRes);
         }
 
         public override void RemoveMessage()
         {
             base.RemoveMessage();
-            Messenger<List<HomeItemInfo>>.RemoveListener(MessengerTypeStr.str_OnBuyItemRes, OnUpdateItem);
+            Messenger<List<HomeItemInfo>>.RemoveListener(ClientCourtyard.str_OnBuyItemRes, OnUpdateItem);
             Messenger.RemoveListener("OnPurchaseShopItemRes", OnPurchaseShopItemRes);
         }
         private void ShowInfo()

@@ -229,7 +229,7 @@ namespace Modules.UI
             // while holding 5 gives floor(20 / 10) = 2 soft currency.
             int gemCount = Mathf.FloorToInt((nowNeedPrices - currencyCount) / 10f);
 
-            if (!ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.MCT_SoftCurrency, (uint)gemCount))
+            if (!ClientPlayer.Singleton.CheckCurrencyEnough(ClientData.MallCurrencyType.MallCurrencyType_Gem, (uint)gemCount))
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("货币不足!"), GoChallenge);
                 return;

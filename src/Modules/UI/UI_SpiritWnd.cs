@@ -164,7 +164,7 @@ namespace Modules.UI
 			SafeArea.AddComponent(transform.Find("Panel_2/Anchor_CL"), ESafeArea.Left);
             SafeArea.AddComponent(transform.Find("Panel_2/Anchor_BR"), ESafeArea.Right);
 
-            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_1/Anchor_TR"), ESafeArea.Right_Auto, new List<string>()
+            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_1/Anchor_TR"), ESafeArea.Right, new List<string>()
             {
                 "CurrencyRoot/Sprite_TopCurrencyBG",
             });
@@ -673,7 +673,7 @@ namespace Modules.UI
 
         public void InitNextRefreshTips()
         {
-            bool isInPoint = CSingleton<ClientSpirit>.Singleton.CheckRefreshTimePoint(out nextRefreshTs);
+            bool isInPoint = CSingleton<ClientSpirit>.Singleton.CheckRefreshTimePoint(ref nextRefreshTs);
             nextRefreshTs = nextRefreshTs.Add(oneSecondTs);
             if (isInPoint)
             {

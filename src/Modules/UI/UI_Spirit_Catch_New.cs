@@ -643,7 +643,7 @@ namespace Modules.UI
 			// with 20 held needs 3 gems. Both values are uint, so when currencyCount exceeds the
 			// price the subtraction wraps.
 			int num = Mathf.FloorToInt((float)(this.againNeedPrices - currencyCount) / 10f);
-			if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.Gem, (uint)num))
+			if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_Gem, (uint)num))
 			{
 				UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("货币不足!"), new Callback(this.OnLoseMsgBoxCancel), null);
 				return;

@@ -723,7 +723,7 @@ namespace Modules.UI
             }
             m_PlayerShowTimeGame.Close();
             // On a win the boss plays its death state. On a loss it returns to no state.
-            spiritBattleRoom.bossCtrl.SetBossState(res.m_bSuccess ? SpriteBattle.BossCtrl.BossState.Death : SpriteBattle.BossCtrl.BossState.None);
+            spiritBattleRoom.bossCtrl.SetBossState(res.m_bSuccess ? SpriteBattle.BossCtrl.BossState.Die : SpriteBattle.BossCtrl.BossState.None);
             if (spiritBattleRoom.character != null)
             {
                 spiritBattleRoom.character.ChangeStateMachine(

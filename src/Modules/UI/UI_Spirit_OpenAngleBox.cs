@@ -237,7 +237,7 @@ namespace Modules.UI
                      currencyPtCountToGem) /
                     10f);
 
-            if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.Gem,
+            if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_Gem,
                 (uint)needGemCount))
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("货币不足!"));

@@ -228,7 +228,7 @@ namespace Modules.UI
             // gives 6 gems. If currency has reached the price, the uint subtraction wraps.
             int needGemCount =Mathf.FloorToInt((float)(curOpenPrices - currencyPtCountToGem) / 10f);
 
-            if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.Gem,(uint)needGemCount))
+            if (!CSingleton<ClientPlayer>.Singleton.CheckCurrencyEnough(MallCurrencyType.MallCurrencyType_Gem,(uint)needGemCount))
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("货币不足!"));
                 OnCloseRewardWnd();

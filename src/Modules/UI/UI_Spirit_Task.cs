@@ -269,7 +269,7 @@ namespace Modules.UI
                     // f_Value is 10.
                     m_Label_TaskInfo_Process.text = string.Format(Localization.Get("进度： {0}：{1}/{2}"),curTaskConfig.f_TaskProgress, curChooseTask.Progress, curTaskConfig.f_Value);
                     //奖励道具
-                    string reward = CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.RoleData.RoleSex.Male ? curTaskConfig.f_MaleReward : curTaskConfig.f_FemaleReward;
+                    string reward = CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? curTaskConfig.f_MaleReward : curTaskConfig.f_FemaleReward;
                     ShowRewardsInfo(GameHelper.ParseRewardItems(reward));
                 }
             }
@@ -515,7 +515,7 @@ namespace Modules.UI
                 // Rewards come from curTaskConfig, which is the config loaded for the task shown
                 // when the claim was sent. It is chosen by the player's sex, as in
                 // ShowTaskProcessInfo.
-                var rewards = GameHelper.ParseRewardItems(CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.RoleData.RoleSex.Male ? curTaskConfig.f_MaleReward : curTaskConfig.f_FemaleReward);
+                var rewards = GameHelper.ParseRewardItems(CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? curTaskConfig.f_MaleReward : curTaskConfig.f_FemaleReward);
                 //展示领取奖励
                 UIManager.ShowUISync(UIFlag.ui_item_reward, UIFlag.none, rewards);
             }

@@ -334,7 +334,7 @@ namespace Modules.UI
                     selfCharacter.CreateRoleCamera(850, 600);
                     m_CharacterCtrl.TargetPlayer = selfCharacter;
                     m_CharacterCtrl.m_CanMove = false;
-                }, CSingleton<ClientSpirit>.Singleton.LeadingSpirit, alphaRelation: false,isLoadEffect:true);
+                }, CSingleton<ClientSpirit>.Singleton.LeadingSpirit);
 
             // This waits until the load callback fires. If the callback never fires, the coroutine
             // spins forever.

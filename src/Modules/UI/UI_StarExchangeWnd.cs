@@ -64,7 +64,7 @@ namespace Modules.UI
             Transform rightCurrency = this.transform.Find("UI_CommonCurrency/Panel_20/Anchor_TR");
 
             SafeArea.AddComponent(rightCurrency,
-                ESafeArea.TopRight,
+                ESafeArea.Right,
                 new List<string>
                 {
                     "CurrencyRoot/Sprite_TopCurrencyBG"

@@ -136,7 +136,7 @@ namespace Modules.UI
             // The boss outfit is chosen by the local player's sex. Each '|' separated entry must
             // be a numeric item id, or uint.Parse throws and the coroutine stops with the wait
             // indicator still shown.
-            string[] equipData = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.RoleSex.RoleSex_Boy ? bossConfig.f_BossEquipM.Split('|') : bossConfig.f_f_BossEquipF.Split('|');
+            string[] equipData = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? bossConfig.f_BossEquipM.Split('|') : bossConfig.f_f_BossEquipF.Split('|');
             for (int i = 0; i < equipData.Length; ++i)
             {
                 modelEquipList.Add(ClientItemData.CreateItem(uint.Parse(equipData[i])));

@@ -247,7 +247,7 @@ namespace Modules.UI
                 }
                 else
                 {
-                    wg = this.m_widgetTemplate.Instantiate(m_grid.transform);
+                    wg = this.m_widgetTemplate.Instantiate<UI_StarlightTheatreSongWidget>(m_grid.transform);
                     this.m_widgets.Add(wg);
                 }
 

@@ -86,7 +86,7 @@ namespace Modules.UI
         {
             get
             {
-                if (m_formulaType == ClientData.FormulaType.Role)
+                if (m_formulaType == ClientData.FormulaType.Player)
                     return JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex;
                 else
                 {
@@ -575,7 +575,7 @@ namespace Modules.UI
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("货币不足!"));
                 return;
             }
-            if (m_formulaType == ClientData.FormulaType.Role)
+            if (m_formulaType == ClientData.FormulaType.Player)
             {
                 // The role request carries the quantity as ushort. The +1 button caps it at 99,
                 // but Max copies m_MaxSynthetiseCount, which the +1 cap does not bound.

@@ -319,7 +319,7 @@ namespace Modules.UI
 
             SafeArea.AddComponent(transform.Find("Panel_2/Panel_4/Anchor_TL"), ESafeArea.Left);
             SafeArea.AddComponent(transform.Find("Panel_2/Anchor_BR"), ESafeArea.Right);
-            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_3/Anchor_TR"), ESafeArea.Top, new List<string> { "CurrencyRoot/Sprite_TopCurrencyBG" });
+            SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_3/Anchor_TR"), ESafeArea.Right, new List<string> { "CurrencyRoot/Sprite_TopCurrencyBG" });
             SafeArea.AddComponent(transform.Find("Panel_2/Sprite_SignBG"), ESafeArea.Right);
         }
 
@@ -412,7 +412,7 @@ namespace Modules.UI
         /// </summary>
         void QuitRoom(GameMsg_S2C_QuitRoomSuc msg)
         {
-            if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Quit)
+            if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }

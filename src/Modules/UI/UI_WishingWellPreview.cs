@@ -72,7 +72,7 @@ namespace Modules.UI
                 string dropId;
                 string specDisplayId = null;
                 Item_t_wish_pool wishingPoolConfig = Config_t_wish_pool.Singleton.GetConfig(themeID);
-                if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == RoleSex.RoleSex_Male)
+                if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy)
                 {
                     dropId = wishingPoolConfig.f_RoutineDropMaleID;
                     specDisplayId = wishingPoolConfig.f_SpecialDisplayMaleID;

@@ -584,7 +584,7 @@ namespace Modules.UI
         {
             // ENone means a voluntary quit. Any other reason is shown through its localisation key
             // before the world UI loads.
-            if (msg.m_nQuitType != EQuitRoomReason.ENone)
+            if ((EQuitRoomReason)msg.m_nQuitType != EQuitRoomReason.ENone)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()), null);
             }

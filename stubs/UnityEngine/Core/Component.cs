@@ -118,6 +118,14 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            // Unity's serializer gives a new instance empty arrays and lists, never null ones.
+            for (var t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    if (f.GetValue(so) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false))
+                    {
+                        if (f.FieldType.IsArray) f.SetValue(so, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                        else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) f.SetValue(so, Activator.CreateInstance(f.FieldType));
+                    }
             Lifecycle.AwakeScriptable(so);
             return so;
         }

@@ -56,7 +56,7 @@ namespace UnityEngine
         public Font(string name) { this.name = name; }
         public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname); }
         public bool HasCharacter(char c) { return true; }
-        public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
     }
 }
 
