@@ -10,6 +10,8 @@ using Xunit;
 
 namespace Game.Tests
 {
+    // Shares the CGameClient singleton and its message queue with the booted game of StartTests.
+    [Collection("Engine")]
     public class NetworkTests
     {
         // A frame as the server writes it: ushort size (header included), ushort type, body.

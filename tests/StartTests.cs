@@ -158,8 +158,10 @@ namespace Game.Tests
         {
             m_Listener.Stop();
             CSingleton<ClientConnent>.Singleton.DisConnent();
-            UIManager.CleanAllWnd();
+            // The objects go first, so the windows are dropped without their hide hooks: hiding
+            // role creation expects its stage to have loaded.
             PlayerLoopDriver.Reset();
+            UIManager.CleanAllWnd();
         }
     }
 

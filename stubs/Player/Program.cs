@@ -3,6 +3,7 @@
 // LateUpdate) with Time advancing. The screen and touch input are devices; typed lines on
 // standard input stand in for them:
 //   show                     prints each shown window with the text of its labels and inputs
+//                            (each message tip that the game shows is printed as "tip: TEXT")
 //   click WINDOW PATH        fires the click handlers of that object of the window
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   wait SECONDS             takes no further line for that long (the frames run on)
@@ -41,6 +42,10 @@ static class Program
         NGUIInput.CreateUIRoot();
         new GameObject("DanceRoot");
         new GameObject("GameMain").AddComponent<GameMain>();
+
+        // The message tips (toasts) that the game shows, printed as they appear on the screen.
+        Common.Messenger.Messenger<string>.AddListener("ShowMsgTips", tip => Console.WriteLine("tip: " + Localization.Get(tip)));
+        Common.Messenger.Messenger<string>.AddListener("ShowMsgTipsById", tip => Console.WriteLine("tip: " + Localization.Get(tip)));
 
         // The frame loop, paced at real time; one typed line is taken between two frames, none
         // while a wait runs.

@@ -68,9 +68,10 @@ namespace UnityEngine
         }
 
         /// <summary>A blank prefab (asset) GameObject named name carrying componentType (may be null), its serialized references filled.</summary>
-        public static GameObject CreatePrefab(string name, Type componentType)
+        public static GameObject CreatePrefab(string name, Type componentType) => CreatePrefab(name, componentType, 0);
+        internal static GameObject CreatePrefab(string name, Type componentType, int layer)
         {
-            var go = new GameObject(name, true, typeof(Transform)) { m_IsPlaceholder = true };
+            var go = new GameObject(name, true, typeof(Transform)) { m_IsPlaceholder = true, layer = layer };
             if (componentType != null) Lifecycle.AddComponent(go, componentType, false);
             return go;
         }
@@ -128,7 +129,8 @@ namespace UnityEngine
                 {
                     Type ct = cls != null ? FindType(cls) : null;
                     if (cls != null && ct == null) Debug.LogWarning("ui_prefabs.txt: unknown component class " + cls + " for " + path);
-                    var go = CreatePrefab(name, ct);
+                    // A window prefab is authored on Unity's built-in "UI" layer (5), children included.
+                    var go = CreatePrefab(name, ct, cls != null ? 5 : 0);
                     if (type == typeof(GameObject) || type == typeof(Object)) return go;
                     return go.GetComponent(type);
                 }
@@ -261,6 +263,11 @@ namespace UnityEngine
                             for (int i = 0; i < ArrayLength; i++) l.Add(MakeFor(et, f.Name + i, owner));
                             f.SetValue(c, l);
                         }
+                        // Unity's serializer never leaves a serialized array or list of plain data null.
+                        else if (f.GetValue(c) == null && ft.IsArray && ft.GetArrayRank() == 1)
+                            f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (f.GetValue(c) == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                            f.SetValue(c, Activator.CreateInstance(ft));
                     }
                     catch (Exception e) { Debug.LogWarning("Placeholder: cannot fill " + t.Name + "." + f.Name + ": " + e.Message); }
                 }
