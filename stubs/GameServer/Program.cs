@@ -7,15 +7,21 @@
 //   # a comment
 //   on MSG_ACCOUNT_Login                         <- a type that the client sends
 //   reply MSG_ACCOUNT_LoginResult u8 0 str "ok"  <- a frame to answer with, field by field
+//     u32 7                                      <- an indented line goes on with the reply above
 //
 // Field types: u8 i8 u16 i16 u32 i32 u64 i64 f32 f64 bool str, written in the order that the
 // client's doDecode reads them, little-endian, a str as a ushort byte count and its UTF-8 bytes
-// (the layout of JallaRa.Network.Utility.NetWriteBuffer).
+// (the layout of JallaRa.Network.Utility.NetWriteBuffer). "[ FIELDS ]" writes a packet: its
+// fields preceded by their ushort byte count (as NetReadBuffer.GetFixLenBytes reads it).
+// More than one --replies file may be given: each adds its answers to those of the files before,
+// and answers a type that an earlier file answers in its own way. A value "$pvp-port" is the
+// port that the battle connection listens on.
 //
-//   dotnet run --project stubs/GameServer -- --replies FILE [--port 7000] [--pvp-port 7001]
+//   dotnet run --project stubs/GameServer -- --replies FILE [--replies FILE ...] [--port 7000] [--pvp-port 7001]
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -24,38 +30,57 @@ using JallaRa.Network;
 
 static class Program
 {
-    static readonly Dictionary<string, List<string[]>> Replies = new Dictionary<string, List<string[]>>();
-
     static int Main(string[] args)
     {
-        string replyFile = null;
+        var server = new ReplyServer();
         int port = 7000, pvpPort = 7001;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
-            if (args[i] == "--replies") replyFile = args[i + 1];
+            if (args[i] == "--replies") server.LoadReplies(args[i + 1]);
             else if (args[i] == "--port") port = int.Parse(args[i + 1]);
             else if (args[i] == "--pvp-port") pvpPort = int.Parse(args[i + 1]);
         }
-        if (replyFile != null) LoadReplies(replyFile);
-        var threads = new List<Thread> { Listen("game", port), Listen("pvp", pvpPort) };
-        foreach (var t in threads) t.Join();
+        server.Listen("game", port);
+        server.Listen("pvp", pvpPort);
+        Thread.Sleep(Timeout.Infinite);
         return 0;
     }
+}
 
-    static void LoadReplies(string path)
+/// <summary>The server's work, also hosted by the tests: listens, logs each frame by name, answers from the reply files.</summary>
+public class ReplyServer
+{
+    readonly Dictionary<string, List<string[]>> Replies = new Dictionary<string, List<string[]>>();
+    readonly List<TcpListener> m_Listeners = new List<TcpListener>();
+
+    /// <summary>The names of the frames that the client sent, in order ("game MSG_..." / "pvp MSG_...").</summary>
+    /// <summary>The battle connection's port, written where a reply names "$pvp-port".</summary>
+    public int PvpPort { get; private set; }
+
+    public int Connections;
+
+    public readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+    public void LoadReplies(string path)
     {
         List<string[]> current = null;
+        var listed = new HashSet<string>();
         foreach (var raw in File.ReadAllLines(path))
         {
             var words = Split(raw);
             if (words.Count == 0 || words[0].StartsWith("#")) continue;
             if (words[0] == "on")
             {
-                if (!Replies.TryGetValue(words[1], out current)) Replies[words[1]] = current = new List<string[]>();
+                // A type that an earlier file answers is answered as this file says.
+                if (listed.Add(words[1]) || !Replies.TryGetValue(words[1], out current)) Replies[words[1]] = current = new List<string[]>();
             }
             else if (words[0] == "reply" && current != null)
             {
                 current.Add(words.GetRange(1, words.Count - 1).ToArray());
+            }
+            else if (char.IsWhiteSpace(raw[0]) && current != null && current.Count > 0)
+            {
+                current[current.Count - 1] = current[current.Count - 1].Concat(words).ToArray();
             }
         }
     }
@@ -79,25 +104,39 @@ static class Program
         return words;
     }
 
-    static Thread Listen(string name, int port)
+    /// <summary>Listens on the loopback port (0: any free one) and returns the port.</summary>
+    public int Listen(string name, int port)
     {
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
+        m_Listeners.Add(listener);
+        port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        if (name == "pvp") PvpPort = port;
         Console.WriteLine($"[server] {name} listening on 127.0.0.1:{port}");
-        var thread = new Thread(() =>
+        new Thread(() =>
         {
-            while (true)
+            try
             {
-                var client = listener.AcceptTcpClient();
-                Console.WriteLine($"[server] {name} connection from {client.Client.RemoteEndPoint}");
-                new Thread(() => Serve(name, client)) { IsBackground = true }.Start();
+                while (true)
+                {
+                    var client = listener.AcceptTcpClient();
+                    Console.WriteLine($"[server] {name} connection from {client.Client.RemoteEndPoint}");
+                    Interlocked.Increment(ref Connections);
+                    new Thread(() => Serve(name, client)) { IsBackground = true }.Start();
+                }
             }
-        }) { IsBackground = true };
-        thread.Start();
-        return thread;
+            catch (SocketException) { }
+            catch (ObjectDisposedException) { }
+        }) { IsBackground = true }.Start();
+        return port;
     }
 
-    static void Serve(string name, TcpClient client)
+    public void Stop()
+    {
+        foreach (var listener in m_Listeners) listener.Stop();
+    }
+
+    void Serve(string name, TcpClient client)
     {
         var stream = client.GetStream();
         var header = new byte[4];
@@ -111,6 +150,7 @@ static class Program
                 if (!ReadFull(stream, body, body.Length)) break;
                 string typeName = ((GameMsgType)type).ToString();
                 Console.WriteLine($"[server] {name} got {typeName} ({type}), {size} bytes");
+                Received.Enqueue(name + " " + typeName);
                 if (!Replies.TryGetValue(typeName, out var frames)) continue;
                 foreach (var fields in frames)
                 {
@@ -121,6 +161,7 @@ static class Program
             }
         }
         catch (IOException) { }
+        catch (ObjectDisposedException) { }
         Console.WriteLine($"[server] {name} connection closed");
         client.Close();
     }
@@ -137,13 +178,36 @@ static class Program
         return true;
     }
 
-    static byte[] Encode(string[] fields)
+    byte[] Encode(string[] fields)
+    {
+        int next = 1;
+        byte[] body = Fields(fields, ref next);
+        var type = (ushort)Enum.Parse<GameMsgType>(fields[0]);
+        var frame = new MemoryStream();
+        var fw = new BinaryWriter(frame);
+        fw.Write((ushort)(body.Length + 4));
+        fw.Write(type);
+        fw.Write(body);
+        return frame.ToArray();
+    }
+
+    // The fields from fields[i] on, up to the "]" that closes a packet or the end.
+    byte[] Fields(string[] fields, ref int i)
     {
         var body = new MemoryStream();
         var w = new BinaryWriter(body);
-        for (int i = 1; i + 1 < fields.Length; i += 2)
+        while (i < fields.Length)
         {
-            string v = fields[i + 1];
+            if (fields[i] == "]") { i++; break; }
+            if (fields[i] == "[")
+            {
+                i++;
+                byte[] packet = Fields(fields, ref i);
+                w.Write((ushort)packet.Length);
+                w.Write(packet);
+                continue;
+            }
+            string v = fields[i + 1] == "$pvp-port" ? PvpPort.ToString() : fields[i + 1];
             switch (fields[i])
             {
                 case "u8": w.Write(byte.Parse(v)); break;
@@ -164,13 +228,8 @@ static class Program
                     break;
                 default: throw new FormatException("unknown field type " + fields[i]);
             }
+            i += 2;
         }
-        var type = (ushort)Enum.Parse<GameMsgType>(fields[0]);
-        var frame = new MemoryStream();
-        var fw = new BinaryWriter(frame);
-        fw.Write((ushort)(body.Length + 4));
-        fw.Write(type);
-        fw.Write(body.ToArray());
-        return frame.ToArray();
+        return body.ToArray();
     }
 }

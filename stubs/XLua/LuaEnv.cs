@@ -1,5 +1,6 @@
 // Stands in for xLua (XLua): the Lua environment, tables and functions. No Lua runs here: scripts are accepted and
-// do nothing, and a lookup in a table finds nothing (default value).
+// do nothing, and a lookup in a table finds nothing (default value); a function asked for as a delegate is one that
+// does nothing and returns the default value, as an empty Lua function would.
 using System;
 using System.Collections.Generic;
 
@@ -17,7 +18,14 @@ namespace XLua
         public T Get<T>(string key) => Get<string, T>(key);
 
         public TValue Get<TKey, TValue>(TKey key)
-            => values.TryGetValue(key, out var value) && value is TValue typed ? typed : default(TValue);
+        {
+            if (values.TryGetValue(key, out var value) && value is TValue typed) return typed;
+            if (!typeof(Delegate).IsAssignableFrom(typeof(TValue)) || typeof(TValue).IsAbstract) return default(TValue);
+            var invoke = typeof(TValue).GetMethod("Invoke");
+            var args = Array.ConvertAll(invoke.GetParameters(), p => System.Linq.Expressions.Expression.Parameter(p.ParameterType, p.Name));
+            System.Linq.Expressions.Expression body = System.Linq.Expressions.Expression.Default(invoke.ReturnType);
+            return System.Linq.Expressions.Expression.Lambda<TValue>(body, args).Compile();
+        }
 
         public void Set<TKey, TValue>(TKey key, TValue value) { values[key] = value; }
     }

@@ -21,6 +21,7 @@ namespace UnityEngine
 
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static Dictionary<string, string> s_PrefabList;
+        static readonly Dictionary<string, string[]> s_PrefabChildren = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
         /// <summary>A blank object of type t named name. GameObject/Component types: a placeholder prefab (an asset, not in the scene).</summary>
@@ -131,6 +132,17 @@ namespace UnityEngine
                     if (cls != null && ct == null) Debug.LogWarning("ui_prefabs.txt: unknown component class " + cls + " for " + path);
                     // A window prefab is authored on Unity's built-in "UI" layer (5), children included.
                     var go = CreatePrefab(name, ct, cls != null ? 5 : 0);
+                    // A component of an outside library that a prefab names gets its references filled too
+                    // (e.g. the dynamic font of a UIFont prefab).
+                    if (ct != null && ct.Assembly == typeof(Object).Assembly) FillFields(go.GetComponent(ct), true);
+                    // After the class, "+CHILD=CLASS": a child that carries that component; "-CHILD": a
+                    // child that the prefab holds inactive.
+                    foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
+                    {
+                        var at = go.transform.Find(child.Substring(1).Split('=')[0]).gameObject;
+                        if (child[0] == '-') at.SetActive(false);
+                        else at.GetComponent(FindType(child.Split('=')[1]));
+                    }
                     if (type == typeof(GameObject) || type == typeof(Object)) return go;
                     return go.GetComponent(type);
                 }
@@ -164,6 +176,7 @@ namespace UnityEngine
                         if (l.Length == 0 || l.StartsWith("#")) continue;
                         var parts = l.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                         if (parts.Length >= 2) s_PrefabList[Norm(parts[0])] = parts[1];
+                        s_PrefabChildren[Norm(parts[0])] = parts.Skip(2).ToArray();
                     }
             }
             return s_PrefabList.TryGetValue(Norm(path), out var c) ? c : null;
@@ -228,12 +241,12 @@ namespace UnityEngine
             return go;
         }
 
-        internal static void FillFields(Component c)
+        internal static void FillFields(Component c, bool outsideToo = false)
         {
             var stubs = typeof(Object).Assembly;
-            if (c.GetType().Assembly == stubs) return;
+            if (c.GetType().Assembly == stubs && !outsideToo) return;
             var owner = c.m_GameObject;
-            for (var t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType)
+            for (var t = c.GetType(); t != null && (t.Assembly != stubs || outsideToo) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
