@@ -2,9 +2,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Role creation and the world, with stubs/GameServer/world.replies.</summary>
+    /// <summary>Role creation and the world, with stubs/GameServer/world.replies (and each job's own file).</summary>
     public class WorldTests
     {
+        private const string Login =
+            "wait 5\n" +
+            "type ui_login m_InputLoginAccount tester2\n" +
+            "type ui_login m_InputLoginPassword secret2\n" +
+            "click ui_login m_BtnLogin\n";
+
         [Fact]
         public void CreateRole_EmptyNameIsRefused_ThenANameEntersTheWorld()
         {
@@ -31,6 +37,106 @@ namespace Game.Tests
             Assert.Equal("Dancer", run.Text("ui_world", "m_Label_Name"));
             Assert.Equal("12", run.Text("ui_world", "m_Label_Level"));
             Assert.Equal("5000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+        }
+
+        [Fact]
+        public void ReturningRole_GoesStraightToTheWorld()
+        {
+            var run = new PlayerRun("world.replies", "returning.replies");
+            run.Run(Login + "wait 6\nshow\n");
+            run.AssertNotSent("MSG_C2S_CreateRole");
+            run.AssertShown("ui_world");
+            run.AssertShown("ui_world_map");
+            Assert.Equal("Veteran", run.Text("ui_world", "m_Label_Name"));
+            Assert.Equal("20", run.Text("ui_world", "m_Label_Level"));
+            Assert.Equal("8000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+        }
+
+        [Fact]
+        public void EnteringTheWorld_SendsItsRequests_AndShowsTheCurrentLine_WithoutAGuideForAFinishedRole()
+        {
+            var run = new PlayerRun("world.replies");
+            run.Run(PlayerRun.EnterWorld + "wait 2\nshow\n");
+            foreach (string request in new[] { "MSG_Account_C2S_GetGameServersInfo", "MSG_C2S_GetRoleSpriteTeamInfo", "MSG_C2S_GetActivityEgg" })
+                run.AssertSent(request);
+            Assert.Equal("02", run.Text("ui_world", "m_labelCurrentLine"));
+            // The role's guide record is inside module 1, whose break rule skips it: no guide step runs.
+            run.AssertNotSent("GameMsg_C2S_NewPlayerGuide");
+        }
+
+        [Fact]
+        public void LineChange_TheCurrentLineIsRefused_AnotherLineSwitches()
+        {
+            var run = new PlayerRun("world.replies", "moving.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnChangeLine\n" +
+                "wait 2\n" +
+                "show\n" +
+                // the current line (2, preselected) is refused; then the first line is picked
+                "click ui_change_line m_btnConfirm\n" +
+                "wait 1\n" +
+                "click ui_change_line m_grid/m_template\n" +
+                "click ui_change_line m_btnConfirm\n" +
+                "wait 3\n");
+            Assert.Single(run.Received, "MSG_C2S_SwitchLine");
+            Assert.Contains("tip: " + Localization.Get("切线成功！"), run.Output);
+        }
+
+        [Fact]
+        public void Settings_BgmVolumeChangesAndHidingVipIsSentOncePerFiveSeconds()
+        {
+            var run = new PlayerRun("world.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 6\n" +
+                "click ui_personal_info_new m_UISettingCtrl/m_SettingBase/m_Button_Reduce_1\n" +
+                "click ui_personal_info_new m_UISettingCtrl/m_SettingBase/toggleO4\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new m_UISettingCtrl/m_SettingBase/toggleO4\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertShown("ui_personal_info_new");
+            // The BGM slider stepped down one percent and its label shows the new volume.
+            float volume = float.Parse(run.Text("ui_personal_info_new", "m_UISettingCtrl/m_SettingBase/m_Label_1"), System.Globalization.CultureInfo.InvariantCulture);
+            Assert.InRange(volume, 0f, 99f);
+            Assert.Single(run.Received, "MSG_C2S_SetHideVIP");
+            Assert.Contains("tip: " + Localization.Get("您的操作太频繁了，请稍后再试！"), run.Output);
+        }
+
+        [Fact]
+        public void MusicPlayer_ListsTheSongsAndPlaysTheOneClicked()
+        {
+            var run = new PlayerRun("world.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_BtnOpenMusicBox\n" +
+                "wait 3\n" +
+                "click ui_music_player wrapContentHelper/1/m_ArrayItem0/m_IconTex\n" +
+                "wait 3\n" +
+                "show\n");
+            run.AssertShown("ui_music_player");
+            Assert.Equal("Morning Walk-Plain Band", run.Text("ui_music_player", "wrapContentHelper/0/m_ArrayItem0/m_SongNameLbl"));
+            Assert.Equal("Evening Breeze", run.Text("ui_music_player", "songNameLbl"));
+            Assert.EndsWith("/03:00", run.Text("ui_music_player", "songTimeLbl"));
+            Assert.NotEqual("00:00/03:00", run.Text("ui_music_player", "songTimeLbl"));
+            Assert.Equal("Evening Breeze", run.Text("ui_world_chat_ctrl", "m_labelCurMusicName"));
+        }
+
+        [Fact]
+        public void NoviceGuide_ANewRoleWithTheGuideSwitchStartsAtTheFirstStep()
+        {
+            var run = new PlayerRun("world.replies", "guide.replies");
+            run.Run(PlayerRun.EnterWorld + "wait 3\nshow\n");
+            run.AssertShown("ui_world");
+            run.AssertSent("GameMsg_C2S_NewPlayerGuide");
+        }
+
+        [Fact]
+        public void AntiAddiction_TheServersNoticeReachesTheClientInTheWorld()
+        {
+            var run = new PlayerRun("world.replies", "antiaddiction.replies");
+            run.Run(PlayerRun.EnterWorld + "wait 2\nshow\n");
+            Assert.Contains("Message Type = 513,GameMsg_Server_AntiIndulgence", run.Output);
+            run.AssertShown("ui_world");
         }
     }
 }
