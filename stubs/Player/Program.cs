@@ -6,6 +6,9 @@
 //                            (each message tip that the game shows is printed as "tip: TEXT")
 //   click WINDOW PATH        fires the click handlers of that object of the window
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
+//   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
+//                            for one frame: Input.GetKeyDown/GetKey/anyKeyDown in that frame,
+//                            GetKeyUp in the next, and a KeyDown (then KeyUp) Event.current in OnGUI
 //   wait SECONDS             takes no further line for that long (the frames run on)
 //   quit                     ends the program (so does the end of the input, or Application.Quit)
 // The frame loop runs on at real time while nobody types; one line is taken between two frames.
@@ -37,10 +40,10 @@ static class Program
         }) { IsBackground = true }.Start();
 
         // The first scene, GameMain: NGUI's "UI Root" with its camera, the "DanceRoot" that the
-        // stages and role selection put their models under, and the root object that carries the
-        // game's boot behaviour.
+        // stages and role selection put their models under, with the "Main Camera" that the rooms
+        // film them with, and the root object that carries the game's boot behaviour.
         NGUIInput.CreateUIRoot();
-        new GameObject("DanceRoot");
+        new GameObject("Main Camera", typeof(Camera)).transform.SetParent(new GameObject("DanceRoot").transform, false);
         new GameObject("GameMain").AddComponent<GameMain>();
 
         // The message tips (toasts) that the game shows, printed as they appear on the screen.
@@ -68,6 +71,10 @@ static class Program
                 case "show": Show(); break;
                 case "click": Act(words, go => NGUIInput.Click(go)); break;
                 case "type": Act(words, go => NGUIInput.Type(go, words.Length > 3 ? words[3] : "")); break;
+                case "key":
+                    if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key)) PlayerLoopDriver.PressKey(key);
+                    else Console.WriteLine("no such key: " + (words.Length > 1 ? words[1] : ""));
+                    break;
                 case "wait": waitUntil = Time.realtimeSinceStartup + float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture); break;
                 case "quit": return 0;
                 default: Console.WriteLine("unknown command: " + words[0]); break;

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine (UnityEngine): Input (keys, mouse, touches), KeyCode, Touch. The device state is fed by the
-// host through PlayerLoopDriver.PressKey/SetKey/SetMouse/SetTouches.
+// host through PlayerLoopDriver.PressKey/SetKey/SetMouse/SetTouches; its key events reach OnGUI as Event.current.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -164,6 +164,13 @@ namespace UnityEngine
                 }
                 s_Pending.Clear();
             }
+        }
+        /// <summary>The frame's key events for OnGUI: a KeyDown for each key gone down, a KeyUp for each gone up.</summary>
+        internal static List<Event> KeyEvents()
+        {
+            var events = s_Down.Where(k => k < KeyCode.Mouse0).Select(k => new Event { type = EventType.KeyDown, keyCode = k }).ToList();
+            events.AddRange(s_Up.Where(k => k < KeyCode.Mouse0).Select(k => new Event { type = EventType.KeyUp, keyCode = k }));
+            return events;
         }
         internal static void EndFrame() { inputString = ""; mouseScrollDelta = Vector2.zero; }
         internal static void ResetState()

@@ -136,11 +136,19 @@ namespace UnityEngine
                     // (e.g. the dynamic font of a UIFont prefab).
                     if (ct != null && ct.Assembly == typeof(Object).Assembly) FillFields(go.GetComponent(ct), true);
                     // After the class, "+CHILD=CLASS": a child that carries that component; "-CHILD": a
-                    // child that the prefab holds inactive.
+                    // child that the prefab holds inactive; "~CHILD=PATH": a child that the prefab names and places at PATH;
+                    // "*FIELD=N": the window's serialized array FIELD holds N elements.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
+                        if (child[0] == '*') { ArrayOf(go.GetComponent(ct), child.Substring(1).Split('=')[0], int.Parse(child.Split('=')[1])); continue; }
                         var at = go.transform.Find(child.Substring(1).Split('=')[0]).gameObject;
                         if (child[0] == '-') at.SetActive(false);
+                        else if (child[0] == '~')
+                        {
+                            string to = child.Split('=')[1];
+                            if (to.Contains('/')) at.transform.SetParent(CreateChildPath(go.transform, to.Substring(0, to.LastIndexOf('/'))), false);
+                            at.name = to.Substring(to.LastIndexOf('/') + 1);
+                        }
                         else at.GetComponent(FindType(child.Split('=')[1]));
                     }
                     if (type == typeof(GameObject) || type == typeof(Object)) return go;
@@ -287,6 +295,19 @@ namespace UnityEngine
             }
         }
 
+        // The serialized array field of c (of scene objects) made n long, the elements beyond those it holds made as FillFields makes them.
+        static void ArrayOf(Component c, string field, int n)
+        {
+            FieldInfo f = null;
+            for (var t = c.GetType(); t != null && f == null; t = t.BaseType)
+                f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            var cur = f.GetValue(c) as Array;
+            var et = f.FieldType.GetElementType();
+            var a = Array.CreateInstance(et, n);
+            for (int i = 0; i < n; i++) a.SetValue(cur != null && i < cur.Length ? cur.GetValue(i) : MakeFor(et, f.Name + i, c.m_GameObject), i);
+            f.SetValue(c, a);
+        }
+
         static Object MakeFor(Type ft, string name, GameObject owner)
         {
             bool sceneType = ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
@@ -295,6 +316,13 @@ namespace UnityEngine
                 if (owner.m_PlaceholderDepth >= MaxDepth) return null;
                 if (ft.IsInterface) return null;
                 if (ft.IsAbstract) { ft = ConcreteOf(ft); if (ft == null) return null; }
+                // A game component that an object above holds is that one (e.g. a list cell's reference to its window).
+                if (ft.Assembly != typeof(Object).Assembly)
+                    for (var up = owner.m_Transform.parent; up != null; up = up.parent)
+                    {
+                        var held = up.m_GameObject.GetComponentsNoCreate(ft).FirstOrDefault();
+                        if (held != null) return held;
+                    }
                 var existing = owner.m_Transform.FindNoCreate(name);
                 var child = existing != null ? existing.m_GameObject : CreateChild(owner, name);
                 if (ft == typeof(GameObject)) return child;

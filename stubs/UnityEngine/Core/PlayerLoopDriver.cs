@@ -107,6 +107,14 @@ namespace UnityEngine
             Invoker.Tick();
             CoroutineRunner.Tick(0);
             CallAll(s_Behaviours.ToArray(), "LateUpdate");
+            // OnGUI runs once for each input event of the frame (Event.current a KeyDown or KeyUp
+            // with its keyCode), then for the frame's Layout event.
+            foreach (var e in Input.KeyEvents())
+            {
+                Event.current = e;
+                CallAll(s_Behaviours.ToArray(), "OnGUI");
+            }
+            Event.current = new Event();
             CallAll(s_Behaviours.ToArray(), "OnGUI");
             CoroutineRunner.Tick(2);
             DestroyPending();
