@@ -137,11 +137,11 @@ namespace UnityEngine
                     if (ct != null && ct.Assembly == typeof(Object).Assembly) FillFields(go.GetComponent(ct), true);
                     // After the class, "+CHILD=CLASS": a child that carries that component; "-CHILD": a
                     // child that the prefab holds inactive; "~CHILD=PATH": a child that the prefab names and places at PATH;
-                    // "*FIELD=N": the window's serialized array FIELD holds N elements.
+                    // "*FIELD=N": the window's serialized array FIELD holds N elements (%20 in a CHILD for a space).
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
                         if (child[0] == '*') { ArrayOf(go.GetComponent(ct), child.Substring(1).Split('=')[0], int.Parse(child.Split('=')[1])); continue; }
-                        var at = go.transform.Find(child.Substring(1).Split('=')[0]).gameObject;
+                        var at = go.transform.Find(Uri.UnescapeDataString(child.Substring(1).Split('=')[0])).gameObject;
                         if (child[0] == '-') at.SetActive(false);
                         else if (child[0] == '~')
                         {
