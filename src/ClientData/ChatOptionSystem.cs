@@ -611,7 +611,6 @@ namespace ClientData
                             {
                                 x += gWidth;
                             }
-                            prev = ch;
                         }
                     }
                 }

@@ -1,6 +1,7 @@
 // Stands in for xLua (XLua): the Lua environment, tables and functions. No Lua runs here: scripts are accepted and
 // do nothing, and a lookup in a table finds nothing (default value); a function asked for as a delegate is one that
-// does nothing and returns the default value, as an empty Lua function would.
+// does nothing and returns the default value, as an empty Lua function would, unless it would return an object: no
+// Lua defines it, so the table has none (null) and the caller takes its own way for a missing function.
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +23,7 @@ namespace XLua
             if (values.TryGetValue(key, out var value) && value is TValue typed) return typed;
             if (!typeof(Delegate).IsAssignableFrom(typeof(TValue)) || typeof(TValue).IsAbstract) return default(TValue);
             var invoke = typeof(TValue).GetMethod("Invoke");
+            if (!invoke.ReturnType.IsValueType && invoke.ReturnType != typeof(void)) return default(TValue);
             var args = Array.ConvertAll(invoke.GetParameters(), p => System.Linq.Expressions.Expression.Parameter(p.ParameterType, p.Name));
             System.Linq.Expressions.Expression body = System.Linq.Expressions.Expression.Default(invoke.ReturnType);
             return System.Linq.Expressions.Expression.Lambda<TValue>(body, args).Compile();
