@@ -139,6 +139,7 @@ namespace UnityEngine
                     // child that the prefab holds inactive.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
+                        if (child[0] == '#') { FillList(go, child.Substring(1)); continue; }
                         var at = go.transform.Find(child.Substring(1).Split('=')[0]).gameObject;
                         if (child[0] == '-') at.SetActive(false);
                         else at.GetComponent(FindType(child.Split('=')[1]));
@@ -148,6 +149,35 @@ namespace UnityEngine
                 }
             }
             return Create(type, name);
+        }
+
+        // "#CHILD/FIELD=N" (CHILD may be left out for the window itself): the serialized list or array FIELD of a
+        // component on CHILD holds N elements, as a prefab's list does. An element of an object type is a blank child
+        // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME.
+        static void FillList(GameObject root, string spec)
+        {
+            string path = spec.Split('=')[0];
+            int n = int.Parse(spec.Split('=')[1]), slash = path.LastIndexOf('/');
+            var at = slash < 0 ? root : root.transform.Find(path.Substring(0, slash)).gameObject;
+            string field = path.Substring(slash + 1);
+            foreach (var c in at.GetComponents<Component>())
+                for (var t = c.GetType(); t != null; t = t.BaseType)
+                {
+                    var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (f == null) continue;
+                    var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                    var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+                    for (int i = 0; i < n; i++)
+                    {
+                        if (typeof(Object).IsAssignableFrom(et)) { list.Add(MakeFor(et, field + i, at)); continue; }
+                        var e = Activator.CreateInstance(et, true);
+                        foreach (var ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                            if (ObjectCloner.IsSerializedField(ef) && typeof(Object).IsAssignableFrom(ef.FieldType)) ef.SetValue(e, MakeFor(ef.FieldType, field + i + "." + ef.Name, at));
+                        list.Add(e);
+                    }
+                    if (!f.FieldType.IsArray) { f.SetValue(c, list); continue; }
+                    var a = Array.CreateInstance(et, n); list.CopyTo(a, 0); f.SetValue(c, a);
+                }
         }
 
         static string FindFile(string path)
