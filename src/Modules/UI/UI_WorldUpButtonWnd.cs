@@ -194,6 +194,7 @@ namespace Modules.UI
 
             UIEventListener.Get(m_BtnGuideGrowth).onClick = ClickGuideGrowth;
             UIEventListener.Get(m_BtnCheckIn).onClick = ClickCheckIn;
+            UIEventListener.Get(m_BtnSevenDaysBattle).onClick = ClickSevenDaysBattle;
             UIEventListener.Get(m_btnRecharge).onClick = ClickRecharge;
             UIEventListener.Get(m_BtnActivity).onClick = ClickOpenActiviy;
             UIEventListener.Get(m_BtnRank).onClick = ClickOpenRank;
