@@ -1,0 +1,120 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Quests, achievements, check-in and seven days, with stubs/GameServer/quests.replies.</summary>
+    public class QuestTests
+    {
+        [Fact]
+        public void Quests_ShowTheListSubmitTakeABoxRefresh_AndRefreshingWithTooFewGemsIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnMission\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_task activeTaskCtrl/m_ActiveWrapContent/0/m_BtnOver\n" +
+                "wait 1\n" +
+                "click ui_task activeTaskCtrl/m_ArrayBox0/m_BoxBtn\n" +
+                "wait 1\n" +
+                "click ui_task randomTaskCtrl/btnReset\n" +
+                "wait 1\n" +
+                "click ui_task randomTaskCtrl/btnReset\n" +
+                "wait 1\n" +
+                "show\n");
+            // The first show: the pushed quests, named from t_quest, and the day's activeness.
+            int first = run.Output.IndexOf("> show", run.Output.IndexOf("> click ui_world m_BRBtnCtrl/m_BtnMission"));
+            string listed = run.Output.Substring(first);
+            Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/0/m_TitleLbl: Warm-up dance", listed);
+            Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/0/m_DesxLbl: Dance three songs today", listed);
+            Assert.Contains("activeTaskCtrl/lblCurrActiveVal: 20", listed);
+            run.AssertSent("MSG_C2S_BatchSubmitQuest");
+            run.AssertSent("MSG_C2S_GetQuestReward");
+            // The replies: the submitted quest is rewarded and sorts last, the activeness and the
+            // gems follow.
+            Assert.Equal("40", run.Text("ui_task", "activeTaskCtrl/lblCurrActiveVal"));
+            Assert.Equal("Say hello", run.Text("ui_task", "activeTaskCtrl/m_ActiveWrapContent/0/m_TitleLbl"));
+            Assert.Equal("200", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            // The second refresh costs 250 gems of 200.
+            Assert.Single(run.Received, "MSG_C2S_RandQuest");
+            Assert.Contains("tip: " + Localization.Get("RefreshRandQuest_GemNotEnough"), run.Output);
+        }
+
+        [Fact]
+        public void Achievements_ShowTheListClaimAReward_AndClaimingWithNothingClaimableIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnHonor\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_honor achievementNode/UI_AchCtrl/sprGetReward\n" +
+                "wait 2\n" +
+                "click ui_honor achievementNode/UI_AchCtrl/sprGetReward\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertShown("ui_honor");
+            Assert.Contains("achievementNode/UI_AchCtrl/wrapContentHelper/0/m_ArryItem0/nameLbl: First steps", run.Output);
+            Assert.Contains("achievementNode/UI_AchCtrl/rewardAchpPointLbl: 100", run.Output);
+            Assert.Equal("150", run.Text("ui_honor", "achievementNode/UI_AchCtrl/currAchPointLbl"));
+            // The reply claims the 100-point tier: its reward shows and the next tier is 200.
+            run.AssertShown("ui_item_reward");
+            Assert.StartsWith("200", run.Text("ui_honor", "achievementNode/UI_AchCtrl/rewardAchpPointLbl"));
+            Assert.Single(run.Received, "MSG_C2S_GetAchievementReward");
+            Assert.Contains("tip: " + Localization.Get("暂无可领取的成就奖励"), run.Output);
+        }
+
+        [Fact]
+        public void CheckIn_TheButtonOpensTheWindowWhichChecksInAndMarksTheDay_AndASecondCheckInTheSameDayIsRefused()
+        {
+            // The window also opens by itself at the day's first world entry (a PlayerPrefs key
+            // that outlives a run): then it has checked in already and the button is hidden.
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "wait 2\n" +
+                "click ui_world_up_button m_BtnCheckIn\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_checkin m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_world_up_button m_BtnCheckIn\n" +
+                "wait 1\n");
+            run.AssertShown("ui_checkin");
+            Assert.Equal("Day 1", run.Text("ui_checkin", "m_ListItem0/m_LabelDay"));
+            run.AssertShown("ui_item_reward");
+            Assert.Equal("5", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
+            // Checked in today: the world hides the check-in button, and nothing more is sent.
+            Assert.Contains("not active: ui_world_up_button m_BtnCheckIn", run.Output.Substring(run.Output.LastIndexOf("> click ui_checkin m_BtnClose")));
+            Assert.Single(run.Received, "MSG_C2S_CheckIn_Act");
+        }
+
+        [Fact]
+        public void SevenDays_TheButtonOpensTheWindow_ACellNotYetClaimableIsRefused_ThenItsRewardIsClaimed()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world_up_button m_BtnSevenDaysBattle\n" +
+                "wait 1\n" +
+                "click ui_seven_days_of_battle cell_TaskList0/bg\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_seven_days_of_battle btn_Close\n" +
+                "click ui_world_up_button m_BtnSevenDaysBattle\n" +
+                "wait 1\n" +
+                "click ui_seven_days_of_battle cell_TaskList0/bg\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_GetActivitySevenFight");
+            Assert.Equal("Dance one song on day one", run.Text("ui_seven_days_of_battle", "cell_TaskList0/task_Description"));
+            // Day one's quest was still open at the first click: only the reward preview opened.
+            int preview = run.Output.IndexOf("window ui_item_reward_preview");
+            int reopened = run.Output.IndexOf("> click ui_seven_days_of_battle btn_Close");
+            Assert.InRange(preview, 0, reopened);
+            Assert.Single(run.Received, "MSG_C2S_ActivitySevenFightReward");
+            Assert.Contains("m_Root/New Game Object/0/m_countLabel: 2", run.LastShow);
+        }
+    }
+}
