@@ -116,5 +116,29 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_ActivitySevenFightReward");
             Assert.Contains("m_Root/New Game Object/0/m_countLabel: 2", run.LastShow);
         }
+    
+        [Fact]
+        public void EggWelfare_FromTheGiftBagTheWindowShowsTheEggsUsedAndClaimsATier()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BtnEasterEggs\n" +
+                "wait 1\n" +
+                "click ui_mall_gift_bag btn_EggWelfare\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_egg_welfareWnd contentHelper/0/btn_Receive\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_GetActivityEgg");
+            // GetActivityEgg's state: 6 eggs used; the tiers of t_activity_welfare_egg.
+            Assert.Contains("lbl_TotalTime: [134268]当前已使用[-][E70B44]6个[-][134268]Surprise egg[-]", run.Output);
+            Assert.Contains("contentHelper/0/m_Grid/cell_Item/lbl_Count: x1", run.Output);
+            run.AssertSent("MSG_C2S_GetActivityEggReward");
+            // The claimed 5-egg tier sorts after the open 20-egg one, and its reward shows.
+            Assert.Equal("x10", run.Text("ui_egg_welfareWnd", "contentHelper/0/m_Grid/cell_Item/lbl_Count"));
+            run.AssertShown("ui_item_reward");
+        }
     }
 }
