@@ -87,6 +87,18 @@ namespace Modules.UI
 
         int perPageCount = CSingleton<ClientDanceRegiment>.Singleton.DanceGroupList_PerPageCount;
 
+        /// <summary>
+        /// The right tabs as OnChangeTagManger numbers them; Reward has no tab of its own.
+        /// </summary>
+        public enum RightToggleIndex
+        {
+            Base = 0,
+            Title = 1,
+            Member = 2,
+            GroupList = 3,
+            Reward = 4,
+        }
+
         protected override void SetWndFlag()
         {
             m_UIID = UIFlag.ui_dance_base;
