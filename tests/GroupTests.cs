@@ -1,0 +1,78 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Dance group, dance company war, family: stubs/GameServer/groups.replies (and groups_member.replies for a member).</summary>
+    public class GroupTests
+    {
+        [Fact]
+        public void DanceGroup_ListSearchApplyCreate_EmptyIdAndNameAreRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 2\nshow\n" +
+                "click ui_dance_regiment_list findBtn\nwait 1\n" +
+                "type ui_dance_regiment_list inputDanceGroupId 503\nclick ui_dance_regiment_list findBtn\nwait 2\nshow\n" +
+                "click ui_dance_regiment_list array0/applyBtn\nwait 2\n" +
+                "click ui_dance_regiment_list createBtn\nwait 1\n" +
+                "click ui_create_dance_regiment okBtn\nwait 1\n" +
+                "type ui_create_dance_regiment inPut Silver Step\nclick ui_create_dance_regiment okBtn\nwait 3\n");
+            run.AssertSent("MSG_C2S_DanceGroup_GetList");
+            Assert.Contains("label array0/nameLbl: Moonlight", run.Output);
+            Assert.Contains("label array0/countLbl: 12/30", run.Output);
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_InputId"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_SearchGroup");
+            Assert.Equal("Sunrise", run.Text("ui_dance_regiment_list", "array0/nameLbl"));
+            Assert.Equal("7", run.Text("ui_dance_regiment_list", "array0/rankLbl"));
+            run.AssertSent("MSG_C2S_DanceGroup_Apply");
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_CreateName"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_Create");
+            // The group's SyncInfo makes the player a member: the manor is asked for.
+            run.AssertSent("MSG_C2S_QuickEnterRoom");
+        }
+
+        [Fact]
+        public void DanceGroup_BaseButtonOpensTheBuildWindowOnTheBaseBuilding()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\n" +
+                "click ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\nshow\n");
+            run.AssertShown("ui_build_dg_base");
+            Assert.Equal(Localization.Get("DanceGroup_BaseBuild"), run.Text("ui_build_dg_base", "titleLbl"));
+        }
+
+        [Fact]
+        public void DanceCompanyWar_ShowsTheApplyStage_SignsUp_ASecondSignUpIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_Btn_Dance_Company_war\nwait 2\nshow\n" +
+                "click ui_dance_company_war dc_main/btnPlay\nwait 2\nshow\n" +
+                "click ui_dance_company_war dc_main/btnPlay\nwait 1\n");
+            run.AssertShown("ui_dance_company_war");
+            Assert.Contains("label dc_main/LabelBtnPlay: " + Localization.Get("舞团报名"), run.Output);
+            Assert.Contains("label dc_main/ThemeLabel: Spring", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroupFight_Apply");
+            Assert.Equal(Localization.Get("舞团已报名"), run.Text("ui_dance_company_war", "dc_main/LabelBtnPlay"));
+            Assert.Contains("tip: " + Localization.Get("舞团已经报名"), run.Output);
+        }
+
+        [Fact]
+        public void Family_ShowsMembers_AnUnchangedRemarkSendsNothing_ANewRemarkShows()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_SpriteFamily\nwait 2\nshow\n" +
+                "click ui_family memberArray0/btnEditRemarks\nwait 1\n" +
+                "type ui_family_remarks inputSetRemarks Auntie\nclick ui_family_remarks btnOk\nwait 1\n" +
+                "type ui_family_remarks inputSetRemarks Aunt Mei\nclick ui_family_remarks btnOk\nwait 2\nshow\n");
+            run.AssertSent("MSG_C2S_GetFamilyInfo");
+            Assert.Contains("label memberArray0/lblName: Aunt May", run.Output);
+            Assert.Contains("label memberArray0/lblRemarks: Auntie", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_UpdateFamilyMemberRemark");
+            Assert.Equal("Aunt Mei", run.Text("ui_family", "memberArray0/lblRemarks"));
+        }
+    }
+}
