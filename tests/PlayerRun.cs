@@ -48,12 +48,16 @@ namespace Game.Tests
         {
             int port = Server.Listen("game", 0);
             Server.Listen("pvp", 0);
+            int web = Server.Listen("web", 0);
             string assets = Path.Combine(Path.GetTempPath(), "game-assets-" + Guid.NewGuid().ToString("N"));
             try
             {
                 CopyDirectory(Path.Combine(Root(), "assets"), assets);
                 string settings = Path.Combine(assets, "package_ftp_info.json");
                 File.WriteAllText(settings, Regex.Replace(File.ReadAllText(settings), "\"port\": \"\\d+\"", "\"port\": \"" + port + "\""));
+                // The web service (the package settings' photoServer) is this server's web port.
+                string config = Path.Combine(assets, "package_config.json");
+                File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "\"photoServer\": \"[^\"]*\"", "\"photoServer\": \"http://127.0.0.1:" + web + "\""));
 
                 string player = Directory.GetFiles(Path.Combine(Root(), "stubs", "Player", "bin"), "Player.dll", SearchOption.AllDirectories)
                     .OrderByDescending(File.GetLastWriteTimeUtc).First();
@@ -86,7 +90,8 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The GameMsgType names that the server got on the game connection, in order.</summary>
+        /// <summary>The GameMsgType names that the server got on the game connection, in order, and the
+        /// web service's requests as "METHOD /path".</summary>
         public string[] Received => Server.Received.Select(r => r.Substring(r.IndexOf(' ') + 1)).ToArray();
 
         public void AssertSent(string type)

@@ -17,7 +17,15 @@
 // and answers a type that an earlier file answers in its own way. A value "$pvp-port" is the
 // port that the battle connection listens on.
 //
-//   dotnet run --project stubs/GameServer -- --replies FILE [--replies FILE ...] [--port 7000] [--pvp-port 7001]
+// It also stands in for the game's web service (the package settings' photoServer, e.g. the couple
+// diary): a plain HTTP listener on loopback that logs each request as "http METHOD /path" and
+// answers a path with the body that the reply file lists for it (else 404):
+//
+//   on http /api/v1/diary                        <- a path that the client requests (no query)
+//   reply body {"code":0,"msg":""}               <- the answer's body, the rest of the line as is
+//   on http /api/v1/diary/*                      <- a path ending in "*" answers every path under it
+//
+//   dotnet run --project stubs/GameServer -- --replies FILE [--replies FILE ...] [--port 7000] [--pvp-port 7001] [--web-port 7080]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,15 +41,18 @@ static class Program
     static int Main(string[] args)
     {
         var server = new ReplyServer();
-        int port = 7000, pvpPort = 7001;
+        int port = 7000, pvpPort = 7001, webPort = 7080;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--replies") server.LoadReplies(args[i + 1]);
             else if (args[i] == "--port") port = int.Parse(args[i + 1]);
             else if (args[i] == "--pvp-port") pvpPort = int.Parse(args[i + 1]);
+            else if (args[i] == "--web-port") webPort = int.Parse(args[i + 1]);
         }
         server.Listen("game", port);
         server.Listen("pvp", pvpPort);
+        try { server.Listen("web", webPort); }
+        catch (SocketException e) { Console.WriteLine($"[server] web cannot listen on 127.0.0.1:{webPort}: {e.Message}"); }
         Thread.Sleep(Timeout.Infinite);
         return 0;
     }
@@ -51,26 +62,47 @@ static class Program
 public class ReplyServer
 {
     readonly Dictionary<string, List<string[]>> Replies = new Dictionary<string, List<string[]>>();
+    // The web service's answers: a path (or a path prefix ending in "*") and its body.
+    readonly Dictionary<string, string> WebReplies = new Dictionary<string, string>();
     readonly List<TcpListener> m_Listeners = new List<TcpListener>();
 
-    /// <summary>The names of the frames that the client sent, in order ("game MSG_..." / "pvp MSG_...").</summary>
     /// <summary>The battle connection's port, written where a reply names "$pvp-port".</summary>
     public int PvpPort { get; private set; }
 
+    /// <summary>The web service's port.</summary>
+    public int WebPort { get; private set; }
+
     public int Connections;
 
+    /// <summary>What the client sent, in order: "game MSG_...", "pvp MSG_...", "http POST /path".</summary>
     public readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
     public void LoadReplies(string path)
     {
         List<string[]> current = null;
+        string webPath = null;
         var listed = new HashSet<string>();
         foreach (var raw in File.ReadAllLines(path))
         {
             var words = Split(raw);
             if (words.Count == 0 || words[0].StartsWith("#")) continue;
-            if (words[0] == "on")
+            if (words[0] == "on" && words.Count > 2 && words[1] == "http")
             {
+                current = null;
+                WebReplies[webPath = words[2]] = "";
+            }
+            else if (webPath != null && words[0] == "reply" && words.Count > 1 && words[1] == "body")
+            {
+                string line = raw.Trim();
+                WebReplies[webPath] = line.Substring(line.IndexOf("body", StringComparison.Ordinal) + 4).Trim();
+            }
+            else if (webPath != null && char.IsWhiteSpace(raw[0]))
+            {
+                WebReplies[webPath] += raw.Trim();
+            }
+            else if (words[0] == "on")
+            {
+                webPath = null;
                 // A type that an earlier file answers is answered as this file says.
                 if (listed.Add(words[1]) || !Replies.TryGetValue(words[1], out current)) Replies[words[1]] = current = new List<string[]>();
             }
@@ -112,6 +144,7 @@ public class ReplyServer
         m_Listeners.Add(listener);
         port = ((IPEndPoint)listener.LocalEndpoint).Port;
         if (name == "pvp") PvpPort = port;
+        if (name == "web") WebPort = port;
         Console.WriteLine($"[server] {name} listening on 127.0.0.1:{port}");
         new Thread(() =>
         {
@@ -122,7 +155,7 @@ public class ReplyServer
                     var client = listener.AcceptTcpClient();
                     Console.WriteLine($"[server] {name} connection from {client.Client.RemoteEndPoint}");
                     Interlocked.Increment(ref Connections);
-                    new Thread(() => Serve(name, client)) { IsBackground = true }.Start();
+                    new Thread(() => { if (name == "web") ServeWeb(client); else Serve(name, client); }) { IsBackground = true }.Start();
                 }
             }
             catch (SocketException) { }
@@ -164,6 +197,47 @@ public class ReplyServer
         catch (ObjectDisposedException) { }
         Console.WriteLine($"[server] {name} connection closed");
         client.Close();
+    }
+
+    // One HTTP/1.1 request a connection: the request line, the headers, a Content-Length body;
+    // the answer is the reply file's body for the path (JSON), or 404.
+    void ServeWeb(TcpClient client)
+    {
+        try
+        {
+            var stream = client.GetStream();
+            var head = new MemoryStream();
+            int b, match = 0;
+            while (match < 4 && (b = stream.ReadByte()) >= 0)
+            {
+                head.WriteByte((byte)b);
+                match = (b == (match % 2 == 0 ? '\r' : '\n')) ? match + 1 : (b == '\r' ? 1 : 0);
+            }
+            string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n");
+            string[] request = lines[0].Split(' ');
+            if (request.Length < 2) return;
+            int length = 0;
+            foreach (string line in lines)
+                if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15).Trim());
+            var content = new byte[length];
+            ReadFull(stream, content, length);
+            string path = request[1].Split('?')[0];
+            Console.WriteLine($"[server] http got {request[0]} {request[1]} {Encoding.UTF8.GetString(content)}");
+            Received.Enqueue("http " + request[0] + " " + path);
+            string body = null;
+            if (!WebReplies.TryGetValue(path, out body))
+                foreach (var kv in WebReplies)
+                    if (kv.Key.EndsWith("*") && path.StartsWith(kv.Key.TrimEnd('*'), StringComparison.Ordinal)) body = kv.Value;
+            byte[] answer = Encoding.UTF8.GetBytes(body ?? "");
+            string status = body != null ? "200 OK" : "404 Not Found";
+            byte[] header = Encoding.ASCII.GetBytes($"HTTP/1.1 {status}\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: {answer.Length}\r\nConnection: close\r\n\r\n");
+            stream.Write(header, 0, header.Length);
+            stream.Write(answer, 0, answer.Length);
+            Console.WriteLine($"[server] http sent {status} {body}");
+        }
+        catch (IOException) { }
+        catch (ObjectDisposedException) { }
+        finally { client.Close(); }
     }
 
     static bool ReadFull(Stream stream, byte[] buffer, int count)
