@@ -77,6 +77,9 @@ public class ReplyServer
     /// <summary>What the client sent, in order: "game MSG_...", "pvp MSG_...", "http POST /path".</summary>
     public readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
+    /// <summary>The bodies of the web service's requests, in order.</summary>
+    public readonly System.Collections.Concurrent.ConcurrentQueue<string> WebBodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
     public void LoadReplies(string path)
     {
         List<string[]> current = null;
@@ -223,6 +226,7 @@ public class ReplyServer
             ReadFull(stream, content, length);
             string path = request[1].Split('?')[0];
             Console.WriteLine($"[server] http got {request[0]} {request[1]} {Encoding.UTF8.GetString(content)}");
+            WebBodies.Enqueue(Encoding.UTF8.GetString(content));
             Received.Enqueue("http " + request[0] + " " + path);
             string body = null;
             if (!WebReplies.TryGetValue(path, out body))

@@ -1,0 +1,82 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Couple, diary, wedding and baby, with stubs/GameServer/couple.replies: the role enters the
+    /// world as the lover of "Partner" (couple 501), pushed with an answer to a world-entry request.</summary>
+    public class CoupleTests
+    {
+        [Fact]
+        public void Couple_BreakUpWithTheRightCode_ThenAcceptingTheLetterMakesLoversAgain()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_breakUP\n" +
+                "wait 1\n" +
+                "type ui_confirm_break_up m_input XXXX\n" +
+                "click ui_confirm_break_up m_button\n" +
+                "show\n" +
+                // The code comes from UnityEngine.Random, whose stand-in starts from seed 0.
+                "type ui_confirm_break_up m_input 2704\n" +
+                "click ui_confirm_break_up m_button\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_world_chat_ctrl m_BtnLoveLetter/m_icon\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_receive_love_letter m_btnConfirm\n" +
+                "wait 2\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnMarry\n" +
+                "wait 2\n" +
+                "show\n");
+            // A wrong code is refused before anything is sent; the right one breaks up.
+            Assert.Contains("tip: " + Localization.Get("验证码不正确"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_CoupleSeparateRequest");
+            Assert.Contains("tip: " + Localization.Get("分手成功！"), run.Output);
+            // The partner's letter (ReceiveCoupleRequest) lights the world's letter icon and opens.
+            int letter = run.Output.IndexOf("window ui_receive_love_letter", System.StringComparison.Ordinal);
+            Assert.True(letter > 0, "no letter window");
+            Assert.Contains("Come back to me", run.Output.Substring(letter));
+            // Accepting sends ProcessLoveLetter; the reply's couple shows in the wedding lobby.
+            run.AssertSent("MSG_C2S_ProcessLoveLetter");
+            run.AssertShown("ui_marry_lobby");
+            Assert.Equal("Partner", run.Text("ui_marry_lobby", "lblPartnerName"));
+        }
+
+        [Fact]
+        public void Diary_ChecksInAndWritesAnEntryThroughTheWebService()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_Diary\n" +
+                "wait 2\n" +
+                "click ui_lover_diary btnCheckin\n" +
+                "wait 1\n" +
+                "click ui_lover_diary btnWriteDiary\n" +
+                "wait 1\n" +
+                "click ui_lover_diary_writing btnOk\n" +
+                "type ui_lover_diary_writing inputContent We danced all night\n" +
+                "click ui_lover_diary_writing btnOk\n" +
+                "wait 1\n" +
+                "click ui_lover_diary_tips btnOk\n" +
+                "wait 2\n" +
+                "show\n");
+            // The diary's pages come from the web service (the package settings' photoServer).
+            run.AssertSent("GET /api/v1/diary/1/501");
+            run.AssertShown("ui_lover_diary");
+            // CheckInRes: 4 days, 280 intimacy (the world-entry sync said 3 and 260).
+            run.AssertSent("MSG_C2S_CoupleDiary_CheckIn");
+            Assert.Equal("4", run.Text("ui_lover_diary", "lblCheckinDays"));
+            Assert.Contains("280", run.Text("ui_lover_diary", "lblGetLoveValue"));
+            // An empty entry goes nowhere; the written one is published, then posted to the web service.
+            Assert.Single(run.Received, "MSG_C2S_CoupleDiary_Publish");
+            run.AssertSent("POST /api/v1/diary");
+            Assert.Contains(run.Server.WebBodies, body => body.Contains("content=We+danced+all+night") && body.Contains("coupleid=501"));
+        }
+    }
+}
