@@ -1,8 +1,9 @@
 /// <summary>
-/// Values of FunType as UI_WorldUpButtonWnd uses them.
+/// Values of FunType as UI_WorldUpButtonWnd uses them: the trace IDs that
+/// CommonFunJump.FunWndSkip routes to the windows of the same name.
 /// </summary>
 public enum FunType
 {
-    IdolThrone = 0,
-    WishingWell = 1,
+    WishingWell = 12,
+    IdolThrone = 24,
 }
