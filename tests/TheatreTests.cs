@@ -40,5 +40,73 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("Wishing_RefreshItemSuc"), run.Output);
             Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
         }
+        [Fact]
+        public void StarlightTheatre_OpensFromTheWorld_AlbumAndItsSongs()
+        {
+            var run = Run("click ui_world m_BRBtnCtrl/m_StarTheatre\n" +
+                "wait 2\n" +
+                "click ui_starlight_theatre m_themesWidget/m_themeWidgets0/m_button\n" +
+                "wait 1\n" +
+                "click ui_starlight_theatre m_albumsWidget/m_grid/m_template/m_button\n" +
+                "wait 3\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_Perform_GetAlbumInfo");
+            run.AssertSent("MSG_C2S_Perform_GetMusicInfo");
+            run.AssertShown("ui_starlight_theatre_song");
+        }
+
+        [Fact]
+        public void StarSign_OpensWithTheSignPush_SwitchesSign_TooFewChartItemsSendNothing()
+        {
+            var run = Run("click ui_world m_BRBtnCtrl/m_BtnConstellation\n" +
+                "wait 2\n" +
+                "click ui_constellation m_gridStarButtons/m_starButtomTemplate/m_root\n" +
+                "wait 2\n" +
+                "click ui_constellation m_btnOpenStarPlate\n" +
+                "wait 1\n" +
+                "click ui_constellation m_starPlate/m_btnOpenOne\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertShown("ui_constellation");
+            Assert.Contains("label m_gridStarButtons/m_starButtomTemplate/m_labelName: Sign2", run.LastShow);
+            // The push's current sign is 2; the first button switches to sign 1.
+            run.AssertSent("MSG_C2S_StarSign_Switch");
+            // One chart costs t_system_config 23's 50 items, and the player has none.
+            Assert.Equal("50", run.Text("ui_constellation", "m_starPlate/m_labelPrice"));
+            run.AssertNotSent("MSG_C2S_StarSign_OpenChart");
+        }
+
+        [Fact]
+        public void SongZiShop_OpensAfterItsPush_RefreshesAndBuysUnpaid()
+        {
+            var run = Run("click ui_world_up_button m_BtnPinenutsShop\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_pinenuts_shop btn_Refresh\n" +
+                "wait 2\n" +
+                "click ui_pinenuts_shop btn_Buy\n" +
+                "wait 2\n");
+            run.AssertSent("MSG_C2S_FirstOpenPinenutsShop");
+            run.AssertShown("ui_pinenuts_shop");
+            Assert.Equal("6", run.Text("ui_pinenuts_shop", "lbl_CurrentPrice"));
+            Assert.Equal("3", run.Text("ui_pinenuts_shop", "itemCenterGrid/0/m_LabelCount"));
+            run.AssertSent("MSG_C2S_RefreshPineutsShopInfo");
+            // The gift goes to the charge check, which nobody answers: it stays unpaid.
+            run.AssertSent("MSG_ACCOUNT_C2S_CheckCharge");
+        }
+
+        [Fact]
+        public void MysticShop_OpensWithItsGoods_AndBuys()
+        {
+            var run = Run("click ui_world_up_button m_BtnShowMystic\n" +
+                "wait 2\n" +
+                "click ui_shop_mystic btn_Buy\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_GetActivityMystic");
+            run.AssertSent("MSG_C2S_ActivityMysticBuy");
+            Assert.Equal("Shop1", run.Text("ui_shop_mystic", "lbl_ShopName"));
+            run.AssertShown("ui_item_reward");
+        }
     }
 }
