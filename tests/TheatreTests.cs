@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -7,6 +9,10 @@ namespace Game.Tests
     {
         static PlayerRun Run(string lines)
         {
+            // Each run starts as a fresh install: the player's stand-in keeps PlayerPrefs (the
+            // check-in state, the world's entry count that the pop-up chain reads) under this path.
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
+                Path.Combine(Path.GetTempPath(), "theatre-prefs-" + Guid.NewGuid().ToString("N")));
             var run = new PlayerRun("world.replies", "theatre.replies");
             run.Run(PlayerRun.EnterWorld + lines);
             return run;
@@ -28,15 +34,17 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_star_exchange m_ArryExchangeItem0\n" +
                 "click ui_star_exchange m_ArryExchangeItem0/m_BtnExchange\n" +
-                "wait 2\n");
+                "wait 2\n" +
+                "show\n");
             run.AssertSent("MSG_C2S_WishingWellInfo");
             run.AssertSent("MSG_C2S_WishingWellCall");
             run.AssertSent("MSG_C2S_WishingWellRefreshExchangeItem");
             run.AssertSent("MSG_C2S_WishingWellExchangeItem");
-            run.AssertShown("ui_wishingwell");
+            // The reply's count of 7 wishes, plus the one just made; the wish's reward shows after its coin falls.
+            Assert.Contains("label m_wishingCount: [0F5DE0FF]", run.Output);
+            Assert.Contains("[F73575FF]8[-]", run.Output);
+            run.AssertShown("ui_star_exchange");
             run.AssertShown("ui_item_reward");
-            // The reply's count of 7 wishes, plus the one just made.
-            Assert.Contains("[F73575FF]8[-]", run.Text("ui_wishingwell", "m_wishingCount"));
             Assert.Contains("tip: " + Localization.Get("Wishing_RefreshItemSuc"), run.Output);
             Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
         }
@@ -106,6 +114,23 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_GetActivityMystic");
             run.AssertSent("MSG_C2S_ActivityMysticBuy");
             Assert.Equal("Shop1", run.Text("ui_shop_mystic", "lbl_ShopName"));
+            run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void LuckyRoulette_PopsUpInTheLoginChain_AndGivesItsCountReward()
+        {
+            var run = Run("click ui_checkin m_BtnClose\n" +
+                "wait 3\n" +
+                "click ui_lucky_roulette m_Rewards0/m_BtnSprite\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_PushPopConfig");
+            run.AssertSent("MSG_C2S_GetLuckyRouletteInfo");
+            run.AssertShown("ui_lucky_roulette");
+            // The reply's 3 spins reach the first count reward (t_luckyroulette_reward: 3).
+            Assert.Equal("3次", run.Text("ui_lucky_roulette", "m_LblSliderValue"));
+            run.AssertSent("MSG_C2S_GetRouletteCountReward");
             run.AssertShown("ui_item_reward");
         }
     }
