@@ -64,24 +64,34 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StarSign_OpensWithTheSignPush_SwitchesSign_TooFewChartItemsSendNothing()
+        public void StarSign_OpensWithTheSignPush_InjectsSand_SwitchesSign_OpensAChartItCanPayFor()
         {
             var run = Run("click ui_world m_BRBtnCtrl/m_BtnConstellation\n" +
+                "wait 2\n" +
+                "click ui_constellation m_lightStar/m_ParentCell/m_PrefabStar\n" +
+                "wait 1\n" +
+                "click ui_constellation_inject_sand m_BtnInject\n" +
                 "wait 2\n" +
                 "click ui_constellation m_gridStarButtons/m_starButtomTemplate/m_root\n" +
                 "wait 2\n" +
                 "click ui_constellation m_btnOpenStarPlate\n" +
                 "wait 1\n" +
-                "click ui_constellation m_starPlate/m_btnOpenOne\n" +
+                "click ui_constellation m_starPlate/m_btnOpenTen\n" +
                 "wait 1\n" +
+                "click ui_constellation m_starPlate/m_btnOpenOne\n" +
+                "wait 2\n" +
                 "show\n");
             run.AssertShown("ui_constellation");
             Assert.Contains("label m_gridStarButtons/m_starButtomTemplate/m_labelName: Sign2", run.LastShow);
-            // The push's current sign is 2; the first button switches to sign 1.
+            // Star 3 of the current sign 2 holds 2 of its 5 sands; one more goes in, and the reply says 3.
+            run.AssertSent("MSG_C2S_StarSign_InjectSand");
+            Assert.Contains("label m_LabelInjectCount: [0000CD]3[-][ff4040]/5[-]", run.LastShow);
+            // The first button switches to sign 1.
             run.AssertSent("MSG_C2S_StarSign_Switch");
-            // One chart costs t_system_config 23's 50 items, and the player has none.
+            // A chart costs t_system_config 23's 50 items and the bag holds 60: ten charts lead to
+            // the buy prompt and send nothing, one chart is opened.
             Assert.Equal("50", run.Text("ui_constellation", "m_starPlate/m_labelPrice"));
-            run.AssertNotSent("MSG_C2S_StarSign_OpenChart");
+            Assert.Single(run.Received, "MSG_C2S_StarSign_OpenChart");
         }
 
         [Fact]
@@ -104,16 +114,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MysticShop_OpensWithItsGoods_AndBuys()
+        public void MysticShop_OpensWithItsGoods_AsksBeforeBuyingAnOwnedItem_AndBuys()
         {
             var run = Run("click ui_world_up_button m_BtnShowMystic\n" +
                 "wait 2\n" +
                 "click ui_shop_mystic btn_Buy\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_repeat_buy_tip btnOk\n" +
                 "wait 2\n" +
                 "show\n");
             run.AssertSent("MSG_C2S_GetActivityMystic");
-            run.AssertSent("MSG_C2S_ActivityMysticBuy");
             Assert.Equal("Shop1", run.Text("ui_shop_mystic", "lbl_ShopName"));
+            Assert.Equal("120", run.Text("ui_shop_mystic", "lbl_CurrentPrice"));
+            // The bundle holds item 20006, which the bag already has: the buy asks first.
+            Assert.Contains("window ui_repeat_buy_tip (UI_RepeatBuy_Tip)", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ActivityMysticBuy");
             run.AssertShown("ui_item_reward");
         }
 

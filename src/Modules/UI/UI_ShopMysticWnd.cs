@@ -204,7 +204,7 @@ namespace Modules.UI
             // Seconds remaining: the server end time minus the saved server time. For example,
             // 1000 minus 400 gives 600, shown as 00:10:00.
             int leftTime = endTime - CSingleton<ClientPlayer>.Singleton.SavedServerTime;
-            lbl_LeftTime.Show(strTimeFormat, leftTime);
+            lbl_LeftTime.Show(strTimeFormat, leftTime, true, true);
             lbl_LeftTime.onFinished = ShowCantBuy;
             // A shop already past its end time opens with the disabled button, and the countdown
             // switches to it when it reaches zero.
