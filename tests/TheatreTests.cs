@@ -95,7 +95,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SongZiShop_OpensAfterItsPush_RefreshesAndBuysUnpaid()
+        public void SongZiShop_OpensAfterItsPush_RefreshesAndBuysUnpaid_TreasureShowsItsKeys()
         {
             var run = Run("click ui_world_up_button m_BtnPinenutsShop\n" +
                 "wait 2\n" +
@@ -103,14 +103,21 @@ namespace Game.Tests
                 "click ui_pinenuts_shop btn_Refresh\n" +
                 "wait 2\n" +
                 "click ui_pinenuts_shop btn_Buy\n" +
-                "wait 2\n");
+                "wait 2\n" +
+                "click ui_pinenuts_shop m_BtnHide\n" +
+                "click ui_world_up_button m_BtnSongZiTreasure\n" +
+                "wait 2\n" +
+                "show\n");
             run.AssertSent("MSG_C2S_FirstOpenPinenutsShop");
             run.AssertShown("ui_pinenuts_shop");
-            Assert.Equal("6", run.Text("ui_pinenuts_shop", "lbl_CurrentPrice"));
-            Assert.Equal("3", run.Text("ui_pinenuts_shop", "itemCenterGrid/0/m_LabelCount"));
+            Assert.Contains("label lbl_CurrentPrice: 6", run.Output);
+            Assert.Contains("label itemCenterGrid/0/m_LabelCount: 3", run.Output);
             run.AssertSent("MSG_C2S_RefreshPineutsShopInfo");
             // The gift goes to the charge check, which nobody answers: it stays unpaid.
             run.AssertSent("MSG_ACCOUNT_C2S_CheckCharge");
+            // The treasure window shows its reply's 4 keys.
+            run.AssertSent("MSG_C2S_GetPinenutsCollectionInfo");
+            Assert.Equal("4", run.Text("ui_songzi_treasure", "m_KeyCount"));
         }
 
         [Fact]
