@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The theatre-and-shops jobs, with stubs/GameServer/world.replies and theatre.replies.</summary>
+    public class TheatreTests
+    {
+        static PlayerRun Run(string lines)
+        {
+            // Each run starts as a fresh install: the player's stand-in keeps PlayerPrefs (the
+            // check-in state, the world's entry count that the pop-up chain reads) under this path.
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
+                Path.Combine(Path.GetTempPath(), "theatre-prefs-" + Guid.NewGuid().ToString("N")));
+            var run = new PlayerRun("world.replies", "theatre.replies");
+            run.Run(PlayerRun.EnterWorld + lines);
+            return run;
+        }
+
+        [Fact]
+        public void WishingWell_OpensFromTheWorld_WishesAndExchanges()
+        {
+            var run = Run("click ui_world_up_button m_BtnWishingWell\n" +
+                "wait 2\n" +
+                "click ui_wishingwell m_TpSprite\n" +
+                "wait 1\n" +
+                "click ui_wishingwell m_BtnOne\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_wishingwell m_TpExchange\n" +
+                "wait 2\n" +
+                "click ui_star_exchange m_BtnRefreshItem\n" +
+                "wait 1\n" +
+                "click ui_star_exchange m_ArryExchangeItem0\n" +
+                "click ui_star_exchange m_ArryExchangeItem0/m_BtnExchange\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_WishingWellInfo");
+            run.AssertSent("MSG_C2S_WishingWellCall");
+            run.AssertSent("MSG_C2S_WishingWellRefreshExchangeItem");
+            run.AssertSent("MSG_C2S_WishingWellExchangeItem");
+            // The reply's count of 7 wishes, plus the one just made; the wish's reward shows after its coin falls.
+            Assert.Contains("label m_wishingCount: [0F5DE0FF]", run.Output);
+            Assert.Contains("[F73575FF]8[-]", run.Output);
+            run.AssertShown("ui_star_exchange");
+            run.AssertShown("ui_item_reward");
+            Assert.Contains("tip: " + Localization.Get("Wishing_RefreshItemSuc"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
+        }
+        [Fact]
+        public void StarlightTheatre_OpensFromTheWorld_AlbumAndItsSongs()
+        {
+            var run = Run("click ui_world m_BRBtnCtrl/m_StarTheatre\n" +
+                "wait 2\n" +
+                "click ui_starlight_theatre m_themesWidget/m_themeWidgets0/m_button\n" +
+                "wait 1\n" +
+                "click ui_starlight_theatre m_albumsWidget/m_grid/m_template/m_button\n" +
+                "wait 3\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_Perform_GetAlbumInfo");
+            run.AssertSent("MSG_C2S_Perform_GetMusicInfo");
+            run.AssertShown("ui_starlight_theatre_song");
+        }
+
+        [Fact]
+        public void StarSign_OpensWithTheSignPush_InjectsSand_SwitchesSign_OpensAChartItCanPayFor()
+        {
+            var run = Run("click ui_world m_BRBtnCtrl/m_BtnConstellation\n" +
+                "wait 2\n" +
+                "click ui_constellation m_lightStar/m_ParentCell/m_PrefabStar\n" +
+                "wait 1\n" +
+                "click ui_constellation_inject_sand m_BtnInject\n" +
+                "wait 2\n" +
+                "click ui_constellation m_gridStarButtons/m_starButtomTemplate/m_root\n" +
+                "wait 2\n" +
+                "click ui_constellation m_btnOpenStarPlate\n" +
+                "wait 1\n" +
+                "click ui_constellation m_starPlate/m_btnOpenTen\n" +
+                "wait 1\n" +
+                "click ui_constellation m_starPlate/m_btnOpenOne\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertShown("ui_constellation");
+            Assert.Contains("label m_gridStarButtons/m_starButtomTemplate/m_labelName: Sign2", run.LastShow);
+            // Star 3 of the current sign 2 holds 2 of its 5 sands; one more goes in, and the reply says 3.
+            run.AssertSent("MSG_C2S_StarSign_InjectSand");
+            Assert.Contains("label m_LabelInjectCount: [0000CD]3[-][ff4040]/5[-]", run.LastShow);
+            // The first button switches to sign 1.
+            run.AssertSent("MSG_C2S_StarSign_Switch");
+            // A chart costs t_system_config 23's 50 items and the bag holds 60: ten charts lead to
+            // the buy prompt and send nothing, one chart is opened.
+            Assert.Equal("50", run.Text("ui_constellation", "m_starPlate/m_labelPrice"));
+            Assert.Single(run.Received, "MSG_C2S_StarSign_OpenChart");
+        }
+
+        [Fact]
+        public void SongZiShop_OpensAfterItsPush_RefreshesAndBuysUnpaid_TreasureShowsItsKeys()
+        {
+            var run = Run("click ui_world_up_button m_BtnPinenutsShop\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_pinenuts_shop btn_Refresh\n" +
+                "wait 2\n" +
+                "click ui_pinenuts_shop btn_Buy\n" +
+                "wait 2\n" +
+                "click ui_pinenuts_shop m_BtnHide\n" +
+                "click ui_world_up_button m_BtnSongZiTreasure\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_FirstOpenPinenutsShop");
+            run.AssertShown("ui_pinenuts_shop");
+            Assert.Contains("label lbl_CurrentPrice: 6", run.Output);
+            Assert.Contains("label itemCenterGrid/0/m_LabelCount: 3", run.Output);
+            run.AssertSent("MSG_C2S_RefreshPineutsShopInfo");
+            // The gift goes to the charge check, which nobody answers: it stays unpaid.
+            run.AssertSent("MSG_ACCOUNT_C2S_CheckCharge");
+            // The treasure window shows its reply's 4 keys.
+            run.AssertSent("MSG_C2S_GetPinenutsCollectionInfo");
+            Assert.Equal("4", run.Text("ui_songzi_treasure", "m_KeyCount"));
+        }
+
+        [Fact]
+        public void MysticShop_OpensWithItsGoods_AsksBeforeBuyingAnOwnedItem_AndBuys()
+        {
+            var run = Run("click ui_world_up_button m_BtnShowMystic\n" +
+                "wait 2\n" +
+                "click ui_shop_mystic btn_Buy\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_repeat_buy_tip btnOk\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_GetActivityMystic");
+            Assert.Equal("Shop1", run.Text("ui_shop_mystic", "lbl_ShopName"));
+            Assert.Equal("120", run.Text("ui_shop_mystic", "lbl_CurrentPrice"));
+            // The bundle holds item 20006, which the bag already has: the buy asks first.
+            Assert.Contains("window ui_repeat_buy_tip (UI_RepeatBuy_Tip)", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ActivityMysticBuy");
+            run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void LuckyRoulette_PopsUpInTheLoginChain_AndGivesItsCountReward()
+        {
+            var run = Run("click ui_checkin m_BtnClose\n" +
+                "wait 3\n" +
+                "click ui_lucky_roulette m_Rewards0/m_BtnSprite\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_PushPopConfig");
+            run.AssertSent("MSG_C2S_GetLuckyRouletteInfo");
+            run.AssertShown("ui_lucky_roulette");
+            // The reply's 3 spins reach the first count reward (t_luckyroulette_reward: 3).
+            Assert.Equal("3次", run.Text("ui_lucky_roulette", "m_LblSliderValue"));
+            run.AssertSent("MSG_C2S_GetRouletteCountReward");
+            run.AssertShown("ui_item_reward");
+        }
+    }
+}
