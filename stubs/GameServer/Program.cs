@@ -14,7 +14,8 @@
 // (the layout of JallaRa.Network.Utility.NetWriteBuffer). "[ FIELDS ]" writes a packet: its
 // fields preceded by their ushort byte count (as NetReadBuffer.GetFixLenBytes reads it).
 // More than one --replies file may be given: each adds its answers to those of the files before,
-// and answers a type that an earlier file answers in its own way. A value "$pvp-port" is the
+// and answers a type that an earlier file answers in its own way ("on TYPE also": after the
+// earlier file's frames, e.g. a push after the role data). A value "$pvp-port" is the
 // port that the battle connection listens on.
 //
 //   dotnet run --project stubs/GameServer -- --replies FILE [--replies FILE ...] [--port 7000] [--pvp-port 7001]
@@ -71,8 +72,10 @@ public class ReplyServer
             if (words.Count == 0 || words[0].StartsWith("#")) continue;
             if (words[0] == "on")
             {
-                // A type that an earlier file answers is answered as this file says.
-                if (listed.Add(words[1]) || !Replies.TryGetValue(words[1], out current)) Replies[words[1]] = current = new List<string[]>();
+                // A type that an earlier file answers is answered as this file says, or, with "also",
+                // with this file's frames after the earlier ones.
+                bool also = words.Count > 2 && words[2] == "also";
+                if ((listed.Add(words[1]) && !also) || !Replies.TryGetValue(words[1], out current)) Replies[words[1]] = current = new List<string[]>();
             }
             else if (words[0] == "reply" && current != null)
             {

@@ -269,8 +269,9 @@ namespace UnityEngine
                         }
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
                         {
-                            var cur = f.GetValue(c) as IList;
-                            if (cur != null && cur.Count > 0) continue;
+                            // A list that the code creates is one that it fills at run time (e.g. the
+                            // fish of an aquarium), or reads by its count: it stays as the code made it.
+                            if (f.GetValue(c) != null) continue;
                             var et = ft.GetGenericArguments()[0];
                             var l = (IList)Activator.CreateInstance(ft);
                             for (int i = 0; i < ArrayLength; i++) l.Add(MakeFor(et, f.Name + i, owner));
