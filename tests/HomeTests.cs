@@ -6,11 +6,11 @@ namespace Game.Tests
     public class HomeTests
     {
         [Fact]
-        public void Aquarium_ShowsTheFish_FeedsAll_Extends_AndCollects()
+        public void Aquarium_ShowsTheFish_FeedsAll_Extends_Collects_AndExchanges()
         {
             var run = new PlayerRun("world.replies", "home.replies");
             run.Run(PlayerRun.EnterWorld +
-                "click ui_world m_BtnAquarium\nwait 2\nshow\n" +
+                "click ui_world m_BtnAquarium\nwait 2\n" +
                 // Feeding all: refused until a mode is chosen, then the food is taken and the fish eats.
                 "click ui_aquarium m_Btn_FeedAll\nwait 1\nclick ui_aquarium_feedallfish m_Btn_Sure\nwait 1\n" +
                 "click ui_aquarium_feedallfish modeChooseArray0\nclick ui_aquarium_feedallfish m_Btn_Sure\nwait 2\n" +
@@ -18,16 +18,20 @@ namespace Game.Tests
                 "click ui_aquarium m_Btn_FeedAll\nwait 1\nclick ui_aquarium_feedallfish modeChooseArray0\n" +
                 "click ui_aquarium_feedallfish m_Btn_Sure\nwait 1\n" +
                 "click ui_aquarium m_Btn_AddCap\nwait 1\nclick ui_aquarium_extend m_Btn_Sure\nwait 2\n" +
-                "click ui_aquarium m_Btn_CollectAll\nwait 2\nshow\n");
+                "click ui_aquarium m_Btn_CollectAll\nwait 2\nshow\nclick ui_item_reward m_Bg\n" +
+                "click ui_aquarium m_Btn_Exchange\nwait 2\n" +
+                "click ui_aquarium_fishexchange m_Obj_Grid/m_Pre_Item(Clone)/m_Btn_Exchange\nwait 2\nshow\n");
             Assert.Contains("tip: " + Localization.Get("选择要投喂的模式"), run.Output);
             Assert.Contains("tip: " + Localization.Get("食物充足，不需要投喂"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Feed");
             run.AssertSent("MSG_C2S_Eat");
             run.AssertSent("MSG_C2S_ExtendAquarium");
             run.AssertSent("MSG_C2S_RewardAll");
+            Assert.Contains("window ui_item_reward", run.Output);
+            run.AssertSent("MSG_C2S_Exchange");
             Assert.Equal("7", run.Text("ui_aquarium", "m_Label_AllFoodCount"));
             Assert.Equal(Localization.Get("容量") + ":1/11", run.Text("ui_aquarium", "m_CapNum"));
-            run.AssertShown("ui_item_reward");
+            Assert.Equal("ColorStone", run.Text("ui_aquarium_fishexchange", "m_Obj_Grid/m_Pre_Item(Clone)/m_Lab_Name"));
         }
     }
 }
