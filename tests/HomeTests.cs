@@ -6,7 +6,7 @@ namespace Game.Tests
     public class HomeTests
     {
         [Fact]
-        public void Aquarium_ShowsTheFish_FeedsAll_Extends_Collects_AndExchanges()
+        public void Aquarium_ShowsTheFish_FeedsAll_Extends_Collects_Exchanges_AndRecycles()
         {
             var run = new PlayerRun("world.replies", "home.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -20,7 +20,10 @@ namespace Game.Tests
                 "click ui_aquarium m_Btn_AddCap\nwait 1\nclick ui_aquarium_extend m_Btn_Sure\nwait 2\n" +
                 "click ui_aquarium m_Btn_CollectAll\nwait 2\nshow\nclick ui_item_reward m_Bg\n" +
                 "click ui_aquarium m_Btn_Exchange\nwait 2\n" +
-                "click ui_aquarium_fishexchange m_Obj_Grid/m_Pre_Item(Clone)/m_Btn_Exchange\nwait 2\nshow\n");
+                "click ui_aquarium_fishexchange m_Obj_Grid/m_Pre_Item(Clone)/m_Btn_Exchange\nwait 2\n" +
+                "click ui_aquarium_fishexchange m_Btn_Close\nclick ui_aquarium m_Btn_FishHourse\nwait 2\n" +
+                "click ui_aquarium_fishhourse m_Grid/m_FishCardGroup(Clone)/items0/m_Btn_ReUse\nwait 1\n" +
+                "click ui_aquarium_fishhourse m_Btn_ReUseSure\nwait 2\nshow\n");
             Assert.Contains("tip: " + Localization.Get("选择要投喂的模式"), run.Output);
             Assert.Contains("tip: " + Localization.Get("食物充足，不需要投喂"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Feed");
@@ -31,7 +34,9 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Exchange");
             Assert.Equal("7", run.Text("ui_aquarium", "m_Label_AllFoodCount"));
             Assert.Equal(Localization.Get("容量") + ":1/11", run.Text("ui_aquarium", "m_CapNum"));
-            Assert.Equal("ColorStone", run.Text("ui_aquarium_fishexchange", "m_Obj_Grid/m_Pre_Item(Clone)/m_Lab_Name"));
+            Assert.Contains("label m_Obj_Grid/m_Pre_Item(Clone)/m_Lab_Name: ColorStone", run.Output);
+            run.AssertSent("MSG_C2S_Recycle");
+            Assert.Equal("X1", run.Text("ui_aquarium_fishhourse", "m_Grid/m_FishCardGroup(Clone)/items0/m_Label_Count"));
         }
     }
 }
