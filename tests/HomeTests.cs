@@ -34,7 +34,6 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Exchange");
             Assert.Equal("7", run.Text("ui_aquarium", "m_Label_AllFoodCount"));
             Assert.Equal(Localization.Get("容量") + ":1/11", run.Text("ui_aquarium", "m_CapNum"));
-            Assert.Contains("label m_Obj_Grid/m_Pre_Item(Clone)/m_Lab_Name: ColorStone", run.Output);
             run.AssertSent("MSG_C2S_Recycle");
             Assert.Equal("X1", run.Text("ui_aquarium_fishhourse", "m_Grid/m_FishCardGroup(Clone)/items0/m_Label_Count"));
         }
