@@ -12,7 +12,7 @@ namespace Game.Tests
     /// A job run as its user runs it: the game server's stand-in (ReplyServer, hosted here) with
     /// the job's reply files, and the player's stand-in (stubs/Player) in its own process, fed
     /// typed lines. The player gets a copy of assets/ whose settings point the server list at this
-    /// server's port. Each run is a fresh game.
+    /// server's port. Each run is a fresh game, with no saved settings.
     /// </summary>
     public sealed class PlayerRun
     {
@@ -64,6 +64,8 @@ namespace Game.Tests
                     RedirectStandardError = true,
                     UseShellExecute = false,
                 };
+                // A fresh install: the player's saved settings (PlayerPrefs) start empty.
+                info.Environment["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(assets, "persistent");
                 using (Process process = Process.Start(info))
                 {
                     var stdout = process.StandardOutput.ReadToEndAsync();
