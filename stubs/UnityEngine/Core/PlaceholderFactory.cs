@@ -135,13 +135,14 @@ namespace UnityEngine
                     // A component of an outside library that a prefab names gets its references filled too
                     // (e.g. the dynamic font of a UIFont prefab).
                     if (ct != null && ct.Assembly == typeof(Object).Assembly) FillFields(go.GetComponent(ct), true);
-                    // After the class, "+CHILD=CLASS": a child that carries that component; "-CHILD": a
+                    // After the class, "+CHILD=CLASS": a child (none: the window) that carries that component; "-CHILD": a
                     // child that the prefab holds inactive; "~CHILD=PATH": a child that the prefab names and places at PATH;
                     // "#CHILD/FIELD=N": a serialized list that holds N elements (FillList); %20 in a CHILD for a space.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
                         if (child[0] == '#') { FillList(go, child.Substring(1)); continue; }
-                        var at = go.transform.Find(Uri.UnescapeDataString(child.Substring(1).Split('=')[0])).gameObject;
+                        string childPath = Uri.UnescapeDataString(child.Substring(1).Split('=')[0]);
+                        var at = childPath.Length == 0 ? go : go.transform.Find(childPath).gameObject;
                         if (child[0] == '-') at.SetActive(false);
                         else if (child[0] == '~')
                         {
@@ -306,9 +307,8 @@ namespace UnityEngine
                         }
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
                         {
-                            // A list that the code creates is one that it fills at run time (e.g. the
-                            // fish of an aquarium), or reads by its count: it stays as the code made it.
-                            if (f.GetValue(c) != null) continue;
+                            var cur = f.GetValue(c) as IList;
+                            if (cur != null && cur.Count > 0) continue;
                             var et = ft.GetGenericArguments()[0];
                             var l = (IList)Activator.CreateInstance(ft);
                             for (int i = 0; i < ArrayLength; i++) l.Add(MakeFor(et, f.Name + i, owner));
