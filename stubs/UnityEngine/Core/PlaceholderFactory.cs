@@ -137,7 +137,8 @@ namespace UnityEngine
                     if (ct != null && ct.Assembly == typeof(Object).Assembly) FillFields(go.GetComponent(ct), true);
                     // After the class, "+CHILD=CLASS": a child (none: the window) that carries that component; "-CHILD": a
                     // child that the prefab holds inactive; "~CHILD=PATH": a child that the prefab names and places at PATH;
-                    // "#CHILD/FIELD=N": a serialized list that holds N elements (FillList); %20 in a CHILD for a space.
+                    // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,...": a serialized list's elements (FillList); %20 in a
+                    // CHILD for a space.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
                         if (child[0] == '#') { FillList(go, child.Substring(1)); continue; }
@@ -159,13 +160,17 @@ namespace UnityEngine
             return Create(type, name);
         }
 
-        // "#CHILD/FIELD=N" (CHILD may be left out for the window itself): the serialized list or array FIELD of a
+        // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,..." (CHILD may be left out for the window itself): the serialized list or array FIELD of a
         // component on CHILD holds N elements, as a prefab's list does. An element of an object type is a blank child
-        // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME.
+        // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME. With values,
+        // there is one element a value, and each element's field NAME takes its value.
         static void FillList(GameObject root, string spec)
         {
-            string path = spec.Split('=')[0];
-            int n = int.Parse(spec.Split('=')[1]), slash = path.LastIndexOf('/');
+            string path = spec.Split('=')[0], member = null;
+            // "FIELD.NAME=V1,V2,...": one element a value, which goes to the element's field NAME.
+            string[] values = int.TryParse(spec.Split('=')[1], out int n) ? null : spec.Split('=')[1].Split(',');
+            if (values != null) { n = values.Length; member = path.Substring(path.LastIndexOf('.') + 1); path = path.Substring(0, path.LastIndexOf('.')); }
+            int slash = path.LastIndexOf('/');
             var at = slash < 0 ? root : root.transform.Find(path.Substring(0, slash)).gameObject;
             string field = path.Substring(slash + 1);
             foreach (var c in at.GetComponents<Component>())
@@ -177,10 +182,19 @@ namespace UnityEngine
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
                     for (int i = 0; i < n; i++)
                     {
-                        if (typeof(Object).IsAssignableFrom(et)) { list.Add(MakeFor(et, field + i, at)); continue; }
-                        var e = Activator.CreateInstance(et, true);
-                        foreach (var ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                            if (ObjectCloner.IsSerializedField(ef) && typeof(Object).IsAssignableFrom(ef.FieldType)) ef.SetValue(e, MakeFor(ef.FieldType, field + i + "." + ef.Name, at));
+                        object e;
+                        if (typeof(Object).IsAssignableFrom(et)) e = MakeFor(et, field + i, at);
+                        else
+                        {
+                            e = Activator.CreateInstance(et, true);
+                            foreach (var ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                                if (ObjectCloner.IsSerializedField(ef) && typeof(Object).IsAssignableFrom(ef.FieldType)) ef.SetValue(e, MakeFor(ef.FieldType, field + i + "." + ef.Name, at));
+                        }
+                        FieldInfo mf = null;
+                        for (var mt = et; member != null && mf == null && mt != null; mt = mt.BaseType)
+                            mf = mt.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                        if (mf != null)
+                            mf.SetValue(e, mf.FieldType.IsEnum ? Enum.Parse(mf.FieldType, values[i]) : Convert.ChangeType(values[i], mf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                         list.Add(e);
                     }
                     if (!f.FieldType.IsArray) { f.SetValue(c, list); continue; }
