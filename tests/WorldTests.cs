@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -137,6 +138,55 @@ namespace Game.Tests
             run.Run(PlayerRun.EnterWorld + "wait 2\nshow\n");
             Assert.Contains("Message Type = 513,GameMsg_Server_AntiIndulgence", run.Output);
             run.AssertShown("ui_world");
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    /// <summary>The boot with world.replies, a guide for a new role and the anti-addiction push.</summary>
+    public class NewRoleWithNoticeGame : BootedGame
+    {
+        public NewRoleWithNoticeGame() : base("world.replies", "guide.replies", "antiaddiction.replies") { }
+    }
+
+    /// <summary>
+    /// The rules that the guide and the anti-addiction jobs rest on, on windows that the player's
+    /// show and click lines don't reach (the guide and the message box are no UIManager windows).
+    /// </summary>
+    [Collection("Engine")]
+    public class WorldRuleTests
+    {
+        private static UnityEngine.GameObject Child<T>(string path) where T : UnityEngine.Component
+        {
+            return UnityEngine.Object.FindObjectOfType<T>().transform.Find(path).gameObject;
+        }
+
+        [Fact]
+        public void TheBootListensForTheAntiAddictionNotice_AndTheGuideMovesOnByClicks()
+        {
+            using (var game = new NewRoleWithNoticeGame())
+            {
+                game.EnterWorld();
+                game.RunUntil(() => false, 3);
+
+                // The server's anti-addiction push shows its message box with the error id.
+                Assert.True(Child<Modules.UI.UI_MessageBoxWnd>("m_Root").activeSelf);
+                Assert.Contains("1201", Child<Modules.UI.UI_MessageBoxWnd>("m_Content").GetComponent<UILabel>().text);
+
+                // No progress and the Guide switch: the new/old player choice, then the first step.
+                Assert.Single(game.Received, "GameMsg_C2S_NewPlayerGuide");
+                NGUIInput.Click(Child<Modules.UI.UI_NoviceGuideSelectWnd>("m_BtnSelectNewPlayer"));
+                game.RunUntil(() => false, 2);
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<Modules.UI.UI_NoviceGuideWnd>());
+                Assert.Equal(2, game.Received.Count(r => r == "GameMsg_C2S_NewPlayerGuide"));
+                // A click moves on to the second step (saved), the skip button asks the server.
+                NGUIInput.Click(Child<Modules.UI.UI_NoviceGuideWnd>("m_buttonFullScreen"));
+                game.RunUntil(() => false, 2);
+                Assert.Equal(3, game.Received.Count(r => r == "GameMsg_C2S_NewPlayerGuide"));
+                NGUIInput.Click(Child<Modules.UI.UI_NoviceGuideWnd>("BtnSkip"));
+                game.WaitSent("MSG_C2S_SkipGuide");
+            }
         }
     }
 }
