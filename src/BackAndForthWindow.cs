@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Opens and closes a panel with the tweens on its object: Show activates the object and plays
 /// them forward, Hide plays them back and then deactivates it. OnShow / OnHide run once the
-/// tweens have finished (at once when the object has none), e.g. a window sets OnHide = Close.
+/// tweens have finished (on the next frame when the object has none), so a window may set
+/// OnHide = Close right after calling Hide.
 /// </summary>
 public class BackAndForthWindow : MonoBehaviour
 {
@@ -54,8 +55,16 @@ public class BackAndForthWindow : MonoBehaviour
             tween.SetOnFinished(OnTweenFinished);
             tween.Play(forward);
         }
-        if (m_pending == 0)
+        if (m_pending == 0 && isActiveAndEnabled)
+            StartCoroutine(FinishNextFrame(forward));
+        else if (m_pending == 0)
             Finished(forward);
+    }
+
+    private System.Collections.IEnumerator FinishNextFrame(bool shown)
+    {
+        yield return null;
+        Finished(shown);
     }
 
     private void OnTweenFinished()

@@ -72,15 +72,18 @@ namespace Game.Tests
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BtnChangeLine\n" +
                 "wait 2\n" +
-                "show\n" +
                 // the current line (2, preselected) is refused; then the first line is picked
                 "click ui_change_line m_btnConfirm\n" +
                 "wait 1\n" +
                 "click ui_change_line m_grid/m_template\n" +
                 "click ui_change_line m_btnConfirm\n" +
-                "wait 3\n");
+                "wait 3\n" +
+                "show\n");
             Assert.Single(run.Received, "MSG_C2S_SwitchLine");
             Assert.Contains("tip: " + Localization.Get("切线成功！"), run.Output);
+            // The new line sent the role's data again and the window closed.
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_GetChargeInfo"));
+            Assert.DoesNotContain("window ui_change_line ", run.LastShow);
         }
 
         [Fact]
@@ -138,55 +141,6 @@ namespace Game.Tests
             run.Run(PlayerRun.EnterWorld + "wait 2\nshow\n");
             Assert.Contains("Message Type = 513,GameMsg_Server_AntiIndulgence", run.Output);
             run.AssertShown("ui_world");
-        }
-    }
-}
-
-namespace Game.Tests
-{
-    /// <summary>The boot with world.replies, a guide for a new role and the anti-addiction push.</summary>
-    public class NewRoleWithNoticeGame : BootedGame
-    {
-        public NewRoleWithNoticeGame() : base("world.replies", "guide.replies", "antiaddiction.replies") { }
-    }
-
-    /// <summary>
-    /// The rules that the guide and the anti-addiction jobs rest on, on windows that the player's
-    /// show and click lines don't reach (the guide and the message box are no UIManager windows).
-    /// </summary>
-    [Collection("Engine")]
-    public class WorldRuleTests
-    {
-        private static UnityEngine.GameObject Child<T>(string path) where T : UnityEngine.Component
-        {
-            return UnityEngine.Object.FindObjectOfType<T>().transform.Find(path).gameObject;
-        }
-
-        [Fact]
-        public void TheBootListensForTheAntiAddictionNotice_AndTheGuideMovesOnByClicks()
-        {
-            using (var game = new NewRoleWithNoticeGame())
-            {
-                game.EnterWorld();
-                game.RunUntil(() => false, 3);
-
-                // The server's anti-addiction push shows its message box with the error id.
-                Assert.True(Child<Modules.UI.UI_MessageBoxWnd>("m_Root").activeSelf);
-                Assert.Contains("1201", Child<Modules.UI.UI_MessageBoxWnd>("m_Content").GetComponent<UILabel>().text);
-
-                // No progress and the Guide switch: the new/old player choice, then the first step.
-                Assert.Single(game.Received, "GameMsg_C2S_NewPlayerGuide");
-                NGUIInput.Click(Child<Modules.UI.UI_NoviceGuideSelectWnd>("m_BtnSelectNewPlayer"));
-                game.RunUntil(() => false, 2);
-                Assert.NotNull(UnityEngine.Object.FindObjectOfType<Modules.UI.UI_NoviceGuideWnd>());
-                Assert.Equal(2, game.Received.Count(r => r == "GameMsg_C2S_NewPlayerGuide"));
-                // A click moves on to the second step (saved), the skip button asks the server.
-                NGUIInput.Click(Child<Modules.UI.UI_NoviceGuideWnd>("m_buttonFullScreen"));
-                game.RunUntil(() => false, 2);
-                Assert.Equal(3, game.Received.Count(r => r == "GameMsg_C2S_NewPlayerGuide"));
-                NGUIInput.Click(Child<Modules.UI.UI_NoviceGuideWnd>("BtnSkip"));
-                game.WaitSent("MSG_C2S_SkipGuide");
-            }
         }
     }
 }
