@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -71,15 +72,18 @@ namespace Game.Tests
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BtnChangeLine\n" +
                 "wait 2\n" +
-                "show\n" +
                 // the current line (2, preselected) is refused; then the first line is picked
                 "click ui_change_line m_btnConfirm\n" +
                 "wait 1\n" +
                 "click ui_change_line m_grid/m_template\n" +
                 "click ui_change_line m_btnConfirm\n" +
-                "wait 3\n");
+                "wait 3\n" +
+                "show\n");
             Assert.Single(run.Received, "MSG_C2S_SwitchLine");
             Assert.Contains("tip: " + Localization.Get("切线成功！"), run.Output);
+            // The new line sent the role's data again and the window closed.
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_GetChargeInfo"));
+            Assert.DoesNotContain("window ui_change_line ", run.LastShow);
         }
 
         [Fact]
