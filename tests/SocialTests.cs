@@ -28,7 +28,7 @@ namespace Game.Tests
                 "click ui_chat m_BtnSendContent\n" +
                 "wait 1\n" +
                 "show\n");
-            // The chat bar: Lily's line, the private echo, Tom's offline line, the own offline line.
+            // The chat bar: Zoe's and Lily's lines, the private echo, Tom's offline line, the own offline line.
             string bar = string.Join("\n", run.LastShow.Split('\n').SkipWhile(l => !l.StartsWith("window ui_world_chat_ctrl")).Skip(1).TakeWhile(l => !l.StartsWith("window ")));
             Assert.Matches("Lily\\s*：\\[-\\]Hi\\s+everyone", bar);
             Assert.Matches("Tom\\s*：\\[-\\]Call me\\s+later", bar);
@@ -45,10 +45,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Friends_ListRemarkSearchApplyAndUnblacklist_EachReplyShows_EmptySearchAndBadRemarkRefused()
+        public void Friends_ListRemarkSearchApplyBlacklistAndUnblacklist_EachReplyShows_EmptySearchAndBadRemarkRefused()
         {
             var run = new PlayerRun("world.replies", "social.replies");
             run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl dynamicFlexibleSizeScrollView/dynamicChatItemPrefab/m_LabelContent\n" +
+                "wait 2\n" +
+                "click ui_chat_player_board m_BtnAddBlack\n" +
+                "wait 1\n" +
+                "click ui_chat_player_board m_BtnClose\n" +
                 "click ui_world m_BRBtnCtrl/m_BtnSocial\n" +
                 "wait 3\n" +
                 "show\n" +
@@ -81,8 +86,12 @@ namespace Game.Tests
                 "wait 2\n" +
                 "show\n");
             string[] shows = run.Output.Split("> show");
-            // The friend list of MSG_S2C_FriendList: Lily online, Tom under his remark.
+            // Zoe, who spoke in the chat bar, is blacklisted from her card.
+            run.AssertSent("MSG_C2S_AddBlacklist");
+            Assert.Contains("tip: " + Localization.Get("拉黑成功!"), run.Output);
+            // The friend list of MSG_S2C_FriendList: Lily online, Tom under his remark; Max and Zoe blacklisted.
             Assert.Contains("m_SocietyFriend/m_LabelFriendCount: [b]2/200[-]", shows[1]);
+            Assert.Contains("m_SocietyFriend/m_LabelBlackCount: [b]2/100[-]", shows[1]);
             Assert.Contains("m_SocietyFriend/m_CellContent/0/m_LabelName: Lily", shows[1]);
             Assert.Contains("m_SocietyFriend/m_CellContent/1/m_LabelName: Old pal", shows[1]);
             // A remark with a sensitive word is refused; the next one is sent and shown.
@@ -92,13 +101,12 @@ namespace Game.Tests
             // The empty search is refused: one search on opening, one for Rose.
             Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_FindPlayer"));
             Assert.Contains("m_ListSearchFriend0/m_LblRoleName: Rose", shows[3]);
-            // Rose is asked and accepts; Max leaves the blacklist.
+            // Rose is asked and accepts; the first of the blacklist leaves it.
             run.AssertSent("MSG_C2S_FriendApplication");
-            Assert.Contains("m_SocietyFriend/m_LabelBlackCount: [b]1/100[-]", shows[4]);
-            Assert.Contains("m_SocietyFriend/m_CellContent/0/m_LabelName: Max", shows[4]);
+            Assert.Matches("m_SocietyFriend/m_CellContent/0/m_LabelName: (Max|Zoe)", shows[4]);
             run.AssertSent("MSG_C2S_RemoveBlacklist");
             Assert.Contains("m_SocietyFriend/m_LabelFriendCount: [b]3/200[-]", shows[5]);
-            Assert.Contains("m_SocietyFriend/m_LabelBlackCount: [b]0/100[-]", shows[5]);
+            Assert.Contains("m_SocietyFriend/m_LabelBlackCount: [b]1/100[-]", shows[5]);
         }
     }
 }
