@@ -84,7 +84,10 @@ namespace Game.Tests
                 "show\n" +
                 "click ui_society m_SocietyFriend/m_CellContent/0/m_BtnDelete\n" +
                 "wait 2\n" +
-                "show\n");
+                "show\n" +
+                "click ui_society m_SocietyFriend/m_RemoveFriends\n" +
+                "wait 1\n" +
+                "click ui_select_friend m_labelButton/..\n");
             string[] shows = run.Output.Split("> show");
             // Zoe, who spoke in the chat bar, is blacklisted from her card.
             run.AssertSent("MSG_C2S_AddBlacklist");
@@ -107,6 +110,9 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_RemoveBlacklist");
             Assert.Contains("m_SocietyFriend/m_LabelFriendCount: [b]3/200[-]", shows[5]);
             Assert.Contains("m_SocietyFriend/m_LabelBlackCount: [b]1/100[-]", shows[5]);
+            // Removing friends with none chosen is refused.
+            Assert.Contains("tip: " + Localization.Get("未选择任何好友"), run.Output);
+            run.AssertNotSent("MSG_C2S_RemoveFriend");
         }
     }
 }
