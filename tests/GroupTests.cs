@@ -74,5 +74,39 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_UpdateFamilyMemberRemark");
             Assert.Equal("Aunt Mei", run.Text("ui_family", "memberArray0/lblRemarks"));
         }
+    
+
+        [Fact]
+        public void Master_CreateSearchApply_EmptyNamesAreRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnMaster\nwait 2\n" +
+                "click ui_master btnCreate\nwait 1\nclick ui_master_create btnConfirm\nwait 1\n" +
+                "type ui_master_create input Moon Hall\nclick ui_master_create btnConfirm\nwait 2\n" +
+                "click ui_master btnSearch\nwait 1\n" +
+                "type ui_master inputSearch 801\nclick ui_master btnSearch\nwait 2\nshow\n" +
+                "click ui_master contentHelper/0/btnEnterMaster\nwait 1\n" +
+                "type ui_master_application input Please teach me\nclick ui_master_application btnConfirm\nwait 2\n");
+            run.AssertShown("ui_master");
+            Assert.Contains("tip: " + Localization.Get("师门名字不能为空"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Master_Create");
+            Assert.Contains("tip: " + Localization.Get("师门ID不能为空"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Master_Search");
+            Assert.Equal("Moon Hall", run.Text("ui_master", "contentHelper/0/lblMasterName"));
+            Assert.Equal("Teacher Lin", run.Text("ui_master", "contentHelper/0/lblNickname"));
+            run.AssertSent("MSG_C2S_Master_Apply");
+            Assert.Contains("tip: " + Localization.Get("你已经成功申请加入了师门"), run.Output);
+        }
+
+        [Fact]
+        public void DanceBall_OpenOnTheMap_EntersTheWaitingList()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld + "click ui_world_map danceBall\nwait 2\n");
+            Assert.DoesNotContain("not active: ui_world_map danceBall", run.Output);
+            run.AssertSent("MSG_C2S_DanceParty_Info");
+            run.AssertSent("MSG_C2S_DanceParty_EnterWait");
+        }
     }
 }
