@@ -7,11 +7,12 @@ namespace Game.Tests
     public class GroupTests
     {
         [Fact]
-        public void DanceGroup_ListSearchApplyCreate_EmptyIdAndNameAreRefused()
+        public void DanceGroup_ListSearchApplyCreate_FullGroupEmptyIdAndEmptyNameAreRefused()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 2\nshow\n" +
+                "click ui_dance_regiment_list array0/applyBtn\nwait 1\n" +
                 "click ui_dance_regiment_list findBtn\nwait 1\n" +
                 "type ui_dance_regiment_list inputDanceGroupId 503\nclick ui_dance_regiment_list findBtn\nwait 2\nshow\n" +
                 "click ui_dance_regiment_list array0/applyBtn\nwait 2\n" +
@@ -19,13 +20,14 @@ namespace Game.Tests
                 "click ui_create_dance_regiment okBtn\nwait 1\n" +
                 "type ui_create_dance_regiment inPut Silver Step\nclick ui_create_dance_regiment okBtn\nwait 3\n");
             run.AssertSent("MSG_C2S_DanceGroup_GetList");
-            Assert.Contains("label array0/nameLbl: Moonlight", run.Output);
-            Assert.Contains("label array0/countLbl: 12/30", run.Output);
+            Assert.Contains("label array0/nameLbl: Starfall", run.Output);
+            Assert.Contains("label array0/countLbl: 40/40", run.Output);
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_MemberFull"), run.Output);
             Assert.Contains("tip: " + Localization.Get("DanceGroup_InputId"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_DanceGroup_SearchGroup");
             Assert.Equal("Sunrise", run.Text("ui_dance_regiment_list", "array0/nameLbl"));
             Assert.Equal("7", run.Text("ui_dance_regiment_list", "array0/rankLbl"));
-            run.AssertSent("MSG_C2S_DanceGroup_Apply");
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_Apply");
             Assert.Contains("tip: " + Localization.Get("DanceGroup_CreateName"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_DanceGroup_Create");
             // The group's SyncInfo makes the player a member: the manor is asked for.
