@@ -49,18 +49,28 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
         }
         [Fact]
-        public void StarlightTheatre_OpensFromTheWorld_AlbumAndItsSongs()
+        public void StarlightTheatre_OpensFromTheWorld_ShowsTheAlbumsSongs_StartsASong()
         {
             var run = Run("click ui_world m_BRBtnCtrl/m_StarTheatre\n" +
                 "wait 2\n" +
                 "click ui_starlight_theatre m_themesWidget/m_themeWidgets0/m_button\n" +
                 "wait 1\n" +
                 "click ui_starlight_theatre m_albumsWidget/m_grid/m_template/m_button\n" +
-                "wait 3\n" +
-                "show\n");
+                "wait 4\n" +
+                "click ui_starlight_theatre_song m_grid/m_widgetTemplate/m_buttonObj\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_starlight_theatre_song m_songInfoWidget/m_buttonStartDance\n" +
+                "wait 3\n");
             run.AssertSent("MSG_C2S_Perform_GetAlbumInfo");
             run.AssertSent("MSG_C2S_Perform_GetMusicInfo");
             run.AssertShown("ui_starlight_theatre_song");
+            // Album 1's two songs (t_perform_music); the first one's best of 900 (the reply) is
+            // an A against its chart's 1000 points.
+            Assert.Contains("label m_grid/m_widgetTemplate/m_labelName: Song9002", run.LastShow);
+            Assert.Equal("A", run.Text("ui_starlight_theatre_song", "m_songInfoWidget/m_songWidget/m_labelLevel"));
+            run.AssertSent("MSG_C2S_Perform_GetAssisted");
+            run.AssertSent("MSG_C2S_Perform_StartMusic");
         }
 
         [Fact]
