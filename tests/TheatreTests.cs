@@ -166,5 +166,26 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_GetRouletteCountReward");
             run.AssertShown("ui_item_reward");
         }
+
+        [Fact]
+        public void BlindBox_OpensFromTheWorld_BannerOpensTheSeries_NoStyleIsRefused_Refreshes()
+        {
+            var run = Run("click ui_world_up_button m_BtnBlindBox\n" +
+                "wait 2\n" +
+                "click ui_blind_box m_BillboardCtrl/centerOnChild/00\n" +
+                "wait 2\n" +
+                "click ui_blind_box_buy m_SpriteSelectiveBuy\n" +
+                "wait 1\n" +
+                "click ui_blind_box_buy m_RefreshBtn\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertShown("ui_blind_box");
+            run.AssertShown("ui_blind_box_buy");
+            Assert.Equal("Style1", run.Text("ui_blind_box_buy", "m_LabelSingleName"));
+            Assert.Contains("tip: " + Localization.Get("请至少选择一种款式!"), run.Output);
+            run.AssertNotSent("MSG_C2S_Blindbox_Buy");
+            // The buy window refreshes its series on opening, and again on the button.
+            Assert.Equal(2, System.Linq.Enumerable.Count(run.Received, r => r == "MSG_C2S_Blindbox_Refresh"));
+        }
     }
 }
