@@ -119,7 +119,7 @@ namespace Game.Tests
                 "wait 2\n" +
                 "show\n");
             run.AssertSent("MSG_C2S_FirstOpenPinenutsShop");
-            run.AssertShown("ui_pinenuts_shop");
+            Assert.Contains("window ui_pinenuts_shop (UI_Pinenuts_Shop)", run.Output);
             Assert.Contains("label lbl_CurrentPrice: 6", run.Output);
             Assert.Contains("label itemCenterGrid/0/m_LabelCount: 3", run.Output);
             run.AssertSent("MSG_C2S_RefreshPineutsShopInfo");
