@@ -11,10 +11,19 @@ namespace Game.Tests
         {
             // Each run starts as a fresh install: the player's stand-in keeps PlayerPrefs (the
             // check-in state, the world's entry count that the pop-up chain reads) under this path.
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
-                Path.Combine(Path.GetTempPath(), "theatre-prefs-" + Guid.NewGuid().ToString("N")));
+            string prefs = Path.Combine(Path.GetTempPath(), "theatre-prefs-" + Guid.NewGuid().ToString("N"));
+            string before = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", prefs);
             var run = new PlayerRun("world.replies", "theatre.replies");
-            run.Run(PlayerRun.EnterWorld + lines);
+            try
+            {
+                run.Run(PlayerRun.EnterWorld + lines);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", before);
+                try { Directory.Delete(prefs, true); } catch (IOException) { }
+            }
             return run;
         }
 
