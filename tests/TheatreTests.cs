@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -9,21 +7,8 @@ namespace Game.Tests
     {
         static PlayerRun Run(string lines)
         {
-            // Each run starts as a fresh install: the player's stand-in keeps PlayerPrefs (the
-            // check-in state, the world's entry count that the pop-up chain reads) under this path.
-            string prefs = Path.Combine(Path.GetTempPath(), "theatre-prefs-" + Guid.NewGuid().ToString("N"));
-            string before = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", prefs);
             var run = new PlayerRun("world.replies", "theatre.replies");
-            try
-            {
-                run.Run(PlayerRun.EnterWorld + lines);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", before);
-                try { Directory.Delete(prefs, true); } catch (IOException) { }
-            }
+            run.Run(PlayerRun.EnterWorld + lines);
             return run;
         }
 
