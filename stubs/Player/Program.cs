@@ -4,7 +4,7 @@
 // standard input stand in for them:
 //   show                     prints each shown window with the text of its labels and inputs
 //                            (each message tip that the game shows is printed as "tip: TEXT"; the
-//                            message box is the window UI_MessageBoxWnd while it shows)
+//                            message box and the novice guide's windows count as windows)
 //   click WINDOW PATH        fires the click handlers of that object of the window
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
@@ -88,8 +88,10 @@ static class Program
     {
         for (var t = c.GetType(); t != null; t = t.BaseType)
             if (t.Name == "UIWndBase") return true;
-        // The message box of UIMessageMgr is a window while its root shows.
-        return c.GetType().Name == "UI_MessageBoxWnd" && c.transform.Find("m_Root").gameObject.activeSelf;
+        // So are the novice guide's windows, and the message box of UIMessageMgr while its root shows.
+        string name = c.GetType().Name;
+        return name == "UI_NoviceGuideWnd" || name == "UI_NoviceGuideSelectWnd"
+            || (name == "UI_MessageBoxWnd" && c.transform.Find("m_Root").gameObject.activeSelf);
     }
 
     static IEnumerable<GameObject> Windows() =>
