@@ -68,9 +68,12 @@ namespace YooAsset
         public AllAssetsHandle LoadAllAssetsSync<TObject>(string location) where TObject : UnityEngine.Object
             => new AllAssetsHandle { Info = Info(location, typeof(TObject)), AllAssetObjects = new[] { AssetSource.Load(location, typeof(TObject)) } };
 
-        /// <summary>Scenes are engine assets; the handle completes with nothing loaded.</summary>
+        /// <summary>Scenes are engine assets: the scene loads at once with the placeholder roots that assets/scenes.txt names.</summary>
         public SceneHandle LoadSceneAsync(string location, LoadSceneMode sceneMode = LoadSceneMode.Single, bool suspendLoad = false, uint priority = 100)
-            => new SceneHandle { Info = Info(location, null) };
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadNow(System.IO.Path.GetFileNameWithoutExtension(location), sceneMode);
+            return new SceneHandle { Info = Info(location, null) };
+        }
 
         /// <summary>Every location is known here: engine art that is not written loads as a placeholder.</summary>
         public AssetInfo GetAssetInfo(string location) => Info(location, null);

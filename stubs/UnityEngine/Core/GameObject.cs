@@ -51,7 +51,10 @@ namespace UnityEngine
         public int layer { get => m_Layer; set => m_Layer = value; }
         public string tag { get => m_Tag; set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         public bool CompareTag(string tag) => m_Tag == tag;
-        public SceneManagement.Scene scene => m_DontDestroyOnLoad || (m_Transform.root.gameObject.m_DontDestroyOnLoad) ? SceneManagement.SceneManager.DontDestroyScene : SceneManagement.SceneManager.GetActiveScene();
+        public SceneManagement.Scene scene => m_DontDestroyOnLoad || (m_Transform.root.gameObject.m_DontDestroyOnLoad) ? SceneManagement.SceneManager.DontDestroyScene
+            : SceneManagement.SceneManager.Get(m_Transform.root.gameObject.m_SceneHandle) != null ? new SceneManagement.Scene { m_Handle = m_Transform.root.gameObject.m_SceneHandle }
+            : SceneManagement.SceneManager.GetActiveScene();
+        internal int m_SceneHandle;       // the scene that a root object of a loaded scene belongs to (0: the active one)
 
         public void SetActive(bool value)
         {

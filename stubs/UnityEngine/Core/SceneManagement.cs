@@ -85,7 +85,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene { m_Handle = s_Scenes.FirstOrDefault(kv => kv.Key != s_DontDestroy && kv.Value.BuildIndex == buildIndex).Key };
         public static Scene CreateScene(string sceneName) => new Scene { m_Handle = NewScene(sceneName, -1) };
         public static Scene CreateScene(string sceneName, CreateSceneParameters parameters) => CreateScene(sceneName);
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { if (go != null && scene.m_Handle == s_DontDestroy) Object.DontDestroyOnLoad(go); else if (go != null) go.m_DontDestroyOnLoad = false; }
+        public static void MoveGameObjectToScene(GameObject go, Scene scene) { if (go != null && scene.m_Handle == s_DontDestroy) Object.DontDestroyOnLoad(go); else if (go != null) { go.m_DontDestroyOnLoad = false; go.m_SceneHandle = scene.m_Handle; } }
         public static bool MergeScenes(Scene sourceScene, Scene destinationScene) => true;
 
         public static void LoadScene(string sceneName) => Queue(sceneName, -1, LoadSceneMode.Single, null);
@@ -121,6 +121,34 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
+        /// <summary>
+        /// Stand-in only: a scene is an engine asset and is not written; its root objects are blank
+        /// placeholders named by its line in assets/scenes.txt ("SCENE ROOT ROOT ...").
+        /// </summary>
+        static void AddRoots(Scene scene)
+        {
+            string file = System.IO.Path.Combine(PlayerLoopDriver.AssetsRoot ?? "", "scenes.txt");
+            if (!System.IO.File.Exists(file)) return;
+            foreach (var line in System.IO.File.ReadAllLines(file))
+            {
+                var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#") || words[0] != scene.name) continue;
+                foreach (var root in words.Skip(1))
+                {
+                    var go = new GameObject(root) { m_SceneHandle = scene.m_Handle };
+                    PlaceholderFactory.MakePlaceholder(go);
+                }
+            }
+        }
+
+        /// <summary>Stand-in only: loads the scene now (for the asset system's scene loads, which complete at once).</summary>
+        internal static Scene LoadNow(string sceneName, LoadSceneMode mode)
+        {
+            Queue(sceneName, -1, mode, null);
+            ProcessPending();
+            return GetSceneByName(sceneName);
+        }
+
         internal static void ProcessPending()
         {
             if (s_Pending.Count == 0) return;
@@ -138,6 +166,7 @@ namespace UnityEngine.SceneManagement
                         if (h != s_DontDestroy) { var sc = new Scene { m_Handle = h }; s_Scenes.Remove(h); sceneUnloaded?.Invoke(sc); }
                 }
                 var scene = new Scene { m_Handle = NewScene(p.name, p.index) };
+                AddRoots(scene);
                 if (p.mode == LoadSceneMode.Single) { s_Active = scene.m_Handle; Time.LevelLoaded(); }
                 try { sceneLoaded?.Invoke(scene, p.mode); } catch (Exception e) { Debug.LogException(e); }
                 if (p.mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(old, scene);
