@@ -219,10 +219,10 @@ namespace Dance
                 // dress from the room's item list plus per-item colours.
                 if (playerData.roleId == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)
                 {
-                    player.BeginLoad(null, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedClothByID(), true, null);
-                    // The handler is attached after BeginLoad; it removes itself on first call, so
-                    // repeated loads do not stack calls.
+                    // The handler is attached before BeginLoad, whose loads may finish at once; it
+                    // removes itself on first call, so repeated loads do not stack calls.
                     player.LoadPutOnFinish += OnLoadPlayerFinished;
+                    player.BeginLoad(null, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedClothByID(), true, null);
                 }
                 else
                 {
@@ -245,8 +245,8 @@ namespace Dance
                         dcListCus.Add(dccTemp);
                         
                     }
-                    player.BeginLoad(null, dcListCus, true, null);
                     player.LoadPutOnFinish += OnLoadPlayerFinished;
+                    player.BeginLoad(null, dcListCus, true, null);
                 }
                 
             }

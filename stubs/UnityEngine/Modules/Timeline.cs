@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine.Playables, UnityEngine.Timeline, UnityEngine.Video): PlayableDirector, PlayableAsset/Binding, TimelineAsset/TrackAsset/TimelineClip, VideoPlayer. Directors keep their bindings and a play state whose time runs with game time; nothing is evaluated or shown.
+// Stands in for the Unity engine (UnityEngine.Playables, UnityEngine.Timeline, UnityEngine.Video): PlayableDirector, PlayableAsset/Binding, TimelineAsset/TrackAsset/TimelineClip (a TimelineAsset loads its tracks and clips from the JSON list m_TrackData), VideoPlayer. Directors keep their bindings and a play state whose time runs with game time; nothing is evaluated or shown.
 using System;
 using System.Collections.Generic;
 
@@ -124,6 +124,19 @@ namespace UnityEngine.Timeline
     {
         public enum DurationMode { BasedOnClips = 0, FixedLength = 1 }
         readonly List<TrackAsset> m_Tracks = new List<TrackAsset>();
+        // A timeline's tracks and clips as its asset file lists them (the tracks are made from them once).
+        [Serializable] public class TrackData { public string type = ""; public string name = ""; public List<ClipData> clips = new List<ClipData>(); }
+        [Serializable] public class ClipData { public string displayName = ""; public double start; public double duration; }
+        [SerializeField] List<TrackData> m_TrackData = new List<TrackData>();
+        void MakeTracks()
+        {
+            foreach (var td in m_TrackData)
+            {
+                var track = CreateTrack(PlaceholderFactory.FindType(td.type), null, td.name);
+                foreach (var cd in td.clips) track.m_Clips.Add(new TimelineClip { displayName = cd.displayName, start = cd.start, duration = cd.duration, parentTrack = track });
+            }
+            m_TrackData.Clear();
+        }
         public DurationMode durationMode;
         public double fixedDuration;
         public double frameRate { get; set; } = 60;
@@ -131,10 +144,11 @@ namespace UnityEngine.Timeline
         public int rootTrackCount { get { return m_Tracks.Count; } }
         public int outputTrackCount { get { int n = 0; foreach (var t in GetOutputTracks()) n++; return n; } }
         public override IEnumerable<PlayableBinding> outputs { get { foreach (var t in GetOutputTracks()) foreach (var b in t.outputs) yield return b; } }
-        public IEnumerable<TrackAsset> GetRootTracks() { return m_Tracks.ToArray(); }
+        public IEnumerable<TrackAsset> GetRootTracks() { MakeTracks(); return m_Tracks.ToArray(); }
         public TrackAsset GetRootTrack(int index) { return m_Tracks[index]; }
         public IEnumerable<TrackAsset> GetOutputTracks()
         {
+            MakeTracks();
             var all = new List<TrackAsset>();
             var stack = new Stack<TrackAsset>(); for (int i = m_Tracks.Count - 1; i >= 0; i--) stack.Push(m_Tracks[i]);
             while (stack.Count > 0) { var t = stack.Pop(); all.Add(t); for (int i = t.m_Children.Count - 1; i >= 0; i--) stack.Push(t.m_Children[i]); }
