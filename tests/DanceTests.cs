@@ -43,6 +43,50 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_PreparingProgress");
         }
 
+        /// <summary>
+        /// From a created room to the end of the short song (assets/AssetData/Music/short_song_asset:
+        /// four single bubbles a second apart, hit at 1 s, 2 s, 3 s and 4 s past 12.35 s after the
+        /// start click), with the keys given; then the settlement.
+        /// </summary>
+        static string DanceBubble(string[] keys)
+        {
+            string lines = PlayerRun.EnterWorld + OpenDanceHall +
+                "click ui_select_room m_CreateRoomBtn\n" +
+                "click ui_create_room m_MakeSureBtn\n" +
+                "wait 3\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 4\n" +
+                "wait 8.35\n";
+            foreach (string key in keys)
+                lines += (key == null ? "" : "key " + key + "\n") + "wait 0.95\n";
+            return lines + "show\n" + "wait 6\n" + "show\n";
+        }
+
+        [Fact]
+        public void Bubble_KeysOnTheBeatScorePerfect_NoKeysMissEveryNote()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies");
+            run.Run(DanceBubble(new[] { "F", "J", "F", "J" }));
+            run.AssertSent("MSG_C2S_WaitToStart");
+            // Each typed key is judged against its bubble (the game logs each judgement): four perfects, combo 4.
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(run.Output, "curSingleeNoteJudgeLevel Perfect").Count);
+            Assert.Contains("label combolvlObjs0/lblCombo: 4", run.Output);
+            run.AssertSent("MSG_C2S_SyncRoundMark");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            run.AssertShown("ui_settlement");
+            Assert.Equal("Dancer", run.Text("ui_settlement", "m_DancersArray0/m_NameLbl"));
+            Assert.Equal("4200", run.Text("ui_settlement", "m_DancersArray0/m_ScoreLbl"));
+
+            var none = new PlayerRun("world.replies", "dance.replies");
+            none.Run(DanceBubble(new string[] { null, null, null, null }));
+            // No key: no bubble is hit, the combo stays 0, and the song still ends.
+            Assert.DoesNotContain("curSingleeNoteJudgeLevel Perfect", none.Output);
+            Assert.Contains("label combolvlObjs0/lblCombo: 0", none.Output);
+            none.AssertSent("MSG_C2S_SyncRoundMark");
+            none.AssertSent("MSG_C2S_WaitToEnd");
+            none.AssertShown("ui_settlement");
+        }
+
         [Fact]
         public void DanceHall_EmptyPasswordIsRefused_FailuresSendNothingMore()
         {
