@@ -125,5 +125,4 @@ static class Program
         if (target == null) { Console.WriteLine("no such object: " + words[1] + " " + words[2]); return; }
         if (!action(target.gameObject)) Console.WriteLine("not active: " + words[1] + " " + words[2]);
     }
-
 }
