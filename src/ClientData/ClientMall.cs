@@ -475,7 +475,7 @@ namespace ClientData
             {
                 m_DicFilter_Clothing =
                     new Dictionary<MallFilter_Clothing, List<ClientGoodsData>>(ItemCommonDef.MallFilterClothEnumComparer);
-                for (MallFilter_Clothing i = MallFilter_Clothing.Hair; i <= MallFilter_Clothing.All; ++i)
+                for (MallFilter_Clothing i = MallFilter_Clothing.Hair; i <= MallFilter_Clothing.Leginseam; ++i)
                 {
                     m_DicFilter_Clothing.Add(i, new List<ClientGoodsData>());
                 }

@@ -598,7 +598,7 @@ namespace ClientData
         Shoes = 4,
         Gloves = 5,
         Max = 6,
-        All = 7,
+        All = Max,
         Suit = 8,
         Leginseam = 9,
     };

@@ -153,7 +153,8 @@ namespace UnityEngine
 
         // "#CHILD/FIELD=N" (CHILD may be left out for the window itself): the serialized list or array FIELD of a
         // component on CHILD holds N elements, as a prefab's list does. An element of an object type is a blank child
-        // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME.
+        // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME. A FIELD that
+        // is one object reference (a component of an outside library's, which placeholders leave empty) gets a blank child.
         static void FillList(GameObject root, string spec)
         {
             string path = spec.Split('=')[0];
@@ -165,6 +166,7 @@ namespace UnityEngine
                 {
                     var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                     if (f == null) continue;
+                    if (typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, MakeFor(f.FieldType, field, at)); continue; }
                     var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
                     for (int i = 0; i < n; i++)
