@@ -1,0 +1,57 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The bag and the mall, with stubs/GameServer/world.replies and shop.replies.</summary>
+    public class ShopTests
+    {
+        [Fact]
+        public void Bag_ShowsTheSyncedItems_UsesAGift_AndRefusesToSaveAnExpiredTryOn()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_bag wrapContentHelp/1/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag m_BtnSaveImage\n" +
+                "wait 1\n" +
+                "click ui_bag bagTagPos/tagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 1\n" +
+                "click ui_bag wrapContentHelp/0/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag bagItemDetail/btnUse\n" +
+                "wait 2\n" +
+                "show\n");
+            string first = run.Output.Substring(0, run.Output.IndexOf("> click ui_bag wrapContentHelp/1"));
+            Assert.Contains("wrapContentHelp/0/m_ArryItem0/m_LabelName: Blue Coat", first);
+            Assert.Contains("wrapContentHelp/1/m_ArryItem0/m_LabelName: Old Pants", first);
+            Assert.Contains("tip: " + Localization.Get("您试穿了过期物品，保存失败！"), run.Output);
+            run.AssertNotSent("MSG_C2S_Item_UpdateClothGroup");
+            run.AssertSent("MSG_C2S_Item_Use");
+            Assert.Equal("Gift Box", run.Text("ui_bag", "wrapContentHelp/0/m_ArryItem0/m_LabelName"));
+            Assert.Equal("x2", run.Text("ui_bag", "wrapContentHelp/0/m_ArryItem0/m_LabelCount"));
+            run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void Mall_ShowsTheSyncedGoods_AndABuyOpensTheCart()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnShop\n" +
+                "wait 2\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertShown("ui_mall");
+            Assert.Equal("1000", run.Text("ui_mall", "m_WrapContentHelp/0/m_ArryGoods0/labelPrice"));
+            run.AssertShown("ui_shopping_cart");
+            Assert.Equal("Red Dress", run.Text("ui_shopping_cart", "m_WrapContentHelp/0/m_LabelName"));
+        }
+    }
+}
