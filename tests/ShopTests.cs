@@ -36,7 +36,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Mall_ShowsTheSyncedGoods_AndABuyOpensTheCart()
+        public void Mall_ShowsTheSyncedGoods_RefusesAnEmptyCart_AndABuyChangesGoldAndBag()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -47,11 +47,20 @@ namespace Game.Tests
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
                 "wait 1\n" +
+                "click ui_shopping_cart btnConfirm\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_shopping_cart m_WrapContentHelp/0/m_CheckBoxSelected\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart btnConfirm\n" +
+                "wait 2\n" +
                 "show\n");
-            run.AssertShown("ui_mall");
-            Assert.Equal("1000", run.Text("ui_mall", "m_WrapContentHelp/0/m_ArryGoods0/labelPrice"));
-            run.AssertShown("ui_shopping_cart");
-            Assert.Equal("Red Dress", run.Text("ui_shopping_cart", "m_WrapContentHelp/0/m_LabelName"));
+            string cart = run.Output.Substring(run.Output.IndexOf("> click ui_shopping_cart btnConfirm"));
+            Assert.Contains("m_WrapContentHelp/0/m_ArryGoods0/labelPrice: 1000", cart);
+            Assert.Contains("m_WrapContentHelp/0/m_LabelName: Red Dress", cart);
+            // Nothing selected: the first confirm sends nothing; the selected one buys once.
+            Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
         }
     }
 }
