@@ -62,5 +62,24 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
             Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
         }
+
+        [Fact]
+        public void Recharge_OpensTheRechargeTab_ChecksTheChargeWithTheServer_AndStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_btnRecharge\n" +
+                "wait 2\n" +
+                "click ui_vip m_rechargeWidget/m_grid/m_template\n" +
+                "wait 3\n" +
+                "show\n");
+            run.AssertShown("ui_vip");
+            Assert.Equal("6.00", run.Text("ui_vip", "m_rechargeWidget/m_grid/m_template/m_labelPrice"));
+            run.AssertSent("MSG_ACCOUNT_C2S_CheckCharge");
+            // The purchase reached the SDK's pay call, which pays nothing: no gems without the
+            // server's MSG_S2C_UpdateCharge.
+            Assert.Contains("pay, with sdk", run.Output);
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+        }
     }
 }
