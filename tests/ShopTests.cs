@@ -81,5 +81,25 @@ namespace Game.Tests
             Assert.Contains("pay, with sdk", run.Output);
             Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
         }
+
+        [Fact]
+        public void Vip_ShowsTheServersLevel_ClaimsTheLevelReward_AndRefusesOneNotYetDue()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_VipLevelBtn\n" +
+                "wait 2\n" +
+                "click ui_vip m_vipPrivilegeWidget/m_btnLevelUpReward\n" +
+                "wait 1\n" +
+                "click ui_vip m_vipPrivilegeWidget/m_btnPageUp\n" +
+                "wait 1\n" +
+                "click ui_vip m_vipPrivilegeWidget/m_btnLevelUpReward\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.Equal("VIP1", run.Text("ui_vip", "m_vipLevel"));
+            Assert.Single(run.Received, "MSG_C2S_VIPLevelUpReward");
+            Assert.Contains("tip: " + Localization.Get("CanGetVIPLevelUpReward.LevelNotEnough"), run.Output);
+            run.AssertSent("MSG_C2S_GetVIPDailyReward");
+        }
     }
 }
