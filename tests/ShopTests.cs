@@ -101,5 +101,27 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("CanGetVIPLevelUpReward.LevelNotEnough"), run.Output);
             run.AssertSent("MSG_C2S_GetVIPDailyReward");
         }
+
+        [Fact]
+        public void Dressing_SavesATriedOnOutfit_AndSelectsAnOutfitSet()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag wrapContentHelp/0/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag m_BtnSaveImage\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnClothGroups\n" +
+                "wait 2\n" +
+                "click ui_magic_translation_theatre clothGroupList0/m_button\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_Item_UpdateClothGroup");
+            run.AssertShown("ui_magic_translation_theatre");
+            Assert.Equal("Set One", run.Text("ui_magic_translation_theatre", "clothGroupList0/m_labelName"));
+            run.AssertSent("MSG_C2S_Item_SelectClothGroup");
+        }
     }
 }
