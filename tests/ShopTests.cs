@@ -123,5 +123,28 @@ namespace Game.Tests
             Assert.Equal("Set One", run.Text("ui_magic_translation_theatre", "clothGroupList0/m_labelName"));
             run.AssertSent("MSG_C2S_Item_SelectClothGroup");
         }
+
+        [Fact]
+        public void Dye_OpensTheDyePanelFromTheBag_AndRefusesTooFewDyeItems()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnSynthetise\n" +
+                "wait 2\n" +
+                "click ui_magic_shop BtnDIyGo\n" +
+                "wait 1\n" +
+                "click ui_magic_shop m_DiyCtrl/m_WrapContentHelp/0/m_ArryItem0\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_magic_shop m_DiyCtrl/m_SpriteDiscolor\n" +
+                "wait 1\n");
+            run.AssertSent("MSG_C2S_Item_GetDiscolorInfo");
+            Assert.Equal("Blue Coat", run.Text("ui_magic_shop", "m_DiyCtrl/m_WrapContentHelp/0/m_ArryItem0/m_LabelName"));
+            // The coat's dye takes two dye drops; the bag holds one.
+            Assert.Contains("tip: " + Localization.Get("道具不足"), run.Output);
+            run.AssertNotSent("MSG_C2S_Item_UpdateDiscolor");
+        }
     }
 }
