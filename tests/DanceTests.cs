@@ -8,17 +8,13 @@ namespace Game.Tests
     {
         /// <summary>
         /// The lines that open the dance hall (ui_select_room) from the world: a tap on the dance
-        /// hall building of the world map (WorldMapView.OpenBuilding(DanceHall)), which the world's
-        /// own job brings.
+        /// hall's name plate on the world map (WorldMapView.OpenBuilding(DanceHall)).
         /// </summary>
         const string OpenDanceHall =
-            "click ui_world_map DanceHall\n" +
+            "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
             "wait 2\n";
 
-        /// <summary>Until a tap on a world map building opens it (the world's job 4), these runs cannot reach the dance hall.</summary>
-        const string NoDanceHallYet = "the world map's building tap (OpenDanceHall) is not joined yet";
-
-        [Fact(Skip = NoDanceHallYet)]
+        [Fact]
         public void DanceHall_ListsTheRooms_CreateShowsTheRoom_StartPreparesTheDance()
         {
             var run = new PlayerRun("world.replies", "dance.replies");
@@ -65,7 +61,7 @@ namespace Game.Tests
             return lines + "show\n" + "wait 6\n" + "show\n";
         }
 
-        [Fact(Skip = NoDanceHallYet)]
+        [Fact]
         public void Bubble_KeysOnTheBeatScorePerfect_NoKeysMissEveryNote()
         {
             var run = new PlayerRun("world.replies", "dance.replies");
@@ -90,7 +86,7 @@ namespace Game.Tests
             none.AssertShown("ui_settlement");
         }
 
-        [Fact(Skip = NoDanceHallYet)]
+        [Fact]
         public void DanceHall_EmptyPasswordIsRefused_FailuresSendNothingMore()
         {
             var run = new PlayerRun("world.replies", "dance.replies", "dance-fail.replies");
