@@ -37,5 +37,24 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Recycle");
             Assert.Equal("X1", run.Text("ui_aquarium_fishhourse", "m_Grid/m_FishCardGroup(Clone)/items0/m_Label_Count"));
         }
-    }
+    
+        [Fact]
+        public void DreamIsland_EntersFromTheMap_AndABetWithoutAStakeIsRefused_ThenOneIsPlaced()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\nshow\n" +
+                "click ui_dream_is_land btn_Bet\nwait 2\n" +
+                "click ui_dreamisland_bet Classes/1\nwait 1\n" +
+                "click ui_dreamisland_bet Jettons/0\nclick ui_dreamisland_bet Classes/1\nwait 1\n" +
+                "click ui_dreamisland_bet panel_tip/btn_Confirm\nwait 2\nshow\n");
+            run.AssertSent("MSG_C2S_DreamIsland_QuickEnterRoom");
+            Assert.Contains("window ui_dream_is_land ", run.Output);
+            Assert.Contains("label lblRoomID: 301", run.Output);
+            run.AssertSent("MSG_C2S_DreamIsland_GetGuessBetInfo");
+            Assert.Contains("tip: " + Localization.Get("请先选择一个下注档位！"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DreamIsland_GuessGamble");
+            Assert.Equal("100", run.Text("ui_dreamisland_bet", "Classes/1/lb_self"));
+        }
+}
 }
