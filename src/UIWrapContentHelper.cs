@@ -150,6 +150,8 @@ public class UIWrapContentHelper : MonoBehaviour
 
     public void SetScrollBarValue(float value)
     {
+        // A scroll to where the list already is moves no row, so no row is filled again.
+        if (Mathf.Clamp01(value) == scrollBarValue) return;
         scrollBarValue = Mathf.Clamp01(value);
         UpdateAllItem();
     }
