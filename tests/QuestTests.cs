@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Quests, achievements, check-in and seven days, with stubs/GameServer/quests.replies.</summary>
+    /// <summary>Quests, achievements and titles, check-in, seven days, egg welfare and rank lists, with stubs/GameServer/quests.replies.</summary>
     public class QuestTests
     {
         [Fact]
@@ -22,6 +22,11 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_task randomTaskCtrl/btnReset\n" +
                 "wait 1\n" +
+                "show\n" +
+                "click ui_task tagManager/m_TagArray3.m_Cell/3\n" +
+                "wait 1\n" +
+                "click ui_task monthlyTaskCtrl/m_MainRewardScrollView/m_WrapContent/m_MainRewardCell/m_CommonReward\n" +
+                "wait 2\n" +
                 "show\n");
             // The first show: the pushed quests, named from t_quest, and the day's activeness.
             int first = run.Output.IndexOf("> show", run.Output.IndexOf("> click ui_world m_BRBtnCtrl/m_BtnMission"));
@@ -33,12 +38,20 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_GetQuestReward");
             // The replies: the submitted quest is rewarded and sorts last, the activeness and the
             // gems follow.
-            Assert.Equal("40", run.Text("ui_task", "activeTaskCtrl/lblCurrActiveVal"));
-            Assert.Equal("Say hello", run.Text("ui_task", "activeTaskCtrl/m_ActiveWrapContent/0/m_TitleLbl"));
-            Assert.Equal("200", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            int refreshed = run.Output.LastIndexOf("> show", run.Output.IndexOf("> click ui_task tagManager"));
+            string afterReplies = run.Output.Substring(refreshed);
+            Assert.Contains("activeTaskCtrl/lblCurrActiveVal: 40", afterReplies);
+            Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/0/m_TitleLbl: Say hello", afterReplies);
+            Assert.Contains("panel_1/UI_CommonCurrency/m_Label_Gem: 200", afterReplies);
             // The second refresh costs 250 gems of 200.
             Assert.Single(run.Received, "MSG_C2S_RandQuest");
             Assert.Contains("tip: " + Localization.Get("RefreshRandQuest_GemNotEnough"), run.Output);
+            // The monthly tab: the stages of t_quest_monthly, the month's activeness 30 reaches
+            // stage 20, whose reward the reply gives.
+            Assert.Equal("30", run.Text("ui_task", "monthlyTaskCtrl/m_ActiveLevel"));
+            Assert.Contains("m_WrapContent/m_MainRewardCell/m_Label_Level_Node: 20", run.LastShow);
+            run.AssertSent("MSG_C2S_GetMonthQuestReward");
+            Assert.Contains("m_Root/New Game Object/0/m_countLabel: 3", run.LastShow);
         }
 
         [Fact]
@@ -49,21 +62,40 @@ namespace Game.Tests
                 "click ui_checkin m_BtnClose\n" +
                 "click ui_world m_BRBtnCtrl/m_BtnHonor\n" +
                 "wait 2\n" +
+                "click ui_honor achievementItem\n" +
+                "wait 1\n" +
                 "show\n" +
                 "click ui_honor achievementNode/UI_AchCtrl/sprGetReward\n" +
                 "wait 2\n" +
                 "click ui_honor achievementNode/UI_AchCtrl/sprGetReward\n" +
                 "wait 1\n" +
+                "show\n" +
+                "click ui_honor closeBtn\n" +
+                "click ui_honor titleItem\n" +
+                "wait 4\n" +
+                "show\n" +
+                "click ui_honor titleCtrl/wrapContentHelper/0/equipBtn\n" +
+                "wait 2\n" +
                 "show\n");
             run.AssertShown("ui_honor");
             Assert.Contains("achievementNode/UI_AchCtrl/wrapContentHelper/0/m_ArryItem0/nameLbl: First steps", run.Output);
             Assert.Contains("achievementNode/UI_AchCtrl/rewardAchpPointLbl: 100", run.Output);
-            Assert.Equal("150", run.Text("ui_honor", "achievementNode/UI_AchCtrl/currAchPointLbl"));
+            int claimed = run.Output.IndexOf("> show", run.Output.IndexOf("> wait 2", run.Output.IndexOf("> click ui_honor achievementNode")));
+            string afterClaim = run.Output.Substring(claimed, run.Output.IndexOf("> click ui_honor closeBtn") - claimed);
+            Assert.Contains("achievementNode/UI_AchCtrl/currAchPointLbl: 150", afterClaim);
             // The reply claims the 100-point tier: its reward shows and the next tier is 200.
-            run.AssertShown("ui_item_reward");
-            Assert.StartsWith("200", run.Text("ui_honor", "achievementNode/UI_AchCtrl/rewardAchpPointLbl"));
+            Assert.Contains("window ui_item_reward", afterClaim);
+            Assert.Contains("achievementNode/UI_AchCtrl/rewardAchpPointLbl: 200", afterClaim);
             Assert.Single(run.Received, "MSG_C2S_GetAchievementReward");
             Assert.Contains("tip: " + Localization.Get("暂无可领取的成就奖励"), run.Output);
+            // Titles: the t_title rows, the pushed title owned but not worn; equipping it sends
+            // EquipTitle and the reply makes it the role's title.
+            int titles = run.Output.IndexOf("> show", run.Output.IndexOf("> click ui_honor titleItem"));
+            string beforeEquip = run.Output.Substring(titles, run.Output.IndexOf("> click ui_honor titleCtrl") - titles);
+            Assert.Contains("titleCtrl/wrapContentHelper/0/titleNameLbl: Rising Star", beforeEquip);
+            Assert.DoesNotContain("titleCtrl/titleInfoCtrl/titleName", beforeEquip);
+            run.AssertSent("MSG_C2S_EquipTitle");
+            Assert.Equal("Rising Star", run.Text("ui_honor", "titleCtrl/titleInfoCtrl/titleName"));
         }
 
         [Fact]
@@ -83,6 +115,7 @@ namespace Game.Tests
                 "wait 1\n");
             run.AssertShown("ui_checkin");
             Assert.Equal("Day 1", run.Text("ui_checkin", "m_ListItem0/m_LabelDay"));
+            Assert.Equal("Day 7", run.Text("ui_checkin", "m_ListItem6/m_LabelDay"));
             run.AssertShown("ui_item_reward");
             Assert.Equal("5", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
             // Checked in today: the world hides the check-in button, and nothing more is sent.
@@ -117,6 +150,29 @@ namespace Game.Tests
             Assert.Contains("m_Root/New Game Object/0/m_countLabel: 2", run.LastShow);
         }
     
+        [Fact]
+        public void RankLists_TheHallAndAListFromTheReplies_AndTheTabTheAllTimeViewRefusesIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world_up_button m_BtnRank\n" +
+                "wait 3\n" +
+                "click ui_rank tagManager/m_TagArray1.m_Cell/1\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_rank tagManager/m_TagArray10.m_Cell/10\n" +
+                "wait 2\n");
+            run.AssertSent("MSG_C2S_Rank_GetHall");
+            // Tab 1's page: the rows of Rank_GetDatas and the player's own rank.
+            Assert.Equal("Top Dancer", run.Text("ui_rank", "contentHelper/0/nickNameLbl1"));
+            Assert.Equal("4500", run.Text("ui_rank", "contentHelper/1/rankValueLbl"));
+            Assert.Equal("5", run.Text("ui_rank", "myselfRankLbl"));
+            // Tab 10 has no all-time list: refused, nothing more is sent.
+            Assert.Contains("tip: " + Localization.Get("暂无华丽榜的周榜"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Rank_GetDatas");
+        }
+
         [Fact]
         public void EggWelfare_FromTheGiftBagTheWindowShowsTheEggsUsedAndClaimsATier()
         {
