@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -9,10 +7,6 @@ namespace Game.Tests
     {
         static PlayerRun Run(string lines)
         {
-            // Each run starts as a fresh install: the player's stand-in keeps PlayerPrefs (the
-            // check-in state, the world's entry count that the pop-up chain reads) under this path.
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
-                Path.Combine(Path.GetTempPath(), "theatre-prefs-" + Guid.NewGuid().ToString("N")));
             var run = new PlayerRun("world.replies", "theatre.replies");
             run.Run(PlayerRun.EnterWorld + lines);
             return run;
@@ -49,18 +43,28 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
         }
         [Fact]
-        public void StarlightTheatre_OpensFromTheWorld_AlbumAndItsSongs()
+        public void StarlightTheatre_OpensFromTheWorld_ShowsTheAlbumsSongs_StartsASong()
         {
             var run = Run("click ui_world m_BRBtnCtrl/m_StarTheatre\n" +
                 "wait 2\n" +
                 "click ui_starlight_theatre m_themesWidget/m_themeWidgets0/m_button\n" +
                 "wait 1\n" +
                 "click ui_starlight_theatre m_albumsWidget/m_grid/m_template/m_button\n" +
-                "wait 3\n" +
-                "show\n");
+                "wait 4\n" +
+                "click ui_starlight_theatre_song m_grid/m_widgetTemplate/m_buttonObj\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_starlight_theatre_song m_songInfoWidget/m_buttonStartDance\n" +
+                "wait 3\n");
             run.AssertSent("MSG_C2S_Perform_GetAlbumInfo");
             run.AssertSent("MSG_C2S_Perform_GetMusicInfo");
             run.AssertShown("ui_starlight_theatre_song");
+            // Album 1's two songs (t_perform_music); the first one's best of 900 (the reply) is
+            // an A against its chart's 1000 points.
+            Assert.Contains("label m_grid/m_widgetTemplate/m_labelName: Song9002", run.LastShow);
+            Assert.Equal("A", run.Text("ui_starlight_theatre_song", "m_songInfoWidget/m_songWidget/m_labelLevel"));
+            run.AssertSent("MSG_C2S_Perform_GetAssisted");
+            run.AssertSent("MSG_C2S_Perform_StartMusic");
         }
 
         [Fact]
@@ -109,7 +113,7 @@ namespace Game.Tests
                 "wait 2\n" +
                 "show\n");
             run.AssertSent("MSG_C2S_FirstOpenPinenutsShop");
-            run.AssertShown("ui_pinenuts_shop");
+            Assert.Contains("window ui_pinenuts_shop (UI_Pinenuts_Shop)", run.Output);
             Assert.Contains("label lbl_CurrentPrice: 6", run.Output);
             Assert.Contains("label itemCenterGrid/0/m_LabelCount: 3", run.Output);
             run.AssertSent("MSG_C2S_RefreshPineutsShopInfo");
@@ -155,6 +159,27 @@ namespace Game.Tests
             Assert.Equal("3次", run.Text("ui_lucky_roulette", "m_LblSliderValue"));
             run.AssertSent("MSG_C2S_GetRouletteCountReward");
             run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void BlindBox_OpensFromTheWorld_BannerOpensTheSeries_NoStyleIsRefused_Refreshes()
+        {
+            var run = Run("click ui_world_up_button m_BtnBlindBox\n" +
+                "wait 2\n" +
+                "click ui_blind_box m_BillboardCtrl/centerOnChild/00\n" +
+                "wait 2\n" +
+                "click ui_blind_box_buy m_SpriteSelectiveBuy\n" +
+                "wait 1\n" +
+                "click ui_blind_box_buy m_RefreshBtn\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertShown("ui_blind_box");
+            run.AssertShown("ui_blind_box_buy");
+            Assert.Equal("Style1", run.Text("ui_blind_box_buy", "m_LabelSingleName"));
+            Assert.Contains("tip: " + Localization.Get("请至少选择一种款式!"), run.Output);
+            run.AssertNotSent("MSG_C2S_Blindbox_Buy");
+            // The buy window refreshes its series on opening, and again on the button.
+            Assert.Equal(2, System.Linq.Enumerable.Count(run.Received, r => r == "MSG_C2S_Blindbox_Refresh"));
         }
     }
 }
