@@ -181,5 +181,59 @@ namespace Game.Tests
             // The buy window refreshes its series on opening, and again on the button.
             Assert.Equal(2, System.Linq.Enumerable.Count(run.Received, r => r == "MSG_C2S_Blindbox_Refresh"));
         }
+        [Fact]
+        public void IdolRoad_OpensFromTheMap_EntersSpeedsUpAndRewardsAnEvent_TakesAChapterReward_BuysEnergy()
+        {
+            var run = Run("click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
+                "wait 3\n" +
+                "click ui_idol_combination roadBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_road BtnPrevious\n" +
+                "wait 1\n" +
+                "click ui_idol_rewardprevious Grid/ItemPrefab(Clone)/ChargeSprite\n" +
+                "wait 2\n" +
+                "click ui_idol_road BgTexture/CityItemPrefab\n" +
+                "wait 1\n" +
+                "click ui_idol_cityevent BtnStart\n" +
+                "wait 2\n" +
+                "click ui_idol_cityevent BtnStart\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_idol_speedup ItemArray0/BtnUse\n" +
+                "wait 3\n" +
+                "click ui_idol_cityevent BtnGetReward\n" +
+                "wait 2\n" +
+                "click ui_idol_road UI_CommonCurrency/m_Btn_BuyIdolEnergy\n" +
+                "wait 1\n" +
+                "type ui_idol_buyenergy InputCount 0\n" +
+                "click ui_idol_buyenergy btnOk\n" +
+                "type ui_idol_buyenergy InputCount 3\n" +
+                "click ui_idol_buyenergy btnOk\n" +
+                "wait 1\n" +
+                "show\n" +
+                "type ui_idol_buyenergy InputCount 1\n" +
+                "click ui_idol_buyenergy btnOk\n" +
+                "wait 2\n");
+            run.AssertShown("ui_idol_road");
+            // Chapter 1's twelve cities (t_idolroad_chapter, t_idolroad_level) and the pushed 5 energy.
+            Assert.Contains("label BgTexture/CityItemPrefab/CityName: City12", run.Output);
+            Assert.Equal("5", run.Text("ui_idol_road", "UI_CommonCurrency/m_Label_IdolEnergy"));
+            // One pushed finished event reaches the first footprint reward (1 of 1), not the second (1 of 3).
+            Assert.Contains("label Grid/ItemPrefab(Clone)/Tip: [ff0000]1/3[-]", run.Output);
+            run.AssertSent("MSG_C2S_Idol_RoadReward");
+            // City 1's next event (102) starts; the second press opens the speed-up with the bag's 2 items.
+            run.AssertSent("MSG_C2S_Idol_RoadEnter");
+            Assert.Contains("label ItemArray0/CountLabel: x2", run.Output);
+            run.AssertSent("MSG_C2S_Idol_RoadSpeed");
+            Assert.Contains("tip: " + Localization.Get("加速成功"), run.Output);
+            // The speed-up ends the show: its reward is taken.
+            run.AssertSent("MSG_C2S_Idol_EventReward");
+            Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 3", run.Output);
+            // Energy: 0 and 3 (over the level's daily 2) are refused before anything is sent; 1 is bought.
+            Assert.Contains("tip: " + Localization.Get("购买数量不能小于1"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("超出可购买数量"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Idol_BuyPoint");
+            Assert.Contains("tip: " + Localization.Get("购买成功"), run.Output);
+        }
     }
 }
