@@ -235,5 +235,41 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_Idol_BuyPoint");
             Assert.Contains("tip: " + Localization.Get("购买成功"), run.Output);
         }
+        [Fact]
+        public void BlindBox_Cabinet_GivesABoxToAFriend_OpensOne_SellsAnOpenedOneBack()
+        {
+            var run = Run("click ui_world_up_button m_BtnBlindBox\n" +
+                "wait 2\n" +
+                "click ui_blind_box m_OneTagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_blind_box m_WrapContentHelpCabine/1/m_ArryGoods0/m_SpriteBtnGive\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_select_friend m_btnConfirm\n" +
+                "wait 2\n" +
+                "click ui_blind_box m_WrapContentHelpCabine/0/m_ArryGoods0\n" +
+                "wait 1\n" +
+                "click ui_blind_box m_OpenBlindBoxCtrl/m_OpenBtn\n" +
+                "wait 2\n" +
+                "click ui_blind_box m_CabineTagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 1\n" +
+                "click ui_blind_box m_WrapContentHelpCabine/1/m_ArryGoods0/m_SpriteRecovery\n" +
+                "wait 1\n" +
+                "click ui_blind_box m_RecoveryCtrl/m_OKBtn\n" +
+                "wait 2\n" +
+                "show\n");
+            // The pushed boxes 1 and 2 stand unopened in the cabinet; box 2 goes to the one friend.
+            Assert.Contains("label m_WrapContentHelpCabine/1/m_ArryGoods0/m_LabelName: Series1", run.Output);
+            Assert.Contains("label m_wrap/0/m_LabelName: Ann", run.Output);
+            run.AssertSent("MSG_C2S_Blindbox_Send");
+            Assert.Contains("tip: " + Localization.Get("赠送成功"), run.Output);
+            // Box 1 is opened: it shows its style; the showcase then holds it and box 3, and box 3 is sold back.
+            run.AssertSent("MSG_C2S_Blindbox_Open");
+            Assert.Equal("Style1", run.Text("ui_blind_box", "m_OpenBlindBoxCtrl/m_LabelStyleName"));
+            run.AssertSent("MSG_C2S_Blindbox_Destroy");
+            Assert.Contains("tip: " + Localization.Get("回收成功"), run.Output);
+            Assert.DoesNotContain("m_WrapContentHelpCabine/1/m_ArryGoods0/m_LabelName", run.LastShow);
+        }
     }
 }
