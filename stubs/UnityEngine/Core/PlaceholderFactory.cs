@@ -169,8 +169,16 @@ namespace UnityEngine
         {
             string path = spec.Split('=')[0], member = null;
             // "FIELD.NAME=V1,V2,...": one element a value, which goes to the element's field NAME.
-            string[] values = int.TryParse(spec.Split('=')[1], out int n) ? null : spec.Split('=')[1].Split(',');
-            if (values != null) { n = values.Length; member = path.Substring(path.LastIndexOf('.') + 1); path = path.Substring(0, path.LastIndexOf('.')); }
+            string[] values = null;
+            int n;
+            if (path.Substring(path.LastIndexOf('/') + 1).Contains('.'))
+            {
+                values = spec.Split('=')[1].Split(',');
+                n = values.Length;
+                member = path.Substring(path.LastIndexOf('.') + 1);
+                path = path.Substring(0, path.LastIndexOf('.'));
+            }
+            else n = int.Parse(spec.Split('=')[1]);
             int slash = path.LastIndexOf('/');
             var at = slash < 0 ? root : root.transform.Find(path.Substring(0, slash)).gameObject;
             string field = path.Substring(slash + 1);
