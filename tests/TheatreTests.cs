@@ -138,7 +138,7 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_GetActivityMystic");
             Assert.Equal("Shop1", run.Text("ui_shop_mystic", "lbl_ShopName"));
             Assert.Equal("120", run.Text("ui_shop_mystic", "lbl_CurrentPrice"));
-            // The bundle holds item 20006, which the bag already has: the buy asks first.
+            // The bundle holds item 27006, which the bag already has: the buy asks first.
             Assert.Contains("window ui_repeat_buy_tip (UI_RepeatBuy_Tip)", run.Output);
             Assert.Single(run.Received, "MSG_C2S_ActivityMysticBuy");
             run.AssertShown("ui_item_reward");
