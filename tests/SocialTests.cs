@@ -27,21 +27,38 @@ namespace Game.Tests
                 "type ui_chat m_InputContent hello world\n" +
                 "click ui_chat m_BtnSendContent\n" +
                 "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_quick_buy m_BtnClose\n" +
+                "click ui_world_chat_ctrl m_BtnPrivate\n" +
+                "wait 2\n" +
+                "type ui_chat m_InputContent see you soon\n" +
+                "click ui_chat m_BtnSendContent\n" +
+                "wait 2\n" +
                 "show\n");
+            string[] shows = run.Output.Split("> show");
             // The chat bar: Zoe's and Lily's lines, the private echo, Tom's offline line, the own offline line.
-            string bar = string.Join("\n", run.LastShow.Split('\n').SkipWhile(l => !l.StartsWith("window ui_world_chat_ctrl")).Skip(1).TakeWhile(l => !l.StartsWith("window ")));
+            string bar = string.Join("\n", shows[2].Split('\n').SkipWhile(l => !l.StartsWith("window ui_world_chat_ctrl")).Skip(1).TakeWhile(l => !l.StartsWith("window ")));
             Assert.Matches("Lily\\s*：\\[-\\]Hi\\s+everyone", bar);
             Assert.Matches("Tom\\s*：\\[-\\]Call me\\s+later", bar);
             Assert.Matches("See\\s+you tomorrow", bar);
             Assert.Equal("3", run.Text("ui_world_chat_ctrl", "m_LblPrivateInfoCount"));
             // The chat window: each line under its sender's name; the said line came back.
-            run.AssertShown("ui_chat");
-            Assert.Contains("otherChatInfo/m_LabelName: Lily\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Hi everyone[-]", run.LastShow);
-            Assert.Contains("otherChatInfo/m_LabelName: Tom\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Call me later[-]", run.LastShow);
-            Assert.Contains("selfChatInfo/m_LabelName: Dancer\n  label commonDFSScrollView/chatItemPrefab/selfChatInfo/m_LabelContent: [292828]hello there[-]", run.LastShow);
-            Assert.Equal("Chat_BigHorn", run.Text("ui_chat", "m_LabelSendChannel"));
-            // Empty text and a big horn with no horn item send nothing: one line went out.
-            Assert.Single(run.Received, "MSG_C2S_CHAT");
+            Assert.Contains("window ui_chat", shows[2]);
+            Assert.Contains("otherChatInfo/m_LabelName: Lily\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Hi everyone[-]", shows[2]);
+            Assert.Contains("otherChatInfo/m_LabelName: Tom\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Call me later[-]", shows[2]);
+            Assert.Contains("selfChatInfo/m_LabelName: Dancer\n  label commonDFSScrollView/chatItemPrefab/selfChatInfo/m_LabelContent: [292828]hello there[-]", shows[2]);
+            Assert.Contains("label m_LabelSendChannel: Chat_BigHorn", shows[2]);
+            // A big horn with no horn item offers to buy one; the offer opens the quick buy on it.
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("AutoChat_HornNotEnough") + "[-]", shows[2]);
+            Assert.Contains("window ui_quick_buy", shows[3]);
+            Assert.Contains("label m_LabelName: Big horn", shows[3]);
+            // The chat bar's private button opens the private channel with the last private partner.
+            Assert.Equal("Chat_Private", run.Text("ui_chat", "lblVoiceMsgFlag"));
+            // Empty text and the hornless horn line send nothing: the world line and the private line went out.
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_CHAT"));
         }
 
         [Fact]
@@ -87,7 +104,21 @@ namespace Game.Tests
                 "show\n" +
                 "click ui_society m_SocietyFriend/m_RemoveFriends\n" +
                 "wait 1\n" +
-                "click ui_select_friend m_labelButton/..\n");
+                "click ui_select_friend m_labelButton/..\n" +
+                "wait 1\n" +
+                "click ui_select_friend m_wrap/0\n" +
+                "click ui_select_friend m_labelButton/..\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_society m_Tags2\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_society m_SocietyVerify/m_CellContent/0/m_BtnAdd\n" +
+                "wait 2\n" +
+                "click ui_society m_Tags0\n" +
+                "wait 2\n" +
+                "show\n");
             string[] shows = run.Output.Split("> show");
             // Zoe, who spoke in the chat bar, is blacklisted from her card.
             run.AssertSent("MSG_C2S_AddBlacklist");
@@ -112,7 +143,60 @@ namespace Game.Tests
             Assert.Contains("m_SocietyFriend/m_LabelBlackCount: [b]1/100[-]", shows[5]);
             // Removing friends with none chosen is refused.
             Assert.Contains("tip: " + Localization.Get("未选择任何好友"), run.Output);
-            run.AssertNotSent("MSG_C2S_RemoveFriend");
+            // One chosen and confirmed: Lily leaves. Mia's application, on the verify tab, is accepted: she joins.
+            run.AssertSent("MSG_C2S_RemoveFriend");
+            Assert.Contains("m_SocietyVerify/m_CellContent/0/m_LabelName: Mia", shows[6]);
+            run.AssertSent("MSG_C2S_AcceptApplication");
+            Assert.Contains("m_SocietyFriend/m_LabelFriendCount: [b]3/200[-]", shows[7]);
+            Assert.Contains("/m_LabelName: Mia", shows[7]);
+            Assert.DoesNotContain("m_SocietyFriend/m_CellContent/0/m_LabelName: Lily", shows[7]);
+        }
+
+        [Fact]
+        public void Mail_NewMailOpensTheBox_ReadTakeTakeAllAndDelete_TakingTwiceRefused()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_BtnNewMail\n" +
+                "wait 2\n" +
+                "click ui_mail m_MailGrid/m_PrefabCell\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_mail m_Position/m_DetailView/m_BtnGetGoods\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "click ui_mail m_Position/m_DetailView/m_BtnGetGoods\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOnlyOK\n" +
+                "click ui_mail m_BtnGetAll\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_mail m_Position/m_DetailView/m_BtnDelete\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // The mails of MSG_S2C_Mail_Sync and the new one, newest first; the new one unfolds and is read.
+            Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Gift", shows[1]);
+            Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Hello", shows[1]);
+            Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Welcome", shows[1]);
+            Assert.Contains("m_Position/m_DetailView/m_LabelContent: A gift for you.", shows[1]);
+            run.AssertSent("MSG_C2S_Mail_Read");
+            // Its attachment taken: the reward window shows it; taking again is refused.
+            Assert.Contains("window ui_item_reward", shows[2]);
+            Assert.Single(run.Received, "MSG_C2S_Mail_GetItem");
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mail_HasNotItem") + "[-]", shows[3]);
+            // Take all: the welcome mail's two items.
+            run.AssertSent("MSG_C2S_Mail_GetAllItems");
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mail_GetItemSuc") + "[-]", shows[4]);
+            Assert.Contains("window ui_item_reward", shows[4]);
+            // The emptied mail deleted after confirming: it leaves the list.
+            run.AssertSent("MSG_C2S_Mail_Delete");
+            Assert.DoesNotContain("m_LabelTitle: Gift", shows[5]);
+            Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Welcome", shows[5]);
         }
     }
 }
