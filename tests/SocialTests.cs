@@ -62,6 +62,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Chat_InARoom_TheRoomChannelSendsALine_ItsEchoBubblesOverTheSayer()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+                "wait 2\n" +
+                "click ui_select_room m_CreateRoomBtn\n" +
+                "wait 1\n" +
+                "click ui_create_room m_MakeSureBtn\n" +
+                "wait 6\n" +
+                "click ui_world_chat_ctrl m_ThBG\n" +
+                "wait 2\n" +
+                "click ui_chat m_ChannelCheckBox1\n" +
+                "wait 1\n" +
+                "type ui_chat m_InputContent hi room\n" +
+                "click ui_chat m_BtnSendContent\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertShown("ui_waite_room");
+            // The current channel in a room is the room's: the line goes out, its echo bubbles in the room.
+            Assert.Equal("Chat_Current", run.Text("ui_chat", "lblVoiceMsgFlag"));
+            Assert.Single(run.Received, "MSG_C2S_CHAT");
+            Assert.Equal("hello there", run.Text("ui_chat_bubble", "rootObj/prefabChatBubble/lblContent"));
+        }
+
+        [Fact]
         public void Friends_ListRemarkSearchApplyBlacklistAndUnblacklist_EachReplyShows_EmptySearchAndBadRemarkRefused()
         {
             var run = new PlayerRun("world.replies", "social.replies");
