@@ -179,7 +179,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Mail_NewMailOpensTheBox_ReadTakeTakeAllAndDelete_TakingTwiceRefused()
+        public void Mail_NewMailOpensTheBox_ReadTakeTakeAllAndDelete_TakingFromAMailWithoutAttachmentRefused()
         {
             var run = new PlayerRun("world.replies", "social.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -192,10 +192,6 @@ namespace Game.Tests
                 "wait 2\n" +
                 "show\n" +
                 "click ui_item_reward m_Bg\n" +
-                "click ui_mail m_Position/m_DetailView/m_BtnGetGoods\n" +
-                "wait 1\n" +
-                "show\n" +
-                "click UI_MessageBoxWnd m_BtnOnlyOK\n" +
                 "click ui_mail m_BtnGetAll\n" +
                 "wait 2\n" +
                 "show\n" +
@@ -203,6 +199,12 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click UI_MessageBoxWnd m_BtnOK\n" +
                 "wait 2\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOnlyOK\n" +
+                "click ui_mail m_MailGrid/m_PrefabCell\n" +
+                "wait 2\n" +
+                "click ui_mail m_Position/m_DetailView/m_BtnGetGoods\n" +
+                "wait 1\n" +
                 "show\n");
             string[] shows = run.Output.Split("> show");
             // The mails of MSG_S2C_Mail_Sync and the new one, newest first; the new one unfolds and is read.
@@ -211,18 +213,20 @@ namespace Game.Tests
             Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Welcome", shows[1]);
             Assert.Contains("m_Position/m_DetailView/m_LabelContent: A gift for you.", shows[1]);
             run.AssertSent("MSG_C2S_Mail_Read");
-            // Its attachment taken: the reward window shows it; taking again is refused.
+            // Its attachment taken: the reward window shows it.
             Assert.Contains("window ui_item_reward", shows[2]);
-            Assert.Single(run.Received, "MSG_C2S_Mail_GetItem");
-            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mail_HasNotItem") + "[-]", shows[3]);
             // Take all: the welcome mail's two items.
             run.AssertSent("MSG_C2S_Mail_GetAllItems");
-            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mail_GetItemSuc") + "[-]", shows[4]);
-            Assert.Contains("window ui_item_reward", shows[4]);
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mail_GetItemSuc") + "[-]", shows[3]);
+            Assert.Contains("m_Root/New Game Object/0/m_countLabel: 2", shows[3]);
             // The emptied mail deleted after confirming: it leaves the list.
             run.AssertSent("MSG_C2S_Mail_Delete");
-            Assert.DoesNotContain("m_LabelTitle: Gift", shows[5]);
-            Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Welcome", shows[5]);
+            Assert.DoesNotContain("m_LabelTitle: Gift", shows[4]);
+            Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Welcome", shows[4]);
+            // Lily's mail, now first, has no attachment: taking from it is refused; one take went out.
+            Assert.Contains("m_Position/m_DetailView/m_LabelContent: See you at the party.", shows[5]);
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mail_HasNotItem") + "[-]", shows[5]);
+            Assert.Single(run.Received, "MSG_C2S_Mail_GetItem");
         }
     }
 }
