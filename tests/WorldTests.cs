@@ -87,21 +87,61 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Settings_BgmVolumeChangesAndHidingVipIsSentOncePerFiveSeconds()
+        public void WorldMapBuilding_OpensTheManor_RoomChange_TheCurrentRoomIsRefused_AnotherRoomSwitches()
         {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies", "moving.replies");
+            run.Run(PlayerRun.EnterWorld +
+                // a group member's tap on the dance group building enters the group's manor
+                "click ui_world_map UI_Panel/Names/DanceRegiment/Sprite\n" +
+                "wait 8\n" +
+                "show\n" +
+                "click ui_dance_regiment btnChangeRoom\n" +
+                "wait 3\n" +
+                "show\n" +
+                // the current room (preselected) is refused; then the second room is picked
+                "click ui_change_room btnOK\n" +
+                "wait 1\n" +
+                "click ui_change_room m_WrapContentHelp/1\n" +
+                "click ui_change_room btnOK\n" +
+                "wait 8\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_QuickEnterRoom");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("window ui_dance_regiment ", shows[1]);
+            Assert.Contains("label lblRoomID: 7001", shows[1]);
+            Assert.Contains("window ui_change_room ", shows[2]);
+            Assert.Contains("label m_WrapContentHelp/1/m_labelName: " + string.Format(Localization.Get("房间{0}"), 7002), shows[2]);
+            Assert.Contains("tip: " + Localization.Get("您已在当前房间！"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_SwitchRoom");
+            // The switch left the manor's room 7001 for room 7002.
+            run.AssertShown("ui_dance_regiment");
+            Assert.Equal("7002", run.Text("ui_dance_regiment", "lblRoomID"));
+        }
+
+        [Fact]
+        public void Settings_TheSettingsTabIsChosen_BgmVolumeChangesAndHidingVipIsSentOncePerFiveSeconds()
+        {
+            const string settings = "m_TagManager/m_TagArray5.m_Panel/m_SettingBase/";
             var run = new PlayerRun("world.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "show\n" +
+                // the settings tab (the sixth of the tab strip) shows the settings panel
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Cell/5\n" +
                 "wait 6\n" +
-                "click ui_personal_info_new m_UISettingCtrl/m_SettingBase/m_Button_Reduce_1\n" +
-                "click ui_personal_info_new m_UISettingCtrl/m_SettingBase/toggleO4\n" +
+                "click ui_personal_info_new " + settings + "m_Button_Reduce_1\n" +
+                "click ui_personal_info_new " + settings + "toggleO4\n" +
                 "wait 1\n" +
-                "click ui_personal_info_new m_UISettingCtrl/m_SettingBase/toggleO4\n" +
+                "click ui_personal_info_new " + settings + "toggleO4\n" +
                 "wait 1\n" +
                 "show\n");
+            // Before the tab is chosen, the window opens on its info tab: no settings show.
+            int tabClick = run.Output.IndexOf("> click ui_personal_info_new m_TagManager", System.StringComparison.Ordinal);
+            Assert.DoesNotContain(settings, run.Output.Substring(0, tabClick));
             run.AssertShown("ui_personal_info_new");
             // The BGM slider stepped down one percent and its label shows the new volume.
-            float volume = float.Parse(run.Text("ui_personal_info_new", "m_UISettingCtrl/m_SettingBase/m_Label_1"), System.Globalization.CultureInfo.InvariantCulture);
+            float volume = float.Parse(run.Text("ui_personal_info_new", settings + "m_Label_1"), System.Globalization.CultureInfo.InvariantCulture);
             Assert.InRange(volume, 0f, 99f);
             Assert.Single(run.Received, "MSG_C2S_SetHideVIP");
             Assert.Contains("tip: " + Localization.Get("您的操作太频繁了，请稍后再试！"), run.Output);
@@ -126,21 +166,41 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NoviceGuide_ANewRoleWithTheGuideSwitchStartsAtTheFirstStep()
+        public void NoviceGuide_ANewRoleChoosesTheGuide_AClickMovesItOn_SkipAsksTheServer()
         {
             var run = new PlayerRun("world.replies", "guide.replies");
-            run.Run(PlayerRun.EnterWorld + "wait 3\nshow\n");
-            run.AssertShown("ui_world");
-            run.AssertSent("GameMsg_C2S_NewPlayerGuide");
+            run.Run(PlayerRun.EnterWorld + "wait 3\nshow\n" +
+                "click ui_novice_select_guide m_BtnSelectNewPlayer\n" +
+                "wait 3\nshow\n" +
+                "click ui_novice_guide m_buttonFullScreen\n" +
+                "wait 2\nshow\n" +
+                "click ui_novice_guide BtnSkip\n" +
+                "wait 2\nshow\n");
+            // No progress and the Guide switch: the new/old player choice shows first.
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("window ui_novice_select_guide ", shows[1]);
+            // The first step of t_novice_guide_config shows its text; a click moves on to the second
+            // (each step saved with GameMsg_C2S_NewPlayerGuide); skip asks the server, which names
+            // the step skipped up to, and the guide goes on after it.
+            Assert.Contains("label m_labelContent: [000000FF]Welcome to the city! Tap anywhere to go on.", shows[2]);
+            Assert.Contains("label m_labelContent: [000000FF]The dance hall is where rooms open.", shows[3]);
+            Assert.Equal("[000000FF]Your profile holds your settings.", run.Text("ui_novice_guide", "m_labelContent"));
+            Assert.True(run.Received.Count(r => r == "GameMsg_C2S_NewPlayerGuide") >= 3);
+            Assert.Single(run.Received, "MSG_C2S_SkipGuide");
+            Assert.DoesNotContain("Guider.PlayAction", run.Output);
         }
 
         [Fact]
-        public void AntiAddiction_TheServersNoticeReachesTheClientInTheWorld()
+        public void AntiAddiction_TheServersNoticeShowsItsMessageBoxInTheWorld()
         {
             var run = new PlayerRun("world.replies", "antiaddiction.replies");
             run.Run(PlayerRun.EnterWorld + "wait 2\nshow\n");
             Assert.Contains("Message Type = 513,GameMsg_Server_AntiIndulgence", run.Output);
             run.AssertShown("ui_world");
+            // Its message box shows the notice's text (keyed by the error id; no table here gives
+            // it a translation, so the key shows).
+            run.AssertShown("UI_MessageBoxWnd");
+            Assert.Contains("1201", run.Text("UI_MessageBoxWnd", "m_Content"));
         }
     }
 }
