@@ -189,6 +189,8 @@ namespace UnityEngine
                             e = Activator.CreateInstance(et, true);
                             foreach (var ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                                 if (ObjectCloner.IsSerializedField(ef) && typeof(Object).IsAssignableFrom(ef.FieldType)) ef.SetValue(e, MakeFor(ef.FieldType, field + i + "." + ef.Name, at));
+                                // as Unity's serializer, an element's serialized array is never null
+                                else if (ObjectCloner.IsSerializedField(ef) && ef.FieldType.IsArray) ef.SetValue(e, Array.CreateInstance(ef.FieldType.GetElementType(), 0));
                         }
                         FieldInfo mf = null;
                         for (var mt = et; member != null && mf == null && mt != null; mt = mt.BaseType)
