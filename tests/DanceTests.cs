@@ -86,6 +86,49 @@ namespace Game.Tests
             none.AssertShown("ui_settlement");
         }
 
+        /// <summary>
+        /// From a created room to the end of the long song in audition mode
+        /// (assets/AssetData/Music/long_song_asset: at 60 BPM one group of one arrow, shown 4 s into
+        /// the song, its beat judged at 8 s), with the keys given: the four arrows (a wrong one
+        /// leaves the cursor, so the group's one arrow is hit whichever it is), then Space on the
+        /// beat; then the settlement.
+        /// </summary>
+        static string DanceAudition(bool keys)
+        {
+            string lines = PlayerRun.EnterWorld + OpenDanceHall +
+                "click ui_select_room m_CreateRoomBtn\n" +
+                "click ui_create_room m_MakeSureBtn\n" +
+                "wait 3\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 4\n" +
+                "wait 8.85\n";
+            lines += keys
+                ? "key UpArrow\nwait 0.2\nkey DownArrow\nwait 0.2\nkey LeftArrow\nwait 0.2\nkey RightArrow\nwait 0.2\nshow\nwait 2.33\nkey Space\n"
+                : "wait 3.4\n";
+            return lines + "wait 0.5\n" + "show\n" + "wait 10\n" + "show\n";
+        }
+
+        [Fact]
+        public void Audition_ArrowsAndSpaceOnTheBeatScorePerfect_NoKeysMiss()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-audition.replies");
+            run.Run(DanceAudition(true));
+            run.AssertShown("ui_dance_audition");
+            // The group is judged Perfect: the window shows its Perfect count.
+            Assert.Contains("lbl_PerfectCount: 1", run.Output);
+            run.AssertSent("MSG_C2S_SyncRoundMark");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            run.AssertShown("ui_settlement");
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-audition.replies");
+            none.Run(DanceAudition(false));
+            // No key: the group is judged Miss (no Perfect count), and the song still ends.
+            Assert.DoesNotContain("lbl_PerfectCount", none.Output);
+            none.AssertSent("MSG_C2S_SyncRoundMark");
+            none.AssertSent("MSG_C2S_WaitToEnd");
+            none.AssertShown("ui_settlement");
+        }
+
         [Fact]
         public void DanceHall_EmptyPasswordIsRefused_FailuresSendNothingMore()
         {
