@@ -130,6 +130,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BurstAudition_ArrowsAndSpaceOnTheBeatScorePerfect_NoKeysMiss()
+        {
+            // The same song and keys in burst audition: its one group has three arrows, and the
+            // beat counts once one of them is hit.
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-burst.replies");
+            run.Run(DanceAudition(true));
+            run.AssertShown("ui_dance_burst_au");
+            Assert.Contains("label lbl_LevelValue: 3", run.Output);
+            Assert.Contains("lbl_PerfectCount: 1", run.Output);
+            run.AssertSent("MSG_C2S_SyncRoundMark");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            run.AssertShown("ui_settlement");
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-burst.replies");
+            none.Run(DanceAudition(false));
+            Assert.DoesNotContain("lbl_PerfectCount", none.Output);
+            none.AssertSent("MSG_C2S_SyncRoundMark");
+            none.AssertSent("MSG_C2S_WaitToEnd");
+            none.AssertShown("ui_settlement");
+        }
+
+        [Fact]
         public void DanceHall_EmptyPasswordIsRefused_FailuresSendNothingMore()
         {
             var run = new PlayerRun("world.replies", "dance.replies", "dance-fail.replies");
