@@ -64,6 +64,82 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Cart_BuyAllIsConfirmedInTheMessageBox_AndTooLittleGoldSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnShop\n" +
+                "wait 2\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
+                "wait 1\n" +
+                "click ui_mall m_BtnBuyAll\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart m_CheckBoxCheckAll\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart btnConfirm\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_mall m_WrapContentHelp/1/m_ArryGoods0\n" +
+                "click ui_mall m_WrapContentHelp/1/m_ArryGoods0/btnBuy\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart btnConfirm\n" +
+                "wait 1\n" +
+                "show\n");
+            string buyAll = run.Output.Substring(run.Output.IndexOf("> click ui_shopping_cart btnConfirm"));
+            Assert.Contains("m_LabelTitle: ShoppingCartTitle_BuyAll", buyAll);
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mall_Buy_ConfirmAllGoods") + "[-]", buyAll);
+            // The buy-all went out once, after the box's OK; the gold gown (9000) with 4000 gold left sends nothing.
+            Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+            Assert.Equal("Gold Gown", run.Text("ui_shopping_cart", "m_WrapContentHelp/0/m_LabelName"));
+            Assert.Equal("9000", run.Text("ui_shopping_cart", "m_LabelTotalGold"));
+        }
+
+        [Fact]
+        public void QuickBuy_OfferedForAMissingHorn_TooLittleGoldLeadsToBuyGold_OneHornIsBought()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_ThBG\n" +
+                "wait 1\n" +
+                "click ui_chat m_ChannelCheckBox0\n" +
+                "wait 1\n" +
+                "click ui_chat m_SpriteArrow\n" +
+                "click ui_chat m_ChannelPopups/m_CellParent/1\n" +
+                "type ui_chat m_InputContent hello world\n" +
+                "click ui_chat m_BtnSendContent\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_quick_buy m_BtnMax\n" +
+                "click ui_quick_buy m_BtnOK\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_quick_buy m_BtnMin\n" +
+                "click ui_quick_buy m_BtnOK\n" +
+                "wait 2\n" +
+                "show\n");
+            string max = run.Output.Substring(run.Output.IndexOf("> click ui_quick_buy m_BtnMax"));
+            max = max.Substring(0, max.IndexOf("> click ui_quick_buy m_BtnMin"));
+            // 9999 horns at 50 gold: the client refuses, the box's OK opens the buy-gold window.
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("All_GoldNotEnough") + "[-]", max);
+            Assert.Contains("ui_quick_buy m_LabelPrice2: 499950".Replace("ui_quick_buy ", ""), max);
+            Assert.Contains("window ui_buy_gold", max);
+            Assert.Equal("Small Horn", run.Text("ui_quick_buy", "m_LabelName"));
+            run.AssertNotSent("MSG_C2S_CHAT");
+            // One horn: the quick buy goes out once and its reply sets the gold.
+            Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+        }
+
+        [Fact]
         public void Recharge_OpensTheRechargeTab_ChecksTheChargeWithTheServer_AndStaysUnpaid()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
@@ -83,10 +159,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Vip_ShowsTheServersLevel_ClaimsTheLevelReward_AndRefusesOneNotYetDue()
+        public void Vip_ShowsTheServersLevel_ClaimsTheDailyAndLevelRewards_AndRefusesOneNotYetDue()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
             run.Run(PlayerRun.EnterWorld +
+                "click ui_vip_daily_reward m_buttonReceive\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_vip m_btnClose\n" +
                 "click ui_world m_VipLevelBtn\n" +
                 "wait 2\n" +
                 "click ui_vip m_vipPrivilegeWidget/m_btnLevelUpReward\n" +
@@ -99,11 +179,16 @@ namespace Game.Tests
             Assert.Equal("VIP1", run.Text("ui_vip", "m_vipLevel"));
             Assert.Single(run.Received, "MSG_C2S_VIPLevelUpReward");
             Assert.Contains("tip: " + Localization.Get("CanGetVIPLevelUpReward.LevelNotEnough"), run.Output);
-            run.AssertSent("MSG_C2S_GetVIPDailyReward");
+            // The daily reward window's receive click opened the privilege tab, which claimed it once.
+            string daily = run.Output.Substring(run.Output.IndexOf("> click ui_vip_daily_reward"));
+            daily = daily.Substring(0, daily.IndexOf("> click ui_vip m_btnClose"));
+            Assert.Contains("window ui_item_reward", daily);
+            Assert.Contains("btn_DailyReward_Receive/label: " + Localization.Get("已领取"), daily);
+            Assert.Single(run.Received, "MSG_C2S_GetVIPDailyReward");
         }
 
         [Fact]
-        public void Dressing_SavesATriedOnOutfit_AndSelectsAnOutfitSet()
+        public void Dressing_SavesATriedOnOutfit_SelectsRenamesAndUnlocksOutfitSets()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -117,11 +202,23 @@ namespace Game.Tests
                 "wait 2\n" +
                 "click ui_magic_translation_theatre clothGroupList0/m_button\n" +
                 "wait 1\n" +
-                "show\n");
+                "show\n" +
+                "click ui_magic_translation_theatre clothGroupList0/input_Name\n" +
+                "type ui_magic_translation_theatre clothGroupList0/input_Name Stage Set\n" +
+                "click ui_magic_translation_theatre clothGroupList1/m_button\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n");
             run.AssertSent("MSG_C2S_Item_UpdateClothGroup");
-            run.AssertShown("ui_magic_translation_theatre");
-            Assert.Equal("Set One", run.Text("ui_magic_translation_theatre", "clothGroupList0/m_labelName"));
+            string first = run.Output.Substring(0, run.Output.IndexOf("> click ui_magic_translation_theatre clothGroupList0/input_Name"));
+            Assert.Contains("clothGroupList0/m_labelName: Set One", first);
             run.AssertSent("MSG_C2S_Item_SelectClothGroup");
+            // Leaving the name input renames the set; the locked second set asks in the message box
+            // and its OK unlocks it.
+            run.AssertSent("MSG_C2S_Item_RenameClothGroup");
+            Assert.Contains("m_Content: [3C7ACF]" + string.Format(Localization.Get("是否花费{0}####解锁此变身格？"), 100).Replace("####", "\u3000\u3000"), run.LastShow);
+            run.AssertSent("MSG_C2S_Item_UnlockClothGroup");
         }
 
         [Fact]
