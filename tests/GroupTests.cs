@@ -35,14 +35,47 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DanceGroup_BaseButtonOpensTheBuildWindowOnTheBaseBuilding()
+        public void DanceGroup_BaseButtonOpensTheBaseWindowOnTheBaseTab()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\n" +
                 "click ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\nshow\n");
-            run.AssertShown("ui_build_dg_base");
-            Assert.Equal(Localization.Get("DanceGroup_BaseBuild"), run.Text("ui_build_dg_base", "titleLbl"));
+            run.AssertShown("ui_dance_base");
+            Assert.DoesNotContain("window ui_build_dg_base", run.Output);
+            // The base tab: the group's base info, and no tab's list drawn.
+            Assert.Equal("Silver Step", run.Text("ui_dance_base", "dgNameLbl"));
+            Assert.Equal("120/500", run.Text("ui_dance_base", "expLabel"));
+            Assert.DoesNotContain("rightWrapContentHelper/0/postLbl", run.Output);
+        }
+
+        [Fact]
+        public void DanceGroup_AsLeader_AddsATitle_AssignsIt_KicksAMember_UpdatesTheAnnouncement()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_dance_base rightWrapContentHelper/2/addPostBtn\nwait 2\nclick ui_add_dg_post okBtn\nwait 1\n" +
+                "type ui_add_dg_post posNameInput Coach\nclick ui_add_dg_post okBtn\nwait 2\nshow ui_dance_base\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_dance_base memberListWrapContentHelper/1\nwait 2\nclick ui_view_information changePostBtn\nwait 2\n" +
+                "click ui_transfor_post grid/prefab/btn\nwait 2\nshow ui_dance_base\n" +
+                "click ui_dance_base memberListWrapContentHelper/1\nwait 2\nclick ui_view_information kickOutBtn\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nshow ui_dance_base\n" +
+                "click ui_dance_base noticeTitleGo\nwait 1\ntype ui_dance_base editNoticeCtrl/input Practice at eight\n" +
+                "click ui_dance_base editNoticeCtrl/okBtn\nwait 2\nshow ui_dance_base\n");
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_InputPostName"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_AddTitle");
+            Assert.Contains("label rightWrapContentHelper/3/postLbl: Coach", run.Output);
+            Assert.Contains("label rightWrapContentHelper/3/memberCountLbl: 0/5", run.Output);
+            run.AssertSent("MSG_C2S_DanceGroup_AssignTitle");
+            Assert.Contains("label memberListWrapContentHelper/1/titleLbl: Elder", run.Output);
+            run.AssertSent("MSG_C2S_DanceGroup_KickMember");
+            Assert.EndsWith("1/30", run.Text("ui_dance_base", "memberCountLbl"));
+            Assert.DoesNotContain("Rosa", run.Text("ui_dance_base", "memberListWrapContentHelper/1/nameLbl") ?? "");
+            run.AssertSent("MSG_C2S_DanceGroup_UpdateAnnouncement");
+            Assert.Equal("Practice at eight", run.Text("ui_dance_base", "dgNoticeLbl"));
         }
 
         [Fact]

@@ -379,8 +379,8 @@ namespace Modules.UI
         //基础建筑按钮
         private void ClickBaseBtn(GameObject go)
         {
-            // The last argument tells the build window which building to show.
-            UIManager.ShowUISync(UIFlag.ui_dance_regiment, UIFlag.ui_build_dg_base, UIFlag.none, false, (object)eBaseBuildType.BaseBuild);
+            // The last argument tells the base window which tab to open: the base tab, the base building's.
+            UIManager.ShowUISync(UIFlag.ui_dance_regiment, UIFlag.ui_dance_base, UIFlag.none, false, new DanceGroupBaseWndExtend { tagIndex = (int)UI_DGBaseWnd.RightToggleIndex.Base });
         }
 
         //结婚
