@@ -18,7 +18,8 @@ namespace Game.Tests
                 "click ui_dance_regiment_list array0/applyBtn\nwait 2\n" +
                 "click ui_dance_regiment_list createBtn\nwait 1\n" +
                 "click ui_create_dance_regiment okBtn\nwait 1\n" +
-                "type ui_create_dance_regiment inPut Silver Step\nclick ui_create_dance_regiment okBtn\nwait 3\n");
+                "type ui_create_dance_regiment inPut Silver Step\nclick ui_create_dance_regiment okBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 1\n");
             run.AssertSent("MSG_C2S_DanceGroup_GetList");
             Assert.Contains("label array0/nameLbl: Starfall", run.Output);
             Assert.Contains("label array0/countLbl: 40/40", run.Output);
@@ -32,6 +33,9 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_DanceGroup_Create");
             // The group's SyncInfo makes the player a member: the manor is asked for.
             run.AssertSent("MSG_C2S_QuickEnterRoom");
+            // In the manor, a member of less than 24 hours is refused the guardian angel.
+            Assert.Contains("tip: " + Localization.Get("加入舞团24小时内不能参与 守护神 玩法哦!"), run.Output);
+            Assert.DoesNotContain("window ui_guardian_angle", run.Output);
         }
 
         [Fact]
@@ -76,6 +80,21 @@ namespace Game.Tests
             Assert.DoesNotContain("Rosa", run.Text("ui_dance_base", "memberListWrapContentHelper/1/nameLbl") ?? "");
             run.AssertSent("MSG_C2S_DanceGroup_UpdateAnnouncement");
             Assert.Equal("Practice at eight", run.Text("ui_dance_base", "dgNoticeLbl"));
+        }
+
+        [Fact]
+        public void GuardianAngel_FromTheManorHud_ShowsTheGroupsGod_AndItsFeta()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 2\nshow\n" +
+                "click ui_guardian_angle fetaBtn\nwait 2\nshow\n");
+            run.AssertSent("MSG_C2S_QuickEnterRoom");
+            Assert.Contains("window ui_dance_regiment (UI_DanceRegimentWnd)", run.Output);
+            Assert.Contains("label expStrip/nameLbl: Dawn Keeper", run.Output);
+            Assert.Contains("label expStrip/expLbl: 50/200", run.Output);
+            Assert.Equal("Dawn Keeper", run.Text("ui_feta", "grid/rootTrans/nameLbl"));
         }
 
         [Fact]
