@@ -114,19 +114,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Family_ShowsMembers_AnUnchangedRemarkSendsNothing_ANewRemarkShows()
+        public void Family_ShowsMembers_AnUnchangedRemarkSendsNothing_ANewRemarkShows_AKinshipGiftIsSent()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_SpriteFamily\nwait 2\nshow\n" +
                 "click ui_family memberArray0/btnEditRemarks\nwait 1\n" +
                 "type ui_family_remarks inputSetRemarks Auntie\nclick ui_family_remarks btnOk\nwait 1\n" +
-                "type ui_family_remarks inputSetRemarks Aunt Mei\nclick ui_family_remarks btnOk\nwait 2\nshow\n");
+                "type ui_family_remarks inputSetRemarks Aunt Mei\nclick ui_family_remarks btnOk\nwait 2\nshow\n" +
+                "click ui_family memberArray0/btnAddKinship\nwait 2\nshow\n" +
+                "click ui_family_present scroll/wrapContent/0/btnUsed\nwait 2\nshow\n");
             run.AssertSent("MSG_C2S_GetFamilyInfo");
             Assert.Contains("label memberArray0/lblName: Aunt May", run.Output);
             Assert.Contains("label memberArray0/lblRemarks: Auntie", run.Output);
             Assert.Single(run.Received, "MSG_C2S_UpdateFamilyMemberRemark");
             Assert.Equal("Aunt Mei", run.Text("ui_family", "memberArray0/lblRemarks"));
+            // A kinship gift: the bag's gift shows with its count, one is sent, the kinship follows the reply.
+            Assert.Contains("label scroll/wrapContent/0/lblName: Tea Set", run.Output);
+            Assert.Contains("label scroll/wrapContent/0/lblCount: X5", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_SendFamilyMemberKinshipGift");
+            Assert.Equal("160", run.Text("ui_family_present", "lblKinship"));
+            Assert.Equal("X4", run.Text("ui_family_present", "scroll/wrapContent/0/lblCount"));
         }
     
 
