@@ -114,7 +114,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Family_ShowsMembers_AnUnchangedRemarkSendsNothing_ANewRemarkShows_AKinshipGiftIsSent()
+        public void Family_ShowsMembers_AnUnchangedRemarkSendsNothing_ANewRemarkShows_AnInviteAndAKinshipGiftAreSent()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -122,6 +122,8 @@ namespace Game.Tests
                 "click ui_family memberArray0/btnEditRemarks\nwait 1\n" +
                 "type ui_family_remarks inputSetRemarks Auntie\nclick ui_family_remarks btnOk\nwait 1\n" +
                 "type ui_family_remarks inputSetRemarks Aunt Mei\nclick ui_family_remarks btnOk\nwait 2\nshow\n" +
+                "click ui_family memberArray1/noMemberObj\nwait 2\nshow\nclick ui_family_invite cellContent/0/btnInvite\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
                 "click ui_family memberArray0/btnAddKinship\nwait 2\nshow\n" +
                 "click ui_family_present scroll/wrapContent/0/btnUsed\nwait 2\nshow\n");
             run.AssertSent("MSG_C2S_GetFamilyInfo");
@@ -129,6 +131,10 @@ namespace Game.Tests
             Assert.Contains("label memberArray0/lblRemarks: Auntie", run.Output);
             Assert.Single(run.Received, "MSG_C2S_UpdateFamilyMemberRemark");
             Assert.Equal("Aunt Mei", run.Text("ui_family", "memberArray0/lblRemarks"));
+            // The empty slot invites a suggested player: the application is sent and its success shown.
+            Assert.Contains("label cellContent/0/lblName: Cousin Lee", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_FamilyApplication");
+            Assert.Contains("tip: " + Localization.Get("家属邀请发送成功"), run.Output);
             // A kinship gift: the bag's gift shows with its count, one is sent, the kinship follows the reply.
             Assert.Contains("label scroll/wrapContent/0/lblName: Tea Set", run.Output);
             Assert.Contains("label scroll/wrapContent/0/lblCount: X5", run.Output);
