@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -98,16 +99,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DanceCompanyWar_ShowsTheApplyStage_SignsUp_ASecondSignUpIsRefused()
+        public void DanceCompanyWar_ShowsTheApplyStage_RewardAndRanksNotYetOpen_SignsUp_ASecondSignUpIsRefused()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_up_button m_Btn_Dance_Company_war\nwait 2\nshow\n" +
+                "click ui_dance_company_war tagManager/m_TagArray1.m_Cell/1\nwait 1\nclick ui_dance_company_war tagManager/m_TagArray3.m_Cell/3\nwait 1\n" +
                 "click ui_dance_company_war dc_main/btnPlay\nwait 2\nshow\n" +
                 "click ui_dance_company_war dc_main/btnPlay\nwait 1\n");
             run.AssertShown("ui_dance_company_war");
             Assert.Contains("label dc_main/LabelBtnPlay: " + Localization.Get("舞团报名"), run.Output);
             Assert.Contains("label dc_main/ThemeLabel: Spring", run.Output);
+            // In the sign-up stage the reward and rank tabs are not open yet.
+            Assert.Equal(2, Regex.Matches(run.Output, "tip: " + Regex.Escape(Localization.Get("未到开放时间"))).Count);
+            Assert.DoesNotContain("window ui_dance_company_war_reward", run.Output);
+            Assert.DoesNotContain("window ui_dance_company_war_rank", run.Output);
             Assert.Single(run.Received, "MSG_C2S_DanceGroupFight_Apply");
             Assert.Equal(Localization.Get("舞团已报名"), run.Text("ui_dance_company_war", "dc_main/LabelBtnPlay"));
             Assert.Contains("tip: " + Localization.Get("舞团已经报名"), run.Output);
