@@ -1,0 +1,150 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The bag and the mall, with stubs/GameServer/world.replies and shop.replies.</summary>
+    public class ShopTests
+    {
+        [Fact]
+        public void Bag_ShowsTheSyncedItems_UsesAGift_AndRefusesToSaveAnExpiredTryOn()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_bag wrapContentHelp/1/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag m_BtnSaveImage\n" +
+                "wait 1\n" +
+                "click ui_bag bagTagPos/tagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 1\n" +
+                "click ui_bag wrapContentHelp/0/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag bagItemDetail/btnUse\n" +
+                "wait 2\n" +
+                "show\n");
+            string first = run.Output.Substring(0, run.Output.IndexOf("> click ui_bag wrapContentHelp/1"));
+            Assert.Contains("wrapContentHelp/0/m_ArryItem0/m_LabelName: Blue Coat", first);
+            Assert.Contains("wrapContentHelp/1/m_ArryItem0/m_LabelName: Old Pants", first);
+            Assert.Contains("tip: " + Localization.Get("您试穿了过期物品，保存失败！"), run.Output);
+            run.AssertNotSent("MSG_C2S_Item_UpdateClothGroup");
+            run.AssertSent("MSG_C2S_Item_Use");
+            Assert.Equal("Gift Box", run.Text("ui_bag", "wrapContentHelp/0/m_ArryItem0/m_LabelName"));
+            Assert.Equal("x2", run.Text("ui_bag", "wrapContentHelp/0/m_ArryItem0/m_LabelCount"));
+            run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void Mall_ShowsTheSyncedGoods_RefusesAnEmptyCart_AndABuyChangesGoldAndBag()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnShop\n" +
+                "wait 2\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart btnConfirm\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_shopping_cart m_WrapContentHelp/0/m_CheckBoxSelected\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart btnConfirm\n" +
+                "wait 2\n" +
+                "show\n");
+            string cart = run.Output.Substring(run.Output.IndexOf("> click ui_shopping_cart btnConfirm"));
+            Assert.Contains("m_WrapContentHelp/0/m_ArryGoods0/labelPrice: 1000", cart);
+            Assert.Contains("m_WrapContentHelp/0/m_LabelName: Red Dress", cart);
+            // Nothing selected: the first confirm sends nothing; the selected one buys once.
+            Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+        }
+
+        [Fact]
+        public void Recharge_OpensTheRechargeTab_ChecksTheChargeWithTheServer_AndStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_btnRecharge\n" +
+                "wait 2\n" +
+                "click ui_vip m_rechargeWidget/m_grid/m_template\n" +
+                "wait 3\n" +
+                "show\n");
+            run.AssertShown("ui_vip");
+            Assert.Equal("6.00", run.Text("ui_vip", "m_rechargeWidget/m_grid/m_template/m_labelPrice"));
+            run.AssertSent("MSG_ACCOUNT_C2S_CheckCharge");
+            // The purchase reached the SDK's pay call, which pays nothing: no gems without the
+            // server's MSG_S2C_UpdateCharge.
+            Assert.Contains("pay, with sdk", run.Output);
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+        }
+
+        [Fact]
+        public void Vip_ShowsTheServersLevel_ClaimsTheLevelReward_AndRefusesOneNotYetDue()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_VipLevelBtn\n" +
+                "wait 2\n" +
+                "click ui_vip m_vipPrivilegeWidget/m_btnLevelUpReward\n" +
+                "wait 1\n" +
+                "click ui_vip m_vipPrivilegeWidget/m_btnPageUp\n" +
+                "wait 1\n" +
+                "click ui_vip m_vipPrivilegeWidget/m_btnLevelUpReward\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.Equal("VIP1", run.Text("ui_vip", "m_vipLevel"));
+            Assert.Single(run.Received, "MSG_C2S_VIPLevelUpReward");
+            Assert.Contains("tip: " + Localization.Get("CanGetVIPLevelUpReward.LevelNotEnough"), run.Output);
+            run.AssertSent("MSG_C2S_GetVIPDailyReward");
+        }
+
+        [Fact]
+        public void Dressing_SavesATriedOnOutfit_AndSelectsAnOutfitSet()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag wrapContentHelp/0/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag m_BtnSaveImage\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnClothGroups\n" +
+                "wait 2\n" +
+                "click ui_magic_translation_theatre clothGroupList0/m_button\n" +
+                "wait 1\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_Item_UpdateClothGroup");
+            run.AssertShown("ui_magic_translation_theatre");
+            Assert.Equal("Set One", run.Text("ui_magic_translation_theatre", "clothGroupList0/m_labelName"));
+            run.AssertSent("MSG_C2S_Item_SelectClothGroup");
+        }
+
+        [Fact]
+        public void Dye_OpensTheDyePanelFromTheBag_AndRefusesTooFewDyeItems()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnSynthetise\n" +
+                "wait 2\n" +
+                "click ui_magic_shop BtnDIyGo\n" +
+                "wait 1\n" +
+                "click ui_magic_shop m_DiyCtrl/m_WrapContentHelp/0/m_ArryItem0\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_magic_shop m_DiyCtrl/m_SpriteDiscolor\n" +
+                "wait 1\n");
+            run.AssertSent("MSG_C2S_Item_GetDiscolorInfo");
+            Assert.Equal("Blue Coat", run.Text("ui_magic_shop", "m_DiyCtrl/m_WrapContentHelp/0/m_ArryItem0/m_LabelName"));
+            // The coat's dye takes two dye drops; the bag holds one.
+            Assert.Contains("tip: " + Localization.Get("道具不足"), run.Output);
+            run.AssertNotSent("MSG_C2S_Item_UpdateDiscolor");
+        }
+    }
+}
