@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -18,7 +19,8 @@ namespace Game.Tests
                 "click ui_dance_regiment_list array0/applyBtn\nwait 2\n" +
                 "click ui_dance_regiment_list createBtn\nwait 1\n" +
                 "click ui_create_dance_regiment okBtn\nwait 1\n" +
-                "type ui_create_dance_regiment inPut Silver Step\nclick ui_create_dance_regiment okBtn\nwait 3\n");
+                "type ui_create_dance_regiment inPut Silver Step\nclick ui_create_dance_regiment okBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 1\n");
             run.AssertSent("MSG_C2S_DanceGroup_GetList");
             Assert.Contains("label array0/nameLbl: Starfall", run.Output);
             Assert.Contains("label array0/countLbl: 40/40", run.Output);
@@ -32,49 +34,119 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_DanceGroup_Create");
             // The group's SyncInfo makes the player a member: the manor is asked for.
             run.AssertSent("MSG_C2S_QuickEnterRoom");
+            // In the manor, a member of less than 24 hours is refused the guardian angel.
+            Assert.Contains("tip: " + Localization.Get("加入舞团24小时内不能参与 守护神 玩法哦!"), run.Output);
+            Assert.DoesNotContain("window ui_guardian_angle", run.Output);
         }
 
         [Fact]
-        public void DanceGroup_BaseButtonOpensTheBuildWindowOnTheBaseBuilding()
+        public void DanceGroup_BaseButtonOpensTheBaseWindowOnTheBaseTab()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\n" +
                 "click ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\nshow\n");
-            run.AssertShown("ui_build_dg_base");
-            Assert.Equal(Localization.Get("DanceGroup_BaseBuild"), run.Text("ui_build_dg_base", "titleLbl"));
+            run.AssertShown("ui_dance_base");
+            Assert.DoesNotContain("window ui_build_dg_base", run.Output);
+            // The base tab: the group's base info, and no tab's list drawn.
+            Assert.Equal("Silver Step", run.Text("ui_dance_base", "dgNameLbl"));
+            Assert.Equal("120/500", run.Text("ui_dance_base", "expLabel"));
+            Assert.DoesNotContain("rightWrapContentHelper/0/postLbl", run.Output);
         }
 
         [Fact]
-        public void DanceCompanyWar_ShowsTheApplyStage_SignsUp_ASecondSignUpIsRefused()
+        public void DanceGroup_AsLeader_AddsATitle_AssignsIt_KicksAMember_UpdatesTheAnnouncement()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_dance_base rightWrapContentHelper/2/addPostBtn\nwait 2\nclick ui_add_dg_post okBtn\nwait 1\n" +
+                "type ui_add_dg_post posNameInput Coach\nclick ui_add_dg_post okBtn\nwait 2\nshow ui_dance_base\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_dance_base memberListWrapContentHelper/1\nwait 2\nclick ui_view_information changePostBtn\nwait 2\n" +
+                "click ui_transfor_post grid/prefab/btn\nwait 2\nshow ui_dance_base\n" +
+                "click ui_dance_base memberListWrapContentHelper/1\nwait 2\nclick ui_view_information kickOutBtn\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nshow ui_dance_base\n" +
+                "click ui_dance_base noticeTitleGo\nwait 1\ntype ui_dance_base editNoticeCtrl/input Practice at eight\n" +
+                "click ui_dance_base editNoticeCtrl/okBtn\nwait 2\nshow ui_dance_base\n");
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_InputPostName"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_AddTitle");
+            Assert.Contains("label rightWrapContentHelper/3/postLbl: Coach", run.Output);
+            Assert.Contains("label rightWrapContentHelper/3/memberCountLbl: 0/5", run.Output);
+            run.AssertSent("MSG_C2S_DanceGroup_AssignTitle");
+            Assert.Contains("label memberListWrapContentHelper/1/titleLbl: Elder", run.Output);
+            run.AssertSent("MSG_C2S_DanceGroup_KickMember");
+            Assert.EndsWith("1/30", run.Text("ui_dance_base", "memberCountLbl"));
+            Assert.DoesNotContain("Rosa", run.Text("ui_dance_base", "memberListWrapContentHelper/1/nameLbl") ?? "");
+            run.AssertSent("MSG_C2S_DanceGroup_UpdateAnnouncement");
+            Assert.Equal("Practice at eight", run.Text("ui_dance_base", "dgNoticeLbl"));
+        }
+
+        [Fact]
+        public void GuardianAngel_FromTheManorHud_ShowsTheGroupsGod_AndItsFeta()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 2\nshow\n" +
+                "click ui_guardian_angle fetaBtn\nwait 2\nshow\n");
+            run.AssertSent("MSG_C2S_QuickEnterRoom");
+            Assert.Contains("window ui_dance_regiment (UI_DanceRegimentWnd)", run.Output);
+            Assert.Contains("label expStrip/nameLbl: Dawn Keeper", run.Output);
+            Assert.Contains("label expStrip/expLbl: 50/200", run.Output);
+            Assert.Equal("Dawn Keeper", run.Text("ui_feta", "grid/rootTrans/nameLbl"));
+        }
+
+        [Fact]
+        public void DanceCompanyWar_ShowsTheApplyStage_RewardAndRanksNotYetOpen_SignsUp_ASecondSignUpIsRefused()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_up_button m_Btn_Dance_Company_war\nwait 2\nshow\n" +
+                "click ui_dance_company_war tagManager/m_TagArray1.m_Cell/1\nwait 1\nclick ui_dance_company_war tagManager/m_TagArray3.m_Cell/3\nwait 1\n" +
                 "click ui_dance_company_war dc_main/btnPlay\nwait 2\nshow\n" +
                 "click ui_dance_company_war dc_main/btnPlay\nwait 1\n");
             run.AssertShown("ui_dance_company_war");
             Assert.Contains("label dc_main/LabelBtnPlay: " + Localization.Get("舞团报名"), run.Output);
             Assert.Contains("label dc_main/ThemeLabel: Spring", run.Output);
+            // In the sign-up stage the reward and rank tabs are not open yet.
+            Assert.Equal(2, Regex.Matches(run.Output, "tip: " + Regex.Escape(Localization.Get("未到开放时间"))).Count);
+            Assert.DoesNotContain("window ui_dance_company_war_reward", run.Output);
+            Assert.DoesNotContain("window ui_dance_company_war_rank", run.Output);
             Assert.Single(run.Received, "MSG_C2S_DanceGroupFight_Apply");
             Assert.Equal(Localization.Get("舞团已报名"), run.Text("ui_dance_company_war", "dc_main/LabelBtnPlay"));
             Assert.Contains("tip: " + Localization.Get("舞团已经报名"), run.Output);
         }
 
         [Fact]
-        public void Family_ShowsMembers_AnUnchangedRemarkSendsNothing_ANewRemarkShows()
+        public void Family_ShowsMembers_AnUnchangedRemarkSendsNothing_ANewRemarkShows_AnInviteAndAKinshipGiftAreSent()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_SpriteFamily\nwait 2\nshow\n" +
                 "click ui_family memberArray0/btnEditRemarks\nwait 1\n" +
                 "type ui_family_remarks inputSetRemarks Auntie\nclick ui_family_remarks btnOk\nwait 1\n" +
-                "type ui_family_remarks inputSetRemarks Aunt Mei\nclick ui_family_remarks btnOk\nwait 2\nshow\n");
+                "type ui_family_remarks inputSetRemarks Aunt Mei\nclick ui_family_remarks btnOk\nwait 2\nshow\n" +
+                "click ui_family memberArray1/noMemberObj\nwait 2\nshow\nclick ui_family_invite cellContent/0/btnInvite\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
+                "click ui_family memberArray0/btnAddKinship\nwait 2\nshow\n" +
+                "click ui_family_present scroll/wrapContent/0/btnUsed\nwait 2\nshow\n");
             run.AssertSent("MSG_C2S_GetFamilyInfo");
             Assert.Contains("label memberArray0/lblName: Aunt May", run.Output);
             Assert.Contains("label memberArray0/lblRemarks: Auntie", run.Output);
             Assert.Single(run.Received, "MSG_C2S_UpdateFamilyMemberRemark");
             Assert.Equal("Aunt Mei", run.Text("ui_family", "memberArray0/lblRemarks"));
+            // The empty slot invites a suggested player: the application is sent and its success shown.
+            Assert.Contains("label cellContent/0/lblName: Cousin Lee", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_FamilyApplication");
+            Assert.Contains("tip: " + Localization.Get("家属邀请发送成功"), run.Output);
+            // A kinship gift: the bag's gift shows with its count, one is sent, the kinship follows the reply.
+            Assert.Contains("label scroll/wrapContent/0/lblName: Tea Set", run.Output);
+            Assert.Contains("label scroll/wrapContent/0/lblCount: X5", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_SendFamilyMemberKinshipGift");
+            Assert.Equal("160", run.Text("ui_family_present", "lblKinship"));
+            Assert.Equal("X4", run.Text("ui_family_present", "scroll/wrapContent/0/lblCount"));
         }
     
 
