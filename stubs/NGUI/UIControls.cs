@@ -122,6 +122,15 @@ public class UIInput : MonoBehaviour
         }
         return ch;
     }
+    // As NGUI's: the selected input submits on Return (or the keypad's Enter) unless Return makes a new line.
+    protected virtual void Update()
+    {
+        if (isSelected && onReturnKey != OnReturnKey.NewLine && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)))
+        {
+            Submit();
+            UICamera.Notify(gameObject, "OnSubmit", null);
+        }
+    }
     public void Submit()
     {
         if (!NGUITools.GetActive(this)) return;
