@@ -9,17 +9,22 @@ namespace Game.Tests
         [Fact]
         public void Couple_BreakUpWithTheRightCode_ThenAcceptingTheLetterMakesLoversAgain()
         {
-            var run = new PlayerRun("world.replies", "couple.replies");
-            run.Run(PlayerRun.EnterWorld +
+            // The code comes from UnityEngine.Random, whose stand-in starts from seed 0: the same
+            // typed lines give the same code, which a first run reads off the window.
+            const string breakUp = PlayerRun.EnterWorld +
                 "click ui_world m_BtnPersonalInfo\n" +
                 "wait 2\n" +
                 "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_breakUP\n" +
                 "wait 1\n" +
                 "type ui_confirm_break_up m_input XXXX\n" +
                 "click ui_confirm_break_up m_button\n" +
-                "show\n" +
-                // The code comes from UnityEngine.Random, whose stand-in starts from seed 0.
-                "type ui_confirm_break_up m_input 2704\n" +
+                "show\n";
+            var probe = new PlayerRun("world.replies", "couple.replies");
+            probe.Run(breakUp);
+            string code = probe.Text("ui_confirm_break_up", "m_labelCode").Replace("[b]", "");
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(breakUp +
+                "type ui_confirm_break_up m_input " + code + "\n" +
                 "click ui_confirm_break_up m_button\n" +
                 "wait 2\n" +
                 "click ui_personal_info_new m_BtnClose\n" +

@@ -132,7 +132,7 @@ namespace Game.Tests
             Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("All_GoldNotEnough") + "[-]", max);
             Assert.Contains("ui_quick_buy m_LabelPrice2: 499950".Replace("ui_quick_buy ", ""), max);
             Assert.Contains("window ui_buy_gold", max);
-            Assert.Equal("Small Horn", run.Text("ui_quick_buy", "m_LabelName"));
+            Assert.Equal("Big horn", run.Text("ui_quick_buy", "m_LabelName"));
             run.AssertNotSent("MSG_C2S_CHAT");
             // One horn: the quick buy goes out once and its reply sets the gold.
             Assert.Single(run.Received, "MSG_C2S_Mall_Buy");

@@ -130,10 +130,10 @@ namespace Game.Tests
                 "show\n" +
                 "click ui_society m_SocietyFriend/m_RemoveFriends\n" +
                 "wait 1\n" +
-                "click ui_select_friend m_labelButton/..\n" +
+                "click ui_select_friend m_btnConfirm\n" +
                 "wait 1\n" +
                 "click ui_select_friend m_wrap/0\n" +
-                "click ui_select_friend m_labelButton/..\n" +
+                "click ui_select_friend m_btnConfirm\n" +
                 "wait 1\n" +
                 "click UI_MessageBoxWnd m_BtnOK\n" +
                 "wait 2\n" +
