@@ -47,6 +47,7 @@ namespace Game.Tests
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
                 "wait 1\n" +
+                "click ui_shopping_cart m_WrapContentHelp/0/m_CheckBoxSelected\n" +
                 "click ui_shopping_cart btnConfirm\n" +
                 "wait 1\n" +
                 "show\n" +
@@ -58,7 +59,8 @@ namespace Game.Tests
             string cart = run.Output.Substring(run.Output.IndexOf("> click ui_shopping_cart btnConfirm"));
             Assert.Contains("m_WrapContentHelp/0/m_ArryGoods0/labelPrice: 1000", cart);
             Assert.Contains("m_WrapContentHelp/0/m_LabelName: Red Dress", cart);
-            // Nothing selected: the first confirm sends nothing; the selected one buys once.
+            // The goods start selected; unticked, the confirm sends nothing; ticked again, it buys once.
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mall_Buy_NotSelectedGoods") + "[-]", cart);
             Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
             Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
         }
@@ -75,8 +77,6 @@ namespace Game.Tests
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
                 "wait 1\n" +
                 "click ui_mall m_BtnBuyAll\n" +
-                "wait 1\n" +
-                "click ui_shopping_cart m_CheckBoxCheckAll\n" +
                 "wait 1\n" +
                 "click ui_shopping_cart btnConfirm\n" +
                 "wait 1\n" +
@@ -222,7 +222,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Dye_OpensTheDyePanelFromTheBag_AndRefusesTooFewDyeItems()
+        public void Dye_FromTheBag_ASliderStepIsSaved_ThenTooFewDyeItemsAreRefused()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -234,14 +234,21 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_magic_shop m_DiyCtrl/m_WrapContentHelp/0/m_ArryItem0\n" +
                 "wait 2\n" +
+                "click ui_magic_shop m_DiyCtrl/m_CellRoot/1/m_ReduceBtnU\n" +
+                "click ui_magic_shop m_DiyCtrl/m_SpriteDiscolor\n" +
+                "wait 2\n" +
                 "show\n" +
+                "click ui_magic_shop m_DiyCtrl/m_CellRoot/1/m_ReduceBtnU\n" +
                 "click ui_magic_shop m_DiyCtrl/m_SpriteDiscolor\n" +
                 "wait 1\n");
             run.AssertSent("MSG_C2S_Item_GetDiscolorInfo");
             Assert.Equal("Blue Coat", run.Text("ui_magic_shop", "m_DiyCtrl/m_WrapContentHelp/0/m_ArryItem0/m_LabelName"));
-            // The coat's dye takes two dye drops; the bag holds one.
+            // The coat's dye takes the bag's two dye drops: the first is sent, and its reply empties them.
+            Assert.Contains("tip: " + Localization.Get("染色成功"), run.Output);
+            Assert.Equal("355", run.Text("ui_magic_shop", "m_DiyCtrl/m_CellRoot/1/m_lbalelU"));
+            Assert.Equal("0", run.Text("ui_magic_shop", "m_DiyCtrl/redgemFront"));
             Assert.Contains("tip: " + Localization.Get("道具不足"), run.Output);
-            run.AssertNotSent("MSG_C2S_Item_UpdateDiscolor");
+            Assert.Single(run.Received, "MSG_C2S_Item_UpdateDiscolor");
         }
     }
 }

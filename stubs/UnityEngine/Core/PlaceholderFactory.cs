@@ -178,7 +178,8 @@ namespace UnityEngine
                 member = path.Substring(path.LastIndexOf('.') + 1);
                 path = path.Substring(0, path.LastIndexOf('.'));
             }
-            else n = int.Parse(spec.Split('=')[1]);
+            // "FIELD=V" for a scalar field (bool, number, enum) is the prefab's value of that field.
+            else int.TryParse(spec.Split('=')[1], out n);
             int slash = path.LastIndexOf('/');
             var at = slash < 0 ? root : root.transform.Find(path.Substring(0, slash)).gameObject;
             string field = path.Substring(slash + 1);
@@ -187,6 +188,7 @@ namespace UnityEngine
                 {
                     var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                     if (f == null) continue;
+                    if (f.FieldType.IsPrimitive || f.FieldType.IsEnum) { f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, spec.Split('=')[1]) : Convert.ChangeType(spec.Split('=')[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, MakeFor(f.FieldType, field, at)); continue; }
                     var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
