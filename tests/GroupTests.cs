@@ -84,18 +84,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GuardianAngel_FromTheManorHud_ShowsTheGroupsGod_AndItsFeta()
+        public void GuardianAngel_FromTheManorHud_SacrificesAPearl_QuickFetes_AndPrays()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
-                "click ui_dance_regiment guardianAngleBtn\nwait 2\nshow\n" +
-                "click ui_guardian_angle fetaBtn\nwait 2\nshow\n");
-            run.AssertSent("MSG_C2S_QuickEnterRoom");
-            Assert.Contains("window ui_dance_regiment (UI_DanceRegimentWnd)", run.Output);
-            Assert.Contains("label expStrip/nameLbl: Dawn Keeper", run.Output);
-            Assert.Contains("label expStrip/expLbl: 50/200", run.Output);
-            Assert.Equal("Dawn Keeper", run.Text("ui_feta", "grid/rootTrans/nameLbl"));
+                "click ui_dance_regiment guardianAngleBtn\nwait 2\nclick ui_guardian_angle sacrificeBtn\nwait 2\n" +
+                "click ui_sacrifice sacrificeItemArray0/sacriBtn\nwait 2\nshow\nclick ui_sacrifice closeBtn\nwait 1\n" +
+                "click ui_guardian_angle fetaBtn\nwait 2\nclick ui_feta modelGrid/modelItemPrefab\nwait 2\n" +
+                "click ui_start_feta quickFetaBtn\nwait 2\nshow\nclick ui_start_feta closeBtn\nwait 1\nclick ui_feta closeBtn\nwait 1\n" +
+                "click ui_guardian_angle prayBtn\nwait 2\nclick ui_pray goldPrayBtn\nwait 1\nclick ui_god_message_box okBtn\nwait 2\n");
+            // A pearl offered: the god's experience and the bag's pearls follow the reply.
+            run.AssertSent("MSG_C2S_God_AddExp");
+            Assert.Contains("label expStrip/expLbl: 60/200", run.Output);
+            Assert.Contains("label sacrificeItemArray0/countLbl: x4", run.Output);
+            // The feta: the stage's rank, then a quick sacrifice raises its score.
+            run.AssertSent("MSG_C2S_God_GetStageInfo");
+            Assert.Equal("Rosa", run.Text("ui_start_feta", "rankItemArray0/nameLbl"));
+            run.AssertSent("MSG_C2S_God_Sacrifice");
+            Assert.Equal("350/1000", run.Text("ui_start_feta", "fetaDegreeLbl"));
+            run.AssertSent("MSG_C2S_God_Pray");
+            Assert.Contains("tip: " + Localization.Get("祈福成功!"), run.Output);
         }
 
         [Fact]

@@ -123,7 +123,7 @@ namespace Modules.UI
 
         private void GetSacrificeInfo()
         {
-            ClientDanceRegiment.Singleton.SendMsgGetSacrificeInfo(default(GameMsg_C2S_God_GetSacrificeInfo));
+            ClientDanceRegiment.Singleton.SendMsgGetSacrificeInfo(new GameMsg_C2S_God_GetSacrificeInfo());
             UIMessageMgr.ShowMsgWait(isShow: true);
         }
 
