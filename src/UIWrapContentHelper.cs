@@ -78,7 +78,11 @@ public class UIWrapContentHelper : MonoBehaviour
                 cells.Add(go);
             }
             WasInitPrefab = true;
-            ResetChildPositions();
+            // Before a range is given the new rows stay as made; the first fill lays them out.
+            if (itemCount > 0)
+            {
+                ResetChildPositions();
+            }
         }
         return new List<GameObject>(cells);
     }

@@ -183,6 +183,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Master_InfoWindow_ChecksIn_AcceptsAnApprentice_SendsAGift()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_master.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnMaster\nwait 2\nshow\nclick ui_master_info memberCheckIn\nwait 2\n" +
+                "click ui_world_chat_ctrl m_BtnRecvMasterApply\nwait 1\nclick ui_master_apply btnConfirm\nwait 2\nshow\n" +
+                "click ui_master_info directoryWnd/contentHelperHonour/0/btnGift\nwait 2\n" +
+                "click ui_present_gift m_grid1/m_giftTemplate(Clone)/m_button\nwait 2\n" +
+                "type ui_master_gift inputContent Keep practising\nclick ui_master_gift btnConfirm\nwait 2\n");
+            Assert.Contains("label masterName: Moon Hall", run.Output);
+            Assert.Contains("label masterContriVal: 500/800", run.Output);
+            run.AssertSent("MSG_C2S_Master_CheckIn");
+            Assert.Contains("window ui_master_checkin", run.Output);
+            // The accepted applicant joins the member list.
+            run.AssertSent("MSG_C2S_Master_ReplyApply");
+            Assert.Equal("Hopeful Sam", run.Text("ui_master_info", "directoryWnd/contentHelperHonour/1/labelNickname"));
+            run.AssertSent("MSG_C2S_Master_SendGift");
+            Assert.Contains("tip: " + Localization.Get("赠送成功"), run.Output);
+        }
+
+        [Fact]
         public void DanceBall_OpenOnTheMap_EntersTheWaitingList()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
