@@ -345,6 +345,9 @@ namespace UnityEngine
                             f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (f.GetValue(c) == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                             f.SetValue(c, Activator.CreateInstance(ft));
+                        // Nor a serialized AnimationCurve (an empty curve).
+                        else if (f.GetValue(c) == null && ft == typeof(AnimationCurve))
+                            f.SetValue(c, new AnimationCurve());
                     }
                     catch (Exception e) { Debug.LogWarning("Placeholder: cannot fill " + t.Name + "." + f.Name + ": " + e.Message); }
                 }
