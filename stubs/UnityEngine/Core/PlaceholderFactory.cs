@@ -320,7 +320,8 @@ namespace UnityEngine
                     {
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
-                            if (!(f.GetValue(c) as Object)) { var v = MakeFor(ft, f.Name, owner); if (v != null) f.SetValue(c, v); }
+                            // A reference to the component's own type (e.g. a note's linked tail note) is a child of its own.
+                            if (!(f.GetValue(c) as Object)) { var v = MakeFor(ft, f.Name, owner, ft.IsInstanceOfType(c)); if (v != null) f.SetValue(c, v); }
                         }
                         else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                         {
@@ -354,7 +355,7 @@ namespace UnityEngine
             }
         }
 
-        static Object MakeFor(Type ft, string name, GameObject owner)
+        static Object MakeFor(Type ft, string name, GameObject owner, bool ownType = false)
         {
             bool sceneType = ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
             if (sceneType)
@@ -363,7 +364,7 @@ namespace UnityEngine
                 if (ft.IsInterface) return null;
                 if (ft.IsAbstract) { ft = ConcreteOf(ft); if (ft == null) return null; }
                 // A game component that an object above holds is that one (e.g. a list cell's reference to its window).
-                if (ft.Assembly != typeof(Object).Assembly)
+                if (ft.Assembly != typeof(Object).Assembly && !ownType)
                     for (var up = owner.m_Transform.parent; up != null; up = up.parent)
                     {
                         var held = up.m_GameObject.GetComponentsNoCreate(ft).FirstOrDefault();
