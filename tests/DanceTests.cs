@@ -169,5 +169,91 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_QuickEnterRoom");
             Assert.DoesNotContain("window ui_waite_room", run.LastShow);
         }
+
+        /// <summary>
+        /// From a created room to the end of a song in the mode that the reply file prepares: after
+        /// the start click, the first key FIRST seconds past the 4 s of loading, then one key a
+        /// second (a null key: none typed); then the settlement.
+        /// </summary>
+        static string DanceKeys(string first, string[] keys)
+        {
+            string lines = PlayerRun.EnterWorld + OpenDanceHall +
+                "click ui_select_room m_CreateRoomBtn\n" +
+                "click ui_create_room m_MakeSureBtn\n" +
+                "wait 3\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 4\n" +
+                "wait " + first + "\n";
+            foreach (string key in keys)
+                lines += (key == null ? "" : "key " + key + "\n") + "wait 0.95\n";
+            return lines + "show\n" + "wait 10\n" + "show\n";
+        }
+
+        [Fact]
+        public void Dynamic_ArrowsOnTheBeatScorePerfect_NoKeysMiss()
+        {
+            // The dynamic song (assets/AssetData/Music/dyn_song_asset): one group of four single
+            // arrows, judged a second apart from 8 s into the song; the arrows are drawn at random
+            // (the engine stand-in's random numbers start from the same seed): down-right, up-right,
+            // up-right, up-left, the keypad's 3, 9, 9, 7.
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-dynamic.replies");
+            run.Run(DanceKeys("12.42", new[] { "Keypad3", "Keypad9", "Keypad9", "Keypad7" }));
+            run.AssertShown("ui_dance_dynamic");
+            // The group is judged Perfect: the window shows its Perfect count.
+            Assert.Contains("lbl_PerfectCount: 1", run.Output);
+            run.AssertSent("MSG_C2S_SyncRoundMark");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            run.AssertShown("ui_settlement");
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-dynamic.replies");
+            none.Run(DanceKeys("12.42", new string[] { null, null, null, null }));
+            // No key: the group is judged Miss (no Perfect count), and the song still ends.
+            Assert.DoesNotContain("lbl_PerfectCount", none.Output);
+            none.AssertSent("MSG_C2S_SyncRoundMark");
+            none.AssertSent("MSG_C2S_WaitToEnd");
+            none.AssertShown("ui_settlement");
+        }
+
+        [Fact]
+        public void Track_KeysOnTheNotesComboFour_NoKeysMiss()
+        {
+            // The long song's four track notes (left, right, left, right, 6 s to 9 s into the song):
+            // D and J press the left and right buttons.
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-track.replies");
+            run.Run(DanceKeys("10.35", new[] { "D", "J", "D", "J" }));
+            Assert.Contains("window ui_dance_track", run.Output);
+            Assert.Contains("label combolvlObjs0/lblCombo: 4", run.Output);
+            run.AssertSent("MSG_C2S_SyncRoundMark");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            run.AssertShown("ui_settlement");
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-track.replies");
+            none.Run(DanceKeys("10.35", new string[] { null, null, null, null }));
+            Assert.DoesNotMatch("combolvlObjs0/lblCombo: [1-9]", none.Output);
+            none.AssertSent("MSG_C2S_SyncRoundMark");
+            none.AssertSent("MSG_C2S_WaitToEnd");
+            none.AssertShown("ui_settlement");
+        }
+
+        [Fact]
+        public void Galsavan_LaneKeysOnTheNotesComboFour_NoKeysMiss()
+        {
+            // The long song's GALSAVAN chart (assets/AssetData/vosdata): one note on each lane, 6 s to
+            // 9 s into the song; D, F, J, K are the four lanes.
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-galsavan.replies");
+            run.Run(DanceKeys("10.37", new[] { "D", "F", "J", "K" }));
+            run.AssertShown("ui_dance_galsavan");
+            Assert.Contains("label target/m_ComboLabels0/lblCombo: 4", run.Output);
+            run.AssertSent("MSG_C2S_SyncRoundMark");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            run.AssertShown("ui_settlement");
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-galsavan.replies");
+            none.Run(DanceKeys("10.37", new string[] { null, null, null, null }));
+            Assert.DoesNotContain("m_ComboLabels0/lblCombo", none.Output);
+            none.AssertSent("MSG_C2S_SyncRoundMark");
+            none.AssertSent("MSG_C2S_WaitToEnd");
+            none.AssertShown("ui_settlement");
+        }
     }
 }
