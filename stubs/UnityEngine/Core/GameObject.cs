@@ -74,7 +74,10 @@ namespace UnityEngine
         {
             foreach (var c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            if (m_IsPlaceholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters)
+            // A NavMeshAgent is one that the code adds itself after looking for it (RoomBase.AddCharacterAI), not one a
+            // prefab holds: a placeholder does not make one on demand.
+            if (m_IsPlaceholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters
+                && type != typeof(AI.NavMeshAgent))
                 return AddComponent(type);
             return null;
         }

@@ -123,19 +123,24 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>
         /// Stand-in only: a scene is an engine asset and is not written; its root objects are blank
-        /// placeholders named by its line in assets/scenes.txt ("SCENE ROOT ROOT ...").
+        /// placeholders named by its line in assets/scenes.txt ("SCENE ROOT ROOT ..."); "ROOT/PATH" names a child
+        /// that the scene holds under a root listed before it (e.g. points that the code reads by child index).
         /// </summary>
         static void AddRoots(Scene scene)
         {
             string file = System.IO.Path.Combine(PlayerLoopDriver.AssetsRoot ?? "", "scenes.txt");
             if (!System.IO.File.Exists(file)) return;
+            var made = new Dictionary<string, GameObject>();
             foreach (var line in System.IO.File.ReadAllLines(file))
             {
                 var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#") || words[0] != scene.name) continue;
                 foreach (var root in words.Skip(1))
                 {
+                    int slash = root.IndexOf('/');
+                    if (slash > 0) { PlaceholderFactory.CreateChildPath(made[root.Substring(0, slash)].transform, root.Substring(slash + 1)); continue; }
                     var go = new GameObject(root) { m_SceneHandle = scene.m_Handle };
+                    made[root] = go;
                     PlaceholderFactory.MakePlaceholder(go);
                 }
             }
