@@ -16,7 +16,9 @@
 // More than one --replies file may be given: each adds its answers to those of the files before,
 // and answers a type that an earlier file answers in its own way ("on TYPE also": after the
 // earlier file's frames, e.g. a push after the role data). A value "$pvp-port" is the
-// port that the battle connection listens on.
+// port that the battle connection listens on. A frame goes out on the connection of its kind:
+// MSG_P2C_* on the battle connection, the others on the game connection (the latest of each),
+// whichever connection sent the type that it answers (e.g. a battle's reward after its end).
 //
 // It also stands in for the game's web service (the package settings' photoServer, e.g. the couple
 // diary): a plain HTTP listener on loopback that logs each request as "http METHOD /path" and
@@ -74,6 +76,9 @@ public class ReplyServer
     public int WebPort { get; private set; }
 
     public int Connections;
+
+    // The latest connection of each kind ("game", "pvp"), where a frame of that kind goes.
+    readonly System.Collections.Concurrent.ConcurrentDictionary<string, Stream> m_Latest = new System.Collections.Concurrent.ConcurrentDictionary<string, Stream>();
 
     /// <summary>What the client sent, in order: "game MSG_...", "pvp MSG_...", "http POST /path".</summary>
     public readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
@@ -178,6 +183,7 @@ public class ReplyServer
     void Serve(string name, TcpClient client)
     {
         var stream = client.GetStream();
+        m_Latest[name] = stream;
         var header = new byte[4];
         try
         {
@@ -194,8 +200,10 @@ public class ReplyServer
                 foreach (var fields in frames)
                 {
                     var frame = Encode(fields);
-                    stream.Write(frame, 0, frame.Length);
-                    Console.WriteLine($"[server] {name} sent {fields[0]}, {frame.Length} bytes");
+                    string kind = fields[0].StartsWith("MSG_P2C_") ? "pvp" : "game";
+                    var to = kind != name && m_Latest.TryGetValue(kind, out var other) ? other : stream;
+                    lock (to) to.Write(frame, 0, frame.Length);
+                    Console.WriteLine($"[server] {(to == stream ? name : kind)} sent {fields[0]}, {frame.Length} bytes");
                 }
             }
         }
