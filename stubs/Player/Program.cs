@@ -5,7 +5,8 @@
 //   show                     prints each shown window with the text of its labels and inputs
 //                            (each message tip that the game shows is printed as "tip: TEXT"; the
 //                            message box and the novice guide's windows count as windows)
-//   click WINDOW PATH        fires the click handlers of that object of the window
+//   click WINDOW PATH        fires the click handlers of that object of the window (a part
+//                            NAME#N of PATH: the Nth, from 0, of the children named NAME)
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
 //                            for one frame: Input.GetKeyDown/GetKey/anyKeyDown in that frame,
@@ -125,8 +126,22 @@ static class Program
     {
         if (words.Length < 3) { Console.WriteLine("usage: " + words[0] + " WINDOW PATH ..."); return; }
         var window = Windows().FirstOrDefault(w => NameOf(w) == words[1] || ClassOf(w) == words[1]);
-        var target = window == null ? null : window.transform.Find(words[2]);
+        var target = window == null ? null : Find(window.transform, words[2]);
         if (target == null) { Console.WriteLine("no such object: " + words[1] + " " + words[2]); return; }
         if (!action(target.gameObject)) Console.WriteLine("not active: " + words[1] + " " + words[2]);
+    }
+
+    // PATH as Transform.Find reads it, but a part "NAME#N" is the Nth (from 0) of the children named
+    // NAME: the cells that a list clones from one template all carry its name.
+    static Transform Find(Transform root, string path)
+    {
+        int hash = path.IndexOf('#');
+        if (hash < 0) return root.Find(path);
+        int start = path.LastIndexOf('/', hash) + 1, end = path.IndexOf('/', hash);
+        var parent = start == 0 ? root : root.Find(path.Substring(0, start - 1));
+        string name = path.Substring(start, hash - start);
+        int n = int.Parse(path.Substring(hash + 1, (end < 0 ? path.Length : end) - hash - 1));
+        var cell = parent == null ? null : parent.Cast<Transform>().Where(c => c.name == name).ElementAtOrDefault(n);
+        return cell == null || end < 0 ? cell : Find(cell, path.Substring(end + 1));
     }
 }
