@@ -43,7 +43,7 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
         }
         [Fact]
-        public void StarlightTheatre_OpensFromTheWorld_ShowsTheAlbumsSongs_StartsASong()
+        public void StarlightTheatre_OpensFromTheWorld_ShowsTheAlbumsSongs_RefusesALockedOne_DancesASongToItsSettlement()
         {
             var run = Run("click ui_world m_BRBtnCtrl/m_StarTheatre\n" +
                 "wait 2\n" +
@@ -51,20 +51,31 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_starlight_theatre m_albumsWidget/m_grid/m_template/m_button\n" +
                 "wait 4\n" +
+                "click ui_starlight_theatre_song m_grid/m_widgetTemplate#2/m_buttonObj\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
                 "click ui_starlight_theatre_song m_grid/m_widgetTemplate/m_buttonObj\n" +
                 "wait 2\n" +
                 "show\n" +
                 "click ui_starlight_theatre_song m_songInfoWidget/m_buttonStartDance\n" +
-                "wait 3\n");
+                // The short song's bubble chart (DanceTests): four bubbles a second apart.
+                "wait 12.35\nkey F\nwait 0.95\nkey J\nwait 0.95\nkey F\nwait 0.95\nkey J\nwait 6.95\n" +
+                "show\n");
             run.AssertSent("MSG_C2S_Perform_GetAlbumInfo");
             run.AssertSent("MSG_C2S_Perform_GetMusicInfo");
-            run.AssertShown("ui_starlight_theatre_song");
-            // Album 1's two songs (t_perform_music); the first one's best of 900 (the reply) is
-            // an A against its chart's 1000 points.
-            Assert.Contains("label m_grid/m_widgetTemplate/m_labelName: Song9002", run.LastShow);
+            // Album 1's three songs (t_perform_music); the first one's best of 900 (the reply) is
+            // an A against its chart's 1000 points, which opens the second; the third stays locked.
+            Assert.Contains("label m_grid/m_widgetTemplate/m_labelName: Song9002", run.Output);
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("完成上一首歌曲才能解锁此歌曲"), run.Output);
             Assert.Equal("A", run.Text("ui_starlight_theatre_song", "m_songInfoWidget/m_songWidget/m_labelLevel"));
             run.AssertSent("MSG_C2S_Perform_GetAssisted");
-            run.AssertSent("MSG_C2S_Perform_StartMusic");
+            Assert.Single(run.Received, "MSG_C2S_Perform_StartMusic");
+            // The four keys hit their bubbles; the end's result (4200) shows in the theatre's settlement.
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(run.Output, "curSingleeNoteJudgeLevel Perfect").Count);
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            Assert.Equal("4200", run.Text("ui_starlight_theatre_settlement", "m_labelScore"));
+            Assert.Equal("Combo 4", run.Text("ui_starlight_theatre_settlement", "m_labelCombo"));
         }
 
         [Fact]
@@ -99,13 +110,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SongZiShop_OpensAfterItsPush_RefreshesAndBuysUnpaid_TreasureShowsItsKeys()
+        public void SongZiShop_OpensAfterItsPush_RefreshesOnce_TooLittleGoldRefused_BuysUnpaid_TreasureShowsItsKeys()
         {
             var run = Run("click ui_world_up_button m_BtnPinenutsShop\n" +
                 "wait 2\n" +
                 "show\n" +
                 "click ui_pinenuts_shop btn_Refresh\n" +
                 "wait 2\n" +
+                "click ui_pinenuts_shop btn_Refresh\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
                 "click ui_pinenuts_shop btn_Buy\n" +
                 "wait 2\n" +
                 "click ui_pinenuts_shop m_BtnHide\n" +
@@ -116,7 +130,10 @@ namespace Game.Tests
             Assert.Contains("window ui_pinenuts_shop (UI_Pinenuts_Shop)", run.Output);
             Assert.Contains("label lbl_CurrentPrice: 6", run.Output);
             Assert.Contains("label itemCenterGrid/0/m_LabelCount: 3", run.Output);
-            run.AssertSent("MSG_C2S_RefreshPineutsShopInfo");
+            // The first refresh is free; the second costs 6000 gold (t_pinenuts_shop), more than the 5000
+            // the role has: refused.
+            Assert.Single(run.Received, "MSG_C2S_RefreshPineutsShopInfo");
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("货币不足!"), run.Output);
             // The gift goes to the charge check, which nobody answers: it stays unpaid.
             run.AssertSent("MSG_ACCOUNT_C2S_CheckCharge");
             // The treasure window shows its reply's 4 keys.
@@ -145,11 +162,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LuckyRoulette_PopsUpInTheLoginChain_AndGivesItsCountReward()
+        public void LuckyRoulette_PopsUpInTheLoginChain_GivesItsCountReward_ItsAdvertPlaysNone()
         {
             var run = Run("click ui_checkin m_BtnClose\n" +
                 "wait 3\n" +
                 "click ui_lucky_roulette m_Rewards0/m_BtnSprite\n" +
+                "wait 2\n" +
+                "click ui_lucky_roulette m_BtnReward/m_Btn\n" +
                 "wait 2\n" +
                 "show\n");
             run.AssertSent("MSG_C2S_PushPopConfig");
@@ -159,6 +178,10 @@ namespace Game.Tests
             Assert.Equal("3次", run.Text("ui_lucky_roulette", "m_LblSliderValue"));
             run.AssertSent("MSG_C2S_GetRouletteCountReward");
             run.AssertShown("ui_item_reward");
+            // The spin is the reply's advert; the ad stand-in plays none and says so: nothing is rewarded.
+            Assert.Equal("Spin", run.Text("ui_lucky_roulette", "m_BtnReward/m_LblReward"));
+            Assert.Contains("VideoAdsCallback 0", run.Output);
+            run.AssertNotSent("MSG_C2S_GetActivityADReward");
         }
 
         [Fact]
