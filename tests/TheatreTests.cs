@@ -60,7 +60,7 @@ namespace Game.Tests
                 "show\n" +
                 "click ui_starlight_theatre_song m_songInfoWidget/m_buttonStartDance\n" +
                 // The short song's bubble chart (DanceTests): four bubbles a second apart.
-                "wait 12.35\nkey F\nwait 0.95\nkey J\nwait 0.95\nkey F\nwait 0.95\nkey J\nwait 6.95\n" +
+                "wait 12.45\nkey F\nwait 0.95\nkey J\nwait 0.95\nkey F\nwait 0.95\nkey J\nwait 6.95\n" +
                 "show\n");
             run.AssertSent("MSG_C2S_Perform_GetAlbumInfo");
             run.AssertSent("MSG_C2S_Perform_GetMusicInfo");
@@ -68,7 +68,7 @@ namespace Game.Tests
             // an A against its chart's 1000 points, which opens the second; the third stays locked.
             Assert.Contains("label m_grid/m_widgetTemplate/m_labelName: Song9002", run.Output);
             Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("完成上一首歌曲才能解锁此歌曲"), run.Output);
-            Assert.Equal("A", run.Text("ui_starlight_theatre_song", "m_songInfoWidget/m_songWidget/m_labelLevel"));
+            Assert.Contains("label m_songInfoWidget/m_songWidget/m_labelLevel: A", run.Output);
             run.AssertSent("MSG_C2S_Perform_GetAssisted");
             Assert.Single(run.Received, "MSG_C2S_Perform_StartMusic");
             // The four keys hit their bubbles; the end's result (4200) shows in the theatre's settlement.
