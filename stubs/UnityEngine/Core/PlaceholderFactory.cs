@@ -165,7 +165,7 @@ namespace UnityEngine
         // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME. With values,
         // there is one element a value, and each element's field NAME takes its value. A FIELD that is one object
         // reference (a component of an outside library's, which placeholders leave empty) gets a blank child; a FIELD
-        // that is one number or enum value (a widget's width, an advert button's type) takes the value N.
+        // that is one bool, number or enum value (a widget's width, an advert button's type) takes the value.
         static void FillList(GameObject root, string spec)
         {
             string path = spec.Split('=')[0], member = null;
@@ -191,8 +191,6 @@ namespace UnityEngine
                     if (f == null) continue;
                     if (f.FieldType.IsPrimitive || f.FieldType.IsEnum) { f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, spec.Split('=')[1]) : Convert.ChangeType(spec.Split('=')[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, MakeFor(f.FieldType, field, at)); continue; }
-                    if (f.FieldType.IsEnum) { f.SetValue(c, Enum.ToObject(f.FieldType, n)); continue; }
-                    if (f.FieldType.IsPrimitive) { f.SetValue(c, Convert.ChangeType(n, f.FieldType)); continue; }
                     var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
                     for (int i = 0; i < n; i++)
