@@ -55,7 +55,7 @@ namespace Dance
         public void StartDance(eDanceGameMode mode, DanceParameter param)
         {
             _gameMode = mode;
-            if (mode == eDanceGameMode.Bubble)
+            if (mode == eDanceGameMode.Bubble || mode == eDanceGameMode.DanceBall)
             {
                 danceLogic = new BubbleDance();
             }
@@ -67,7 +67,7 @@ namespace Dance
             {
                 danceLogic = new DynamicDance();
             }
-            else if (mode == eDanceGameMode.Track)
+            else if (mode == eDanceGameMode.Track || mode == eDanceGameMode.RoomDanceTaiko)
             {
                 danceLogic = new TrackDance();
             }
