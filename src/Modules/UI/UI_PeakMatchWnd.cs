@@ -244,6 +244,7 @@ namespace Modules.UI
             };
             parameter.DancePlayerDataList.Clear();
             parameter.DancePlayerDataList.Add(ClientData.ClientRoom.Singleton.GetSelfRoomData());
+            ClientData.ClientRoom.Singleton.CurrRoomInfo.chooseSongId = musicID;
             
             AppInterface.DanceModule.StartDance(mode, parameter);
             AudioManager.Stop(eAudioChannel.BGM);

@@ -196,7 +196,9 @@ namespace UnityEngine
                         if (typeof(Object).IsAssignableFrom(et)) e = MakeFor(et, field + i, at);
                         else
                         {
-                            e = Activator.CreateInstance(et, true);
+                            // as Unity's serializer, an element class without a parameterless constructor is made without one
+                            e = et.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                                ? Activator.CreateInstance(et, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(et);
                             foreach (var ef in et.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                                 if (ObjectCloner.IsSerializedField(ef) && typeof(Object).IsAssignableFrom(ef.FieldType)) ef.SetValue(e, MakeFor(ef.FieldType, field + i + "." + ef.Name, at));
                                 // as Unity's serializer, an element's serialized array is never null
