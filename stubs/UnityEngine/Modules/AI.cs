@@ -154,7 +154,7 @@ namespace UnityEngine.AI
         public Vector3 nextPosition { get { return transform.position; } set { } }
         public Vector3 desiredVelocity { get { return velocity; } }
         public bool pathPending { get { return false; } }
-        public bool hasPath { get { return m_HasPath; } }
+        public bool hasPath { get { Arrive(); return m_HasPath; } }
         public bool isPathStale { get { return false; } }
         public bool isOnNavMesh { get { return enabled && gameObject.activeInHierarchy; } }
         public bool isOnOffMeshLink { get { return false; } }
@@ -168,9 +168,22 @@ namespace UnityEngine.AI
         public NavMeshPath path { get { return m_Path; } set { SetPath(value); } }
         public Object navMeshOwner { get { return null; } }
 
+        // The agent walks at its speed: once the way from where it set out is covered, it stands at
+        // the destination and its path ends.
+        Vector3 m_From;
+        float m_Since;
+        void Arrive()
+        {
+            if (m_HasPath && enabled && !isStopped && (Time.time - m_Since) * speed >= Vector3.Distance(m_From, m_Destination))
+            {
+                transform.position = m_Destination;
+                m_HasPath = false;
+            }
+        }
+
         public bool SetDestination(Vector3 target)
         {
-            m_Destination = target; m_HasPath = true;
+            m_Destination = target; m_HasPath = true; m_From = transform.position; m_Since = Time.time;
             NavMesh.CalculatePath(transform.position, target, areaMask, m_Path);
             return true;
         }
