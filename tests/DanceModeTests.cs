@@ -57,5 +57,42 @@ namespace Game.Tests
             none.AssertSent("MSG_C2S_WaitToEnd");
             none.AssertShown("ui_settlement");
         }
+
+        /// <summary>
+        /// The world map's plane opens the world tour; its Japan card (t_scene_pay) enters the Japan
+        /// scene, whose dancing button offers the stage's seat; the player walks there and confirms
+        /// the taiko setting. The taiko song's four notes (left, right, left, right) are judged 6 s,
+        /// 7 s, 8 s and 9 s after the confirm; D drums left and J right.
+        /// </summary>
+        static string DanceTaiko(bool keys) => PlayerRun.EnterWorld +
+            "click ui_world_map UI_Panel/Names/Plane/Sprite\n" +
+            "wait 2\n" +
+            "click ui_travel_world m_grid/15001/Icon\n" +
+            "wait 6\n" +
+            "click ui_japan btnDancing\n" +
+            "wait 1\n" +
+            "click ui_stage_setting stageParent/0\n" +
+            "wait 2\n" +
+            "click ui_japan_dancesetting btnOk\n" +
+            (keys ? "wait 5.9\nkey D\nwait 1\nkey J\nwait 1\nkey D\nwait 1\nkey J\n" : "wait 8.9\n") +
+            "wait 0.5\n" + "show\n" + "wait 4\n" + "show\n";
+
+        [Fact]
+        public void Taiko_DrumsOnTheBeatKeepTheCombo_NoKeysNone()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies");
+            run.Run(DanceTaiko(true));
+            run.AssertSent("MSG_C2S_WorldTour_GetScenePay");
+            run.AssertSent("MSG_C2S_EnterTaiko");
+            Assert.Equal("Taiko Song", run.Text("ui_dance_taiko", "m_SongNameLbl"));
+            // Each drum hits its note: a combo of 4; at the song's end the round's soul is reported.
+            Assert.Equal("4", run.Text("ui_dance_taiko", "combolvlObjs0/lblCombo"));
+            run.AssertSent("MSG_C2S_WorldTour_UpdateSoul");
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies");
+            none.Run(DanceTaiko(false));
+            Assert.Equal("0", none.Text("ui_dance_taiko", "combolvlObjs0/lblCombo"));
+            none.AssertSent("MSG_C2S_WorldTour_UpdateSoul");
+        }
     }
 }
