@@ -94,5 +94,25 @@ namespace Game.Tests
             Assert.Equal("0", none.Text("ui_dance_taiko", "combolvlObjs0/lblCombo"));
             none.AssertSent("MSG_C2S_WorldTour_UpdateSoul");
         }
+
+        [Fact]
+        public void DanceBall_TheLeaderAloneStarts_TheBallRoomOpens()
+        {
+            // The waiting room (the player's team, its leader alone) starts at once: the team goes
+            // to the lobby, leaves the waiting list, and the ball room (room type 9) opens.
+            var run = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map danceBall\n" +
+                "wait 4\n" +
+                "show\n" +
+                "click ui_dance_ball_waitroom m_BtnEntry\n" +
+                "wait 6\n" +
+                "show\n");
+            Assert.Contains("label m_LeftCharTop/lbl_Name: Dancer", run.Output);
+            run.AssertSent("MSG_C2S_DanceParty_TeamLobby");
+            run.AssertSent("MSG_C2S_DanceParty_QuitWait");
+            run.AssertShown("ui_dance_ball_room");
+            Assert.Equal("Dancer", run.Text("ui_room_left_player_list", "cellPlayerContent/0/lblName"));
+        }
     }
 }
