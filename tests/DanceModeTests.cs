@@ -1,0 +1,118 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The dance modes outside the room list: peak match (dance-peak.replies), taiko and dance ball.</summary>
+    public class DanceModeTests
+    {
+        const string OpenDanceHall =
+            "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+            "wait 2\n";
+
+        /// <summary>
+        /// The key lines for the short song's four single bubbles (1 s apart, the first 12.35 s after
+        /// the dance starts), each key or none followed by the rest of its second; then the settlement.
+        /// </summary>
+        static string Keys(string[] keys)
+        {
+            string lines = "wait 4\n" + "wait 8.35\n";
+            foreach (string key in keys)
+                lines += (key == null ? "" : "key " + key + "\n") + "wait 0.95\n";
+            return lines + "show\n" + "wait 6\n" + "show\n";
+        }
+
+        static int Perfects(PlayerRun run) => Regex.Matches(run.Output, "curSingleeNoteJudgeLevel Perfect").Count;
+
+        /// <summary>The dance hall's peak match button, the contest's one song (t_summit_duel: the short song in bubble mode) entered.</summary>
+        static string DancePeakMatch(string[] keys) => PlayerRun.EnterWorld + OpenDanceHall +
+            "click ui_select_room peakMatchBtn\n" +
+            "wait 2\n" +
+            "show\n" +
+            "click ui_peak_match m_GridMusic/m_MusicItem/m_BtnEnter\n" +
+            Keys(keys);
+
+        [Fact]
+        public void PeakMatch_KeysOnTheBeatScorePerfect_NoKeysMissEveryNote()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-peak.replies");
+            run.Run(DancePeakMatch(new[] { "F", "J", "F", "J" }));
+            run.AssertSent("MSG_C2S_SummitDuel_Info");
+            Assert.Contains("label m_GridMusic/m_MusicItem/m_UILabelName: Short Song", run.Output);
+            run.AssertSent("MSG_C2S_SummitDuel_StartMusic");
+            Assert.Contains("window ui_peakmatch_dance", run.Output);
+            // The four keys hit the four bubbles: four perfects, combo 4.
+            Assert.Equal(4, Perfects(run));
+            Assert.Contains("label combolvlObjs0/lblCombo: 4", run.Output);
+            run.AssertSent("MSG_C2S_SyncRoundMark");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            run.AssertShown("ui_settlement");
+            Assert.Equal("Dancer", run.Text("ui_settlement", "m_DancersArray0/m_NameLbl"));
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-peak.replies");
+            none.Run(DancePeakMatch(new string[] { null, null, null, null }));
+            Assert.Equal(0, Perfects(none));
+            Assert.Contains("label combolvlObjs0/lblCombo: 0", none.Output);
+            none.AssertSent("MSG_C2S_SyncRoundMark");
+            none.AssertSent("MSG_C2S_WaitToEnd");
+            none.AssertShown("ui_settlement");
+        }
+
+        /// <summary>
+        /// The world map's plane opens the world tour; its Japan card (t_scene_pay) enters the Japan
+        /// scene, whose dancing button offers the stage's seat; the player walks there and confirms
+        /// the taiko setting. The taiko song's four notes (left, right, left, right) are judged 6 s,
+        /// 7 s, 8 s and 9 s after the confirm; D drums left and J right.
+        /// </summary>
+        static string DanceTaiko(bool keys) => PlayerRun.EnterWorld +
+            "click ui_world_map UI_Panel/Names/Plane/Sprite\n" +
+            "wait 2\n" +
+            "click ui_travel_world m_grid/15001/Icon\n" +
+            "wait 6\n" +
+            "click ui_japan btnDancing\n" +
+            "wait 1\n" +
+            "click ui_stage_setting stageParent/0\n" +
+            "wait 2\n" +
+            "click ui_japan_dancesetting btnOk\n" +
+            (keys ? "wait 5.9\nkey D\nwait 1\nkey J\nwait 1\nkey D\nwait 1\nkey J\n" : "wait 8.9\n") +
+            "wait 0.5\n" + "show\n" + "wait 4\n" + "show\n";
+
+        [Fact]
+        public void Taiko_DrumsOnTheBeatKeepTheCombo_NoKeysNone()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies");
+            run.Run(DanceTaiko(true));
+            run.AssertSent("MSG_C2S_WorldTour_GetScenePay");
+            run.AssertSent("MSG_C2S_EnterTaiko");
+            Assert.Equal("Taiko Song", run.Text("ui_dance_taiko", "m_SongNameLbl"));
+            // Each drum hits its note: a combo of 4; at the song's end the round's soul is reported.
+            Assert.Equal("4", run.Text("ui_dance_taiko", "combolvlObjs0/lblCombo"));
+            run.AssertSent("MSG_C2S_WorldTour_UpdateSoul");
+
+            var none = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies");
+            none.Run(DanceTaiko(false));
+            Assert.Equal("0", none.Text("ui_dance_taiko", "combolvlObjs0/lblCombo"));
+            none.AssertSent("MSG_C2S_WorldTour_UpdateSoul");
+        }
+
+        [Fact]
+        public void DanceBall_TheLeaderAloneStarts_TheBallRoomOpens()
+        {
+            // The waiting room (the player's team, its leader alone) starts at once: the team goes
+            // to the lobby, leaves the waiting list, and the ball room (room type 9) opens.
+            var run = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map danceBall\n" +
+                "wait 4\n" +
+                "show\n" +
+                "click ui_dance_ball_waitroom m_BtnEntry\n" +
+                "wait 6\n" +
+                "show\n");
+            Assert.Contains("label m_LeftCharTop/lbl_Name: Dancer", run.Output);
+            run.AssertSent("MSG_C2S_DanceParty_TeamLobby");
+            run.AssertSent("MSG_C2S_DanceParty_QuitWait");
+            run.AssertShown("ui_dance_ball_room");
+            Assert.Equal("Dancer", run.Text("ui_room_left_player_list", "cellPlayerContent/0/lblName"));
+        }
+    }
+}
