@@ -16,7 +16,8 @@
 // More than one --replies file may be given: each adds its answers to those of the files before,
 // and answers a type that an earlier file answers in its own way ("on TYPE also": after the
 // earlier file's frames, e.g. a push after the role data). A value "$pvp-port" is the
-// port that the battle connection listens on.
+// port that the battle connection listens on. A game server frame (MSG_S2C_...) that answers a
+// battle connection's frame goes out on the game connection (e.g. the reward after a battle).
 //
 // It also stands in for the game's web service (the package settings' photoServer, e.g. the couple
 // diary): a plain HTTP listener on loopback that logs each request as "http METHOD /path" and
@@ -74,6 +75,9 @@ public class ReplyServer
     public int WebPort { get; private set; }
 
     public int Connections;
+
+    // The latest game connection: where the game server's answers to a battle frame go.
+    Stream m_GameStream;
 
     /// <summary>What the client sent, in order: "game MSG_...", "pvp MSG_...", "http POST /path".</summary>
     public readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
@@ -178,6 +182,7 @@ public class ReplyServer
     void Serve(string name, TcpClient client)
     {
         var stream = client.GetStream();
+        if (name == "game") m_GameStream = stream;
         var header = new byte[4];
         try
         {
@@ -194,8 +199,9 @@ public class ReplyServer
                 foreach (var fields in frames)
                 {
                     var frame = Encode(fields);
-                    stream.Write(frame, 0, frame.Length);
-                    Console.WriteLine($"[server] {name} sent {fields[0]}, {frame.Length} bytes");
+                    var to = name == "pvp" && fields[0].StartsWith("MSG_S2C_") && m_GameStream != null ? m_GameStream : stream;
+                    lock (to) to.Write(frame, 0, frame.Length);
+                    Console.WriteLine($"[server] {(to == stream ? name : "game")} sent {fields[0]}, {frame.Length} bytes");
                 }
             }
         }
