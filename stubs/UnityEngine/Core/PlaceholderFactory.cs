@@ -137,6 +137,7 @@ namespace UnityEngine
                     if (ct != null && ct.Assembly == typeof(Object).Assembly) FillFields(go.GetComponent(ct), true);
                     // After the class, "+CHILD=CLASS": a child (none: the window) that carries that component; "-CHILD": a
                     // child that the prefab holds inactive; "~CHILD=PATH": a child that the prefab names and places at PATH;
+                    // "@CHILD=X,Y,Z": a child (none: the prefab) that the prefab holds turned by those Euler angles;
                     // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,...": a serialized list's elements (FillList); %20 in a
                     // CHILD for a space.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
@@ -145,6 +146,11 @@ namespace UnityEngine
                         string childPath = Uri.UnescapeDataString(child.Substring(1).Split('=')[0]);
                         var at = childPath.Length == 0 ? go : go.transform.Find(childPath).gameObject;
                         if (child[0] == '-') at.SetActive(false);
+                        else if (child[0] == '@')
+                        {
+                            var e = child.Split('=')[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                            at.transform.localEulerAngles = new Vector3(e[0], e[1], e[2]);
+                        }
                         else if (child[0] == '~')
                         {
                             string to = child.Split('=')[1];

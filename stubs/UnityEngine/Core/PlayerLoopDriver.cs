@@ -103,6 +103,7 @@ namespace UnityEngine
                 CallAll(list, "FixedUpdate");
             }
             if (n >= 5) s_FixedAccum = 0f;
+            Physics.SimulateTriggers();
             CallAll(list, "Update");
             Invoker.Tick();
             CoroutineRunner.Tick(0);

@@ -1,4 +1,5 @@
 // Stands in for the Unity engine (UnityEngine): Physics queries, colliders, rigidbodies and hits. There is no physics world: queries hit nothing, bodies store their values.
+// Triggers: once a frame, a trigger and a collider whose bounds overlap, one of them on a rigidbody, get OnTriggerEnter / OnTriggerExit.
 using System;
 using System.Collections.Generic;
 
@@ -38,7 +39,7 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
         public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
+        public override Bounds bounds { get { return Physics.WorldBounds(transform, center, size); } }
     }
 
     public class SphereCollider : Collider
@@ -53,6 +54,7 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         public int direction = 1;
+        public override Bounds bounds { get { var e = new Vector3(2 * radius, 2 * radius, 2 * radius); e[direction] = Mathf.Max(height, 2 * radius); return Physics.WorldBounds(transform, center, e); } }
     }
 
     public class MeshCollider : Collider
@@ -177,6 +179,39 @@ namespace UnityEngine
         public static void SyncTransforms() { }
         public static bool ComputePenetration(Collider colliderA, Vector3 positionA, Quaternion rotationA, Collider colliderB, Vector3 positionB, Quaternion rotationB, out Vector3 direction, out float distance) { direction = Vector3.zero; distance = 0; return false; }
         public static Vector3 ClosestPoint(Vector3 point, Collider collider, Vector3 position, Quaternion rotation) { return point; }
+
+        // The world axis-aligned box around a local box (center, size) of t.
+        internal static Bounds WorldBounds(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 e = Vector3.Scale(size, t.lossyScale) * 0.5f;
+            Quaternion r = t.rotation;
+            Vector3 x = r * new Vector3(e.x, 0, 0), y = r * new Vector3(0, e.y, 0), z = r * new Vector3(0, 0, e.z);
+            var ext = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+            return new Bounds(t.TransformPoint(center), ext * 2f);
+        }
+
+        static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+        /// <summary>Stand-in only (the host's frame): the trigger pairs that began or ended touching get OnTriggerEnter / OnTriggerExit, each object the other's collider.</summary>
+        internal static void SimulateTriggers()
+        {
+            var all = Object.FindObjectsOfType<Collider>();
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (var a in all)
+            {
+                var body = a.enabled ? a.attachedRigidbody : null;
+                if (body == null) continue;
+                foreach (var b in all)
+                    if (b != a && b.enabled && (a.isTrigger || b.isTrigger) && b.attachedRigidbody != body
+                        && (b.attachedRigidbody == null || a.GetInstanceID() < b.GetInstanceID()) && a.bounds.Intersects(b.bounds))
+                        now.Add((a, b));
+            }
+            foreach (var (a, b) in now)
+                if (!s_Touching.Contains((a, b))) { a.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver); b.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver); }
+            foreach (var (a, b) in s_Touching)
+                if (!now.Contains((a, b)) && a && b) { a.SendMessage("OnTriggerExit", b, SendMessageOptions.DontRequireReceiver); b.SendMessage("OnTriggerExit", a, SendMessageOptions.DontRequireReceiver); }
+            s_Touching = now;
+        }
     }
 
     public class Collider2D : Behaviour
