@@ -7,6 +7,43 @@ namespace Game.Tests
     public class BattleTests
     {
         [Fact]
+        public void FashionBattle_CatwalkWithAPartAndAPoseCard_ShowsTheResultAndTheRanking()
+        {
+            // t_catwalk's open period holds the server's day: the button starts the catwalk; a new
+            // role first sees the story, then walks the runway's two checkpoints (trigger boxes).
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_world_up_button m_Btn_FashionBattle\n" +
+                "wait 25\n" +
+                "click ui_fashion_battle_main m_partInfoList0/m_equipTexture\n" +
+                "wait 9\n" +
+                "click ui_fashion_battle_main m_partInfoList0/m_equipTexture\n" +
+                "wait 25\n" +
+                "click ui_fashion_battle_actioncard scroll/wrapContent/0/useEquipUnequipBtnGo\n" +
+                "wait 16.5\n" +
+                "show\n" +
+                "wait 6\n" +
+                "click ui_fashion_battle m_btnRank\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_CatWalk_Info");
+            Assert.Contains("OnTriggerExit  10001", run.Output);
+            // The owned pose card goes out; the result's reward shows in the settlement.
+            run.AssertSent("MSG_C2S_CatWalk_Action");
+            run.AssertSent("MSG_C2S_CatWalk_Result");
+            Assert.Contains("window ui_catwalk_settlement", run.Output);
+            Assert.Contains("label m_DropGrid/ui_goods_item/m_nameLabel: Dance ticket", run.Output);
+            // The lobby's ranking shows the reply's rows.
+            run.AssertSent("MSG_C2S_CatWalk_Rank");
+            run.AssertShown("ui_catwalkrank");
+            Assert.Equal("12", run.Text("ui_catwalkrank", "m_SelfRankValue"));
+            Assert.Equal("Rose", run.Text("ui_catwalkrank", "m_WrapContentHelper/0/m_PlayerName"));
+            Assert.Equal("30", run.Text("ui_catwalkrank", "m_WrapContentHelper/0/m_rankValue"));
+        }
+
+        [Fact]
         public void CasualBattle_TeamModeMatchAndSong_DancedOverTheBattleConnectionToTheSettlement()
         {
             var run = new PlayerRun("world.replies", "spirits.replies");
