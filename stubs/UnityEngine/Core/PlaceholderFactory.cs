@@ -137,14 +137,19 @@ namespace UnityEngine
                     if (ct != null && ct.Assembly == typeof(Object).Assembly) FillFields(go.GetComponent(ct), true);
                     // After the class, "+CHILD=CLASS": a child (none: the window) that carries that component; "-CHILD": a
                     // child that the prefab holds inactive; "~CHILD=PATH": a child that the prefab names and places at PATH;
-                    // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,...": a serialized list's elements (FillList); %20 in a
-                    // CHILD for a space.
+                    // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,...": a serialized list's elements (FillList); "@CHILD=X,Y,Z":
+                    // a child that the prefab places at that local position; %20 in a CHILD for a space.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
                         if (child[0] == '#') { FillList(go, child.Substring(1)); continue; }
                         string childPath = Uri.UnescapeDataString(child.Substring(1).Split('=')[0]);
                         var at = childPath.Length == 0 ? go : go.transform.Find(childPath).gameObject;
                         if (child[0] == '-') at.SetActive(false);
+                        else if (child[0] == '@')
+                        {
+                            var v = child.Split('=')[1].Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                            at.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+                        }
                         else if (child[0] == '~')
                         {
                             string to = child.Split('=')[1];
