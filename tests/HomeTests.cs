@@ -56,5 +56,35 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_DreamIsland_GuessGamble");
             Assert.Equal("100", run.Text("ui_dreamisland_bet", "Classes/1/lb_self"));
         }
+
+        [Fact]
+        public void Courtyard_EntersTheHome_PlantsWatersAndCollects_AndTheWarehouseSellsTheHarvest()
+        {
+            const string plant = "click ui_courtyard_plant_main ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // Planting: refused until a seed is chosen; then watering, and collecting once ripe.
+                "click ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" + plant + "m_Btn_Start\nwait 1\n" +
+                plant + "m_Btn_Start\nwait 1\nclick ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" +
+                plant + "m_Btn_Start\nwait 2\n" + plant + "m_Btn_Water\n" + plant + "m_Btn_Start\nwait 2\n" +
+                plant + "m_Btn_Harvest\nwait 8\n" + plant + "m_Btn_Start\nwait 2\n" +
+                "click ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
+                // The warehouse: selling is refused until an item is chosen.
+                "click ui_courtyard_external_main m_Btn_House\nwait 2\nclick ui_courtyard_warehouse m_btn_sell\n" +
+                "click ui_courtyard_warehouse m_WrapContentHelp/0/m_ArryItem0/m_cell\nclick ui_courtyard_warehouse m_btn_sell\nwait 1\n" +
+                "click ui_courtyard_warehouse_sell btn_max\nclick ui_courtyard_warehouse_sell btn_sell\nwait 2\nshow\n");
+            run.AssertSent("MSG_C2S_CheckHomeVisit");
+            run.AssertSent("MSG_C2S_HomeVisit");
+            Assert.Equal("Rose Garden", run.Text("ui_courtyard_external_main", "m_HomeName"));
+            Assert.Contains("tip: " + Localization.Get("未选择种子"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Plant");
+            run.AssertSent("MSG_C2S_WaterPlant");
+            run.AssertSent("MSG_C2S_CollectPlants");
+            Assert.Contains("tip: " + Localization.Get("请选择出售的物品"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_HomeSellItems");
+            Assert.Contains("m_countLabel: 30", run.LastShow);
+            Assert.Equal("0", run.Text("ui_courtyard_warehouse", "m_WrapContentHelp/0/m_ArryItem0/amount"));
+        }
 }
 }
