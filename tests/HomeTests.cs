@@ -86,5 +86,36 @@ namespace Game.Tests
             Assert.Contains("m_countLabel: 30", run.LastShow);
             Assert.Equal("0", run.Text("ui_courtyard_warehouse", "m_WrapContentHelp/0/m_ArryItem0/amount"));
         }
+
+        [Fact]
+        public void YachtParty_CreatedAndEntered_InvitesGuests_SendsABulletScreenLine_AndStarts()
+        {
+            const string room = "click ui_yacht_partyroom ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 3\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" +
+                // Creating: buying the yacht again is refused; the party is paid for and created.
+                "click ui_select_room m_CreateRoomBtn\nwait 2\nclick ui_yacht_createroom m_BuyRoomBtn\n" +
+                "click ui_yacht_createroom m_CreateBtn\nwait 1\nclick ui_yacht_createroom m_PayBtn\nwait 2\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nclick ui_select_room m_QuickJoin\nwait 6\n" +
+                // Starting is refused with fewer than three aboard; the invited guests come aboard.
+                room + "m_StartPartyBtn\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\n" + room + "m_InviteBtn\nwait 2\n" +
+                "click ui_yacht_partyinvite cellContent/0/m_CheckBox\nclick ui_yacht_partyinvite cellContent/1/m_CheckBox\n" +
+                "click ui_yacht_partyinvite m_InviteBtn\nwait 3\nclick ui_yacht_partyinvite m_CloseBtn\n" +
+                room + "m_GiftBtn\nwait 1\ntype ui_yacht_barrage m_TextInput Happy birthday to me!\n" +
+                "click ui_yacht_barrage m_SendBtn\nwait 2\nshow\n" +
+                room + "m_StartPartyBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 3\n");
+            Assert.Contains("tip: " + Localization.Get("您已经购买过游艇"), run.Output);
+            Assert.DoesNotContain("MSG_C2S_Party_Buy", run.Received);
+            run.AssertSent("MSG_C2S_Party_Create");
+            run.AssertSent("MSG_C2S_Party_QuickEnter");
+            run.AssertSent("MSG_C2S_Party_Join");
+            Assert.Equal("701", run.Text("ui_yacht_partyroom", "m_RoomNum"));
+            Assert.Contains(string.Format(Localization.Get("房间人数少于{0}人，不能开启派对哟!"), 3), run.Output);
+            run.AssertSent("MSG_C2S_Party_InviteRole");
+            Assert.Equal("Lily", run.Text("ui_yacht_partyroom", "m_CellContent/2/lblName"));
+            Assert.Equal("Happy birthday to me!", run.Text("ui_yacht_partybuttlescreen", "prefabRoot/bsPrefabs0/lblContent"));
+            Assert.Single(run.Received, "MSG_C2S_PartyStart");
+        }
 }
 }

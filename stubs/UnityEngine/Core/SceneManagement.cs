@@ -123,7 +123,8 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>
         /// Stand-in only: a scene is an engine asset and is not written; its root objects are blank
-        /// placeholders named by its line in assets/scenes.txt ("SCENE ROOT ROOT ...").
+        /// placeholders named by its line in assets/scenes.txt ("SCENE ROOT ROOT ..."); "ROOT/CHILD" names a
+        /// child that a root holds.
         /// </summary>
         static void AddRoots(Scene scene)
         {
@@ -133,9 +134,17 @@ namespace UnityEngine.SceneManagement
             {
                 var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#") || words[0] != scene.name) continue;
+                var roots = new Dictionary<string, GameObject>();
                 foreach (var root in words.Skip(1))
                 {
+                    int slash = root.IndexOf('/');
+                    if (slash > 0 && roots.TryGetValue(root.Substring(0, slash), out var owner))
+                    {
+                        PlaceholderFactory.CreateChildPath(owner.transform, root.Substring(slash + 1));
+                        continue;
+                    }
                     var go = new GameObject(root) { m_SceneHandle = scene.m_Handle };
+                    roots[root] = go;
                     PlaceholderFactory.MakePlaceholder(go);
                 }
             }
