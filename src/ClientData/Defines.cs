@@ -541,7 +541,7 @@ namespace ClientData
         Motion_Fly = 7,
         Max = 8,
         Motion_T = Motion_Fly,
-        Motion_Loiter = Motion_Walk,
+        Motion_Loiter = Motion_Walk - 1,
     };
 
     public enum MallFilter_Main : byte
