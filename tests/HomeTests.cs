@@ -117,5 +117,23 @@ namespace Game.Tests
             Assert.Equal("Happy birthday to me!", run.Text("ui_yacht_partybuttlescreen", "prefabRoot/bsPrefabs0/lblContent"));
             Assert.Single(run.Received, "MSG_C2S_PartyStart");
         }
+
+        [Fact]
+        public void Fishing_AtTheIslandsArea_RefusedWithoutABait_ThenCatchesTheRepliedFish()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\n" +
+                // Walking, not the island's spirit walk, then the fishing entry of the area the role stands in.
+                "click ui_room_common btn_Motion\nwait 1\nclick ui_room_common m_walkRoot/m_btn_prefab(Clone)\nwait 2\n" +
+                "click ui_fishing_enter m_BtnEnter\nwait 1\nclick ui_fishing_bait m_BtnStartFishing\n" +
+                "click ui_fishing_bait m_Grid/97/m_BtnEquip\nclick ui_fishing_bait m_BtnStartFishing\nwait 4\n" +
+                "click ui_fishing_common m_Btn_EndFish_Normal\nwait 2\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("当前还没装备鱼饵"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_StartFishing");
+            run.AssertShown("ui_fishing_common");
+            run.AssertSent("MSG_C2S_EndFishing");
+            Assert.Contains("ClownFish", run.Text("ui_fish_endfishreward", "m_Label_Res"));
+        }
 }
 }
