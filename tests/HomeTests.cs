@@ -56,5 +56,84 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_DreamIsland_GuessGamble");
             Assert.Equal("100", run.Text("ui_dreamisland_bet", "Classes/1/lb_self"));
         }
+
+        [Fact]
+        public void Courtyard_EntersTheHome_PlantsWatersAndCollects_AndTheWarehouseSellsTheHarvest()
+        {
+            const string plant = "click ui_courtyard_plant_main ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // Planting: refused until a seed is chosen; then watering, and collecting once ripe.
+                "click ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" + plant + "m_Btn_Start\nwait 1\n" +
+                plant + "m_Btn_Start\nwait 1\nclick ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" +
+                plant + "m_Btn_Start\nwait 2\n" + plant + "m_Btn_Water\n" + plant + "m_Btn_Start\nwait 2\n" +
+                plant + "m_Btn_Harvest\nwait 8\n" + plant + "m_Btn_Start\nwait 2\n" +
+                "click ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
+                // The warehouse: selling is refused until an item is chosen.
+                "click ui_courtyard_external_main m_Btn_House\nwait 2\nclick ui_courtyard_warehouse m_btn_sell\n" +
+                "click ui_courtyard_warehouse m_WrapContentHelp/0/m_ArryItem0/m_cell\nclick ui_courtyard_warehouse m_btn_sell\nwait 1\n" +
+                "click ui_courtyard_warehouse_sell btn_max\nclick ui_courtyard_warehouse_sell btn_sell\nwait 2\nshow\n");
+            run.AssertSent("MSG_C2S_CheckHomeVisit");
+            run.AssertSent("MSG_C2S_HomeVisit");
+            Assert.Equal("Rose Garden", run.Text("ui_courtyard_external_main", "m_HomeName"));
+            Assert.Contains("tip: " + Localization.Get("未选择种子"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Plant");
+            run.AssertSent("MSG_C2S_WaterPlant");
+            run.AssertSent("MSG_C2S_CollectPlants");
+            Assert.Contains("tip: " + Localization.Get("请选择出售的物品"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_HomeSellItems");
+            Assert.Contains("m_countLabel: 30", run.LastShow);
+            Assert.Equal("0", run.Text("ui_courtyard_warehouse", "m_WrapContentHelp/0/m_ArryItem0/amount"));
+        }
+
+        [Fact]
+        public void YachtParty_CreatedAndEntered_InvitesGuests_SendsABulletScreenLine_AndStarts()
+        {
+            const string room = "click ui_yacht_partyroom ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 3\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" +
+                // Creating: buying the yacht again is refused; the party is paid for and created.
+                "click ui_select_room m_CreateRoomBtn\nwait 2\nclick ui_yacht_createroom m_BuyRoomBtn\n" +
+                "click ui_yacht_createroom m_CreateBtn\nwait 1\nclick ui_yacht_createroom m_PayBtn\nwait 2\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nclick ui_select_room m_QuickJoin\nwait 6\n" +
+                // Starting is refused with fewer than three aboard; the invited guests come aboard.
+                room + "m_StartPartyBtn\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\n" + room + "m_InviteBtn\nwait 2\n" +
+                "click ui_yacht_partyinvite cellContent/0/m_CheckBox\nclick ui_yacht_partyinvite cellContent/1/m_CheckBox\n" +
+                "click ui_yacht_partyinvite m_InviteBtn\nwait 3\nclick ui_yacht_partyinvite m_CloseBtn\n" +
+                room + "m_GiftBtn\nwait 1\ntype ui_yacht_barrage m_TextInput Happy birthday to me!\n" +
+                "click ui_yacht_barrage m_SendBtn\nwait 2\nshow\n" +
+                room + "m_StartPartyBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 3\n");
+            Assert.Contains("tip: " + Localization.Get("您已经购买过游艇"), run.Output);
+            Assert.DoesNotContain("MSG_C2S_Party_Buy", run.Received);
+            run.AssertSent("MSG_C2S_Party_Create");
+            run.AssertSent("MSG_C2S_Party_QuickEnter");
+            run.AssertSent("MSG_C2S_Party_Join");
+            Assert.Equal("701", run.Text("ui_yacht_partyroom", "m_RoomNum"));
+            Assert.Contains(string.Format(Localization.Get("房间人数少于{0}人，不能开启派对哟!"), 3), run.Output);
+            run.AssertSent("MSG_C2S_Party_InviteRole");
+            Assert.Equal("Lily", run.Text("ui_yacht_partyroom", "m_CellContent/2/lblName"));
+            Assert.Equal("Happy birthday to me!", run.Text("ui_yacht_partybuttlescreen", "prefabRoot/bsPrefabs0/lblContent"));
+            Assert.Single(run.Received, "MSG_C2S_PartyStart");
+        }
+
+        [Fact]
+        public void Fishing_AtTheIslandsArea_RefusedWithoutABait_ThenCatchesTheRepliedFish()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\n" +
+                // Walking, not the island's spirit walk, then the fishing entry of the area the role stands in.
+                "click ui_room_common btn_Motion\nwait 1\nclick ui_room_common m_walkRoot/m_btn_prefab(Clone)\nwait 2\n" +
+                "click ui_fishing_enter m_BtnEnter\nwait 1\nclick ui_fishing_bait m_BtnStartFishing\n" +
+                "click ui_fishing_bait m_Grid/97/m_BtnEquip\nclick ui_fishing_bait m_BtnStartFishing\nwait 4\n" +
+                "click ui_fishing_common m_Btn_EndFish_Normal\nwait 2\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("当前还没装备鱼饵"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_StartFishing");
+            run.AssertShown("ui_fishing_common");
+            run.AssertSent("MSG_C2S_EndFishing");
+            Assert.Contains("ClownFish", run.Text("ui_fish_endfishreward", "m_Label_Res"));
+        }
 }
 }
