@@ -165,7 +165,7 @@ namespace UnityEngine
         // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME. With values,
         // there is one element a value, and each element's field NAME takes its value. A FIELD that is one object
         // reference (a component of an outside library's, which placeholders leave empty) gets a blank child.
-        static void FillList(GameObject root, string spec)
+        internal static void FillList(GameObject root, string spec)
         {
             string path = spec.Split('=')[0], member = null;
             // "FIELD.NAME=V1,V2,...": one element a value, which goes to the element's field NAME.

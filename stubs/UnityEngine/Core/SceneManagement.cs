@@ -135,8 +135,14 @@ namespace UnityEngine.SceneManagement
                 if (words.Length == 0 || words[0].StartsWith("#") || words[0] != scene.name) continue;
                 foreach (var root in words.Skip(1))
                 {
-                    var go = new GameObject(root) { m_SceneHandle = scene.m_Handle };
+                    // "ROOT:+CLASS:#FIELD=N": a root that carries a component CLASS, and a serialized
+                    // reference or list FIELD of it filled as ui_prefabs.txt's "#FIELD=N" does.
+                    var parts = root.Split(':');
+                    var go = new GameObject(parts[0]) { m_SceneHandle = scene.m_Handle };
                     PlaceholderFactory.MakePlaceholder(go);
+                    foreach (var token in parts.Skip(1))
+                        if (token[0] == '+') go.GetComponent(PlaceholderFactory.FindType(token.Substring(1)));
+                        else if (token[0] == '#') PlaceholderFactory.FillList(go, token.Substring(1));
                 }
             }
         }
