@@ -83,5 +83,42 @@ namespace Game.Tests
             run.AssertSent("POST /api/v1/diary");
             Assert.Contains(run.Server.WebBodies, body => body.Contains("content=We+danced+all+night") && body.Contains("coupleid=501"));
         }
+
+        [Fact]
+        public void Wedding_CreatesARoomAndStartsTheCeremony_RefusingARinglessPartnerAndTooLowALevel()
+        {
+            const string toRoom = PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnMarry\n" +
+                "wait 2\n" +
+                "click ui_marry_lobby btnCreateRoom\n" +
+                "wait 2\n" +
+                "click ui_create_marry_room m_MakeSureBtn\n" +
+                "wait 4\n" +
+                "show\n" +
+                "click ui_marry_room btnBegin\n" +
+                "wait 4\n" +
+                "show\n";
+            var run = new PlayerRun("world.replies", "couple.replies", "wedding.replies");
+            run.Run(toRoom);
+            // The lobby (the partner and a worn ring) lets the room be created; both sit in it.
+            run.AssertSent("MSG_C2S_EnterLobby");
+            run.AssertSent("MSG_C2S_CreateRoom");
+            Assert.Contains("masterPlayers1/lblName: Partner", run.Output);
+            // StartWeddingSuc brings the ceremony's window on the scene MarryScene.
+            run.AssertSent("MSG_C2S_StartWedding");
+            run.AssertShown("ui_wedding");
+
+            // A partner without a ring: the start is refused before anything is sent.
+            var ringless = new PlayerRun("world.replies", "couple.replies", "wedding.replies", "wedding-fail.replies");
+            ringless.Run(toRoom);
+            Assert.Contains("tip: " + Localization.Get("您的情侣未佩戴钻戒"), ringless.Output);
+            ringless.AssertNotSent("MSG_C2S_StartWedding");
+
+            // A partner below the wedding's level (t_levellock 306): no room is created.
+            var young = new PlayerRun("world.replies", "couple.replies", "wedding.replies", "wedding-young.replies");
+            young.Run(toRoom);
+            Assert.Contains(string.Format(Localization.Get("结婚需情侣双方均达到{0}级，您的情侣还不满足条件。"), 1), young.Output);
+            young.AssertNotSent("MSG_C2S_CreateRoom");
+        }
     }
 }
