@@ -12,9 +12,13 @@ public static class NGUIInput
     // Clicks go like a touch: OnPress(true), selection, OnPress(false), OnClick. Every MonoBehaviour
     // on go gets the messages (UIEventListener, UIButton, UIToggle, UICheckBox, the game's own...).
     // Returns false when go is missing or inactive, or when every UICamera is disabled.
-    public static bool Click(GameObject go)
+    public static bool Click(GameObject go) => Click(go, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+
+    // A click with the touch at a screen point (pixels), where the mouse (Input.mousePosition) then stays.
+    public static bool Click(GameObject go, Vector2 at)
     {
-        if (!BeginTouch(go)) return false;
+        if (!BeginTouch(go, at)) return false;
+        PlayerLoopDriver.SetMousePosition(at);
         try
         {
             Press(go, true);
@@ -110,7 +114,8 @@ public static class NGUIInput
         return input != null ? input : go.GetComponentInChildren<UIInput>(true);
     }
 
-    static bool BeginTouch(GameObject go)
+    static bool BeginTouch(GameObject go) => BeginTouch(go, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+    static bool BeginTouch(GameObject go, Vector2 center)
     {
         if (go == null || !go.activeInHierarchy) return false;
         UICamera cam = null;
@@ -121,7 +126,6 @@ public static class NGUIInput
         UICamera.currentCamera = cam != null ? cam.cachedCamera : null;
         UICamera.currentTouchID = -1;
         UICamera.currentScheme = UICamera.ControlScheme.Mouse;
-        var center = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
         UICamera.currentTouch = new UICamera.MouseOrTouch { pos = center, lastPos = center, current = go, last = go, pressTime = RealTime.time, clickTime = RealTime.time };
         UICamera.lastEventPosition = center;
         UICamera.lastTouchPosition = center;

@@ -5,7 +5,8 @@
 //   show                     prints each shown window with the text of its labels and inputs
 //                            (each message tip that the game shows is printed as "tip: TEXT"; the
 //                            message box and the novice guide's windows count as windows)
-//   click WINDOW PATH        fires the click handlers of that object of the window
+//   click WINDOW PATH [X Y]  fires the click handlers of that object of the window, the touch at the
+//                            screen's centre or at pixel X, Y (from the bottom left), e.g. on a model
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
 //                            for one frame: Input.GetKeyDown/GetKey/anyKeyDown in that frame,
@@ -70,7 +71,7 @@ static class Program
             switch (words[0])
             {
                 case "show": Show(); break;
-                case "click": Act(words, go => NGUIInput.Click(go)); break;
+                case "click": Act(words, go => words.Length > 3 ? NGUIInput.Click(go, ParsePoint(words[3])) : NGUIInput.Click(go)); break;
                 case "type": Act(words, go => NGUIInput.Type(go, words.Length > 3 ? words[3] : "")); break;
                 case "key":
                     if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key)) PlayerLoopDriver.PressKey(key);
@@ -112,6 +113,12 @@ static class Program
             foreach (var input in window.GetComponentsInChildren<UIInput>())
                 Console.WriteLine("  input " + PathOf(input.transform, window.transform) + ": " + input.value);
         }
+    }
+
+    static Vector2 ParsePoint(string xy)
+    {
+        var p = xy.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        return new Vector2(float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
     }
 
     static string PathOf(Transform t, Transform root)

@@ -1,4 +1,6 @@
-// Stands in for the Unity engine (UnityEngine): Physics queries, colliders, rigidbodies and hits. There is no physics world: queries hit nothing, bodies store their values.
+// Stands in for the Unity engine (UnityEngine): Physics queries, colliders, rigidbodies and hits. There is no physics world:
+// queries hit nothing, bodies store their values; only a ray cast from a camera's screen point (Raycast(Ray, out hit,
+// distance, layers)) meets the nearest collider's bounds, as a tap on a model does.
 using System;
 using System.Collections.Generic;
 
@@ -45,6 +47,7 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(Vector3.one * 2 * radius, transform.lossyScale)); } }
     }
 
     public class CapsuleCollider : Collider
@@ -53,6 +56,7 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         public int direction = 1;
+        public override Bounds bounds { get { var size = Vector3.one * 2 * radius; size[direction] = Math.Max(height, 2 * radius); return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
     }
 
     public class MeshCollider : Collider
@@ -131,7 +135,22 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            float best = float.PositiveInfinity;
+            foreach (var go in PlayerLoopDriver.AllGameObjects)
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (var c in go.GetComponents<Collider>())
+                    if (c.enabled && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
+                    {
+                        best = d;
+                        hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    }
+            }
+            return hitInfo.collider != null;
+        }
         public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
