@@ -8,6 +8,7 @@
 //   click WINDOW PATH [X Y]  fires the click handlers of that object of the window, the touch at the
 //                            screen's centre or at pixel X, Y (from the bottom left), e.g. on a model
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
+//   drag WINDOW PATH DX DY   drags that object by DX, DY screen pixels (drag start, drag, drag end)
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
 //                            for one frame: Input.GetKeyDown/GetKey/anyKeyDown in that frame,
 //                            GetKeyUp in the next, and a KeyDown (then KeyUp) Event.current in OnGUI
@@ -72,6 +73,7 @@ static class Program
             {
                 case "show": Show(); break;
                 case "click": Act(words, go => words.Length > 3 ? NGUIInput.Click(go, ParsePoint(words[3])) : NGUIInput.Click(go)); break;
+                case "drag": Act(words, go => words.Length > 3 && NGUIInput.Drag(go, ParsePoint(words[3]))); break;
                 case "type": Act(words, go => NGUIInput.Type(go, words.Length > 3 ? words[3] : "")); break;
                 case "key":
                     if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key)) PlayerLoopDriver.PressKey(key);
