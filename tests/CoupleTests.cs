@@ -120,5 +120,95 @@ namespace Game.Tests
             Assert.Contains(string.Format(Localization.Get("结婚需情侣双方均达到{0}级，您的情侣还不满足条件。"), 1), young.Output);
             young.AssertNotSent("MSG_C2S_CreateRoom");
         }
+
+        [Fact]
+        public void Baby_FeedsStudiesSolvesThePuzzleRenamesAndTravels_RefusingAnEmptyNameAndTravelWithoutFood()
+        {
+            // The baby in the house is tapped where the house's camera shows it (334, 420 of 1280 x 720).
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\n" +
+                "wait 3\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\n" +
+                "wait 2\n" +
+                "click ui_baby_quick_action m_root/Feed/m_button\n" +
+                "wait 2\n" +
+                "click ui_baby_feed m_grid/m_objItem\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_baby_feed m_textureModel\n" +
+                "wait 2\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\n" +
+                "wait 2\n" +
+                "click ui_baby_quick_action m_root/Study/m_button\n" +
+                "wait 2\n" +
+                "click ui_baby_study m_btnStudy\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_baby_study m_buttonClose\n" +
+                "wait 2\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\n" +
+                "wait 2\n" +
+                "click ui_baby_quick_action m_root/Game/m_button\n" +
+                "wait 2\n" +
+                "click ui_baby_game m_buttonBeginGame\n" +
+                "wait 1\n" +
+                "drag ui_baby_game m_game/m_pieces0 24.5 23.25\n" +
+                "drag ui_baby_game m_game/m_pieces1 0 11.125\n" +
+                "drag ui_baby_game m_game/m_pieces2 -13.375 21.75\n" +
+                "drag ui_baby_game m_game/m_pieces3 -20 0\n" +
+                "drag ui_baby_game m_game/m_pieces4 22.25 -7.75\n" +
+                "drag ui_baby_game m_game/m_pieces5 9.875 0\n" +
+                "drag ui_baby_game m_game/m_pieces6 -2.125 -21.4375\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "click ui_baby_game m_buttonClose\n" +
+                "wait 2\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\n" +
+                "wait 2\n" +
+                "click ui_baby_quick_action m_root/Data/m_button\n" +
+                "wait 2\n" +
+                "click ui_baby_data m_btnChangeName\n" +
+                "wait 2\n" +
+                "click ui_baby_fix_name m_btnConfirm\n" +
+                "type ui_baby_fix_name m_inputNewName Sprout\n" +
+                "click ui_baby_fix_name m_btnConfirm\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_baby_data m_btnClose\n" +
+                "wait 2\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\n" +
+                "wait 2\n" +
+                "click ui_baby_quick_action m_root/Travel/m_button\n" +
+                "wait 2\n" +
+                "click ui_baby_travel_prepare m_travelBtn\n" +
+                "click ui_baby_travel_prepare m_foodCell/m_addBtn\n" +
+                "wait 2\n" +
+                "click ui_baby_show_item m_tabel/ui_baby_item\n" +
+                "wait 1\n" +
+                "click ui_baby_travel_prepare m_travelBtn\n" +
+                "wait 2\n" +
+                "show\n");
+            // GetBaby's baby "Bean" in the house; feeding takes a milk bottle (3 to 2), vitality 20 to 30.
+            run.AssertSent("MSG_C2S_GetBaby");
+            Assert.Contains("m_babyCtrls0/m_labelName: [3ba5ff]Bean[-]", run.Output);
+            run.AssertSent("MSG_C2S_BabyFeed");
+            Assert.Contains("m_labelValue: " + string.Format(Localization.Get("活力值：{0}/{1}"), 30, 100), run.Output);
+            Assert.Contains("m_grid/m_objItem/m_count: x2", run.Output);
+            // Study starts its countdown; the puzzle (t_baby_seven_piece_puzzle's square) solved gives 100.
+            run.AssertSent("MSG_C2S_BabyStudy");
+            Assert.Contains("m_labelStudy: " + Localization.Get("加速"), run.Output);
+            run.AssertSent("MSG_C2S_BabyGame");
+            Assert.Contains("m_countLabel: 100", run.Output);
+            // An empty name is refused; the new one shows in the data and the house.
+            Assert.Contains(Localization.Get("输入不能为空。"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_BabyChangeName");
+            Assert.Equal("[3ba5ff]Sprout[-]", run.Text("ui_baby_house", "m_babyCtrls0/m_labelName"));
+            // Travel without food is refused; with the rice ball it starts.
+            Assert.Contains("tip: " + Localization.Get("请放入旅行必备的口粮"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_BabyTravel");
+            Assert.Contains("tip: " + Localization.Get("您的宝宝开始旅行啦~"), run.Output);
+        }
     }
 }
