@@ -85,7 +85,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Wedding_CreatesARoomAndStartsTheCeremony_RefusingARinglessPartnerAndTooLowALevel_ThenTheLoveTree()
+        public void Wedding_CreatesARoomAndStartsTheCeremony_RefusingARinglessPartnerAndTooLowALevel_ThenTheChurchRingAndLoveTree()
         {
             const string toRoom = PlayerRun.EnterWorld +
                 "click ui_world m_BRBtnCtrl/m_BtnMarry\n" +
@@ -120,16 +120,26 @@ namespace Game.Tests
             Assert.Contains(string.Format(Localization.Get("结婚需情侣双方均达到{0}级，您的情侣还不满足条件。"), 1), young.Output);
             young.AssertNotSent("MSG_C2S_CreateRoom");
 
-            // Married (church.replies): the church map's love tree, watered once with a love coin.
+            // Married (church.replies): the church map's ring window wears ring 1; the love tree is
+            // watered once with a love coin.
             var church = new PlayerRun("world.replies", "couple.replies", "church.replies");
             church.Run(PlayerRun.EnterWorld +
                 "click ui_world_map UI_Panel/Names/Church/Sprite\n" +
                 "wait 2\n" +
+                "click ui_church_map m_BtnRing\n" +
+                "wait 3\n" +
+                "click ui_church_ring m_WrapContentHelp/0/m_ArryGoods0/m_BtnUse\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_church_ring m_BtnClose\n" +
+                "wait 1\n" +
                 "click ui_church_map m_BtnLoveTree\n" +
                 "wait 3\n" +
                 "click ui_lovetree m_btnOne\n" +
                 "wait 4\n" +
                 "show\n");
+            Assert.Contains("m_ArryGoods0/m_LabelName: Silver Vow", church.Output);
+            church.AssertSent("MSG_C2S_Ring_Equip");
             church.AssertSent("MSG_C2S_WaterMarryTree");
             Assert.Equal("100", church.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
         }

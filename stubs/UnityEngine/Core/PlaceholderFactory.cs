@@ -164,7 +164,8 @@ namespace UnityEngine
         // component on CHILD holds N elements, as a prefab's list does. An element of an object type is a blank child
         // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME. With values,
         // there is one element a value, and each element's field NAME takes its value. A FIELD that is one object
-        // reference (a component of an outside library's, which placeholders leave empty) gets a blank child.
+        // reference (a component of an outside library's, which placeholders leave empty) gets a blank child; "=0"
+        // leaves such a reference empty, as a prefab does for a field that only the code sets.
         internal static void FillList(GameObject root, string spec)
         {
             string path = spec.Split('=')[0], member = null;
@@ -187,7 +188,7 @@ namespace UnityEngine
                 {
                     var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                     if (f == null) continue;
-                    if (typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, MakeFor(f.FieldType, field, at)); continue; }
+                    if (typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, n == 0 ? null : MakeFor(f.FieldType, field, at)); continue; }
                     var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
                     for (int i = 0; i < n; i++)
