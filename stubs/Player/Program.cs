@@ -5,9 +5,11 @@
 //   show                     prints each shown window with the text of its labels and inputs
 //                            (each message tip that the game shows is printed as "tip: TEXT"; the
 //                            message box and the novice guide's windows count as windows)
-//   click WINDOW PATH        fires the click handlers of that object of the window (a part
-//                            NAME#N of PATH: the Nth, from 0, of the children named NAME)
+//   click WINDOW PATH [X Y]  fires the click handlers of that object of the window, the touch at the
+//                            screen's centre or at pixel X, Y (from the bottom left), e.g. on a model
+//                            (a part NAME#N of PATH: the Nth, from 0, of the children named NAME)
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
+//   drag WINDOW PATH DX DY   drags that object by DX, DY screen pixels (drag start, drag, drag end)
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
 //                            for one frame: Input.GetKeyDown/GetKey/anyKeyDown in that frame,
 //                            GetKeyUp in the next, and a KeyDown (then KeyUp) Event.current in OnGUI
@@ -71,7 +73,8 @@ static class Program
             switch (words[0])
             {
                 case "show": Show(); break;
-                case "click": Act(words, go => NGUIInput.Click(go)); break;
+                case "click": Act(words, go => words.Length > 3 ? NGUIInput.Click(go, ParsePoint(words[3])) : NGUIInput.Click(go)); break;
+                case "drag": Act(words, go => words.Length > 3 && NGUIInput.Drag(go, ParsePoint(words[3]))); break;
                 case "type": Act(words, go => NGUIInput.Type(go, words.Length > 3 ? words[3] : "")); break;
                 case "key":
                     if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key)) PlayerLoopDriver.PressKey(key);
@@ -113,6 +116,12 @@ static class Program
             foreach (var input in window.GetComponentsInChildren<UIInput>())
                 Console.WriteLine("  input " + PathOf(input.transform, window.transform) + ": " + input.value);
         }
+    }
+
+    static Vector2 ParsePoint(string xy)
+    {
+        var p = xy.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        return new Vector2(float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
     }
 
     static string PathOf(Transform t, Transform root)

@@ -139,9 +139,15 @@ namespace UnityEngine.SceneManagement
                 {
                     int slash = root.IndexOf('/');
                     if (slash > 0) { PlaceholderFactory.CreateChildPath(made[root.Substring(0, slash)].transform, root.Substring(slash + 1)); continue; }
-                    var go = new GameObject(root) { m_SceneHandle = scene.m_Handle };
-                    made[root] = go;
+                    // "ROOT:+CLASS:#FIELD=N": a root that carries a component CLASS, and a serialized
+                    // reference or list FIELD of it filled as ui_prefabs.txt's "#FIELD=N" does.
+                    var parts = root.Split(':');
+                    var go = new GameObject(parts[0]) { m_SceneHandle = scene.m_Handle };
+                    made[parts[0]] = go;
                     PlaceholderFactory.MakePlaceholder(go);
+                    foreach (var token in parts.Skip(1))
+                        if (token[0] == '+') go.GetComponent(PlaceholderFactory.FindType(token.Substring(1)));
+                        else if (token[0] == '#') PlaceholderFactory.FillList(go, token.Substring(1));
                 }
             }
         }

@@ -1,4 +1,6 @@
-// Stands in for the Unity engine (UnityEngine): Physics queries, colliders, rigidbodies and hits. There is no physics world: queries hit nothing, bodies store their values.
+// Stands in for the Unity engine (UnityEngine): Physics queries, colliders, rigidbodies and hits. There is no physics world:
+// queries hit nothing, bodies store their values; only a ray cast from a camera's screen point (Raycast(Ray, out hit,
+// distance, layers)) meets the nearest collider's bounds, as a tap on a model does.
 // Triggers: once a frame, a trigger and a collider whose bounds overlap, one of them on a rigidbody, get OnTriggerEnter / OnTriggerExit.
 using System;
 using System.Collections.Generic;
@@ -46,6 +48,7 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(Vector3.one * 2 * radius, transform.lossyScale)); } }
     }
 
     public class CapsuleCollider : Collider
@@ -133,7 +136,22 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            float best = float.PositiveInfinity;
+            foreach (var go in PlayerLoopDriver.AllGameObjects)
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (var c in go.GetComponents<Collider>())
+                    if (c.enabled && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
+                    {
+                        best = d;
+                        hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    }
+            }
+            return hitInfo.collider != null;
+        }
         public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
