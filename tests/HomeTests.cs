@@ -88,7 +88,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void YachtParty_CreatedAndEntered_InvitesGuests_SendsABulletScreenLine_AndStarts()
+        public void YachtParty_CreatedSetAndEntered_InvitesGuests_SendsABulletScreenLine_AndStarts()
         {
             const string room = "click ui_yacht_partyroom ";
             var run = new PlayerRun("world.replies", "home.replies");
@@ -97,6 +97,10 @@ namespace Game.Tests
                 // Creating: buying the yacht again is refused; the party is paid for and created.
                 "click ui_select_room m_CreateRoomBtn\nwait 2\nclick ui_yacht_createroom m_BuyRoomBtn\n" +
                 "click ui_yacht_createroom m_CreateBtn\nwait 1\nclick ui_yacht_createroom m_PayBtn\nwait 2\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\n" +
+                // Setting it: the listed party, not open yet, its change button, the create window again.
+                "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 1\nclick ui_yacht_enterpartywarn m_ChangeBtn\n" +
+                "wait 2\nclick ui_yacht_createroom m_CreateBtn\nwait 1\nclick ui_yacht_createroom m_PayBtn\nwait 2\nshow\n" +
                 "click UI_MessageBoxWnd m_BtnOK\nclick ui_select_room m_QuickJoin\nwait 6\n" +
                 // Starting is refused with fewer than three aboard; the invited guests come aboard.
                 room + "m_StartPartyBtn\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\n" + room + "m_InviteBtn\nwait 2\n" +
@@ -108,6 +112,8 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("您已经购买过游艇"), run.Output);
             Assert.DoesNotContain("MSG_C2S_Party_Buy", run.Received);
             run.AssertSent("MSG_C2S_Party_Create");
+            run.AssertSent("MSG_C2S_Party_Set");
+            Assert.Contains(Localization.Get("修改成功"), run.Output);
             run.AssertSent("MSG_C2S_Party_QuickEnter");
             run.AssertSent("MSG_C2S_Party_Join");
             Assert.Equal("701", run.Text("ui_yacht_partyroom", "m_RoomNum"));
