@@ -119,6 +119,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DreamIsland_GameMenusHeartLink_InvitesAnIdlePlayer_WhoJoinsTheTeam()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\n" +
+                "click ui_dream_is_land m_btnOpenGameMenu\nclick ui_dream_is_land m_gameMenuGrid/101\nwait 2\n" +
+                "click ui_dreamisland_gameinvite gameInvateRoot/prefabPlayerInfo(Clone)#1/btnInvite\nwait 2\n" +
+                "click ui_dream_island_invite m_TagManager/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_dream_island_invite m_ContentHelper/0/btnInvite\nwait 2\nshow\n");
+            Assert.Equal("Shark Bite", run.Text("ui_dream_is_land", "m_gameMenuGrid/102/m_GameName"));
+            run.AssertSent("MSG_C2S_DreamIsland_GetIdleInviteList");
+            Assert.Equal("Rose", run.Text("ui_dream_island_invite", "m_ContentHelper/0/m_Label_Name"));
+            Assert.Single(run.Received, "MSG_C2S_DreamIsland_InvitePlayer");
+            Assert.Contains("label gameInvateRoot/prefabPlayerInfo(Clone)/m_lblName: Rose", run.Output);
+        }
+
+        [Fact]
         public void Fishing_AtTheIslandsArea_RefusedWithoutABait_ThenCatchesTheRepliedFish()
         {
             var run = new PlayerRun("world.replies", "home.replies");
