@@ -136,6 +136,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DreamIsland_Fireworks_MatchesATeam_StartsAndTheWinnerGetsItsGems()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\n" +
+                "click ui_dream_is_land btnLuckyFireworks\nwait 2\nclick ui_dreamisland_fireworks m_BtnNoramlFire\nwait 12\nshow\n");
+            run.AssertSent("MSG_C2S_DreamIsland_FireWork_Match");
+            run.AssertSent("MSG_C2S_DreamIsland_FireWorkStart");
+            Assert.Equal("Dancer", run.Text("ui_dreamisland_fireworks", "m_FireResultPlayerInfo0/m_PlayerNameLabel"));
+            Assert.Equal("Lily", run.Text("ui_dreamisland_fireworks", "m_FireResultPlayerInfo2/m_PlayerNameLabel"));
+            Assert.Equal("30", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
+        }
+
+        [Fact]
         public void Fishing_AtTheIslandsArea_RefusedWithoutABait_ThenCatchesTheRepliedFish()
         {
             var run = new PlayerRun("world.replies", "home.replies");
