@@ -73,10 +73,16 @@ namespace Game.Tests
                 // The warehouse: selling is refused until an item is chosen.
                 "click ui_courtyard_external_main m_Btn_House\nwait 2\nclick ui_courtyard_warehouse m_btn_sell\n" +
                 "click ui_courtyard_warehouse m_WrapContentHelp/0/m_ArryItem0/m_cell\nclick ui_courtyard_warehouse m_btn_sell\nwait 1\n" +
-                "click ui_courtyard_warehouse_sell btn_max\nclick ui_courtyard_warehouse_sell btn_sell\nwait 2\nshow\n");
+                "click ui_courtyard_warehouse_sell btn_max\nclick ui_courtyard_warehouse_sell btn_sell\nwait 2\nshow\n" +
+                // The steward, turned to and tapped (walked to, then spoken to): an order submitted in its shop.
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager m_BtnOrder\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/order_Detail/btn_submit\nwait 2\nshow\n");
             run.AssertSent("MSG_C2S_CheckHomeVisit");
             run.AssertSent("MSG_C2S_HomeVisit");
             Assert.Equal("Rose Garden", run.Text("ui_courtyard_external_main", "m_HomeName"));
+            Assert.Single(run.Received, "MSG_C2S_SubmitOrder");
+            Assert.Contains("PanelOrder/totalProgress: 1/3", run.Output);
             Assert.Contains("tip: " + Localization.Get("未选择种子"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Plant");
             run.AssertSent("MSG_C2S_WaterPlant");
