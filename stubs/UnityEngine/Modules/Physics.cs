@@ -1,6 +1,6 @@
 // Stands in for the Unity engine (UnityEngine): Physics queries, colliders, rigidbodies and hits. There is no physics world:
 // queries hit nothing, bodies store their values; only a ray cast from a camera's screen point (Raycast(Ray, out hit,
-// distance, layers)) meets the nearest collider's bounds, as a tap on a model does.
+// distance, layers), or its origin and direction) meets the nearest collider's bounds, as a tap on a model does.
 // Triggers: once a frame, a trigger and a collider whose bounds overlap, one of them on a rigidbody, get OnTriggerEnter / OnTriggerExit.
 using System;
 using System.Collections.Generic;
@@ -130,7 +130,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
         public static bool Raycast(Ray ray) { return false; }
         public static bool Raycast(Ray ray, float maxDistance) { return false; }
         public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return false; }
