@@ -96,10 +96,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DanceBall_TheLeaderAloneStarts_TheBallRoomOpens()
+        public void DanceBall_TheLeaderAloneStarts_InvitesTheHost_ChoosingNoSongIsRefused()
         {
             // The waiting room (the player's team, its leader alone) starts at once: the team goes
-            // to the lobby, leaves the waiting list, and the ball room (room type 9) opens.
+            // to the lobby, leaves the waiting list, and the ball room (room type 9) opens. The
+            // player taps the host NPC beside it (886, 339 of 1280 x 720), invites it to dance,
+            // and the song window opens; confirming no song is refused.
             var run = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_map danceBall\n" +
@@ -107,12 +109,23 @@ namespace Game.Tests
                 "show\n" +
                 "click ui_dance_ball_waitroom m_BtnEntry\n" +
                 "wait 6\n" +
+                "click ui_dance_ball_room m_TouchArea 886 339\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_npc_dialog m_grid/17\n" +
+                "wait 8\n" +
+                "click ui_dance_ball_music btnConfirm\n" +
+                "wait 1\n" +
                 "show\n");
             Assert.Contains("label m_LeftCharTop/lbl_Name: Dancer", run.Output);
             run.AssertSent("MSG_C2S_DanceParty_TeamLobby");
             run.AssertSent("MSG_C2S_DanceParty_QuitWait");
+            Assert.Contains("label m_grid/17/_@Label: Invite to dance", run.Output);
+            run.AssertSent("MSG_C2S_DanceParty_DanceInvite");
+            Assert.Contains("tip: 您还未选择任何乐曲", run.Output);
+            run.AssertShown("ui_dance_ball_music");
             run.AssertShown("ui_dance_ball_room");
-            Assert.Equal("Dancer", run.Text("ui_room_left_player_list", "cellPlayerContent/0/lblName"));
+            run.AssertNotSent("MSG_C2S_DanceParty_SelectMusic");
         }
     }
 }
