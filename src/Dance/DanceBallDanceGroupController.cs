@@ -207,8 +207,8 @@ namespace Dance
         {
             // Throws if pos has no group, or if a slot is null, because the lambda reads the slot
             // without a null check. It picks the local player's controller only when that
-            // controller is a require dancer.
-            DanceBallRoomDancerController selfController = danceGroups[pos].FirstOrDefault(x => (eDancePlayerType)x.DancePlayerType == eDancePlayerType.require && x.playerData.roleId == ClientPlayer.Singleton.RoleInfo.RoleID);
+            // without a null check. It picks the local player's own (self) controller.
+            DanceBallRoomDancerController selfController = danceGroups[pos].FirstOrDefault(x => x.DancePlayerType == eDanceBallPlayerType.self && x.playerData.roleId == ClientPlayer.Singleton.RoleInfo.RoleID);
             if (selfController != null)
             {
                 selfController.BeginDance(musicID, onComplete, onLoadCall);
