@@ -206,7 +206,6 @@ namespace Dance
         public void SelfBeginDance(uint musicID, byte pos, System.Action onComplete, System.Action onLoadCall)
         {
             // Throws if pos has no group, or if a slot is null, because the lambda reads the slot
-            // without a null check. It picks the local player's controller only when that
             // without a null check. It picks the local player's own (self) controller.
             DanceBallRoomDancerController selfController = danceGroups[pos].FirstOrDefault(x => x.DancePlayerType == eDanceBallPlayerType.self && x.playerData.roleId == ClientPlayer.Singleton.RoleInfo.RoleID);
             if (selfController != null)
