@@ -96,12 +96,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DanceBall_TheLeaderAloneStarts_InvitesTheHost_ChoosingNoSongIsRefused()
+        public void DanceBall_TheLeaderAloneStarts_InvitesTheHost_DancesTheBallSong_ChoosingNoSongIsRefused()
         {
             // The waiting room (the player's team, its leader alone) starts at once: the team goes
             // to the lobby, leaves the waiting list, and the ball room (room type 9) opens. The
             // player taps the host NPC beside it (886, 339 of 1280 x 720), invites it to dance,
-            // and the song window opens; confirming no song is refused.
+            // and the song window opens; confirming no song is refused, the ball song is danced to
+            // its end and the ball's settlement shows it.
             var run = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_map danceBall\n" +
@@ -116,6 +117,10 @@ namespace Game.Tests
                 "wait 8\n" +
                 "click ui_dance_ball_music btnConfirm\n" +
                 "wait 1\n" +
+                "show\n" +
+                "click ui_dance_ball_music contentHelper/0/clickBg\n" +
+                "click ui_dance_ball_music btnConfirm\n" +
+                "wait 20\n" +
                 "show\n");
             Assert.Contains("label m_LeftCharTop/lbl_Name: Dancer", run.Output);
             run.AssertSent("MSG_C2S_DanceParty_TeamLobby");
@@ -123,9 +128,10 @@ namespace Game.Tests
             Assert.Contains("label m_grid/17/_@Label: Invite to dance", run.Output);
             run.AssertSent("MSG_C2S_DanceParty_DanceInvite");
             Assert.Contains("tip: 您还未选择任何乐曲", run.Output);
-            run.AssertShown("ui_dance_ball_music");
-            run.AssertShown("ui_dance_ball_room");
-            run.AssertNotSent("MSG_C2S_DanceParty_SelectMusic");
+            Assert.Contains("window ui_dance_ball_music", run.Output);
+            run.AssertSent("MSG_C2S_DanceParty_SelectMusic");
+            run.AssertSent("MSG_C2S_WaitToEnd");
+            Assert.Equal("Ball Song", run.Text("ui_dance_ball_settlement", "lblMusicName"));
         }
     }
 }
