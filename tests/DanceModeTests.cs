@@ -130,6 +130,7 @@ namespace Game.Tests
             Assert.Contains("tip: 您还未选择任何乐曲", run.Output);
             Assert.Contains("window ui_dance_ball_music", run.Output);
             run.AssertSent("MSG_C2S_DanceParty_SelectMusic");
+            run.AssertSent("MSG_C2S_SyncRoundMark");
             run.AssertSent("MSG_C2S_WaitToEnd");
             Assert.Equal("Ball Song", run.Text("ui_dance_ball_settlement", "lblMusicName"));
         }
