@@ -143,11 +143,11 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Hides this window through UIManager.
+        /// Closes this window through UIManager: it is destroyed, and the next show creates it anew.
         /// </summary>
         public void Close()
         {
-            UIManager.HideUIWnd(m_UIID);
+            UIManager.DestroyWnd(m_UIID);
         }
 
         /// <summary>

@@ -306,9 +306,11 @@ namespace Modules.UI
                 }
             }
 
-            roomAllCostDic[MallCurrencyType.MallCurrencyType_Gem] = 0;
-            roomAllCostDic[MallCurrencyType.MallCurrencyType_Pt] = 0;
-            roomAllCostDic[MallCurrencyType.MallCurrencyType_Gold] = 0;
+            // Add throws if a key is already there, so this assumes OnShowWnd runs only once per
+            // window instance.
+            roomAllCostDic.Add(MallCurrencyType.MallCurrencyType_Gem, 0);
+            roomAllCostDic.Add(MallCurrencyType.MallCurrencyType_Pt, 0);
+            roomAllCostDic.Add(MallCurrencyType.MallCurrencyType_Gold, 0);
 
             friendList = CSingleton<ClientFriend>.Singleton.ListFriend;
             // Friends are shown one page per friendItem1.Count slots, rounded up. For example, 17
