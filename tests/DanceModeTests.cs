@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -95,8 +97,35 @@ namespace Game.Tests
             none.AssertSent("MSG_C2S_WorldTour_UpdateSoul");
         }
 
+        /// <summary>
+        /// The ball song's two notes (danceballdata/ball_song: shown 2 s and 4 s into the song, each
+        /// judged 2.2 s later) come 5.37 s and 7.37 s after the song is confirmed; F and J tap them.
+        /// </summary>
+        static string DanceBall(bool keys) => PlayerRun.EnterWorld +
+            "click ui_world_map danceBall\n" +
+            "wait 4\n" +
+            "show\n" +
+            "click ui_dance_ball_waitroom m_BtnEntry\n" +
+            "wait 6\n" +
+            "click ui_dance_ball_room m_TouchArea 886 339\n" +
+            "wait 3\n" +
+            "show\n" +
+            "click ui_npc_dialog m_grid/17\n" +
+            "wait 8\n" +
+            "click ui_dance_ball_music btnConfirm\n" +
+            "wait 1\n" +
+            "show\n" +
+            "click ui_dance_ball_music contentHelper/0/clickBg\n" +
+            "click ui_dance_ball_music btnConfirm\n" +
+            (keys ? "wait 5.37\nkey F\nwait 2\nkey J\nwait 12.63\n" : "wait 20\n") +
+            "show\n";
+
+        /// <summary>The marks of the round marks that the client sent (GameMsg_C2S_SyncRoundMark: round, mark, ...).</summary>
+        static int[] RoundMarks(PlayerRun run) => run.Server.Frames
+            .Where(f => f.Key == "MSG_C2S_SyncRoundMark").Select(f => BitConverter.ToInt32(f.Value, 2)).ToArray();
+
         [Fact]
-        public void DanceBall_TheLeaderAloneStarts_InvitesTheHost_DancesTheBallSong_ChoosingNoSongIsRefused()
+        public void DanceBall_TheLeaderAloneStarts_InvitesTheHost_KeysOnTheBeatScore_NoKeysMiss()
         {
             // The waiting room (the player's team, its leader alone) starts at once: the team goes
             // to the lobby, leaves the waiting list, and the ball room (room type 9) opens. The
@@ -104,24 +133,7 @@ namespace Game.Tests
             // and the song window opens; confirming no song is refused, the ball song is danced to
             // its end and the ball's settlement shows it.
             var run = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
-            run.Run(PlayerRun.EnterWorld +
-                "click ui_world_map danceBall\n" +
-                "wait 4\n" +
-                "show\n" +
-                "click ui_dance_ball_waitroom m_BtnEntry\n" +
-                "wait 6\n" +
-                "click ui_dance_ball_room m_TouchArea 886 339\n" +
-                "wait 3\n" +
-                "show\n" +
-                "click ui_npc_dialog m_grid/17\n" +
-                "wait 8\n" +
-                "click ui_dance_ball_music btnConfirm\n" +
-                "wait 1\n" +
-                "show\n" +
-                "click ui_dance_ball_music contentHelper/0/clickBg\n" +
-                "click ui_dance_ball_music btnConfirm\n" +
-                "wait 20\n" +
-                "show\n");
+            run.Run(DanceBall(true));
             Assert.Contains("label m_LeftCharTop/lbl_Name: Dancer", run.Output);
             run.AssertSent("MSG_C2S_DanceParty_TeamLobby");
             run.AssertSent("MSG_C2S_DanceParty_QuitWait");
@@ -130,9 +142,23 @@ namespace Game.Tests
             Assert.Contains("tip: 您还未选择任何乐曲", run.Output);
             Assert.Contains("window ui_dance_ball_music", run.Output);
             run.AssertSent("MSG_C2S_DanceParty_SelectMusic");
-            run.AssertSent("MSG_C2S_SyncRoundMark");
             run.AssertSent("MSG_C2S_WaitToEnd");
             Assert.Equal("Ball Song", run.Text("ui_dance_ball_settlement", "lblMusicName"));
+            // Both notes hit: each round's mark scores, and the NPC partner's row, which the client
+            // reckons from the player's judgements, has both and no miss.
+            int[] marks = RoundMarks(run);
+            Assert.Equal(2, marks.Length);
+            Assert.All(marks, m => Assert.True(m > 0));
+            Assert.Equal("2", run.Text("ui_dance_ball_settlement", "players1/lblCombo"));
+            Assert.Equal("0", run.Text("ui_dance_ball_settlement", "players1/lblMiss"));
+            Assert.NotEqual("0", run.Text("ui_dance_ball_settlement", "lblSocre"));
+
+            var none = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
+            none.Run(DanceBall(false));
+            // No key: both notes are missed, each round marks 0, and the song still ends.
+            Assert.Equal(new[] { 0, 0 }, RoundMarks(none));
+            Assert.Equal("2", none.Text("ui_dance_ball_settlement", "players1/lblMiss"));
+            Assert.Equal("0", none.Text("ui_dance_ball_settlement", "lblSocre"));
         }
     }
 }

@@ -83,6 +83,9 @@ public class ReplyServer
     /// <summary>What the client sent, in order: "game MSG_...", "pvp MSG_...", "http POST /path".</summary>
     public readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
+    /// <summary>The game connection's frames that the client sent, in order: the type's name and the body.</summary>
+    public readonly System.Collections.Concurrent.ConcurrentQueue<KeyValuePair<string, byte[]>> Frames = new System.Collections.Concurrent.ConcurrentQueue<KeyValuePair<string, byte[]>>();
+
     /// <summary>The bodies of the web service's requests, in order.</summary>
     public readonly System.Collections.Concurrent.ConcurrentQueue<string> WebBodies = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
@@ -196,6 +199,7 @@ public class ReplyServer
                 string typeName = ((GameMsgType)type).ToString();
                 Console.WriteLine($"[server] {name} got {typeName} ({type}), {size} bytes");
                 Received.Enqueue(name + " " + typeName);
+                if (name == "game") Frames.Enqueue(new KeyValuePair<string, byte[]>(typeName, body));
                 if (!Replies.TryGetValue(typeName, out var frames)) continue;
                 foreach (var fields in frames)
                 {
