@@ -108,6 +108,8 @@ namespace UnityEngine
             Invoker.Tick();
             CoroutineRunner.Tick(0);
             CallAll(s_Behaviours.ToArray(), "LateUpdate");
+            // What Update and LateUpdate destroyed is gone before rendering, so before OnGUI.
+            DestroyPending();
             // OnGUI runs once for each input event of the frame (Event.current a KeyDown or KeyUp
             // with its keyCode), then for the frame's Layout event.
             foreach (var e in Input.KeyEvents())
