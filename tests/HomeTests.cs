@@ -39,18 +39,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Aquarium_TakesAFishsReward_VisitsAFamilyMembersAquarium_AndCollectsThere()
+        public void Aquarium_TakesAFishsReward_VisitsAFamilyMembersAquarium_FeedsAndCollectsThere()
         {
             const string fishGift = " m_FishOpRoot/m_FishOpObj(Clone)/m_Btn_Gif\nwait 2\n";
             var run = new PlayerRun("world.replies", "groups.replies", "home.replies", "aquarium-visit.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium" + fishGift + "click ui_item_reward m_Bg\n" +
                 "click ui_aquarium m_Btn_Visit\nwait 2\nclick ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Visit\nwait 3\n" +
-                "click ui_aquarium_other" + fishGift + "show\n");
+                "click ui_aquarium_other m_Btn_Feed\nwait 2\nclick ui_aquarium_other" + fishGift + "show\n");
             run.AssertSent("MSG_C2S_Reward");
             Assert.Equal("Rose", run.Text("ui_aquarium_family", "m_Obj_Grid/m_Pre_Family(Clone)/m_Label_Name"));
             run.AssertSent("MSG_C2S_Visit");
             Assert.Equal("Rose", run.Text("ui_aquarium_other", "m_Label_OwnerName"));
+            run.AssertSent("MSG_C2S_Feed");
+            Assert.Equal("9", run.Text("ui_aquarium_other", "m_Label_FeedAllCount"));
             run.AssertSent("MSG_C2S_Collect");
             Assert.Equal(Localization.Get("每日收集次数:") + "[FFED3BFF]1/3[-]", run.Text("ui_aquarium_other", "m_Label_AllTimes"));
             run.AssertShown("ui_item_reward");
