@@ -162,6 +162,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DreamIsland_PrayGift_ADressRefusedBelowTheVipLevel_ThenAFlowerIsGiven()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\n" +
+                // Rose wishes for a gift: the gift button on her head-top label.
+                "click Root ui_character_top(Clone)#1/m_root/ui_dream_is_land_player_head/btnGift\nwait 2\n" +
+                "click ui_dreamislandpray scroll/wrapContent/0/m_button\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\n" +
+                "click ui_dreamislandpray m_mainBtnTagMgr/m_TagArray2.m_Cell/2\nwait 1\n" +
+                "click ui_dreamislandpray scroll/wrapContent/0/m_btnPresent\nwait 2\n" +
+                "click ui_dreamislandconfirm_present_gift m_btnConfirm\nwait 10\nshow\n");
+            Assert.Contains("label scroll/wrapContent/0/m_name: Red Dress", run.Output);
+            Assert.Contains(string.Format(Localization.Get("需到达VIP{0}级才可赠送礼物。"), 1), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DreamIsland_BegReward");
+            run.AssertShown("ui_dreamislandpresent_gift_done");
+        }
+
+        [Fact]
         public void Fishing_AtTheIslandsArea_RefusedWithoutABait_ThenCatchesTheRepliedFish()
         {
             var run = new PlayerRun("world.replies", "home.replies");

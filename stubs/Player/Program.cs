@@ -7,7 +7,8 @@
 //                            message box and the novice guide's windows count as windows)
 //   click WINDOW PATH [X Y]  fires the click handlers of that object of the window, the touch at the
 //                            screen's centre or at pixel X, Y (from the bottom left), e.g. on a model
-//                            (a part NAME#N of PATH: the Nth, from 0, of the children named NAME)
+//                            (a part NAME#N of PATH: the Nth, from 0, of the children named NAME;
+//                            WINDOW may be a root object too: Root, the models' head-top labels)
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   drag WINDOW PATH DX DY   drags that object by DX, DY screen pixels (drag start, drag, drag end)
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
@@ -134,11 +135,16 @@ static class Program
     static void Act(string[] words, Func<GameObject, bool> action)
     {
         if (words.Length < 3) { Console.WriteLine("usage: " + words[0] + " WINDOW PATH ..."); return; }
-        var window = Windows().FirstOrDefault(w => NameOf(w) == words[1] || ClassOf(w) == words[1]);
+        var window = Windows().FirstOrDefault(w => NameOf(w) == words[1] || ClassOf(w) == words[1])
+            ?? RootObject(words[1]);
         var target = window == null ? null : Find(window.transform, words[2]);
         if (target == null) { Console.WriteLine("no such object: " + words[1] + " " + words[2]); return; }
         if (!action(target.gameObject)) Console.WriteLine("not active: " + words[1] + " " + words[2]);
     }
+
+    // Not a window: a shown root object by that name, e.g. "Root", the models' head-top labels (billboards).
+    static GameObject RootObject(string name) =>
+        PlayerLoopDriver.AllGameObjects.FirstOrDefault(go => go != null && go.activeInHierarchy && go.transform.parent == null && go.name == name);
 
     // PATH as Transform.Find reads it, but a part "NAME#N" is the Nth (from 0) of the children named
     // NAME: the cells that a list clones from one template all carry its name.
