@@ -139,7 +139,8 @@ namespace UnityEngine
                     // child that the prefab holds inactive; "~CHILD=PATH": a child that the prefab names and places at PATH;
                     // "^CHILD=X,Y,Z": a child (none: the prefab) that the prefab holds turned by those Euler angles;
                     // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,...": a serialized list's elements (FillList); "@CHILD=X,Y,Z":
-                    // a child that the prefab places at that local position; %20 in a CHILD for a space.
+                    // a child that the prefab places at that local position; "&CHILD=N": a child (none: the prefab) on layer N;
+                    // %20 in a CHILD for a space.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
                         if (child[0] == '#') { FillList(go, child.Substring(1)); continue; }
@@ -156,6 +157,7 @@ namespace UnityEngine
                             var e = child.Split('=')[1].Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                             at.transform.localEulerAngles = new Vector3(e[0], e[1], e[2]);
                         }
+                        else if (child[0] == '&') at.layer = int.Parse(child.Split('=')[1]);
                         else if (child[0] == '~')
                         {
                             string to = child.Split('=')[1];
