@@ -162,7 +162,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Fishing_AtTheIslandsArea_RefusedWithoutABait_ThenCatchesTheRepliedFish()
+        public void Fishing_AtTheIslandsArea_RefusedWithoutABait_ThenCatchesTheRepliedFish_ThatTheFishermansHandbookShows()
         {
             var run = new PlayerRun("world.replies", "home.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -171,12 +171,18 @@ namespace Game.Tests
                 "click ui_room_common btn_Motion\nwait 1\nclick ui_room_common m_walkRoot/m_btn_prefab(Clone)\nwait 2\n" +
                 "click ui_fishing_enter m_BtnEnter\nwait 1\nclick ui_fishing_bait m_BtnStartFishing\n" +
                 "click ui_fishing_bait m_Grid/97/m_BtnEquip\nclick ui_fishing_bait m_BtnStartFishing\nwait 4\n" +
-                "click ui_fishing_common m_Btn_EndFish_Normal\nwait 2\nshow\n");
+                "click ui_fishing_common m_Btn_EndFish_Normal\nwait 2\nshow\n" +
+                // Fishing left; the camera turned to the fisherman, tapped (walked to) and tapped again: his handbook.
+                "click ui_fishing_common m_Close\nclick ui_fish_endfishreward m_Bg_Grey\n" +
+                "drag ui_dream_is_land cameraOperationController 340 0\nwait 2\nclick ui_dream_is_land cameraOperationController 524 489\nwait 17\n" +
+                "click ui_dream_is_land cameraOperationController 614 66\nwait 1\nclick ui_npc_dialog m_grid/12\nwait 1\nshow\n");
             Assert.Contains("tip: " + Localization.Get("当前还没装备鱼饵"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_StartFishing");
-            run.AssertShown("ui_fishing_common");
+            Assert.Contains("window ui_fishing_common ", run.Output);
             run.AssertSent("MSG_C2S_EndFishing");
-            Assert.Contains("ClownFish", run.Text("ui_fish_endfishreward", "m_Label_Res"));
+            Assert.Matches("m_Label_Res: .*ClownFish", run.Output);
+            run.AssertSent("MSG_C2S_GetFish");
+            Assert.Contains("ClownFish", run.Text("ui_fishing_handbook", "m_grid/2001/m_LabName"));
         }
 }
 }
