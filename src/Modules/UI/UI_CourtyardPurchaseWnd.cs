@@ -51,6 +51,7 @@ namespace Modules.UI
 
 
             _listRow = new List<UI_Cell_Coutryard_PurchaseRow>();
+            m_NPCShopDataColl = ClientData.ClientCourtyard.Singleton.GetNPCShopDataColl();
 
 
 
@@ -76,7 +77,6 @@ namespace Modules.UI
         void Start()
 
         {
-            m_NPCShopDataColl = ClientData.ClientCourtyard.Singleton.GetNPCShopDataColl();
             // Only the SelfOutRoom state loads anything; any other state leaves both the label and
             // the list as they were.
             if (ClientData.ClientCourtyard.Singleton.selfState == ClientData.eCourtyardRoomState.SelfOutRoom)
