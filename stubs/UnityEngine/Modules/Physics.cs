@@ -1,6 +1,7 @@
 // Stands in for the Unity engine (UnityEngine): Physics queries, colliders, rigidbodies and hits. There is no physics world:
 // queries hit nothing, bodies store their values; only a ray cast from a camera's screen point (Raycast(Ray, out hit,
-// distance, layers), or its origin and direction) meets the nearest collider's bounds, as a tap on a model does.
+// distance, layers), or its origin and direction) meets the nearest collider's bounds, as a tap on a model does, and
+// RaycastAll(Ray) meets every collider's bounds on the ray.
 // Triggers: once a frame, a trigger and a collider whose bounds overlap, one of them on a rigidbody, get OnTriggerEnter / OnTriggerExit.
 using System;
 using System.Collections.Generic;
@@ -152,7 +153,19 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
-        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+        // Every collider whose bounds the ray meets (as a floor under the screen's centre).
+        public static RaycastHit[] RaycastAll(Ray ray)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var go in PlayerLoopDriver.AllGameObjects)
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (var c in go.GetComponents<Collider>())
+                    if (c.enabled && c.bounds.IntersectRay(ray, out float d))
+                        hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+            }
+            return hits.ToArray();
+        }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return new RaycastHit[0]; }
