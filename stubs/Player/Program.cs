@@ -8,7 +8,8 @@
 //   click WINDOW PATH [X Y]  fires the click handlers of that object of the window, the touch at the
 //                            screen's centre or at pixel X, Y (from the bottom left), e.g. on a model
 //                            (a part NAME#N of PATH: the Nth, from 0, of the children named NAME;
-//                            WINDOW may be a root object too: Root, the models' head-top labels)
+//                            WINDOW may be a root object too: Root, the models' head-top labels;
+//                            a path that the window doesn't hold prints "no such object")
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   drag WINDOW PATH DX DY   drags that object by DX, DY screen pixels (drag start, drag, drag end)
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
@@ -146,17 +147,22 @@ static class Program
     static GameObject RootObject(string name) =>
         PlayerLoopDriver.AllGameObjects.FirstOrDefault(go => go != null && go.activeInHierarchy && go.transform.parent == null && go.name == name);
 
-    // PATH as Transform.Find reads it, but a part "NAME#N" is the Nth (from 0) of the children named
+    // PATH as Transform.Find reads it, but only what the window holds: no blank child is made on
+    // demand for a path that isn't there. A part "NAME#N" is the Nth (from 0) of the children named
     // NAME: the cells that a list clones from one template all carry its name.
     static Transform Find(Transform root, string path)
     {
-        int hash = path.IndexOf('#');
-        if (hash < 0) return root.Find(path);
-        int start = path.LastIndexOf('/', hash) + 1, end = path.IndexOf('/', hash);
-        var parent = start == 0 ? root : root.Find(path.Substring(0, start - 1));
-        string name = path.Substring(start, hash - start);
-        int n = int.Parse(path.Substring(hash + 1, (end < 0 ? path.Length : end) - hash - 1));
-        var cell = parent == null ? null : parent.Cast<Transform>().Where(c => c.name == name).ElementAtOrDefault(n);
-        return cell == null || end < 0 ? cell : Find(cell, path.Substring(end + 1));
+        Transform cur = root;
+        foreach (string part in path.Split('/'))
+        {
+            if (cur == null) return null;
+            if (part.Length == 0) continue;
+            if (part == "..") { cur = cur.parent; continue; }
+            int hash = part.IndexOf('#');
+            string name = hash < 0 ? part : part.Substring(0, hash);
+            int n = hash < 0 ? 0 : int.Parse(part.Substring(hash + 1));
+            cur = cur.Cast<Transform>().Where(c => c != null && c.name == name).ElementAtOrDefault(n);
+        }
+        return cur;
     }
 }
