@@ -208,6 +208,7 @@ namespace Modules.UI
             UIEventListener.Get(m_BtnIdolActivity.gameObject).onClick = FestivalClick;
             UIEventListener.Get(m_BtnShowMystic.gameObject).onClick = ShowMysticClick;
             UIEventListener.Get(m_BtnNewFlash).onClick = ClickNewFlash;
+            UIEventListener.Get(m_BtnIdolThrone).onClick = ClickOpenIdolThrone;
             UIEventListener.Get(m_BtnMagicMark).onClick = OnClickMagicMark;
             UIEventListener.Get(m_BtnCarnivalActivity).onClick = OnClickCarnivalActivity;
             UIEventListener.Get(m_BtnNewGift).onClick = OnClickNewGift;
