@@ -272,7 +272,7 @@ namespace Modules.UI
             CSingleton<ClientActivity>.Singleton.SendGetActivityADTypeRes(12, ncount,(msg)=>
             {
                 CSingleton<ClientActivity>.Singleton.AddAdInfo(msg);
-                var ncheck = CSingleton<ClientActivity>.Singleton.GetAdInfo(EADType.EADType_Pray).m_AdConfig;
+                var ncheck = CSingleton<ClientActivity>.Singleton.GetAdInfo(EADType.EADType_HatchSprite).m_AdConfig;
                 bool flag = (ncheck != null && CSingleton<ClientPlayer>.Singleton.RoleInfo.Level >= ncheck.m_nLevel);
                 // Puts the single-hatch button at x 0 when the flag holds and moves it left
                 // otherwise.
