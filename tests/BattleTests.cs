@@ -82,6 +82,8 @@ namespace Game.Tests
             Assert.Contains(run.Server.Received, r => r == "pvp MSG_C2P_PVP_SyncRoundScore");
             Assert.Contains(run.Server.Received, r => r == "pvp MSG_C2P_PVP_WaitToEnd");
             Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(run.Output, "curSingleeNoteJudgeLevel Perfect").Count);
+            // The battle server echoes the round's mark (spirits.replies: the role and mark sent): the own head shows it.
+            Assert.Contains("label m_CommonCtrl/roleHeads0/lbl_Score: 100", run.Output);
             // GameFinish and the results: the settlement shows both dancers.
             run.AssertShown("ui_casual_battle_settlement");
             Assert.Equal("Dancer", run.Text("ui_casual_battle_settlement", "m_DancersArray0/m_NameLbl"));

@@ -47,6 +47,8 @@ namespace Game.Tests
             Assert.Equal(4, Perfects(run));
             Assert.Contains("label combolvlObjs0/lblCombo: 4", run.Output);
             run.AssertSent("MSG_C2S_SyncRoundMark");
+            // The server echoes each round's mark (dance-peak.replies: the mark sent): the score shows it.
+            Assert.Contains("label m_labelScore: 分数：100", run.Output);
             run.AssertSent("MSG_C2S_WaitToEnd");
             run.AssertShown("ui_settlement");
             Assert.Equal("Dancer", run.Text("ui_settlement", "m_DancersArray0/m_NameLbl"));
@@ -56,6 +58,8 @@ namespace Game.Tests
             Assert.Equal(0, Perfects(none));
             Assert.Contains("label combolvlObjs0/lblCombo: 0", none.Output);
             none.AssertSent("MSG_C2S_SyncRoundMark");
+            Assert.Contains("label m_labelScore: 分数：0", none.Output);
+            Assert.DoesNotContain("label m_labelScore: 分数：100", none.Output);
             none.AssertSent("MSG_C2S_WaitToEnd");
             none.AssertShown("ui_settlement");
         }

@@ -16,7 +16,8 @@
 // More than one --replies file may be given: each adds its answers to those of the files before,
 // and answers a type that an earlier file answers in its own way ("on TYPE also": after the
 // earlier file's frames, e.g. a push after the role data). A value "$pvp-port" is the
-// port that the battle connection listens on. A frame goes out on the connection of its kind:
+// port that the battle connection listens on; a value "$got@N" is the field's type read at byte N
+// of the body of the frame got (e.g. "i32 $got@2": the mark of a MSG_C2S_SyncRoundMark, echoed). A frame goes out on the connection of its kind:
 // MSG_P2C_* on the battle connection, the others on the game connection (the latest of each),
 // whichever connection sent the type that it answers (e.g. a battle's reward after its end).
 //
@@ -203,7 +204,7 @@ public class ReplyServer
                 if (!Replies.TryGetValue(typeName, out var frames)) continue;
                 foreach (var fields in frames)
                 {
-                    var frame = Encode(fields);
+                    var frame = Encode(fields, body);
                     string kind = fields[0].StartsWith("MSG_P2C_") ? "pvp" : "game";
                     var to = kind != name && m_Latest.TryGetValue(kind, out var other) ? other : stream;
                     lock (to) to.Write(frame, 0, frame.Length);
@@ -271,10 +272,10 @@ public class ReplyServer
         return true;
     }
 
-    byte[] Encode(string[] fields)
+    byte[] Encode(string[] fields, byte[] got)
     {
         int next = 1;
-        byte[] body = Fields(fields, ref next);
+        byte[] body = Fields(fields, ref next, got);
         var type = (ushort)Enum.Parse<GameMsgType>(fields[0]);
         var frame = new MemoryStream();
         var fw = new BinaryWriter(frame);
@@ -285,7 +286,7 @@ public class ReplyServer
     }
 
     // The fields from fields[i] on, up to the "]" that closes a packet or the end.
-    byte[] Fields(string[] fields, ref int i)
+    byte[] Fields(string[] fields, ref int i, byte[] got)
     {
         var body = new MemoryStream();
         var w = new BinaryWriter(body);
@@ -295,12 +296,13 @@ public class ReplyServer
             if (fields[i] == "[")
             {
                 i++;
-                byte[] packet = Fields(fields, ref i);
+                byte[] packet = Fields(fields, ref i, got);
                 w.Write((ushort)packet.Length);
                 w.Write(packet);
                 continue;
             }
             string v = fields[i + 1] == "$pvp-port" ? PvpPort.ToString() : fields[i + 1];
+            if (v.StartsWith("$got@")) v = Got(fields[i], got, int.Parse(v.Substring(5)));
             switch (fields[i])
             {
                 case "u8": w.Write(byte.Parse(v)); break;
@@ -324,5 +326,28 @@ public class ReplyServer
             i += 2;
         }
         return body.ToArray();
+    }
+
+    // The value of a field's type at byte "at" of the frame got, as a reply file would write it.
+    static string Got(string type, byte[] got, int at)
+    {
+        var r = new BinaryReader(new MemoryStream(got, at, got.Length - at));
+        var inv = System.Globalization.CultureInfo.InvariantCulture;
+        switch (type)
+        {
+            case "u8": return r.ReadByte().ToString();
+            case "i8": return r.ReadSByte().ToString();
+            case "bool": return r.ReadBoolean().ToString();
+            case "u16": return r.ReadUInt16().ToString();
+            case "i16": return r.ReadInt16().ToString();
+            case "u32": return r.ReadUInt32().ToString();
+            case "i32": return r.ReadInt32().ToString();
+            case "u64": return r.ReadUInt64().ToString();
+            case "i64": return r.ReadInt64().ToString();
+            case "f32": return r.ReadSingle().ToString("R", inv);
+            case "f64": return r.ReadDouble().ToString("R", inv);
+            case "str": return Encoding.UTF8.GetString(r.ReadBytes(r.ReadUInt16()));
+            default: throw new FormatException("unknown field type " + type);
+        }
     }
 }
