@@ -1,0 +1,57 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The login's and the world's further jobs, with stubs/GameServer/world.replies and login.replies.</summary>
+    public class WorldJobTests
+    {
+        [Fact]
+        public void NoticeBoard_TheBootsNoticeShowsItsTitleAndPageCaption_TheTextButtonShowsItsTexts()
+        {
+            var run = new PlayerRun("world.replies", "login.replies");
+            run.Run("wait 4\n" +
+                "show\nwait 3\nshow\n" +
+                "click ui_notice_new m_ButtonClose\n" +
+                "click ui_login m_LoginMain/button_Notice_txt\n" +
+                "wait 2\n" +
+                "show\n");
+            // The boot's notice: its title, and its pages turning every 3 s under the reply's captions (the "null" one keeps none).
+            Assert.Contains("label m_LabelTitleUp: Summer Festival", run.Output.Split("> show")[1]);
+            string[] captions = System.Text.RegularExpressions.Regex.Matches(run.Output, "m_LblSelectNotice: (.*)")
+                .Select(m => m.Groups[1].Value.TrimEnd('\r')).Distinct().ToArray();
+            Assert.NotEmpty(captions);
+            Assert.All(captions, c => Assert.Contains(c, new[] { "Festival stage", "New songs", "Weekend rewards" }));
+            Assert.Equal(4, run.Received.Count(r => r == "POST /notice/getnoticeimage"));
+            Assert.Equal(2, run.Received.Count(r => r == "POST /notice/getnoticecontent"));
+            Assert.DoesNotContain("window ui_notice_new", run.LastShow);
+            Assert.Equal("Summer Festival", run.Text("ui_notice_text", "m_Label_Title"));
+            Assert.Equal("Dance every night this week.", run.Text("ui_notice_text", "m_Label_Content"));
+            Assert.Equal("Double rewards on weekends.", run.Text("ui_notice_text", "m_Label_Content1"));
+        }
+
+        [Fact]
+        public void Register_AShortAccountIsRefused_ANewAccountIsCreatedAndLogsIn()
+        {
+            var run = new PlayerRun("world.replies", "login.replies");
+            run.Run("wait 5\n" +
+                "click ui_login m_BtnRegister\n" +
+                "type ui_login m_InputRegAccount nina5\n" +
+                "type ui_login m_InputRegPassword pass2024\n" +
+                "click ui_login m_BtnRegConfirm\n" +
+                "wait 2\n" +
+                "type ui_login m_InputRegAccount ninadance\n" +
+                "click ui_login m_BtnRegConfirm\n" +
+                "wait 3\n" +
+                "type ui_create_role_new m_InputName Nina\n" +
+                "click ui_create_role_new m_BtnSure\n" +
+                "wait 5\n" +
+                "show\n");
+            Assert.Contains("tip: " + Localization.Get("帐号不能少于6位"), run.Output);
+            Assert.Single(run.Received, "MSG_ACCOUNT_CreateAccount");
+            Assert.Equal(new[] { "MSG_ACCOUNT_CreateAccount", "MSG_ACCOUNT_Login", "MSG_C2S_CreateRole" },
+                run.Received.Where(r => r.StartsWith("MSG_ACCOUNT_C") || r == "MSG_ACCOUNT_Login" || r == "MSG_C2S_CreateRole").ToArray());
+            run.AssertShown("ui_world");
+        }
+    }
+}
