@@ -53,5 +53,21 @@ namespace Game.Tests
                 run.Received.Where(r => r.StartsWith("MSG_ACCOUNT_C") || r == "MSG_ACCOUNT_Login" || r == "MSG_C2S_CreateRole").ToArray());
             run.AssertShown("ui_world");
         }
+        [Fact]
+        public void NoviceGuide_TheOldPlayerChoiceSkipsTheGuidesSystem_NoGuideStepShows()
+        {
+            var run = new PlayerRun("world.replies", "guide.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_novice_select_guide m_BtnSelectOldPlayer\n" +
+                "wait 3\n" +
+                "show\n");
+            Assert.Contains("window ui_novice_select_guide", run.Output.Split("> show")[1]);
+            Assert.Single(run.Received, "MSG_C2S_SkipSystemGuide");
+            run.AssertNotSent("MSG_C2S_SkipGuide");
+            Assert.DoesNotContain("window ui_novice", run.LastShow);
+            run.AssertShown("ui_world");
+        }
     }
 }
