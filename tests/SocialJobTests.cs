@@ -36,5 +36,55 @@ namespace Game.Tests
             Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Gift", run.LastShow);
             Assert.DoesNotContain("m_MailGrid/m_PrefabCell/m_LabelTitle: Hello", run.LastShow);
         }
+        [Fact]
+        public void Friends_AnApplicationRefused_TheLoverRecentDanceAndBlacklistSectionsOpen()
+        {
+            var run = new PlayerRun("world.replies", "social.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSocial\n" +
+                "wait 3\n" +
+                "click ui_society m_Tags2\n" +
+                "wait 2\n" +
+                "click ui_society m_SocietyVerify/m_CellContent/0/m_BtnDelete\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_society m_Tags0\n" +
+                "wait 2\n" +
+                "click ui_society m_SocietyFriend/m_BtnLover\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_society m_SocietyFriend/m_BtnRecentlyPlay\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_society m_SocietyFriend/m_BtnBlackList\n" +
+                "wait 2\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // Mia's application refused: she leaves the verify tab.
+            Assert.Single(run.Received, "MSG_C2S_RefuseApplication");
+            Assert.DoesNotContain("m_SocietyVerify/m_CellContent/0/m_LabelName: Mia", shows[1]);
+            // The lover section asks for the partner's card and lists him; recent dance mates, the blacklist.
+            Assert.Contains("m_SocietyFriend/m_LabelLoverCount: [b]1/1[-]", shows[2]);
+            Assert.Contains("m_SocietyFriend/m_CellContent/0/m_LabelName: Partner", shows[2]);
+            run.AssertSent("MSG_C2S_GetRecentlyDanceMate");
+            Assert.Contains("m_SocietyFriend/m_CellContent/0/m_LabelName: Mia", shows[3]);
+            Assert.Contains("m_SocietyFriend/m_CellContent/0/m_LabelName: Max", shows[4]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Friends_TheGroupSectionListsTheDanceGroupsMembers()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSocial\n" +
+                "wait 3\n" +
+                "click ui_society m_SocietyFriend/m_BtnGroup\n" +
+                "wait 3\n" +
+                "show\n");
+            Assert.Equal("[b]1/1[-]", run.Text("ui_society", "m_SocietyFriend/m_LabelGroupCount"));
+            Assert.Equal("Rosa", run.Text("ui_society", "m_SocietyFriend/m_CellContent/0/m_LabelName"));
+            Assert.Equal("Silver Step", run.Text("ui_society", "m_SocietyFriend/m_CellContent/0/m_LblDGName"));
+        }
     }
 }
