@@ -681,14 +681,14 @@ namespace ClientData
         God = 8,
         Native = 9,
         Max = 10,
-        Consumable = 11,
-        Spill = 12,
-        Coins = 13,
-        FoodAndCookies = 14,
-        BabyToys = 15,
-        BabyHygiene = 16,
-        BabyBody = 17,
-        BabyBrith = 18,
+        Consumable = Materials,
+        Spill = Sprite,
+        Coins = Other,
+        FoodAndCookies = Food,
+        BabyToys = Lucky,
+        BabyHygiene = Tool,
+        BabyBody = God,
+        BabyBrith = Native,
     };
 
     public enum Sex_Type : byte

@@ -242,7 +242,7 @@ namespace Modules.UI
 
         public void ShowLabelPrice()
         {
-            if (!cachedGameObject.activeSelf)
+            if (!cachedGameObject.activeSelf || m_CartData == null)
             {
                 return;
             }
@@ -350,6 +350,7 @@ namespace Modules.UI
 
         private void OnCheckBoxSelectedChange(UICheckBox checkBox)
         {
+            if (m_CartData == null) return; // a pooled row's box at its Start, before ShowUI
             //可能会设置数据，导致走回调出问题，所以进行一下赋值
             m_CartData.m_IsSelected = m_CheckBoxSelected.value;
 
