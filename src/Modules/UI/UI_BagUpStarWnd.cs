@@ -282,8 +282,8 @@ namespace Modules.UI {
                         leftCount = consumeReward.m_nCount - coinCount;
                 }
                 cell.name = reward[i].m_nItemID.ToString();
-                UITextureEx tex = cell.GetComponentInChildren<UITextureEx>();
-                UILabel label = cell.GetComponentInChildren<UILabel>();
+                UITextureEx tex = cell.GetComponentInChildren<UITextureEx>(true);
+                UILabel label = cell.GetComponentInChildren<UILabel>(true);
                 tex.SetIconTexture(reward[i].m_nItemID);
                 uint count = ClientData.ClientPlayer.Singleton.GetCurrencyCount(reward[i].m_nItemID);
                 label.text = string.Format("{0}/{1}", CommonFunc.GetCurrencyStrNumb(count), reward[i].m_nCount);

@@ -1,0 +1,106 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The bag's and the mall's second jobs, with stubs/GameServer/world.replies and shop.replies.</summary>
+    public class ShopJobTests
+    {
+        [Fact]
+        public void Decompose_RefusesAnEmptyQuickResolve_AndADyeDropFromItsDetailGivesGold()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnQuickResolve\n" +
+                "wait 1\n" +
+                "click ui_bag quickResolve/btnResolve\n" +
+                "click ui_bag quickResolve/btnClose\n" +
+                "click ui_bag bagTagPos/tagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 1\n" +
+                "click ui_bag wrapContentHelp/1/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag bagItemDetail/btnResolve\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_bag quickResolve/btnResolve\n" +
+                "wait 2\n" +
+                "show\n");
+            Assert.Contains("tip: " + Localization.Get("没有可分解装备"), run.Output);
+            string chosen = run.Output.Substring(run.Output.IndexOf("> click ui_bag bagItemDetail/btnResolve"));
+            Assert.Contains("quickResolve/wrapContentHelper/0/labelName: Dye Drop", chosen);
+            Assert.Contains("quickResolve/labelRewardCount1: 10", chosen);
+            Assert.Single(run.Received, "MSG_C2S_Item_Decompose");
+            Assert.Equal("5010", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+            Assert.Equal("0", run.Text("ui_bag", "quickResolve/labelSelectNum"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void StarUpgrade_RefusesAnExpiredCloth_AndTheCoatsUpgradeShowsTheNextStar()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnStarRate\n" +
+                "wait 1\n" +
+                "click ui_bag wrapContentHelp/1/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag wrapContentHelp/0/m_ArryItem0\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_bag upStarWnd/btnRot\n" +
+                "wait 3\n" +
+                "show\n");
+            Assert.Contains("tip: " + Localization.Get("此物品不可升星"), run.Output);
+            string chosen = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("upStarWnd/labelSuccess: 50%", chosen);
+            Assert.Contains("upStarWnd/labelRateNext: 120", chosen);
+            Assert.Single(run.Received, "MSG_C2S_Item_UpGradeClothRate");
+            // The coat now has one star: the window shows the second star's rate and cost.
+            Assert.Equal("40%", run.Text("ui_bag", "upStarWnd/labelSuccess"));
+            Assert.Equal("150", run.Text("ui_bag", "upStarWnd/labelRateNext"));
+            Assert.Equal("1/2", run.Text("ui_bag", "upStarWnd/gridMat/58001/count"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void MallSend_ABoysSuitForAFriend_RefusedWithNoFriendChosen_ThenSentToTom()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnShop\n" +
+                "wait 2\n" +
+                "click ui_mall m_SpriteSex\n" +
+                "wait 1\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/2/m_ArryGoods0\n" +
+                "click ui_mall m_WrapContentHelp/2/m_ArryGoods0/btnSend\n" +
+                "wait 2\n" +
+                "click ui_shopping_cart m_BtnSend\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart m_SendWnd/m_BtnSend\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "click ui_shopping_cart m_SendWnd/m_ContentHelper/0/m_CheckBox\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart m_SendWnd/m_BtnSend\n" +
+                "wait 2\n" +
+                "show\n");
+            string refused = run.Output.Substring(run.Output.IndexOf("> click ui_shopping_cart m_SendWnd/m_BtnSend"));
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mall_Send_SelectedFriend") + "[-]", refused);
+            Assert.Contains("m_WrapContentHelp/0/m_LabelName: Black Suit", refused);
+            Assert.Contains("m_SendWnd/m_ContentHelper/0/m_LabelName: Tom", refused);
+            Assert.Single(run.Received, "MSG_C2S_Mall_Send");
+            run.AssertNotSent("MSG_C2S_Mall_Buy");
+            Assert.Equal("[3C7ACF]" + Localization.Get("Mall_Send_Complete") + "[-]", run.Text("UI_MessageBoxWnd", "m_Content"));
+            Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
