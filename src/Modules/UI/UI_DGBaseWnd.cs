@@ -88,7 +88,7 @@ namespace Modules.UI
         int perPageCount = CSingleton<ClientDanceRegiment>.Singleton.DanceGroupList_PerPageCount;
 
         /// <summary>
-        /// The right tabs as OnChangeTagManger numbers them; Reward has no tab of its own.
+        /// The right tabs as OnChangeTagManger numbers them; Reward, the title rewards, needs no refresh.
         /// </summary>
         public enum RightToggleIndex
         {

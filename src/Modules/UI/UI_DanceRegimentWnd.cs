@@ -432,7 +432,7 @@ namespace Modules.UI{
                 {
                     NGUITools.SetActive(labelCountDown.cachedGameObject, false);
                 };
-                labelCountDown.Show("{0:D2}:{1:D2}:{2:D2}", timeSpan);
+                labelCountDown.Show("{0:D2}:{1:D2}:{2:D2}", timeSpan, true);
             }
             else
             {

@@ -1,0 +1,80 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Dance group and dance ball jobs, second pass: stubs/GameServer/groups.replies.</summary>
+    public class GroupJobTests
+    {
+        [Fact]
+        public void DanceGroup_ListsThePage_NewMembersCountdown_TitleRewardFromTheManorAndTheBaseWindow()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 2\nshow\n" +
+                "click ui_dance_regiment_list createBtn\nwait 1\n" +
+                "type ui_create_dance_regiment inPut Silver Step\nclick ui_create_dance_regiment okBtn\nwait 12\n" +
+                "click ui_dance_regiment titleReward/tex\nwait 2\nshow\n" +
+                "click ui_dance_regiment titleReward/tex\nclick ui_item_info m_BtnClose\nwait 1\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray3.m_Cell/3\nwait 2\nshow\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray4.m_Cell/4\nwait 1\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray4.m_Panel/titleReward/tex\nwait 1\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The list window shows both groups of the page.
+            Assert.Contains("label array0/nameLbl: Starfall", run.Output);
+            Assert.Contains("label array1/nameLbl: Moonlight", run.Output);
+            // A member of less than a day sees the guardian angel's countdown.
+            Assert.Matches(@"label labelCountDown: 23:59:\d\d", run.Output);
+            // The manor's title reward opens the base window and the item, then hides.
+            Assert.Contains("window ui_dance_base", run.Output);
+            Assert.Contains("label m_LabelName: Group Title Scroll", run.Output);
+            Assert.Contains("not active: ui_dance_regiment titleReward/tex", run.Output);
+            // The base window's group list tab shows both groups too.
+            Assert.Contains("label drListCtrlArray1/nameLbl: Moonlight", run.Output);
+            // The title rewards' tab of the base window shows the item again.
+            run.AssertShown("ui_item_info");
+            Assert.Equal("Group Title Scroll", run.Text("ui_item_info", "m_LabelName"));
+        }
+
+        [Fact]
+        public void DanceGroup_Card_SignsOnce_ASecondSignSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_CardBtn\nwait 2\n" +
+                "click ui_dg_card signCardBtn\nwait 2\nshow\nclick ui_item_reward m_Bg\nwait 1\n" +
+                "click ui_dg_card signCardBtn\nwait 2\n");
+            // The card's reward (t_system_config 101) shows as the sign's reward.
+            Assert.Equal("1", run.Text("ui_dg_card", "grid/ui_goods_item/m_countLabel"));
+            run.AssertShown("ui_item_reward");
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_Sign");
+        }
+
+        [Fact]
+        public void DanceGroup_Title_Renamed_ABuiltInTitleCannotBeRemoved()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_dance_base rightWrapContentHelper/1/itemBgSpr\nwait 1\n" +
+                "click ui_dance_base rightWrapContentHelper/1/deleteBtn\nclick ui_dance_base rightWrapContentHelper/1/changeBtn\nwait 2\n" +
+                "type ui_add_dg_post posNameInput Senior\nclick ui_add_dg_post okBtn\nwait 2\nshow\n");
+            // Elder (title 3) is built in: its delete button stays hidden.
+            Assert.Contains("not active: ui_dance_base rightWrapContentHelper/1/deleteBtn", run.Output);
+            run.AssertNotSent("MSG_C2S_DanceGroup_RemoveTitle");
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_UpdateTitle");
+            Assert.Equal("Senior", run.Text("ui_dance_base", "rightWrapContentHelper/1/postLbl"));
+        }
+
+        [Fact]
+        public void DanceBall_Lobby_TheWaitingListBringsTheWaitingRoom()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld + "click ui_world_map danceBall\nwait 3\nshow\n");
+            run.AssertSent("MSG_C2S_DanceParty_EnterWait");
+            run.AssertShown("ui_dance_ball_waitroom");
+            Assert.Equal("Evening Ball", run.Text("ui_dance_ball_waitroom", "m_Title"));
+            Assert.Equal("Dancer", run.Text("ui_dance_ball_waitroom", "m_LeftCharTop/lbl_Name"));
+        }
+    }
+}
