@@ -6,7 +6,8 @@ using UnityEngine;
 /// prefab under this object; SetItemRange gives the number of data items, laid out maxColumns to
 /// a row. Each visible row is filled through onInitItem with its cell index (wrapIndex) and the
 /// first and last data index it shows (minIndex, maxIndex); a row whose minIndex is past the data
-/// is hidden. ScrollBarValue (0..1) picks which rows are visible.
+/// is hidden; before any range is given, every row is filled (its row hides what lies past the data).
+/// ScrollBarValue (0..1) picks which rows are visible.
 /// </summary>
 public class UIWrapContentHelper : MonoBehaviour
 {
@@ -25,7 +26,7 @@ public class UIWrapContentHelper : MonoBehaviour
     private GameObject scrollBar;
 
     private readonly List<GameObject> cells = new List<GameObject>();
-    private int itemCount;
+    private int itemCount = -1;
     private float scrollBarValue;
     private Transform mTrans;
 
@@ -140,7 +141,7 @@ public class UIWrapContentHelper : MonoBehaviour
             }
             int minIndex = (firstRow + i) * columns;
             int maxIndex = minIndex + columns - 1;
-            bool hasData = minIndex < itemCount;
+            bool hasData = itemCount < 0 || minIndex < itemCount;
             if (hideUnused)
             {
                 go.SetActive(hasData);

@@ -55,7 +55,7 @@ public class UI_ConstellationStarPlateWidget : UI_BaseWidget
         m_assetEffect = new EffectAssetItem(EffectAssetHelp.Subfolder_UI_StarSign, "uifx_xingzuo_zhuanpan");
         m_assetEffect.Load(() =>
         {
-            var effectObj = NGUITools.AddChild(m_effectParent.gameObject, m_assetEffect.Prefab);
+            var effectObj = NGUITools.AddChild(m_effectParent.gameObject, (GameObject)m_assetEffect.Prefab);
             m_objEffect1 = effectObj.transform.Find("zhuanpan01").gameObject;
             m_objEffect2 = effectObj.transform.Find("zhuanpan02").gameObject;
             m_effectParent.Initialize();

@@ -699,6 +699,10 @@ namespace JallaRa
                 {
                     case MallCurrencyType.Min:
                     case MallCurrencyType.Max:
+                    // past Max: no mall price is in them (the cart keeps no total for them)
+                    case MallCurrencyType.Love:
+                    case MallCurrencyType.k好感度券:
+                    case MallCurrencyType.IP:
                         continue;
                 }
 
