@@ -59,5 +59,100 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_Idol_Create");
             run.AssertShown("ui_idol_combination");
         }
+
+        [Fact]
+        public void IdolGroup_AcceptsAnApplicant_KicksHer_RenamesWithAnEmptyNameRefused_ResetsTheLogo_Dismisses()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
+                "wait 3\n" +
+                "click ui_idol_combination headBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_combination idolApplyCtrl/wrapContentHelper/0/agreeBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_combination idolApplyCtrl/refuseAllBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_combination messageBtn\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_idol_member m_root/m_itemPrefab(Clone)#1/m_backBtnRemove\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_idol_member m_btnBack\n" +
+                "wait 2\n" +
+                "click ui_idol_combination editBtn\n" +
+                "wait 1\n" +
+                "click ui_idol_combination idolEditCtrl/makeSureBtn\n" +
+                "wait 1\n" +
+                "type ui_idol_combination idolEditCtrl/inputName Starry\n" +
+                "click ui_idol_combination idolEditCtrl/makeSureBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_combination editBtn\n" +
+                "wait 1\n" +
+                "click ui_idol_combination idolEditCtrl/defaultBtn\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_idol_combination leaveBtn\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Ann accepted shows on her member card; Lily refused with the rest; Ann kicked.
+            run.AssertSent("MSG_C2S_Idol_ReplyApply");
+            run.AssertSent("MSG_C2S_Idol_BatchReplyApply");
+            Assert.Contains("label m_root/m_itemPrefab(Clone)/m_frontLabelName: Ann", run.Output);
+            run.AssertSent("MSG_C2S_Idol_KickMember");
+            Assert.Contains("tip: " + Localization.Get("IdolMemberOut"), run.Output);
+            // The empty name is refused before anything is sent; the new one shows.
+            Assert.Contains("tip: " + Localization.Get("IdolGroupNameNotNull"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Idol_Rename");
+            Assert.Equal("Starry", run.Text("ui_idol_combination", "idolNameLbl"));
+            // The default logo: the web service forgets the custom one, the server hears of it.
+            run.AssertSent("POST /photo/deleteidolicon");
+            run.AssertSent("MSG_C2S_Idol_ChangedLogo");
+            run.AssertSent("MSG_C2S_Idol_Dismiss");
+            Assert.Contains("tip: " + Localization.Get("IdolDismissGroupSuccess"), run.Output);
+        }
+
+        [Fact]
+        public void IdolElection_FromTheArenaTile_SignsUp_ShowsTheScores_DancesTheSong()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies", "idol-election.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Arena/Sprite\n" +
+                "wait 3\n" +
+                "click ui_bulim_gather mainItemArray1\n" +
+                "wait 2\n" +
+                "click ui_idol_compete m_btnSignUp\n" +
+                "wait 2\n" +
+                "click ui_idol_compete m_mineGroupMessage\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_idol_compete m_competeSoundItemArray0/m_btnStart\n" +
+                "wait 12.45\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 0.95\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 6.95\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Signed up, the weed-out's ranks show: the role's group first, its record opened from its own block.
+            run.AssertSent("MSG_C2S_Idol_BattleJoin");
+            Assert.Contains("tip: " + Localization.Get("IdolSignUpSuccess"), run.Output);
+            Assert.Contains("label m_labelMineNum: 1", run.Output);
+            Assert.Contains("label m_rankListRoot/m_rankItemPrefab(Clone)/m_labelName: Stars", run.Output);
+            run.AssertSent("MSG_S2C_Idol_SearchBattleGroup");
+            Assert.Contains("label m_leftGroupMessage/m_labelMemberName1: Dancer", run.Output);
+            // The song is danced to the settlement, which shows the role's four notes.
+            run.AssertSent("MSG_C2S_Idol_BattleWeedOut");
+            run.AssertShown("ui_settlement");
+            Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
+        }
     }
 }
