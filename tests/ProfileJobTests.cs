@@ -1,0 +1,47 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Profile, pets, spirit games, baby care, star avenue, the rooms' action bar and gift packs,
+    /// with stubs/GameServer/world.replies and profile.replies (and the group's own file where a job needs it).</summary>
+    public class ProfileJobTests
+    {
+        private const string Info = "m_TagManager/m_TagArray0.m_Panel";
+
+        [Fact]
+        public void ProfileEditing_SignatureCityAndRename_AnEmptyNameIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 2\n" +
+                // the signature and the city go when their input is submitted (Return)
+                "click ui_personal_info_new " + Info + "/m_SignInput\n" +
+                "type ui_personal_info_new " + Info + "/m_SignInput Dance all night\n" +
+                "key Return\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new " + Info + "/m_CityInput\n" +
+                "type ui_personal_info_new " + Info + "/m_CityInput Lisbon\n" +
+                "key Return\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new " + Info + "/m_buttonChangeName\n" +
+                "wait 1\n" +
+                "click ui_fix_name m_ConfirmBtn\n" +
+                "type ui_fix_name m_NewNickName Starlet\n" +
+                "click ui_fix_name m_ConfirmBtn\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.Contains("tip: " + Localization.Get("输入不能为空。"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ChangeRoleName");
+            run.AssertSent("MSG_C2S_ChangeSignature");
+            run.AssertSent("MSG_C2S_ChangeRoelCity");
+            Assert.DoesNotContain("window ui_fix_name ", run.LastShow);
+            Assert.Equal("Starlet", run.Text("ui_personal_info_new", Info + "/m_labelName"));
+            Assert.Equal("Starlet", run.Text("ui_world", "m_Label_Name"));
+            Assert.Equal("Dance all night", run.Text("ui_personal_info_new", Info + "/m_labelSign"));
+            Assert.Equal("Lisbon", run.Text("ui_personal_info_new", Info + "/m_labelCity"));
+        }
+    }
+}
