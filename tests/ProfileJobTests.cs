@@ -43,5 +43,25 @@ namespace Game.Tests
             Assert.Equal("Dance all night", run.Text("ui_personal_info_new", Info + "/m_labelSign"));
             Assert.Equal("Lisbon", run.Text("ui_personal_info_new", Info + "/m_labelCity"));
         }
+        [Fact]
+        public void SpiritSlotMachine_AFreeSpinRewards_ThenTheUsedUpSpinsCloseIt()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n" +
+                "click ui_spirit m_CatchBtn/m_Tex_Head\nwait 1\nclick ui_spirit_game_help btnOk\nwait 2\n" +
+                "click ui_spirit_lottery btnGo\nwait 3\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // The free spin's reels stop and the reward window shows the 2 spirit balls.
+            Assert.Contains("window ui_item_reward ", shows[1]);
+            Assert.Contains("m_countLabel: 2", shows[1]);
+            // No spin is left: the machine says so and closes, and nothing more is sent.
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("您当前次数已用完，点击确定返回！") + "[-]", shows[2]);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_DoSlotMachine");
+            run.AssertSent("MSG_C2S_Sprite_EndCatching");
+            Assert.DoesNotContain("window ui_spirit_lottery ", run.LastShow);
+        }
     }
 }
