@@ -63,5 +63,20 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Sprite_EndCatching");
             Assert.DoesNotContain("window ui_spirit_lottery ", run.LastShow);
         }
+        [Fact]
+        public void NewsBoard_ShowsTheWebServicesBanner_AndThePrayChestsAreRefusedWhileClosed()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnNewFlash\nwait 3\nshow\n" +
+                "click ui_world_up_button m_Btn_Pray\nwait 1\nshow\n");
+            // The board asks the web service for its banners and their picture.
+            Assert.Contains("http GET /api/v1/newsflash/getNewsflash", run.Server.Received);
+            Assert.Contains("http POST /api/v1/newsflash/getimage", run.Server.Received);
+            Assert.Equal("Summer Dance Festival", run.Text("ui_newflash_billboard", "m_LblSelect"));
+            // No pray activity is in its time (t_pray has none): the chests' window stays shut.
+            Assert.Contains("tip: " + Localization.Get("活动暂未开启"), run.Output);
+            Assert.DoesNotContain("window ui_activity_pray ", run.LastShow);
+        }
     }
 }
