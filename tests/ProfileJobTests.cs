@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -77,6 +78,29 @@ namespace Game.Tests
             // No pray activity is in its time (t_pray has none): the chests' window stays shut.
             Assert.Contains("tip: " + Localization.Get("活动暂未开启"), run.Output);
             Assert.DoesNotContain("window ui_activity_pray ", run.LastShow);
+        }
+        [Fact]
+        public void MakingFriends_LikeAndSwipe_ASmallDragSendsNothing_TheFilterSearchesAgain()
+        {
+            const string tab = "ui_society m_SocietyMakingFriend/";
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSocial\nwait 2\nclick ui_society m_Tags1\nwait 3\nshow\n" +
+                // a photo dragged less than 30 to the side snaps back: neither a like nor a dislike
+                "drag " + tab + "m_TxIcon 10 0\nwait 1\n" +
+                "click " + tab + "m_BtnLike\nwait 2\nshow\n" +
+                // one dragged far springs out to the border and is sent
+                "drag " + tab + "m_TxIcon -200 0\nwait 3\n" +
+                "click " + tab + "m_BtnFiltrate\nwait 1\nclick ui_friend_filtrate m_BtnOK\nwait 3\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_SocietyMakingFriend/m_LabelName: Lily", shows[1]);
+            Assert.Contains("label m_SocietyMakingFriend/m_LabelCity: Porto", shows[1]);
+            // The like takes Lily off the queue: Jade is next.
+            Assert.Contains("label m_SocietyMakingFriend/m_LabelName: Jade", shows[2]);
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_MakeLikeOrDislike"));
+            // The tab's radar, the emptied queue's radar and the filter's OK each search.
+            Assert.Equal(3, run.Received.Count(r => r == "MSG_C2S_GetRecommendFriends"));
+            Assert.DoesNotContain("window ui_friend_filtrate ", run.LastShow);
         }
     }
 }
