@@ -80,7 +80,7 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_activity_pray ", run.LastShow);
         }
         [Fact]
-        public void MakingFriends_LikeAndSwipe_ASmallDragSendsNothing_TheFilterSearchesAgain()
+        public void MakingFriends_LikeAndSwipe_ASmallDragSendsNothing_TheFilterSearchesAgain_TheClapSetting()
         {
             const string tab = "ui_society m_SocietyMakingFriend/";
             var run = new PlayerRun("world.replies", "social.replies");
@@ -91,7 +91,9 @@ namespace Game.Tests
                 "click " + tab + "m_BtnLike\nwait 2\nshow\n" +
                 // one dragged far springs out to the border and is sent
                 "drag " + tab + "m_TxIcon -200 0\nwait 3\n" +
-                "click " + tab + "m_BtnFiltrate\nwait 1\nclick ui_friend_filtrate m_BtnOK\nwait 3\nshow\n");
+                "click " + tab + "m_BtnFiltrate\nwait 1\nclick ui_friend_filtrate m_BtnOK\nwait 3\nshow\n" +
+                // the settings tab: strangers' claps turned off
+                "click ui_society m_Tags3\nwait 1\nclick ui_society m_SocietySetting/m_toogle\nwait 1\n");
             string[] shows = run.Output.Split("> show");
             Assert.Contains("label m_SocietyMakingFriend/m_LabelName: Lily", shows[1]);
             Assert.Contains("label m_SocietyMakingFriend/m_LabelCity: Porto", shows[1]);
@@ -101,6 +103,7 @@ namespace Game.Tests
             // The tab's radar, the emptied queue's radar and the filter's OK each search.
             Assert.Equal(3, run.Received.Count(r => r == "MSG_C2S_GetRecommendFriends"));
             Assert.DoesNotContain("window ui_friend_filtrate ", run.LastShow);
+            run.AssertSent("MSG_C2S_DreamIsland_ChangeClapChoice");
         }
     }
 }
