@@ -1,0 +1,109 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Profile, pets, spirit games, baby care, star avenue, the rooms' action bar and gift packs,
+    /// with stubs/GameServer/world.replies and profile.replies (and the group's own file where a job needs it).</summary>
+    public class ProfileJobTests
+    {
+        private const string Info = "m_TagManager/m_TagArray0.m_Panel";
+
+        [Fact]
+        public void ProfileEditing_SignatureCityAndRename_AnEmptyNameIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 2\n" +
+                // the signature and the city go when their input is submitted (Return)
+                "click ui_personal_info_new " + Info + "/m_SignInput\n" +
+                "type ui_personal_info_new " + Info + "/m_SignInput Dance all night\n" +
+                "key Return\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new " + Info + "/m_CityInput\n" +
+                "type ui_personal_info_new " + Info + "/m_CityInput Lisbon\n" +
+                "key Return\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new " + Info + "/m_buttonChangeName\n" +
+                "wait 1\n" +
+                "click ui_fix_name m_ConfirmBtn\n" +
+                "type ui_fix_name m_NewNickName Starlet\n" +
+                "click ui_fix_name m_ConfirmBtn\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.Contains("tip: " + Localization.Get("输入不能为空。"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ChangeRoleName");
+            run.AssertSent("MSG_C2S_ChangeSignature");
+            run.AssertSent("MSG_C2S_ChangeRoelCity");
+            Assert.DoesNotContain("window ui_fix_name ", run.LastShow);
+            Assert.Equal("Starlet", run.Text("ui_personal_info_new", Info + "/m_labelName"));
+            Assert.Equal("Starlet", run.Text("ui_world", "m_Label_Name"));
+            Assert.Equal("Dance all night", run.Text("ui_personal_info_new", Info + "/m_labelSign"));
+            Assert.Equal("Lisbon", run.Text("ui_personal_info_new", Info + "/m_labelCity"));
+        }
+        [Fact]
+        public void SpiritSlotMachine_AFreeSpinRewards_ThenTheUsedUpSpinsCloseIt()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n" +
+                "click ui_spirit m_CatchBtn/m_Tex_Head\nwait 1\nclick ui_spirit_game_help btnOk\nwait 2\n" +
+                "click ui_spirit_lottery btnGo\nwait 3\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // The free spin's reels stop and the reward window shows the 2 spirit balls.
+            Assert.Contains("window ui_item_reward ", shows[1]);
+            Assert.Contains("m_countLabel: 2", shows[1]);
+            // No spin is left: the machine says so and closes, and nothing more is sent.
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("您当前次数已用完，点击确定返回！") + "[-]", shows[2]);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_DoSlotMachine");
+            run.AssertSent("MSG_C2S_Sprite_EndCatching");
+            Assert.DoesNotContain("window ui_spirit_lottery ", run.LastShow);
+        }
+        [Fact]
+        public void NewsBoard_ShowsTheWebServicesBanner_AndThePrayChestsAreRefusedWhileClosed()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnNewFlash\nwait 3\nshow\n" +
+                "click ui_world_up_button m_Btn_Pray\nwait 1\nshow\n");
+            // The board asks the web service for its banners and their picture.
+            Assert.Contains("http GET /api/v1/newsflash/getNewsflash", run.Server.Received);
+            Assert.Contains("http POST /api/v1/newsflash/getimage", run.Server.Received);
+            Assert.Equal("Summer Dance Festival", run.Text("ui_newflash_billboard", "m_LblSelect"));
+            // No pray activity is in its time (t_pray has none): the chests' window stays shut.
+            Assert.Contains("tip: " + Localization.Get("活动暂未开启"), run.Output);
+            Assert.DoesNotContain("window ui_activity_pray ", run.LastShow);
+        }
+        [Fact]
+        public void MakingFriends_LikeAndSwipe_ASmallDragSendsNothing_TheFilterSearchesAgain_TheClapSetting()
+        {
+            const string tab = "ui_society m_SocietyMakingFriend/";
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSocial\nwait 2\nclick ui_society m_Tags1\nwait 3\nshow\n" +
+                // a photo dragged less than 30 to the side snaps back: neither a like nor a dislike
+                "drag " + tab + "m_TxIcon 10 0\nwait 1\n" +
+                "click " + tab + "m_BtnLike\nwait 2\nshow\n" +
+                // one dragged far springs out to the border and is sent
+                "drag " + tab + "m_TxIcon -200 0\nwait 3\n" +
+                "click " + tab + "m_BtnFiltrate\nwait 1\nclick ui_friend_filtrate m_BtnOK\nwait 3\nshow\n" +
+                // the settings tab: strangers' claps turned off
+                "click ui_society m_Tags3\nwait 1\nclick ui_society m_SocietySetting/m_toogle\nwait 1\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_SocietyMakingFriend/m_LabelName: Lily", shows[1]);
+            Assert.Contains("label m_SocietyMakingFriend/m_LabelCity: Porto", shows[1]);
+            // The like takes Lily off the queue: Jade is next.
+            Assert.Contains("label m_SocietyMakingFriend/m_LabelName: Jade", shows[2]);
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_MakeLikeOrDislike"));
+            // The tab's radar, the emptied queue's radar and the filter's OK each search.
+            Assert.Equal(3, run.Received.Count(r => r == "MSG_C2S_GetRecommendFriends"));
+            Assert.DoesNotContain("window ui_friend_filtrate ", run.LastShow);
+            run.AssertSent("MSG_C2S_DreamIsland_ChangeClapChoice");
+        }
+    }
+}
