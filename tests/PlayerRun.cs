@@ -21,8 +21,9 @@ namespace Game.Tests
 
         public readonly ReplyServer Server = new ReplyServer();
 
-        /// <summary>The lines that log in a new account, create the role "Dancer" and wait in the world.</summary>
-        public const string EnterWorld =
+        /// <summary>The lines that log in a new account, create the role "Dancer" and wait in the world,
+        /// where the day's check-in window has checked in and shows its reward.</summary>
+        public const string EnterWorldCheckedIn =
             "wait 5\n" +
             "type ui_login m_InputLoginAccount tester1\n" +
             "type ui_login m_InputLoginPassword secret1\n" +
@@ -31,6 +32,9 @@ namespace Game.Tests
             "type ui_create_role_new m_InputName Dancer\n" +
             "click ui_create_role_new m_BtnSure\n" +
             "wait 5\n";
+
+        /// <summary>The world entry, then the check-in reward closed (the check-in window stays).</summary>
+        public const string EnterWorld = EnterWorldCheckedIn + "click ui_item_reward m_Bg\nwait 1\n";
 
         public PlayerRun(params string[] replyFiles)
         {

@@ -104,7 +104,7 @@ namespace Game.Tests
             // The window also opens by itself at the day's first world entry (a PlayerPrefs key
             // that outlives a run): then it has checked in already and the button is hidden.
             var run = new PlayerRun("world.replies", "quests.replies");
-            run.Run(PlayerRun.EnterWorld +
+            run.Run(PlayerRun.EnterWorldCheckedIn +
                 "wait 2\n" +
                 "click ui_world_up_button m_BtnCheckIn\n" +
                 "wait 2\n" +
