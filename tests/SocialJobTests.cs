@@ -86,5 +86,44 @@ namespace Game.Tests
             Assert.Equal("Rosa", run.Text("ui_society", "m_SocietyFriend/m_CellContent/0/m_LabelName"));
             Assert.Equal("Silver Step", run.Text("ui_society", "m_SocietyFriend/m_CellContent/0/m_LblDGName"));
         }
+        [Fact]
+        public void PlayerCard_Profile_FindPosition_Report_PrivateChat_Blacklist_EmptyReportAndABlacklistedFriendRefused()
+        {
+            const string card = "click ui_world_chat_ctrl dynamicFlexibleSizeScrollView/dynamicChatItemPrefab/m_LabelContent\nwait 2\n";
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                card + "click ui_chat_player_board m_BtnOtherInfo\nwait 2\nshow\n" +
+                "click ui_other_player_info_new m_BtnClose\nwait 1\n" +
+                card + "click ui_chat_player_board m_BtnFindPos\nwait 2\n" +
+                card + "click ui_chat_player_board m_BtnReport\nwait 1\n" +
+                "click ui_report m_BtnReport\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "click ui_report m_Toggles1\n" +
+                "type ui_report m_InputContent rude words\n" +
+                "click ui_report m_BtnReport\nwait 2\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nclick ui_report m_BtnClose\n" +
+                card + "click ui_chat_player_board m_BtnSendChat\nwait 2\nshow\n" +
+                "click ui_chat m_BtnClose\nwait 1\n" +
+                card + "click ui_chat_player_board m_BtnAddBlack\nwait 1\n" +
+                "click ui_chat_player_board m_BtnAddFriend\nwait 1\n");
+            string[] shows = run.Output.Split("> show");
+            // Zoe's profile, from her card.
+            Assert.Contains("label m_info/m_labelName: Zoe", shows[1]);
+            Assert.Contains("label m_info/m_labelSign: Hi", shows[1]);
+            // Finding her: the server's code 1 (in no room) shows as a tip.
+            Assert.Single(run.Received, "MSG_C2S_TraceRoomRole");
+            Assert.Contains("tip: " + Localization.Get("1"), run.Output);
+            // A report with no reason chosen is refused; one reason and a text go out.
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("举报内容不能为空") + "[-]", shows[2]);
+            Assert.Single(run.Received, "MSG_C2S_Chat_UpdateReport");
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("举报成功") + "[-]", shows[3]);
+            // Private chat with her opens the chat window on the private channel.
+            Assert.Contains("label lblVoiceMsgFlag: Chat_Private", shows[4]);
+            // Blacklisted, she can no longer be asked to be a friend.
+            Assert.Single(run.Received, "MSG_C2S_AddBlacklist");
+            Assert.Contains("tip: " + Localization.Get("该玩家在您的黑名单中"), run.Output);
+            run.AssertNotSent("MSG_C2S_FriendApplication");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
