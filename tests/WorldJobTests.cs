@@ -69,5 +69,38 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_novice", run.LastShow);
             run.AssertShown("ui_world");
         }
+        [Fact]
+        public void MusicPlayer_TheChatBarPauses_ThePlayerResumesAndPauses_NextAndPreviousSongs()
+        {
+            var run = new PlayerRun("world.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_BtnOpenMusicBox\n" +
+                "wait 3\n" +
+                "click ui_music_player wrapContentHelper/1/m_ArrayItem0/m_IconTex\n" +
+                "wait 2\n" +
+                "click ui_world_chat_ctrl m_btnPlayOrPause\n" +
+                "click ui_music_player palyBtnObj\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_music_player palyBtnObj\n" +
+                "show\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_music_player afterBtnObj\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_music_player forwardSongBtnObj\n" +
+                "wait 1\n" +
+                "show\n");
+            string Time(int show) => System.Text.RegularExpressions.Regex.Match(run.Output.Split("> show")[show], "label songTimeLbl: (\\d\\d:\\d\\d)").Groups[1].Value;
+            // Paused from the chat bar, the player's button plays again: the song goes on past 2 s.
+            Assert.True(string.CompareOrdinal(Time(1), "00:03") >= 0, Time(1));
+            // The player's button pauses it: the time stands.
+            Assert.Equal(Time(2), Time(3));
+            // Next (the last song wraps to the first) and previous.
+            Assert.Contains("label songNameLbl: Morning Walk", run.Output.Split("> show")[4]);
+            Assert.Contains("label m_labelCurMusicName: Morning Walk", run.Output.Split("> show")[4]);
+            Assert.Equal("Evening Breeze", run.Text("ui_music_player", "songNameLbl"));
+        }
     }
 }
