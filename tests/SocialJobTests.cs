@@ -125,5 +125,44 @@ namespace Game.Tests
             run.AssertNotSent("MSG_C2S_FriendApplication");
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void ChatWindow_AQuickReplyIsSaid_ASecondWithin5sRefused_TheEditorSavesOne_CleanScreen()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_ThBG\n" +
+                "wait 1\n" +
+                "click ui_chat m_ChannelCheckBox0\n" +
+                "wait 1\n" +
+                "click ui_chat openQuickReply\n" +
+                "click ui_chat quickReplyListGo/cellQuickReplyGo(Clone)#1/itemGo\n" +
+                "wait 1\n" +
+                "click ui_chat openQuickReply\n" +
+                "click ui_chat quickReplyListGo/cellQuickReplyGo(Clone)#2/itemGo\n" +
+                "click ui_chat selfEditorGo\n" +
+                "wait 1\n" +
+                "type ui_chat edirorQuickChat/cellQuickReplyPar/cellQuickReplyGo(Clone)#3/input Sorry I am late\n" +
+                "click ui_chat edirorQuickChat/saveGo\n" +
+                "wait 1\n" +
+                "click ui_chat openQuickReply\n" +
+                "show\n" +
+                "click ui_chat m_BtnCleanScreen\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // The saved quick reply (slot 1) is said; the next one within 5 s is refused.
+            Assert.Single(run.Received, "MSG_C2S_CHAT");
+            Assert.Contains("tip: " + string.Format(Localization.Get("{0}秒后可发送"), 4), run.Output);
+            // The editor sends the changed slot; the list shows it.
+            Assert.Single(run.Received, "MSG_C2S_Chat_UpdateFast");
+            Assert.Contains("tip: " + Localization.Get("保存成功"), run.Output);
+            Assert.Contains("quickReplyListGo/cellQuickReplyGo(Clone)/content: Wait for me\n", shows[1]);
+            Assert.Contains("quickReplyListGo/cellQuickReplyGo(Clone)/content: Sorry I am late\n", shows[1]);
+            // Clean screen empties the channel's lines.
+            Assert.Contains("commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Hi everyone[-]", shows[1]);
+            Assert.DoesNotContain("commonDFSScrollView/chatItemPrefab", shows[2]);
+        }
     }
 }
