@@ -102,5 +102,38 @@ namespace Game.Tests
             Assert.Contains("label m_labelCurMusicName: Morning Walk", run.Output.Split("> show")[4]);
             Assert.Equal("Evening Breeze", run.Text("ui_music_player", "songNameLbl"));
         }
+        [Fact]
+        public void PersonalInfo_TheSpriteTabShowsTheTrainer_CoupleVisibilityIsSent_ASecondChangeWithinSevenDaysRefused()
+        {
+            const string settings = "m_TagManager/m_TagArray5.m_Panel/m_SettingBase/";
+            var run = new PlayerRun("world.replies", "couple.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray3.m_Cell/3\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Cell/5\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new " + settings + "toggleO6\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new " + settings + "toggleO6\n" +
+                "wait 1\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // The sprite tab: the trainer's level (world.replies) and its level's stats (t_master_level).
+            Assert.Contains("m_UISpriteCtrl/m_Label_TrainerLevel: 1", shows[1]);
+            Assert.Contains("m_UISpriteCtrl/m_Label_Property_Hp: 300", shows[1]);
+            Assert.Contains("m_UISpriteCtrl/m_Label_Property_Mp: 12%", shows[1]);
+            // Hiding the couple asks first, then is sent; the server's seven-day wait refuses a second change.
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("关闭后，七日内不可修改该设置，是否继续？") + "[-]", shows[2]);
+            Assert.Single(run.Received, "Msg_C2S_CoupleHide");
+            string wait = Localization.Get("距离下次可修改状态还剩{0}天{1}时{2}分");
+            Assert.Contains("m_Content: [3C7ACF]" + string.Format(wait.Substring(0, wait.IndexOf("{2}")), 6, 23), shows[3]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
