@@ -135,5 +135,28 @@ namespace Game.Tests
             Assert.Contains("m_Content: [3C7ACF]" + string.Format(wait.Substring(0, wait.IndexOf("{2}")), 6, 23), shows[3]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void TaskTip_AfterFiveSecondsOnTheMapTheHintShowsTheQuestsRest_ItsJumpClosesIt()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_item_reward m_Bg\n" +
+                "wait 3\n" +
+                "show\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_world m_TaskTips/m_BtnTaskTipsWindOpen\n" +
+                "wait 1\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // Five seconds with only the world's windows up: the hint of quest 1002 (t_quest_hint) with
+            // what is left of it (1 of 1, from quests.replies' quest list).
+            Assert.DoesNotContain("m_TaskTipsLabel", shows[1]);
+            Assert.Contains("label m_TaskTips/m_TaskTipsLabel: [u]Say hello [DAFE03]1[-] more time[/u]", shows[2]);
+            // The jump (its quest's event has no window to open) closes the tip.
+            Assert.DoesNotContain("m_TaskTipsLabel", shows[3]);
+        }
     }
 }
