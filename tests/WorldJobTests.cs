@@ -69,5 +69,94 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_novice", run.LastShow);
             run.AssertShown("ui_world");
         }
+        [Fact]
+        public void MusicPlayer_TheChatBarPauses_ThePlayerResumesAndPauses_NextAndPreviousSongs()
+        {
+            var run = new PlayerRun("world.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_BtnOpenMusicBox\n" +
+                "wait 3\n" +
+                "click ui_music_player wrapContentHelper/1/m_ArrayItem0/m_IconTex\n" +
+                "wait 2\n" +
+                "click ui_world_chat_ctrl m_btnPlayOrPause\n" +
+                "click ui_music_player palyBtnObj\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_music_player palyBtnObj\n" +
+                "show\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_music_player afterBtnObj\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_music_player forwardSongBtnObj\n" +
+                "wait 1\n" +
+                "show\n");
+            string Time(int show) => System.Text.RegularExpressions.Regex.Match(run.Output.Split("> show")[show], "label songTimeLbl: (\\d\\d:\\d\\d)").Groups[1].Value;
+            // Paused from the chat bar, the player's button plays again: the song goes on past 2 s.
+            Assert.True(string.CompareOrdinal(Time(1), "00:03") >= 0, Time(1));
+            // The player's button pauses it: the time stands.
+            Assert.Equal(Time(2), Time(3));
+            // Next (the last song wraps to the first) and previous.
+            Assert.Contains("label songNameLbl: Morning Walk", run.Output.Split("> show")[4]);
+            Assert.Contains("label m_labelCurMusicName: Morning Walk", run.Output.Split("> show")[4]);
+            Assert.Equal("Evening Breeze", run.Text("ui_music_player", "songNameLbl"));
+        }
+        [Fact]
+        public void PersonalInfo_TheSpriteTabShowsTheTrainer_CoupleVisibilityIsSent_ASecondChangeWithinSevenDaysRefused()
+        {
+            const string settings = "m_TagManager/m_TagArray5.m_Panel/m_SettingBase/";
+            var run = new PlayerRun("world.replies", "couple.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray3.m_Cell/3\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Cell/5\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new " + settings + "toggleO6\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new " + settings + "toggleO6\n" +
+                "wait 1\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // The sprite tab: the trainer's level (world.replies) and its level's stats (t_master_level).
+            Assert.Contains("m_UISpriteCtrl/m_Label_TrainerLevel: 1", shows[1]);
+            Assert.Contains("m_UISpriteCtrl/m_Label_Property_Hp: 300", shows[1]);
+            Assert.Contains("m_UISpriteCtrl/m_Label_Property_Mp: 12%", shows[1]);
+            // Hiding the couple asks first, then is sent; the server's seven-day wait refuses a second change.
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("关闭后，七日内不可修改该设置，是否继续？") + "[-]", shows[2]);
+            Assert.Single(run.Received, "Msg_C2S_CoupleHide");
+            string wait = Localization.Get("距离下次可修改状态还剩{0}天{1}时{2}分");
+            Assert.Contains("m_Content: [3C7ACF]" + string.Format(wait.Substring(0, wait.IndexOf("{2}")), 6, 23), shows[3]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+        [Fact]
+        public void TaskTip_AfterFiveSecondsOnTheMapTheHintShowsTheQuestsRest_ItsJumpClosesIt()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_item_reward m_Bg\n" +
+                "wait 3\n" +
+                "show\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_world m_TaskTips/m_BtnTaskTipsWindOpen\n" +
+                "wait 1\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // Five seconds with only the world's windows up: the hint of quest 1002 (t_quest_hint) with
+            // what is left of it (1 of 1, from quests.replies' quest list).
+            Assert.DoesNotContain("m_TaskTipsLabel", shows[1]);
+            Assert.Contains("label m_TaskTips/m_TaskTipsLabel: [u]Say hello [DAFE03]1[-] more time[/u]", shows[2]);
+            // The jump (its quest's event has no window to open) closes the tip.
+            Assert.DoesNotContain("m_TaskTipsLabel", shows[3]);
+        }
     }
 }
