@@ -64,7 +64,7 @@ public class UI_QuickEnterWnd : UIWndBase, ILittleRedPointable
         // Later shows reuse them.
         if (listQuickEnter.Count == 0)
         {
-            for (HandleType type = HandleType.WishingWell; type < HandleType.Max; ++type)
+            for (HandleType type = HandleType.WishingWell; type <= HandleType.GodBless; ++type)
             {
                 GameObject go = GameObject.Instantiate(prefabItem);
                 itemGrid.AddChild(go.transform);
