@@ -23,6 +23,7 @@ namespace Modules.UI
         public override void InitWndOnAwake()
         {
             base.InitWndOnAwake();
+            foreach (UIToggle toggle in GetComponentsInChildren<UIToggle>(true)) EventDelegate.Add(toggle.onChange, () => ChangeDiff(toggle));
         }
 
         public override void OnShowWnd(UIWndData wndData)
