@@ -225,5 +225,46 @@ namespace Game.Tests
             run.AssertShown("ui_quick_enter");
             Assert.Equal("s_godbless", run.Text("ui_quick_enter", "itemGrid/GodBless/lblName"));
         }
+
+        [Fact]
+        public void DanceBallRoom_QuickChatAsksForASong_InviteList_TheSongWindowsStars()
+        {
+            // The ball room (dance-ball.replies, as DanceModeTests' dance ball run opens it).
+            var run = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map danceBall\n" +
+                "wait 4\n" +
+                "click ui_dance_ball_waitroom m_BtnEntry\n" +
+                "wait 6\n" +
+                // Quick chat: one star, the ball song, sent on the ball's invite channel.
+                "click ui_dance_ball_room btnQuickChat\n" +
+                "wait 2\n" +
+                "click ui_dance_ball_quick_chat diffGrid/cellDiff#1/selectBg\n" +
+                "click ui_dance_ball_quick_chat songContentHelper/1/click\n" +
+                "click ui_dance_ball_quick_chat btnSend\n" +
+                "wait 1\n" +
+                "click ui_dance_ball_quick_chat btnClose\n" +
+                "click ui_dance_ball_room btnInvite\n" +
+                "wait 2\n" +
+                "show\n" +
+                // The host NPC invited: the song window; two stars (t_ball_constant), no 2-star song.
+                "click ui_dance_ball_room m_TouchArea 886 339\n" +
+                "wait 3\n" +
+                "click ui_npc_dialog m_grid/17\n" +
+                "wait 8\n" +
+                "click ui_dance_ball_music diffGrid/cellDiff#1/2\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_dance_ball_music btnConfirm\n" +
+                "click ui_dance_ball_music diffGrid/cellDiff/1\n" +
+                "wait 1\n" +
+                "show\n");
+            var chat = Bodies(run, "MSG_C2S_CHAT").Single();
+            Assert.Contains("Ball Song", Encoding.UTF8.GetString(chat));
+            run.AssertShown("ui_dance_ball_invite");
+            Assert.Contains("tip: 您还未选择任何乐曲", run.Output);
+            run.AssertNotSent("MSG_C2S_DanceParty_SelectMusic");
+            Assert.Equal("Ball Song", run.Text("ui_dance_ball_music", "contentHelper/0/lblMusicName"));
+        }
     }
 }
