@@ -266,5 +266,28 @@ namespace Game.Tests
             run.AssertNotSent("MSG_C2S_DanceParty_SelectMusic");
             Assert.Equal("Ball Song", run.Text("ui_dance_ball_music", "contentHelper/0/lblMusicName"));
         }
+
+        [Fact]
+        public void PeakMatch_RankListOfTheFirstSong_AnotherSongAsksForItsOwn()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-peak.replies");
+            run.Run(PlayerRun.EnterWorld + OpenDanceHall +
+                "click ui_select_room peakMatchBtn\n" +
+                "wait 2\n" +
+                "show\n" +
+                // The song already chosen asks for nothing; the contest's second song asks for its list.
+                "click ui_peak_match m_GridMusic/m_MusicItem\n" +
+                "click ui_peak_match m_GridMusic/m_MusicItem#1\n" +
+                "wait 2\n" +
+                "show\n");
+            // Entered by the hall's button, the first song (t_summit_duel: 1, then 2) is chosen.
+            var asked = Bodies(run, "MSG_C2S_SummitDuel_GetMusicRankData").Select(b => System.BitConverter.ToUInt32(b, 0)).ToArray();
+            Assert.Equal(new uint[] { 1, 2 }, asked);
+            Assert.Contains("label m_GridMusic/m_MusicItem/m_UILabelName: Long Song", run.Output);
+            Assert.Equal("Rose", run.Text("ui_peak_match", "m_TopOne/m_UILabelName"));
+            Assert.Equal("3000", run.Text("ui_peak_match", "m_TopThree/m_UILabelScore"));
+            Assert.Equal("Dancer", run.Text("ui_peak_match", "m_ContentHelper/0/m_UILabelName"));
+            Assert.Equal("4", run.Text("ui_peak_match", "m_LabelSelfRank"));
+        }
     }
 }

@@ -475,7 +475,7 @@ namespace Modules.UI
 
         private void OnClickPeakMatchBtn(GameObject go)
         {
-            UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_peak_match, UIFlag.ui_select_room, true, 0);
+            UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_peak_match, UIFlag.ui_select_room, true, EnterPeakMachType.BtnEnter);
         }
 
         private void SetScrollViewShow()
