@@ -102,5 +102,24 @@ namespace Game.Tests
             Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void VipSuperGift_ItsBuyIsCheckedWithTheServer_AndStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_VipLevelBtn\n" +
+                "wait 2\n" +
+                "click ui_vip m_vipPrivilegeWidget/m_Btn_GiftBuy\n" +
+                "wait 3\n" +
+                "show\n");
+            Assert.Equal("VIP1 超级礼包", run.Text("ui_vip", "m_vipPrivilegeWidget/m_superGiftTitle"));
+            Assert.Equal("30.00", run.Text("ui_vip", "m_vipPrivilegeWidget/m_giftCurPrice"));
+            Assert.Single(run.Received, "MSG_ACCOUNT_C2S_CheckCharge");
+            // Paying is the SDK's part, which the stand-in leaves unpaid: no gems come.
+            Assert.Contains("pay, with sdk", run.Output);
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
