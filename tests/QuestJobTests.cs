@@ -173,5 +173,29 @@ namespace Game.Tests
             Assert.Contains("m_Root/New Game Object/0/m_countLabel: 3", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void ActiveShop_AnEggBeyondThePointsRefused_AStarBadgeBoughtWithActivePoints()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnMission\n" +
+                "wait 2\n" +
+                "click ui_task activeTaskCtrl/btn_ActiveShop\n" +
+                "wait 2\n" +
+                "click ui_active_shop m_Obj_CellRoot/1/m_Btn_Exchange\n" +
+                "click ui_active_shop m_Obj_CellRoot/0/m_Btn_Exchange\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "show\n");
+            Assert.Contains("tip: " + Localization.Get("活跃点不足，无法购买"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ActivityPurchaseShopExchange");
+            Assert.Equal("Star badge", run.Text("ui_active_shop", "m_Obj_CellRoot/0/m_Label_Name"));
+            Assert.Equal("0/1", run.Text("ui_active_shop", "m_Obj_CellRoot/0/m_Label_ExchangeTime"));
+            Assert.Equal("20", run.Text("ui_active_shop", "m_Label_ActivePoint"));
+            Assert.Equal("1/1", run.Text("ui_active_shop", "m_Obj_CellRoot/1/m_Label_ExchangeTime"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }

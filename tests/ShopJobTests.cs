@@ -121,5 +121,59 @@ namespace Game.Tests
             Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void MonthCard_ItsDailyRewardTakenOnce_ASecondTakeSendsNothing_AndItsRenewalStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnOpenMonthCard\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_vip m_monthCardWnd/m_BtnReceive\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "click ui_vip m_monthCardWnd/m_BtnReceive\n" +
+                "wait 1\n" +
+                "click ui_vip m_monthCardWnd/scroll/m_WrapContent/prefabCell/m_BtnRoot\n" +
+                "wait 2\n" +
+                "show\n");
+            string card = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("m_monthCardWnd/scroll/m_WrapContent/prefabCell/m_LabelCardName: Month card", card);
+            Assert.Contains("m_monthCardWnd/scroll/m_WrapContent/prefabCell/m_LabelSurplusTime: 剩余30日", card);
+            string taken = run.Output.Substring(run.Output.IndexOf("> click ui_vip m_monthCardWnd/m_BtnReceive"));
+            Assert.Contains("m_Root/New Game Object/0/m_countLabel: 2", taken);
+            Assert.Single(run.Received, "MSG_C2S_GetActivityCardReward");
+            Assert.Single(run.Received, "MSG_ACCOUNT_C2S_CheckCharge");
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Present_ARoseFromTheBagGoesToTheFriendTom()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag bagTagPos/tagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 1\n" +
+                "click ui_bag wrapContentHelp/3/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag bagItemDetail/btnSendPresend\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_confirm_present_gift m_btnConfirm\n" +
+                "wait 2\n" +
+                "show\n");
+            string confirm = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("m_labelSelectedTarget: Tom", confirm);
+            Assert.Contains("m_name: Rose", confirm);
+            Assert.Single(run.Received, "MSG_C2S_SendPresent");
+            Assert.Equal("x2", run.Text("ui_bag", "wrapContentHelp/3/m_ArryItem0/m_LabelCount"));
+            Assert.DoesNotContain("window ui_confirm_present_gift", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
