@@ -67,6 +67,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DanceGroup_List_OwnApplications_AGroupsInfo_CancelAndApplyAgain()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 2\nclick ui_dance_regiment_list selfApplyBtn\nwait 2\n" +
+                "click ui_dance_regiment_list array0/infoBtn\nwait 2\nshow\nclick ui_dg_info closeBtn\nwait 1\n" +
+                "click ui_dance_regiment_list array0/cancelAppltBtn\nwait 2\nclick ui_dance_regiment_list array0/cancelAppltBtn\n" +
+                "click ui_dance_regiment_list array0/applyBtn\nwait 2\nclick ui_dance_regiment_list danceGroupListBtn\nwait 2\n");
+            run.AssertSent("MSG_C2S_DanceGroup_GetSelfApplyList");
+            Assert.Equal("Sunrise", run.Text("ui_dance_regiment_list", "array0/nameLbl"));
+            Assert.Equal("Early birds", run.Text("ui_dg_info", "annContentLbl"));
+            // Once cancelled, the cell offers to apply again, and no second cancel.
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_CancelApply");
+            Assert.Contains("not active: ui_dance_regiment_list array0/cancelAppltBtn", run.Output);
+            run.AssertSent("MSG_C2S_DanceGroup_Apply");
+            Assert.Equal(2, System.Linq.Enumerable.Count(run.Received, r => r == "MSG_C2S_DanceGroup_GetList"));
+        }
+
+        [Fact]
+        public void DanceGroup_QuickJoin_EntersTheManor_ASecondClickIsTooSoon()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 2\n" +
+                "click ui_dance_regiment_list quickJoinGroupBtn\nclick ui_dance_regiment_list quickJoinGroupBtn\nwait 12\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("申请过于频繁，请稍后再试"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_AutoApply");
+            run.AssertSent("MSG_C2S_QuickEnterRoom");
+            run.AssertShown("ui_dance_regiment");
+        }
+
+        [Fact]
         public void DanceBall_Lobby_TheWaitingListBringsTheWaitingRoom()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
