@@ -99,6 +99,77 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DanceGroup_Leader_HandsTheLeadToRosa_ThenQuits_NoMemberPickedIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_dance_base btnQuitDanceGroup\nclick ui_dance_base transforLeaderBtn\nwait 1\n" +
+                "click ui_dance_base changerLeaderCtrl/okBtn\nwait 1\nclick ui_dance_base changerLeaderCtrl/arrowBtn\nwait 1\n" +
+                "click ui_dance_base changerLeaderCtrl/wrapContentHelper/0\nclick ui_dance_base changerLeaderCtrl/okBtn\nwait 2\nshow\n" +
+                "click ui_dance_base transforLeaderBtn\nclick ui_dance_base btnQuitDanceGroup\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nclick ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 2\n");
+            // The leader has no quit button; handing the lead on needs a member picked first.
+            Assert.Contains("not active: ui_dance_base btnQuitDanceGroup", run.Output);
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_UnSelectPlayer"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_ChangeLeader");
+            Assert.Contains("Rosa", run.Text("ui_dance_base", "leaderNameLbl"));
+            // Now a member: no transfer button, a quit button; quitting leaves the group, so the
+            // dance group button opens the list again.
+            Assert.Contains("not active: ui_dance_base transforLeaderBtn", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_Quit");
+            run.AssertSent("MSG_C2S_DanceGroup_GetList");
+        }
+
+        [Fact]
+        public void DanceGroup_GroupMail_ToTheElders_AnEmptyTitleIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray2.m_Cell/2\nwait 2\nclick ui_dance_base sendGroupMailBtn\nwait 2\nshow\n" +
+                "click ui_dance_regiment_group_mail okBtn\ntype ui_dance_regiment_group_mail inputTitle Practice\n" +
+                "type ui_dance_regiment_group_mail input Eight tonight\nclick ui_dance_regiment_group_mail grid/mailBtnCtrlPrefab#1/checkBox\n" +
+                "click ui_dance_regiment_group_mail okBtn\nwait 2\n");
+            // The titles to write to (the last, the add slot, has none).
+            Assert.Contains("label grid/mailBtnCtrlPrefab/titleLbl: Elder", run.Output);
+            Assert.Contains("tip: " + Localization.Get("请输入邮件标题!"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_SendMail");
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_MailSendSuc"), run.Output);
+        }
+
+        [Fact]
+        public void DanceGroup_Rename_AnEmptyNameIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base changeNameBtn\nwait 1\nclick ui_dance_base changeDGNameCtrl/okBtn\n" +
+                "type ui_dance_base changeDGNameCtrl/input Golden Step\nclick ui_dance_base changeDGNameCtrl/okBtn\nwait 2\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_CreateName"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_Rename");
+            Assert.Equal("Golden Step", run.Text("ui_dance_base", "dgNameLbl"));
+        }
+
+        [Fact]
+        public void DanceGroup_ApplicationSettings_ALevelOnlyWithTheLevelOption()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base applySetBtn\nwait 2\nclick ui_dance_base applySetCtrl/addBtn\n" +
+                "click ui_dance_base applySetCtrl/checkBoxArray1\nclick ui_dance_base applySetCtrl/addBtn\nclick ui_dance_base applySetCtrl/addBtn\nshow\n" +
+                "click ui_dance_base applySetCtrl/okBtn\nwait 2\n");
+            run.AssertSent("MSG_C2S_DanceGroup_GetApplySetting");
+            // Open to all (the reply's type 0): the level cannot be raised.
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_SelectWrong"), run.Output);
+            Assert.Equal("3", run.Text("ui_dance_base", "applySetCtrl/levelLLbl"));
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_UpdateApplySetting");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void DanceBall_Lobby_TheWaitingListBringsTheWaitingRoom()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
