@@ -170,6 +170,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DanceBall_WaitingRoom_Rank_GiftsNotYetReachedAreRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map danceBall\nwait 4\nclick ui_dance_ball_waitroom m_BtnRank\nwait 2\n" +
+                "click ui_dance_ball_waitroom m_BtnGift\nwait 2\nshow\nclick ui_dance_ball_gift btnGet\nwait 1\n");
+            run.AssertSent("MSG_C2S_DanceParty_Rank");
+            Assert.Equal("Belle", run.Text("ui_dance_ball_rank", "contentHelper/0/singleRoleName"));
+            Assert.Equal("2", run.Text("ui_dance_ball_rank", "myRank"));
+            // The gift tier (t_ball_gift: 100 points) is beyond the ball's score of 0.
+            Assert.Equal("100", run.Text("ui_dance_ball_gift", "contentHelper/0/lblScore"));
+            Assert.Contains("tip: " + Localization.Get("当前没有奖励可领取"), run.Output);
+            run.AssertNotSent("MSG_C2S_DanceParty_GiftReward");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void DanceBall_Lobby_TheWaitingListBringsTheWaitingRoom()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
