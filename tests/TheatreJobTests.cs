@@ -67,6 +67,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IdolRoad_CountryChoice_ALockedCountryStays_TheOpenOneIsChosen()
+        {
+            var run = Run("click ui_world_map UI_Panel/Names/Idol/Sprite\nwait 3\nclick ui_idol_combination roadBtn\nwait 2\n" +
+                "click ui_idol_road BtnSelectCountry\nwait 1\nclick ui_idol_selectcountry Grid/CountryPrefab#1\nwait 1\nshow\n" +
+                "click ui_idol_selectcountry Grid/CountryPrefab\nwait 1\nshow\n");
+            // t_idolroad_chapter's two countries; the second opens once the first's cities are all done.
+            string first = run.Output.Substring(0, run.Output.LastIndexOf("> show"));
+            Assert.Contains("label Grid/CountryPrefab/CountryName: Country2", first);
+            Assert.Contains("window ui_idol_selectcountry", first.Substring(first.LastIndexOf("> show")));
+            Assert.DoesNotContain("window ui_idol_selectcountry", run.LastShow);
+            run.AssertShown("ui_idol_road");
+        }
+
+        [Fact]
+        public void StarlightTheatre_OneKeyAssist_FillsTheSlotsWithTheFriend()
+        {
+            var run = Run("click ui_world m_BRBtnCtrl/m_StarTheatre\nwait 2\nclick ui_starlight_theatre m_themesWidget/m_themeWidgets0/m_button\nwait 1\n" +
+                "click ui_starlight_theatre m_albumsWidget/m_grid/m_template/m_button\nwait 4\n" +
+                "click ui_starlight_theatre_song m_grid/m_widgetTemplate/m_buttonObj\nwait 2\n" +
+                "click ui_starlight_theatre_song m_songInfoWidget/m_buttonOneKeyReq\nwait 1\nshow\n");
+            // Ann, the one friend, takes a slot: t_perform_assist's friend bonus (500/10000) shows.
+            Assert.Equal("助战增益：分数+5%", run.Text("ui_starlight_theatre_song", "m_songInfoWidget/m_labelFriendHelp"));
+        }
+
+        [Fact]
+        public void LuckyRoulette_Record_ShowsTheWebServicesSpinLog()
+        {
+            var run = Run("click ui_checkin m_BtnClose\nwait 3\nclick ui_lucky_roulette m_BtnRecord\nwait 2\nshow\n");
+            Assert.Contains(run.Received, r => r.StartsWith("GET /log/ad/get"));
+            Assert.Equal("Spin: Item27003 x2", run.Text("ui_record", "m_CellRecords0/m_LblContent"));
+            Assert.Equal("1/1", run.Text("ui_record", "m_Input"));
+            Assert.Null(run.Text("ui_record", "m_CellRecords1/m_LblContent"));
+        }
+
+        [Fact]
         public void WishingWell_TenWishesWithNoCoins_OfferTheCoinsAndBuysThem()
         {
             var run = Run("click ui_world_up_button m_BtnWishingWell\nwait 2\nclick ui_wishingwell m_TpSprite\nwait 1\n" +
