@@ -61,8 +61,34 @@ namespace YooAsset
         public AssetHandle LoadAssetSync<TObject>(string location) where TObject : UnityEngine.Object
             => new AssetHandle { Info = Info(location, typeof(TObject)), AssetObject = AssetSource.Load(location, typeof(TObject)) };
 
+        /// <summary>Asked by a coroutine's own step, finishes at once (the wait that follows in the coroutine sees it, as the
+        /// game's loading coroutines expect). Asked elsewhere (a message such as Awake or Update, a typed click), finishes when
+        /// that phase of the frame ends (a click's: at the next frame's start), after its caller has kept what the call
+        /// returned and added its Completed callback; a load that a Completed callback asks for finishes in the same pass.</summary>
         public AssetHandle LoadAssetAsync<TObject>(string location, uint priority = 0) where TObject : UnityEngine.Object
-            => LoadAssetSync<TObject>(location);
+        {
+            var handle = new AssetHandle { Info = Info(location, typeof(TObject)), Status = EOperationStatus.Processing };
+            Action finish = () => handle.Finish(AssetSource.Load(location, typeof(TObject)));
+            if (UnityEngine.CoroutineRunner.InStep) finish();
+            else if (finishing) pending.Enqueue(finish);
+            else UnityEngine.PlayerLoopDriver.RunAtPhaseEnd(() => FinishAll(finish));
+            return handle;
+        }
+
+        private static readonly Queue<Action> pending = new Queue<Action>();
+        private static bool finishing;
+
+        private static void FinishAll(Action first)
+        {
+            finishing = true;
+            pending.Enqueue(first);
+            while (pending.Count > 0)
+            {
+                try { pending.Dequeue()(); }
+                catch (Exception e) { UnityEngine.Debug.LogException(e); }
+            }
+            finishing = false;
+        }
 
         /// <summary>One object of the asked type: the asset's file where there is one, else a blank placeholder.</summary>
         public AllAssetsHandle LoadAllAssetsSync<TObject>(string location) where TObject : UnityEngine.Object

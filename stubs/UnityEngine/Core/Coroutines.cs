@@ -99,6 +99,10 @@ namespace UnityEngine
     internal static class CoroutineRunner
     {
         internal static readonly List<Coroutine> s_All = new List<Coroutine>();
+        internal static int s_Steps;
+        /// <summary>Whether a coroutine's own step runs now, not a message (Awake, Update, ...) that it set off (async loads
+        /// asked there finish at once).</summary>
+        internal static bool InStep => s_Steps > 0;
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -121,8 +125,10 @@ namespace UnityEngine
                 if (co.m_Stack.Count == 0) { Finish(co); return; }
                 var top = co.m_Stack.Peek();
                 bool moved;
+                s_Steps++;
                 try { moved = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); Finish(co); return; }
+                finally { s_Steps--; }
                 if (co.m_Done) return;
                 if (!moved) { co.m_Stack.Pop(); continue; }
                 object cur = top.Current;

@@ -46,9 +46,12 @@ namespace UnityEngine
         }
         internal static object Invoke(MethodInfo m, object target, object[] args)
         {
+            int steps = CoroutineRunner.s_Steps;
+            CoroutineRunner.s_Steps = 0;
             try { return m.Invoke(target, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
             catch (Exception e) { Debug.LogException(e); return null; }
+            finally { CoroutineRunner.s_Steps = steps; }
         }
 
         internal static bool SendMessageTo(GameObject go, string methodName, object value)

@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly List<(Object obj, float due)> s_Delayed = new List<(Object, float)>();
         static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly List<Action> s_NextFrame = new List<Action>();
+        static readonly List<Action> s_PhaseEnd = new List<Action>();
         static string s_AssetsRoot;
         static float s_FixedAccum;
 
@@ -75,6 +76,15 @@ namespace UnityEngine
         }
         /// <summary>Runs an action at the start of the next Step (used by async operations).</summary>
         internal static void RunNextFrame(Action a) { lock (s_NextFrame) s_NextFrame.Add(a); }
+        /// <summary>Runs an action when the frame's phase that asks for it (Update, coroutines, LateUpdate) ends, or at the
+        /// start of the next frame when asked outside one (used by async loads).</summary>
+        internal static void RunAtPhaseEnd(Action a) { lock (s_PhaseEnd) s_PhaseEnd.Add(a); }
+        static void EndPhase(List<Action> actions)
+        {
+            Action[] now;
+            lock (actions) { now = actions.ToArray(); actions.Clear(); }
+            foreach (var a in now) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
+        }
 
         /// <summary>One frame: Time, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destruction.</summary>
         public static void Step(float deltaTime)
@@ -84,6 +94,7 @@ namespace UnityEngine
             Action[] next;
             lock (s_NextFrame) { next = s_NextFrame.ToArray(); s_NextFrame.Clear(); }
             foreach (var a in next) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
+            EndPhase(s_PhaseEnd);
             SceneManagement.SceneManager.ProcessPending();
             for (int i = s_Delayed.Count - 1; i >= 0; i--)
                 if (Time.time >= s_Delayed[i].due) { ScheduleDestroy(s_Delayed[i].obj, 0f); s_Delayed.RemoveAt(i); }
@@ -105,9 +116,12 @@ namespace UnityEngine
             if (n >= 5) s_FixedAccum = 0f;
             Physics.SimulateTriggers();
             CallAll(list, "Update");
+            EndPhase(s_PhaseEnd);
             Invoker.Tick();
             CoroutineRunner.Tick(0);
+            EndPhase(s_PhaseEnd);
             CallAll(s_Behaviours.ToArray(), "LateUpdate");
+            EndPhase(s_PhaseEnd);
             // What Update and LateUpdate destroyed is gone before rendering, so before OnGUI.
             DestroyPending();
             // OnGUI runs once for each input event of the frame (Event.current a KeyDown or KeyUp
@@ -173,6 +187,7 @@ namespace UnityEngine
             s_GameObjects.Clear(); s_Roots.Clear(); s_Behaviours.Clear(); s_Assets.Clear();
             s_Delayed.Clear(); s_PendingDestroy.Clear();
             lock (s_NextFrame) s_NextFrame.Clear();
+            lock (s_PhaseEnd) s_PhaseEnd.Clear();
             CoroutineRunner.Clear(); Invoker.Clear();
             s_FixedAccum = 0f; QuitRequested = false;
             Time.ResetClock();
