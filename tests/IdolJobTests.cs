@@ -154,5 +154,42 @@ namespace Game.Tests
             run.AssertShown("ui_settlement");
             Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
         }
+
+        [Fact]
+        public void IdolRoadDanceEvent_OpensTheGroupsWaitingRoom_StartsAndDancesTheSong()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies", "idol-road-dance.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
+                "wait 3\n" +
+                "click ui_idol_combination roadBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_road BgTexture/CityItemPrefab\n" +
+                "wait 1\n" +
+                "click ui_idol_cityevent BtnStart\n" +
+                "wait 6\n" +
+                "show\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 12.45\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 0.95\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 6.95\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // City 1's third event (103, a dance) opens the group's waiting room, the role its one dancer.
+            run.AssertSent("MSG_C2S_Idol_RoadEnter");
+            run.AssertSent("MSG_C2S_QuickEnterRoom");
+            Assert.Contains("label m_labelRoomInfo: [7be3f7]Event103[-]", run.Output);
+            Assert.Contains("label playerListItemArray0/m_RoleName: Dancer", run.Output);
+            // The host's start: the event's song is danced to the settlement.
+            run.AssertSent("MSG_C2S_Idol_RoadStart");
+            run.AssertShown("ui_settlement");
+            Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
+        }
     }
 }
