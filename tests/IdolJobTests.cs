@@ -191,5 +191,37 @@ namespace Game.Tests
             run.AssertShown("ui_settlement");
             Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
         }
+
+        [Fact]
+        public void IdolExchange_ListsTheShop_RefusesARefreshAtVipZero_AndAnItemOverTheCoins_ExchangesOne()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
+                "wait 3\n" +
+                "click ui_idol_combination exchangeBtn\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_idol_exchange m_btnRefreshItem\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnCancel\n" +
+                "click ui_idol_exchange WrapContent/1/Items0/m_btnExchange\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "click ui_idol_exchange WrapContent/0/Items0/m_btnExchange\n" +
+                "wait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // t_idolshop's two rows at their prices (t_sundry 26: the first refresh costs 20).
+            Assert.Equal("20", run.Text("ui_idol_exchange", "m_labelRefreshPrice"));
+            Assert.Contains("label WrapContent/1/Items0/m_labelPrice: 50", run.Output);
+            // VIP 0 has no refreshes, and 50 coins are more than the 30 held: both refused before anything is sent.
+            Assert.Contains(Localization.Get("次数已用完，提升VIP等级可增加次数。\n是否前去提升VIP等级？").Split('\n')[0], run.Output);
+            run.AssertNotSent("MSG_C2S_Idol_ExchangeRefresh");
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("星币不足，不能兑换！"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Idol_ExchangeItem");
+            Assert.Contains("tip: " + Localization.Get("兑换成功"), run.Output);
+        }
     }
 }
