@@ -105,5 +105,24 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_friend_filtrate ", run.LastShow);
             run.AssertSent("MSG_C2S_DreamIsland_ChangeClapChoice");
         }
+        [Fact]
+        public void BabyCare_ActionCardsRefusedInTheHouse_TheBabyCarried_ItsMenuThenOffersRest()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\nwait 2\nshow\n" +
+                // the action cards are for a carried baby in a room, not in the baby house
+                "click ui_baby_quick_action m_root/Action/m_button\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\nwait 1\n" +
+                "click ui_baby_quick_action m_root/TakeAndRest/m_button\nwait 2\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_root/TakeAndRest/m_label: " + Localization.Get("携带"), shows[1]);
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("携带到房间（例如精灵城），才能使用亲子动作") + "[-]", shows[2]);
+            run.AssertNotSent("MSG_C2S_BabyExecuteAction");
+            Assert.Single(run.Received, "MSG_C2S_BabyCarry");
+            // Bean is carried by the role now: the same button puts it to rest.
+            Assert.Equal(Localization.Get("休息"), run.Text("ui_baby_quick_action", "m_root/TakeAndRest/m_label"));
+        }
     }
 }
