@@ -124,5 +124,22 @@ namespace Game.Tests
             // Bean is carried by the role now: the same button puts it to rest.
             Assert.Equal(Localization.Get("休息"), run.Text("ui_baby_quick_action", "m_root/TakeAndRest/m_label"));
         }
+        [Fact]
+        public void RoomActionBar_RideRefusedWithoutAMount_TheJogMotionRuns()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n" +
+                "click ui_room_common btnRideSpr\nwait 1\n" +
+                "click ui_room_common btn_Motion\nwait 1\nshow\n" +
+                "click ui_room_common m_runRoot/m_btn_prefab(Clone)\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("您当前没有装备坐骑，请到背包中装备坐骑，再切换骑乘。"), run.Output);
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_runRoot/m_btn_prefab(Clone)/m_lblName: Jog", shows[1]);
+            // The jog is worn by the outfit, then the role runs: the room is told its move type.
+            run.AssertSent("MSG_C2S_Item_UpdateClothGroup");
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_ChangeRoomMoveType"));
+            Assert.Equal(Localization.Get("奔跑"), run.Text("ui_room_common", "m_lblBtnMotion"));
+        }
     }
 }
