@@ -141,5 +141,24 @@ namespace Game.Tests
             Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_ChangeRoomMoveType"));
             Assert.Equal(Localization.Get("奔跑"), run.Text("ui_room_common", "m_lblBtnMotion"));
         }
+        [Fact]
+        public void StarSignRooms_TheTabListsItsRooms_ASensitiveNameIsRefused_AStarSignRoomIsCreated()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\n" +
+                "click ui_select_room tagManager/m_TagArray1.m_Cell/1\nwait 2\nshow\n" +
+                "click ui_select_room m_CreateRoomBtn\nwait 1\n" +
+                "click ui_create_room m_RoomName\ntype ui_create_room m_RoomName badword\nclick ui_create_room m_MakeSureBtn\nwait 1\n" +
+                "type ui_create_room m_RoomName Star Hall\nclick ui_create_room m_MakeSureBtn\nwait 4\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // The star-sign tab filters on all signs and lists the rooms.
+            Assert.Contains("label m_AllStarContent: " + Localization.Get("全部星座"), shows[1]);
+            Assert.Contains("label m_SimpRoomItemArray0/m_RoomName: Morning Steps", shows[1]);
+            Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_CreateRoom");
+            run.AssertShown("ui_waite_room");
+            Assert.Contains("106 Star Hall", run.Text("ui_waite_room", "m_labelRoomInfo"));
+        }
     }
 }
