@@ -160,5 +160,25 @@ namespace Game.Tests
             run.AssertShown("ui_waite_room");
             Assert.Contains("106 Star Hall", run.Text("ui_waite_room", "m_labelRoomInfo"));
         }
+        [Fact]
+        public void CourtyardPets_TheStewardsPetTab_TakesTheDailyReward_OnceADay()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // the steward, turned to and tapped (walked to, then spoken to)
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\n" +
+                "click ui_courtyard_shop_manager m_BtnPet\nwait 1\nclick ui_courtyard_shop_manager m_BtnPetManager\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelPet/m_BtnGet\nwait 2\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\nclick ui_courtyard_shop_manager PanelPet/m_BtnGet\nwait 1\nshow\n");
+            Assert.Contains("label PanelPet/m_LblTip: " + Localization.Get("宠物管理"), run.Output);
+            run.AssertSent("MSG_C2S_GetPetDropInfo");
+            // Day 1's reward, not yet taken, is taken: the 3 tulip seeds show.
+            Assert.Contains("m_countLabel: 3", run.Output.Split("> show")[1]);
+            // Taken, its button is gone: a second take is not offered, and nothing more is sent.
+            Assert.Contains("not active: ui_courtyard_shop_manager PanelPet/m_BtnGet", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_PetDailyReward");
+        }
     }
 }
