@@ -10,7 +10,7 @@ namespace Game.Tests
         private const string Info = "m_TagManager/m_TagArray0.m_Panel";
 
         [Fact]
-        public void ProfileEditing_SignatureCityAndRename_AnEmptyNameIsRefused()
+        public void ProfileEditing_SignatureCityHeadFramesAndRename_AnEmptySearchAndAnEmptyNameAreRefused()
         {
             var run = new PlayerRun("world.replies", "profile.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -25,6 +25,9 @@ namespace Game.Tests
                 "type ui_personal_info_new " + Info + "/m_CityInput Lisbon\n" +
                 "key Return\n" +
                 "wait 1\n" +
+                // the head opens the head frames (the default one in use); an empty search is refused
+                "click ui_personal_info_new " + Info + "/m_PlayerHeadIconTex\nwait 2\nshow\n" +
+                "click ui_avatar_frame BtnSearch\nwait 1\nclick ui_avatar_frame CloseBtn\nwait 1\n" +
                 "click ui_personal_info_new " + Info + "/m_buttonChangeName\n" +
                 "wait 1\n" +
                 "click ui_fix_name m_ConfirmBtn\n" +
@@ -34,6 +37,8 @@ namespace Game.Tests
                 "click UI_MessageBoxWnd m_BtnOK\n" +
                 "wait 1\n" +
                 "show\n");
+            Assert.Contains("label EnabledLabel: " + Localization.Get("头像框已启用"), run.Output.Split("> show")[1]);
+            Assert.Contains("tip: " + Localization.Get("请输入搜索内容"), run.Output);
             Assert.Contains("tip: " + Localization.Get("输入不能为空。"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_ChangeRoleName");
             run.AssertSent("MSG_C2S_ChangeSignature");
