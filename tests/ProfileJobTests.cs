@@ -10,7 +10,7 @@ namespace Game.Tests
         private const string Info = "m_TagManager/m_TagArray0.m_Panel";
 
         [Fact]
-        public void ProfileEditing_SignatureCityAndRename_AnEmptyNameIsRefused()
+        public void ProfileEditing_SignatureCityHeadFramesAndRename_AnEmptySearchAndAnEmptyNameAreRefused()
         {
             var run = new PlayerRun("world.replies", "profile.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -25,6 +25,9 @@ namespace Game.Tests
                 "type ui_personal_info_new " + Info + "/m_CityInput Lisbon\n" +
                 "key Return\n" +
                 "wait 1\n" +
+                // the head opens the head frames (the default one in use); an empty search is refused
+                "click ui_personal_info_new " + Info + "/m_PlayerHeadIconTex\nwait 2\nshow\n" +
+                "click ui_avatar_frame BtnSearch\nwait 1\nclick ui_avatar_frame CloseBtn\nwait 1\n" +
                 "click ui_personal_info_new " + Info + "/m_buttonChangeName\n" +
                 "wait 1\n" +
                 "click ui_fix_name m_ConfirmBtn\n" +
@@ -34,6 +37,8 @@ namespace Game.Tests
                 "click UI_MessageBoxWnd m_BtnOK\n" +
                 "wait 1\n" +
                 "show\n");
+            Assert.Contains("label EnabledLabel: " + Localization.Get("头像框已启用"), run.Output.Split("> show")[1]);
+            Assert.Contains("tip: " + Localization.Get("请输入搜索内容"), run.Output);
             Assert.Contains("tip: " + Localization.Get("输入不能为空。"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_ChangeRoleName");
             run.AssertSent("MSG_C2S_ChangeSignature");
@@ -104,6 +109,81 @@ namespace Game.Tests
             Assert.Equal(3, run.Received.Count(r => r == "MSG_C2S_GetRecommendFriends"));
             Assert.DoesNotContain("window ui_friend_filtrate ", run.LastShow);
             run.AssertSent("MSG_C2S_DreamIsland_ChangeClapChoice");
+        }
+        [Fact]
+        public void BabyCare_ActionCardsRefusedInTheHouse_TheBabyCarried_ItsMenuThenOffersRest()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\nwait 2\nshow\n" +
+                // the action cards are for a carried baby in a room, not in the baby house
+                "click ui_baby_quick_action m_root/Action/m_button\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\nwait 1\n" +
+                "click ui_baby_quick_action m_root/TakeAndRest/m_button\nwait 2\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_root/TakeAndRest/m_label: " + Localization.Get("携带"), shows[1]);
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("携带到房间（例如精灵城），才能使用亲子动作") + "[-]", shows[2]);
+            run.AssertNotSent("MSG_C2S_BabyExecuteAction");
+            Assert.Single(run.Received, "MSG_C2S_BabyCarry");
+            // Bean is carried by the role now: the same button puts it to rest.
+            Assert.Equal(Localization.Get("休息"), run.Text("ui_baby_quick_action", "m_root/TakeAndRest/m_label"));
+        }
+        [Fact]
+        public void RoomActionBar_RideRefusedWithoutAMount_TheJogMotionRuns()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n" +
+                "click ui_room_common btnRideSpr\nwait 1\n" +
+                "click ui_room_common btn_Motion\nwait 1\nshow\n" +
+                "click ui_room_common m_runRoot/m_btn_prefab(Clone)\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("您当前没有装备坐骑，请到背包中装备坐骑，再切换骑乘。"), run.Output);
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_runRoot/m_btn_prefab(Clone)/m_lblName: Jog", shows[1]);
+            // The jog is worn by the outfit, then the role runs: the room is told its move type.
+            run.AssertSent("MSG_C2S_Item_UpdateClothGroup");
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_ChangeRoomMoveType"));
+            Assert.Equal(Localization.Get("奔跑"), run.Text("ui_room_common", "m_lblBtnMotion"));
+        }
+        [Fact]
+        public void StarSignRooms_TheTabListsItsRooms_ASensitiveNameIsRefused_AStarSignRoomIsCreated()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\n" +
+                "click ui_select_room tagManager/m_TagArray1.m_Cell/1\nwait 2\nshow\n" +
+                "click ui_select_room m_CreateRoomBtn\nwait 1\n" +
+                "click ui_create_room m_RoomName\ntype ui_create_room m_RoomName badword\nclick ui_create_room m_MakeSureBtn\nwait 1\n" +
+                "type ui_create_room m_RoomName Star Hall\nclick ui_create_room m_MakeSureBtn\nwait 4\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // The star-sign tab filters on all signs and lists the rooms.
+            Assert.Contains("label m_AllStarContent: " + Localization.Get("全部星座"), shows[1]);
+            Assert.Contains("label m_SimpRoomItemArray0/m_RoomName: Morning Steps", shows[1]);
+            Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_CreateRoom");
+            run.AssertShown("ui_waite_room");
+            Assert.Contains("106 Star Hall", run.Text("ui_waite_room", "m_labelRoomInfo"));
+        }
+        [Fact]
+        public void CourtyardPets_TheStewardsPetTab_TakesTheDailyReward_OnceADay()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // the steward, turned to and tapped (walked to, then spoken to)
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\n" +
+                "click ui_courtyard_shop_manager m_BtnPet\nwait 1\nclick ui_courtyard_shop_manager m_BtnPetManager\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelPet/m_BtnGet\nwait 2\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\nclick ui_courtyard_shop_manager PanelPet/m_BtnGet\nwait 1\nshow\n");
+            Assert.Contains("label PanelPet/m_LblTip: " + Localization.Get("宠物管理"), run.Output);
+            run.AssertSent("MSG_C2S_GetPetDropInfo");
+            // Day 1's reward, not yet taken, is taken: the 3 tulip seeds show.
+            Assert.Contains("m_countLabel: 3", run.Output.Split("> show")[1]);
+            // Taken, its button is gone: a second take is not offered, and nothing more is sent.
+            Assert.Contains("not active: ui_courtyard_shop_manager PanelPet/m_BtnGet", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_PetDailyReward");
         }
     }
 }
