@@ -164,5 +164,18 @@ namespace Game.Tests
             Assert.Contains("commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Hi everyone[-]", shows[1]);
             Assert.DoesNotContain("commonDFSScrollView/chatItemPrefab", shows[2]);
         }
+        [Fact]
+        public void ChatBar_TheGroupLineIsCounted_TheGroupButtonOpensTheGroupChannel()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "show\n" +
+                "click ui_world_chat_ctrl m_BtnGroup\n" +
+                "wait 2\n" +
+                "show\n");
+            Assert.Contains("label m_LblGroupInfoCount: 1", run.Output.Split("> show")[1]);
+            Assert.Equal("Chat_Group", run.Text("ui_chat", "lblVoiceMsgFlag"));
+            Assert.Contains("otherChatInfo/m_LabelName: Rosa\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Practice at eight[-]", run.LastShow);
+        }
     }
 }
