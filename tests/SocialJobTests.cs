@@ -177,5 +177,31 @@ namespace Game.Tests
             Assert.Equal("Chat_Group", run.Text("ui_chat", "lblVoiceMsgFlag"));
             Assert.Contains("otherChatInfo/m_LabelName: Rosa\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Practice at eight[-]", run.LastShow);
         }
+        [Fact]
+        public void AutoHorn_EmptyTextRefused_TwoLinesGoOutOnTheSmallHorn_ThenItStops()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_ThBG\n" +
+                "wait 1\n" +
+                "click ui_chat m_BtnAutoVoice\n" +
+                "wait 1\n" +
+                "click ui_chat_auto_horn m_BtnOK\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "type ui_chat_auto_horn m_InputContent dance party tonight\n" +
+                "type ui_chat_auto_horn m_InputSendCount 2\n" +
+                "click ui_chat_auto_horn m_BtnOK\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 4\n");
+            string[] shows = run.Output.Split("> show");
+            // The bag's three small horns; empty text is refused before anything is sent.
+            Assert.Contains("label m_LabelLeftCount: " + string.Format(Localization.Get("[000000]剩余 [f3a433]{0}[-] 个"), 3), shows[1]);
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("Custom.36") + "[-]", shows[1]);
+            // Confirmed: two lines, each after the server took the one before, and no more.
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_CHAT"));
+        }
     }
 }
