@@ -201,6 +201,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GuardianAngel_Eclosion_IntoTheLastGod_ASecondIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 2\nshow\nclick ui_guardian_angle eclosionBtn\nwait 10\n" +
+                "click ui_guardian_angle eclosionBtn\nwait 1\nshow\n");
+            // God 1's materials (t_god: five black pearls) against the bag's five.
+            Assert.Contains("label eclosionLbl: 5/5", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_God_Upgrade");
+            Assert.Contains("tip: " + string.Format(Localization.Get("守护神 {0} 羽化成功！"), "Dawn Keeper"), run.Output);
+            // God 2 is the last: a second eclosion is refused.
+            Assert.Contains(Localization.Get("新的守护神暂未开放,敬请期待!"), run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void DanceBall_Lobby_TheWaitingListBringsTheWaitingRoom()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
