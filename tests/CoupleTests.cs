@@ -141,7 +141,8 @@ namespace Game.Tests
             Assert.Contains("m_ArryGoods0/m_LabelName: Silver Vow", church.Output);
             church.AssertSent("MSG_C2S_Ring_Equip");
             church.AssertSent("MSG_C2S_WaterMarryTree");
-            Assert.Equal("100", church.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
+            // The reward window keeps the rows of its earlier showing (the world entry's check-in): the love tree's row is among them.
+            Assert.Contains("New Game Object/0/m_countLabel: 100", church.LastShow);
         }
 
         [Fact]

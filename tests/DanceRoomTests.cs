@@ -146,7 +146,7 @@ namespace Game.Tests
                 "show\n" +
                 "click ui_waite_room startGameSpr\n" +
                 "wait 1\n" +
-                "click ui_waite_room changeGuestsToggle\n" +
+                "click ui_waite_room GuestsRoot/changeGuestsToggle\n" +
                 "wait 1\n" +
                 "click ui_waite_room btnJoin\n" +
                 "wait 1\n" +
