@@ -110,5 +110,24 @@ namespace Game.Tests
             run.AssertShown("ui_quick_enter");
             Assert.Equal("s_godbless", run.Text("ui_quick_enter", "itemGrid/GodBless/lblName"));
         }
+
+        [Fact]
+        public void WaitingRoom_AnAudienceGuestJoinsTheDancers()
+        {
+            // Ann's room joined in its audience (dance-audience.replies): the join-dancers button.
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-guest.replies", "dance-audience.replies");
+            run.Run(PlayerRun.EnterWorld + OpenDanceHall +
+                "click ui_select_room m_SimpRoomItemArray0/m_RoomBg\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_waite_room m_BtnJoinDancer\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.Contains("label playerListItemArray4/m_RoleName: Dancer", run.Output);
+            // ChangeRoomRoleType to a dancer (1): the player moves to seat 1 and may ready.
+            Assert.Equal(1, Bodies(run, "MSG_C2S_ChangeRoomRoleType").Single()[0]);
+            Assert.Equal("Dancer", run.Text("ui_waite_room", "playerListItemArray1/m_RoleName"));
+            Assert.Equal("RoomReady", run.Text("ui_waite_room", "startLbl"));
+        }
     }
 }
