@@ -185,5 +185,23 @@ namespace Game.Tests
             Assert.Contains("not active: ui_courtyard_shop_manager PanelPet/m_BtnGet", run.Output);
             Assert.Single(run.Received, "MSG_C2S_PetDailyReward");
         }
+        [Fact]
+        public void SpecialGift_ASoldOutPackIsNotOffered_AnotherIsCheckedAndStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnSpecialGift\nwait 2\nshow\n" +
+                "click ui_special_gift m_grid/1/BtnBuy\nclick ui_special_gift m_grid/2/BtnBuy\nwait 3\nshow\n");
+            string first = run.Output.Split("> show")[1];
+            // Pack 1's one purchase is made: its price shows on the can't-buy button, its buy button is gone.
+            Assert.Contains("label m_grid/1/_@LeftCount: [00ff78]0/1[-]", first);
+            Assert.Contains("label m_grid/1/CannotBuy/_@Label: 6.00", first);
+            Assert.Contains("not active: ui_special_gift m_grid/1/BtnBuy", run.Output);
+            Assert.Contains("label m_grid/2/BtnBuy/_@Label: 30.00", first);
+            // Pack 2's charge is checked with the server, then the SDK's pay call pays nothing.
+            Assert.Single(run.Received, "MSG_ACCOUNT_C2S_CheckCharge");
+            Assert.Contains("pay, with sdk", run.Output);
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+        }
     }
 }
