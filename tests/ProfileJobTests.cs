@@ -49,6 +49,7 @@ namespace Game.Tests
             Assert.Equal("Dance all night", run.Text("ui_personal_info_new", Info + "/m_labelSign"));
             Assert.Equal("Lisbon", run.Text("ui_personal_info_new", Info + "/m_labelCity"));
         }
+
         [Fact]
         public void SpiritSlotMachine_AFreeSpinRewards_ThenTheUsedUpSpinsCloseIt()
         {
@@ -69,6 +70,7 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Sprite_EndCatching");
             Assert.DoesNotContain("window ui_spirit_lottery ", run.LastShow);
         }
+
         [Fact]
         public void NewsBoard_ShowsTheWebServicesBanner_AndThePrayChestsAreRefusedWhileClosed()
         {
@@ -84,6 +86,7 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("活动暂未开启"), run.Output);
             Assert.DoesNotContain("window ui_activity_pray ", run.LastShow);
         }
+
         [Fact]
         public void MakingFriends_LikeAndSwipe_ASmallDragSendsNothing_TheFilterSearchesAgain_TheClapSetting()
         {
@@ -110,6 +113,7 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_friend_filtrate ", run.LastShow);
             run.AssertSent("MSG_C2S_DreamIsland_ChangeClapChoice");
         }
+
         [Fact]
         public void BabyCare_ActionCardsRefusedInTheHouse_TheBabyCarried_ItsMenuThenOffersRest()
         {
@@ -129,6 +133,7 @@ namespace Game.Tests
             // Bean is carried by the role now: the same button puts it to rest.
             Assert.Equal(Localization.Get("休息"), run.Text("ui_baby_quick_action", "m_root/TakeAndRest/m_label"));
         }
+
         [Fact]
         public void RoomActionBar_RideRefusedWithoutAMount_TheJogMotionRuns()
         {
@@ -146,25 +151,33 @@ namespace Game.Tests
             Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_ChangeRoomMoveType"));
             Assert.Equal(Localization.Get("奔跑"), run.Text("ui_room_common", "m_lblBtnMotion"));
         }
+
         [Fact]
-        public void StarSignRooms_TheTabListsItsRooms_ASensitiveNameIsRefused_AStarSignRoomIsCreated()
+        public void StarSignRooms_TheTabListsItsRooms_ASensitiveNameIsRefused_AStarSignRoomIsCreated_ItsHostChangesTheBoss()
         {
-            var run = new PlayerRun("world.replies", "dance.replies", "profile.replies");
+            var run = new PlayerRun("world.replies", "dance.replies", "theatre.replies", "profile.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\n" +
                 "click ui_select_room tagManager/m_TagArray1.m_Cell/1\nwait 2\nshow\n" +
                 "click ui_select_room m_CreateRoomBtn\nwait 1\n" +
                 "click ui_create_room m_RoomName\ntype ui_create_room m_RoomName badword\nclick ui_create_room m_MakeSureBtn\nwait 1\n" +
-                "type ui_create_room m_RoomName Star Hall\nclick ui_create_room m_MakeSureBtn\nwait 4\nshow\n");
+                "type ui_create_room m_RoomName Star Hall\nclick ui_create_room m_MakeSureBtn\nwait 4\nshow\n" +
+                // the host's sign boss: an unchanged choice sends nothing; sign 2's boss is sent
+                "click ui_waite_room m_SetRoomBtn\nwait 2\nclick ui_change_star_sign_boss btnOK\nwait 1\n" +
+                "click ui_waite_room m_SetRoomBtn\nwait 2\nshow\n" +
+                "click ui_change_star_sign_boss cellGrid/cellPrefab(Clone)#1\nwait 1\nclick ui_change_star_sign_boss btnOK\nwait 2\n");
             string[] shows = run.Output.Split("> show");
             // The star-sign tab filters on all signs and lists the rooms.
             Assert.Contains("label m_AllStarContent: " + Localization.Get("全部星座"), shows[1]);
             Assert.Contains("label m_SimpRoomItemArray0/m_RoomName: Morning Steps", shows[1]);
             Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_CreateRoom");
-            run.AssertShown("ui_waite_room");
-            Assert.Contains("106 Star Hall", run.Text("ui_waite_room", "m_labelRoomInfo"));
+            Assert.Contains("window ui_waite_room ", shows[2]);
+            Assert.Contains("106 Star Hall", shows[2]);
+            Assert.Contains("label cellGrid/cellPrefab(Clone)/lblName: Sign2", shows[3]);
+            Assert.Single(run.Received, "MSG_C2S_ChangeStarSignBoss");
         }
+
         [Fact]
         public void CourtyardPets_TheStewardsPetTab_TakesTheDailyReward_OnceADay()
         {
@@ -185,6 +198,7 @@ namespace Game.Tests
             Assert.Contains("not active: ui_courtyard_shop_manager PanelPet/m_BtnGet", run.Output);
             Assert.Single(run.Received, "MSG_C2S_PetDailyReward");
         }
+
         [Fact]
         public void SpecialGift_ASoldOutPackIsNotOffered_AnotherIsCheckedAndStaysUnpaid()
         {
