@@ -8,7 +8,7 @@ namespace Game.Tests
     public class SpiritJobTests
     {
         [Fact]
-        public void Spirits_RenameRefusesAnEmptyName_ThenRenamesPip_SendsHimToRest_LocksHim()
+        public void Spirits_RenameRefusesAnEmptyName_ThenRenamesPip_SendsHimToRest_LocksHim_TrainsHisSkill()
         {
             const string cultivate = "click ui_spirit_cultivate ";
             var run = new PlayerRun("world.replies", "spirits.replies");
@@ -16,7 +16,11 @@ namespace Game.Tests
                 "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnFeed\nwait 2\n" +
                 cultivate + "btnChangeName\nwait 1\nclick ui_spirit_change_name btnOk\n" +
                 "type ui_spirit_change_name inputName Pippin\nclick ui_spirit_change_name btnOk\nwait 2\n" +
-                cultivate + "spiritInfoRoot/Reset/btnResetState\nwait 2\n" + cultivate + "btn_Lock\nwait 2\nshow\n");
+                cultivate + "spiritInfoRoot/Reset/btnResetState\nwait 2\n" + cultivate + "btn_Lock\nwait 2\nshow\n" +
+                // The details tab: the battle skill Spark trained, confirmed.
+                cultivate + "spiritInfoRoot/LevelUp/btnLevelUp\nwait 2\n" + cultivate + "advanceWnd/tagManager/m_TagArray1.m_Cell/1\nwait 1\n" +
+                cultivate + "advanceWnd/grid_Skills/cell_Skill/btn_Train\n" + cultivate + "advanceWnd/grid_Skills/cell_Skill/btn_Confirm\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
             Assert.DoesNotContain("Exception", run.Output);
             Assert.Contains("tip: " + Localization.Get("精灵名字不能为空！"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Sprite_ChangeName");
@@ -25,7 +29,25 @@ namespace Game.Tests
             // The lock's answer turns the button into "unlock".
             run.AssertSent("MSG_C2S_LockSprite");
             Assert.Contains("tip: " + Localization.Get("修改精灵锁定状态成功！"), run.Output);
-            Assert.Equal(Localization.Get("取消锁定"), run.Text("ui_spirit_cultivate", "btn_Lock/label"));
+            Assert.Contains("label btn_Lock/label: " + Localization.Get("取消锁定"), run.Output);
+            run.AssertSent("MSG_C2S_SpriteSkillUpLevel");
+            Assert.Contains("tip: " + Localization.Get("技能升级成功"), run.Output);
+            Assert.Equal("Lv:2/10", run.Text("ui_spirit_cultivate", "advanceWnd/grid_Skills/cell_Skill/lbl_Level"));
+        }
+
+        [Fact]
+        public void SpiritCity_RoomChange_TheCurrentRoomRefused_AnotherChosen()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n" +
+                "click ui_spirit btnChangeRoom\nwait 2\nclick ui_change_room btnOK\n" +
+                "click ui_change_room m_WrapContentHelp/1\nclick ui_change_room btnOK\nwait 5\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertSent("MSG_C2S_GetRoomList");
+            Assert.Contains("tip: " + Localization.Get("您已在当前房间！"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_SwitchRoom");
+            Assert.Contains("label lblRoomID: 8002", run.Output);
         }
 
         [Fact]

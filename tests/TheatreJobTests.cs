@@ -92,6 +92,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WishingWell_AngelPool_AHundredWishesWithAHundredCoins()
+        {
+            var run = Run("click ui_world_up_button m_BtnWishingWell\nwait 2\nclick ui_wishingwell m_TpAngel\nwait 1\n" +
+                "click ui_wishingwell m_BtnHundred\nwait 3\nshow\n");
+            // t_wish_pool's angel pool 2; the bag's 100 angel coins pay for the hundred; its count goes 100 -> 200.
+            Assert.Equal("Angel Pool", run.Text("ui_wishingwell", "m_CellRoot/m_PrefabCell/m_LabelName"));
+            Assert.Single(run.Received, "MSG_C2S_WishingWellCall");
+            Assert.Contains("[F73575FF]200[-]", run.Text("ui_wishingwell", "m_wishingCount"));
+        }
+
+        [Fact]
         public void LuckyRoulette_Record_ShowsTheWebServicesSpinLog()
         {
             var run = Run("click ui_checkin m_BtnClose\nwait 3\nclick ui_lucky_roulette m_BtnRecord\nwait 2\nshow\n");
