@@ -51,6 +51,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SpiritCity_Map_JumpsToAnArea_TheAreaItIsInRefused()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n" +
+                "click ui_spirit m_Btn_Map\nwait 1\nshow\nclick ui_spiritmapwnd m_PlayerRoot/3\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
+                "click ui_spirit m_Btn_Map\nwait 1\nclick ui_spiritmapwnd m_PlayerRoot/3\nclick UI_MessageBoxWnd m_BtnOK\nwait 1\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The city's five jump points, named by their areas.
+            Assert.Contains("label m_PlayerRoot/5/Label: " + Localization.Get("海底遗迹"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_ChangeArea");
+            Assert.Contains("tip: " + Localization.Get("已在此区域"), run.Output);
+        }
+
+        [Fact]
         public void FashionBattle_TheLobbyAfterTheSettlement_ShowsTheRankingAndItsRewards_NoLoadFails()
         {
             // The grades are drawn at random: after a loss the settlement's Return leads to the lobby;
