@@ -36,6 +36,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Courtyard_LevelUp_PaidInGold_ThenTheNextLevelsCostRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_LevelUp\nwait 1\n" +
+                "click ui_courtyard_level_up m_Btn_Sure\nwait 2\nclick ui_courtyard_level_up m_Btn_Sure\nwait 1\nshow\n");
+            Assert.Single(run.Received, "MSG_C2S_HomeLevelUp");
+            Assert.Contains("tip: " + Localization.Get("家园升级成功"), run.Output);
+            Assert.Contains(Localization.Get("家园币不足"), run.Text("UI_MessageBoxWnd", "m_Content"));
+            Assert.Equal("2", run.Text("ui_courtyard_external_main", "m_Level"));
+            Assert.Equal("100000", run.Text("ui_courtyard_level_up", "m_Label_Cost"));
+        }
+
+        [Fact]
+        public void Courtyard_Rename_TheOldNameRefused_ThenTheNewNameShows()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_Renamed\nwait 1\n" +
+                "type ui_courtyard_renamed InputName Rose Garden\nclick ui_courtyard_renamed btnOk\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOnlyOK\ntype ui_courtyard_renamed InputName Tulip Garden\nclick ui_courtyard_renamed btnOk\nwait 2\nshow\n");
+            Assert.Contains(Localization.Get("不能跟旧名字相同"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ChangeHomeName");
+            Assert.Equal("Tulip Garden", run.Text("ui_courtyard_external_main", "m_HomeName"));
+        }
+
+        [Fact]
         public void DreamIsland_AStayPastTheWaitSpinnersLimit_KeepsTheGame_TheBetsModelsLoad_TooBigAStakeAsksForGold_ThePrayGiftsDoneText()
         {
             var run = new PlayerRun("world.replies", "home.replies");
@@ -58,6 +85,21 @@ namespace Game.Tests
             run.AssertNotSent("MSG_C2S_DreamIsland_GuessGamble");
             run.AssertSent("MSG_C2S_DreamIsland_BegReward");
             Assert.Contains("[-]送给[", run.Text("ui_dreamislandpresent_gift_done", "m_content"));
+        }
+
+        [Fact]
+        public void DreamIsland_TheBetsRecordAndRank()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btn_Bet\nwait 2\n" +
+                "click ui_dreamisland_bet btn_record\nwait 2\nclick ui_dreamisland_bet btn_rank\nwait 2\nshow\n");
+            run.AssertSent("MSG_C2S_DreamIsland_GetGuessRecord");
+            Assert.Equal("100", run.Text("ui_dreamisland_bet", "panel_record/m_root/m_recordItem(Clone)/lb_consume"));
+            Assert.Equal(Localization.Get("负"), run.Text("ui_dreamisland_bet", "panel_record/m_root/m_recordItem(Clone)/lb_win"));
+            run.AssertSent("MSG_C2S_DreamIsland_GuessBetRank");
+            Assert.Equal(string.Format(Localization.Get("我的排名：{0}"), 2), run.Text("ui_dreamisland_bet_rank", "lb_myRank"));
+            Assert.Equal("100", run.Text("ui_dreamisland_bet_rank", "lb_myGet"));
         }
 
         [Fact]
