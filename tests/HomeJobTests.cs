@@ -50,6 +50,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Courtyard_Settings_FriendsOnlyVisitsSent_AndShownNextTime()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Setting\nwait 1\n" +
+                "click ui_courtyard_setting m_Toggles2\nclick ui_courtyard_setting m_Btn_Sure\nwait 2\n" +
+                "click ui_courtyard_external_main m_Setting\nwait 1\nshow\n");
+            byte[] sent = System.Linq.Enumerable.Single(run.Server.Frames, f => f.Key == "MSG_C2S_ChangeHomeVisit").Value;
+            Assert.Equal(2, sent[0]);
+            Assert.Contains("tip: " + Localization.Get("修改成功"), run.Output);
+            Assert.Equal(Localization.Get("Tips:仅情侣、家属、好友拜访"), run.Text("ui_courtyard_setting", "m_Label_Tip"));
+        }
+
+        [Fact]
         public void Courtyard_Rename_TheOldNameRefused_ThenTheNewNameShows()
         {
             var run = new PlayerRun("world.replies", "home.replies");
