@@ -30,5 +30,33 @@ namespace Game.Tests
             Assert.Contains("window ui_chat (UI_ChatWnd)", shows[2]);
             Assert.DoesNotContain("MSG_C2S_CHAT", run.Received);
         }
+        [Fact]
+        public void ChatBar_TheDailyGiftDueIsClaimed_TheNextNotYetDueIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_BtnNewPlayerDailyGift\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_newplayer_dailygift m_BtnGet\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "click ui_newplayer_dailygift m_GiftBoxGrid/m_GiftBoxPrefab#1\n" +
+                "click ui_newplayer_dailygift m_BtnGet\n" +
+                "wait 1\n");
+            string[] shows = run.Output.Split("> show");
+            // Gift 1 (60 s) is due after 90 s online: its button and its three items show.
+            Assert.Contains("label m_LabelGet: " + Localization.Get("领取") + "\n", shows[1]);
+            Assert.Contains("label m_GiftBoxGrid/m_GiftBoxPrefab/m_LalNeedTime: 10", shows[1]);
+            Assert.Contains("m_RewardsGrid/ui_goods_item/m_countLabel: 3\n", shows[1]);
+            // Claimed: its reward shows and the window goes on to gift 2, grey with the 9 minutes left.
+            Assert.Contains("window ui_item_reward (UI_ItemRewardWnd)", shows[2]);
+            Assert.Contains("label m_LabelGrayGet: 00:08:5", shows[2]);
+            Assert.Contains("m_RewardsGrid/ui_goods_item/m_countLabel: 1\n", shows[2]);
+            // Gift 2 is not yet due: its claim sends nothing.
+            Assert.Single(run.Received, "MSG_C2S_GetCountDownGiftReward");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
