@@ -1,0 +1,38 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The peak match's detail and exchange (dance-peak.replies), second pass.</summary>
+    public class DanceModeJobTests2
+    {
+        [Fact]
+        public void PeakMatch_ExchangeWithNoOpenActivitySaysSo_DetailShowsTheRules()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-peak.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+                "wait 2\n" +
+                "click ui_select_room peakMatchBtn\n" +
+                "wait 2\n" +
+                // The exchange asks which activities are open: none, so it has no tab and says so.
+                "click ui_peak_match m_BtnExchange\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "click ui_exchange_list btnback\n" +
+                "wait 1\n" +
+                // The detail: the peak match's page of t_help.
+                "click ui_peak_match m_BtnDetail\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertSent("MSG_C2S_Activity_GetOpenInfo");
+            run.AssertNotSent("MSG_C2S_Activity_GetActivityExchangeInfo");
+            Assert.Contains("label m_Content: [3C7ACF]没有任何兑换活动处于开启状态[-]", run.Output);
+            Assert.Equal("每首乐曲按分数排名，活动结束后按名次发放奖励", run.Text("ui_help", "TipLabel"));
+            run.AssertShown("ui_peak_match");
+            Assert.Null(run.Text("ui_exchange_list", "resourceCount"));
+        }
+    }
+}
