@@ -34,5 +34,27 @@ namespace Game.Tests
             run.AssertShown("ui_peak_match");
             Assert.Null(run.Text("ui_exchange_list", "resourceCount"));
         }
+
+        [Fact]
+        public void PeakMatch_RewardPanel_ListsTheRankTiersAndCloses()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-peak.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+                "wait 2\n" +
+                "click ui_select_room peakMatchBtn\n" +
+                "wait 2\n" +
+                "click ui_peak_match m_BtnReward\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_peak_match m_PanelReward/m_BtnCloseReward\n" +
+                "show\n");
+            // t_summit_duel_rank: rank 1 (its own background, no number), 4-10, past 100; one reward each.
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("label m_PanelReward/m_GridReward/m_RewardItem/m_UILabelRank: 4-10", run.Output);
+            Assert.Contains("label m_PanelReward/m_GridReward/m_RewardItem/m_UILabelRank: 100名以后", run.Output);
+            Assert.Contains("label m_PanelReward/m_GridReward/m_RewardItem/m_RewardGrid/ui_goods_item/m_countLabel: 3", run.Output);
+            Assert.DoesNotContain("m_PanelReward/", run.LastShow);
+        }
     }
 }
