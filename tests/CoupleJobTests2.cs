@@ -1,0 +1,35 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Couple, wedding and baby house jobs, third pass: couple.replies, wedding.replies, church.replies.</summary>
+    public class CoupleJobTests2
+    {
+        [Fact]
+        public void Propose_FromTheSinglesList_ALoveLetter_AnEmptyLetterRefused()
+        {
+            const string breakUp = PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_breakUP\nwait 1\n" +
+                "type ui_confirm_break_up m_input XXXX\nclick ui_confirm_break_up m_button\nshow\n";
+            var probe = new PlayerRun("world.replies", "couple.replies");
+            probe.Run(breakUp);
+            string code = probe.Text("ui_confirm_break_up", "m_labelCode").Replace("[b]", "");
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(breakUp +
+                "type ui_confirm_break_up m_input " + code + "\nclick ui_confirm_break_up m_button\nwait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_searchCoupleRoot/m_btnSayLove\nwait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_searchCoupleRoot/m_grid/m_targetTemp(Clone)/m_btnSayLove\nwait 1\nshow\n" +
+                "click ui_express_love m_normalExpress\nwait 1\nclick ui_write_love_letter m_btnConfirm\nwait 1\n" +
+                "type ui_write_love_letter m_input Will you be mine\nclick ui_write_love_letter m_btnConfirm\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Equal("Stranger", run.Text("ui_personal_info_new", "m_UICoupleCtrl/m_searchCoupleRoot/m_grid/m_targetTemp(Clone)/m_labelName"));
+            Assert.Equal("10", run.Text("ui_express_love", "m_labelPriceNormal"));
+            // The empty letter is refused and nothing is sent; the written one goes once.
+            Assert.Contains("tip: Custom.39", run.Output);
+            Assert.Single(run.Received, r => r == "MSG_C2S_SendCoupleRequest");
+            Assert.Contains("tip: 已成功向对方表白，耐心等待对方的回复哦", run.Output);
+        }
+    }
+}
