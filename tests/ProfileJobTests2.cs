@@ -8,11 +8,22 @@ namespace Game.Tests
     public class ProfileJobTests2
     {
         [Fact]
-        public void StarAvenue_Explore()
+        public void StarAvenue_OneKeyTakesTheReachedLevels_ASecondOneKeyIsRefused()
         {
             var run = new PlayerRun("world.replies", "profile.replies", "star-avenue.replies");
-            run.Run(PlayerRun.EnterWorld + "wait 3\nshow\nclick ui_world_up_button m_BtnStarLight\nwait 3\nshow\n");
-            System.IO.File.WriteAllText("/tmp/i33b.out", run.Output + "\n---\n" + string.Join("\n", run.Received));
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnStarLight\nwait 2\nshow\n" +
+                "click ui_star_light m_RoadCtrl/m_oneKeyGetAward\nwait 2\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\n" +
+                "click ui_star_light m_RoadCtrl/m_oneKeyGetAward\nwait 1\nshow\n");
+            var shows = run.Output.Split("> show");
+            Assert.Contains("label m_RoadCtrl/m_LabelLevel: " + string.Format(Localization.Get("星光等级.{0}"), 2), shows[1]);
+            Assert.Contains("label m_RoadCtrl/m_LabelExp: " + string.Format(Localization.Get("经验值:{0}/{1}"), 50, 200), shows[1]);
+            var afterReward = shows[2].Split("> click ui_item_reward m_Bg");
+            Assert.Contains("m_countLabel: 5", afterReward[0].Split("window ui_item_reward")[1]);
+            Assert.Contains("tip: " + Localization.Get("您的奖励已全部领取！"), afterReward[1]);
+            Assert.Single(run.Received, "MSG_C2S_Activity_StarAvenueBatchReward");
+            Assert.DoesNotContain("Exception", run.Output);
         }
     }
 }
