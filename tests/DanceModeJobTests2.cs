@@ -56,5 +56,23 @@ namespace Game.Tests
             Assert.Contains("label m_PanelReward/m_GridReward/m_RewardItem/m_RewardGrid/ui_goods_item/m_countLabel: 3", run.Output);
             Assert.DoesNotContain("m_PanelReward/", run.LastShow);
         }
+
+        [Fact]
+        public void DanceHall_DanceBallRankButton_ShowsTheBallsRank()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+                "wait 2\n" +
+                "click ui_select_room danceBallRankBtn\n" +
+                "wait 2\n" +
+                "show\n");
+            // The hall's rank button: the ball's overall rank (groups.replies' DanceParty_RankRes).
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertSent("MSG_C2S_DanceParty_Rank");
+            Assert.Equal("Belle", run.Text("ui_dance_ball_rank", "contentHelper/0/singleRoleName"));
+            Assert.Equal("2", run.Text("ui_dance_ball_rank", "myRank"));
+            Assert.Equal("80", run.Text("ui_dance_ball_rank", "myValue"));
+        }
     }
 }
