@@ -31,5 +31,23 @@ namespace Game.Tests
             Assert.Single(run.Received, r => r == "MSG_C2S_SendCoupleRequest");
             Assert.Contains("tip: 已成功向对方表白，耐心等待对方的回复哦", run.Output);
         }
+
+        [Fact]
+        public void Diary_MakeUpCheckIn_ACountPastTheMakeUpsLeftIsCutToThem()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_Diary\nwait 2\n" +
+                "click ui_lover_diary m_btnBuQian\nwait 1\n" +
+                "type ui_lover_makeup_checkin InputCount 5\nwait 1\nshow\n" +
+                "click ui_lover_makeup_checkin BtnOK\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Two make-ups left: five typed is cut to two, at 20 diamonds each (t_sundry 29).
+            Assert.Contains("  input InputCount: 2", run.Output);
+            Assert.Contains("  label m_downTips: 40", run.Output);
+            run.AssertSent("Msg_C2S_CoupleDiary_MakeUpCheckIn");
+            Assert.Equal("6", run.Text("ui_lover_diary", "lblCheckinDays"));
+        }
     }
 }
