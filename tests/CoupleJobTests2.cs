@@ -49,5 +49,26 @@ namespace Game.Tests
             run.AssertSent("Msg_C2S_CoupleDiary_MakeUpCheckIn");
             Assert.Equal("6", run.Text("ui_lover_diary", "lblCheckinDays"));
         }
+    
+        [Fact]
+        public void Divorce_AWrongCodeRefused_TheRightOneDivorces()
+        {
+            const string ask = PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_breakUP\nwait 1\n" +
+                "type ui_confirm_break_marriage m_input XXXX\nclick ui_confirm_break_marriage m_button\nshow\n";
+            var probe = new PlayerRun("world.replies", "couple.replies", "church.replies");
+            probe.Run(ask);
+            string code = probe.Text("ui_confirm_break_marriage", "m_labelCode");
+            var run = new PlayerRun("world.replies", "couple.replies", "church.replies");
+            run.Run(ask + "type ui_confirm_break_marriage m_input " + code + "\nclick ui_confirm_break_marriage m_button\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The price from t_system_config 100; a wrong code is refused and nothing sent, the right one asks once.
+            Assert.Equal("100", probe.Text("ui_confirm_break_marriage", "lblPrices"));
+            Assert.Contains("tip: 验证码不正确", probe.Output);
+            Assert.DoesNotContain("MSG_C2S_ApplyForDivorce", probe.Received);
+            Assert.Single(run.Received, r => r == "MSG_C2S_ApplyForDivorce");
+            Assert.Null(run.Text("ui_confirm_break_marriage", "m_labelCode"));
+        }
     }
 }
