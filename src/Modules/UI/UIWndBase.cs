@@ -7,7 +7,7 @@ namespace Modules.UI
     /// once, keeps the instance while it is hidden and reuses it on the next show.
     /// Order of the hooks:
     ///   created:  Awake -> SetWndFlag (sets m_UIID) -> InitWndOnAwake
-    ///   shown:    RegisterMessage -> OnShowWnd(wndData) -> OnReadShow
+    ///   shown:    RegisterMessage -> OnShowWnd(wndData) -> OnReadShow (once ReadyShow is true)
     ///   first frame after creation: Start -> InitWndOnStart
     ///   hidden:   RemoveMessage -> OnHideWnd, then the object is deactivated
     /// </summary>
@@ -67,9 +67,22 @@ namespace Modules.UI
 
         /// <summary>
         /// False while the window is still getting ready after a show (assets loading, a reply
-        /// pending); the window sets it back. UIManager.ShowUIAsync ends only once it is true.
+        /// pending); the window sets it back, and OnReadShow runs then. UIManager.ShowUIAsync ends
+        /// only once it is true.
         /// </summary>
-        public bool ReadyShow { get; set; } = true;
+        public bool ReadyShow
+        {
+            get { return m_ReadyShow; }
+            set
+            {
+                bool ready = value && !m_ReadyShow;
+                m_ReadyShow = value;
+                if (ready && m_IsShow && !m_InShow)
+                    OnReadShow();
+            }
+        }
+        private bool m_ReadyShow = true;
+        private bool m_InShow;
 
         protected virtual void Awake()
         {
@@ -107,7 +120,7 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Runs after OnShowWnd, once the window is shown.
+        /// Runs after OnShowWnd, once the window is shown and ready (ReadyShow).
         /// </summary>
         public virtual void OnReadShow()
         {
@@ -171,8 +184,11 @@ namespace Modules.UI
                 CachedGameObject.SetActive(true);
             if (!wasShowing)
                 RegisterMessage();
+            m_InShow = true;
             OnShowWnd(wndData);
-            OnReadShow();
+            m_InShow = false;
+            if (ReadyShow)
+                OnReadShow();
         }
 
         internal void DoHide()
