@@ -25,5 +25,24 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_Activity_StarAvenueBatchReward");
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void StarAvenue_ALevelBoughtWithGems_ThenThePurchaseLimitRefusesAnother()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies", "star-avenue.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnStarLight\nwait 2\n" +
+                "click ui_star_light m_BtnBuyLevel\nwait 2\nshow\n" +
+                "click ui_level_buy m_btnBuy\nwait 2\nshow\n" +
+                "click ui_star_light m_BtnBuyLevel\nwait 1\nshow\n");
+            var shows = run.Output.Split("> show");
+            Assert.Contains("window ui_level_buy ", shows[1]);
+            Assert.Contains("tip: " + string.Format(Localization.Get("星光等级+{0}"), 1), shows[1]);
+            Assert.DoesNotContain("window ui_level_buy ", shows[2]);
+            Assert.Contains("tip: " + Localization.Get("您的星光等级购买已达上限！"), shows[2]);
+            Assert.DoesNotContain("window ui_level_buy ", run.LastShow);
+            Assert.Single(run.Received, "MSG_C2S_Activity_StarAvenueBuyLevel");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
