@@ -194,10 +194,10 @@ namespace Game.Tests
         {
             // The dynamic song (assets/AssetData/Music/dyn_song_asset): one group of four single
             // arrows, judged a second apart from 8 s into the song; the arrows are drawn at random
-            // (the engine stand-in's random numbers start from the same seed): down-right, up-right,
-            // up-right, up-left, the keypad's 3, 9, 9, 7.
+            // (the engine stand-in's random numbers start from the same seed): up-right, up-right,
+            // up-left, up-left, the keypad's 9, 9, 7, 7.
             var run = new PlayerRun("world.replies", "dance.replies", "dance-dynamic.replies");
-            run.Run(DanceKeys("12.42", new[] { "Keypad3", "Keypad9", "Keypad9", "Keypad7" }));
+            run.Run(DanceKeys("12.42", new[] { "Keypad9", "Keypad9", "Keypad7", "Keypad7" }));
             run.AssertShown("ui_dance_dynamic");
             // The group is judged Perfect: the window shows its Perfect count.
             Assert.Contains("lbl_PerfectCount: 1", run.Output);
