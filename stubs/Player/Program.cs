@@ -11,6 +11,7 @@
 //                            WINDOW may be a root object too: Root, the models' head-top labels;
 //                            a path that the window doesn't hold prints "no such object")
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
+//   submit WINDOW PATH       submits that input, as its Return key does (its submit handlers)
 //   drag WINDOW PATH DX DY   drags that object by DX, DY screen pixels (drag start, drag, drag end)
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
 //                            for one frame: Input.GetKeyDown/GetKey/anyKeyDown in that frame,
@@ -78,6 +79,7 @@ static class Program
                 case "click": Act(words, go => words.Length > 3 ? NGUIInput.Click(go, ParsePoint(words[3])) : NGUIInput.Click(go)); break;
                 case "drag": Act(words, go => words.Length > 3 && NGUIInput.Drag(go, ParsePoint(words[3]))); break;
                 case "type": Act(words, go => NGUIInput.Type(go, words.Length > 3 ? words[3] : "")); break;
+                case "submit": Act(words, NGUIInput.Submit); break;
                 case "key":
                     if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key)) PlayerLoopDriver.PressKey(key);
                     else Console.WriteLine("no such key: " + (words.Length > 1 ? words[1] : ""));

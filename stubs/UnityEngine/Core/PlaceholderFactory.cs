@@ -140,6 +140,7 @@ namespace UnityEngine
                     // "^CHILD=X,Y,Z": a child (none: the prefab) that the prefab holds turned by those Euler angles;
                     // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,...": a serialized list's elements (FillList); "@CHILD=X,Y,Z":
                     // a child that the prefab places at that local position; "&CHILD=N": a child (none: the prefab) on layer N;
+                    // "*CHILD=TAG": a child (none: the prefab) that the prefab tags TAG;
                     // %20 in a CHILD for a space.
                     foreach (var child in s_PrefabChildren.TryGetValue(Norm(path), out var children) ? children : new string[0])
                     {
@@ -158,6 +159,7 @@ namespace UnityEngine
                             at.transform.localEulerAngles = new Vector3(e[0], e[1], e[2]);
                         }
                         else if (child[0] == '&') at.layer = int.Parse(child.Split('=')[1]);
+                        else if (child[0] == '*') at.tag = child.Split('=')[1];
                         else if (child[0] == '~')
                         {
                             string to = child.Split('=')[1];
