@@ -41,5 +41,40 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_CHAT");
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void ChatBar_AMasterMailShowsItsButton_ItsPresentIsClaimed_ClaimAllWithNothingLeftSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "show\n" +
+                "click ui_world_chat_ctrl m_BtnRecvMasterMail\n" +
+                "wait 2\n" +
+                "click ui_master_mail contentHelper/0/btnOpen\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_master_mail_info btnConfirm\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "click ui_master_mail btnAll\n" +
+                "wait 1\n" +
+                "click ui_world_chat_ctrl m_BtnRecvMasterMail\n");
+            string[] shows = run.Output.Split("> show");
+            // The pushed master mail: the chat bar's button shows its count.
+            Assert.Contains("label masterMailRedPointCount: 1\n", shows[1]);
+            // The mail box lists Lily's mail; opening it shows its text.
+            Assert.Contains("label contentHelper/0/labelContent: Lily:Roses for my teacher\n", shows[2]);
+            Assert.Contains("window ui_master_mail_info (UI_MasterMailInfoWnd)\n  label labelContent: Roses for my teacher\n", shows[2]);
+            // Claimed: mail 7001 is sent, its three roses show, the count goes to 0 and the list empties.
+            byte[] claim = run.Server.Frames.Single(f => f.Key == "MSG_C2S_Master_GetMasterMailReward").Value;
+            Assert.Equal(new byte[] { 1, 0, 0x59, 0x1B, 0, 0 }, claim);
+            Assert.Contains("m_countLabel: 3\n", shows[3]);
+            Assert.Contains("label masterMailRedPointCount: 0\n", shows[3]);
+            Assert.DoesNotContain("contentHelper/0/labelContent", shows[3]);
+            // Claim all with nothing left sends nothing; the chat bar's button is gone.
+            Assert.Single(run.Received, "MSG_C2S_Master_GetMasterMailReward");
+            Assert.Contains("not active: ui_world_chat_ctrl m_BtnRecvMasterMail", shows[3]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
