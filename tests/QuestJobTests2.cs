@@ -16,12 +16,12 @@ namespace Game.Tests
                 "click ui_task tagManager/m_TagArray1.m_Cell/1\n" +
                 "wait 2\n" +
                 "show\n" +
-                "click ui_task mainTaskCtrl/btnLOver\n" +
+                "click ui_task mainTaskCtrl/btnLOverBg/btnLOver\n" +
                 "wait 2\n" +
                 "show\n" +
                 "click ui_item_reward m_Bg\n" +
                 "wait 1\n" +
-                "click ui_task mainTaskCtrl/btnLOver\n" +
+                "click ui_task mainTaskCtrl/btnLOverBg/btnLOver\n" +
                 "wait 1\n");
             // The main quest 3001 (completed, two dance tickets) is the one selected at the start.
             string main = run.Output.Substring(run.Output.IndexOf("> show"));
