@@ -313,9 +313,9 @@ public sealed class UI_ShoppingCartWnd : UI_WndExBase
 			return;
 		}
 		Item_t_activity_coupon config = Config_t_activity_coupon.Singleton.GetConfig(CSingleton<ClientMall>.Singleton.SelectCouponId);
-		// A coupon with no threshold is refused when its deduction is larger than what is paid,
-		// such as a deduction of 50 against an origin of 30.
-		if (config != null && config.f_ThresholdNum == 0 && config.f_DeductionNum > originPriceByType)
+		// A coupon with no threshold is refused when its deduction is larger than what is paid in
+		// its currency, such as a deduction of 50 against an origin of 30.
+		if (config != null && config.f_ThresholdNum == 0 && config.f_DeductionNum > ShoppingCartData.Singleton.GetOriginPriceByType(m_content.OpenType, (MallCurrencyType)config.f_DeductionID))
 		{
 			UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("支付货币小于最低抵扣金额"));
 		}

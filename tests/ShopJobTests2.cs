@@ -1,0 +1,44 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The mall's third jobs: the cart's coupon, with stubs/GameServer/world.replies and shop.replies.</summary>
+    public class ShopJobTests2
+    {
+        [Fact]
+        public void Coupon_OneBelowItsThresholdIsNotChosen_TheNoThresholdOneTakes100GoldOffTheBuy()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BtnShop\n" +
+                "wait 2\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
+                "wait 1\n" +
+                "click ui_shopping_cart m_couponSelectBtn\n" +
+                "wait 1\n" +
+                "click ui_shopping_selectcoupon m_WrapContentHelp/1/m_SelectBtn\n" +
+                "show\n" +
+                "click ui_shopping_selectcoupon m_WrapContentHelp/0/m_SelectBtn\n" +
+                "click ui_shopping_selectcoupon btnConfirm\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_shopping_cart btnConfirm\n" +
+                "wait 2\n" +
+                "show\n");
+            // The 2000-gold threshold is beyond the 1000-gold dress: that coupon is not chosen.
+            string chooser = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("m_WrapContentHelp/1/m_LabelName: " + string.Format(Localization.Get("满{0}减{1}红包"), 2000, 500), chooser);
+            Assert.Contains("m_discountLabel: " + string.Format(Localization.Get("红包优惠：{0}"), 0), chooser);
+            // The no-threshold coupon takes 100 gold off; the buy is sent and the server's gold shows.
+            string cart = chooser.Substring(chooser.IndexOf("> show", 6));
+            Assert.Contains("m_LabelTotalGold: 900", cart);
+            Assert.Contains("m_couponNumLabel: -100", cart);
+            Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
