@@ -1,0 +1,59 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The spirit and battle jobs of the third pass, with stubs/GameServer/world.replies and
+    /// spirits.replies.</summary>
+    public class SpiritJobTests2
+    {
+        const string City = "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n";
+
+        [Fact]
+        public void SpiritCity_TaskRewardOnce_ThenTheTrainersBreak()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld + City +
+                "click ui_spirit m_Btn_SpiritTask\nwait 2\nshow\n" +
+                "click ui_spirit_task_collect m_Btn_TaskInfo_GetReward\nwait 2\nshow\nclick ui_item_reward m_Bg\nwait 1\n" +
+                "click ui_spirit_task_collect m_Btn_TaskInfo_GetReward\nwait 1\nclick ui_spirit_task_collect m_Btn_Close\nwait 1\n" +
+                "click ui_spirit m_Btn_Trainer\nwait 2\nshow\nclick ui_spirit_trainer m_Btn_Simple_BreakUp\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The daily task (t_spirit_quest 11001, completed 3 of 3) and its reward of 5 spirit exp items.
+            Assert.Contains("label m_Label_TaskInfo_Process: " + string.Format(Localization.Get("进度： {0}：{1}/{2}"), "Caught", 3, 3), run.Output);
+            Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 5", run.Output);
+            // Rewarded, its button hides: the second click sends nothing.
+            Assert.Contains("not active: ui_spirit_task_collect m_Btn_TaskInfo_GetReward", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_SubmitQuest");
+            // The trainer at level 1 (t_spirit_break 1): the break raises the cap to 20, then the next costs 10 items.
+            Assert.Contains("label m_Label_Simple_Break_Tip: " + string.Format(Localization.Get("突破后等级上限提升为{0}"), 20), run.Output);
+            run.AssertSent("MSG_C2S_BreakRole");
+            Assert.Equal("20", run.Text("ui_trainer_break_up", "m_Label_Trainer_NextLevel"));
+            Assert.Equal(string.Format(Localization.Get("当前等级上限为{0}"), 20), run.Text("ui_spirit_trainer", "m_Label_Simple_LevelTip"));
+            Assert.Equal("15/10", run.Text("ui_spirit_trainer", "m_Obj_Simple_Break_MaterialRoot/m_Item_Simple_BreakItem(Clone)/m_Label_NumNeed"));
+        }
+            [Fact]
+        public void Spirits_EvolveRefusedWithoutMaterials_ThreeChosen_TheFourthRefused_PipEvolves()
+        {
+            const string cultivate = "click ui_spirit_cultivate ";
+            const string choose = "click ui_spirit_evolution_choosewnd contentHelper/";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnFeed\nwait 2\n" +
+                cultivate + "spiritInfoRoot/LevelUp/btnLevelUp\nwait 2\n" + cultivate + "advanceWnd/tagManager/m_TagArray3.m_Cell/3\nwait 1\n" +
+                cultivate + "advanceWnd/btnEvolution\nwait 1\n" + cultivate + "advanceWnd/list_Evolution_ConsumablesUI0\nwait 2\n" +
+                choose + "0/cells0\n" + choose + "1/cells0\n" + choose + "2/cells0\n" + choose + "3/cells0\nwait 1\n" +
+                "click ui_spirit_evolution_choosewnd btnOk\nwait 1\nshow\n" + cultivate + "advanceWnd/btnEvolution\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 6\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("tip: " + Localization.Get("进化所需材料或金币不足"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("已经选择足够数量材料，不可继续选择"), run.Output);
+            // t_spirit 101's price; Bo, Cy and Di spent: the list keeps Pip, Ed and Fu.
+            Assert.Contains("label advanceWnd/lblEvolutionPrice: 1000", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_Evolve");
+            Assert.Equal("Ed", run.Text("ui_spirit_cultivate", "wrapContentHelp/1/m_ArrySpirit0/lbl_Name"));
+            Assert.Equal("Fu", run.Text("ui_spirit_cultivate", "wrapContentHelp/2/m_ArrySpirit0/lbl_Name"));
+            Assert.DoesNotContain("wrapContentHelp/3/m_ArrySpirit0/lbl_Name", run.LastShow);
+        }
+    }
+}
