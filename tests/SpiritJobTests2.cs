@@ -55,5 +55,25 @@ namespace Game.Tests
             Assert.Equal("Fu", run.Text("ui_spirit_cultivate", "wrapContentHelp/2/m_ArrySpirit0/lbl_Name"));
             Assert.DoesNotContain("wrapContentHelp/3/m_ArrySpirit0/lbl_Name", run.LastShow);
         }
+            [Fact]
+        public void Spirits_SummonRefusedWithTooFewShards_LunaSummonedFromThirty()
+        {
+            const string cultivate = "click ui_spirit_cultivate ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnFeed\nwait 2\n" +
+                cultivate + "btn_Spirit_Partial\nwait 1\nshow\n" +
+                cultivate + "wrapContentHelp/1/m_ArrySpirit0\nwait 1\n" + cultivate + "spiritInfoRoot/Summon/btnSummon\nwait 1\n" +
+                cultivate + "wrapContentHelp/0/m_ArrySpirit0\nwait 1\n" + cultivate + "spiritInfoRoot/Summon/btnSummon\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The shards tab: Luna's 30 of 30 first, Pip's 5 of 30 after.
+            Assert.Contains("label wrapContentHelp/0/m_ArrySpirit0/clipRoot: " + Localization.Get("碎片：") + "30/30", run.Output);
+            Assert.Contains("tip: " + Localization.Get("您当前持有的碎片不足，无法召唤精灵哦"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_Summon");
+            // Luna's shards are spent: only Pip's remain, and the summon's window shows.
+            Assert.Equal("Pip Shard", run.Text("ui_spirit_cultivate", "wrapContentHelp/0/m_ArrySpirit0/lbl_Name"));
+            Assert.DoesNotContain("wrapContentHelp/1/m_ArrySpirit0/lbl_Name", run.LastShow);
+            run.AssertShown("ui_spirit_summonEvolution");
+        }
     }
 }
