@@ -75,5 +75,26 @@ namespace Game.Tests
             Assert.DoesNotContain("wrapContentHelp/1/m_ArrySpirit0/lbl_Name", run.LastShow);
             run.AssertShown("ui_spirit_summonEvolution");
         }
+            [Fact]
+        public void Spirits_Team_ASecondOfTheSameKindRefused_BoTakesPipsPlace()
+        {
+            const string cultivate = "click ui_spirit_cultivate ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnFeed\nwait 2\n" +
+                cultivate + "btn_Team\nwait 1\nshow\n" + cultivate + "wrapContentHelp/1/m_ArrySpirit0\nwait 1\n" +
+                cultivate + "wrapContentHelp/0/m_ArrySpirit0\n" + cultivate + "wrapContentHelp/1/m_ArrySpirit0\nwait 1\n" +
+                cultivate + "teamPresetRoot/container_Close\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("label teamPresetRoot/root/cell/lbl_TeamNumber: " + Localization.Get("队伍6"), run.Output);
+            // Bo is of Pip's kind (t_spirit group 101): refused while Pip is in the team.
+            Assert.Contains("tip: " + Localization.Get("同一编队中同一系列的精灵不能重复选择"), run.Output);
+            // Closing the presets sends team 1 (the only team): Bo alone, at position 1.
+            byte[] edit = run.Server.Frames.Single(f => f.Key == "MSG_C2S_EditSpriteTeam").Value;
+            Assert.Equal(1, edit[0]);
+            Assert.Equal(1, System.BitConverter.ToUInt16(edit, 1));
+            Assert.Contains("S2", System.Text.Encoding.ASCII.GetString(edit));
+            Assert.Equal(1, edit[edit.Length - 1]);
+        }
     }
 }
