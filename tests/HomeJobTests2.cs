@@ -33,5 +33,90 @@ namespace Game.Tests
             Assert.Equal("Lily", run.Text("ui_courtyard_playerlist", "m_WrapContentHelp/0/m_playerName"));
             Assert.Equal("Lv. 3", run.Text("ui_courtyard_playerlist", "m_WrapContentHelp/1/m_courtyardLevel"));
         }
+
+        [Fact]
+        public void Courtyard_Invite_NoOneChosenRefused_LilyInvited_AgainInside15sRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_Invite\nwait 2\n" +
+                "click ui_courtyard_invite m_Btn_Invite\nclick ui_courtyard_invite contentHelper/1/toggle\nclick ui_courtyard_invite m_Btn_Invite\nwait 2\n" +
+                "click ui_courtyard_invite m_Btn_Invite\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("未选择玩家"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_InvitePlayer").Value;
+            Assert.Equal(20003u, System.BitConverter.ToUInt32(sent, sent.Length - 4));
+            Assert.Equal("Lily", run.Text("ui_courtyard_invite", "contentHelper/1/m_Label_Name"));
+            Assert.Contains("Lily," + Localization.Get("已邀请过，请稍后再试"), run.Text("UI_MessageBoxWnd", "m_Content"));
+        }
+
+        [Fact]
+        public void Courtyard_Map_Opens_ThePlayerListClosesIt()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_Map\nwait 2\nshow\n" +
+                "click ui_courtyard_external_main m_Btn_PlayerList\nwait 2\nshow\n");
+            Assert.Contains("window ui_courtyard_map ", run.Output);
+            Assert.DoesNotContain("window ui_courtyard_map ", run.LastShow);
+            run.AssertShown("ui_courtyard_playerlist");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Courtyard_TheHouse_RenamesItsRoom_AnEmptyNameRefused_ItsTaskAndSettingsOpen()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Room\nwait 6\n" +
+                "click ui_courtyard_Internal_main m_BtnRename\nwait 1\nclick ui_courtyard_renamed btnOk\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOnlyOK\ntype ui_courtyard_renamed InputName Sun Room\nclick ui_courtyard_renamed btnOk\nwait 2\n" +
+                "click ui_courtyard_Internal_main m_BtnTask\nwait 1\nclick ui_courtyard_task m_CellRoot/m_TaskCell#0/m_btn_receive\nwait 2\n" +
+                "click ui_courtyard_Internal_main m_BtnSetting\nwait 1\nshow\n");
+            Assert.Contains(Localization.Get("房间名称不能为空！"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_ChangeHomeBuildingName").Value;
+            Assert.Equal("Sun Room", System.Text.Encoding.UTF8.GetString(sent, 3, sent.Length - 3));
+            Assert.Contains("tip: " + Localization.Get("改名成功"), run.Output);
+            Assert.Equal("Sun Room", run.Text("ui_courtyard_Internal_main", "m_PopupFiltrate/lblCurrnetChoose"));
+            run.AssertSent("MSG_C2S_SubmitQuest");
+            run.AssertShown("ui_courtyard_setting");
+            run.AssertNotSent("MSG_C2S_ChangeHomeName");
+        }
+
+        [Fact]
+        public void Courtyard_OneClickSowing_NoSeedChosenRefused_Sows_ThenNoFreeFieldRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_BtnScenePlant\nwait 1\n" +
+                "click ui_courtyard_plant_main m_Btn_MenuMode\nclick ui_courtyard_plant_main m_Btn_Start\nwait 1\nclick ui_courtyard_plant_main m_Btn_Start\nwait 1\n" +
+                "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\nclick ui_courtyard_plant_main m_Btn_Start\nwait 1\n" +
+                "click ui_courtyard_plant_useseed m_Btn_Sure\nwait 3\nclick ui_courtyard_plant_main m_Btn_Start\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("未选择种子"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_OneClick_Plant").Value;
+            Assert.Equal(new byte[] { 0x61, 0x6D, 0, 0, 1 }, sent);
+            Assert.Contains("tip: " + Localization.Get("一键种植成功"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("没有空地"), run.Output);
+            Assert.Equal("X1", run.Text("ui_plant_showseed", "m_WrapContentComm/m_PrefabCell(Clone)/m_LabelCount"));
+            run.AssertNotSent("MSG_C2S_Plant");
+        }
+
+        [Fact]
+        public void Courtyard_RemovingACrop_AnEmptyFieldRefused_ThenTheSownCropRemoved()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_BtnScenePlant\nwait 1\n" +
+                "click ui_courtyard_plant_main m_Btn_DelSeed\nclick ui_courtyard_plant_main m_Btn_Start\nwait 1\n" +
+                // Its button again lets the menu follow the field (sowing).
+                "click ui_courtyard_plant_main m_Btn_DelSeed\nclick ui_courtyard_plant_main m_Btn_Start\nwait 1\n" +
+                "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\nclick ui_courtyard_plant_main m_Btn_Start\nwait 3\n" +
+                "click ui_courtyard_plant_main m_Btn_DelSeed\nclick ui_courtyard_plant_main m_Btn_Start\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 4\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("没有作物"), run.Output);
+            Assert.Contains(Localization.Get("确定要铲除作物吗？"), run.Output);
+            Assert.Equal(new byte[] { 1 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_DelCrops").Value);
+            Assert.Contains("tip: " + Localization.Get("铲除成功"), run.Output);
+            Assert.Equal(Localization.Get("铲除"), run.Text("ui_courtyard_plant_main", "m_Label_StartLabel"));
+        }
     }
 }
