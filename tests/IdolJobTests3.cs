@@ -1,0 +1,66 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The idol group's leader change and chat, with stubs/GameServer/world.replies and theatre.replies.</summary>
+    public class IdolJobTests3
+    {
+        [Fact]
+        public void IdolGroup_MakesAnApplicantLeader_ChatsOnTheGroupChannel_LeavesAndIsRefusedThere()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
+                "wait 3\n" +
+                "click ui_idol_combination headBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_combination idolApplyCtrl/wrapContentHelper/0/agreeBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_combination messageBtn\n" +
+                "wait 3\n" +
+                "click ui_idol_member m_root/m_itemPrefab(Clone)#1/m_backBtnTransfer\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_idol_member m_btnBack\n" +
+                "wait 2\n" +
+                "click ui_idol_combination btnChat\n" +
+                "wait 2\n" +
+                "click ui_chat m_ChannelCheckBox8\n" +
+                "wait 1\n" +
+                "type ui_chat m_InputContent Hello group\n" +
+                "click ui_chat m_BtnSendContent\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_chat m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_idol_combination leaveBtn\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_world_chat_ctrl m_ThBG\n" +
+                "wait 1\n" +
+                "click ui_chat m_ChannelCheckBox8\n" +
+                "wait 1\n" +
+                "type ui_chat m_InputContent Still here\n" +
+                "click ui_chat m_BtnSendContent\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Ann, accepted, is made leader from her member card.
+            run.AssertSent("MSG_C2S_Idol_ChangeLeader");
+            Assert.Contains("tip: " + Localization.Get("IdolChangeLeaderSuccess"), run.Output);
+            // The group's chat: the line goes out on the idol channel (8) and Ann's answer shows there.
+            byte[] chat = run.Server.Frames.Single(f => f.Key == "MSG_C2S_CHAT").Value;
+            Assert.Equal(8, chat[8]);
+            Assert.Contains("label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Welcome![-]", run.Output);
+            // No longer leader, the leave button quits; out of the group, its channel refuses a line.
+            run.AssertSent("MSG_C2S_Idol_Quit");
+            Assert.Contains("tip: " + Localization.Get("IdolQuitGroupSuccess"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("Chat_JoinInIdol"), run.Output);
+            Assert.Equal("您还没有组合", run.Text("ui_chat", "m_NoGroupTips"));
+        }
+    }
+}
