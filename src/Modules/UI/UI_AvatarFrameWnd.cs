@@ -645,6 +645,7 @@ namespace Modules.UI
             CurrUseFrame_Item.RefreshUI();
             SetAvatarOrFrameBtn.SetActive(false);
             EnabledBg.SetActive(true);
+            EnabledLabel.text = Localization.Get("头像框已启用");
             // curUseFrameData drives where the equipped frame is inserted and how it is filtered
             // in later list rebuilds.
             curUseFrameData = CurrUseFrame_Item.Data;

@@ -1,0 +1,34 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The profile group's later jobs (head frames, ...), with world.replies, profile.replies
+    /// and the job's own file where it needs one.</summary>
+    public class ProfileJobTests3
+    {
+        private const string Info = "m_TagManager/m_TagArray0.m_Panel";
+
+        [Fact]
+        public void HeadFrame_AnOwnedFrameIsPutOn_ALockedOneIsOnlyPreviewed()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new " + Info + "/m_PlayerHeadIconTex\nwait 2\nshow\n" +
+                // the star frame is not owned: its way to get it shows, and it cannot be put on
+                "click ui_avatar_frame SuperScrollList_Frame/95002\nwait 1\n" +
+                "click ui_avatar_frame SetAvatarOrFrameBtn\nwait 1\nshow\n" +
+                "click ui_avatar_frame SuperScrollList_Frame/95001\nwait 1\nclick ui_avatar_frame SetAvatarOrFrameBtn\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label SuperScrollList_Frame/95001/m_labelName: Rose Frame", shows[1]);
+            Assert.Contains("label SuperScrollList_Frame/95002/m_labelName: Star Frame", shows[1]);
+            Assert.Contains("tip: Won in the star avenue", shows[1]);
+            Assert.Contains("not active: ui_avatar_frame SetAvatarOrFrameBtn", shows[1]);
+            Assert.Contains("label EnabledLabel: " + Localization.Get("头像框未解锁"), shows[2]);
+            Assert.Single(run.Received, "MSG_C2S_ChangeHeadFrame");
+            Assert.Equal(Localization.Get("头像框已启用"), run.Text("ui_avatar_frame", "EnabledLabel"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
