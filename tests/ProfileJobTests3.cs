@@ -30,5 +30,26 @@ namespace Game.Tests
             Assert.Equal(Localization.Get("头像框已启用"), run.Text("ui_avatar_frame", "EnabledLabel"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void DressedUp_ABackgroundNotForSaleIsRefused_AnOwnedOneIsPutOn()
+        {
+            const string Ctrl = "ui_personal_info_new m_DressedUpCtrl/";
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new m_SpriteDressedUp\nwait 2\n" +
+                "click " + Ctrl + "m_TagManager/m_TagArray1.m_Cell/1\nwait 1\nshow\n" +
+                "click " + Ctrl + "m_WrapContentHelpBg/0/m_ArryItem2\nwait 1\nclick " + Ctrl + "m_BtnSavePreview\nwait 1\n" +
+                "click " + Ctrl + "m_WrapContentHelpBg/0/m_ArryItem1\nwait 1\nclick " + Ctrl + "m_BtnSavePreview\nwait 2\n");
+            string row = "label m_DressedUpCtrl/m_WrapContentHelpBg/0/";
+            Assert.Contains(row + "m_ArryItem0/m_LabelName: " + Localization.Get("默认背景"), run.LastShow);
+            Assert.Contains(row + "m_ArryItem1/m_LockLabel: " + Localization.Get("[6CFFF6FF]已拥有[-]"), run.LastShow);
+            Assert.Contains(row + "m_ArryItem2/m_LockLabel: " + Localization.Get("未解锁"), run.LastShow);
+            Assert.Contains("tip: " + string.Format(Localization.Get("保存失败，您保存了非卖背景:{0}"), "Moon Garden"), run.Output);
+            Assert.Contains("tip: " + string.Format(Localization.Get("保存装扮:{0}成功"), "Ocean View"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ChangeBackground");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
