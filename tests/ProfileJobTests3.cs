@@ -51,5 +51,31 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_ChangeBackground");
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void Beautify_ACardBoughtAndUsedIsSaved_LeavingUnchangedSendsNothing()
+        {
+            const string Deco = "ui_personal_info_new m_decorateCtrl/m_Grid/";
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                // in and out with nothing changed
+                "click ui_personal_info_new m_spriteBeautify\nwait 1\nclick ui_personal_info_new m_spriteBeautify\nwait 1\n" +
+                "click ui_personal_info_new m_spriteBeautify\nwait 1\nshow\n" +
+                // the golden card is not for sale: no price and no buy button
+                "click " + Deco + "1/m_priceObj/m_buyBtn\nwait 1\n" +
+                "click " + Deco + "0/m_priceObj/m_buyBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
+                "click " + Deco + "0/m_buttonUse\nwait 1\nclick ui_personal_info_new m_spriteBeautify\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.DoesNotContain("MSG_C2S_BeautifySetting", run.Received.TakeWhile(r => r != "MSG_C2S_BeautifyBuy"));
+            Assert.Contains("label m_decorateCtrl/m_Grid/0/m_priceLabel: 50", shows[1]);
+            Assert.Contains("label m_decorateCtrl/m_Grid/1/m_labelUnlockVIP: Won in the idol contest", shows[1]);
+            Assert.Contains("not active: ui_personal_info_new m_decorateCtrl/m_Grid/1/m_priceObj/m_buyBtn", shows[1]);
+            Assert.Contains("tip: " + Localization.Get("购买成功"), shows[1]);
+            Assert.Single(run.Received, "MSG_C2S_BeautifyBuy");
+            Assert.Single(run.Received, "MSG_C2S_BeautifySetting");
+            Assert.Equal(Localization.Get("美化"), run.Text("ui_personal_info_new", "m_labelBeautify"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
