@@ -1,0 +1,81 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The profile group's later jobs (head frames, ...), with world.replies, profile.replies
+    /// and the job's own file where it needs one.</summary>
+    public class ProfileJobTests3
+    {
+        private const string Info = "m_TagManager/m_TagArray0.m_Panel";
+
+        [Fact]
+        public void HeadFrame_AnOwnedFrameIsPutOn_ALockedOneIsOnlyPreviewed()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new " + Info + "/m_PlayerHeadIconTex\nwait 2\nshow\n" +
+                // the star frame is not owned: its way to get it shows, and it cannot be put on
+                "click ui_avatar_frame SuperScrollList_Frame/95002\nwait 1\n" +
+                "click ui_avatar_frame SetAvatarOrFrameBtn\nwait 1\nshow\n" +
+                "click ui_avatar_frame SuperScrollList_Frame/95001\nwait 1\nclick ui_avatar_frame SetAvatarOrFrameBtn\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label SuperScrollList_Frame/95001/m_labelName: Rose Frame", shows[1]);
+            Assert.Contains("label SuperScrollList_Frame/95002/m_labelName: Star Frame", shows[1]);
+            Assert.Contains("tip: Won in the star avenue", shows[1]);
+            Assert.Contains("not active: ui_avatar_frame SetAvatarOrFrameBtn", shows[1]);
+            Assert.Contains("label EnabledLabel: " + Localization.Get("头像框未解锁"), shows[2]);
+            Assert.Single(run.Received, "MSG_C2S_ChangeHeadFrame");
+            Assert.Equal(Localization.Get("头像框已启用"), run.Text("ui_avatar_frame", "EnabledLabel"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void DressedUp_ABackgroundNotForSaleIsRefused_AnOwnedOneIsPutOn()
+        {
+            const string Ctrl = "ui_personal_info_new m_DressedUpCtrl/";
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new m_SpriteDressedUp\nwait 2\n" +
+                "click " + Ctrl + "m_TagManager/m_TagArray1.m_Cell/1\nwait 1\nshow\n" +
+                "click " + Ctrl + "m_WrapContentHelpBg/0/m_ArryItem2\nwait 1\nclick " + Ctrl + "m_BtnSavePreview\nwait 1\n" +
+                "click " + Ctrl + "m_WrapContentHelpBg/0/m_ArryItem1\nwait 1\nclick " + Ctrl + "m_BtnSavePreview\nwait 2\n");
+            string row = "label m_DressedUpCtrl/m_WrapContentHelpBg/0/";
+            Assert.Contains(row + "m_ArryItem0/m_LabelName: " + Localization.Get("默认背景"), run.LastShow);
+            Assert.Contains(row + "m_ArryItem1/m_LockLabel: " + Localization.Get("[6CFFF6FF]已拥有[-]"), run.LastShow);
+            Assert.Contains(row + "m_ArryItem2/m_LockLabel: " + Localization.Get("未解锁"), run.LastShow);
+            Assert.Contains("tip: " + string.Format(Localization.Get("保存失败，您保存了非卖背景:{0}"), "Moon Garden"), run.Output);
+            Assert.Contains("tip: " + string.Format(Localization.Get("保存装扮:{0}成功"), "Ocean View"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_ChangeBackground");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Beautify_ACardBoughtAndUsedIsSaved_LeavingUnchangedSendsNothing()
+        {
+            const string Deco = "ui_personal_info_new m_decorateCtrl/m_Grid/";
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                // in and out with nothing changed
+                "click ui_personal_info_new m_spriteBeautify\nwait 1\nclick ui_personal_info_new m_spriteBeautify\nwait 1\n" +
+                "click ui_personal_info_new m_spriteBeautify\nwait 1\nshow\n" +
+                // the golden card is not for sale: no price and no buy button
+                "click " + Deco + "1/m_priceObj/m_buyBtn\nwait 1\n" +
+                "click " + Deco + "0/m_priceObj/m_buyBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
+                "click " + Deco + "0/m_buttonUse\nwait 1\nclick ui_personal_info_new m_spriteBeautify\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.DoesNotContain("MSG_C2S_BeautifySetting", run.Received.TakeWhile(r => r != "MSG_C2S_BeautifyBuy"));
+            Assert.Contains("label m_decorateCtrl/m_Grid/0/m_priceLabel: 50", shows[1]);
+            Assert.Contains("label m_decorateCtrl/m_Grid/1/m_labelUnlockVIP: Won in the idol contest", shows[1]);
+            Assert.Contains("not active: ui_personal_info_new m_decorateCtrl/m_Grid/1/m_priceObj/m_buyBtn", shows[1]);
+            Assert.Contains("tip: " + Localization.Get("购买成功"), shows[1]);
+            Assert.Single(run.Received, "MSG_C2S_BeautifyBuy");
+            Assert.Single(run.Received, "MSG_C2S_BeautifySetting");
+            Assert.Equal(Localization.Get("美化"), run.Text("ui_personal_info_new", "m_labelBeautify"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
