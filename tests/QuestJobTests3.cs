@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The fourth jobs of quests.replies: the main tab's receive-all, with stubs/GameServer/world.replies and quests.replies.</summary>
+    /// <summary>The fourth jobs of quests.replies: the main tab's receive-all, a ranked player's home (with home.replies too), with stubs/GameServer/world.replies and quests.replies.</summary>
     public class QuestJobTests3
     {
         [Fact]
@@ -31,6 +31,35 @@ namespace Game.Tests
             // The main tab is still drawn after the reply; with nothing left, the button is greyed and a click sends nothing.
             Assert.Equal("First steps", run.Text("ui_task", "mainTaskCtrl/lblLTaskName"));
             Assert.Contains("not active: ui_task mainTaskCtrl/btnAllReceive", run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void RankedHome_TheHomeListsVisitButton_CancelledSendsNothing_ConfirmedEntersThatHome()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world_up_button m_BtnRank\n" +
+                "wait 3\n" +
+                "click ui_rank tagManager/m_TagArray8.m_Cell/8\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_rank goUserHomeBtn\n" +
+                "click UI_MessageBoxWnd m_BtnCancel\n" +
+                "wait 1\n" +
+                "click ui_rank goUserHomeBtn\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 6\n" +
+                "show\n");
+            // The home list (tab 8) shows its rows' home values; its first row, Top Dancer, is the one chosen.
+            string list = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("contentHelper/0/nickNameLbl1: Top Dancer", list);
+            Assert.Contains("contentHelper/0/valTypeLbl: HomeValue", list);
+            // The cancelled question sends nothing; the confirmed one asks once and enters the home that the server gives.
+            Assert.Single(run.Received, "MSG_C2S_CheckHomeVisit");
+            run.AssertSent("MSG_C2S_HomeVisit");
+            Assert.Equal("Rose Garden", run.Text("ui_courtyard_external_main", "m_HomeName"));
             Assert.DoesNotContain("Exception", run.Output);
         }
     }

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The mall's third jobs: the cart's coupon, with stubs/GameServer/world.replies and shop.replies.</summary>
+    /// <summary>The mall's and the VIP window's third jobs: the cart's coupon, the gift tab, first recharge, with stubs/GameServer/world.replies and shop.replies.</summary>
     public class ShopJobTests2
     {
         [Fact]
@@ -38,6 +38,54 @@ namespace Game.Tests
             Assert.Contains("m_couponNumLabel: -100", cart);
             Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
             Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void VipGiftTab_ListsTheSpecialGiftsPacks_ItsDailyPackTakenOnce_ASecondTakeSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_VipLevelBtn\n" +
+                "wait 1\n" +
+                "click ui_vip m_tagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 1\n" +
+                "click ui_vip m_specialGiftWidget/btnDailyReward\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "click ui_vip m_specialGiftWidget/btnDailyReward\n" +
+                "wait 1\n");
+            // The special gift (activity 7) lists its packs; the starter pack's one purchase is made.
+            Assert.Contains("m_specialGiftWidget/grid/cellPrefab/lblTitle: Starter Pack", run.LastShow);
+            Assert.Contains("m_specialGiftWidget/grid/cellPrefab/lblLeftTimes: " + Localization.Get("购买数量:") + "1/1", run.LastShow);
+            // The daily pack (t_common: a dance ticket) is taken once; taken today, a second click sends nothing.
+            Assert.Contains("window ui_item_reward", run.LastShow);
+            Assert.Single(run.Received, "MSG_C2S_GetDailyReward");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void FirstRecharge_UnpaidBothTiersOfferARecharge_AClickOpensTheRechargeTab_NoRewardAsked()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_VipLevelBtn\n" +
+                "wait 1\n" +
+                "click ui_vip m_tagManager/m_TagArray0.m_Cell/0\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_vip m_firstRechargeWidget/btnConfirm2\n" +
+                "wait 1\n" +
+                "show\n");
+            // Nothing is charged (t_RechargeFirst 3: 6.00 for the first recharge), so both tiers offer a recharge.
+            string first = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("m_firstRechargeWidget/lblConfirm2: " + Localization.Get("立即充值"), first);
+            // The click opens the recharge tab instead of claiming: no reward is asked for.
+            Assert.Contains("m_rechargeWidget/m_grid/m_template/m_labelPrice: 6.00", run.LastShow);
+            run.AssertNotSent("MSG_C2S_GetFirstChargeReward");
             Assert.DoesNotContain("Exception", run.Output);
         }
     }
