@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The fourth jobs of quests.replies: the main tab's receive-all, a ranked player's home (with home.replies too), with stubs/GameServer/world.replies and quests.replies.</summary>
+    /// <summary>The fourth jobs of quests.replies: the main tab's receive-all, the month's reward preview, a ranked player's home (with home.replies too), with stubs/GameServer/world.replies and quests.replies.</summary>
     public class QuestJobTests3
     {
         [Fact]
@@ -60,6 +60,36 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_CheckHomeVisit");
             run.AssertSent("MSG_C2S_HomeVisit");
             Assert.Equal("Rose Garden", run.Text("ui_courtyard_external_main", "m_HomeName"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void MonthRewardPreview_OpensWithTheGoldRewardAndItsPrice_ARewardsInfoOpensAndCloses()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnMission\n" +
+                "wait 2\n" +
+                "click ui_task tagManager/m_TagArray3.m_Cell/3\n" +
+                "wait 1\n" +
+                "click ui_task monthlyTaskCtrl/btn_OpenMonthlyTaskRewardPerview\n" +
+                "wait 2\n" +
+                "click ui_task_monthly_rewardpreviewwnd m_Golden1/m_Cell\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_item_info m_BtnClose\n" +
+                "wait 1\n" +
+                "show\n");
+            // t_quest_monthly_config: the gold reward (a dance ticket) for charge 1001 (6.00); its info opens over the preview.
+            string info = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("m_OriginCost/m_LabelPrice: 6.00", info);
+            Assert.Contains("window ui_item_info", info);
+            Assert.Contains("m_LabelName: Dance ticket", info);
+            // Closed, the info leaves the preview and the task window shown.
+            run.AssertShown("ui_task_monthly_rewardpreviewwnd");
+            run.AssertShown("ui_task");
+            Assert.DoesNotContain("window ui_item_info", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
     }
