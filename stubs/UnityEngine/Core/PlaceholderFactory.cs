@@ -178,7 +178,8 @@ namespace UnityEngine
         // "#CHILD/FIELD=N" or "#CHILD/FIELD.NAME=V1,V2,..." (CHILD may be left out for the window itself): the serialized list or array FIELD of a
         // component on CHILD holds N elements, as a prefab's list does. An element of an object type is a blank child
         // FIELD+i; an element of a [Serializable] class gets its object fields as blank children FIELD+i.NAME. With values,
-        // there is one element a value, and each element's field NAME takes its value. A FIELD that is one object
+        // there is one element a value, and each element's field NAME takes its value (for a NAME that is an array
+        // of objects: that many blank children FIELD+i.NAME+j). A FIELD that is one object
         // reference (a component of an outside library's, which placeholders leave empty) gets a blank child; "=0"
         // leaves such a reference empty, as a prefab does for a field that only the code sets. A FIELD that is one
         // bool, number or enum value (a widget's width, an advert button's type) takes the value.
@@ -226,7 +227,14 @@ namespace UnityEngine
                         FieldInfo mf = null;
                         for (var mt = et; member != null && mf == null && mt != null; mt = mt.BaseType)
                             mf = mt.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                        if (mf != null)
+                        // an element's array of objects NAME: V blank children FIELD+i.NAME+j
+                        if (mf != null && mf.FieldType.IsArray && typeof(Object).IsAssignableFrom(mf.FieldType.GetElementType()))
+                        {
+                            var inner = Array.CreateInstance(mf.FieldType.GetElementType(), int.Parse(values[i]));
+                            for (int j = 0; j < inner.Length; j++) inner.SetValue(MakeFor(inner.GetType().GetElementType(), field + i + "." + member + j, at), j);
+                            mf.SetValue(e, inner);
+                        }
+                        else if (mf != null)
                             mf.SetValue(e, mf.FieldType.IsEnum ? Enum.Parse(mf.FieldType, values[i]) : Convert.ChangeType(values[i], mf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                         list.Add(e);
                     }
