@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -117,6 +118,24 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
             Assert.Equal("4/5", run.Text("ui_dance_ball_room", "lblPower"));
             Assert.Equal("[3C7ACF]All_GoldNotEnough[-]", run.Text("UI_MessageBoxWnd", "m_Content"));
+        }
+
+        [Fact]
+        public void PeakMatch_RankListDraggedAtItsEnd_AsksForTheNextPage()
+        {
+            // 25 ranked (dance-peak-pages.replies): the top three and 20 a page, so a second page.
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-peak.replies", "dance-peak-pages.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\n" +
+                "click ui_select_room peakMatchBtn\nwait 2\n" +
+                "drag ui_peak_match m_ScrollViewPlayRank/m_DragBg 0 300\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // GameMsg_C2S_SummitDuel_GetMusicRankData: song, count, page; the first page 23, the next 20.
+            var asked = run.Server.Frames.Where(f => f.Key == "MSG_C2S_SummitDuel_GetMusicRankData")
+                .Select(f => (System.BitConverter.ToUInt32(f.Value, 4), System.BitConverter.ToUInt32(f.Value, 8))).ToArray();
+            Assert.Equal(new[] { (23u, 0u), (20u, 1u) }, asked);
+            Assert.Equal("Rose", run.Text("ui_peak_match", "m_TopOne/m_UILabelName"));
+            Assert.Equal("4", run.Text("ui_peak_match", "m_LabelSelfRank"));
         }
     }
 }
