@@ -76,5 +76,46 @@ namespace Game.Tests
             Assert.Contains("not active: ui_world_chat_ctrl m_BtnRecvMasterMail", shows[3]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void ChatWindow_TheOutfitShowSharesTheWornAndAChosenSet_ALockedSetAndTheIdolChannelWithoutAGroupAreRefused()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_ThBG\n" +
+                "wait 1\n" +
+                "click ui_chat m_ChannelCheckBox8\n" +
+                "wait 1\n" +
+                "click ui_chat btn_OpenShowCloth\n" +
+                "click ui_chat btn_CurrentCloth\n" +
+                "click ui_chat m_ChannelCheckBox0\n" +
+                "wait 1\n" +
+                "click ui_chat bubbleShop/m_BtnClose\n" +
+                "click ui_chat openBubbleShop\n" +
+                "click ui_chat bubbleShop/m_BtnClose\n" +
+                "click ui_chat btn_OpenShowCloth\n" +
+                "click ui_chat btn_OpenMagicalCloth\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_chat ClothView/m_WrapContent/1/m_BtnSelect\n" +
+                "wait 1\n" +
+                "click ui_chat ClothView/m_WrapContent/0/m_BtnSelect\n" +
+                "wait 2\n" +
+                "click ui_chat btn_OpenShowCloth\n" +
+                "click ui_chat btn_CurrentCloth\n" +
+                "wait 2\n");
+            string[] shows = run.Output.Split("> show");
+            // The idol channel without an idol group: refused before anything is sent.
+            Assert.Contains("tip: Chat_JoinInIdol", shows[0]);
+            // The bubble shop panel is shut until its button opens it.
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(shows[0], "not active: ui_chat bubbleShop/m_BtnClose"));
+            // The magical show lists the sets: the worn one by name, the second (past the highest open set) locked.
+            Assert.Contains("label ClothView/m_WrapContent/0/m_LblName: Party look\n", shows[1]);
+            Assert.Contains("label ClothView/m_WrapContent/1/m_LblName: " + Localization.Get("未解锁") + "\n", shows[1]);
+            // The locked set sends nothing; the chosen set and the worn one go out as a share on the current channel.
+            var said = run.Server.Frames.Where(f => f.Key == "MSG_C2S_CHAT").Select(f => Encoding.UTF8.GetString(f.Value)).ToArray();
+            Assert.Equal(2, said.Length);
+            Assert.All(said, s => Assert.Contains(string.Format(Localization.Get("{0}的搭配分享"), "Dancer"), s));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
