@@ -32,5 +32,25 @@ namespace Game.Tests
             Assert.Contains("label m_labelCurMusicName: Morning Walk\n", shows[2]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void TaskTip_AFriendQuestsHintJumpsToTheSocietyWindow()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "wait 6\n" +
+                "show\n" +
+                "click ui_world m_TaskTips/m_BtnTaskTipsWindOpen\n" +
+                "wait 2\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // Quest 2002 (pushed at the world entry, 0 of 1) is the one hinted at.
+            Assert.Contains("label m_TaskTips/m_TaskTipsLabel: [u]Add [DAFE03]1[-] more friend[/u]", shows[1]);
+            // Its event (adding a friend) opens the friends' window, which asks for its lists; the tip closes.
+            Assert.Contains("window ui_society (UI_SocietyWnd)\n  label m_SocietyFriend/m_LabelFriendCount: [b]2/200[-]", shows[2]);
+            Assert.Contains("MSG_C2S_GetRecentlyDanceMate", run.Received);
+            Assert.DoesNotContain("m_TaskTipsLabel", shows[2]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
