@@ -52,5 +52,30 @@ namespace Game.Tests
             Assert.DoesNotContain("m_TaskTipsLabel", shows[2]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void PersonalInfo_TheMoodWheelShowsTheMoods_ItsCentredMoodIsSentAndShown()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_ChangeMood\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_fix_mood m_OkBtn\n" +
+                "wait 2\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // t_mood's three moods on the wheel, the one at its centre (Happy) under it; no mood yet.
+            Assert.Contains("label m_ContentMood/m_CenterOnChild/2/m_LabelContent: Calm\n", shows[1]);
+            Assert.Contains("label m_ContentMood/m_CenterOnChild/3/m_LabelContent: Sleepy\n", shows[1]);
+            Assert.Contains("label m_ContentMood/m_CenterLabel: Happy\n", shows[1]);
+            Assert.DoesNotContain("m_labelMood", shows[1]);
+            // OK sends the centred mood (1); the answer's mood shows on the info tab.
+            Assert.Equal(new byte[] { 1 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_ChangeMood").Value);
+            Assert.Contains("label m_TagManager/m_TagArray0.m_Panel/m_labelMood: Happy\n", shows[2]);
+            Assert.DoesNotContain("window ui_fix_mood", shows[2]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
