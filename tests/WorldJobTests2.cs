@@ -53,7 +53,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", run.Output);
         }
         [Fact]
-        public void PersonalInfo_TheMoodWheelShowsTheMoods_ItsCentredMoodIsSentAndShown()
+        public void PersonalInfo_TheMoodWheelDraggedCentresAnotherMood_ItIsSentAndShown()
         {
             var run = new PlayerRun("world.replies", "social.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -61,6 +61,9 @@ namespace Game.Tests
                 "wait 3\n" +
                 "click ui_personal_info_new m_ChangeMood\n" +
                 "wait 2\n" +
+                "show\n" +
+                "drag ui_fix_mood m_ContentMood/m_CenterOnChild/3 0 -100\n" +
+                "wait 1\n" +
                 "show\n" +
                 "click ui_fix_mood m_OkBtn\n" +
                 "wait 2\n" +
@@ -71,10 +74,11 @@ namespace Game.Tests
             Assert.Contains("label m_ContentMood/m_CenterOnChild/3/m_LabelContent: Sleepy\n", shows[1]);
             Assert.Contains("label m_ContentMood/m_CenterLabel: Happy\n", shows[1]);
             Assert.DoesNotContain("m_labelMood", shows[1]);
-            // OK sends the centred mood (1); the answer's mood shows on the info tab.
-            Assert.Equal(new byte[] { 1 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_ChangeMood").Value);
-            Assert.Contains("label m_TagManager/m_TagArray0.m_Panel/m_labelMood: Happy\n", shows[2]);
-            Assert.DoesNotContain("window ui_fix_mood", shows[2]);
+            // Dragged down a row, the wheel centres Calm; OK sends it (2) and the answer's mood shows on the info tab.
+            Assert.Contains("label m_ContentMood/m_CenterLabel: Calm\n", shows[2]);
+            Assert.Equal(new byte[] { 2 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_ChangeMood").Value);
+            Assert.Contains("label m_TagManager/m_TagArray0.m_Panel/m_labelMood: Calm\n", shows[3]);
+            Assert.DoesNotContain("window ui_fix_mood", shows[3]);
             Assert.DoesNotContain("Exception", run.Output);
         }
     }
