@@ -81,5 +81,39 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_fix_mood", shows[3]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void PersonalInfo_AnUnchangedBirthdayIsNotSent_TheDayWheelDraggedSendsTheNewDay()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_ChangeBirthday\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_fix_birthday m_OkBtn\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new m_ChangeBirthday\n" +
+                "wait 2\n" +
+                "drag ui_fix_birthday m_ContentDay/m_CenterOnChild/1 0 -100\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_fix_birthday m_OkBtn\n" +
+                "wait 2\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            string day = Localization.Get("{0}日"), born = Localization.Get("{0}月{1}日出生");
+            // The role's birthday (20000101) on the wheels: 1 January at their centres.
+            Assert.Contains("label m_TagManager/m_TagArray0.m_Panel/m_labelBirthday: " + string.Format(born, 1, 1) + "\n", shows[1]);
+            Assert.Contains("label m_ContentDay/m_CenterLabel: " + string.Format(day, 1) + "\n", shows[1]);
+            Assert.Contains("label m_ContentMonth/m_CenterOnChild/12/m_LabelContent: " + string.Format(Localization.Get("{0}月"), 12) + "\n", shows[1]);
+            // OK on the unchanged birthday sends nothing; the day wheel dragged a row centres the 2nd, which is sent.
+            Assert.Contains("label m_ContentDay/m_CenterLabel: " + string.Format(day, 2) + "\n", shows[2]);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_ChangeBirthday").Value;
+            Assert.Equal(new byte[] { 4, 0, (byte)'2', (byte)'0', (byte)'0', (byte)'0', 1, 0, (byte)'1', 1, 0, (byte)'2' }, sent);
+            // The answer's birthday shows on the info tab.
+            Assert.Contains("label m_TagManager/m_TagArray0.m_Panel/m_labelBirthday: " + string.Format(born, 1, 2) + "\n", shows[3]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
