@@ -77,5 +77,28 @@ namespace Game.Tests
             Assert.Equal(Localization.Get("美化"), run.Text("ui_personal_info_new", "m_labelBeautify"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void CourtyardPets_ThePuppyAdopted_ASecondAdoptionIsRefused()
+        {
+            const string Cell = "ui_courtyard_shop_manager PanelPet/WrapContent2/0/Items0/";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // the steward, turned to and tapped (walked to, then spoken to)
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\n" +
+                "click ui_courtyard_shop_manager m_BtnPet\nwait 1\nclick ui_courtyard_shop_manager m_BtnPetGet\nwait 2\nshow\n" +
+                "click " + Cell + "m_btnBuyPet\nwait 2\nshow\n" +
+                "click " + Cell + "m_btnBuyPet\nwait 1\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label PanelPet/WrapContent2/0/Items1/m_labelName: Kitten", shows[1]);
+            Assert.Contains("label PanelPet/WrapContent2/0/Items0/m_labelPrice: 5", shows[1]);
+            Assert.Contains("label PanelPet/WrapContent2/0/Items0/m_labelCanBuyPet: " + Localization.Get("领 养"), shows[1]);
+            Assert.Contains("label PanelPet/WrapContent2/0/Items0/m_labelCanBuyPet: " + Localization.Get("已领养"), shows[2]);
+            Assert.Contains(Localization.Get("已到达领养次数上限，无法兑换！"), run.LastShow);
+            Assert.Single(run.Received, "MSG_C2S_HomePetBuy");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
