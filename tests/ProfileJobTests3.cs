@@ -100,5 +100,23 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_HomePetBuy");
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void BabyBag_OpensFromItsMenu_SavingAnUnchangedLookSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\nwait 2\n" +
+                "click ui_baby_quick_action m_root/ChildrenBag/m_button\nwait 2\nshow\n" +
+                "click ui_baby_bag m_BtnSaveImage\nwait 1\nclick ui_baby_bag m_BtnGoBack\nwait 2\nshow\n");
+            Assert.Contains("window ui_baby_bag ", run.Output.Split("> show")[1]);
+            run.AssertSent("MSG_C2S_GetBabyBag");
+            // Nothing tried on: the look is "saved" without a request, and the back button just closes.
+            Assert.Contains("tip: " + Localization.Get("形象保存成功！"), run.Output);
+            run.AssertNotSent("MSG_C2S_UpdateBabyCloth");
+            Assert.DoesNotContain("window ui_baby_bag ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
