@@ -370,7 +370,7 @@ namespace Modules.UI
         #endregion
 
         /// <summary>
-        /// Creates the message UI (message box, tips, wait mask, loading, wait-for-clothes) under
+        /// Creates the message UI (message box, accept box, tips, wait mask, loading, wait-for-clothes) under
         /// the NGUI root from the "common" package; those listen for UIMessageMgr's messages for
         /// the whole run.
         /// </summary>
@@ -379,7 +379,7 @@ namespace Modules.UI
             UIManager mgr = SingleUIMgr;
             if (mgr.m_MsgUI.Count > 0)
                 return;
-            string[] names = { "UI_MessageBoxWnd", "UI_Message_TipsWnd", "UI_MsgWaitWnd", "UI_LoadingWnd", "UI_MsgWaitClothWnd" };
+            string[] names = { "UI_MessageBoxWnd", "UI_MessageBoxAcceptWnd", "UI_Message_TipsWnd", "UI_MsgWaitWnd", "UI_LoadingWnd", "UI_MsgWaitClothWnd" };
             foreach (string name in names)
             {
                 NGUIAssetItem asset = new NGUIAssetItem(UIFlag.common, name);
