@@ -118,5 +118,24 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_baby_bag ", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void DancerGift_ItsPackShows_ItsChargeIsCheckedAndStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnDancerGift\nwait 2\nshow\n" +
+                "click ui_dancer_gift btn_Buy\nwait 3\nclick ui_dancer_gift m_BtnHide\nwait 1\nshow\n");
+            string first = run.Output.Split("> show")[1];
+            Assert.Contains("label lbl_Level: " + string.Format(Localization.Get("恭喜你升到{0}级！"), 10), first);
+            Assert.Contains("label lbl_CurrentPrice: 30.00", first);
+            Assert.Contains("label itemCenterGrid/Prefab(Clone)/m_LabelCount: 5", first);
+            // The charge (t_recharge 2001) is checked with the server; the SDK's pay call pays nothing.
+            Assert.Single(run.Received, "MSG_ACCOUNT_C2S_CheckCharge");
+            Assert.Contains("pay, with sdk", run.Output);
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            Assert.DoesNotContain("window ui_dancer_gift ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
