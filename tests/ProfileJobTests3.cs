@@ -137,5 +137,19 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_dancer_gift ", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void Share_TheTopBarsShareShowsItsReward_WithTheSdkOffNothingIsSharedOrAskedFor()
+        {
+            var run = new PlayerRun("world.replies", "share.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnFacebook\nwait 2\nshow\n" +
+                "click ui_facebook m_BtnShare\nwait 2\nclick ui_facebook m_BtnCloseShare\nwait 1\nshow\n");
+            // Not shared today: the share's reward (t_facebook 1: 20 gems) shows.
+            Assert.Contains("label m_CurrencyItems0/m_LabelCount: X20", run.Output.Split("> show")[1]);
+            run.AssertNotSent("MSG_C2S_GetFacebookShareReward");
+            Assert.DoesNotContain("window ui_facebook ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
