@@ -77,5 +77,79 @@ namespace Game.Tests
             Assert.Equal(Localization.Get("美化"), run.Text("ui_personal_info_new", "m_labelBeautify"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void CourtyardPets_ThePuppyAdopted_ASecondAdoptionIsRefused()
+        {
+            const string Cell = "ui_courtyard_shop_manager PanelPet/WrapContent2/0/Items0/";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // the steward, turned to and tapped (walked to, then spoken to)
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\n" +
+                "click ui_courtyard_shop_manager m_BtnPet\nwait 1\nclick ui_courtyard_shop_manager m_BtnPetGet\nwait 2\nshow\n" +
+                "click " + Cell + "m_btnBuyPet\nwait 2\nshow\n" +
+                "click " + Cell + "m_btnBuyPet\nwait 1\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label PanelPet/WrapContent2/0/Items1/m_labelName: Kitten", shows[1]);
+            Assert.Contains("label PanelPet/WrapContent2/0/Items0/m_labelPrice: 5", shows[1]);
+            Assert.Contains("label PanelPet/WrapContent2/0/Items0/m_labelCanBuyPet: " + Localization.Get("领 养"), shows[1]);
+            Assert.Contains("label PanelPet/WrapContent2/0/Items0/m_labelCanBuyPet: " + Localization.Get("已领养"), shows[2]);
+            Assert.Contains(Localization.Get("已到达领养次数上限，无法兑换！"), run.LastShow);
+            Assert.Single(run.Received, "MSG_C2S_HomePetBuy");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void BabyBag_OpensFromItsMenu_SavingAnUnchangedLookSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\n" +
+                "click ui_baby_house m_btnFullscreen 334 420\nwait 2\n" +
+                "click ui_baby_quick_action m_root/ChildrenBag/m_button\nwait 2\nshow\n" +
+                "click ui_baby_bag m_BtnSaveImage\nwait 1\nclick ui_baby_bag m_BtnGoBack\nwait 2\nshow\n");
+            Assert.Contains("window ui_baby_bag ", run.Output.Split("> show")[1]);
+            run.AssertSent("MSG_C2S_GetBabyBag");
+            // Nothing tried on: the look is "saved" without a request, and the back button just closes.
+            Assert.Contains("tip: " + Localization.Get("形象保存成功！"), run.Output);
+            run.AssertNotSent("MSG_C2S_UpdateBabyCloth");
+            Assert.DoesNotContain("window ui_baby_bag ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void DancerGift_ItsPackShows_ItsChargeIsCheckedAndStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnDancerGift\nwait 2\nshow\n" +
+                "click ui_dancer_gift btn_Buy\nwait 3\nclick ui_dancer_gift m_BtnHide\nwait 1\nshow\n");
+            string first = run.Output.Split("> show")[1];
+            Assert.Contains("label lbl_Level: " + string.Format(Localization.Get("恭喜你升到{0}级！"), 10), first);
+            Assert.Contains("label lbl_CurrentPrice: 30.00", first);
+            Assert.Contains("label itemCenterGrid/Prefab(Clone)/m_LabelCount: 5", first);
+            // The charge (t_recharge 2001) is checked with the server; the SDK's pay call pays nothing.
+            Assert.Single(run.Received, "MSG_ACCOUNT_C2S_CheckCharge");
+            Assert.Contains("pay, with sdk", run.Output);
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            Assert.DoesNotContain("window ui_dancer_gift ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Share_TheTopBarsShareShowsItsReward_WithTheSdkOffNothingIsSharedOrAskedFor()
+        {
+            var run = new PlayerRun("world.replies", "share.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnFacebook\nwait 2\nshow\n" +
+                "click ui_facebook m_BtnShare\nwait 2\nclick ui_facebook m_BtnCloseShare\nwait 1\nshow\n");
+            // Not shared today: the share's reward (t_facebook 1: 20 gems) shows.
+            Assert.Contains("label m_CurrencyItems0/m_LabelCount: X20", run.Output.Split("> show")[1]);
+            run.AssertNotSent("MSG_C2S_GetFacebookShareReward");
+            Assert.DoesNotContain("window ui_facebook ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
