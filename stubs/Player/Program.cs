@@ -4,7 +4,7 @@
 // standard input stand in for them:
 //   show                     prints each shown window with the text of its labels and inputs
 //                            (each message tip that the game shows is printed as "tip: TEXT"; the
-//                            message box and the novice guide's windows count as windows)
+//                            message boxes and the novice guide's windows count as windows)
 //   click WINDOW PATH [X Y]  fires the click handlers of that object of the window, the touch at the
 //                            screen's centre or at pixel X, Y (from the bottom left), e.g. on a model
 //                            (a part NAME#N of PATH: the Nth, from 0, of the children named NAME;
@@ -99,7 +99,7 @@ static class Program
         // So are the novice guide's windows, and the message box of UIMessageMgr while its root shows.
         string name = c.GetType().Name;
         return name == "UI_NoviceGuideWnd" || name == "UI_NoviceGuideSelectWnd"
-            || (name == "UI_MessageBoxWnd" && c.transform.Find("m_Root").gameObject.activeSelf);
+            || ((name == "UI_MessageBoxWnd" || name == "UI_MessageBoxAcceptWnd") && c.transform.Find("m_Root").gameObject.activeSelf);
     }
 
     static IEnumerable<GameObject> Windows() =>
