@@ -118,5 +118,122 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("铲除成功"), run.Output);
             Assert.Equal(Localization.Get("铲除"), run.Text("ui_courtyard_plant_main", "m_Label_StartLabel"));
         }
+
+        [Fact]
+        public void Courtyard_SellAll_AnEmptyWarehouseRefused_ThenTheHarvestSold()
+        {
+            const string plant = "click ui_courtyard_plant_main ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_House\nwait 2\n" +
+                "click ui_courtyard_warehouse m_btn_sellAll\nwait 1\nclick ui_courtyard_warehouse UI_CommonCurrency/m_btnClose\n" +
+                "click ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" + plant + "m_Btn_Start\nwait 1\n" +
+                "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" + plant + "m_Btn_Start\nwait 2\n" +
+                plant + "m_Btn_Harvest\nwait 8\n" + plant + "m_Btn_Start\nwait 2\nclick ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
+                "click ui_courtyard_external_main m_Btn_House\nwait 2\nclick ui_courtyard_warehouse m_btn_sellAll\nwait 2\nshow\n" +
+                "click ui_courtyard_warehouse_sellAll m_btn_sellall\nwait 2\nshow\n", 150);
+            Assert.Contains("tip: " + Localization.Get("没有可出售的物品"), run.Output);
+            Assert.Contains("label m_reward_grid/rewardCell/count: 30", run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HomeSellItems").Value;
+            // One item: the 3 tulips (28011).
+            Assert.Equal(28011u, System.BitConverter.ToUInt32(sent, 2));
+            Assert.Equal(3u, System.BitConverter.ToUInt32(sent, 6));
+            run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void Courtyard_AnOrdersHelpRequest_NoOneChosenRefused_LilyAsked_AgainInTheCountdownRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager m_BtnOrder\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/order_Detail/btn_help\nwait 2\nclick ui_courtyard_order_help_playerList btnOk\n" +
+                "click ui_courtyard_order_help_playerList m_WrapContentHelp/1/m_checkBox\nclick ui_courtyard_order_help_playerList btnOk\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/order_Detail/btn_help\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("您还没有选择求助对象"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpOneOrder").Value;
+            Assert.Equal(20003u, System.BitConverter.ToUInt32(sent, sent.Length - 4));
+            Assert.Single(run.Received, "MSG_C2S_GetHelpPlayerList");
+            Assert.Contains("tip: " + Localization.Get("使用求助后需要等待3分钟可再次求助，请耐心等待哦"), run.Output);
+            Assert.EndsWith("s后可再次求助", run.Text("ui_courtyard_shop_manager", "PanelOrder/order_Detail/countdown"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Courtyard_BuyingAnOrderTime_ForItsTablesGems_TheWeeksOrdersGrow()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager m_BtnOrder\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/btn_add\nwait 1\nshow\nclick ui_courtyard_order_buyAvaliableTimes btnOk\nwait 2\nshow\n");
+            Assert.Contains("label price: 10", run.Output);
+            Assert.Equal(new byte[] { 1, 0, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_BuyOrderNumber").Value);
+            Assert.Contains("tip: " + Localization.Get("购买成功"), run.Output);
+            Assert.Equal("0/4", run.Text("ui_courtyard_shop_manager", "PanelOrder/totalProgress"));
+        }
+
+        [Fact]
+        public void Courtyard_AFriendsHome_WateredAndFertilised_NoFertiliserChosenRefused_HerOrderHandedInForHer()
+        {
+            const string plant = "click ui_courtyard_plant_main ";
+            var run = new PlayerRun("world.replies", "home.replies", "home-visit.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_PlayerList\nwait 2\n" +
+                "click ui_courtyard_playerlist m_WrapContentHelp/1/btn_visit\nwait 8\nclick ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" +
+                plant + "m_Btn_Water\n" + plant + "m_Btn_Start\nwait 4\nclick ui_item_reward m_Bg\n" +
+                plant + "m_Btn_ShiFei\n" + plant + "m_Btn_Start\nwait 1\n" +
+                "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" + plant + "m_Btn_Start\nwait 4\nshow\n" +
+                plant + "m_Btn_Return\nwait 1\n" +
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager m_BtnOrder\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/order_Detail/btn_submit_other\nwait 2\nshow\n", 150);
+            // Rose (20002) her field 1.
+            Assert.Equal(new byte[] { 1, 0x22, 0x4E, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpWaterPlant").Value);
+            Assert.Contains("tip: " + Localization.Get("未选择肥料"), run.Output);
+            byte[] fertilised = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpOneFertilizer").Value;
+            Assert.Equal(new byte[] { 0x22, 0x4E, 0, 0, 1, 0x75, 0x6D, 0, 0 }, fertilised);
+            Assert.Contains("今日可协助施肥次数：1/5", run.Output);
+            byte[] handedIn = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpSubmitOrder").Value;
+            Assert.Equal(20002u, System.BitConverter.ToUInt32(handedIn, 9));
+            Assert.Equal("1/5", run.Text("ui_courtyard_shop_manager", "PanelOrder/totalProgress"));
+            run.AssertNotSent("MSG_C2S_WaterPlant");
+        }
+
+        [Fact]
+        public void Aquarium_AClownFishIntoTheTank_ANoughtCountRefused_ThenItSwimsIn()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_FishHourse\nwait 1\n" +
+                "click ui_aquarium_fishhourse m_Grid/m_FishCardGroup(Clone)/items0/m_Obj_EnWater\nwait 1\n" +
+                "type ui_aquarium_fishhourse m_EnWaterInput 0\nsubmit ui_aquarium_fishhourse m_EnWaterInput\nclick ui_aquarium_fishhourse m_Btn_EnWaterSure\nwait 1\n" +
+                "click ui_aquarium_fishhourse m_Grid/m_FishCardGroup(Clone)/items0/m_Obj_EnWater\nwait 1\nclick ui_aquarium_fishhourse m_Btn_EnWaterSure\nwait 2\n" +
+                "click ui_aquarium_fishhourse m_Btn_MainReturn\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("请检查数量"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_IntoAquarium").Value;
+            Assert.Equal(new byte[] { 0xD1, 7, 0, 0, 1, 0, 0, 0 }, sent.Take(8).ToArray());
+            Assert.Contains("tip: " + string.Format(Localization.Get("成功放入{0}条鱼"), 1), run.Output);
+            Assert.Equal(Localization.Get("容量") + ":2/10", run.Text("ui_aquarium", "m_CapNum"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Aquarium_AClownFishGivenToTheFamily_OnceOnly()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_FishHourse\nwait 1\n" +
+                "click ui_aquarium_fishhourse m_Grid/m_FishCardGroup(Clone)/items0/m_Obj_Send\nwait 2\n" +
+                "click ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Send\nwait 2\n" +
+                "click ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Send\nwait 1\nshow\n");
+            // Rose (20002) gets a clown fish (2001).
+            Assert.Equal(new byte[] { 0x22, 0x4E, 0, 0, 0xD1, 7, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_SendFamily").Value);
+            Assert.Contains("not active: ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Send", run.Output);
+            Assert.Equal("Rose", run.Text("ui_aquarium_family", "m_Obj_Grid/m_Pre_Family(Clone)/m_Label_Name"));
+        }
     }
 }
