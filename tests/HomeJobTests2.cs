@@ -235,5 +235,46 @@ namespace Game.Tests
             Assert.Contains("not active: ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Send", run.Output);
             Assert.Equal("Rose", run.Text("ui_aquarium_family", "m_Obj_Grid/m_Pre_Family(Clone)/m_Label_Name"));
         }
+
+        [Fact]
+        public void Aquarium_Data_TheDaysFeedingByAVisitor()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_Data\nwait 3\nshow\n");
+            run.AssertSent("GET /api/v1/fish");
+            Assert.Equal("2026-12-13", run.Text("ui_aquarium_data", "m_Obj_Content/m_Pre_DatePrefab(Clone)/m_Label_Head"));
+            Assert.Equal(string.Format(Localization.Get("拜访了我的水族馆,共投食{0}次"), 3),
+                run.Text("ui_aquarium_data", "m_Obj_Content/m_Pre_EventPrefab(Clone)/m_Label_Event"));
+        }
+
+        [Fact]
+        public void Fishing_TheQuestsReward_Taken_ThenTakenIsShownAndNothingSent()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_room_common btn_Motion\n" +
+                "click ui_room_common m_walkRoot/m_btn_prefab(Clone)\nwait 2\nclick ui_fishing_enter m_BtnEnter\nwait 2\n" +
+                "click ui_fishing_bait m_Grid/97/m_BtnEquip\nclick ui_fishing_bait m_BtnStartFishing\nwait 2\n" +
+                "click ui_fishing_common m_BtnGet\nwait 2\nshow\nclick ui_item_reward m_Bg\nclick ui_fishing_common m_BtnGet\nwait 1\nshow\n");
+            Assert.Equal(new byte[] { 0x8D, 0x23, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_SubmitQuest").Value);
+            Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 3", run.Output);
+            Assert.Equal(Localization.Get("已领取"), run.Text("ui_fishing_common", "m_LabGet"));
+            Assert.Equal("Catch a fish(1/1)", run.Text("ui_fishing_common", "m_LabFish"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Fishing_TheHandbooksReward_TakenForTheClownFish_ThenRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\n" +
+                "drag ui_dream_is_land cameraOperationController 340 0\nwait 2\nclick ui_dream_is_land cameraOperationController 524 489\nwait 17\n" +
+                "click ui_dream_is_land cameraOperationController 614 66\nclick ui_npc_dialog m_grid/12\nwait 1\n" +
+                "click ui_fishing_handbook m_grid/2001\nwait 2\nshow\nclick ui_item_reward m_Bg\nclick ui_fishing_handbook m_grid/2001\nwait 1\nshow\n");
+            Assert.Equal(new byte[] { 0xD1, 7, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_FishHandbook").Value);
+            Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 5", run.Output);
+            Assert.Contains("tip: " + Localization.Get("已领取过该图鉴奖励"), run.Output);
+        }
     }
 }
