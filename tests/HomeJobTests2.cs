@@ -276,5 +276,23 @@ namespace Game.Tests
             Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 5", run.Output);
             Assert.Contains("tip: " + Localization.Get("已领取过该图鉴奖励"), run.Output);
         }
+
+        [Fact]
+        public void Yacht_CancellingTheParty_ItsBoxsCancelSendsNothing_ThenCancelled()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_select_room m_CreateRoomBtn\nwait 1\nclick ui_yacht_createroom m_CreateBtn\nclick ui_yacht_createroom m_PayBtn\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
+                "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 2\nclick ui_yacht_enterpartywarn m_ChangeBtn\nwait 2\n" +
+                "click ui_yacht_createroom m_CancelBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\n" +
+                "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 2\nclick ui_yacht_enterpartywarn m_ChangeBtn\nwait 2\n" +
+                "click ui_yacht_createroom m_CancelBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
+            Assert.Contains(Localization.Get("点击确认将取消房间，取消房间不退还房间费用"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_Party_Set").Value;
+            Assert.Equal(1, sent[0]);
+            Assert.Contains(Localization.Get("取消房间成功"), run.Text("UI_MessageBoxWnd", "m_Content"));
+        }
     }
 }
