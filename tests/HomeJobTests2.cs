@@ -294,5 +294,20 @@ namespace Game.Tests
             Assert.Equal(1, sent[0]);
             Assert.Contains(Localization.Get("取消房间成功"), run.Text("UI_MessageBoxWnd", "m_Content"));
         }
+
+        [Fact]
+        public void Yacht_BuyingAYachtWhenNoneIsOwned_ForItsGems_ThenAnotherBuyRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "home-yacht.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_select_room m_CreateRoomBtn\nwait 1\nclick ui_yacht_createroom m_BuyRoomBtn\nwait 1\nshow\n" +
+                "click ui_yacht_buyyacht m_BuyBtn\nwait 2\nshow\nclick UI_MessageBoxWnd m_BtnOnlyOK\nwait 1\nclick ui_yacht_createroom m_BuyRoomBtn\nwait 1\nshow\n");
+            Assert.Contains("label m_Cost: 200", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Party_Buy");
+            Assert.Contains(Localization.Get("购买游艇成功，您可以永久使用游艇房间功能"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("您已经购买过游艇"), run.Output);
+            Assert.DoesNotContain("window ui_yacht_buyyacht ", run.LastShow);
+        }
     }
 }
