@@ -286,7 +286,7 @@ namespace Game.Tests
                 "click ui_select_room m_CreateRoomBtn\nwait 1\nclick ui_yacht_createroom m_CreateBtn\nclick ui_yacht_createroom m_PayBtn\nwait 1\n" +
                 "click UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
                 "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 2\nclick ui_yacht_enterpartywarn m_ChangeBtn\nwait 2\n" +
-                "click ui_yacht_createroom m_CancelBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\n" +
+                "click ui_yacht_createroom m_CancelBtn\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\n" +
                 "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 2\nclick ui_yacht_enterpartywarn m_ChangeBtn\nwait 2\n" +
                 "click ui_yacht_createroom m_CancelBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
             Assert.Contains(Localization.Get("点击确认将取消房间，取消房间不退还房间费用"), run.Output);
