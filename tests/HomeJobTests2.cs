@@ -309,5 +309,17 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("您已经购买过游艇"), run.Output);
             Assert.DoesNotContain("window ui_yacht_buyyacht ", run.LastShow);
         }
+
+        [Fact]
+        public void DreamIsland_Greet_AMoodChosen_ChosenAgainItIsSwitchedOff()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnGreet\nwait 1\nshow\n" +
+                "click ui_dream_is_land statePanel/grid/2\nwait 2\nclick ui_dream_is_land statePanel/grid/2\nwait 2\n");
+            Assert.Equal("Cheerful", run.Text("ui_dream_is_land", "statePanel/grid/2/_@Label"));
+            // Cheerful (2), then the same mood again: 0, none.
+            Assert.Equal(new byte[] { 2, 0 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_DreamIsland_ChangeState").Select(f => f.Value[0]).ToArray());
+        }
     }
 }
