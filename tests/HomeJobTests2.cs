@@ -321,5 +321,16 @@ namespace Game.Tests
             // Cheerful (2), then the same mood again: 0, none.
             Assert.Equal(new byte[] { 2, 0 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_DreamIsland_ChangeState").Select(f => f.Value[0]).ToArray());
         }
+
+        [Fact]
+        public void DreamIsland_Hello_APlainHelloWithNoOneNear_AnsweredSoTheIslandStays()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnHello\nwait 46\nshow\n", 150);
+            Assert.Single(run.Received, "MSG_C2S_DreamIsland_SayHello");
+            Assert.Single(run.Received, "MSG_ACCOUNT_Login");
+            run.AssertShown("ui_dream_is_land");
+        }
     }
 }
