@@ -118,5 +118,219 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("铲除成功"), run.Output);
             Assert.Equal(Localization.Get("铲除"), run.Text("ui_courtyard_plant_main", "m_Label_StartLabel"));
         }
+
+        [Fact]
+        public void Courtyard_SellAll_AnEmptyWarehouseRefused_ThenTheHarvestSold()
+        {
+            const string plant = "click ui_courtyard_plant_main ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_House\nwait 2\n" +
+                "click ui_courtyard_warehouse m_btn_sellAll\nwait 1\nclick ui_courtyard_warehouse UI_CommonCurrency/m_btnClose\n" +
+                "click ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" + plant + "m_Btn_Start\nwait 1\n" +
+                "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" + plant + "m_Btn_Start\nwait 2\n" +
+                plant + "m_Btn_Harvest\nwait 8\n" + plant + "m_Btn_Start\nwait 2\nclick ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
+                "click ui_courtyard_external_main m_Btn_House\nwait 2\nclick ui_courtyard_warehouse m_btn_sellAll\nwait 2\nshow\n" +
+                "click ui_courtyard_warehouse_sellAll m_btn_sellall\nwait 2\nshow\n", 150);
+            Assert.Contains("tip: " + Localization.Get("没有可出售的物品"), run.Output);
+            Assert.Contains("label m_reward_grid/rewardCell/count: 30", run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HomeSellItems").Value;
+            // One item: the 3 tulips (28011).
+            Assert.Equal(28011u, System.BitConverter.ToUInt32(sent, 2));
+            Assert.Equal(3u, System.BitConverter.ToUInt32(sent, 6));
+            run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void Courtyard_AnOrdersHelpRequest_NoOneChosenRefused_LilyAsked_AgainInTheCountdownRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager m_BtnOrder\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/order_Detail/btn_help\nwait 2\nclick ui_courtyard_order_help_playerList btnOk\n" +
+                "click ui_courtyard_order_help_playerList m_WrapContentHelp/1/m_checkBox\nclick ui_courtyard_order_help_playerList btnOk\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/order_Detail/btn_help\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("您还没有选择求助对象"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpOneOrder").Value;
+            Assert.Equal(20003u, System.BitConverter.ToUInt32(sent, sent.Length - 4));
+            Assert.Single(run.Received, "MSG_C2S_GetHelpPlayerList");
+            Assert.Contains("tip: " + Localization.Get("使用求助后需要等待3分钟可再次求助，请耐心等待哦"), run.Output);
+            Assert.EndsWith("s后可再次求助", run.Text("ui_courtyard_shop_manager", "PanelOrder/order_Detail/countdown"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Courtyard_BuyingAnOrderTime_ForItsTablesGems_TheWeeksOrdersGrow()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager m_BtnOrder\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/btn_add\nwait 1\nshow\nclick ui_courtyard_order_buyAvaliableTimes btnOk\nwait 2\nshow\n");
+            Assert.Contains("label price: 10", run.Output);
+            Assert.Equal(new byte[] { 1, 0, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_BuyOrderNumber").Value);
+            Assert.Contains("tip: " + Localization.Get("购买成功"), run.Output);
+            Assert.Equal("0/4", run.Text("ui_courtyard_shop_manager", "PanelOrder/totalProgress"));
+        }
+
+        [Fact]
+        public void Courtyard_AFriendsHome_WateredAndFertilised_NoFertiliserChosenRefused_HerOrderHandedInForHer()
+        {
+            const string plant = "click ui_courtyard_plant_main ";
+            var run = new PlayerRun("world.replies", "home.replies", "home-visit.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Btn_PlayerList\nwait 2\n" +
+                "click ui_courtyard_playerlist m_WrapContentHelp/1/btn_visit\nwait 8\nclick ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" +
+                plant + "m_Btn_Water\n" + plant + "m_Btn_Start\nwait 4\nclick ui_item_reward m_Bg\n" +
+                plant + "m_Btn_ShiFei\n" + plant + "m_Btn_Start\nwait 1\n" +
+                "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" + plant + "m_Btn_Start\nwait 4\nshow\n" +
+                plant + "m_Btn_Return\nwait 1\n" +
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager m_BtnOrder\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelOrder/order_Detail/btn_submit_other\nwait 2\nshow\n", 150);
+            // Rose (20002) her field 1.
+            Assert.Equal(new byte[] { 1, 0x22, 0x4E, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpWaterPlant").Value);
+            Assert.Contains("tip: " + Localization.Get("未选择肥料"), run.Output);
+            byte[] fertilised = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpOneFertilizer").Value;
+            Assert.Equal(new byte[] { 0x22, 0x4E, 0, 0, 1, 0x75, 0x6D, 0, 0 }, fertilised);
+            Assert.Contains("今日可协助施肥次数：1/5", run.Output);
+            byte[] handedIn = run.Server.Frames.Single(f => f.Key == "MSG_C2S_HelpSubmitOrder").Value;
+            Assert.Equal(20002u, System.BitConverter.ToUInt32(handedIn, 9));
+            Assert.Equal("1/5", run.Text("ui_courtyard_shop_manager", "PanelOrder/totalProgress"));
+            run.AssertNotSent("MSG_C2S_WaterPlant");
+        }
+
+        [Fact]
+        public void Aquarium_AClownFishIntoTheTank_ANoughtCountRefused_ThenItSwimsIn()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_FishHourse\nwait 1\n" +
+                "click ui_aquarium_fishhourse m_Grid/m_FishCardGroup(Clone)/items0/m_Obj_EnWater\nwait 1\n" +
+                "type ui_aquarium_fishhourse m_EnWaterInput 0\nsubmit ui_aquarium_fishhourse m_EnWaterInput\nclick ui_aquarium_fishhourse m_Btn_EnWaterSure\nwait 1\n" +
+                "click ui_aquarium_fishhourse m_Grid/m_FishCardGroup(Clone)/items0/m_Obj_EnWater\nwait 1\nclick ui_aquarium_fishhourse m_Btn_EnWaterSure\nwait 2\n" +
+                "click ui_aquarium_fishhourse m_Btn_MainReturn\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("请检查数量"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_IntoAquarium").Value;
+            Assert.Equal(new byte[] { 0xD1, 7, 0, 0, 1, 0, 0, 0 }, sent.Take(8).ToArray());
+            Assert.Contains("tip: " + string.Format(Localization.Get("成功放入{0}条鱼"), 1), run.Output);
+            Assert.Equal(Localization.Get("容量") + ":2/10", run.Text("ui_aquarium", "m_CapNum"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Aquarium_AClownFishGivenToTheFamily_OnceOnly()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_FishHourse\nwait 1\n" +
+                "click ui_aquarium_fishhourse m_Grid/m_FishCardGroup(Clone)/items0/m_Obj_Send\nwait 2\n" +
+                "click ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Send\nwait 2\n" +
+                "click ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Send\nwait 1\nshow\n");
+            // Rose (20002) gets a clown fish (2001).
+            Assert.Equal(new byte[] { 0x22, 0x4E, 0, 0, 0xD1, 7, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_SendFamily").Value);
+            Assert.Contains("not active: ui_aquarium_family m_Obj_Grid/m_Pre_Family(Clone)/m_Btn_Send", run.Output);
+            Assert.Equal("Rose", run.Text("ui_aquarium_family", "m_Obj_Grid/m_Pre_Family(Clone)/m_Label_Name"));
+        }
+
+        [Fact]
+        public void Aquarium_Data_TheDaysFeedingByAVisitor()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_Data\nwait 3\nshow\n");
+            run.AssertSent("GET /api/v1/fish");
+            Assert.Equal("2026-12-13", run.Text("ui_aquarium_data", "m_Obj_Content/m_Pre_DatePrefab(Clone)/m_Label_Head"));
+            Assert.Equal(string.Format(Localization.Get("拜访了我的水族馆,共投食{0}次"), 3),
+                run.Text("ui_aquarium_data", "m_Obj_Content/m_Pre_EventPrefab(Clone)/m_Label_Event"));
+        }
+
+        [Fact]
+        public void Fishing_TheQuestsReward_Taken_ThenTakenIsShownAndNothingSent()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_room_common btn_Motion\n" +
+                "click ui_room_common m_walkRoot/m_btn_prefab(Clone)\nwait 2\nclick ui_fishing_enter m_BtnEnter\nwait 2\n" +
+                "click ui_fishing_bait m_Grid/97/m_BtnEquip\nclick ui_fishing_bait m_BtnStartFishing\nwait 2\n" +
+                "click ui_fishing_common m_BtnGet\nwait 2\nshow\nclick ui_item_reward m_Bg\nclick ui_fishing_common m_BtnGet\nwait 1\nshow\n");
+            Assert.Equal(new byte[] { 0x8D, 0x23, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_SubmitQuest").Value);
+            Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 3", run.Output);
+            Assert.Equal(Localization.Get("已领取"), run.Text("ui_fishing_common", "m_LabGet"));
+            Assert.Equal("Catch a fish(1/1)", run.Text("ui_fishing_common", "m_LabFish"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Fishing_TheHandbooksReward_TakenForTheClownFish_ThenRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\n" +
+                "drag ui_dream_is_land cameraOperationController 340 0\nwait 2\nclick ui_dream_is_land cameraOperationController 524 489\nwait 17\n" +
+                "click ui_dream_is_land cameraOperationController 614 66\nclick ui_npc_dialog m_grid/12\nwait 1\n" +
+                "click ui_fishing_handbook m_grid/2001\nwait 2\nshow\nclick ui_item_reward m_Bg\nclick ui_fishing_handbook m_grid/2001\nwait 1\nshow\n");
+            Assert.Equal(new byte[] { 0xD1, 7, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_FishHandbook").Value);
+            Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 5", run.Output);
+            Assert.Contains("tip: " + Localization.Get("已领取过该图鉴奖励"), run.Output);
+        }
+
+        [Fact]
+        public void Yacht_CancellingTheParty_ItsBoxsCancelSendsNothing_ThenCancelled()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_select_room m_CreateRoomBtn\nwait 1\nclick ui_yacht_createroom m_CreateBtn\nclick ui_yacht_createroom m_PayBtn\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
+                "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 2\nclick ui_yacht_enterpartywarn m_ChangeBtn\nwait 2\n" +
+                "click ui_yacht_createroom m_CancelBtn\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\n" +
+                "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 2\nclick ui_yacht_enterpartywarn m_ChangeBtn\nwait 2\n" +
+                "click ui_yacht_createroom m_CancelBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
+            Assert.Contains(Localization.Get("点击确认将取消房间，取消房间不退还房间费用"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_Party_Set").Value;
+            Assert.Equal(1, sent[0]);
+            Assert.Contains(Localization.Get("取消房间成功"), run.Text("UI_MessageBoxWnd", "m_Content"));
+        }
+
+        [Fact]
+        public void Yacht_BuyingAYachtWhenNoneIsOwned_ForItsGems_ThenAnotherBuyRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "home-yacht.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_select_room m_CreateRoomBtn\nwait 1\nclick ui_yacht_createroom m_BuyRoomBtn\nwait 1\nshow\n" +
+                "click ui_yacht_buyyacht m_BuyBtn\nwait 2\nshow\nclick UI_MessageBoxWnd m_BtnOnlyOK\nwait 1\nclick ui_yacht_createroom m_BuyRoomBtn\nwait 1\nshow\n");
+            Assert.Contains("label m_Cost: 200", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Party_Buy");
+            Assert.Contains(Localization.Get("购买游艇成功，您可以永久使用游艇房间功能"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("您已经购买过游艇"), run.Output);
+            Assert.DoesNotContain("window ui_yacht_buyyacht ", run.LastShow);
+        }
+
+        [Fact]
+        public void DreamIsland_Greet_AMoodChosen_ChosenAgainItIsSwitchedOff()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnGreet\nwait 1\nshow\n" +
+                "click ui_dream_is_land statePanel/grid/2\nwait 2\nclick ui_dream_is_land statePanel/grid/2\nwait 2\n");
+            Assert.Equal("Cheerful", run.Text("ui_dream_is_land", "statePanel/grid/2/_@Label"));
+            // Cheerful (2), then the same mood again: 0, none.
+            Assert.Equal(new byte[] { 2, 0 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_DreamIsland_ChangeState").Select(f => f.Value[0]).ToArray());
+        }
+
+        [Fact]
+        public void DreamIsland_Hello_APlainHelloWithNoOneNear_AnsweredSoTheIslandStays()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnHello\nwait 46\nshow\n", 150);
+            Assert.Single(run.Received, "MSG_C2S_DreamIsland_SayHello");
+            Assert.Single(run.Received, "MSG_ACCOUNT_Login");
+            run.AssertShown("ui_dream_is_land");
+        }
     }
 }
