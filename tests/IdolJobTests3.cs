@@ -62,5 +62,34 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("Chat_JoinInIdol"), run.Output);
             Assert.Equal("您还没有组合", run.Text("ui_chat", "m_NoGroupTips"));
         }
+
+        [Fact]
+        public void IdolPlayoff_FromTheArenaTile_ABracketWithoutAMatchRefused_StartsTheRoundsRoom()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies", "idol-playoff.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Arena/Sprite\n" +
+                "wait 3\n" +
+                "click ui_bulim_gather mainItemArray1\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_idol_playoff m_iconManager/m_iconArray_161\n" +
+                "wait 1\n" +
+                "click ui_idol_playoff m_btnStart\n" +
+                "wait 8\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string first = run.Output.Split("> show")[1];
+            // The round of sixteen's bracket: group 7 (slot 0) against Moon (slot 2); Stars (slot 1) has no match.
+            Assert.Contains("label m_labelTitle: IdolPlayoff_8", first);
+            Assert.Contains("label m_iconManager/m_iconArray_162/m_labelGroupName: Moon", first);
+            Assert.Matches("label m_labelTime: 01:59:\\d\\d", first);
+            Assert.Contains("tip: " + Localization.Get("IdolNoBattleMessage"), run.Output);
+            run.AssertNotSent("MSG_S2C_Idol_SearchBattleGroup");
+            // The start (sent under the game's own name) opens the round's room with its song.
+            run.AssertSent("MSG_S2C_Idol_BattleChampion");
+            run.AssertShown("ui_waite_room");
+            Assert.Equal("Short Song", run.Text("ui_waite_room", "m_SongName"));
+        }
     }
 }

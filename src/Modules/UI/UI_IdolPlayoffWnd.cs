@@ -137,7 +137,7 @@ namespace Modules.UI
             // Only restore the gather window when we came from it, since OnShowWnd hid it.
             if (PreUIID == UIFlag.ui_bulim_gather)
             {
-                UIManager.GetUIWnd(UIFlag.ui_bulim_gather).CachedGameObject.SetActive(true);
+                UIManager.GetUIWnd(UIFlag.ui_bulim_gather)?.CachedGameObject.SetActive(true);
             }
         }
 
@@ -267,7 +267,7 @@ namespace Modules.UI
                     break;
             }
             // The format takes hours, minutes and seconds, each padded to two digits.
-            m_labelTime.Show("{0:D2}:{1:D2}:{2:D2}", JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.remainTime);
+            m_labelTime.Show("{0:D2}:{1:D2}:{2:D2}", JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.remainTime, true);
         }
 
         private void RefreshStartBtn()
