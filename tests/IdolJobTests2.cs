@@ -6,7 +6,7 @@ namespace Game.Tests
     public class IdolJobTests2
     {
         [Fact]
-        public void IdolNotices_ListedOnceTheirSongsLoad_ARewardClaimed_ANoticeTakenToItsRoom()
+        public void IdolNotices_ListedOnceTheirSongsLoad_ARewardClaimed_ANoticeTakenToItsRoom_AndPerformed()
         {
             var run = new PlayerRun("world.replies", "theatre.replies", "idol-notice.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -22,6 +22,17 @@ namespace Game.Tests
                 "click ui_idol_annunciate rightArrowBtn\n" +
                 "click ui_idol_annunciate btnBear\n" +
                 "wait 6\n" +
+                "show\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 12.45\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 0.95\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 6.95\n" +
                 "show\n");
             Assert.DoesNotContain("Exception", run.Output);
             // The notice window fills once its songs have loaded (OnReadShow after ReadyShow): the finished
@@ -32,7 +43,11 @@ namespace Game.Tests
             Assert.Contains("window ui_item_reward", run.Output);
             // Notice 1 taken: the notice room's waiting room with its song.
             run.AssertSent("MSG_C2S_Idol_ReceiveNotice");
-            Assert.Equal("Short Song", run.Text("ui_waite_room", "m_SongName"));
+            Assert.Contains("label m_SongName: Short Song", run.Output);
+            // The host's start: the notice's song is danced to the settlement.
+            run.AssertSent("MSG_C2S_RequestToStart");
+            run.AssertShown("ui_settlement");
+            Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
         }
     }
 }
