@@ -64,7 +64,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void IdolPlayoff_FromTheArenaTile_ABracketWithoutAMatchRefused_StartsTheRoundsRoom()
+        public void IdolPlayoff_FromTheArenaTile_ABracketWithoutAMatchRefused_DancesTheRoundsSong()
         {
             var run = new PlayerRun("world.replies", "theatre.replies", "idol-playoff.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -77,6 +77,17 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_idol_playoff m_btnStart\n" +
                 "wait 8\n" +
+                "show\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 15.45\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 0.95\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 14\n" +
                 "show\n");
             Assert.DoesNotContain("Exception", run.Output);
             string first = run.Output.Split("> show")[1];
@@ -88,8 +99,12 @@ namespace Game.Tests
             run.AssertNotSent("MSG_S2C_Idol_SearchBattleGroup");
             // The start (sent under the game's own name) opens the round's room with its song.
             run.AssertSent("MSG_S2C_Idol_BattleChampion");
-            run.AssertShown("ui_waite_room");
-            Assert.Equal("Short Song", run.Text("ui_waite_room", "m_SongName"));
+            Assert.Contains("window ui_waite_room ", run.Output);
+            Assert.Contains("label m_SongName: Short Song", run.Output);
+            // The host's start: the round's song danced on the idol stage to its settlement.
+            run.AssertSent("MSG_C2S_RequestToStart");
+            run.AssertShown("ui_settlement");
+            Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
         }
     }
 }
