@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The meet's like, give up and sex filter, with stubs/GameServer/world.replies, travel.replies and meet-match.replies.</summary>
+    /// <summary>The meet's like, give up and sex filter (with meet-match.replies) and the trade street's illustration shop, with
+    /// stubs/GameServer/world.replies and travel.replies.</summary>
     public class TravelJobTests3
     {
         [Fact]
@@ -43,6 +44,40 @@ namespace Game.Tests
             Assert.Contains("label setNodeCtrl/popupView/m_Txt: 男", shows[3]);
             Assert.Contains("label setNodeCtrl/popupView/m_Txt: 女", shows[4]);
             Assert.Equal(new byte[] { 1 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_Meet_ChangeSex").Value);
+        }
+
+        [Fact]
+        public void TradeStreet_IllustrationShop_ListsTheRolesItems_ACountOfZeroRefused_ExchangesTwo()
+        {
+            var run = new PlayerRun("world.replies", "travel.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BusinessShop\n" +
+                "wait 2\n" +
+                "click ui_business_street arrayShop1/shopTex\n" +
+                "wait 1\n" +
+                "click ui_business_street arrayShop1/ExchangeShop/array1/m_BtnGoToShop\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_illshop wrapContent/0/items0/BtnExchange\n" +
+                "wait 2\n" +
+                "type ui_illbuy InputCount 0\n" +
+                "show\n" +
+                "type ui_illbuy InputCount 2\n" +
+                "click ui_illbuy BtnOK\n" +
+                "wait 2\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string[] shows = run.Output.Split("> show");
+            // t_Illustratedhandbook_Mall's rows for the role's sex (girl): the red dress and Item27003, not the boy's blue coat.
+            Assert.Contains("label wrapContent/0/items0/Name: Red Dress", shows[1]);
+            Assert.Contains("label wrapContent/0/items1/Price: 5", shows[1]);
+            Assert.DoesNotContain("Blue Coat", run.Output);
+            // A count of 0 is refused: the input goes back to 1, at the dress's 20.
+            Assert.Contains("input InputCount: 1", shows[2]);
+            Assert.Contains("label TotalPrice: 20", shows[2]);
+            // Two exchanged (exchange 1, count 2): the reward shows them.
+            Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_Item_HandBookMallExchange").Value);
+            run.AssertShown("ui_item_reward");
         }
     }
 }
