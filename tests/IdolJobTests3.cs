@@ -106,5 +106,18 @@ namespace Game.Tests
             run.AssertShown("ui_settlement");
             Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
         }
+
+        [Fact]
+        public void IdolFestival_WhileItsActivitiesAreClosed_TheTopBarHidesItsButton_NothingIsAsked()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnIdolActivity\n" +
+                "wait 1\n");
+            // t_activity 50-52 (drop, exchange, recycle) ended in 2020: the button stays hidden, a tap reaches nothing.
+            Assert.Contains("not active: ui_world_up_button m_BtnIdolActivity", run.Output);
+            run.AssertNotSent("MSG_C2S_Activity_GetActivityExchangeInfo");
+            run.AssertNotSent("MSG_C2S_Activity_GetItemRecyle");
+        }
     }
 }
