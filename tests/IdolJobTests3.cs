@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The idol group's leader change and chat, with stubs/GameServer/world.replies and theatre.replies.</summary>
+    /// <summary>The idol group's leader change and chat, the playoffs (idol-playoff.replies) and the closed road festival, with
+    /// stubs/GameServer/world.replies and theatre.replies.</summary>
     public class IdolJobTests3
     {
         [Fact]
