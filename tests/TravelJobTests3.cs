@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The meet's like, give up and sex filter (with meet-match.replies) and the trade street's illustration shop, with
-    /// stubs/GameServer/world.replies and travel.replies.</summary>
+    /// stubs/GameServer/world.replies and travel.replies; the Japan scene's NPC (dance-taiko.replies, travel-japan.replies).</summary>
     public class TravelJobTests3
     {
         [Fact]
@@ -78,6 +78,37 @@ namespace Game.Tests
             // Two exchanged (exchange 1, count 2): the reward shows them.
             Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_Item_HandBookMallExchange").Value);
             run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void JapanNpc_FromTheScenesList_WalkedToAndSpokenTo_TheSakuraExchangeRefusesARefreshOverTheDays()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-japan.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Plane/Sprite\n" +
+                "wait 2\n" +
+                "click ui_travel_world m_grid/15001/Icon\n" +
+                "wait 6\n" +
+                "show\n" +
+                "click ui_japan m_ShopCellContent/0/m_spriteIcon\n" +
+                "wait 45\n" +
+                "show\n" +
+                "click ui_npc_dialog m_grid/2\n" +
+                "wait 2\n" +
+                "click ui_sakura_coin_exchange m_BtnRefreshItem\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string[] shows = run.Output.Split("> show");
+            // The scene's list names the keeper (t_world_guide 1 → t_world_npc 202); a tap walks the role to her and she speaks.
+            Assert.Contains("label m_ShopCellContent/0/m_labelName: Sakura exchange", shows[1]);
+            run.AssertSent("MSG_C2S_PlayerMoveTo");
+            Assert.Contains("label m_labelNPCName: Sakura Keeper", shows[2]);
+            // Her function 2: the sakura exchange list; a fourth refresh at VIP 0 (3 a day) is refused before anything is sent.
+            run.AssertSent("MSG_C2S_WorldTour_GetExchangeList");
+            run.AssertShown("ui_sakura_coin_exchange");
+            Assert.Contains("tip: " + Localization.Get("ESpriteExchangeRefreshRes_NoCount"), run.Output);
+            run.AssertNotSent("MSG_C2S_WorldTour_ExchangeRefresh");
         }
     }
 }
