@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The idol group's leader change and chat, with stubs/GameServer/world.replies and theatre.replies.</summary>
+    /// <summary>The idol group's leader change and chat, the playoffs (idol-playoff.replies) and the closed road festival, with
+    /// stubs/GameServer/world.replies and theatre.replies.</summary>
     public class IdolJobTests3
     {
         [Fact]
@@ -61,6 +62,63 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("IdolQuitGroupSuccess"), run.Output);
             Assert.Contains("tip: " + Localization.Get("Chat_JoinInIdol"), run.Output);
             Assert.Equal("您还没有组合", run.Text("ui_chat", "m_NoGroupTips"));
+        }
+
+        [Fact]
+        public void IdolPlayoff_FromTheArenaTile_ABracketWithoutAMatchRefused_DancesTheRoundsSong()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies", "idol-playoff.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Arena/Sprite\n" +
+                "wait 3\n" +
+                "click ui_bulim_gather mainItemArray1\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_idol_playoff m_iconManager/m_iconArray_161\n" +
+                "wait 1\n" +
+                "click ui_idol_playoff m_btnStart\n" +
+                "wait 8\n" +
+                "show\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 15.45\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 0.95\n" +
+                "key F\n" +
+                "wait 0.95\n" +
+                "key J\n" +
+                "wait 14\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string first = run.Output.Split("> show")[1];
+            // The round of sixteen's bracket: group 7 (slot 0) against Moon (slot 2); Stars (slot 1) has no match.
+            Assert.Contains("label m_labelTitle: IdolPlayoff_8", first);
+            Assert.Contains("label m_iconManager/m_iconArray_162/m_labelGroupName: Moon", first);
+            Assert.Matches("label m_labelTime: 01:59:\\d\\d", first);
+            Assert.Contains("tip: " + Localization.Get("IdolNoBattleMessage"), run.Output);
+            run.AssertNotSent("MSG_S2C_Idol_SearchBattleGroup");
+            // The start (sent under the game's own name) opens the round's room with its song.
+            run.AssertSent("MSG_S2C_Idol_BattleChampion");
+            Assert.Contains("window ui_waite_room ", run.Output);
+            Assert.Contains("label m_SongName: Short Song", run.Output);
+            // The host's start: the round's song danced on the idol stage to its settlement.
+            run.AssertSent("MSG_C2S_RequestToStart");
+            run.AssertShown("ui_settlement");
+            Assert.Equal("Combo 4", run.Text("ui_settlement", "m_DancersArray0/comboLbl"));
+        }
+
+        [Fact]
+        public void IdolFestival_WhileItsActivitiesAreClosed_TheTopBarHidesItsButton_NothingIsAsked()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnIdolActivity\n" +
+                "wait 1\n");
+            // t_activity 50-52 (drop, exchange, recycle) ended in 2020: the button stays hidden, a tap reaches nothing.
+            Assert.Contains("not active: ui_world_up_button m_BtnIdolActivity", run.Output);
+            run.AssertNotSent("MSG_C2S_Activity_GetActivityExchangeInfo");
+            run.AssertNotSent("MSG_C2S_Activity_GetItemRecyle");
         }
     }
 }
