@@ -96,5 +96,25 @@ namespace Game.Tests
             Assert.Contains("S2", System.Text.Encoding.ASCII.GetString(edit));
             Assert.Equal(1, edit[edit.Length - 1]);
         }
+            [Fact]
+        public void MagicArray_SpeedUp_TooFewGemsForAnHourRefused_TenMinutesOff()
+        {
+            const string speedUp = "click ui_spirit_magic_array_speed_up ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnArrayDeployment\nwait 2\n" +
+                "click ui_spirit_magic_array btnLaunch\nwait 8\nclick ui_spirit_magic_array btnSpeedUp\nwait 1\nshow\n" +
+                speedUp + "btnMax\n" + speedUp + "btnOK\nwait 1\nshow\nclick ui_rechrage_tips m_Close\nwait 1\n" +
+                speedUp + "btnMin\n" + speedUp + "btnOK\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // t_sundry 17 and t_system_config 70: 100 gems for 10 minutes.
+            Assert.Contains("label lblOnePrices: " + string.Format(Localization.Get("[ff4c7f]{0}/{1}[505050]分钟"), 100, 10), run.Output);
+            // The hour's countdown takes 6 (600 gems, the role has 300): the recharge tips, nothing sent.
+            Assert.Contains("label lblTotalPrices: 600", run.Output);
+            Assert.Contains("window ui_rechrage_tips", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_MagicArraySpeedUp");
+            Assert.Equal(10, System.BitConverter.ToInt16(run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_MagicArraySpeedUp").Value, 0));
+            Assert.StartsWith("00:49:5", run.Text("ui_spirit_magic_array", "cdCtrl"));
+        }
     }
 }

@@ -289,7 +289,7 @@ namespace Modules.UI
                 {
                     cdRoot.SetActive(true);
                     btnLaunch.SetActive(false);
-                    cdCtrl.Show("{0:D2}:{1:D2}:{2:D2}", time);
+                    cdCtrl.Show("{0:D2}:{1:D2}:{2:D2}", time, true);
                     cdCtrl.onFinished = OnCDHandle;
                 }
                 magicCtrl.SetQiDongEffectState(true);
