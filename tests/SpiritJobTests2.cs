@@ -116,5 +116,22 @@ namespace Game.Tests
             Assert.Equal(10, System.BitConverter.ToInt16(run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_MagicArraySpeedUp").Value, 0));
             Assert.StartsWith("00:49:5", run.Text("ui_spirit_magic_array", "cdCtrl"));
         }
+            [Fact]
+        public void SpiritCity_Exchange_TooFewGoldBellsRefused_FiveExpItemsForThirty()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld + City +
+                "click ui_spirit m_Btn_Exchange\nwait 3\nshow\nclick ui_spirit_exchange m_Obj_Grid/1/m_BtnExchange\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\nclick ui_spirit_exchange m_Obj_Grid/0/m_BtnExchange\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // t_spirit_exchange's prices against the 50 gold bells in the bag.
+            Assert.Contains("label m_Obj_Grid/1/m_LabelPrice: 80", run.Output);
+            Assert.Contains("label m_LabelCoinCount: 50", run.Output);
+            Assert.Contains(Localization.Get("金铃不足，不能兑换！"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_Exchange");
+            Assert.Equal(1, System.BitConverter.ToUInt16(run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_Exchange").Value, 0));
+            Assert.Equal("5", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
+        }
     }
 }
