@@ -133,5 +133,27 @@ namespace Game.Tests
             Assert.Equal(1, System.BitConverter.ToUInt16(run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_Exchange").Value, 0));
             Assert.Equal("5", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
         }
+            [Fact]
+        public void SpiritBattle_TheChaptersBuffBagAndShop_ATonicUsed()
+        {
+            const string chapter = "click ui_spirit_fight_area_chapter ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld + City +
+                "click ui_spirit m_BtnBattle\nwait 2\nclick ui_spirit_fight_area m_Grid/1/m_BtnSelect\nwait 2\n" +
+                chapter + "m_BtnBuff\nwait 2\nshow\nclick ui_spirit_fight_buff m_CellContent/0/m_BtnSelect\nwait 2\nshow\n" +
+                "click ui_spirit_fight_buff m_BtnClose\nwait 1\n" + chapter + "m_BtnShop\nwait 2\n" + chapter + "m_BtnBag\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // t_spirit_medicament's tonic, 2 in the bag and no buff on; used: 1 left, three battles.
+            Assert.Contains("label m_CellContent/0/m_LblContent: Attack +10% for three battles", run.Output);
+            Assert.Contains("label m_CellContent/0/m_LblLeft: -", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_UseSpriteItem");
+            Assert.Contains("tip: " + Localization.Get("成功使用"), run.Output);
+            Assert.Contains("label m_CellContent/0/m_LblLeft: " + string.Format(Localization.Get("剩余{0}次"), 3), run.Output);
+            Assert.Contains("label m_CellContent/0/m_GoodItemRoot/ui_goods_item/m_countLabel: 1", run.Output);
+            // The shop is the city's exchange, the bag the spirits' window.
+            run.AssertSent("MSG_C2S_Sprite_GetExchangeList");
+            Assert.Equal("30", run.Text("ui_spirit_exchange", "m_Obj_Grid/0/m_LabelPrice"));
+            Assert.Equal("Pip", run.Text("ui_spirit_cultivate", "wrapContentHelp/0/m_ArrySpirit0/lbl_Name"));
+        }
     }
 }
