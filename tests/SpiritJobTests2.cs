@@ -155,5 +155,27 @@ namespace Game.Tests
             Assert.Equal("30", run.Text("ui_spirit_exchange", "m_Obj_Grid/0/m_LabelPrice"));
             Assert.Equal("Pip", run.Text("ui_spirit_cultivate", "wrapContentHelp/0/m_ArrySpirit0/lbl_Name"));
         }
+            [Fact]
+        public void CasualBattleForTwo_NobodyTickedSendsNoInvite_LilyInvited_TheRewardsPreviewed()
+        {
+            const string invite = "click ui_invite_friends ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnChallenge\nwait 3\nclick ui_bulim_gather mainItemArray0\nwait 2\n" +
+                "click ui_casual_battle m_BtnDouble\nwait 2\nclick ui_casual_battle_role m_DoubleHeadAdd1\nwait 2\nshow\n" +
+                invite + "btnConfirm\nwait 1\n" + invite + "cellContent/0/checkBox\n" + invite + "btnConfirm\nwait 2\n" +
+                "click ui_casual_battle_role m_BtnGift\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The team for two (type 2 sent and echoed): the role in the first of two places.
+            Assert.Equal(2, run.Server.Frames.Single(f => f.Key == "MSG_C2S_PVP_CreateTeam").Value[0]);
+            Assert.Contains("label m_DoubleHeadInfo0/m_labelName: Dancer", run.Output);
+            Assert.Contains("label cellContent/0/nameLbl: Lily", run.Output);
+            // Confirm with nobody ticked sends nothing; Lily ticked is invited, and the window closes.
+            Assert.Single(run.Received, "MSG_C2S_PVP_InvitePlayer");
+            Assert.Equal(20002u, System.BitConverter.ToUInt32(run.Server.Frames.Single(f => f.Key == "MSG_C2S_PVP_InvitePlayer").Value, 2));
+            Assert.DoesNotContain("window ui_invite_friends", run.LastShow);
+            // The gift: t_match_reward_pre 1.
+            Assert.Equal("Win casual battles for dance tickets", run.Text("ui_match_reward_preview", "desc"));
+        }
     }
 }
