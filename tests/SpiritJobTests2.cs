@@ -177,5 +177,21 @@ namespace Game.Tests
             // The gift: t_match_reward_pre 1.
             Assert.Equal("Win casual battles for dance tickets", run.Text("ui_match_reward_preview", "desc"));
         }
+            [Fact]
+        public void ChallengeHall_OwnMatchInsideTheMorningHours_ThenCancelled()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnChallenge\nwait 3\n" +
+                "click ui_bulim_gather matchBtnSpr\nwait 3\nshow\nclick ui_bulim_gather matchNode/cancelMatchBtn\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The server's time (00:53) lies in t_system_config 40's hours: the match is asked for,
+            // its 30 s count down shows, and the cancel is sent.
+            Assert.Contains("label countDowmTimeLbl: " + Localization.Get("Challenge_EndTime"), run.Output);
+            run.AssertSent("MSG_C2S_DancePartyApplyMatch");
+            Assert.Contains("label matchTimeCoundDownLbl: 2", run.Output);
+            run.AssertSent("MSG_C2S_DancePartyCancelMatch");
+            Assert.Equal("CasualBattle", run.Text("ui_bulim_gather", "mainItemArray0/nameLbl"));
+        }
     }
 }
