@@ -96,5 +96,102 @@ namespace Game.Tests
             Assert.Contains("S2", System.Text.Encoding.ASCII.GetString(edit));
             Assert.Equal(1, edit[edit.Length - 1]);
         }
+            [Fact]
+        public void MagicArray_SpeedUp_TooFewGemsForAnHourRefused_TenMinutesOff()
+        {
+            const string speedUp = "click ui_spirit_magic_array_speed_up ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnArrayDeployment\nwait 2\n" +
+                "click ui_spirit_magic_array btnLaunch\nwait 8\nclick ui_spirit_magic_array btnSpeedUp\nwait 1\nshow\n" +
+                speedUp + "btnMax\n" + speedUp + "btnOK\nwait 1\nshow\nclick ui_rechrage_tips m_Close\nwait 1\n" +
+                speedUp + "btnMin\n" + speedUp + "btnOK\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // t_sundry 17 and t_system_config 70: 100 gems for 10 minutes.
+            Assert.Contains("label lblOnePrices: " + string.Format(Localization.Get("[ff4c7f]{0}/{1}[505050]分钟"), 100, 10), run.Output);
+            // The hour's countdown takes 6 (600 gems, the role has 300): the recharge tips, nothing sent.
+            Assert.Contains("label lblTotalPrices: 600", run.Output);
+            Assert.Contains("window ui_rechrage_tips", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_MagicArraySpeedUp");
+            Assert.Equal(10, System.BitConverter.ToInt16(run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_MagicArraySpeedUp").Value, 0));
+            Assert.StartsWith("00:49:5", run.Text("ui_spirit_magic_array", "cdCtrl"));
+        }
+            [Fact]
+        public void SpiritCity_Exchange_TooFewGoldBellsRefused_FiveExpItemsForThirty()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld + City +
+                "click ui_spirit m_Btn_Exchange\nwait 3\nshow\nclick ui_spirit_exchange m_Obj_Grid/1/m_BtnExchange\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\nclick ui_spirit_exchange m_Obj_Grid/0/m_BtnExchange\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // t_spirit_exchange's prices against the 50 gold bells in the bag.
+            Assert.Contains("label m_Obj_Grid/1/m_LabelPrice: 80", run.Output);
+            Assert.Contains("label m_LabelCoinCount: 50", run.Output);
+            Assert.Contains(Localization.Get("金铃不足，不能兑换！"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_Exchange");
+            Assert.Equal(1, System.BitConverter.ToUInt16(run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_Exchange").Value, 0));
+            Assert.Equal("5", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
+        }
+            [Fact]
+        public void SpiritBattle_TheChaptersBuffBagAndShop_ATonicUsed()
+        {
+            const string chapter = "click ui_spirit_fight_area_chapter ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld + City +
+                "click ui_spirit m_BtnBattle\nwait 2\nclick ui_spirit_fight_area m_Grid/1/m_BtnSelect\nwait 2\n" +
+                chapter + "m_BtnBuff\nwait 2\nshow\nclick ui_spirit_fight_buff m_CellContent/0/m_BtnSelect\nwait 2\nshow\n" +
+                "click ui_spirit_fight_buff m_BtnClose\nwait 1\n" + chapter + "m_BtnShop\nwait 2\n" + chapter + "m_BtnBag\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // t_spirit_medicament's tonic, 2 in the bag and no buff on; used: 1 left, three battles.
+            Assert.Contains("label m_CellContent/0/m_LblContent: Attack +10% for three battles", run.Output);
+            Assert.Contains("label m_CellContent/0/m_LblLeft: -", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_UseSpriteItem");
+            Assert.Contains("tip: " + Localization.Get("成功使用"), run.Output);
+            Assert.Contains("label m_CellContent/0/m_LblLeft: " + string.Format(Localization.Get("剩余{0}次"), 3), run.Output);
+            Assert.Contains("label m_CellContent/0/m_GoodItemRoot/ui_goods_item/m_countLabel: 1", run.Output);
+            // The shop is the city's exchange, the bag the spirits' window.
+            run.AssertSent("MSG_C2S_Sprite_GetExchangeList");
+            Assert.Equal("30", run.Text("ui_spirit_exchange", "m_Obj_Grid/0/m_LabelPrice"));
+            Assert.Equal("Pip", run.Text("ui_spirit_cultivate", "wrapContentHelp/0/m_ArrySpirit0/lbl_Name"));
+        }
+            [Fact]
+        public void CasualBattleForTwo_NobodyTickedSendsNoInvite_LilyInvited_TheRewardsPreviewed()
+        {
+            const string invite = "click ui_invite_friends ";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnChallenge\nwait 3\nclick ui_bulim_gather mainItemArray0\nwait 2\n" +
+                "click ui_casual_battle m_BtnDouble\nwait 2\nclick ui_casual_battle_role m_DoubleHeadAdd1\nwait 2\nshow\n" +
+                invite + "btnConfirm\nwait 1\n" + invite + "cellContent/0/checkBox\n" + invite + "btnConfirm\nwait 2\n" +
+                "click ui_casual_battle_role m_BtnGift\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The team for two (type 2 sent and echoed): the role in the first of two places.
+            Assert.Equal(2, run.Server.Frames.Single(f => f.Key == "MSG_C2S_PVP_CreateTeam").Value[0]);
+            Assert.Contains("label m_DoubleHeadInfo0/m_labelName: Dancer", run.Output);
+            Assert.Contains("label cellContent/0/nameLbl: Lily", run.Output);
+            // Confirm with nobody ticked sends nothing; Lily ticked is invited, and the window closes.
+            Assert.Single(run.Received, "MSG_C2S_PVP_InvitePlayer");
+            Assert.Equal(20002u, System.BitConverter.ToUInt32(run.Server.Frames.Single(f => f.Key == "MSG_C2S_PVP_InvitePlayer").Value, 2));
+            Assert.DoesNotContain("window ui_invite_friends", run.LastShow);
+            // The gift: t_match_reward_pre 1.
+            Assert.Equal("Win casual battles for dance tickets", run.Text("ui_match_reward_preview", "desc"));
+        }
+            [Fact]
+        public void ChallengeHall_OwnMatchInsideTheMorningHours_ThenCancelled()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnChallenge\nwait 3\n" +
+                "click ui_bulim_gather matchBtnSpr\nwait 3\nshow\nclick ui_bulim_gather matchNode/cancelMatchBtn\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The server's time (00:53) lies in t_system_config 40's hours: the match is asked for,
+            // its 30 s count down shows, and the cancel is sent.
+            Assert.Contains("label countDowmTimeLbl: " + Localization.Get("Challenge_EndTime"), run.Output);
+            run.AssertSent("MSG_C2S_DancePartyApplyMatch");
+            Assert.Contains("label matchTimeCoundDownLbl: 2", run.Output);
+            run.AssertSent("MSG_C2S_DancePartyCancelMatch");
+            Assert.Equal("CasualBattle", run.Text("ui_bulim_gather", "mainItemArray0/nameLbl"));
+        }
     }
 }
