@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The honour window's illustration book, with stubs/GameServer/world.replies and quests.replies (switch 24 on).</summary>
+    /// <summary>The honour window's illustration book (quests.replies turns on switch 24) and the quests' gain tab, with stubs/GameServer/world.replies and quests.replies.</summary>
     public class QuestJobTests4
     {
         [Fact]
@@ -50,6 +50,36 @@ namespace Game.Tests
                 "show\n");
             Assert.Contains("tip: " + Localization.Get("图鉴暂未开启"), run.Output);
             Assert.DoesNotContain("window ui_illustration", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void GainTab_ALockedSetIsRefused_TheSpringSetsCompletedQuestGivesItsReward()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnMission\n" +
+                "wait 2\n" +
+                "click ui_task tagManager/m_TagArray6.m_Cell/6\n" +
+                "wait 2\n" +
+                "click ui_task tagManager/m_TagArray6.m_Panel/contentHelper/1/m_ButtonBg\n" +
+                "click ui_task tagManager/m_TagArray6.m_Panel/contentHelper/0/m_ButtonBg\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_task tagManager/m_TagArray6.m_Panel/m_BtnGetReward\n" +
+                "wait 2\n" +
+                "show\n");
+            // The star set needs level 20 (the role is 12): a tip, nothing sent.
+            Assert.Contains("tip: " + string.Format(Localization.Get("当前任务{0}级时才可解锁"), 20), run.Output);
+            // The spring set's quest (completed when the tab asks for the online quests) offers its reward.
+            string set = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("tagManager/m_TagArray6.m_Panel/contentHelper/0/m_NameLbl: Spring Set", set);
+            Assert.Contains("tagManager/m_TagArray6.m_Panel/TaskGrid/ItemTaskCell/m_LabelTaskName: Spring steps  1/1", set);
+            Assert.Contains("tagManager/m_TagArray6.m_Panel/m_BtnGetRewardLbl: " + Localization.Get("领 取"), set);
+            // Claimed once: the set's reward shows.
+            Assert.Single(run.Received, "MSG_C2S_SubmitQuestSuit");
+            Assert.Contains("window ui_item_reward", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
     }
