@@ -39,14 +39,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DanceGroup_Applications_AgreeAll_ASecondAgreeWithNoneLeftSendsNothing_RefreshListsThemAgain()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerMemberNodeUpTag/m_TagArray1.m_Cell/1\nwait 2\nshow\n" +
+                "click ui_dance_base agreeAllBtn\nwait 2\nshow\n" +
+                "click ui_dance_base agreeAllBtn\nwait 1\nclick ui_dance_base refreshBtn\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Lily's application, agreed: the list is empty; a second agree-all sends nothing.
+            Assert.Contains("  label applyWrapContentHelper/0/nameLbl: Lily", run.Output);
+            Assert.Null(run.Text("ui_dance_base", "applyWrapContentHelper/0/nameLbl"));
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_BatchReplyApply");
+            // The tab and the refresh ask for the list (after the world entry's own request).
+            Assert.Equal(3, run.Received.Count(r => r == "MSG_C2S_DanceGroup_GetApplyList"));
+        }
+
+        [Fact]
+        public void DanceGroup_Dissolve_CancelledSendsNothing_ConfirmedClosesTheBaseWindow()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base dissolveDGBtn\nwait 1\nclick ui_dance_base dissovleCtrl/cancelBtn\nwait 1\n" +
+                "click ui_dance_base dissovleCtrl/okBtn\n" +
+                "click ui_dance_base dissolveDGBtn\nwait 1\nclick ui_dance_base dissovleCtrl/okBtn\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Cancelled, the panel is gone (its OK not reachable) and nothing is sent; confirmed, the dismissal
+            // is sent once and its notice closes the base window.
+            Assert.Contains("not active: ui_dance_base dissovleCtrl/okBtn", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_Dismiss");
+            Assert.DoesNotContain("window ui_dance_base ", run.LastShow);
+        }
+
+        [Fact]
         public void Probe()
         {
-            var run = new PlayerRun("world.replies", "groups.replies");
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
             run.Run(PlayerRun.EnterWorld +
-                "click ui_world m_SpriteFamily\nwait 2\nclick ui_family memberArray0/txIcon\nwait 1\nshow\n" +
-                "click ui_family_member_card btnDelete\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\n" +
-                "click ui_family_member_card btnClose\nwait 1\nclick ui_family btnQuest\nwait 2\nshow\n" +
-                "click ui_task m_BtnClose\nwait 1\nclick ui_family btnShop\nwait 2\nshow\n");
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerMemberNodeUpTag/m_TagArray1.m_Cell/1\nwait 2\nshow\n" +
+                "click ui_dance_base agreeAllBtn\nwait 2\nshow\nclick ui_dance_base agreeAllBtn\nwait 1\nclick ui_dance_base refreshBtn\nwait 2\nshow\n");
             System.IO.File.WriteAllText("/tmp/i28c/out2.txt", run.Output + "\n----\n" + string.Join("\n", run.Received));
         }
     }
