@@ -74,14 +74,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Probe()
+        public void DanceBall_TheBag_OpensOverTheWaitingRoom_AnEmptyQuickResolveRefused()
         {
-            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            var run = new PlayerRun("world.replies", "groups.replies");
             run.Run(PlayerRun.EnterWorld +
-                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
-                "click ui_dance_base m_tagManagerMemberNodeUpTag/m_TagArray1.m_Cell/1\nwait 2\nshow\n" +
-                "click ui_dance_base agreeAllBtn\nwait 2\nshow\nclick ui_dance_base agreeAllBtn\nwait 1\nclick ui_dance_base refreshBtn\nwait 2\nshow\n");
-            System.IO.File.WriteAllText("/tmp/i28c/out2.txt", run.Output + "\n----\n" + string.Join("\n", run.Received));
+                "click ui_world_map danceBall\nwait 4\nclick ui_dance_ball_waitroom m_BtnBag\nwait 2\nshow\n" +
+                "click ui_bag m_BtnQuickResolve\nwait 1\nclick ui_bag quickResolve/btnResolve\nwait 1\n");
+            // The bag lists the role's outfit set (synced in the waiting room; without it the bag threw).
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertShown("ui_dance_ball_waitroom");
+            Assert.Equal("Set One", run.Text("ui_bag", "m_LblMagicCurName"));
+            Assert.Contains("tip: 没有可分解装备", run.Output);
+            run.AssertNotSent("MSG_C2S_Item_Decompose");
         }
     }
 }
