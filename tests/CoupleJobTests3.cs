@@ -51,5 +51,22 @@ namespace Game.Tests
             run.AssertShown("ui_marry_lobby");
             Assert.Equal("Partner", run.Text("ui_marry_lobby", "lblPartnerName"));
         }
+
+        [Fact]
+        public void BabyHouse_TheShop_OpensForTheBaby_BuyingAllWithNothingTriedOnRefused()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\nclick ui_baby_house m_btnShop\nwait 2\nshow\n" +
+                "click ui_baby_mall m_BtnBuyAll\nwait 1\n");
+            // It threw: the prefab line gave its tag lists no length and its sort popup no choices; and
+            // the one baby's hidden switch arrows took the window with them.
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertSent("MSG_C2S_GetBabyBag");
+            Assert.Equal("[ff458b]Bean[-]", run.Text("ui_baby_mall", "m_labelName"));
+            Assert.Equal("价格由低到高", run.Text("ui_baby_mall", "mallFiltrateCtrl/cellRoot/6"));
+            Assert.Contains("tip: 您已拥有全部所穿服饰！", run.Output);
+            run.AssertNotSent("MSG_C2S_Mall_Buy");
+        }
     }
 }
