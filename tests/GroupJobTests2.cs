@@ -87,5 +87,23 @@ namespace Game.Tests
             Assert.Contains("tip: 没有可分解装备", run.Output);
             run.AssertNotSent("MSG_C2S_Item_Decompose");
         }
+
+        [Fact]
+        public void DanceBall_TeamInvite_AnIdleFriendInvited_AFriendInAGameNotOffered()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map danceBall\nwait 4\nclick ui_dance_ball_waitroom m_TexAdd\nwait 2\n" +
+                "click ui_dance_ball_invite m_ContentHelper/1/btnInvite\nwait 1\n" +
+                "click ui_dance_ball_invite m_ContentHelper/0/btnInvite\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The online friends: Tom idle, Ann in a game (her invite button is not shown).
+            Assert.Equal("Tom", run.Text("ui_dance_ball_invite", "m_ContentHelper/0/m_Label_Name"));
+            Assert.Equal("Ann", run.Text("ui_dance_ball_invite", "m_ContentHelper/1/m_Label_Name"));
+            Assert.Contains("not active: ui_dance_ball_invite m_ContentHelper/1/btnInvite", run.Output);
+            // Tom's invite is sent once, and his cell counts down to the next one.
+            Assert.Single(run.Received, "MSG_C2S_DanceParty_TeamInvite");
+            Assert.Equal("14", run.Text("ui_dance_ball_invite", "m_ContentHelper/0/timeCountDownLbl"));
+        }
     }
 }
