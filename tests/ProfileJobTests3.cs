@@ -151,5 +151,22 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_facebook ", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void FamilyInvitation_AcceptedFromTheChatBar_TheButtonGoesAway()
+        {
+            var run = new PlayerRun("world.replies", "family-apply.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_BtnRecvFamilyApply\nwait 1\nshow\n" +
+                "click UI_MessageBoxAcceptWnd m_BtnOK\nwait 2\n" +
+                "click ui_world_chat_ctrl m_BtnRecvFamilyApply\nwait 1\nshow\n");
+            Assert.Contains("label m_Content: [505050][fe7ea7]Mia[-]", run.Output.Split("> show")[1]);
+            Assert.Single(run.Received, "MSG_C2S_ProcessFamilyApplication");
+            Assert.Contains("tip: " + string.Format(Localization.Get("您和{0}成为了家属"), "[fe7ea7]Mia[-]"), run.Output);
+            // answered: no invitation is left to open
+            Assert.Contains("not active: ui_world_chat_ctrl m_BtnRecvFamilyApply", run.Output);
+            Assert.DoesNotContain("window UI_MessageBoxAcceptWnd ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
