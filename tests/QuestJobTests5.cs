@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The quests' couple tab for a married role, with stubs/GameServer/world.replies, quests.replies and quests-couple.replies.</summary>
+    /// <summary>The quests' couple tab for a married role (stubs/GameServer/world.replies, quests.replies and quests-couple.replies) and the month tab's double-card button.</summary>
     public class QuestJobTests5
     {
         [Fact]
@@ -41,6 +41,31 @@ namespace Game.Tests
             Assert.Contains("window ui_item_reward", claimed);
             Assert.DoesNotContain("wrapContent/0/counterLbl", claimed);
             Assert.Single(run.Received, "MSG_C2S_BatchSubmitQuest");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void MonthDoubleCard_TheMonthTabsButtonOpensTheVipMonthCardTab()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnMission\n" +
+                "wait 2\n" +
+                "click ui_task tagManager/m_TagArray3.m_Cell/3\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_task monthlyTaskCtrl/btn_Double\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_vip m_monthCardWnd/m_BtnReceive\n" +
+                "wait 1\n");
+            // The month tab's double-card button opens the VIP window on its month card (none bought here).
+            Assert.Contains("window ui_vip", run.LastShow);
+            Assert.Contains("m_monthCardWnd/scroll/m_WrapContent/prefabCell/m_LabelCardName: Month card", run.LastShow);
+            Assert.Contains("m_monthCardWnd/scroll/m_WrapContent/prefabCell/m_LabelSurplusTime: " + Localization.Get("未激活"), run.LastShow);
+            // No card owned: its daily reward is not asked for.
+            run.AssertNotSent("MSG_C2S_GetActivityCardReward");
             Assert.DoesNotContain("Exception", run.Output);
         }
     }
