@@ -167,8 +167,13 @@ namespace Modules.UI
             // (package, none) names the package's own window.
             if (uiFlag == UIFlag.none)
                 uiFlag = packageFlag;
+            // Nothing to show (a window closed with no previous window to return to): only the hide.
             if (uiFlag == UIFlag.none)
+            {
+                if (hideFlag != UIFlag.none)
+                    Hide(hideFlag);
                 return;
+            }
             UIWndBase wnd = GetOrLoad(packageFlag, uiFlag);
             if (wnd != null)
             {
