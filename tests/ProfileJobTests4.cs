@@ -1,0 +1,27 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The profile group's later jobs (the top bar's new gift, ...), with world.replies,
+    /// profile.replies and the job's own file where it needs one.</summary>
+    public class ProfileJobTests4
+    {
+        [Fact]
+        public void NewGift_ItsPackShows_ItsChargeIsCheckedAndStaysUnpaid()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_up_button m_BtnNewGift\nwait 2\nshow\n" +
+                "click ui_new_gift m_BtnConfirm\nwait 3\nclick ui_new_gift m_BtnClose\nwait 1\nshow\n");
+            // t_RechargeFirst 1 (type 2): five flowers, for charge 2001
+            Assert.Contains("label m_CellNewGift0/m_LblCount: 5", run.Output.Split("> show")[1]);
+            // nothing bought yet: the confirm checks the charge, the SDK's pay call pays nothing
+            Assert.Single(run.Received, "MSG_ACCOUNT_C2S_CheckCharge");
+            Assert.Contains("pay, with sdk", run.Output);
+            run.AssertNotSent("MSG_C2S_GetFirstChargeReward");
+            Assert.Equal("300", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            Assert.DoesNotContain("window ui_new_gift ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
