@@ -95,8 +95,8 @@ namespace Modules.UI
             int sub = (int)activityADGifitInfo.m_nEndTime - severTime;
             if (sub > 0)
             {
-                var time = Common.CommonFunc.ConvertIntDateTime(sub);
-                m_Label_TimeTip.text = string.Format(Localization.Get("团子离开时间：{0}:{1}:{2}"), time.Hour, time.Minute, time.Second);
+                var time = System.TimeSpan.FromSeconds(sub);
+                m_Label_TimeTip.text = string.Format(Localization.Get("团子离开时间：{0}:{1}:{2}"), (int)time.TotalHours, time.Minutes, time.Seconds);
             }
             else
             {
