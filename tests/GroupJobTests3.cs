@@ -23,5 +23,25 @@ namespace Game.Tests
             Assert.Contains("tip: 购买成功", run.Output);
             Assert.DoesNotContain("window ui_family_shop_buy ", run.LastShow);
         }
+
+        [Fact]
+        public void GuardianAngel_TheFetasRewardTiersThenItsRank_ThePreviewHiddenUntilAsked()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 2\nclick ui_guardian_angle fetaBtn\nwait 2\n" +
+                "show\nclick ui_feta rewardBtn\nwait 1\nshow\nclick ui_feta rewardPreviewCtrl/closeBtn\nwait 1\nclick ui_feta rankBtn\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The preview starts hidden (shown once, after the click): the first tier, then 2 to 10.
+            Assert.Single(run.Output.Split('\n'), l => l.Contains("label rewardPreviewCtrl/nameLbl: Dawn Keeper"));
+            Assert.Contains("  label rewardPreviewCtrl/contentHelper/0/lblArray0: 500", run.Output);
+            Assert.Contains("  label rewardPreviewCtrl/contentHelper/1/rankLbl: 2 - 10", run.Output);
+            // The rank: Rosa first, the player second.
+            run.AssertSent("MSG_C2S_GodSacrificeRank");
+            Assert.Equal("2", run.Text("ui_feta_rank", "selfRankLbl"));
+            Assert.Equal("Rosa", run.Text("ui_feta_rank", "wrapContentHelper/0/nameLbl"));
+            Assert.Equal("100", run.Text("ui_feta_rank", "wrapContentHelper/1/scoreLbl"));
+        }
     }
 }
