@@ -43,5 +43,25 @@ namespace Game.Tests
             Assert.Equal("Rosa", run.Text("ui_feta_rank", "wrapContentHelper/0/nameLbl"));
             Assert.Equal("100", run.Text("ui_feta_rank", "wrapContentHelper/1/scoreLbl"));
         }
+
+        [Fact]
+        public void DanceGroup_ANewTitleRemoved_TheFirstAskCancelledSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_dance_base rightWrapContentHelper/2/addPostBtn\nwait 2\n" +
+                "type ui_add_dg_post posNameInput Coach\nclick ui_add_dg_post okBtn\nwait 2\nshow ui_dance_base\n" +
+                "click ui_dance_base rightWrapContentHelper/3/deleteBtn\nwait 1\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\n" +
+                "click ui_dance_base rightWrapContentHelper/3/deleteBtn\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow ui_dance_base\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("  label rightWrapContentHelper/3/postLbl: Coach", run.Output);
+            Assert.Contains("  label m_Content: [3C7ACF]DanceGroup_DeleteTitle[-]", run.Output);
+            // Cancelled: nothing sent; confirmed: sent once, and the notice takes Coach off the list.
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_RemoveTitle");
+            Assert.Null(run.Text("ui_dance_base", "rightWrapContentHelper/3/postLbl"));
+            Assert.Equal("Member", run.Text("ui_dance_base", "rightWrapContentHelper/2/postLbl"));
+        }
     }
 }
