@@ -258,8 +258,8 @@ namespace Modules.UI
         /// <summary>
         /// Rebuilds the selected tab's panel and decides which character is displayed. Every tab
         /// except Couple shows the player's own model. Couple shows the partner model and falls
-        /// back to self when the callback gets null. Master does nothing, and Acount, plus any
-        /// value outside the enum, reaches the default branch and throws.
+        /// back to self when the callback gets null. Master does nothing, and any
+        /// value outside the enum reaches the default branch and throws.
         /// </summary>
         void Reset()
         {
@@ -283,6 +283,7 @@ namespace Modules.UI
                     m_UICrewCtrl.Reset();
                     break;
                 case TagType.Gift:
+                case TagType.Acount:
                     ShowSelfCharacter();
                     break;
                 case TagType.Setting:

@@ -1,0 +1,46 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Personal info jobs of the fourth pass (issue 25), each through the player.</summary>
+    public class SocialJobTests4
+    {
+        [Fact]
+        public void PersonalInfo_TheAccountTabOpensTheLogout_AnUncheckedConfirmDoesNothing()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/Acount/6\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new m_UIAcountCtrl/btn_AcountBinding\n" +
+                "click ui_personal_info_new m_UIAcountCtrl/m_BtnLogout\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_acount_logout m_logout\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_acount_logout toggleO1\n" +
+                "click ui_acount_logout m_logout\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_acount_logout m_cancel\n" +
+                "wait 1\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // The account tab no longer throws; its binding button goes as far as its code (the sign-in SDK off).
+            Assert.Contains("Start Binding Account ...", run.Output);
+            Assert.Contains("window ui_acount_logout (UI_LogoutWnd)", shows[1]);
+            // Unconfirmed, logout does nothing; confirmed, the deletion is the SDK's (off): nothing is sent either way.
+            Assert.Contains("window ui_acount_logout (UI_LogoutWnd)", shows[2]);
+            Assert.Contains("window ui_acount_logout (UI_LogoutWnd)", shows[3]);
+            Assert.DoesNotContain(run.Server.Frames, f => f.Key.Contains("Del") || f.Key.Contains("Bind"));
+            // Cancel closes it, back on the personal info.
+            Assert.DoesNotContain("window ui_acount_logout", shows[4]);
+            Assert.Contains("window ui_personal_info_new", shows[4]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
