@@ -42,5 +42,25 @@ namespace Game.Tests
             Assert.Contains("window ui_personal_info_new", shows[4]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void PersonalInfo_TheGiftTabShowsThePresentsMostFirst_OneNotInThePresentTableIsLeftOut()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 2\n" +
+                "show\n");
+            string shown = run.Output.Split("> show")[1];
+            // Asked for at the role's entry; flowers (5) before roses (3), present 9 (not in t_present) left out.
+            Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_RequirePresentInfo");
+            Assert.Contains("label m_UIGiftCtrl/m_grid/m_giftTemp(Clone)/m_labelName: Flower\n" +
+                "  label m_UIGiftCtrl/m_grid/m_giftTemp(Clone)/m_labelCount: 5\n" +
+                "  label m_UIGiftCtrl/m_grid/m_giftTemp(Clone)/m_labelName: Rose\n" +
+                "  label m_UIGiftCtrl/m_grid/m_giftTemp(Clone)/m_labelCount: 3\n", shown);
+            Assert.Equal(2, shown.Split("m_giftTemp(Clone)/m_labelName").Length - 1);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
