@@ -62,5 +62,34 @@ namespace Game.Tests
             Assert.Equal(2, shown.Split("m_giftTemp(Clone)/m_labelName").Length - 1);
             Assert.DoesNotContain("Exception", run.Output);
         }
+        [Fact]
+        public void PersonalInfo_TheCrewTabShowsTheDanceGroup_ItsNoticeSent_ASensitiveWordRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 2\n" +
+                "show\n" +
+                "type ui_personal_info_new m_UICrewCtrl/m_inputCrewNotice badword here\n" +
+                "submit ui_personal_info_new m_UICrewCtrl/m_inputCrewNotice\n" +
+                "wait 1\n" +
+                "show\n" +
+                "type ui_personal_info_new m_UICrewCtrl/m_inputCrewNotice Practice on Friday\n" +
+                "submit ui_personal_info_new m_UICrewCtrl/m_inputCrewNotice\n" +
+                "wait 2\n" +
+                "show\n");
+            string[] shows = run.Output.Split("> show");
+            // The group the player leads: its name, id, members, rank (searched by id) and notice.
+            Assert.Contains("label m_UICrewCtrl/m_labelCrewName: Silver Step\n", shows[1]);
+            Assert.Contains("label m_UICrewCtrl/m_labelCrewRank: 7\n", shows[1]);
+            Assert.Contains("label m_UICrewCtrl/m_labelAnnouncement: Welcome\n", shows[1]);
+            // A sensitive word is refused (nothing sent); the new notice is sent once.
+            Assert.Contains("tip: ContainSensitiveWords", run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_DanceGroup_UpdateAnnouncement").Value;
+            Assert.Contains("Practice on Friday", System.Text.Encoding.UTF8.GetString(sent));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
