@@ -16,6 +16,9 @@ namespace Game.Tests
                 "click ui_personal_info_new m_TagManager/Acount/6\n" +
                 "wait 1\n" +
                 "click ui_personal_info_new m_UIAcountCtrl/btn_AcountBinding\n" +
+                "click ui_personal_info_new m_UIAcountCtrl/btn_AccountBinding_RewardPerview\n" +
+                "wait 2\n" +
+                "show\n" +
                 "click ui_personal_info_new m_UIAcountCtrl/m_BtnLogout\n" +
                 "wait 2\n" +
                 "show\n" +
@@ -32,14 +35,17 @@ namespace Game.Tests
             string[] shows = run.Output.Split("> show");
             // The account tab no longer throws; its binding button goes as far as its code (the sign-in SDK off).
             Assert.Contains("Start Binding Account ...", run.Output);
-            Assert.Contains("window ui_acount_logout (UI_LogoutWnd)", shows[1]);
-            // Unconfirmed, logout does nothing; confirmed, the deletion is the SDK's (off): nothing is sent either way.
+            // The binding's reward preview: t_account row 2's reward for a female role (three flowers).
+            Assert.Contains("window ui_accountbinding_rewardperviewwnd (UI_AccountBinding_RewardPerviewWnd)\n" +
+                "  label m_Grid_Root/ui_goods_item/m_countLabel: 3\n", shows[1]);
             Assert.Contains("window ui_acount_logout (UI_LogoutWnd)", shows[2]);
+            // Unconfirmed, logout does nothing; confirmed, the deletion is the SDK's (off): nothing is sent either way.
             Assert.Contains("window ui_acount_logout (UI_LogoutWnd)", shows[3]);
+            Assert.Contains("window ui_acount_logout (UI_LogoutWnd)", shows[4]);
             Assert.DoesNotContain(run.Server.Frames, f => f.Key.Contains("Del") || f.Key.Contains("Bind"));
             // Cancel closes it, back on the personal info.
-            Assert.DoesNotContain("window ui_acount_logout", shows[4]);
-            Assert.Contains("window ui_personal_info_new", shows[4]);
+            Assert.DoesNotContain("window ui_acount_logout", shows[5]);
+            Assert.Contains("window ui_personal_info_new", shows[5]);
             Assert.DoesNotContain("Exception", run.Output);
         }
         [Fact]
