@@ -1,0 +1,26 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The home jobs of the fourth pass, with stubs/GameServer/world.replies and home.replies.</summary>
+    public class HomeJobTests3
+    {
+        [Fact]
+        public void DreamIsland_Invite_RoseOnTheIslandRefused_LilyInvited()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnInvite\nwait 2\n" +
+                "click ui_dream_island_invite m_TagManager/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_dream_island_invite m_ContentHelper/0/btnInvite\nwait 1\n" +
+                "click ui_dream_island_invite m_ContentHelper/1/btnInvite\nwait 2\n" +
+                "click ui_dream_island_invite m_ContentHelper/1/btnInvite\nwait 1\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("此玩家已在派对岛中"), run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_DreamIsland_RoomInvite").Value;
+            Assert.Equal(20003u, System.BitConverter.ToUInt32(sent, sent.Length - 4));
+            Assert.Equal("Lily", run.Text("ui_dream_island_invite", "m_ContentHelper/1/m_Label_Name"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
