@@ -22,5 +22,21 @@ namespace Game.Tests
             Assert.Equal("Lily", run.Text("ui_dream_island_invite", "m_ContentHelper/1/m_Label_Name"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+    
+
+        [Fact]
+        public void DreamIsland_Gift_HiddenUntilTheWishingMood_ThenBegged()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnGetGift\n" +
+                "click ui_dream_is_land btnGreet\nwait 1\nclick ui_dream_is_land statePanel/grid/1\nwait 2\n" +
+                "click ui_dream_is_land btnGetGift\nwait 2\nshow\n");
+            Assert.Contains("not active: ui_dream_is_land btnGetGift", run.Output);
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_DreamIsland_SwitchKowtowState").Value;
+            Assert.Equal(1, sent[0]);
+            Assert.Equal(1, run.Server.Frames.Single(f => f.Key == "MSG_C2S_DreamIsland_ChangeState").Value[0]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
