@@ -38,5 +38,23 @@ namespace Game.Tests
             Assert.Equal(1, run.Server.Frames.Single(f => f.Key == "MSG_C2S_DreamIsland_ChangeState").Value[0]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+    
+
+        [Fact]
+        public void DreamIsland_SharkBite_FromTheGameMenu_StartedAlone()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\n" +
+                "click ui_dream_is_land m_btnOpenGameMenu\nclick ui_dream_is_land m_gameMenuGrid/102\nwait 2\n" +
+                "click ui_dreamisland_gameinvite m_btnBack\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnCancel\n" +
+                "click ui_dreamisland_gameinvite m_btnStartSix\nwait 3\nshow\n");
+            Assert.Contains(Localization.Get("IsSureQuitRoom"), run.Output);
+            Assert.DoesNotContain("IsSureQuitRoom", run.Output);
+            run.AssertNotSent("MSG_C2S_DreamIsland_BiteExit");
+            run.AssertSent("MSG_C2S_DreamIsland_BiteStart");
+            Assert.Equal("Shark Bite", run.Text("ui_dreamisland_shark", "m_GameTitle"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
