@@ -56,5 +56,24 @@ namespace Game.Tests
             Assert.Equal("Shark Bite", run.Text("ui_dreamisland_shark", "m_GameTitle"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+    
+
+        [Fact]
+        public void DreamIsland_HeartLink_StartedWithRose()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\n" +
+                "click ui_dream_is_land m_btnOpenGameMenu\nclick ui_dream_is_land m_gameMenuGrid/101\nwait 2\n" +
+                "click ui_dreamisland_gameinvite gameInvateRoot/prefabPlayerInfo(Clone)#1/btnInvite\nwait 2\n" +
+                "click ui_dream_island_invite m_TagManager/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_dream_island_invite m_ContentHelper/0/btnInvite\nwait 2\n" +
+                "click ui_dreamisland_gameinvite m_btnStartTwo\nwait 3\nshow\n");
+            run.AssertSent("MSG_C2S_DreamIsland_LinkStart");
+            Assert.Equal("Rose", run.Text("ui_dreamisland_conheart", "m_otherPlayerInfo/m_lblName"));
+            // The hints: t_partyisland_gamelink 101's tip price, 10 gold.
+            Assert.Equal("10", run.Text("ui_dreamisland_conheart", "CoHeart/m_HintCount"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
