@@ -75,5 +75,19 @@ namespace Game.Tests
             Assert.Equal("10", run.Text("ui_dreamisland_conheart", "CoHeart/m_HintCount"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+    
+
+        [Fact]
+        public void DreamIsland_GrandFirework_MatchedAsALuxuryOne()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\n" +
+                "click ui_dream_is_land btnLuckyFireworks\nwait 2\nclick ui_dreamisland_fireworks m_BtnGrandFire\nwait 2\nshow\n");
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_DreamIsland_FireWork_Match").Value;
+            Assert.Equal((byte)JallaRa.EDreamIslandInviteType.EDreamIslandInviteType_GameFireWorkLuxury, sent[1]);
+            Assert.Equal("Lily", run.Text("ui_dreamisland_fireworks", "Players/2/m_PlayerNameLabel"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
