@@ -13,6 +13,8 @@
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   submit WINDOW PATH       submits that input, as its Return key does (its submit handlers)
 //   drag WINDOW PATH DX DY   drags that object by DX, DY screen pixels (drag start, drag, drag end)
+//   press WINDOW PATH SECONDS  holds a touch on that object for SECONDS (a long press: OnPress true,
+//                            the frames run on, OnPress false); no further line is taken meanwhile
 //   key NAME                 presses the key NAME (a KeyCode name, e.g. F, Space, UpArrow, Keypad7)
 //                            for one frame: Input.GetKeyDown/GetKey/anyKeyDown in that frame,
 //                            GetKeyUp in the next, and a KeyDown (then KeyUp) Event.current in OnGUI
@@ -60,10 +62,12 @@ static class Program
         // The frame loop, paced at real time; one typed line is taken between two frames, none
         // while a wait runs.
         float waitUntil = 0;
+        GameObject held = null;
         while (!PlayerLoopDriver.QuitRequested)
         {
             PlayerLoopDriver.Step(FrameTime);
             Thread.Sleep((int)(FrameTime * 1000));
+            if (held != null && Time.realtimeSinceStartup >= waitUntil) { NGUIInput.Press(held, false); held = null; }
             if (Time.realtimeSinceStartup < waitUntil || !Lines.TryTake(out string line))
             {
                 if (Lines.IsCompleted && Time.realtimeSinceStartup >= waitUntil) return 0;
@@ -80,6 +84,10 @@ static class Program
                 case "drag": Act(words, go => words.Length > 3 && NGUIInput.Drag(go, ParsePoint(words[3]))); break;
                 case "type": Act(words, go => NGUIInput.Type(go, words.Length > 3 ? words[3] : "")); break;
                 case "submit": Act(words, NGUIInput.Submit); break;
+                case "press":
+                    Act(words, go => { if (!NGUIInput.Press(go, true)) return false; held = go; return true; });
+                    if (held != null) waitUntil = Time.realtimeSinceStartup + float.Parse(words.Length > 3 ? words[3] : "1", System.Globalization.CultureInfo.InvariantCulture);
+                    break;
                 case "key":
                     if (words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key)) PlayerLoopDriver.PressKey(key);
                     else Console.WriteLine("no such key: " + (words.Length > 1 ? words[1] : ""));

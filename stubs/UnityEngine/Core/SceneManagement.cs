@@ -46,7 +46,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        internal class SceneData { public string Name; public int BuildIndex; public bool Loaded; }
+        internal class SceneData { public string Name; public int BuildIndex; public bool Loaded, Unloading; }
         static readonly Dictionary<int, SceneData> s_Scenes = new Dictionary<int, SceneData>();
         static int s_NextHandle = 1, s_Active, s_DontDestroy;
         static readonly List<(string name, int index, LoadSceneMode mode, AsyncOperation op)> s_Pending = new List<(string, int, LoadSceneMode, AsyncOperation)>();
@@ -80,7 +80,8 @@ namespace UnityEngine.SceneManagement
             return true;
         }
         public static Scene GetSceneAt(int index) => new Scene { m_Handle = s_Scenes.Keys.Where(k => k != s_DontDestroy).ElementAtOrDefault(index) };
-        public static Scene GetSceneByName(string name) => new Scene { m_Handle = s_Scenes.FirstOrDefault(kv => kv.Key != s_DontDestroy && kv.Value.Name == name).Key };
+        // A scene that is being unloaded is no longer found by its name (a new copy of it may be loading).
+        public static Scene GetSceneByName(string name) => new Scene { m_Handle = s_Scenes.FirstOrDefault(kv => kv.Key != s_DontDestroy && !kv.Value.Unloading && kv.Value.Name == name).Key };
         public static Scene GetSceneByPath(string scenePath) => GetSceneByName(System.IO.Path.GetFileNameWithoutExtension(scenePath));
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene { m_Handle = s_Scenes.FirstOrDefault(kv => kv.Key != s_DontDestroy && kv.Value.BuildIndex == buildIndex).Key };
         public static Scene CreateScene(string sceneName) => new Scene { m_Handle = NewScene(sceneName, -1) };
@@ -117,6 +118,7 @@ namespace UnityEngine.SceneManagement
             if (!scene.IsValid() || scene.m_Handle == s_DontDestroy) { op.SetDone(); return op; }
             foreach (var go in scene.GetRootGameObjects()) Object.Destroy(go);
             var data = scene.Data;
+            data.Unloading = true;
             PlayerLoopDriver.RunNextFrame(() => { data.Loaded = false; s_Scenes.Remove(scene.m_Handle); sceneUnloaded?.Invoke(scene); op.SetDone(); });
             return op;
         }
