@@ -95,6 +95,8 @@ namespace Game.Tests
             Assert.Contains("tip: ContainSensitiveWords", run.Output);
             byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_DanceGroup_UpdateAnnouncement").Value;
             Assert.Contains("Practice on Friday", System.Text.Encoding.UTF8.GetString(sent));
+            // The group's new notice (pushed before the answer) shows on the tab.
+            Assert.Contains("label m_UICrewCtrl/m_labelAnnouncement: Practice on Friday\n", shows[3]);
             Assert.DoesNotContain("Exception", run.Output);
         }
     }
