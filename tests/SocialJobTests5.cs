@@ -1,0 +1,45 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Personal info jobs of the sixth pass (issue 25), each through the player.</summary>
+    public class SocialJobTests5
+    {
+        [Fact]
+        public void Settings_AutoPrepareOff_AGuestIsNotMadeReadyOnEntry_TheOtherTogglesSendNothing()
+        {
+            const string settings = "m_TagManager/m_TagArray5.m_Panel/m_SettingBase/";
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-guest.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Cell/5\n" +
+                "wait 2\n" +
+                // Auto-prepare, the lowest quality, the current channel, invitations and love letters.
+                "click ui_personal_info_new " + settings + "toggleO2\n" +
+                "click ui_personal_info_new " + settings + "toggle0\n" +
+                "click ui_personal_info_new " + settings + "toggleA1\n" +
+                "click ui_personal_info_new " + settings + "toggleO1\n" +
+                "click ui_personal_info_new " + settings + "toggleO5\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+                "wait 2\n" +
+                "click ui_select_room m_SimpRoomItemArray0/m_RoomBg\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_waite_room startGameSpr\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // With auto-prepare off, Ann's room is entered waiting (the button offers ready) ...
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label startLbl: RoomReady\n", shows[1]);
+            // ... and the one ready sent is the button's (2).
+            Assert.Equal(new byte[] { 2 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_ChangeRoomRoleState").Select(f => f.Value[0]).ToArray());
+            Assert.Contains("label startLbl: WaitRoom_Cancel\n", shows[2]);
+        }
+    }
+}
