@@ -41,5 +41,30 @@ namespace Game.Tests
             Assert.Equal(new byte[] { 2 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_ChangeRoomRoleState").Select(f => f.Value[0]).ToArray());
             Assert.Contains("label startLbl: WaitRoom_Cancel\n", shows[2]);
         }
+
+        [Fact]
+        public void Voice_TheGroupVoiceOutsideAGroupShowsTheJoinTip_TheChatWindowsVoiceButtonsStayHidden_NothingSent()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "press ui_world_chat_ctrl m_BtnVoicUnion 2\n" +
+                "wait 1\n" +
+                "press ui_world_chat_ctrl m_BtnVoiceWorld 2\n" +
+                "wait 1\n" +
+                "click ui_world_chat_ctrl m_ThBG\n" +
+                "wait 2\n" +
+                "click ui_chat m_ChannelCheckBox0\n" +
+                "wait 1\n" +
+                "click ui_chat m_startVoice\n" +
+                "press ui_chat m_enterVoice 2\n" +
+                "wait 1\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Not in a dance group: its voice button tells the player to join one (once, on release).
+            Assert.Single(run.Output.Split('\n'), l => l == "tip: DanceGroup_Join");
+            // The chat window hides both voice buttons on every tab: neither can be reached.
+            Assert.Contains("not active: ui_chat m_startVoice", run.Output);
+            Assert.Contains("not active: ui_chat m_enterVoice", run.Output);
+            run.AssertNotSent("MSG_C2S_CHAT");
+        }
     }
 }
