@@ -66,5 +66,42 @@ namespace Game.Tests
             Assert.Contains("not active: ui_chat m_enterVoice", run.Output);
             run.AssertNotSent("MSG_C2S_CHAT");
         }
+
+        [Fact]
+        public void Settings_LoveLettersOff_TheLetterAfterABreakUpIsCountedButItsIconStaysHidden()
+        {
+            // The break-up's code: a first run reads it off the window (the same lines give the same code).
+            const string breakUp = PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Cell/5\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Panel/m_SettingBase/toggleO5\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_breakUP\n" +
+                "wait 1\n" +
+                "type ui_confirm_break_up m_input XXXX\n" +
+                "click ui_confirm_break_up m_button\n" +
+                "show\n";
+            var probe = new PlayerRun("world.replies", "couple.replies");
+            probe.Run(breakUp);
+            string code = probe.Text("ui_confirm_break_up", "m_labelCode").Replace("[b]", "");
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(breakUp +
+                "type ui_confirm_break_up m_input " + code + "\n" +
+                "click ui_confirm_break_up m_button\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new m_BtnClose\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_world_chat_ctrl m_BtnLoveLetter/m_icon\n" +
+                "wait 1\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The partner's letter arrives and is counted, but with love letters off its icon is hidden.
+            run.AssertSent("MSG_C2S_CoupleSeparateRequest");
+            Assert.Equal("1", run.Text("ui_world_chat_ctrl", "m_BtnLoveLetter/m_labelCount"));
+            Assert.Contains("not active: ui_world_chat_ctrl m_BtnLoveLetter/m_icon", run.Output);
+            Assert.DoesNotContain("window ui_receive_love_letter", run.Output);
+        }
     }
 }
