@@ -103,5 +103,36 @@ namespace Game.Tests
             Assert.Contains("not active: ui_world_chat_ctrl m_BtnLoveLetter/m_icon", run.Output);
             Assert.DoesNotContain("window ui_receive_love_letter", run.Output);
         }
+
+        [Fact]
+        public void Settings_InvitationsOff_AnInvitationThatShowedBeforeIsIgnored()
+        {
+            // social-invite.replies: Ann invites the player to her room each time she enters the dance hall.
+            const string danceHall = "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 3\nshow\n";
+            var run = new PlayerRun("world.replies", "dance.replies", "social-invite.replies");
+            run.Run(PlayerRun.EnterWorld + danceHall +
+                "click ui_response_invite btnCancel\n" +
+                "wait 1\n" +
+                "click ui_select_room m_CloseBtn\n" +
+                "wait 2\n" +
+                "click ui_world m_BtnPersonalInfo\n" +
+                "wait 3\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Cell/5\n" +
+                "wait 2\n" +
+                "click ui_personal_info_new m_TagManager/m_TagArray5.m_Panel/m_SettingBase/toggleO1\n" +
+                "wait 1\n" +
+                "click ui_personal_info_new m_BtnClose\n" +
+                "wait 1\n" +
+                danceHall);
+            Assert.DoesNotContain("Exception", run.Output);
+            string[] shows = run.Output.Split("> show");
+            // Invitations accepted (the fresh install's setting): her invitation asks.
+            Assert.Contains("window ui_response_invite (UI_ResponseInviteWnd)\n  label lblContent: Ann邀请您进入房间101，是否接受？\n", shows[1]);
+            // Turned off in the settings: the same invitation is dropped, nothing asks.
+            Assert.Equal(2, run.Server.Frames.Count(f => f.Key == "MSG_C2S_EnterLobby"));
+            string afterToggle = run.Output.Substring(run.Output.IndexOf("toggleO1", System.StringComparison.Ordinal));
+            Assert.Contains("not accept invitation!", afterToggle);
+            Assert.DoesNotContain("ui_response_invite", shows[2]);
+        }
     }
 }
