@@ -7,7 +7,7 @@ namespace Game.Tests
     public class SocialJobTests5
     {
         [Fact]
-        public void Settings_AutoPrepareOff_AGuestIsNotMadeReadyOnEntry_TheOtherTogglesSendNothing()
+        public void Settings_AutoPrepareOff_AGuestIsNotMadeReadyOnEntry_OnlyTheButtonReadies()
         {
             const string settings = "m_TagManager/m_TagArray5.m_Panel/m_SettingBase/";
             var run = new PlayerRun("world.replies", "dance.replies", "dance-guest.replies");
@@ -16,7 +16,7 @@ namespace Game.Tests
                 "wait 3\n" +
                 "click ui_personal_info_new m_TagManager/m_TagArray5.m_Cell/5\n" +
                 "wait 2\n" +
-                // Auto-prepare, the lowest quality, the current channel, invitations and love letters.
+                // Auto-prepare, the lowest quality, the current channel, invitations and love letters (kept on the device).
                 "click ui_personal_info_new " + settings + "toggleO2\n" +
                 "click ui_personal_info_new " + settings + "toggle0\n" +
                 "click ui_personal_info_new " + settings + "toggleA1\n" +
@@ -43,13 +43,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Voice_TheGroupVoiceOutsideAGroupShowsTheJoinTip_TheChatWindowsVoiceButtonsStayHidden_NothingSent()
+        public void Voice_TheGroupVoiceOutsideAGroupTipsToJoin_HiddenInTheChatWindowAndInARoom_NothingSent()
         {
-            var run = new PlayerRun("world.replies", "social.replies");
+            var run = new PlayerRun("world.replies", "dance.replies", "social.replies");
             run.Run(PlayerRun.EnterWorld +
-                "press ui_world_chat_ctrl m_BtnVoicUnion 2\n" +
+                "press ui_world_chat_ctrl worldUnionNode/m_BtnVoicUnion 2\n" +
                 "wait 1\n" +
-                "press ui_world_chat_ctrl m_BtnVoiceWorld 2\n" +
+                "press ui_world_chat_ctrl worldUnionNode/m_BtnVoiceWorld 2\n" +
                 "wait 1\n" +
                 "click ui_world_chat_ctrl m_ThBG\n" +
                 "wait 2\n" +
@@ -57,13 +57,29 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_chat m_startVoice\n" +
                 "press ui_chat m_enterVoice 2\n" +
+                "wait 1\n" +
+                // In a room the chat bar shows the speaker and microphone in place of the voice buttons.
+                "click ui_chat m_BtnClose\n" +
+                "wait 1\n" +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+                "wait 2\n" +
+                "click ui_select_room m_CreateRoomBtn\n" +
+                "click ui_create_room m_MakeSureBtn\n" +
+                "wait 3\n" +
+                "click ui_world_chat_ctrl voiceCtrlNode/m_Mic\n" +
+                "click ui_world_chat_ctrl voiceCtrlNode/m_SPK\n" +
+                "press ui_world_chat_ctrl worldUnionNode/m_BtnVoicUnion 2\n" +
                 "wait 1\n");
             Assert.DoesNotContain("Exception", run.Output);
-            // Not in a dance group: its voice button tells the player to join one (once, on release).
+            // Not in a dance group: its voice button tells the player to join one (once, on release); in the
+            // room it is hidden, the speaker and microphone shown (they change only their sprites).
             Assert.Single(run.Output.Split('\n'), l => l == "tip: DanceGroup_Join");
             // The chat window hides both voice buttons on every tab: neither can be reached.
             Assert.Contains("not active: ui_chat m_startVoice", run.Output);
             Assert.Contains("not active: ui_chat m_enterVoice", run.Output);
+            Assert.Contains("not active: ui_world_chat_ctrl worldUnionNode/m_BtnVoicUnion", run.Output);
+            Assert.DoesNotContain("not active: ui_world_chat_ctrl voiceCtrlNode/m_Mic", run.Output);
+            Assert.DoesNotContain("no such object", run.Output);
             run.AssertNotSent("MSG_C2S_CHAT");
         }
 
