@@ -1,0 +1,32 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GroupJobTests5
+    {
+        [Fact]
+        public void Family_TheQuests_TheDoneOneClaimedOnce_AFamilyQuestOffersNoRefresh()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_SpriteFamily\nwait 2\nclick ui_family btnQuest\nwait 2\nshow\n" +
+                "click ui_task familyTaskCtrl/wrapContent/1/refreshBtn\n" +
+                "click ui_task familyTaskCtrl/wrapContent/0/overBtn\nwait 2\nshow\n" +
+                "click ui_item_reward m_Bg\nclick ui_task familyTaskCtrl/wrapContent/0/overBtn\nwait 1\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string drawn = run.Output.Substring(run.Output.IndexOf("> show"));
+            Assert.Contains("  label familyTaskCtrl/wrapContent/0/titleLbl: Family dance", drawn);
+            Assert.Contains("  label familyTaskCtrl/wrapContent/0/counterLbl: [323333]2 / 2[-]", drawn);
+            Assert.Contains("  label familyTaskCtrl/wrapContent/1/titleLbl: Family visit", drawn);
+            // Unlike a couple quest, a family quest is never refreshed: its button is not offered, nothing sent.
+            Assert.Contains("not active: ui_task familyTaskCtrl/wrapContent/1/refreshBtn", run.Output);
+            run.AssertNotSent("MSG_C2S_RefreshCoupleQuest");
+            // The done one is claimed once: its reward (a tea set) shows, then it is rewarded and its claim is gone.
+            Assert.Contains("window ui_item_reward", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_BatchSubmitQuest");
+            Assert.Contains("not active: ui_task familyTaskCtrl/wrapContent/0/overBtn", run.Output);
+            Assert.Null(run.Text("ui_task", "familyTaskCtrl/wrapContent/0/counterLbl"));
+        }
+    }
+}
