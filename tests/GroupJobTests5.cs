@@ -28,5 +28,23 @@ namespace Game.Tests
             Assert.Contains("not active: ui_task familyTaskCtrl/wrapContent/0/overBtn", run.Output);
             Assert.Null(run.Text("ui_task", "familyTaskCtrl/wrapContent/0/counterLbl"));
         }
+
+        [Fact]
+        public void DanceGroup_TheBadge_ItsChoiceClosedSendsNothing_TheDefaultOneSent()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base changeBadge/m_body/m_buttonPhotoDefault\n" +
+                "click ui_dance_base badgeBtn\nwait 1\nclick ui_dance_base changeBadge/m_body/m_buttonClose\nwait 1\n" +
+                "click ui_dance_base changeBadge/m_body/m_buttonPhotoDefault\n" +
+                "click ui_dance_base badgeBtn\nwait 1\nclick ui_dance_base changeBadge/m_body/m_buttonPhotoDefault\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The choice shows only on the leader's badge click; closed, nothing is sent.
+            Assert.Equal(2, run.Output.Split('\n').Count(l => l.StartsWith("not active: ui_dance_base changeBadge/m_body/m_buttonPhotoDefault")));
+            // The default badge: the web's custom one deleted, the group told, once.
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_ChangedPhoto");
+            Assert.Single(run.Received, "POST /photo/deleteloaddancegrouptexture");
+        }
     }
 }
