@@ -77,5 +77,41 @@ namespace Game.Tests
             Assert.Equal("我的排名：2", run.Text("ui_dance_company_war_rank", "labelMyRank"));
             Assert.Equal("距离上一名还差60", run.Text("ui_dance_company_war_rank", "labelLastScore"));
         }
+
+        [Fact]
+        public void Master_TheOnlineTime_UnchangedClosesSendingNothing_TheAfternoonSentAndShown()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_master.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnMaster\nwait 2\nclick ui_master_info changeTag\nwait 1\nshow\nclick ui_master_simple_info btnClose\nwait 1\n" +
+                "click ui_master_info changeTag\nwait 1\nclick ui_master_simple_info online\nclick ui_master_simple_info onlinePanel/3\n" +
+                "click ui_master_simple_info btnClose\nwait 2\nshow\nclick ui_master_info changeTag\nwait 1\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("  label lblOnline: 全天", run.Output);
+            // Closed unchanged: nothing sent; the afternoon is sent once, the window closes on the answer and shows it again.
+            Assert.Single(run.Received, "MSG_C2S_Master_SetTag");
+            Assert.Equal("下午", run.Text("ui_master_simple_info", "lblOnline"));
+        }
+
+        [Fact]
+        public void Master_TheChat_AnEmptyLineSendsNothing_ALineShown_ThenDissolved_ItsCancelSendsNothing()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_master.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnMaster\nwait 2\nclick ui_master_info btnChat\nwait 2\n" +
+                "click ui_chat m_BtnSendContent\nwait 1\ntype ui_chat m_InputContent see you all\nclick ui_chat m_BtnSendContent\nwait 2\nshow ui_chat\n" +
+                "click ui_master_info btnDiss\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\n" +
+                "click ui_master_info btnDiss\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The chat opens on the master channel; the empty line is not sent, the said one comes back.
+            Assert.Contains("  label lblVoiceMsgFlag: 弟子", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_CHAT");
+            Assert.Contains("  label commonDFSScrollView/chatItemPrefab/selfChatInfo/m_LabelContent: [292828]see you all[-]", run.Output);
+            // The dissolve asks first: cancelled, nothing sent; confirmed, sent once and the master info closes.
+            Assert.Contains("  label m_Content: [3C7ACF]是否确认解散师门？解散后，师门将无法恢复[-]", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Master_Dismiss");
+            Assert.Contains("tip: 师门已解散", run.Output);
+            Assert.DoesNotContain("window ui_master_info ", run.LastShow);
+        }
     }
 }
