@@ -113,5 +113,25 @@ namespace Game.Tests
             Assert.Contains("tip: 师门已解散", run.Output);
             Assert.DoesNotContain("window ui_master_info ", run.LastShow);
         }
+
+        [Fact]
+        public void Master_TheList_TheWomenFilterLeavesMoonHall_ARefreshKeepsTheFilter_TheRewardTips()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnMaster\nwait 2\nshow ui_master\nclick ui_master filterSex\n" +
+                "click ui_master sexDetail/sexDetailGrid/filterPrefab(Clone)#1/filterClick\nwait 1\n" +
+                "click ui_master btnRefreshList\nwait 2\nshow ui_master\nclick ui_master btnMasterReward\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string first = run.Output.Substring(run.Output.IndexOf("window ui_master "));
+            Assert.Contains("  label contentHelper/1/lblNickname: Master Wu", first);
+            // The women filter leaves Teacher Lin's Moon Hall; the refresh asks again and keeps the filter.
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_Master_List"));
+            Assert.Equal("女", run.Text("ui_master", "filterSexLbl"));
+            Assert.Equal("Moon Hall", run.Text("ui_master", "contentHelper/0/lblMasterName"));
+            Assert.Null(run.Text("ui_master", "contentHelper/1/lblNickname"));
+            // The reward tips from t_master_tips, their values in place.
+            Assert.Contains("  label grid/cellPrefab(Clone)/lblContent: Graduate at level 50 to earn 200 gold", run.LastShow);
+        }
     }
 }
