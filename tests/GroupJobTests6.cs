@@ -31,5 +31,24 @@ namespace Game.Tests
             Assert.Contains("tip: DanceGroup_Suc_BaseBuild", run.Output);
             Assert.Equal("220/500", run.Text("ui_dance_base", "expLabel"));
         }
+
+        [Fact]
+        public void Manor_TheTreesSignDrawnOnce_TenDrawsPastThePearlsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment treeSignBtn\nwait 2\nclick ui_tree_asksign askTenBtn\n" +
+                "click ui_tree_asksign askOneBtn\nclick ui_tree_asksign shakeBtn\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // A draw costs one black pearl at tree level 1 (t_dance_company_tree); the player has 5.
+            Assert.Equal("1", run.Text("ui_tree_asksign", "costDGMoneyLbl"));
+            Assert.Contains("tip: DanceGroup_NoEnoughDGCoin", run.Output);
+            // One draw sent (count 1); the drawn card shows as the reward.
+            var draw = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_DanceGroup_DrawLots");
+            Assert.Equal(1, draw.Value[0]);
+            run.AssertShown("ui_item_reward");
+            Assert.Equal("1", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
+        }
     }
 }
