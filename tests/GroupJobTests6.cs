@@ -50,5 +50,31 @@ namespace Game.Tests
             run.AssertShown("ui_item_reward");
             Assert.Equal("1", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
         }
+    
+
+        [Fact]
+        public void Manor_ASoapThrownWithAMessage_ASecondThrowPastTheDaysOneRefused_OnePickedUp()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment btnThrowSoap\nwait 2\nshow\ntype ui_throw_soap contentInput Catch me\n" +
+                "click ui_throw_soap itemArray0/btnUse\nwait 2\nclick ui_dance_regiment btnThrowSoap\nwait 1\n" +
+                "click ui_throw_soap itemArray0/btnUse\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnCancel\n" +
+                "click ui_dance_regiment btnPickUpSoap\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The soaps (t_dance_company_soap); one throw a day at VIP 0 (t_vip).
+            Assert.Contains("  label itemArray0/titleLbl: Plain Soap", run.Output);
+            Assert.Contains("  label leftCountLbl: 今日剩余1次", run.Output);
+            // Thrown once with its message (level 1); the second is refused, nothing sent.
+            var thrown = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_DanceGroup_ThrowSoap");
+            Assert.Equal(1, thrown.Value[0]);
+            Assert.Contains("Catch me", System.Text.Encoding.UTF8.GetString(thrown.Value));
+            Assert.Contains("  label leftCountLbl: 今日剩余0次", run.Output);
+            Assert.Contains("次数已用完，提升VIP等级可增加次数。", run.Output);
+            // Rosa's soap picked up: her message and its points.
+            Assert.Equal("Catch me if you can", run.Text("ui_pickup_soap", "contentLbl"));
+            Assert.Equal("10", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
+        }
     }
 }
