@@ -76,5 +76,26 @@ namespace Game.Tests
             Assert.Equal("Catch me if you can", run.Text("ui_pickup_soap", "contentLbl"));
             Assert.Equal("10", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
         }
+    
+
+        [Fact]
+        public void DanceGroup_TheElectionOfALeaderLongAway_AVoteCancelledSendsNothing_ThenOneForMia()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_election.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base electionBtn\nwait 2\nshow\nclick ui_election_master wrapContentHelper/0/Vote\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnCancel\nclick ui_election_master wrapContentHelper/0/Vote\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.DoesNotContain("not active: ui_dance_base electionBtn", run.Output);
+            // The candidates by votes (Mia 2, the player 1), the vote's end three days after it opened (t_system_config 194).
+            Assert.Equal("Mia", run.Text("ui_election_master", "wrapContentHelper/0/Name"));
+            Assert.Equal("2", run.Text("ui_election_master", "wrapContentHelper/0/Count"));
+            Assert.Equal("2026-12-03 5点，得票数最多的玩家，自动成为团长", run.Text("ui_election_master", "Tip"));
+            // The confirmation cancelled sends nothing; confirmed, one vote for Mia.
+            var vote = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_DanceGroup_Voting");
+            Assert.Equal(20011u, System.BitConverter.ToUInt32(vote.Value, 0));
+        }
     }
 }
