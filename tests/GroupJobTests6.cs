@@ -97,5 +97,28 @@ namespace Game.Tests
             var vote = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_DanceGroup_Voting");
             Assert.Equal(20011u, System.BitConverter.ToUInt32(vote.Value, 0));
         }
+    
+
+        [Fact]
+        public void Manor_ASkillUpgraded_AnotherWithTooFewGemsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies", "groups_skill.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment skillBtn\nwait 2\nshow\nclick ui_dance_company_war_skill m_btnLevelUp\nwait 2\n" +
+                "click ui_dance_company_war_skill m_wrapContentSkill/1/m_btnSkill\nwait 1\n" +
+                "click ui_dance_company_war_skill m_btnLevelUp\nwait 1\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The role's skills (t_dance_skill): Step Up level 1 of 2, its next level and its cost in gold.
+            Assert.Contains("  label m_lblNowLevelInfomation: Score +5%", run.Output);
+            Assert.Contains("  label m_lblCost1: 5000/100", run.Output);
+            // Upgraded once (type 1): the list shows level 2.
+            var upgrade = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_DanceGroupFight_UpgradeSkill");
+            Assert.Equal(1, upgrade.Value[0]);
+            Assert.Equal("2/2", run.Text("ui_dance_company_war_skill", "m_wrapContentSkill/0/m_lblSkillLevel"));
+            // Spin needs 500 gems, the role has 300: refused.
+            Assert.Equal("300/500", run.Text("ui_dance_company_war_skill", "m_lblCost1"));
+            Assert.Contains("m_Content: [3C7ACF]材料不足[-]", run.Output);
+        }
     }
 }
