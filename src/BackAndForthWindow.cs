@@ -64,7 +64,8 @@ public class BackAndForthWindow : MonoBehaviour
     private System.Collections.IEnumerator FinishNextFrame(bool shown)
     {
         yield return null;
-        Finished(shown);
+        // A later Play supersedes this one (a Show right after a Hide, as a guide's next step does).
+        if (shown == m_forward) Finished(shown);
     }
 
     private void OnTweenFinished()
