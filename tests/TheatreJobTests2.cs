@@ -30,5 +30,27 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_optional_novice_guide", shows[4]);
             Assert.Contains("label m_labelContent: Pick a series on the billboard", shows[5]);
         }
+        [Fact]
+        public void StarSign_ClothesUpgrade_TwoShoesLackChartItems_OneIsMade()
+        {
+            const string synthesis = "click ui_synthesis ";
+            var run = Run("click ui_world m_BRBtnCtrl/m_BtnConstellation\nwait 2\nclick ui_constellation m_btnOpenClothesUpgrade\nwait 3\nshow\n" +
+                "click ui_constellation m_clothUpgrade/m_gridCardsParent/m_cardTemplate\nwait 1\n" +
+                "click ui_constellation m_clothUpgrade/m_gridCardsParent/m_cardTemplate/m_gridClothesParent/m_clothButton\nwait 2\n" +
+                synthesis + "m_BtnAddOne\nshow\n" + synthesis + "m_BtnSynthesis\nwait 1\n" +
+                synthesis + "m_BtnSubOne\n" + synthesis + "m_BtnSynthesis\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // t_star_synthetise: sign 2's first card holds its shoes (formula 2).
+            Assert.Contains("label m_clothUpgrade/m_gridCardsParent/m_cardTemplate/m_labelTitle: Sign2套装", shows[1]);
+            Assert.Contains("m_clothButton/m_name: " + Localization.Get("鞋子"), shows[1]);
+            // Two need 100 chart items and the bag holds 60: the button is greyed, nothing is sent.
+            Assert.Contains("label itemsGroup0.needItems0/m_LabelNumb: [ff4d83]60/100[-]", shows[2]);
+            Assert.Contains("not active: ui_synthesis m_BtnSynthesis", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Item_Synthesize");
+            // One made for 50 and 100 gold: 10 chart items left, the shoes given.
+            Assert.DoesNotContain("window ui_constellation ", shows[3]);
+            Assert.Equal("[ff4d83]10/50[-]", run.Text("ui_synthesis", "itemsGroup0.needItems0/m_LabelNumb"));
+            run.AssertShown("ui_item_reward");
+        }
     }
 }

@@ -99,6 +99,8 @@ namespace Common
 
         public void Release()
         {
+            // A load still on its way no longer calls back into the released item's owner.
+            m_finHandle = null;
             Dispose();
             if (m_Handle != null)
             {
