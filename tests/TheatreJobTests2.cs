@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -51,6 +52,25 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_constellation ", shows[3]);
             Assert.Equal("[ff4d83]10/50[-]", run.Text("ui_synthesis", "itemsGroup0.needItems0/m_LabelNumb"));
             run.AssertShown("ui_item_reward");
+        }
+        [Fact]
+        public void BlindBox_ALittleLuckyHintNamesTheBoxsStyle_ASuperOneLacksLuck()
+        {
+            const string buy = "click ui_blind_box_buy ";
+            var run = Run("click ui_world_up_button m_BtnBlindBox\nwait 2\nclick ui_blind_box m_BillboardCtrl/centerOnChild/00\nwait 2\n" +
+                buy + "m_SpriteLittleLuck\n" + buy + "m_WrapContentHelp/0/m_ArryGoods0\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\n" +
+                buy + "m_SpriteCloseMask\n" + buy + "m_SpriteSuperLucky\n" + buy + "m_WrapContentHelp/0/m_ArryGoods1\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\nshow\n");
+            // t_system_config 191: a little hint takes 1 of the bag's 3 luck (item 509).
+            Assert.Contains("label m_LabelLuckyValue: [FFF8AFFF]当前幸运值[-]:[73FFD6FF] 3[-]", run.Output);
+            Assert.Contains(string.Format(Localization.Get("小幸运提示将扣除[00BE86FF]{0}[-]点幸运值"), 1), run.Output);
+            var frame = run.Server.Frames.Single(f => f.Key == "MSG_C2S_Blindbox_UseLucky").Value;
+            Assert.Equal(1u, System.BitConverter.ToUInt32(frame, 0));
+            // The series' two styles: one name, the box's own (the refresh's style 1).
+            Assert.Equal("Style1", run.Text("ui_blind_box_buy", "m_WrapContentHelp/0/m_ArryGoods0.m_SmallTips0"));
+            // A super hint takes 5 (t_system_config 192): refused, nothing more sent.
+            Assert.Contains("tip: " + Localization.Get("您的幸运值不足,无法使用超Lucky"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Blindbox_UseLucky");
         }
     }
 }
