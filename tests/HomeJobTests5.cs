@@ -24,5 +24,43 @@ namespace Game.Tests
             Assert.Equal("容量:0/10", run.Text("ui_aquarium", "m_CapNum"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void DreamIsland_RoomChange_TheSameRoomRefused_ThenAnnsRoom()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnChangeRoom\nwait 2\n" +
+                "show\nclick ui_change_room btnOK\nwait 1\nclick ui_change_room m_WrapContentHelp/1\nclick ui_change_room btnOK\nwait 5\nshow\n");
+            Assert.Contains("tip: " + Localization.Get("您已在当前房间！"), run.Output);
+            Assert.Contains("m_WrapContentHelp/1/m_labelName: " + string.Format(Localization.Get("派对岛{0}"), 302), run.Output);
+            Assert.Equal(302u, System.BitConverter.ToUInt32(run.Server.Frames.Single(f => f.Key == "MSG_C2S_SwitchRoom").Value, 0));
+            // The island entered again: room 302, with Ann.
+            Assert.Equal("302", run.Text("ui_dream_is_land", "lblRoomID"));
+            Assert.Equal("Ann", run.Text("ui_dream_is_land", "m_PlayerContentHelper/1/lblName"));
+            run.AssertNotSent("MSG_C2S_EnterLobby");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void DreamIsland_HoldingHandsWithRose_ASecondInviteSendsNothing_ThenLetGo()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "home-hands.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnCancelHand\n" +
+                "click ui_dream_is_land m_PlayerContentHelper/1/m_BtnHoldHands\nwait 2\nshow\n" +
+                "click ui_dream_is_land m_PlayerContentHelper/1/m_BtnHoldHands\nwait 1\nclick ui_dream_is_land btnCancelHand\nwait 2\nshow\n");
+            // Nothing to let go of before the hands are held: the button is hidden.
+            Assert.Contains("not active: ui_dream_is_land btnCancelHand", run.Output);
+            Assert.Contains("tip: " + Localization.Get("你正在向该玩家发起牵手，静待对方应答"), run.Output);
+            Assert.Contains("m_PlayerContentHelper/1/m_LblHoldHands: " + Localization.Get("牵手中"), run.Output);
+            // The second click, while holding hands, sends nothing.
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_DreamIsland_InvitePlayer").Value;
+            Assert.Equal(1, sent[0]);
+            Assert.Equal(20002u, System.BitConverter.ToUInt32(sent, 1));
+            run.AssertSent("MSG_C2S_DreamIsland_CancelPullHands");
+            Assert.Equal(Localization.Get("牵手"), run.Text("ui_dream_is_land", "m_PlayerContentHelper/1/m_LblHoldHands"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }

@@ -435,7 +435,7 @@ namespace ClientData
 
         private void OnCreateRoomSuc(GameMsg_S2C_CreateRoomSuc msg)
         {
-            if (msg.m_RoomInfo.m_nType == (byte)Room.eRoomModel.DreamIsLand)
+            if (msg.m_RoomInfo.m_nType == (byte)CreateRoomType.DreamIsland)
             {
                 // When already in a room, the line-change flag is set and that room is left before
                 // the island scene is entered.
