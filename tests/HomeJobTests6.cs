@@ -3,8 +3,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The yacht party room's jobs of the sixth pass (the reward, love and wish), with
-    /// stubs/GameServer/world.replies and home.replies (home-yacht-started.replies: a party already started).</summary>
+    /// <summary>The jobs of the sixth pass: the yacht party's (the room's reward, love, wish, stand-up and the bullet screen's
+    /// cash gift; the party tab's search) and the island fireworks' lucky pool, with
+    /// stubs/GameServer/world.replies and home.replies (home-yacht-started.replies: a party already started;
+    /// home-yacht-guest.replies: Rose's party).</summary>
     public class HomeJobTests6
     {
         const string PartyTab = "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n";
@@ -53,6 +55,83 @@ namespace Game.Tests
             Assert.Equal(new byte[] { 0xBD, 2, 0, 0, 0x22, 0x4E, 0, 0 }, wish);
             Assert.Equal("1", run.Text("ui_yacht_partyroom", "lblHighScore"));
             Assert.Equal("10", run.Text("ui_yacht_partyroom", "gameReward/m_RewardGemLabel"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Yacht_TheSkyWheel_FromItsKeeper_TheStandUpButtonOnlyWhileSeated()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + PartyTab + "click ui_select_room m_QuickJoin\nwait 6\nclick ui_yacht_partyroom m_StandUpBtn\n" +
+                // The keeper (t_world_npc 301) stands 1.5 m to the role's side: tapped, she speaks.
+                "click ui_yacht_partyroom cameraOperationController 160 300\nwait 1\nshow\nclick ui_npc_dialog m_grid/8\nwait 2\n" +
+                "click ui_yacht_partyroom m_StandUpBtn\nwait 2\nclick ui_yacht_partyroom m_StandUpBtn\n");
+            Assert.Equal("Wheel Keeper", run.Text("ui_npc_dialog", "m_labelNPCName"));
+            Assert.Equal("Sky wheel", run.Text("ui_npc_dialog", "m_grid/8/_@Label"));
+            // Seated on the wheel's seat 60 (type 1), then up from it (type 0); before and after, the button is hidden.
+            Assert.Equal(new[] { "01-3C-00-00-00-00", "00-3C-00-00-00-00" },
+                run.Server.Frames.Where(f => f.Key == "MSG_C2S_ObjectInterection").Select(f => System.BitConverter.ToString(f.Value)).ToArray());
+            Assert.Equal(2, run.Output.Split("not active: ui_yacht_partyroom m_StandUpBtn").Length - 1);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Yacht_ThePartyTabsSearch_ANonNumberRefused_ThenTheNumberJoinsTheParty()
+        {
+            const string search = "ui_select_room searchRoomCtrl/";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + PartyTab + "click ui_select_room m_FindBtn\ntype " + search + "input 7O1\nclick " + search + "okBtn\nwait 1\n" +
+                "type " + search + "input 701\nclick " + search + "okBtn\nwait 6\nshow\n");
+            // The refusal's text is its key: the texts table has no row for it (as in the dance hall's search).
+            Assert.Contains("tip: InputCorrectRoomNum", run.Output);
+            Assert.Equal(new byte[] { 0xBD, 2, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_Party_Join").Value);
+            Assert.Equal("701", run.Text("ui_yacht_partyroom", "m_RoomNum"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Yacht_TheBulletScreensCashGift_InRosesParty_ThenTheDaysLastOneUsedRefused()
+        {
+            const string barrage = "ui_yacht_barrage ";
+            var run = new PlayerRun("world.replies", "home.replies", "home-yacht-guest.replies");
+            run.Run(PlayerRun.EnterWorld + PartyTab + "click ui_select_room m_FindBtn\ntype ui_select_room searchRoomCtrl/input 702\n" +
+                "click ui_select_room searchRoomCtrl/okBtn\nwait 6\nclick ui_yacht_partyroom m_GiftBtn\nwait 1\nshow\n" +
+                "click " + barrage + "costs/m_BarrageCost0\ntype " + barrage + "m_TextInput Happy birthday Rose!\nclick " + barrage + "m_SendBtn\nwait 2\n" +
+                "click ui_yacht_partyroom m_GiftBtn\nwait 1\nclick " + barrage + "costs/m_BarrageCost0\ntype " + barrage + "m_TextInput Again!\n" +
+                "click " + barrage + "m_SendBtn\nwait 1\nclick " + barrage + "m_CloseBtn\nwait 1\nshow\n");
+            // A guest's window offers t_partyroom 1's cash gift (10 gold); two of three given today.
+            Assert.Contains("label costs/m_BarrageCost0/_@lblCount: 10", run.Output);
+            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余礼金赠送次数：{0}/{1}"), 2, 3), run.Output);
+            // One line sent (party 702, gold 3, 10): it shows as a cash gift's line; the next is refused.
+            byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_PartyBulletScreen").Value;
+            Assert.Equal(new byte[] { 0xBE, 2, 0, 0, 3, 10, 0, 0, 0 }, sent.Take(9).ToArray());
+            Assert.Contains("tip: " + Localization.Get("您今日礼金次数已用完"), run.Output);
+            Assert.Equal("Happy birthday Rose!", run.Text("ui_yacht_partybuttlescreen", "prefabRoot/bsPrefabs1/lblContent"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void DreamIsland_TheFireworksLuckyPool_ThisOnesRanking_ThenTheLastOnesWinners()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnLuckyFireworks\nwait 1\n" +
+                "click ui_dreamisland_fireworks m_BtnLuck\nwait 3\nshow\nclick ui_luckylottery m_btnClose\nwait 1\n" +
+                "click ui_dreamisland_fireworks m_BtnLastLuck\nwait 3\nshow\n");
+            run.AssertSent("MSG_C2S_DreamIsland_Rank");
+            // This pool: 1000 gems (half the 2000 gathered); its lucky prize 20% of it, half to the first: 100. The role
+            // second: t_partyisland_firework_rank's 30% of the 80% left, 240.
+            Assert.Contains("label m_lblJiangChiCount: 1000", run.Output);
+            Assert.Contains("label lbl_PreRewardCount: 100", run.Output);
+            Assert.Contains("label m_wrapContentHelper/0/m_PlayerName: Rose", run.Output);
+            Assert.Contains("label m_selfRank: 2", run.Output);
+            Assert.Contains("label m_selfGem: " + string.Format(Localization.Get("预期可获得钻石：{0}"), 240), run.Output);
+            // The last pool (t_partyisland_firework_opentime 0, ended): 300 gems shown, Rose its winner and lucky star.
+            run.AssertSent("MSG_C2S_DreamIsland_PreRank");
+            Assert.Equal(Localization.Get("上期奖池(已结束)"), run.Text("ui_luckylottery", "m_lblTitle"));
+            Assert.Equal("300", run.Text("ui_luckylottery", "m_lblJiangChiCount"));
+            Assert.Equal("Rose", run.Text("ui_luckylottery", "m_TopInfoList0/lb_name"));
+            Assert.Equal("150", run.Text("ui_luckylottery", "lbl_RewardCount"));
+            Assert.Equal(Localization.Get("未上榜"), run.Text("ui_luckylottery", "m_selfRank"));
             Assert.DoesNotContain("Exception", run.Output);
         }
     }
