@@ -75,5 +75,68 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
             Assert.Contains("label m_CommCurrency/m_Label_RainbowCoin: 5", shows[2]);
         }
+
+        [Fact]
+        public void JapanNpc_FishTankAndFishingQuest_TheScenesFishListed_TheQuestHandedInOnce()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-japan.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Plane/Sprite\n" +
+                "wait 2\n" +
+                "click ui_travel_world m_grid/15001/Icon\n" +
+                "wait 6\n" +
+                "click ui_japan m_ShopCellContent/0/m_spriteIcon\n" +
+                "wait 45\n" +
+                "click ui_npc_dialog m_grid/11\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_fishing_catch m_BtnClose\n" +
+                "click ui_npc_dialog m_grid/14\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_fishing_quest m_Btn_GetReward\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_fishing_quest m_Btn_GetReward\n" +
+                "wait 1\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string[] shows = run.Output.Split("> show");
+            // Her function 11, the fish tank, lists the Japan scene's fish (t_fishing_catch, scene 2: the clownfish).
+            Assert.Contains("label m_JapanGrid/2001/m_LabName: []ClownFish[-]", shows[1]);
+            // Function 14 shows the fishing quest t_quest 9102 done (1 of 1) and its reward (a dance ticket).
+            Assert.Contains("label m_questTarget/m_LabName: []ClownFish[-]", shows[2]);
+            Assert.Contains("label m_questTarget/m_Plan: 1/1", shows[2]);
+            // Handed in once (quest 9102): rewarded; the claim is then no longer offered (one SubmitQuest in all).
+            Assert.Equal(new byte[] { 0x8E, 0x23, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_SubmitQuest").Value);
+            run.AssertShown("ui_item_reward");
+            Assert.Contains("not active: ui_fishing_quest m_Btn_GetReward", run.Output);
+        }
+
+        [Fact]
+        public void JapanFireworkBox_TappedAndLit_ItsRewardAfterTheSweep_TapsWhileItBurnsSendNothing()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-japan.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Plane/Sprite\n" +
+                "wait 2\n" +
+                "click ui_travel_world m_grid/15001/Icon\n" +
+                "wait 6\n" +
+                "click ui_japan TouchArea 356 272\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_japan TouchArea 356 272\n" +
+                "click ui_japan TouchArea 356 272\n" +
+                "wait 9\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string[] shows = run.Output.Split("> show");
+            // A tap on the box at point 0 (within reach of the role) lights it: point 0 sent.
+            Assert.Equal(new byte[] { 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_WorldTour_LightFirework").Value);
+            // While it burns (the camera's sweep) no reward yet, and the taps send nothing more (one LightFirework in all);
+            // after the sweep, t_world_firework 1's reward (a dance ticket).
+            Assert.DoesNotContain("ui_item_reward", shows[1]);
+            run.AssertShown("ui_item_reward");
+            Assert.Contains("label m_Root/New Game Object/0/m_countLabel: 1", shows[2]);
+        }
     }
 }
