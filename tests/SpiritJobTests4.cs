@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The spirit jobs of the sixth pass, with stubs/GameServer/world.replies and spirits.replies.</summary>
+    /// <summary>The spirit jobs of the sixth pass, with stubs/GameServer/world.replies, spirits.replies and spirits-array.replies.</summary>
     public class SpiritJobTests4
     {
         [Fact]
@@ -13,7 +13,7 @@ namespace Game.Tests
             const string array = "click ui_spirit_magic_array ";
             const string slot0 = array + "txModel 390 360\nwait 1\n", slot1 = array + "txModel 640 360\nwait 1\n";
             const string put = array + "spiritCellRoot/prefabSpirit(Clone)/btnPut\nwait 1\n";
-            var run = new PlayerRun("world.replies", "spirits.replies");
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirits-array.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnArrayDeployment\nwait 2\n" +
                 array + "btnLaunch\nwait 8\n" + array + "rewardWnd/btnOK\nwait 1\n" + slot1 + "show\n" + put + "show\n" +
