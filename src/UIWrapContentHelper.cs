@@ -79,11 +79,7 @@ public class UIWrapContentHelper : MonoBehaviour
                 cells.Add(go);
             }
             WasInitPrefab = true;
-            // Before a range is given the new rows stay as made; the first fill lays them out.
-            if (itemCount > 0)
-            {
-                ResetChildPositions();
-            }
+            // The new rows stay as made: the caller lists them first, then its fill lays them out.
         }
         return new List<GameObject>(cells);
     }

@@ -62,5 +62,21 @@ namespace Game.Tests
             Assert.Equal(Localization.Get("牵手"), run.Text("ui_dream_is_land", "m_PlayerContentHelper/1/m_LblHoldHands"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void DreamIsland_TheTask_ADoneDayQuestsRewardTaken_AnUnfinishedOneHasNoReward()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land m_BtnEnterTask\nwait 1\n" +
+                "click ui_dream_is_land m_TaskContentHelper/1/m_BtnReward\nclick ui_dream_is_land m_TaskContentHelper/0/m_BtnReward\nwait 2\nshow\n");
+            // t_quest 9201 and 9202 (story 16), pushed done (1/1) and not begun (0/3).
+            Assert.Equal("Walk on the island", run.Text("ui_dream_is_land", "m_TaskContentHelper/0/m_LblTaskName"));
+            Assert.Equal("0/3", run.Text("ui_dream_is_land", "m_TaskContentHelper/1/m_LblTaskTimes"));
+            Assert.Contains("not active: ui_dream_is_land m_TaskContentHelper/1/m_BtnReward", run.Output);
+            Assert.Equal(9201u, System.BitConverter.ToUInt32(run.Server.Frames.Single(f => f.Key == "MSG_C2S_SubmitQuest").Value, 0));
+            run.AssertShown("ui_item_reward");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
