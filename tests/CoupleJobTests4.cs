@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Wedding jobs, fifth pass: the lobby's targets, a room found by its number, the invite
+    /// <summary>Wedding jobs, fifth pass: the lobby's targets, a room found by its number, the invite, the church map's tasks
     /// (wedding.replies, wedding-guest.replies, wedding-single.replies).</summary>
     public class CoupleJobTests4
     {
@@ -72,6 +72,22 @@ namespace Game.Tests
             Assert.Equal("Lily", host.Text("ui_invite_friends", "cellContent/0/nameLbl"));
             // Nobody ticked sends nothing; Lily ticked is invited once.
             Assert.Single(host.Received, r => r == "MSG_C2S_InvitePlayer");
+        }
+    
+
+        [Fact]
+        public void ChurchMap_TheTasksAskedUnmarriedAreRefused_ItsBoxLeadsToTheWeddingLobby()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Church/Sprite\nwait 2\nclick ui_church_map m_BtnTask\nwait 1\nshow\n" +
+                "click ui_church_map m_BtnToGetMarried\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // A couple, not married: the couple's tasks are refused (the box offers the wedding), the task window not opened.
+            Assert.Contains("  label m_LblLoveTreeContent: [505050]结婚后才能使用此功能", run.Output);
+            Assert.DoesNotContain("window ui_task ", run.Output);
+            run.AssertShown("ui_marry_lobby");
+            run.AssertSent("MSG_C2S_EnterLobby");
         }
     }
 }
