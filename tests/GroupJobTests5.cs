@@ -133,5 +133,37 @@ namespace Game.Tests
             // The reward tips from t_master_tips, their values in place.
             Assert.Contains("  label grid/cellPrefab(Clone)/lblContent: Graduate at level 50 to earn 200 gold", run.LastShow);
         }
+
+        [Fact]
+        public void BabyHouse_TheBook_ALockedSouvenirSendsNothing_AFoundOnesRewardTakenOnce_ThenItsInfo()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\nclick ui_baby_house m_btnBook\nwait 2\n" +
+                "click ui_baby_handbook m_table/m_prefab#1\nwait 1\nclick ui_baby_handbook m_table/m_prefab\nwait 2\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\nclick ui_baby_handbook m_table/m_prefab\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The gift box is not found yet: nothing sent. The star badge's reward (100 gold) is taken once,
+            // then the badge shows its item info.
+            Assert.Single(run.Received, "MSG_C2S_BabyHandbookReward");
+            Assert.Contains("  label m_Root/New Game Object/0/m_countLabel: 100", run.Output);
+            Assert.Equal("Star badge", run.Text("ui_item_info", "m_LabelName"));
+        }
+
+        [Fact]
+        public void BabyHouse_TheBedName_ASecondBabyWithoutTheCertificateIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\nclick ui_baby_house m_btnBedName\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnCancel\nwait 1\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // One baby (Bean): a second one asks for the second-child certificate, which the bag lacks.
+            Assert.Contains("  label m_Content: [3C7ACF]您与您的爱人，已经拥有1个宝宝了。消耗【二胎证】可再孕育1个宝宝，是否现在孕肓？[-]", run.Output);
+            Assert.Contains("  label m_Content: [3C7ACF]您没有二胎证，无法孕育宝宝，是否购买？[-]", run.Output);
+            run.AssertNotSent("MSG_C2S_BabyBreed");
+            Assert.DoesNotContain("window UI_MessageBoxWnd ", run.LastShow);
+            run.AssertShown("ui_baby_house");
+        }
     }
 }
