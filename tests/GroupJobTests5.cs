@@ -165,5 +165,22 @@ namespace Game.Tests
             Assert.DoesNotContain("window UI_MessageBoxWnd ", run.LastShow);
             run.AssertShown("ui_baby_house");
         }
+
+        [Fact]
+        public void BabyHouse_ThePhotos_NoPageBeforeTheFirst_APhotosShareRewardShown_ItsDeletionSent()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\nclick ui_baby_house m_btnPhoto\nwait 3\n" +
+                "click ui_baby_album m_preBtn\nclick ui_baby_album m_uiItemArray0\nwait 1\nshow\nclick ui_baby_album m_deleteBtn\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // One photo of ten; the first page has no page before it.
+            Assert.Equal("相册容量：1/10", run.Text("ui_baby_album", "m_pageLabel"));
+            Assert.Contains("not active: ui_baby_album m_preBtn", run.Output);
+            // The photo opens its share panel with the day's first-share reward (t_facebook: 20 gems); deleted once.
+            Assert.Equal("X20", run.Text("ui_baby_album", "m_currencyItems0/m_LabelCount"));
+            Assert.Single(run.Received, "MSG_C2S_DeleteBabyTravelPhoto");
+            Assert.Contains("tip: 照片删除成功", run.Output);
+        }
     }
 }
