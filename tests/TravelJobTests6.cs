@@ -37,6 +37,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HawaiiDanceSeat_TakenOnHook_LeavingCancelledOnce_ThenLeft()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-hawaii.replies");
+            run.Run(PlayerRun.EnterWorld + EnterHawaii +
+                "click ui_hawaii btnDancing\n" +
+                "wait 1\n" +
+                "click ui_stage_setting stageParent/0\n" +
+                "wait 5\n" +
+                "show\n" +
+                "click ui_dance_onhook btnClose\n" +
+                "click UI_MessageBoxWnd m_BtnCancel\n" +
+                "wait 1\n" +
+                "click ui_dance_onhook btnClose\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 3\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string[] shows = run.Output.Split("> show");
+            // The dance area's button, seat 0 chosen: the role walks to the stage's DancePos/0 and takes it on hook
+            // (Hawaii's seats dance on their own: type 1, seat 0; t_music 6 its one Hawaii song); the Hawaii window gives way to
+            // the on-hook one, which counts rainbow coins.
+            var enters = run.Server.Frames.Where(f => f.Key == "MSG_C2S_EnterTaiko").Select(f => f.Value).ToList();
+            Assert.Equal(new byte[] { 1, 0 }, enters[0]);
+            Assert.Contains("window ui_dance_onhook ", shows[1]);
+            Assert.Contains("label lblLimitUpTips: " + Localization.Get("跳舞彩虹币日上限："), shows[1]);
+            Assert.DoesNotContain("window ui_hawaii ", shows[1]);
+            // Leaving, cancelled once: nothing sent; confirmed: the seat left (type 2, seat 0), two EnterTaiko in all; the
+            // Hawaii window is back.
+            Assert.Equal(2, enters.Count);
+            Assert.Equal(new byte[] { 2, 0 }, enters[1]);
+            Assert.Contains("window ui_hawaii ", shows[2]);
+        }
+
+        [Fact]
         public void HawaiiFishing_FromTheBeach_RefusedWithoutABait_ThenCatchesTheRepliedFish()
         {
             var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-hawaii.replies");
