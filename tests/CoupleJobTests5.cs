@@ -1,0 +1,33 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Couple jobs, fifth pass: the married couple's ring and its effects (couple.replies, church.replies).</summary>
+    public class CoupleJobTests5
+    {
+        [Fact]
+        public void CoupleInfo_TheMarriedRingOpensTheRingWindow_ALockedEffectOnlyHinted_AnOpenOneWorn()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies", "church.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\nclick ui_personal_info_new m_TagManager/m_TagArray1.m_Cell/1\nwait 2\n" +
+                "click ui_personal_info_new m_UICoupleCtrl/m_coupleInfoRoot/m_addRing\nwait 3\n" +
+                "click ui_church_ring m_BtnEffects\nwait 2\nshow\n" +
+                "click ui_church_ring m_WrapContentHelpEffect/0/m_ArryGoods0/m_BtnGroup/m_BtnUse\n" +
+                "click ui_church_ring m_WrapContentHelpEffect/0/m_ArryGoods0/m_BtnHint\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\n" +
+                "click ui_church_ring m_WrapContentHelpEffect/0/m_ArryGoods1/m_BtnGroup/m_BtnUse\nwait 2\n" +
+                "click ui_church_ring m_WrapContentHelpEffect/0/m_ArryGoods1/m_BtnGroup/m_BtnUse\nwait 5\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Married, the couple info's ring opens the ring window; its effects (t_marry_ring_effect), three a row.
+            Assert.Equal("Stardust", run.Text("ui_church_ring", "m_WrapContentHelpEffect/0/m_ArryGoods0/m_LabelName"));
+            Assert.Equal("Rosy Glow", run.Text("ui_church_ring", "m_WrapContentHelpEffect/0/m_ArryGoods1/m_LabelName"));
+            // Stardust needs 99 stars (the couple has 0): it can't be worn, only its hint shows.
+            Assert.Contains("not active: ui_church_ring m_WrapContentHelpEffect/0/m_ArryGoods0/m_BtnGroup/m_BtnUse", run.Output);
+            Assert.Contains("伴侣双方的戒指星级总和>=99，自动激活", run.Output);
+            // Rosy Glow worn once (effect 2); worn, its use button gives way to take-off.
+            var worn = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_Ring_EquipEffect");
+            Assert.Equal(2, worn.Value[0]);
+            Assert.Contains("not active: ui_church_ring m_WrapContentHelpEffect/0/m_ArryGoods1/m_BtnGroup/m_BtnUse", run.Output);
+        }
+    }
+}
