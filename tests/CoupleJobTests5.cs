@@ -29,5 +29,25 @@ namespace Game.Tests
             Assert.Equal(2, worn.Value[0]);
             Assert.Contains("not active: ui_church_ring m_WrapContentHelpEffect/0/m_ArryGoods1/m_BtnGroup/m_BtnUse", run.Output);
         }
+
+        [Fact]
+        public void ChurchMap_AfterADivorceTheRingAsksToKeepItsLevel_ConsideredSendsNothing_ThenKept()
+        {
+            var run = new PlayerRun("world.replies", "couple.replies", "church.replies", "church-divorced.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Church/Sprite\nwait 2\nclick ui_church_map m_BtnRing\nwait 1\nshow\n" +
+                "click ui_church_map m_RingMessageBox/m_BtnConsider\nwait 1\nclick ui_church_map m_RingMessageBox/m_BtnKeepLevel\nwait 1\n" +
+                "click ui_church_map m_BtnRing\nwait 1\nclick ui_church_map m_RingMessageBox/m_BtnKeepLevel\nwait 5\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The divorce's date and partner; keeping ring 1's level costs 10 gems (t_marry_ring f_GemOfMaintain).
+            Assert.Contains("  label m_RingMessageBox/m_LblContent: 2026-12-05，您与Partner解除了伴侣关系，您的戒指将重置为初始状态,可花钱保级", run.Output);
+            Assert.Contains("  label m_RingMessageBox/m_LblKeepLevelCost: 10", run.Output);
+            // Considered: the box closes, its keep button gone, nothing sent; asked again and kept: one request, then the ring window.
+            Assert.Contains("not active: ui_church_map m_RingMessageBox/m_BtnKeepLevel", run.Output);
+            var kept = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_Ring_KeepLevel");
+            Assert.Equal(1, kept.Value[0]);
+            run.AssertShown("ui_church_ring");
+            Assert.DoesNotContain("m_RingMessageBox/m_LblKeepLevelCost", run.LastShow);
+        }
     }
 }
