@@ -49,5 +49,25 @@ namespace Game.Tests
             run.AssertShown("ui_church_ring");
             Assert.DoesNotContain("m_RingMessageBox/m_LblKeepLevelCost", run.LastShow);
         }
+
+        [Fact]
+        public void ChurchMap_TheDiaryWithoutAPartnerRefused_ACoupleOpensItsEntries()
+        {
+            var single = new PlayerRun("world.replies", "wedding-single.replies");
+            single.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Church/Sprite\nwait 2\nclick ui_church_map m_BtnDiary\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", single.Output);
+            // No partner: the box says a partner is needed first and offers to look for one; no diary, nothing asked.
+            Assert.Contains("  label m_LblLoveTreeContent: [505050]拥有情侣后才能使用此功能", single.Output);
+            Assert.DoesNotContain("window ui_lover_diary ", single.Output);
+            Assert.DoesNotContain("GET /api/v1/diary", string.Join("\n", single.Server.Received));
+            var run = new PlayerRun("world.replies", "couple.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Church/Sprite\nwait 2\nclick ui_church_map m_BtnDiary\nwait 3\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // A couple: the diary opens over the church map with the web service's entries.
+            run.AssertSent("GET /api/v1/diary/1/501");
+            Assert.Equal("Our first dance", run.Text("ui_lover_diary", "scrollView/content/cell1/lblContent"));
+        }
     }
 }
