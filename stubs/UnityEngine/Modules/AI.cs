@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine.AI): NavMesh, NavMeshAgent, NavMeshPath, NavMeshObstacle, NavMeshBuilder. No navigation mesh: paths are the straight line, agents store their settings and destination.
+// Stands in for the Unity engine (UnityEngine.AI): NavMesh, NavMeshAgent, NavMeshPath, NavMeshObstacle, NavMeshBuilder. No navigation mesh: paths are the straight line, agents store their settings and destination, walk there at their speed and stop on an enabled NavMeshLink that their way crosses.
 using System;
 using System.Collections.Generic;
 
@@ -157,9 +157,9 @@ namespace UnityEngine.AI
         public bool hasPath { get { Arrive(); return m_HasPath; } }
         public bool isPathStale { get { return false; } }
         public bool isOnNavMesh { get { return enabled && gameObject.activeInHierarchy; } }
-        public bool isOnOffMeshLink { get { return false; } }
-        public OffMeshLinkData currentOffMeshLinkData { get { return new OffMeshLinkData(); } }
-        public OffMeshLinkData nextOffMeshLinkData { get { return new OffMeshLinkData(); } }
+        public bool isOnOffMeshLink { get { Arrive(); return m_OnLink; } }
+        public OffMeshLinkData currentOffMeshLinkData { get { return isOnOffMeshLink ? m_Link : new OffMeshLinkData(); } }
+        public OffMeshLinkData nextOffMeshLinkData { get { return m_HasPath && !m_OnLink ? m_Link : new OffMeshLinkData(); } }
         public NavMeshPathStatus pathStatus { get { return m_Path.status; } }
         public Vector3 pathEndPosition { get { return m_HasPath ? m_Destination : transform.position; } }
         public Vector3 steeringTarget { get { return m_HasPath ? m_Destination : transform.position; } }
@@ -168,38 +168,83 @@ namespace UnityEngine.AI
         public NavMeshPath path { get { return m_Path; } set { SetPath(value); } }
         public Object navMeshOwner { get { return null; } }
 
+        // Enabling the agent puts it back on the mesh, moving; disabling it drops its path.
+        public new bool enabled
+        {
+            get { return base.enabled; }
+            set { if (value && !base.enabled) isStopped = false; if (!value) ResetPath(); base.enabled = value; }
+        }
+
         // The agent walks at its speed: once the way from where it set out is covered, it stands at
-        // the destination and its path ends.
+        // the destination and its path ends. A way that uses a link and an agent that does not
+        // cross links itself: it stands at the link's start, on the link, until the link is
+        // completed, or it is warped or given another way.
         Vector3 m_From;
         float m_Since;
+        OffMeshLinkData m_Link;
+        bool m_OnLink;
         void Arrive()
         {
-            if (m_HasPath && enabled && !isStopped && (Time.time - m_Since) * speed >= Vector3.Distance(m_From, m_Destination))
+            bool toLink = m_Link.valid && !autoTraverseOffMeshLink;
+            Vector3 to = toLink ? m_Link.startPos : m_Destination;
+            if (m_HasPath && !m_OnLink && enabled && !isStopped && (Time.time - m_Since) * speed >= Vector3.Distance(m_From, to))
             {
-                transform.position = m_Destination;
-                m_HasPath = false;
+                transform.position = to;
+                if (toLink) m_OnLink = true; else m_HasPath = false;
             }
+        }
+
+        // The way from one point to another uses an enabled link that it comes within the link's
+        // half width (at least the agent's radius) of, heading on past the link's near end
+        // (either end of a two-way link): the one whose near end is closest.
+        void FindLink(Vector3 from, Vector3 to)
+        {
+            m_Link = new OffMeshLinkData(); m_OnLink = false;
+            float nearest = float.MaxValue;
+            foreach (var link in Unity.AI.Navigation.NavMeshLink.s_Enabled)
+            {
+                Vector3 a = link.worldStart, b = link.worldEnd;
+                if (link.bidirectional && Ground(from, b, b) < Ground(from, a, a)) { Vector3 t = a; a = b; b = t; }
+                float ax = b.x - a.x, az = b.z - a.z;
+                if (!link.activated || (to.x - a.x) * ax + (to.z - a.z) * az <= 0 || Ground(from, a, a) >= nearest) continue;
+                float Cross(Vector3 o, Vector3 u, Vector3 v) { return (u.x - o.x) * (v.z - o.z) - (u.z - o.z) * (v.x - o.x); }
+                bool crossing = Cross(from, to, a) * Cross(from, to, b) < 0 && Cross(a, b, from) * Cross(a, b, to) < 0;
+                if (!crossing && Mathf.Min(Mathf.Min(Ground(from, a, b), Ground(to, a, b)), Mathf.Min(Ground(a, from, to), Ground(b, from, to))) > Mathf.Max(link.width * 0.5f, radius)) continue;
+                nearest = Ground(from, a, a);
+                m_Link = new OffMeshLinkData { valid = true, activated = true, startPos = a, endPos = b };
+            }
+        }
+        // The distance on the ground (x, z) from a point to the segment a-b.
+        static float Ground(Vector3 p, Vector3 a, Vector3 b)
+        {
+            float dx = b.x - a.x, dz = b.z - a.z, len = dx * dx + dz * dz;
+            float t = len > 0 ? Mathf.Clamp01(((p.x - a.x) * dx + (p.z - a.z) * dz) / len) : 0;
+            float ex = a.x + t * dx - p.x, ez = a.z + t * dz - p.z;
+            return Mathf.Sqrt(ex * ex + ez * ez);
         }
 
         public bool SetDestination(Vector3 target)
         {
             m_Destination = target; m_HasPath = true; m_From = transform.position; m_Since = Time.time;
             NavMesh.CalculatePath(transform.position, target, areaMask, m_Path);
+            FindLink(m_From, target);
             return true;
         }
         public bool SetPath(NavMeshPath path)
         {
             if (path == null || path.m_Corners.Length == 0) { ResetPath(); return false; }
-            m_Path = path; m_Destination = path.m_Corners[path.m_Corners.Length - 1]; m_HasPath = true; return true;
+            m_Path = path; m_Destination = path.m_Corners[path.m_Corners.Length - 1]; m_HasPath = true; m_From = transform.position; m_Since = Time.time;
+            FindLink(path.m_Corners[0], m_Destination);
+            return true;
         }
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) { return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path); }
-        public void ResetPath() { m_HasPath = false; m_Path.ClearCorners(); }
+        public void ResetPath() { m_HasPath = false; m_Path.ClearCorners(); m_Link = new OffMeshLinkData(); m_OnLink = false; }
         public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
         public void Move(Vector3 offset) { transform.position = transform.position + offset; }
         public void Stop() { isStopped = true; }
         public void Stop(bool stopUpdates) { isStopped = true; }
         public void Resume() { isStopped = false; }
-        public void CompleteOffMeshLink() { }
+        public void CompleteOffMeshLink() { if (!isOnOffMeshLink) return; transform.position = m_Link.endPos; m_From = m_Link.endPos; m_Since = Time.time; m_Link = new OffMeshLinkData(); m_OnLink = false; }
         public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit) { hit = new NavMeshHit { position = transform.position }; return false; }
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit) { return NavMesh.Raycast(transform.position, targetPosition, out hit, areaMask); }
         public bool FindClosestEdge(out NavMeshHit hit) { return NavMesh.FindClosestEdge(transform.position, out hit, areaMask); }

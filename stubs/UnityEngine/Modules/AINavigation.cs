@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's AI Navigation package (Unity.AI.Navigation): NavMeshLink, which stores its settings.
+// Stands in for the Unity engine's AI Navigation package (Unity.AI.Navigation): NavMeshLink, which stores its settings; an enabled one is a way that agents cross.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
@@ -21,6 +21,13 @@ namespace Unity.AI.Navigation
         public bool activated = true;
         public bool occupied { get { return false; } }
         public void UpdateLink() { }
+
+        // An enabled link joins the navigation mesh: an agent whose way crosses it uses it (NavMeshAgent).
+        internal static readonly List<NavMeshLink> s_Enabled = new List<NavMeshLink>();
+        void OnEnable() { s_Enabled.Add(this); }
+        void OnDisable() { s_Enabled.Remove(this); }
+        internal Vector3 worldStart { get { return startTransform != null ? startTransform.position : transform.TransformPoint(startPoint); } }
+        internal Vector3 worldEnd { get { return endTransform != null ? endTransform.position : transform.TransformPoint(endPoint); } }
     }
 
 
