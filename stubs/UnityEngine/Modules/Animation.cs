@@ -173,6 +173,8 @@ namespace UnityEngine
     {
         [NonSerialized] readonly List<AnimationState> m_States = new List<AnimationState>(); // a copy (Instantiate) starts with its own states
         AnimationClip m_Clip;
+        // The clips that the prefab holds (Unity's serialized list): each is a state by its name.
+        [SerializeField] AnimationClip[] m_Animations;
         // On a blank placeholder object the clips are unknown: a missing clip or state is made blank on demand.
         bool Blank { get { return gameObject != null && PlaceholderFactory.IsPlaceholder(gameObject); } }
         public AnimationClip clip
@@ -187,7 +189,12 @@ namespace UnityEngine
         public Bounds localBounds;
 
         public AnimationState this[string name] { get { return Find(name) ?? (Blank && !string.IsNullOrEmpty(name) ? AddState(new AnimationClip { name = name }, name) : null); } }
-        AnimationState Find(string name) { foreach (var s in m_States) if (s.name == name) return s; return null; }
+        AnimationState Find(string name)
+        {
+            foreach (var s in m_States) if (s.name == name) return s;
+            if (m_Animations != null) foreach (var c in m_Animations) if (c != null && c.name == name) return AddState(c, name);
+            return null;
+        }
         AnimationState FindOrDefault(string name)
         {
             var s = Find(name);
@@ -198,7 +205,7 @@ namespace UnityEngine
         }
         AnimationState AddState(AnimationClip c, string name)
         {
-            var s = Find(name);
+            var s = m_States.Find(o => o.name == name);
             if (s == null) { s = new AnimationState { owner = this, name = name }; m_States.Add(s); }
             s.clip = c; s.wrapMode = c != null && c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode; if (s.wrapMode == WrapMode.Default) s.wrapMode = WrapMode.Once;
             return s;
