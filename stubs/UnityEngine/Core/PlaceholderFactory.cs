@@ -182,7 +182,7 @@ namespace UnityEngine
         // of objects: that many blank children FIELD+i.NAME+j). A FIELD that is one object
         // reference (a component of an outside library's, which placeholders leave empty) gets a blank child; "=0"
         // leaves such a reference empty, as a prefab does for a field that only the code sets. A FIELD that is one
-        // bool, number or enum value (a widget's width, an advert button's type) takes the value.
+        // bool, number, enum or string value (a widget's width, an advert button's type, a data element's field name) takes the value.
         internal static void FillList(GameObject root, string spec)
         {
             string path = spec.Split('=')[0], member = null;
@@ -196,7 +196,7 @@ namespace UnityEngine
                 member = path.Substring(path.LastIndexOf('.') + 1);
                 path = path.Substring(0, path.LastIndexOf('.'));
             }
-            // "FIELD=V" for a scalar field (bool, number, enum) is the prefab's value of that field.
+            // "FIELD=V" for a scalar field (bool, number, enum, string) is the prefab's value of that field.
             else int.TryParse(spec.Split('=')[1], out n);
             int slash = path.LastIndexOf('/');
             var at = slash < 0 ? root : root.transform.Find(path.Substring(0, slash)).gameObject;
@@ -206,7 +206,7 @@ namespace UnityEngine
                 {
                     var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                     if (f == null) continue;
-                    if (f.FieldType.IsPrimitive || f.FieldType.IsEnum) { f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, spec.Split('=')[1]) : Convert.ChangeType(spec.Split('=')[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)); continue; }
+                    if (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string)) { f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, spec.Split('=')[1]) : Convert.ChangeType(spec.Split('=')[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) { f.SetValue(c, n == 0 ? null : MakeFor(f.FieldType, field, at)); continue; }
                     var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
