@@ -20,5 +20,23 @@ namespace Game.Tests
                 run.Text("ui_courtyard_data_log", "m_DataView/m_Resources1:2/m_Content/target"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void DreamIsland_ThePiano_OfferedOnlyAtItsChair_PlayedForItsLength_ThenStopped()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnPlayPaino\n" +
+                // The arrow over the piano's chair (Chair/30, the role beside it): sat down, the piano button shows.
+                "click Root 30/m_btnChair\nwait 4\nclick ui_dream_is_land btnPlayPaino\nwait 2\nshow\nwait 10\nshow\n");
+            // Before sitting at the piano its button is hidden.
+            Assert.Contains("not active: ui_dream_is_land btnPlayPaino", run.Output);
+            Assert.Equal("01-1E-00-00-00-00", System.BitConverter.ToString(run.Server.Frames.Single(f => f.Key == "MSG_C2S_ObjectInterection").Value));
+            Assert.Contains("label labelPainoName: " + string.Format(Localization.Get("正在演奏：{0}"), "Moonlight Waltz"), run.Output);
+            // After t_partyisland_piano 1's 10 s the piano stops by itself.
+            Assert.Equal(new byte[] { 1, 0 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_DreamIsland_PerformMusic").Select(f => f.Value[0]).ToArray());
+            Assert.Null(run.Text("ui_dream_is_land", "labelPainoName"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }

@@ -139,17 +139,22 @@ namespace UnityEngine.SceneManagement
                 if (words.Length == 0 || words[0].StartsWith("#") || words[0] != scene.name) continue;
                 foreach (var root in words.Skip(1))
                 {
-                    int slash = root.IndexOf('/');
-                    if (slash > 0) { PlaceholderFactory.CreateChildPath(made[root.Substring(0, slash)].transform, root.Substring(slash + 1)); continue; }
-                    // "ROOT:+CLASS:#FIELD=N": a root that carries a component CLASS, and a serialized
-                    // reference or list FIELD of it filled as ui_prefabs.txt's "#FIELD=N" does.
+                    // "ROOT:+CLASS:#FIELD=N:&LAYER" (or "ROOT/PATH:..."): a root (child) that carries a component CLASS, a
+                    // serialized reference or list FIELD of it filled as ui_prefabs.txt's "#FIELD=N" does, on layer LAYER.
                     var parts = root.Split(':');
-                    var go = new GameObject(parts[0]) { m_SceneHandle = scene.m_Handle };
-                    made[parts[0]] = go;
-                    PlaceholderFactory.MakePlaceholder(go);
+                    int slash = parts[0].IndexOf('/');
+                    GameObject go;
+                    if (slash > 0) go = PlaceholderFactory.CreateChildPath(made[parts[0].Substring(0, slash)].transform, parts[0].Substring(slash + 1)).gameObject;
+                    else
+                    {
+                        go = new GameObject(parts[0]) { m_SceneHandle = scene.m_Handle };
+                        made[parts[0]] = go;
+                        PlaceholderFactory.MakePlaceholder(go);
+                    }
                     foreach (var token in parts.Skip(1))
                         if (token[0] == '+') go.GetComponent(PlaceholderFactory.FindType(token.Substring(1)));
                         else if (token[0] == '#') PlaceholderFactory.FillList(go, token.Substring(1));
+                        else if (token[0] == '&') go.layer = int.Parse(token.Substring(1));
                 }
             }
         }
