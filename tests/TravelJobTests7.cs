@@ -57,5 +57,46 @@ namespace Game.Tests
             used.AssertSent("MSG_C2S_WorldTour_GetJigsawDaily");
             used.AssertNotSent("MSG_C2S_WorldTour_JigsawInteraction");
         }
+
+        [Fact]
+        public void InvitedToSakuraNight_TheBoxOpensTheTravelWorld_ItsCardInARoomRefused_ThenEntered()
+        {
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-invited.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\n" +
+                "wait 2\n" +
+                "click ui_select_room m_CreateRoomBtn\n" +
+                "click ui_create_room m_MakeSureBtn\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_travel_world m_grid/15002/Icon\n" +
+                "wait 1\n" +
+                "click ui_travel_world m_btnClose\n" +
+                "click ui_waite_room m_CloseBtn\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 5\n" +
+                "click ui_select_room m_CloseBtn\n" +
+                "wait 2\n" +
+                EnterJapan.Replace("15001", "15002") +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            string[] shows = run.Output.Split("> show");
+            // Lily's invite, arriving in the waiting room: the box names her, the hours and the scene.
+            Assert.Contains("label m_Content: [3C7ACF]" + string.Format(Localization.Get("您受{0}玩家邀请，获得{1}小时的{2}场景体验资格，即刻生效。"),
+                "Lily", "2.0", "Sakura Night") + "[-]", shows[1]);
+            // Its OK opens the travel world: Sakura Night's card shows no ticket time and the invitation's time left.
+            Assert.Contains("window ui_travel_world ", shows[2]);
+            Assert.Contains("label m_grid/15002/m_ChargePanel: " + string.Format(Localization.Get("入场时限：{0}\n受邀入场：{1}"),
+                Localization.Get("剩余0秒"), string.Format(Localization.Get("剩余{0}小时"), 1)), shows[2]);
+            // Its card tapped while in the room: refused (a tip), nothing checked; from the world, the entry is checked
+            // once and Sakura Night entered.
+            Assert.Contains("tip: " + Localization.Get("请先回到主页面！"), run.Output);
+            Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_WorldTour_CheckPayScene");
+            Assert.Contains("window ui_japan ", shows[3]);
+            Assert.Contains("label lblRoomID: 105", shows[3]);
+        }
     }
 }
