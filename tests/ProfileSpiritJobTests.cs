@@ -1,0 +1,36 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The spirit city's catch games and the magic array's unlock (profile group), through the boot with PlayerRun.</summary>
+    public class ProfileSpiritJobTests
+    {
+        const string EnterSpiritCity =
+            "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n";
+
+        [Fact]
+        public void SpiritCatchTest_ATapInTheCountdownSendsNothing_TheZoneHitOpensTheBox()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-test.replies");
+            run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
+                "click ui_spirit m_CatchBtn/m_Tex_Head\nwait 1\nclick ui_spirit_game_help btnOk\nwait 2\n" +
+                // the pointer waits for the 3-2-1 countdown: this tap is too early
+                "click ui_spirit_catch_new m_Btn_Catch\nwait 6\n" +
+                "click ui_spirit_catch_new m_Btn_Catch\nwait 6\nshow\n" +
+                "click ui_spirit_catch_new m_Obj_ResClick\nwait 3\n" +
+                "click ui_spirit_ordeal_reward 1\nwait 3\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_Label_PerfectTip: " + Localization.Get("成功率") + "100%", shows[1]);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_NewDoTest");
+            Assert.Single(run.Received, "MSG_C2S_Sprite_NewDoTestOpenBox");
+            // The chest's reward: Luna's 3 shards; closing it ends the catch.
+            Assert.Contains("window ui_item_reward ", shows[2]);
+            Assert.Contains("m_countLabel: 3", shows[2]);
+            run.AssertSent("MSG_C2S_Sprite_EndCatching");
+            Assert.DoesNotContain("window ui_spirit_catch_new ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
