@@ -32,5 +32,30 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_spirit_catch_new ", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void SpiritDestinyWheel_TheAngelsFreeBoxRewards_ASecondBoxBeyondThePurseIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-destiny.replies");
+            run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
+                "click ui_spirit m_CatchBtn/m_Tex_Head\nwait 1\nclick ui_spirit_game_help btnOk\nwait 2\n" +
+                "click ui_spirit_whell_fortune btnStart\nwait 8\nshow\n" +
+                "click ui_spirit_whell_fortune UI_Spirit_OpenAngleBox/1\nwait 2\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\n" +
+                // the next box costs 5000 spirit stones (t_sundry 23): none owned, 500 gems short of the 300 held
+                "click ui_spirit_whell_fortune UI_Spirit_OpenAngleBox/2\nwait 1\nclick ui_spirit_consume_tips btnOk\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 1\nclick ui_spirit_whell_fortune btnClose\nwait 1\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // The wheel stopped on an angel: three boxes, the first free (t_system_config 81: two paid).
+            Assert.Contains("label UI_Spirit_OpenAngleBox/lblLeftCountTips: 还可开箱[00ff00]3[-]次，本次开箱免费", shows[1]);
+            Assert.Contains("window ui_item_reward ", shows[2]);
+            Assert.Contains("m_countLabel: 2", shows[2]);
+            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("货币不足!") + "[-]", shows[3]);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_DestinyRandom");
+            Assert.Single(run.Received, "MSG_C2S_Sprite_DestinyOpenBox");
+            run.AssertSent("MSG_C2S_Sprite_EndCatching");
+            Assert.DoesNotContain("window ui_spirit_whell_fortune ", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
