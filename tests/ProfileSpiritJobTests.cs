@@ -57,5 +57,29 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_spirit_whell_fortune ", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void MagicArrayUnlock_SlotOneForItsGems_SlotTwoBeyondThemRefused()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-unlock.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnArrayDeployment\nwait 2\n" +
+                "click ui_spirit_magic_array btnLaunch\nwait 8\nclick ui_spirit_magic_array rewardWnd/btnOK\nwait 1\n" +
+                // slot 1 (t_system_config 69: one slot free, t_sundry 16: then 100, then 400 gems)
+                "click ui_spirit_magic_array txModel 640 360\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n" +
+                // slot 2: 400 gems, 200 left
+                "click ui_spirit_magic_array txModel 890 360\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label m_Content: [3C7ACF]" + string.Format(Localization.Get("解锁该阵眼需要消耗{0}钻石，是否确定解锁？"), 100) + "[-]", shows[1]);
+            Assert.Contains("label panel_1/UI_CommonCurrency/m_Label_Gem: 200", shows[2]);
+            Assert.Contains("label m_Content: [3C7ACF]" + string.Format(Localization.Get("解锁该阵眼需要消耗{0}钻石，是否确定解锁？"), 400) + "[-]", shows[3]);
+            // Too few gems: the recharge tips instead, and only slot 1's unlock was sent.
+            Assert.Contains("window ui_rechrage_tips ", shows[4]);
+            byte[] body = run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_MagicArrayUnlock").Value;
+            Assert.Equal(1, body[0]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
