@@ -1,0 +1,53 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>More profile-group jobs (the home dance room, ...), through the boot with PlayerRun.</summary>
+    public class ProfileJobTests11
+    {
+        [Fact]
+        public void HomeDanceRoom_CreatedFromTheHouse_ASensitiveNameIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "home-dance.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "click ui_courtyard_external_main m_Room\nwait 6\n" +
+                "click ui_courtyard_Internal_main m_createHomeWait\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 8\nshow\n" +
+                "click ui_create_room m_RoomName\ntype ui_create_room m_RoomName badword\n" +
+                "click ui_create_room m_MakeSureBtn\nwait 1\n" +
+                "type ui_create_room m_RoomName Rose Dance\nclick ui_create_room m_MakeSureBtn\nwait 8\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // The home left, the dance hall's create window opens on the home scene (t_scene 100005).
+            run.AssertSent("MSG_C2S_ExitHome");
+            Assert.Contains("label roomNameLal: Home Dance Room", shows[1]);
+            Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_CreateHomeRoom");
+            run.AssertNotSent("MSG_C2S_CreateRoom");
+            Assert.Contains("window ui_waite_room ", shows[2]);
+            Assert.Contains("402 Rose Dance", shows[2]);
+            Assert.Contains("label playerListItemArray0/m_RoleName: Dancer", shows[2]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void HomeDanceRoom_AHomeMarkedRoomIsJoined()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "home-dance.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\n" +
+                "click ui_select_room m_SimpRoomItemArray0/m_RoomBg\nwait 6\nshow\n");
+            // The listed home room is joined by its own message, with its host's id.
+            byte[] body = run.Server.Frames.Single(f => f.Key == "MSG_C2S_EnterHomeRoom").Value;
+            Assert.Equal(20003u, System.BitConverter.ToUInt32(body, 0));
+            Assert.Equal(403u, System.BitConverter.ToUInt32(body, 4));
+            run.AssertNotSent("MSG_C2S_EnterRoom");
+            run.AssertShown("ui_waite_room");
+            Assert.Contains("403 Lily's Party", run.LastShow);
+            Assert.Equal("Lily", run.Text("ui_waite_room", "playerListItemArray0/m_RoleName"));
+            Assert.Equal("Dancer", run.Text("ui_waite_room", "playerListItemArray1/m_RoleName"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+}
