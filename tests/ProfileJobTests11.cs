@@ -49,5 +49,34 @@ namespace Game.Tests
             Assert.Equal("Dancer", run.Text("ui_waite_room", "playerListItemArray1/m_RoleName"));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void CourtyardWorkshop_TwoSofasLackSeedsAndAreRefused_OneIsMadeForItsGold()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // the steward, turned to and tapped (walked to, then spoken to)
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\n" +
+                "click ui_courtyard_shop_manager m_BtnWorkshop\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelWorkshop/m_BtnSynthesis\nwait 2\n" +
+                "click ui_magic_shop m_BtnAddOne\nclick ui_magic_shop m_BtnSynthesis\nwait 1\nshow\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nclick ui_magic_shop m_BtnMin\nclick ui_magic_shop m_BtnSynthesis\nwait 3\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // The workshop's furniture formula (t_synthetise 3): two sofas need 4 tulip seeds (2 held): refused.
+            Assert.Contains("label m_LabCurrSynthesisName: Rose Sofa", shows[1]);
+            Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Synthetise_UnenoughMaterial"), shows[1]);
+            Assert.Contains("itemsGroup0.needItems0/m_LabelNumb: [ff4d83]2/4[-]", shows[1]);
+            // One is made in the home's own way: HomeSynthesize once, the seeds used, the gold taken, the sofa shown.
+            byte[] body = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_HomeSynthesize").Value;
+            Assert.Equal(3u, System.BitConverter.ToUInt32(body, 0));
+            Assert.Equal(1, System.BitConverter.ToUInt16(body, 4));
+            run.AssertNotSent("MSG_C2S_Item_Synthesize");
+            Assert.Equal("[ff4d83]0/2[-]", run.Text("ui_magic_shop", "itemsGroup0.needItems0/m_LabelNumb"));
+            Assert.Equal("4950", run.Text("ui_magic_shop", "m_DiyCtrl/m_CommonCurrency/m_Label_Gold"));
+            run.AssertShown("ui_item_reward");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
