@@ -78,5 +78,33 @@ namespace Game.Tests
             run.AssertShown("ui_item_reward");
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void CourtyardSpirit_PipIsShownInTheYard_ThenTakenBack()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
+                "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\n" +
+                "click ui_courtyard_shop_manager m_BtnPet\nwait 1\nclick ui_courtyard_shop_manager m_BtnPetManager\nwait 2\n" +
+                "click ui_courtyard_shop_manager PanelPet/btn_SetPetPos\nwait 2\n" +
+                "click ui_courtyard_pet m_btnGotoSpiritWnd\nwait 2\nshow\n" +
+                "click ui_courtyard_spirit Button1\nwait 1\n" +
+                "click ui_courtyard_spirit Scroll/WrapContent/0/Cur\nwait 2\nshow\n" +
+                "click ui_courtyard_spirit Scroll/WrapContent/0/Cur\nwait 2\nshow\n");
+            string[] shows = run.Output.Split("> show");
+            // Pip (t_spirit 101, shown in a home: f_HomeShowSpiritID) is listed, put in the first slot, then taken back.
+            Assert.Contains("label Scroll/WrapContent/0/NameLbl: Pip", shows[1]);
+            Assert.Contains("label Scroll/WrapContent/0/CurLabel: " + Localization.Get("放 置"), shows[1]);
+            Assert.Contains("label PetName1: Pip", shows[2]);
+            Assert.Contains("label Scroll/WrapContent/0/CurLabel: " + Localization.Get("取 消"), shows[2]);
+            Assert.Contains("label Scroll/WrapContent/0/CurLabel: " + Localization.Get("放 置"), shows[3]);
+            var sent = run.Server.Frames.Where(f => f.Key == "MSG_C2S_ChangeHomeSpriteShow").Select(f => f.Value).ToArray();
+            Assert.Equal(2, sent.Length);
+            Assert.Equal(101u, System.BitConverter.ToUInt32(sent[0], 1));
+            Assert.Equal(0u, System.BitConverter.ToUInt32(sent[1], 1));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
