@@ -31,5 +31,23 @@ namespace Game.Tests
             Assert.DoesNotContain("ui_baby_embryo", shows[4]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void BabyView_RefusedWhileTheSpiritsUnionIsUsed_ThenTheCarriedChildsViewIsTakenAndLeft()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-skill.replies", "baby-view.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n" +
+                "click ui_room_common btnSpiritSpr\nwait 1\nclick ui_room_common btnSpiritSkill0\nwait 2\n" +
+                "click ui_room_common btnBabyView\nwait 1\n" +
+                "click ui_room_common btnSpiritSpr\nwait 1\nclick ui_room_common btnSpiritSkill0\nwait 2\n" +
+                "click ui_room_common btnBabyView\nwait 3\nshow\nclick ui_room_common btnBabyView\nwait 3\nshow\n");
+            var shows = run.Output.Split("> show");
+            Assert.Contains("tip: " + Localization.Get("请先取消已使用的精灵技能!"), run.Output);
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_ChangeBabyView"));
+            Assert.Contains("label btnBabyView/Label: " + Localization.Get("成人视角"), shows[1]);
+            Assert.Contains("label btnBabyView/Label: " + Localization.Get("宝宝视角"), shows[2]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
