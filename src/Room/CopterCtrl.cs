@@ -47,7 +47,7 @@ namespace Room
 
             return true;
         }
-        private static float SelfCDTime =  60f;
+        private static int SelfCDTime =  60;
 
 
         public void Fly(RoomPlayer player)
@@ -55,7 +55,7 @@ namespace Room
             player.SitDownCopter(sitDownPos, copterAnim, 0f);
         }
 
-        private float flyTime = 60f;
+        private int flyTime = 60;
         public void KeepFly(RoomPlayer player)
         {
             // Seconds already flown in the current room flight, used to join it partway through.
