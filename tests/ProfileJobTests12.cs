@@ -89,5 +89,19 @@ namespace Game.Tests
             Assert.Matches("tip: " + string.Format(Localization.Get("距离下次乘坐倒计时{0}秒"), "5[0-9]"), run.Output);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void YachtFirework_TappedAndLit_TapsDuringTheCameraSweepSendNothing()
+        {
+            const string Tap = "click ui_yacht_partyroom cameraOperationController 450 20\n";
+            var run = new PlayerRun("world.replies", "home.replies", "yacht-copter.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" +
+                "click ui_select_room m_QuickJoin\nwait 6\n" + Tap + "wait 1\n" + Tap + "wait 10\nshow\n");
+            // The firework at point 0 (t_world_firework 1, 0.75 m from the role) is lit: point 0 sent, once.
+            Assert.Equal(new byte[] { 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_WorldTour_LightFirework").Value);
+            run.AssertShown("ui_yacht_partyroom");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
