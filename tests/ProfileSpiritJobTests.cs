@@ -81,5 +81,28 @@ namespace Game.Tests
             Assert.Equal(1, body[0]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void SpiritCityGathering_AHerbOutOfReachWalksThere_ThenItsGatherRewards()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-gather.replies");
+            run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
+                // the camera turned to see the herb (at the origin) past the role (5 away)
+                "drag ui_spirit TouchArea 500 0\nwait 2\n" +
+                "click ui_spirit TouchArea 961 311\nwait 8\n" +
+                "click ui_spirit TouchArea 775 197\nwait 7\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\n");
+            string[] shows = run.Output.Split("> show");
+            // Out of reach the tap walks the role to the herb and gathers nothing; beside it the gather runs.
+            var sent = run.Received.ToList();
+            Assert.InRange(sent.IndexOf("MSG_C2S_PlayerMoveTo"), 0, sent.IndexOf("MSG_C2S_SpriteGather") - 1);
+            Assert.Single(run.Received, "MSG_C2S_SpriteGather");
+            // After the harvest's action the end: 2 spirit exp items, today's count.
+            Assert.Single(run.Received, "MSG_C2S_EndGather");
+            Assert.Contains("window ui_item_reward ", shows[1]);
+            Assert.Contains("m_countLabel: 2", shows[1]);
+            Assert.Contains("tip: " + string.Format(Localization.Get("今日已采集 {0}/{1}"), 1, 5), run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
