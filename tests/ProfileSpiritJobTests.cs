@@ -104,5 +104,27 @@ namespace Game.Tests
             Assert.Contains("tip: " + string.Format(Localization.Get("今日已采集 {0}/{1}"), 1, 5), run.Output);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void SpiritSportsMeeting_TheBetDoubled_ATripleBeyondTheGoldRefused_TheRunnerPickedRuns()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-sports.replies");
+            run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
+                "click ui_spirit m_CatchBtn/m_Tex_Head\nwait 1\nclick ui_spirit_game_help btnOk\nwait 3\n" +
+                // t_spirit_catch_drop 102: twice for 500 gold, three times for 6000 (5000 held)
+                "click ui_spirit_sports btnDoubleReward\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n" +
+                "click ui_spirit_sports btnDoubleReward\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 1\n" +
+                "click ui_spirit_sports btnChoose1\nwait 3\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label lblCurrentRewardRatio: " + Localization.Get("二倍"), shows[1]);
+            Assert.Contains("label lblrewardLevelUpPrices: 6000", shows[1]);
+            Assert.Contains("tip: " + Localization.Get("货币不足!"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_SportsBetting");
+            // The pick starts the race (its countdown, then the runners: their running state is the
+            // animator's, which the stand-in's Animator never enters on a trigger, so no runner arrives).
+            Assert.Single(run.Received, "MSG_C2S_Sprite_DoSportsMeeting");
+            Assert.Contains("DoSportsMeeting Level:0, leftCount:0", run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
