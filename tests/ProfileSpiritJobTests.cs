@@ -81,5 +81,50 @@ namespace Game.Tests
             Assert.Equal(1, body[0]);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void SpiritCityGathering_AHerbOutOfReachWalksThere_ThenItsGatherRewards()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-gather.replies");
+            run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
+                // the camera turned to see the herb (at the origin) past the role (5 away)
+                "drag ui_spirit TouchArea 500 0\nwait 2\n" +
+                "click ui_spirit TouchArea 961 311\nwait 8\n" +
+                "click ui_spirit TouchArea 775 197\nwait 7\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 1\n");
+            string[] shows = run.Output.Split("> show");
+            // Out of reach the tap walks the role to the herb and gathers nothing; beside it the gather runs.
+            var sent = run.Received.ToList();
+            Assert.InRange(sent.IndexOf("MSG_C2S_PlayerMoveTo"), 0, sent.IndexOf("MSG_C2S_SpriteGather") - 1);
+            Assert.Single(run.Received, "MSG_C2S_SpriteGather");
+            // After the harvest's action the end: 2 spirit exp items, today's count.
+            Assert.Single(run.Received, "MSG_C2S_EndGather");
+            Assert.Contains("window ui_item_reward ", shows[1]);
+            Assert.Contains("m_countLabel: 2", shows[1]);
+            Assert.Contains("tip: " + string.Format(Localization.Get("今日已采集 {0}/{1}"), 1, 5), run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void SpiritSportsMeeting_TheBetDoubled_ATripleBeyondTheGoldRefused_TheRunnerPickedRuns()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-sports.replies");
+            run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
+                "click ui_spirit m_CatchBtn/m_Tex_Head\nwait 1\nclick ui_spirit_game_help btnOk\nwait 3\n" +
+                // t_spirit_catch_drop 102: twice for 500 gold, three times for 6000 (5000 held)
+                "click ui_spirit_sports btnDoubleReward\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n" +
+                "click ui_spirit_sports btnDoubleReward\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 1\n" +
+                "click ui_spirit_sports btnChoose1\nwait 3\n");
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label lblCurrentRewardRatio: " + Localization.Get("二倍"), shows[1]);
+            Assert.Contains("label lblrewardLevelUpPrices: 6000", shows[1]);
+            Assert.Contains("tip: " + Localization.Get("货币不足!"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Sprite_SportsBetting");
+            // The pick starts the race (its countdown, then the runners: their running state is the
+            // animator's, which the stand-in's Animator never enters on a trigger, so no runner arrives).
+            Assert.Single(run.Received, "MSG_C2S_Sprite_DoSportsMeeting");
+            Assert.Contains("DoSportsMeeting Level:0, leftCount:0", run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
