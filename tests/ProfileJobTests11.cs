@@ -106,5 +106,27 @@ namespace Game.Tests
             Assert.Equal(0u, System.BitConverter.ToUInt32(sent[1], 1));
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void CourtyardPet_TappedInTheYard_ItsButtonsShow_FeedingItClosesThem()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "home-pet.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                // a tap on the puppy, a step from the role
+                "click ui_courtyard_external_main m_CameraCtrl 482 188\nwait 2\n" +
+                "click ui_courtyard_external_main PetQuickAction/m_btnFeed\nwait 2\n" +
+                "click ui_courtyard_external_main PetQuickAction/m_btnDaut\nwait 1\n");
+            // The tap asks whether the puppy is free, then marks it held (state 5); the feed asks again and feeds it (state 4).
+            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_CheckPetState"));
+            byte[][] states = run.Server.Frames.Where(f => f.Key == "MSG_C2S_ChangeHomeShowState").Select(f => f.Value).ToArray();
+            byte[] held = Assert.Single(states, b => b[5] == 5);
+            Assert.Equal(1u, System.BitConverter.ToUInt32(held, 0));
+            Assert.Single(states, b => b[5] == 4);
+            // Fed, its buttons are closed: a stroke is no longer offered.
+            Assert.Contains("not active: ui_courtyard_external_main PetQuickAction/m_btnDaut", run.Output);
+            Assert.DoesNotContain(states, b => b[5] == 3);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }
