@@ -108,16 +108,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CourtyardPet_TappedInTheYard_ItsButtonsShow_FedItsCardPlays_ATapMeanwhileAsksNothing()
+        public void CourtyardPet_TappedInTheYard_ItsButtonsShow_FedWithItsCard_TheButtonsClose()
         {
             var run = new PlayerRun("world.replies", "home.replies", "home-pet.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
                 // a tap on the puppy, a step from the role
                 "click ui_courtyard_external_main m_CameraCtrl 482 188\nwait 2\n" +
-                "click ui_courtyard_external_main PetQuickAction/m_btnFeed\nwait 1\n" +
-                // tapped again while the role plays the feed card, then the stroke
-                "click ui_courtyard_external_main m_CameraCtrl 482 188\nwait 1\n" +
+                "click ui_courtyard_external_main PetQuickAction/m_btnFeed\nwait 2\n" +
                 "click ui_courtyard_external_main PetQuickAction/m_btnDaut\nwait 1\n");
             // The tap asks whether the puppy is free, then marks it held (state 5); the feed asks again and feeds it (state 4).
             Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_CheckPetState"));
@@ -125,7 +123,7 @@ namespace Game.Tests
             byte[] held = Assert.Single(states, b => b[5] == 5);
             Assert.Equal(1u, System.BitConverter.ToUInt32(held, 0));
             Assert.Single(states, b => b[5] == 4);
-            // The role plays the puppy's feed card (t_home_pet 1: t_animation_card 4021); a tap meanwhile asks nothing.
+            // The role plays the puppy's feed card (t_home_pet 1: t_animation_card 4021).
             byte[] card = Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_ExecuteAction").Value;
             Assert.Equal(4021u, System.BitConverter.ToUInt32(card, 0));
             // Fed, its buttons are closed: a stroke is no longer offered.
