@@ -106,7 +106,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SpiritSportsMeeting_TheBetDoubled_ATripleBeyondTheGoldRefused_TheRunnerPickedRuns()
+        public void SpiritSportsMeeting_TheBetDoubled_ATripleBeyondTheGoldRefused_TheRaceRunsToItsReward()
         {
             var run = new PlayerRun("world.replies", "spirits.replies", "spirit-sports.replies");
             run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
@@ -114,16 +114,21 @@ namespace Game.Tests
                 // t_spirit_catch_drop 102: twice for 500 gold, three times for 6000 (5000 held)
                 "click ui_spirit_sports btnDoubleReward\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n" +
                 "click ui_spirit_sports btnDoubleReward\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 1\n" +
-                "click ui_spirit_sports btnChoose1\nwait 3\n");
+                "click ui_spirit_sports btnChoose1\nwait 8\nshow\n" +
+                "click ui_item_reward m_Bg\nwait 2\nshow\n");
             string[] shows = run.Output.Split("> show");
             Assert.Contains("label lblCurrentRewardRatio: " + Localization.Get("二倍"), shows[1]);
             Assert.Contains("label lblrewardLevelUpPrices: 6000", shows[1]);
             Assert.Contains("tip: " + Localization.Get("货币不足!"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Sprite_SportsBetting");
-            // The pick starts the race (its countdown, then the runners: their running state is the
-            // animator's, which the stand-in's Animator never enters on a trigger, so no runner arrives).
+            // The pick starts the race: its countdown, the runners run (the animator's running state)
+            // and the first home gives the reward, 4 Luna shards; no race left, its close ends the catch.
             Assert.Single(run.Received, "MSG_C2S_Sprite_DoSportsMeeting");
             Assert.Contains("DoSportsMeeting Level:0, leftCount:0", run.Output);
+            Assert.Contains("window ui_item_reward ", shows[2]);
+            Assert.Contains("m_countLabel: 4", shows[2]);
+            run.AssertSent("MSG_C2S_Sprite_EndCatching");
+            Assert.DoesNotContain("window ui_spirit_sports ", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
     }

@@ -255,6 +255,7 @@ namespace UnityEngine
     {
         internal int m_Name, m_Path, m_FullPath, m_Tag, m_Loop;
         internal float m_NormalizedTime, m_Length, m_Speed, m_SpeedMultiplier;
+        internal Animator m_Animator;
         public int fullPathHash { get { return m_FullPath; } }
         public int nameHash { get { return m_Path; } }
         public int shortNameHash { get { return m_Name; } }
@@ -264,7 +265,7 @@ namespace UnityEngine
         public float speedMultiplier { get { return m_SpeedMultiplier; } }
         public int tagHash { get { return m_Tag; } }
         public bool loop { get { return m_Loop != 0; } }
-        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name || h == m_Path; }
+        public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name || h == m_Path || (m_Animator != null && m_Animator.EnterTriggered(h)); }
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
 
@@ -365,6 +366,8 @@ namespace UnityEngine
         public void ResetTrigger(string name) { m_Params.Remove(StringToHash(name)); }
         public void ResetTrigger(int id) { m_Params.Remove(id); }
         public bool IsParameterControlledByCurve(string name) { return false; }
+        // No controller's transitions here: a set trigger that the code asks about as a state (IsName) enters that state.
+        internal bool EnterTriggered(int id) { if (!GetBool(id)) return false; m_Params.Remove(id); Play(id, 0, 0f); return true; }
 
         public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
         public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, 0f); }
@@ -394,7 +397,7 @@ namespace UnityEngine
         {
             int h; m_LayerState.TryGetValue(layerIndex, out h);
             float t, st; m_LayerTime.TryGetValue(layerIndex, out t); if (m_LayerStamp.TryGetValue(layerIndex, out st)) t += (Time.time - st) * speed;
-            return new AnimatorStateInfo { m_Name = h, m_Path = h, m_FullPath = h, m_NormalizedTime = t, m_Length = 1f, m_Speed = speed, m_SpeedMultiplier = 1f };
+            return new AnimatorStateInfo { m_Name = h, m_Path = h, m_FullPath = h, m_NormalizedTime = t, m_Length = 1f, m_Speed = speed, m_SpeedMultiplier = 1f, m_Animator = this };
         }
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
         public bool IsInTransition(int layerIndex) { return false; }
