@@ -104,9 +104,10 @@ static class Program
     {
         for (var t = c.GetType(); t != null; t = t.BaseType)
             if (t.Name == "UIWndBase") return true;
-        // So are the novice guide's windows, and the message box of UIMessageMgr while its root shows.
+        // So are the novice guide's windows, the message box of UIMessageMgr while its root shows, and
+        // the bubble over the carried spirit (a billboard).
         string name = c.GetType().Name;
-        return name == "UI_NoviceGuideWnd" || name == "UI_NoviceGuideSelectWnd"
+        return name == "UI_NoviceGuideWnd" || name == "UI_NoviceGuideSelectWnd" || name == "UI_Billboard_SpiritBubble"
             || ((name == "UI_MessageBoxWnd" || name == "UI_MessageBoxAcceptWnd") && c.transform.Find("m_Root").gameObject.activeSelf);
     }
 
