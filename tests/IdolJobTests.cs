@@ -140,7 +140,9 @@ namespace Game.Tests
                 "wait 0.95\n" +
                 "key J\n" +
                 "wait 6.95\n" +
-                "show\n");
+                "show\n" +
+                "click ui_settlement m_GoBackBtn\n" +  // back to the world, which reopens the gather window under the contest's
+                "wait 6\n");
             Assert.DoesNotContain("Exception", run.Output);
             // Signed up, the weed-out's ranks show: the role's group first, its record opened from its own block.
             run.AssertSent("MSG_C2S_Idol_BattleJoin");

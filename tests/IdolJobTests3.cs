@@ -89,7 +89,9 @@ namespace Game.Tests
                 "wait 0.95\n" +
                 "key J\n" +
                 "wait 14\n" +
-                "show\n");
+                "show\n" +
+                "click ui_settlement m_GoBackBtn\n" +  // back to the world, which reopens the gather window under the bracket's
+                "wait 6\n");
             Assert.DoesNotContain("Exception", run.Output);
             string first = run.Output.Split("> show")[1];
             // The round of sixteen's bracket: group 7 (slot 0) against Moon (slot 2); Stars (slot 1) has no match.

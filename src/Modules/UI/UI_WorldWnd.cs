@@ -898,13 +898,13 @@ namespace Modules.UI
                 // finished dance. The gather panel is opened first so the idol panel can use it as
                 // its parent.
                 ClientIdol.Singleton.isDanceEndToCompetePanel = true;
-                UIManager.ShowUISync(UIFlag.ui_bulim_gather, UIFlag.ui_world);
+                UIManager.ShowUISync(UIFlag.ui_bulim_gather, UIFlag.ui_world, null);
                 UIManager.ShowUISync(UIFlag.ui_idol, UIFlag.ui_idol_compete, UIFlag.ui_bulim_gather);
             }
             else if (NEEDOPENUI == UIFlag.ui_idol_playoff)
             {
                 ClientIdol.Singleton.isDanceEndToCompetePanel = true;
-                UIManager.ShowUISync(UIFlag.ui_bulim_gather, UIFlag.ui_world);
+                UIManager.ShowUISync(UIFlag.ui_bulim_gather, UIFlag.ui_world, null);
                 UIManager.ShowUISync(UIFlag.ui_idol, UIFlag.ui_idol_playoff, UIFlag.ui_bulim_gather);
             }
             else if (NEEDOPENUI == UIFlag.ui_church_map)
