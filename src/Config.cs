@@ -10,7 +10,7 @@ public static class Config
     public enum EnumAssigmentType : ushort
     {
         None = 0,
-        Regression = 1,
-        Stamina = 2,
+        Regression = 5,
+        Stamina = 6,
     }
 }
