@@ -122,5 +122,24 @@ namespace Game.Tests
             run.AssertNotSent("MSG_C2S_Activity_GetActivityExchangeInfo");
             run.AssertNotSent("MSG_C2S_Activity_GetItemRecyle");
         }
+
+        [Fact]
+        public void IdolElection_TheGroupWindowsSelectionButtonOpensTheGatherWindow_ItsIdolTileTheContest()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies", "idol-election.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
+                "wait 3\n" +
+                "click ui_idol_combination selectionBtn\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_bulim_gather mainItemArray1\n" +
+                "wait 3\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("\nwindow ui_bulim_gather ", run.Output);
+            run.AssertShown("ui_idol_compete");
+            run.AssertSent("MSG_C2S_Idol_BattleInfo");
+        }
     }
 }

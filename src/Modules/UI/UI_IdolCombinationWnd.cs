@@ -549,7 +549,7 @@ namespace Modules.UI
         {
             var _tOfflineWnd = UIManager.GetUIWnd(UIID);
             _tOfflineWnd.SetActiveByRoot(false);
-            UIManager.ShowUISync(UIFlag.ui_bulim_gather, UIID);
+            UIManager.ShowUISync(UIFlag.ui_bulim_gather, UIID, null);
         }
 
         //跳转偶像王座
