@@ -175,6 +175,8 @@ namespace Game.Tests
             Assert.Contains("window ui_waite_room ", shows[2]);
             Assert.Contains("106 Star Hall", shows[2]);
             Assert.Contains("label cellGrid/cellPrefab(Clone)/lblName: Sign2", shows[3]);
+            // Opened again, it lists each sign once: the first opening's cells went with it.
+            Assert.Equal(2, shows[3].Split("lblName: Sign").Length - 1);
             Assert.Single(run.Received, "MSG_C2S_ChangeStarSignBoss");
         }
 

@@ -153,9 +153,7 @@ namespace Modules.UI
             for (int i = 0; i < cellList.Count; i++)
             {
                 cellList[i].Hide();
-                // Destroy is given the component, not its GameObject, so the hidden cell objects
-                // stay under the grid.
-                Destroy(cellList[i]);
+                Destroy(cellList[i].gameObject);
             }
             cellList.Clear();
 
