@@ -97,21 +97,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HawaiiNpc_Parachuting_AJumpOpensItsWindow_ADayWithoutJumpsLeftRefused()
+        public void HawaiiNpc_Parachuting_AJumpPlayedToItsCoins_ADayWithoutJumpsLeftRefused()
         {
             // The scene's list names the surf keeper (t_world_guide 2, t_world_npc 203): walked to and spoken to, her function 6.
             const string ToTheKeeper = "click ui_hawaii m_ShopCellContent/0/m_spriteIcon\nwait 10\nshow\nclick ui_npc_dialog m_grid/6\nwait 3\nshow\n";
             var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-hawaii.replies");
-            run.Run(PlayerRun.EnterWorld + EnterHawaii + ToTheKeeper);
+            run.Run(PlayerRun.EnterWorld + EnterHawaii + ToTheKeeper + "wait 3\nshow\nwait 12\nshow\n");
             Assert.DoesNotContain("Exception", run.Output);
             string[] shows = run.Output.Split("> show");
             // Today's jumps asked (none made; t_world_constant allows 1): 1 left. The jump begun: its window opens, the
-            // dialog closes. It stays at its start: its begin and end are the models' animation events, which nothing here calls.
+            // dialog closes.
             Assert.Contains("label m_grid/6/Tips/_@Count: 1", shows[1]);
             var asks = run.Server.Frames.Where(f => f.Key == "MSG_C2S_WorldTour_Parachuting").Select(f => f.Value[0]).ToList();
             Assert.Equal(new byte[] { 1, 0 }, asks);
             Assert.Contains("window ui_hawaii_parachuting ", shows[2]);
             Assert.DoesNotContain("window ui_npc_dialog ", shows[2]);
+            // The window's clip begins the game at 1 s (BeginGame): the coin in the player's path caught, 1 x 5 (t_world_constant
+            // f_Parachute_CoinMultiple). At 11 s it ends (OnPlayOver): the landing, the total sent, the result shown for the reply.
+            Assert.Contains("label lblCoinCount: 5", shows[3]);
+            Assert.Equal(new byte[] { 5, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_WorldTour_ParachutingFinish").Value);
+            Assert.Contains("label lblContent: " + string.Format(Localization.Get("收集了{0}枚彩虹币！"), 5), shows[4]);
+            Assert.DoesNotContain("window ui_hawaii_parachuting ", shows[4]);
             // Today's one jump made: 0 left, and the keeper refuses another (a tip; only the count asked).
             var used = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-hawaii.replies", "travel-hawaii-jumped.replies");
             used.Run(PlayerRun.EnterWorld + EnterHawaii + ToTheKeeper);

@@ -116,6 +116,7 @@ namespace UnityEngine
             if (n >= 5) s_FixedAccum = 0f;
             Physics.SimulateTriggers();
             CallAll(list, "Update");
+            Animation.Tick();
             EndPhase(s_PhaseEnd);
             Invoker.Tick();
             CoroutineRunner.Tick(0);

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine): legacy Animation, AnimationState/Clip/Curve/Event, Animator and avatars. States are stored and advanced by time; nothing is posed.
+// Stands in for the Unity engine (UnityEngine): legacy Animation, AnimationState/Clip/Curve/Event, Animator and avatars. States are stored and advanced by time, and a playing clip's events are sent; nothing is posed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -119,14 +119,27 @@ namespace UnityEngine
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
         public void ClearCurves() { }
         public void EnsureQuaternionContinuity() { }
+        // A prefab line's clip "NAME;LENGTH;TIME@FUNCTION[@PARAMETER];...": its name, length and events.
+        internal void SetFromLine(string line)
+        {
+            var parts = line.Split(';');
+            name = parts[0];
+            if (parts.Length > 1) length = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+            for (int i = 2; i < parts.Length; i++)
+            {
+                var e = parts[i].Split('@');
+                AddEvent(new AnimationEvent { time = float.Parse(e[0], System.Globalization.CultureInfo.InvariantCulture), functionName = e[1], stringParameter = e.Length > 2 ? e[2] : "" });
+            }
+        }
     }
 
 
     public sealed class AnimationState
     {
         internal Animation owner;
-        bool m_Enabled;
-        float m_Time, m_Stamp, m_Speed = 1f;
+        internal bool m_Enabled, m_EvLive, m_EvEnd; // events: fired while live up to clip time m_EvAt; m_EvEnd: a one-shot play ran to its end
+        internal float m_EvAt;
+        internal float m_Time, m_Stamp, m_Speed = 1f;
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
         public float weight;
@@ -158,7 +171,7 @@ namespace UnityEngine
                     case WrapMode.PingPong: { float r = ((t % (2 * len)) + 2 * len) % (2 * len); return r > len ? 2 * len - r : r; }
                     case WrapMode.ClampForever: return Math.Max(0f, Math.Min(len, t));
                     default:
-                        if (t > len || t < 0) { m_Enabled = false; m_Time = 0f; weight = 0f; return 0f; }
+                        if (t > len || t < 0) { m_Enabled = false; m_EvEnd = true; m_Time = 0f; weight = 0f; return 0f; }
                         return t;
                 }
             }
@@ -175,6 +188,41 @@ namespace UnityEngine
         AnimationClip m_Clip;
         // The clips that the prefab holds (Unity's serialized list): each is a state by its name.
         [SerializeField] AnimationClip[] m_Animations;
+        // Every Animation made, for the frame's tick: playAutomatically and the clips' events.
+        static readonly List<Animation> s_All = new List<Animation>();
+        bool m_AutoPlayed;
+        public Animation() { s_All.Add(this); }
+        // After Update, as Unity's animation update: an Animation that has become active plays its clip if it plays
+        // automatically, and a playing clip sends its events that its time has passed to its GameObject (SendMessage).
+        internal static void Tick()
+        {
+            foreach (var a in s_All.ToArray())
+            {
+                if (a.m_Destroyed || a.gameObject == null) { s_All.Remove(a); continue; }
+                if (!a.enabled || a.gameObject.m_IsAsset || !a.gameObject.activeInHierarchy) { a.m_AutoPlayed = false; continue; }
+                if (!a.m_AutoPlayed) { a.m_AutoPlayed = true; if (a.playAutomatically && a.m_Clip != null) a.Play(); }
+                foreach (var s in a.m_States.ToArray())
+                {
+                    if (!s.m_EvLive || s.clip == null) continue;
+                    bool on = s.m_Enabled;
+                    if (!on && !s.m_EvEnd) { s.m_EvLive = false; continue; }
+                    float len = s.length, to = on ? s.m_Time + (Time.time - s.m_Stamp) * s.m_Speed : len, from = s.m_EvAt;
+                    s.m_EvAt = to; s.m_EvLive = on;
+                    bool loop = s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong;
+                    var evs = s.clip.events; Array.Sort(evs, (x, y) => x.time.CompareTo(y.time));
+                    for (int k = loop && len > 0 ? (int)Math.Floor(from / len) : 0; k <= (loop && len > 0 ? (int)Math.Floor(to / len) : 0); k++)
+                        foreach (var ev in evs)
+                        {
+                            float t = ev.time + k * len;
+                            if (t <= from || t > to || (!loop && t > len)) continue;
+                            ev.animationState = s;
+                            object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? (object)ev.intParameter : null;
+                            a.gameObject.SendMessage(ev.functionName, p, ev.messageOptions);
+                            if (a.m_Destroyed) break;
+                        }
+                }
+            }
+        }
         // On a blank placeholder object the clips are unknown: a missing clip or state is made blank on demand.
         bool Blank { get { return gameObject != null && PlaceholderFactory.IsPlaceholder(gameObject); } }
         public AnimationClip clip
@@ -230,6 +278,7 @@ namespace UnityEngine
             if (s == null) return false;
             foreach (var o in m_States) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.enabled = false; o.weight = 0; o.time = 0; }
             s.time = s.speed < 0 ? s.length : 0f; s.enabled = true; s.weight = 1f;
+            s.m_EvAt = s.m_Time - 1e-4f; s.m_EvLive = true; s.m_EvEnd = false;
             return true;
         }
         public void CrossFade(string animation) { Play(animation); }
