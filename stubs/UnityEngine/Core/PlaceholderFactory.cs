@@ -208,7 +208,8 @@ namespace UnityEngine
                     if (f == null) continue;
                     if (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(string)) { f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, spec.Split('=')[1]) : Convert.ChangeType(spec.Split('=')[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture)); continue; }
                     // a single AnimationClip "FIELD.m_Name=NAME;LENGTH;TIME@FUNCTION[@PARAMETER];...": that clip with its length and events
-                    if (typeof(Object).IsAssignableFrom(f.FieldType)) { var o = n == 0 ? null : MakeFor(f.FieldType, field, at); if (o is AnimationClip clip && values != null) clip.SetFromLine(values[0]); f.SetValue(c, o); continue; }
+                    // (an Animator's controller given so: that clip its default state's)
+                    if (typeof(Object).IsAssignableFrom(f.FieldType)) { var o = n == 0 ? null : MakeFor(f.FieldType, field, at); if (o is AnimationClip clip && values != null) clip.SetFromLine(values[0]); if (o is RuntimeAnimatorController rc && values != null) { var dc = new AnimationClip(); dc.SetFromLine(values[0]); rc.m_Clips.Add(dc); } f.SetValue(c, o); continue; }
                     var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
                     for (int i = 0; i < n; i++)

@@ -117,6 +117,7 @@ namespace UnityEngine
             Physics.SimulateTriggers();
             CallAll(list, "Update");
             Animation.Tick();
+            Animator.Tick();
             EndPhase(s_PhaseEnd);
             Invoker.Tick();
             CoroutineRunner.Tick(0);

@@ -362,6 +362,33 @@ namespace UnityEngine
         [NonSerialized] readonly Dictionary<int, float> m_LayerStamp = new Dictionary<int, float>();
         [NonSerialized] readonly Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
         public RuntimeAnimatorController runtimeAnimatorController;
+        // Every Animator made, for the frame's tick: its default clip's events.
+        static readonly List<Animator> s_All = new List<Animator>();
+        bool m_EvLive; float m_EvAt, m_EvStamp;
+        public Animator() { s_All.Add(this); }
+        // After Update: an Animator that has become enabled and active plays its controller's default (first) clip once
+        // from its start, sending the clip's events that its time has passed to its GameObject (SendMessage).
+        internal static void Tick()
+        {
+            foreach (var a in s_All.ToArray())
+            {
+                if (a.m_Destroyed || a.gameObject == null) { s_All.Remove(a); continue; }
+                var c = a.runtimeAnimatorController != null && a.runtimeAnimatorController.m_Clips.Count > 0 ? a.runtimeAnimatorController.m_Clips[0] : null;
+                if (c == null || !a.enabled || a.gameObject.m_IsAsset || !a.gameObject.activeInHierarchy) { a.m_EvLive = false; continue; }
+                if (!a.m_EvLive) { a.m_EvLive = true; a.m_EvStamp = Time.time; a.m_EvAt = -1e-4f; }
+                float from = a.m_EvAt, to = Math.Min(c.length, (Time.time - a.m_EvStamp) * a.speed);
+                if (to <= from) continue;
+                a.m_EvAt = to;
+                var evs = c.events; Array.Sort(evs, (x, y) => x.time.CompareTo(y.time));
+                foreach (var ev in evs)
+                {
+                    if (ev.time <= from || ev.time > to || !a.fireEvents) continue;
+                    object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? (object)ev.intParameter : null;
+                    a.gameObject.SendMessage(ev.functionName, p, ev.messageOptions);
+                    if (a.m_Destroyed || a.gameObject == null) break;
+                }
+            }
+        }
         public Avatar avatar;
         public bool applyRootMotion;
         public float speed = 1f;
