@@ -17,6 +17,8 @@ namespace Game.Tests
                 "wait 1\n" +
                 "show\n" +
                 "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 4\n" +
+                "show\n" +
                 "click ui_business_street arrayShop0/shopTex\n" +
                 "wait 2\n" +
                 "click ui_siren_exchange WrapContent/1/Items0\n" +
@@ -29,6 +31,11 @@ namespace Game.Tests
                 "wait 2\n" +
                 "show\n");
             Assert.DoesNotContain("Exception", run.Output);
+            // The NPC's words (the day's first open: t_ShoppingStreet_NPC's type-1 row) hide after 4.5 s, their bubble only.
+            string[] shows = run.Output.Split("> show");
+            Assert.Contains("label npcBubble/m_NPCLabel: Welcome", shows[1]);
+            Assert.Contains("window ui_business_street", shows[2]);
+            Assert.DoesNotContain("m_NPCLabel", shows[2]);
             // The street's exchange list (t_ShoppingStreet 2) with the 30 siren coins held; the sakura
             // exchange refused by a message box while the travel switch (20) is off, nothing sent.
             Assert.Matches("window UI_MessageBoxWnd [^\\n]*\\n(.*\\n)*  label arrayShop1/ExchangeShop/array0/m_ShopLable: Sakura\\n  label arrayShop1/ExchangeShop/array0/m_ShopCoinCount: 30", run.Output);
