@@ -29,7 +29,10 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Meet_Match");
             run.AssertSent("MSG_C2S_Meet_Cancel");
             // Cancelled: the cool-down counts down from t_system_config 136's 300 s.
-            Assert.Matches("label handCtrl/cdTimer: 29\\d", run.LastShow);
+            Assert.Matches("label handCtrl/cdNode/cdTimer: 29\\d", run.LastShow);
+            // The match timer sits in its hidden node: no "not met" tip before a match, no count beside the cool-down.
+            Assert.DoesNotContain("tip: 理想的TA还未出现", run.Output);
+            Assert.DoesNotContain("labelTimer", run.LastShow);
         }
     }
 }
