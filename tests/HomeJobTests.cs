@@ -84,9 +84,9 @@ namespace Game.Tests
                 "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nwait 46\n" +
                 // Six stakes of 1000 gold, more than the role's 5000: refused with a box that offers gold.
                 "click ui_dream_is_land btn_Bet\nwait 2\nclick ui_dreamisland_bet Jettons/2\nclick ui_dreamisland_bet Classes/1\nwait 1\n" +
-                "click ui_dreamisland_bet panel_tip/btn_tipJettonAdd\nclick ui_dreamisland_bet panel_tip/btn_tipJettonAdd\n" +
-                "click ui_dreamisland_bet panel_tip/btn_tipJettonAdd\nclick ui_dreamisland_bet panel_tip/btn_tipJettonAdd\n" +
-                "click ui_dreamisland_bet panel_tip/btn_tipJettonAdd\nclick ui_dreamisland_bet panel_tip/btn_Confirm\nwait 1\nshow\n" +
+                "click ui_dreamisland_bet panel_tip/tip/btn_tipJettonAdd\nclick ui_dreamisland_bet panel_tip/tip/btn_tipJettonAdd\n" +
+                "click ui_dreamisland_bet panel_tip/tip/btn_tipJettonAdd\nclick ui_dreamisland_bet panel_tip/tip/btn_tipJettonAdd\n" +
+                "click ui_dreamisland_bet panel_tip/tip/btn_tipJettonAdd\nclick ui_dreamisland_bet panel_tip/tip/btn_Confirm\nwait 1\nshow\n" +
                 "click UI_MessageBoxWnd m_BtnCancel\nclick ui_dreamisland_bet btn_back\nwait 1\n" +
                 // Rose's wish: a flower given, and the done window's words.
                 "click Root ui_character_top(Clone)#1/m_root/ui_dream_is_land_player_head/btnGift\nwait 2\n" +

@@ -65,14 +65,18 @@ namespace Game.Tests
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\nshow\n" +
                 "click ui_dream_is_land btn_Bet\nwait 2\n" +
+                "click ui_dreamisland_bet panel_tip/tip/btn_tipJettonAdd\n" +
                 "click ui_dreamisland_bet Classes/1\nwait 1\n" +
                 "click ui_dreamisland_bet Jettons/0\nclick ui_dreamisland_bet Classes/1\nwait 1\n" +
-                "click ui_dreamisland_bet panel_tip/btn_Confirm\nwait 2\nshow\n");
+                "click ui_dreamisland_bet panel_tip/tip/btn_Confirm\nwait 2\nshow\n");
             run.AssertSent("MSG_C2S_DreamIsland_QuickEnterRoom");
             Assert.Contains("window ui_dream_is_land ", run.Output);
             Assert.Contains("label lblRoomID: 301", run.Output);
             run.AssertSent("MSG_C2S_DreamIsland_GetGuessBetInfo");
             Assert.Contains("tip: " + Localization.Get("请先选择一个下注档位！"), run.Output);
+            // The bet's tip starts hidden (its stake buttons too) until a class is chosen, and hides after the bet.
+            Assert.Contains("not active: ui_dreamisland_bet panel_tip/tip/btn_tipJettonAdd", run.Output);
+            Assert.Null(run.Text("ui_dreamisland_bet", "panel_tip/tip/lb_content"));
             Assert.Single(run.Received, "MSG_C2S_DreamIsland_GuessGamble");
             Assert.Equal("100", run.Text("ui_dreamisland_bet", "Classes/1/lb_self"));
         }
