@@ -32,6 +32,8 @@ namespace Game.Tests
             Assert.Equal("First steps", run.Text("ui_task", "mainTaskCtrl/lblLTaskName"));
             Assert.Contains("not active: ui_task mainTaskCtrl/btnAllReceive", run.Output);
             Assert.DoesNotContain("Exception", run.Output);
+            // Each quest row holds its one reward icon: the row's rewardRoot, cleared before each fill, is its goodsParent.
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.LastShow, "contentHelper/0/rewardRoot/ui_goods_item/m_countLabel: 2"));
         }
 
         [Fact]
