@@ -42,6 +42,9 @@ namespace Game.Tests
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BtnShop\n" +
                 "wait 2\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 1\n" +
+                "show\n" +
                 "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
                 "wait 1\n" +
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
@@ -56,6 +59,8 @@ namespace Game.Tests
                 "click ui_shopping_cart btnConfirm\n" +
                 "wait 2\n" +
                 "show\n");
+            // The Props tab opens on its whole list (Other, every prop): the horn.
+            Assert.Contains("m_WrapContentHelp/0/m_ArryGoods0/labelName: Big horn", run.Output.Split("> show")[1]);
             string cart = run.Output.Substring(run.Output.IndexOf("> click ui_shopping_cart btnConfirm"));
             Assert.Contains("m_WrapContentHelp/0/m_ArryGoods0/labelPrice: 1000", cart);
             Assert.Contains("m_WrapContentHelp/0/m_LabelName: Red Dress", cart);

@@ -584,8 +584,8 @@ namespace Modules.UI
             // shifted up by one to reach the same enum value as the full shop. For example, baby
             // index 0 becomes 1. InitTagTrans uses the same offset, and the two must stay in step.
             _curMainType = (ClientData.MallFilter_Main)(byte)val;
-            // Opening a section clears its sub-choice back to Max, except for Recommend, which
-            // defaults to Hot. Country and Gift keep their sub-state.
+            // Opening a section clears its sub-choice back to Max (Props to its Other bucket),
+            // except for Recommend, which defaults to Hot. Country and Gift keep their sub-state.
             switch (_curMainType)
             {
                 case ClientData.MallFilter_Main.Recommend:
@@ -600,7 +600,7 @@ namespace Modules.UI
                     _curJewelryType = ClientData.MallFilter_Jewelry.Max;
                     break;
                 case ClientData.MallFilter_Main.Item:
-                    _curPropsType = ClientData.MallFilter_Props.Max;
+                    _curPropsType = ClientData.MallFilter_Props.Other;
                     break;
                 case ClientData.MallFilter_Main.NotSale:
                     _curNotForMaleType = ClientData.MallFilter_NotForMale.Max;
