@@ -99,16 +99,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CheckIn_TheButtonOpensTheWindowWhichChecksInAndMarksTheDay_AndASecondCheckInTheSameDayIsRefused()
+        public void CheckIn_TheWorldEntryOpensTheWindowWhichChecksInAndMarksTheDay_AndASecondCheckInTheSameDayIsRefused()
         {
-            // The window also opens by itself at the day's first world entry (a PlayerPrefs key
-            // that outlives a run): then it has checked in already and the button is hidden.
+            // The window opens by itself at the day's first world entry (a PlayerPrefs key that
+            // outlives a run) and checks in: the button is hidden.
             var run = new PlayerRun("world.replies", "quests.replies");
             run.Run(PlayerRun.EnterWorldCheckedIn +
                 "wait 2\n" +
-                "click ui_world_up_button m_BtnCheckIn\n" +
-                "wait 2\n" +
                 "show\n" +
+                "click ui_item_reward m_Bg\n" +
                 "click ui_checkin m_BtnClose\n" +
                 "wait 1\n" +
                 "click ui_world_up_button m_BtnCheckIn\n" +
