@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -43,7 +44,7 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("Wishing_ExchangeSuc"), run.Output);
         }
         [Fact]
-        public void StarlightTheatre_OpensFromTheWorld_ShowsTheAlbumsSongs_RefusesALockedOne_DancesASongToItsSettlement()
+        public void StarlightTheatre_OpensFromTheWorld_ShowsTheAlbumsSongs_RefusesALockedOne_DancesEachOpenSongToItsSettlement()
         {
             var run = Run("click ui_world m_BRBtnCtrl/m_StarTheatre\n" +
                 "wait 2\n" +
@@ -61,7 +62,12 @@ namespace Game.Tests
                 "click ui_starlight_theatre_song m_songInfoWidget/m_buttonStartDance\n" +
                 // The short song's bubble chart (DanceTests): four bubbles a second apart.
                 "wait 12.45\nkey F\nwait 0.95\nkey J\nwait 0.95\nkey F\nwait 0.95\nkey J\nwait 6.95\n" +
-                "show\n");
+                "show\n" +
+                // Back to the songs; the second one (Song9002, its own chart: three bubbles at 120 BPM) danced.
+                "click ui_item_reward m_Bg\nclick ui_starlight_theatre_settlement m_buttonClose\nwait 4\n" +
+                "click ui_starlight_theatre_song m_grid/m_widgetTemplate#1/m_buttonObj\nwait 1\n" +
+                "click ui_starlight_theatre_song m_songInfoWidget/m_buttonStartDance\n" +
+                "wait 12.45\nkey J\nwait 0.45\nkey F\nwait 0.95\nkey J\nwait 6\nshow\n");
             run.AssertSent("MSG_C2S_Perform_GetAlbumInfo");
             run.AssertSent("MSG_C2S_Perform_GetMusicInfo");
             // Album 1's three songs (t_perform_music); the first one's best of 900 (the reply) is
@@ -70,10 +76,14 @@ namespace Game.Tests
             Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("完成上一首歌曲才能解锁此歌曲"), run.Output);
             Assert.Contains("label m_songInfoWidget/m_songWidget/m_labelLevel: A", run.Output);
             run.AssertSent("MSG_C2S_Perform_GetAssisted");
-            Assert.Single(run.Received, "MSG_C2S_Perform_StartMusic");
-            // The four keys hit their bubbles; the end's result (4200) shows in the theatre's settlement.
-            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(run.Output, "curSingleeNoteJudgeLevel Perfect").Count);
-            run.AssertSent("MSG_C2S_WaitToEnd");
+            // The four keys hit their bubbles, then the second song's three; each end's result (4200)
+            // shows in the theatre's settlement.
+            string first = run.Output.Substring(0, run.Output.IndexOf("m_widgetTemplate#1/m_buttonObj"));
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(first, "curSingleeNoteJudgeLevel Perfect").Count);
+            Assert.Equal(7, System.Text.RegularExpressions.Regex.Matches(run.Output, "curSingleeNoteJudgeLevel Perfect").Count);
+            Assert.Equal(2, run.Received.Count(t => t == "MSG_C2S_Perform_StartMusic"));
+            Assert.Equal(2, run.Received.Count(t => t == "MSG_C2S_WaitToEnd"));
+            Assert.Equal("Song9002", run.Text("ui_starlight_theatre_dance", "m_labelSongName"));
             Assert.Equal("4200", run.Text("ui_starlight_theatre_settlement", "m_labelScore"));
             Assert.Equal("Combo 4", run.Text("ui_starlight_theatre_settlement", "m_labelCombo"));
         }
