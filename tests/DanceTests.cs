@@ -30,7 +30,8 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_EnterLobby");
             run.AssertSent("MSG_C2S_GetRoomList");
             Assert.Contains("label m_SimpRoomItemArray0/m_RoomName: Morning Steps", run.Output);
-            run.AssertSent("MSG_C2S_CreateRoom");
+            // No name typed: the default name's text is sent.
+            Assert.Contains("一起来跳舞吧", System.Text.Encoding.UTF8.GetString(run.Server.Frames.Single(f => f.Key == "MSG_C2S_CreateRoom").Value));
             run.AssertShown("ui_room_common");
             run.AssertShown("ui_waite_room");
             Assert.Contains("105 Evening Glide", run.Text("ui_waite_room", "m_labelRoomInfo"));

@@ -21,6 +21,8 @@ namespace Game.Tests
                 "show\n");
             string[] shows = run.Output.Split("> show");
             run.AssertSent("MSG_C2S_Idol_ChampionInfo");
+            // The title names the champion group (the reply's Starlight).
+            Assert.Contains("Starlight", run.Text("ui_idol_throne", "groupNameLbl"));
             // The leader Star first, then the role itself, each with its worship count.
             Assert.Contains("throneBtnsArray0/worshipTimesLbl: 12", shows[1]);
             Assert.Contains("throneBtnsArray1/worshipTimesLbl: 3", shows[1]);

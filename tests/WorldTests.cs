@@ -145,6 +145,8 @@ namespace Game.Tests
             Assert.InRange(volume, 0f, 99f);
             Assert.Single(run.Received, "MSG_C2S_SetHideVIP");
             Assert.Contains("tip: " + Localization.Get("您的操作太频繁了，请稍后再试！"), run.Output);
+            // The tab's beat adjust repeats its metronome beat every half of the clip's length.
+            Assert.DoesNotContain("Invoke repeat rate", run.Output);
         }
 
         [Fact]
