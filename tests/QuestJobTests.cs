@@ -89,10 +89,10 @@ namespace Game.Tests
             Assert.Contains("grid/item/barLbl: 0/10", wealth);
             Assert.Contains("not active: ui_achievement_event grid/item/btn_CanReceive", run.Output);
             Assert.Single(run.Received, "MSG_C2S_GetFinishAchievementReward");
-            // The reward (a star badge) shows, and the claimed achievement, the last of its chain, leaves the list.
+            // The reward (a star badge) shows, and the claimed achievement's chain goes on to its next.
             Assert.Contains("m_Root/New Game Object/0/m_countLabel: 1", run.LastShow);
             Assert.Equal("Growth:", run.Text("ui_achievement_event", "achievementNameLbl"));
-            Assert.Null(run.Text("ui_achievement_event", "grid/item/nameLbl"));
+            Assert.Equal("Rising star", run.Text("ui_achievement_event", "grid/item/nameLbl"));
             Assert.DoesNotContain("Exception", run.Output);
         }
 

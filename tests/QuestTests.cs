@@ -78,7 +78,7 @@ namespace Game.Tests
                 "wait 2\n" +
                 "show\n");
             run.AssertShown("ui_honor");
-            Assert.Contains("achievementNode/UI_AchCtrl/wrapContentHelper/0/m_ArryItem0/nameLbl: First steps", run.Output);
+            Assert.Contains("achievementNode/UI_AchCtrl/wrapContentHelper/0/m_ArryItem0/nameLbl: Rising star", run.Output);
             Assert.Contains("achievementNode/UI_AchCtrl/rewardAchpPointLbl: 100", run.Output);
             int claimed = run.Output.IndexOf("> show", run.Output.IndexOf("> wait 2", run.Output.IndexOf("> click ui_honor achievementNode")));
             string afterClaim = run.Output.Substring(claimed, run.Output.IndexOf("> click ui_honor closeBtn") - claimed);

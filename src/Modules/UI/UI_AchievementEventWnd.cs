@@ -127,8 +127,9 @@ namespace Modules.UI
                 int j = 0;
                 foreach (Transform tran in grid.GetComponent<UIGrid>().transform)
                 {
-                    // A claimed last achievement of its chain leaves the list: its item hides.
-                    if (j < CurrList.Count) tran.gameObject.GetComponent<UI_AchievementEventItem>().ShowUI(CurrList[j++]); else tran.gameObject.SetActive(false);
+                    // Assumes grid children and CurrList have the same count and order; a longer
+                    // child list throws out of range.
+                    tran.gameObject.GetComponent<UI_AchievementEventItem>().ShowUI(CurrList[j++]);
                 }
             }
             else

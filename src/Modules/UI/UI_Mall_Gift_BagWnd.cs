@@ -652,7 +652,7 @@ namespace Modules.UI
                 modelID = m_FittingLogic.modelID;
             }
             //外观 率先穿衣服
-            if (m_GiftListData.Count > 0 && m_Goods != null) // null at the mount toggle's Start, before a cell is chosen
+            if (m_GiftListData.Count > 0)
             {
                 // A new PreviewData is made for each load so values from the previous gift or sex
                 // do not carry over.
