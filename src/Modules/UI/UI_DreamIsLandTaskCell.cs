@@ -102,8 +102,8 @@ namespace Modules.UI
             if (msg.m_nMsgCode == 0)
             {
                 // The response's quest ID is compared with the config task ID, while the claim
-                // request sent the QuestID; a cell that shows no task is left alone.
-                if (questData != null && questData.ConfigData.f_TaskId == msg.m_nQuestID)
+                // request sent the QuestID.
+                if (questData.ConfigData.f_TaskId == msg.m_nQuestID)
                 {
                     m_BtnReward.SetActive(false);
                     m_ObjReceived.SetActive(true);
