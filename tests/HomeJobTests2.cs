@@ -129,7 +129,7 @@ namespace Game.Tests
                 "click ui_courtyard_warehouse m_btn_sellAll\nwait 1\nclick ui_courtyard_warehouse UI_CommonCurrency/m_btnClose\n" +
                 "click ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" + plant + "m_Btn_Start\nwait 1\n" +
                 "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" + plant + "m_Btn_Start\nwait 2\n" +
-                plant + "m_Btn_Harvest\nwait 8\n" + plant + "m_Btn_Start\nwait 2\nclick ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
+                plant + "m_Btn_Harvest\nwait 35\n" + plant + "m_Btn_Start\nwait 2\nclick ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
                 "click ui_courtyard_external_main m_Btn_House\nwait 2\nclick ui_courtyard_warehouse m_btn_sellAll\nwait 2\nshow\n" +
                 "click ui_courtyard_warehouse_sellAll m_btn_sellall\nwait 2\nshow\n", 150);
             Assert.Contains("tip: " + Localization.Get("没有可出售的物品"), run.Output);

@@ -88,7 +88,7 @@ namespace Game.Tests
                 "click ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" + plant + "m_Btn_Start\nwait 1\n" +
                 plant + "m_Btn_Start\nwait 1\nclick ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" +
                 plant + "m_Btn_Start\nwait 2\n" + plant + "m_Btn_Water\n" + plant + "m_Btn_Start\nwait 2\n" +
-                plant + "m_Btn_Harvest\nwait 8\n" + plant + "m_Btn_Start\nwait 2\n" +
+                plant + "m_Btn_Harvest\nwait 35\n" + plant + "m_Btn_Start\nwait 2\n" +
                 "click ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
                 // The warehouse: selling is refused until an item is chosen.
                 "click ui_courtyard_external_main m_Btn_House\nwait 2\nclick ui_courtyard_warehouse m_btn_sell\n" +
