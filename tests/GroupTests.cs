@@ -160,26 +160,28 @@ namespace Game.Tests
     
 
         [Fact]
-        public void Master_CreateSearchApply_EmptyNamesAreRefused()
+        public void Master_SearchApplyCreate_EmptyNamesAreRefused_TheNewHallShows()
         {
             var run = new PlayerRun("world.replies", "groups.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BtnMaster\nwait 2\n" +
-                "click ui_master btnCreate\nwait 1\nclick ui_master_create btnConfirm\nwait 1\n" +
-                "type ui_master_create input Moon Hall\nclick ui_master_create btnConfirm\nwait 2\n" +
                 "click ui_master btnSearch\nwait 1\n" +
                 "type ui_master inputSearch 801\nclick ui_master btnSearch\nwait 2\nshow\n" +
                 "click ui_master contentHelper/0/btnEnterMaster\nwait 1\n" +
-                "type ui_master_application input Please teach me\nclick ui_master_application btnConfirm\nwait 2\n");
-            run.AssertShown("ui_master");
-            Assert.Contains("tip: " + Localization.Get("师门名字不能为空"), run.Output);
-            Assert.Single(run.Received, "MSG_C2S_Master_Create");
+                "type ui_master_application input Please teach me\nclick ui_master_application btnConfirm\nwait 2\n" +
+                "click ui_master btnCreate\nwait 1\nclick ui_master_create btnConfirm\nwait 1\n" +
+                "type ui_master_create input Lotus\nclick ui_master_create btnConfirm\nwait 2\nshow\n");
             Assert.Contains("tip: " + Localization.Get("师门ID不能为空"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Master_Search");
-            Assert.Equal("Moon Hall", run.Text("ui_master", "contentHelper/0/lblMasterName"));
-            Assert.Equal("Teacher Lin", run.Text("ui_master", "contentHelper/0/lblNickname"));
+            Assert.Contains("label contentHelper/0/lblMasterName: Moon Hall", run.Output);
+            Assert.Contains("label contentHelper/0/lblNickname: Teacher Lin", run.Output);
             run.AssertSent("MSG_C2S_Master_Apply");
             Assert.Contains("tip: " + Localization.Get("你已经成功申请加入了师门"), run.Output);
+            Assert.Contains("tip: " + Localization.Get("师门名字不能为空"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_Master_Create");
+            // The new hall's info replaces the master list: its name as typed.
+            Assert.Equal("Lotus", run.Text("ui_master_info", "masterName"));
+            Assert.DoesNotContain("window ui_master ", run.LastShow);
         }
 
         [Fact]
