@@ -132,10 +132,11 @@ namespace Game.Tests
             Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("All_GoldNotEnough") + "[-]", max);
             Assert.Contains("ui_quick_buy m_LabelPrice2: 499950".Replace("ui_quick_buy ", ""), max);
             Assert.Contains("window ui_buy_gold", max);
-            Assert.Equal("Big horn", run.Text("ui_quick_buy", "m_LabelName"));
+            Assert.Contains("m_LabelName: Big horn", max);
             run.AssertNotSent("MSG_C2S_CHAT");
-            // One horn: the quick buy goes out once and its reply sets the gold.
+            // One horn: the quick buy goes out once, its reply (its type echoed) closes it and sets the gold.
             Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            Assert.DoesNotContain("window ui_quick_buy ", run.LastShow);
             Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
         }
 
