@@ -25,7 +25,7 @@ namespace Game.Tests
                 "click ui_create_role_new m_BtnSure\n" +
                 "wait 1\n" +
                 "show\n" +
-                "type ui_create_role_new m_InputName Dancer\n" +
+                "type ui_create_role_new m_InputName Marisol\n" +
                 "click ui_create_role_new m_BtnSure\n" +
                 "wait 5\n" +
                 "show\n");
@@ -35,7 +35,7 @@ namespace Game.Tests
             run.AssertShown("ui_world");
             run.AssertShown("ui_world_map");
             run.AssertShown("ui_world_simp_task");
-            Assert.Equal("Dancer", run.Text("ui_world", "m_Label_Name"));
+            Assert.Equal("Marisol", run.Text("ui_world", "m_Label_Name"));
             Assert.Equal("12", run.Text("ui_world", "m_Label_Level"));
             Assert.Equal("5000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
         }
