@@ -213,8 +213,9 @@ namespace Game.Tests
             Assert.Contains("m_MailGrid/m_PrefabCell/m_LabelTitle: Welcome", shows[1]);
             Assert.Contains("m_Position/m_DetailView/m_LabelContent: A gift for you.", shows[1]);
             run.AssertSent("MSG_C2S_Mail_Read");
-            // Its attachment taken: the reward window shows it.
+            // Its attachment taken: the reward window shows it, without the check-in's reward before.
             Assert.Contains("window ui_item_reward", shows[2]);
+            Assert.DoesNotContain("m_Root/New Game Object/0/m_countLabel: 5", shows[2]);
             // Take all: the welcome mail's two items.
             run.AssertSent("MSG_C2S_Mail_GetAllItems");
             Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mail_GetItemSuc") + "[-]", shows[3]);

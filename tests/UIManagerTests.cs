@@ -77,7 +77,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HideUIWnd_StopsTheWindowsMessages_AndTheNextShowReusesIt()
+        public void HideUIWnd_StopsTheWindowsMessages_AndTheNextShowMakesItAnew()
         {
             UI_FamilyRemarks.CreateWnd(new ClientFamilyMember { roleID = 7, remarks = "Auntie" });
             UIWndBase first = UIManager.GetUIWnd(UIFlag.ui_family_remarks);
@@ -86,16 +86,19 @@ namespace Game.Tests
 
             Assert.False(UIManager.IsUIShowing(UIFlag.ui_family_remarks));
             Assert.False(first.gameObject.activeSelf);
+            Assert.Null(UIManager.GetUIWnd(UIFlag.ui_family_remarks));
 
             // After RemoveMessage the answer no longer reaches the hidden window.
             Messenger<uint, string>.Broadcast(ClientFamily.strUpdateFamilyRemarksRes, 7u, "Aunt");
             Assert.False(UIManager.IsUIShowing(UIFlag.ui_family_remarks));
 
+            // The next show makes the window anew (a window may load on waking what it releases on
+            // hiding, as the reward window does with its background).
             UI_FamilyRemarks.CreateWnd(new ClientFamilyMember { roleID = 8, remarks = "Uncle" });
 
-            Assert.Same(first, UIManager.GetUIWnd(UIFlag.ui_family_remarks));
-            Assert.True(first.gameObject.activeSelf);
-            Assert.Equal("Uncle", Wired<UILabel>(first, "lblNowRemarks").text);
+            UIWndBase second = UIManager.GetUIWnd(UIFlag.ui_family_remarks);
+            Assert.NotSame(first, second);
+            Assert.Equal("Uncle", Wired<UILabel>(second, "lblNowRemarks").text);
         }
     }
 }

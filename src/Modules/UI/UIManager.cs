@@ -8,8 +8,8 @@ namespace Modules.UI
     /// <summary>
     /// Opens and closes the game's windows. A window is the prefab "ui/&lt;package&gt;/&lt;ui&gt;"
     /// (NGUIAssetItem), added under the NGUI root; its UIWndBase component names the window by
-    /// its flag. A hidden window is kept (deactivated) and reused by the next show;
-    /// CleanAllWnd and DestroyWnd destroy windows.
+    /// its flag. A shown window is reused by the next show; a hidden one is destroyed, and the
+    /// next show makes it anew (windows load on waking what they release on hiding).
     /// </summary>
     public class UIManager : MonoBehaviour
     {
@@ -21,7 +21,7 @@ namespace Modules.UI
         private static UIManager s_Instance;
 
         /// <summary>
-        /// Every loaded window by flag, shown or hidden.
+        /// Every loaded window by flag.
         /// </summary>
         private readonly Dictionary<UIFlag, UIWndBase> m_AllUIWnd = new Dictionary<UIFlag, UIWndBase>();
 
@@ -228,7 +228,7 @@ namespace Modules.UI
         #region Hide
 
         /// <summary>
-        /// Hides each window that is shown; the windows stay loaded.
+        /// Hides each window that is shown, and destroys it.
         /// </summary>
         public static void HideUIWnd(params UIFlag[] uiFlags)
         {
@@ -245,7 +245,11 @@ namespace Modules.UI
                 return;
             UIWndBase wnd;
             if (m_AllUIWnd.TryGetValue(uiFlag, out wnd) && wnd != null)
+            {
                 wnd.DoHide();
+                m_AllUIWnd.Remove(uiFlag);
+                Destroy(wnd.gameObject);
+            }
         }
 
         /// <summary>
@@ -320,7 +324,7 @@ namespace Modules.UI
         #region Query
 
         /// <summary>
-        /// The loaded window (shown or hidden), or null.
+        /// The loaded window, or null.
         /// </summary>
         public static UIWndBase GetUIWnd(UIFlag uiFlag)
         {

@@ -4,12 +4,12 @@ namespace Modules.UI
 {
     /// <summary>
     /// Base of every UIManager window. The window's prefab carries it; UIManager loads the prefab
-    /// once, keeps the instance while it is hidden and reuses it on the next show.
+    /// for a show, reuses the instance while it is shown and destroys it once hidden.
     /// Order of the hooks:
     ///   created:  Awake -> SetWndFlag (sets m_UIID) -> InitWndOnAwake
     ///   shown:    RegisterMessage -> OnShowWnd(wndData) -> OnReadShow (once ReadyShow is true)
     ///   first frame after creation: Start -> InitWndOnStart
-    ///   hidden:   RemoveMessage -> OnHideWnd, then the object is deactivated
+    ///   hidden:   RemoveMessage -> OnHideWnd, then the object is deactivated and destroyed
     /// </summary>
     public class UIWndBase : MonoBehaviour
     {
