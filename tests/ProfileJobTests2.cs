@@ -37,6 +37,9 @@ namespace Game.Tests
                 "click ui_star_light m_BtnBuyLevel\nwait 1\nshow\n");
             var shows = run.Output.Split("> show");
             Assert.Contains("window ui_level_buy ", shows[1]);
+            // The slider's first value shows at once: one level for 60 gems.
+            Assert.Contains("label m_buyLevel: " + string.Format(Localization.Get("[596B86]购买等级[-][ff7b06]{0}[-]"), 1), shows[1]);
+            Assert.Contains("label m_buyCostNumLabel: " + string.Format(Localization.Get("[ff7b06]{0}[-][596B86]钻石[-]"), 60), shows[1]);
             Assert.Contains("tip: " + string.Format(Localization.Get("星光等级+{0}"), 1), shows[1]);
             Assert.DoesNotContain("window ui_level_buy ", shows[2]);
             Assert.Contains("tip: " + Localization.Get("您的星光等级购买已达上限！"), shows[2]);

@@ -547,7 +547,17 @@ public class UIProgressBar : UIWidgetContainer
         if (mFG is UIBasicSprite sp && sp.type == UIBasicSprite.Type.Filled) sp.fillAmount = isInverted ? 1f - value : value;
     }
     public virtual void OnPan(Vector2 delta) { }
-    protected virtual void Start() { ForceUpdate(); }
+    // NGUI runs onChange once at Start, so what it sets shows the first value.
+    protected virtual void Start()
+    {
+        if (current == null)
+        {
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = null;
+        }
+        ForceUpdate();
+    }
 }
 
 public class UISlider : UIProgressBar
