@@ -91,8 +91,9 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_WorldTour_GetScenePay");
             run.AssertSent("MSG_C2S_EnterTaiko");
             Assert.Equal("Taiko Song", run.Text("ui_dance_taiko", "m_SongNameLbl"));
-            // Each drum hits its note: a combo of 4; at the song's end the round's soul is reported.
-            Assert.Equal("4", run.Text("ui_dance_taiko", "combolvlObjs0/lblCombo"));
+            // Each drum hits its note: a combo of 4 (the next song's window then starts anew); at the
+            // song's end the round's soul is reported.
+            Assert.Contains("label combolvlObjs0/lblCombo: 4", run.Output.Split("> show")[1]);
             run.AssertSent("MSG_C2S_WorldTour_UpdateSoul");
 
             var none = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies");
