@@ -48,14 +48,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DanceCompanyWar_TheSettleStage_TheScoreRewardClaimed_TheNextShortOfPointsRefused_TheGroupAndRoleRanks()
+        public void DanceCompanyWar_TheSettleStage_TheScoreRewardClaimed_TheNextShortOfPointsOutOfReach_TheGroupAndRoleRanks()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies", "groups_war.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_up_button m_Btn_Dance_Company_war\nwait 2\nshow ui_dance_company_war\n" +
                 "click ui_dance_company_war tagManager/m_TagArray1.m_Cell/1\nwait 1\nshow\n" +
                 "click ui_dance_company_war_reward btn_Complete\nwait 2\nshow\nclick ui_item_reward m_Bg\nwait 1\n" +
-                "click ui_dance_company_war_reward btn_Complete\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\n" +
+                "click ui_dance_company_war_reward btn_Complete\nwait 1\nshow\n" +
                 "click ui_dance_company_war tagManager/m_TagArray3.m_Cell/3\nwait 2\nshow\n" +
                 "click ui_dance_company_war_rank tagManager/m_TagArray1.m_Cell/1\nwait 2\nshow\n");
             Assert.DoesNotContain("Exception", run.Output);
@@ -64,10 +64,11 @@ namespace Game.Tests
             string before = run.Output.Substring(run.Output.IndexOf("window ui_dance_company_war_reward "));
             Assert.Contains("  label wrapContentSingle/0/m_ArryItem0/labelScore: 100分", before);
             Assert.Contains("  label wrapContentSingle/1/m_ArryItem0/labelName: Tea Setx2", before);
-            // 120 points: the 100-point reward claimed once (it then sorts last); the 300-point one refused, nothing sent.
+            // 120 points: the 100-point reward claimed once (it then sorts last); the 300-point one's button
+            // then has its collider off: a click does not reach it, nothing sent.
             Assert.Contains("window ui_item_reward", run.Output);
             Assert.Contains("  label wrapContentSingle/0/m_ArryItem0/labelScore: 300分", run.Output.Substring(run.Output.IndexOf("window ui_item_reward")));
-            Assert.Contains("  label m_Content: [3C7ACF]积分不足[-]", run.Output);
+            Assert.Contains("not active: ui_dance_company_war_reward btn_Complete", run.Output);
             Assert.Single(run.Received, "MSG_C2S_DanceGroupFight_PersonalScoreReward");
             // The group rank (Starfall first, 50 ahead), then the role rank (Rosa first, 60 ahead).
             run.AssertSent("MSG_C2S_DanceGroupFight_GroupRankList");

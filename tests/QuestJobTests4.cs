@@ -24,13 +24,17 @@ namespace Game.Tests
                 "click ui_item_reward m_Bg\n" +
                 "click ui_illustration m_GridItem/1\n" +
                 "wait 1\n" +
-                "show\n");
+                "show\n" +
+                "click ui_illrewardprevious BtnGet\n" +
+                "wait 2\n");
             // Activity 1 (no sets to collect) offers its reward, two dance tickets.
             string offer = run.Output.Substring(run.Output.IndexOf("> show"));
             Assert.Contains("m_GridItem/1/m_LabPlan: " + Localization.Get("新品收集") + "[49FFC5FF]0/0[-]", offer);
             Assert.Contains("window ui_illrewardprevious", offer);
             Assert.Contains("Text: " + Localization.Get("领取"), offer);
-            // Claimed once: the reward shows; the activity is then taken and its preview's button says so.
+            // Claimed once: the reward shows; the activity is then taken and its preview's button says so,
+            // its collider off: a touch no longer reaches it.
+            Assert.Contains("not active: ui_illrewardprevious BtnGet", run.Output);
             Assert.Single(run.Received, "MSG_C2S_Item_GetHandBookActivityReward");
             Assert.Contains("window ui_item_reward", offer.Substring(offer.IndexOf("> click ui_illrewardprevious BtnGet")));
             Assert.Equal(Localization.Get("已集齐") + "[F94545FF]0/0[-]", run.Text("ui_illustration", "m_GridItem/1/m_LabPlan"));

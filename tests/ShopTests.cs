@@ -159,7 +159,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Vip_ShowsTheServersLevel_ClaimsTheDailyAndLevelRewards_AndRefusesOneNotYetDue()
+        public void Vip_ShowsTheServersLevel_ClaimsTheDailyAndLevelRewards_OneNotYetDueOutOfReach()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -178,7 +178,8 @@ namespace Game.Tests
                 "show\n");
             Assert.Equal("VIP1", run.Text("ui_vip", "m_vipLevel"));
             Assert.Single(run.Received, "MSG_C2S_VIPLevelUpReward");
-            Assert.Contains("tip: " + Localization.Get("CanGetVIPLevelUpReward.LevelNotEnough"), run.Output);
+            // The next level's reward, not yet due: its button's collider is off, a click does not reach it.
+            Assert.Contains("not active: ui_vip m_vipPrivilegeWidget/m_btnLevelUpReward", run.Output);
             // The daily reward window's receive click opened the privilege tab, which claimed it once.
             string daily = run.Output.Substring(run.Output.IndexOf("> click ui_vip_daily_reward"));
             daily = daily.Substring(0, daily.IndexOf("> click ui_vip m_btnClose"));

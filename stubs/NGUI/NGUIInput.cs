@@ -11,13 +11,13 @@ public static class NGUIInput
 
     // Clicks go like a touch: OnPress(true), selection, OnPress(false), OnClick. Every MonoBehaviour
     // on go gets the messages (UIEventListener, UIButton, UIToggle, UICheckBox, the game's own...).
-    // Returns false when go is missing or inactive, or when every UICamera is disabled.
+    // Returns false when go is missing or inactive, its collider disabled, or every UICamera disabled.
     public static bool Click(GameObject go) => Click(go, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 
     // A click with the touch at a screen point (pixels), where the mouse (Input.mousePosition) then stays.
     public static bool Click(GameObject go, Vector2 at)
     {
-        if (!BeginTouch(go, at)) return false;
+        if (!Reached(go) || !BeginTouch(go, at)) return false;
         PlayerLoopDriver.SetMousePosition(at);
         try
         {
@@ -35,7 +35,7 @@ public static class NGUIInput
     public static bool Press(GameObject go, bool pressed)
     {
         bool own = UICamera.currentTouch == null;
-        if (own && !BeginTouch(go)) return false;
+        if (own && (pressed && !Reached(go) || !BeginTouch(go))) return false;
         try
         {
             UICamera.currentTouch.pressed = pressed ? go : null;
@@ -49,7 +49,7 @@ public static class NGUIInput
     // Drags go by delta (screen pixels): OnDragStart, OnDrag(delta), OnDragEnd.
     public static bool Drag(GameObject go, Vector2 delta)
     {
-        if (!BeginTouch(go)) return false;
+        if (!Reached(go) || !BeginTouch(go)) return false;
         try
         {
             UICamera.isDragging = true;
@@ -112,6 +112,13 @@ public static class NGUIInput
         if (go == null) return null;
         var input = NGUITools.Peek<UIInput>(go);
         return input != null ? input : go.GetComponentInChildren<UIInput>(true);
+    }
+
+    // A touch reaches only an object whose collider is enabled (a release goes to the pressed object).
+    static bool Reached(GameObject go)
+    {
+        Collider col = NGUITools.Peek<Collider>(go);
+        return col == null || col.enabled;
     }
 
     static bool BeginTouch(GameObject go) => BeginTouch(go, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));

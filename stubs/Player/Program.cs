@@ -9,7 +9,8 @@
 //                            screen's centre or at pixel X, Y (from the bottom left), e.g. on a model
 //                            (a part NAME#N of PATH: the Nth, from 0, of the children named NAME;
 //                            WINDOW may be a root object too: Root, the models' head-top labels;
-//                            a path that the window doesn't hold prints "no such object")
+//                            a path that the window doesn't hold prints "no such object"; an object
+//                            that is inactive or whose collider is disabled, "not active")
 //   type WINDOW PATH TEXT    sets an input's value and fires its change handlers
 //   submit WINDOW PATH       submits that input, as its Return key does (its submit handlers)
 //   drag WINDOW PATH DX DY   drags that object by DX, DY screen pixels (drag start, drag, drag end)
