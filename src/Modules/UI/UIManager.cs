@@ -269,11 +269,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Hides and destroys every window (the message UI stays).
+        /// Hides every shown window, the last shown first (a window may restore the one below it
+        /// as it hides), then destroys every window (the message UI stays).
         /// </summary>
         public static void CleanAllWnd()
         {
             UIManager mgr = SingleUIMgr;
+            List<UIFlag> shown = mgr.CurShowUIIDs;
+            for (int i = shown.Count - 1; i >= 0; i--)
+                mgr.Hide(shown[i]);
             foreach (UIFlag flag in new List<UIFlag>(mgr.m_AllUIWnd.Keys))
                 DestroyWnd(flag);
             mgr.m_ShowUIIDs.Clear();

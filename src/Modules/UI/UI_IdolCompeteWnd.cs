@@ -186,7 +186,7 @@ namespace Modules.UI
             }
             if(PreUIID== UIFlag.ui_bulim_gather)
             {
-                UIManager.GetUIWnd(UIFlag.ui_bulim_gather)?.CachedGameObject.SetActive(true);
+                UIManager.GetUIWnd(UIFlag.ui_bulim_gather).CachedGameObject.SetActive(true);
             }
             // Both sound item arrays are cleaned whichever panel was showing, because either may
             // have been initialised during this visit.

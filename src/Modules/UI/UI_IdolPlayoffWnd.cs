@@ -137,7 +137,7 @@ namespace Modules.UI
             // Only restore the gather window when we came from it, since OnShowWnd hid it.
             if (PreUIID == UIFlag.ui_bulim_gather)
             {
-                UIManager.GetUIWnd(UIFlag.ui_bulim_gather)?.CachedGameObject.SetActive(true);
+                UIManager.GetUIWnd(UIFlag.ui_bulim_gather).CachedGameObject.SetActive(true);
             }
         }
 
