@@ -70,7 +70,7 @@ namespace Game.Tests
             run.AssertShown("ui_world");
         }
         [Fact]
-        public void MusicPlayer_TheChatBarPauses_ThePlayerResumesAndPauses_NextAndPreviousSongs()
+        public void MusicPlayer_TheChatBarPausesAndTheClockHolds_ThePlayerResumesAndPauses_NextAndPreviousSongs()
         {
             var run = new PlayerRun("world.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -79,6 +79,9 @@ namespace Game.Tests
                 "click ui_music_player wrapContentHelper/1/m_ArrayItem0/m_IconTex\n" +
                 "wait 2\n" +
                 "click ui_world_chat_ctrl m_btnPlayOrPause\n" +
+                "show\n" +
+                "wait 3\n" +
+                "show\n" +
                 "click ui_music_player palyBtnObj\n" +
                 "wait 2\n" +
                 "show\n" +
@@ -93,13 +96,15 @@ namespace Game.Tests
                 "wait 1\n" +
                 "show\n");
             string Time(int show) => System.Text.RegularExpressions.Regex.Match(run.Output.Split("> show")[show], "label songTimeLbl: (\\d\\d:\\d\\d)").Groups[1].Value;
-            // Paused from the chat bar, the player's button plays again: the song goes on past 2 s.
-            Assert.True(string.CompareOrdinal(Time(1), "00:03") >= 0, Time(1));
+            int Seconds(int show) => int.Parse(Time(show).Substring(0, 2)) * 60 + int.Parse(Time(show).Substring(3));
+            // Paused from the chat bar, the clock holds; the player's button plays again: it goes on, one count at a time.
+            Assert.Equal(Time(1), Time(2));
+            Assert.InRange(Seconds(3) - Seconds(2), 1, 3);
             // The player's button pauses it: the time stands.
-            Assert.Equal(Time(2), Time(3));
+            Assert.Equal(Time(4), Time(5));
             // Next (the last song wraps to the first) and previous.
-            Assert.Contains("label songNameLbl: Morning Walk", run.Output.Split("> show")[4]);
-            Assert.Contains("label m_labelCurMusicName: Morning Walk", run.Output.Split("> show")[4]);
+            Assert.Contains("label songNameLbl: Morning Walk", run.Output.Split("> show")[6]);
+            Assert.Contains("label m_labelCurMusicName: Morning Walk", run.Output.Split("> show")[6]);
             Assert.Equal("Evening Breeze", run.Text("ui_music_player", "songNameLbl"));
         }
         [Fact]

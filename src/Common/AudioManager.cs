@@ -691,6 +691,7 @@ namespace Common
                 source_bgm.Pause();
             }
             Messenger.Messenger.Broadcast(MessengerEventDef.Event_OnBgmMusicPause);
+            Messenger.Messenger.Broadcast(MessengerEventDef.StartCountDown);
         }
         public static void RePlayBGM()
         {
@@ -699,6 +700,7 @@ namespace Common
                 source_bgm.Play();
             }
             Messenger.Messenger.Broadcast(MessengerEventDef.Event_OnBgmMusicReplay);
+            Messenger.Messenger.Broadcast(MessengerEventDef.StartCountDown);
         }
 
         /*-----------------------------
