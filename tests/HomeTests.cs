@@ -159,9 +159,9 @@ namespace Game.Tests
                 "click ui_select_room m_CreateRoomBtn\nwait 2\nclick ui_yacht_createroom m_BuyRoomBtn\n" +
                 "click ui_yacht_createroom m_CreateBtn\nwait 1\nclick ui_yacht_createroom m_PayBtn\nwait 2\n" +
                 "click UI_MessageBoxWnd m_BtnOK\nwait 1\n" +
-                // Setting it: the listed party, not open yet, its change button, the create window again.
+                // Setting it: the listed party, not open yet, its change button, the create window again, a notice typed.
                 "click ui_select_room m_YachtRoomItemArray0/m_BirthItem/m_RoomBg\nwait 1\nclick ui_yacht_enterpartywarn m_ChangeBtn\n" +
-                "wait 2\nclick ui_yacht_createroom m_CreateBtn\nwait 1\nclick ui_yacht_createroom m_PayBtn\nwait 2\nshow\n" +
+                "wait 2\ntype ui_yacht_createroom partyNoticeInput Sunset cruise at eight\nclick ui_yacht_createroom m_CreateBtn\nwait 1\nclick ui_yacht_createroom m_PayBtn\nwait 2\nshow\n" +
                 "click UI_MessageBoxWnd m_BtnOK\nclick ui_select_room m_QuickJoin\nwait 6\n" +
                 // Starting is refused with fewer than three aboard; the invited guests come aboard.
                 room + "m_StartPartyBtn\nwait 1\nshow\nclick UI_MessageBoxWnd m_BtnOK\n" + room + "m_InviteBtn\nwait 2\n" +
@@ -173,7 +173,8 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("您已经购买过游艇"), run.Output);
             Assert.DoesNotContain("MSG_C2S_Party_Buy", run.Received);
             run.AssertSent("MSG_C2S_Party_Create");
-            run.AssertSent("MSG_C2S_Party_Set");
+            // The change carries the notice typed, not the stored one.
+            Assert.Contains("Sunset cruise at eight", System.Text.Encoding.UTF8.GetString(Assert.Single(run.Server.Frames, f => f.Key == "MSG_C2S_Party_Set").Value));
             Assert.Contains(Localization.Get("修改成功"), run.Output);
             run.AssertSent("MSG_C2S_Party_QuickEnter");
             run.AssertSent("MSG_C2S_Party_Join");

@@ -1680,9 +1680,7 @@ namespace Modules.UI
         void CheckSetParty(uint gem, uint gold)
         {
             string str = Localization.Get(myParty.m_strDeclaration);
-            // Contains(string.Empty) is true for any non-null string, so the stored declaration is
-            // always used here and the typed notice is ignored.
-            string partyNotice = partyNoticeInput.value.Contains(string.Empty) ? str : partyNoticeInput.value;
+            string partyNotice = partyNoticeInput.value.Equals(string.Empty) ? str : partyNoticeInput.value;
 
             string outValue = string.Empty;
             if (FilterSensitiveWords.IsContainSensitiveWords(ref partyNotice, out outValue))
