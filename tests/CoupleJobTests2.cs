@@ -27,7 +27,7 @@ namespace Game.Tests
             Assert.Equal("Stranger", run.Text("ui_personal_info_new", "m_UICoupleCtrl/m_searchCoupleRoot/m_grid/m_targetTemp(Clone)/m_labelName"));
             Assert.Equal("10", run.Text("ui_express_love", "m_labelPriceNormal"));
             // The empty letter is refused and nothing is sent; the written one goes once.
-            Assert.Contains("tip: Custom.39", run.Output);
+            Assert.Contains("tip: 内容不能为空", run.Output);
             Assert.Single(run.Received, r => r == "MSG_C2S_SendCoupleRequest");
             Assert.Contains("tip: 已成功向对方表白，耐心等待对方的回复哦", run.Output);
         }

@@ -21,7 +21,7 @@ namespace Game.Tests
             Assert.Contains("m_labelLoveDeclaration2: Dance with me", run.Output);
             Assert.Contains("m_inputLoveDeclaration1: 请接受我舞蹈的邀请，让我的心跳离你更近……", run.Output);
             // A sensitive word is refused; the new text goes once (the unchanged one is not sent again).
-            Assert.Contains("tip: ContainSensitiveWords", run.Output);
+            Assert.Contains("tip: 含有敏感词：badword", run.Output);
             Assert.Single(run.Received, r => r == "MSG_C2S_ChangeLoveDeclaration");
             Assert.Equal("Always yours", run.Text("ui_personal_info_new", "m_UICoupleCtrl/m_coupleInfoRoot/m_inputLoveDeclaration1"));
         }

@@ -37,7 +37,7 @@ namespace Game.Tests
                 "wait 1\n" +
                 "show\n");
             // Only the host sets the room or invites: a tip each, nothing sent.
-            Assert.Contains("tip: Custom.41", run.Output);
+            Assert.Contains("tip: 只有房主才能设置房间", run.Output);
             Assert.Contains("tip: UnHostCantOperate", run.Output);
             run.AssertNotSent("MSG_C2S_GetInviteeList");
             run.AssertNotSent("MSG_C2S_ChangeDanceInfo");
@@ -97,7 +97,7 @@ namespace Game.Tests
             Assert.Equal(2u, System.BitConverter.ToUInt32(info, 7));
             Assert.Contains("劲舞模式", run.Text("ui_waite_room", "m_labelRoomInfo"));
             Assert.Equal("Long Song", run.Text("ui_waite_room", "m_SongName"));
-            Assert.Contains("tip: ContainSensitiveWords", run.Output);
+            Assert.Contains("tip: 含有敏感词：badword", run.Output);
             Assert.Equal("Moon Hall", Encoding.UTF8.GetString(Bodies(run, "MSG_C2S_ChangeRoomInfo").Single(), 2, 9));
             Assert.Contains("105 Moon Hall", run.Text("ui_waite_room", "m_labelRoomInfo"));
             run.AssertSent("MSG_C2S_GetInviteeList");

@@ -194,7 +194,7 @@ namespace Game.Tests
                 "click ui_world m_BtnMaster\nwait 2\nclick ui_master_info declaration\nwait 1\n" +
                 "type ui_master_content inputName a badword here\nclick ui_master_content btnConfirm\nwait 1\n" +
                 "type ui_master_content inputName Practice every day\nclick ui_master_content btnConfirm\nwait 2\nshow\n");
-            Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
+            Assert.Contains("tip: 含有敏感词：badword", run.Output);
             Assert.Single(run.Received, "MSG_C2S_Master_ChangeInfo");
             Assert.Contains("tip: " + Localization.Get("更改成功"), run.Output);
             Assert.Equal("Practice every day", run.Text("ui_master_info", "declaration/labelDeclaration"));

@@ -22,13 +22,13 @@ namespace Game.Tests
             Assert.Contains("  label hotSpringOutputExpLbl: 10exp/分钟", run.Output);
             Assert.Contains("  label LabelArenaExp: 0/300", run.Output);
             // The tree fostered with the first choice (100 gold): its experience shows.
-            Assert.Contains("tip: DanceGroup_Suc_FosterTree", run.Output);
-            Assert.Contains("  label treeLvLbl: DanceGroup_TreeLevel\n  label expLabel: 220/500", run.Output);
+            Assert.Contains("tip: 培养成功，获得舞团币 10", run.Output);
+            Assert.Contains("  label treeLvLbl: 舞团树等级：1\n  label expLabel: 220/500", run.Output);
             // The base's choices (t_dance_company_facilities); the third costs 500 gems, the role has 300.
             Assert.Contains("  label itemArray2/costLbl: 500", run.Output);
-            Assert.Contains("tip: DanceGroup_NoEnoughMoney", run.Output);
+            Assert.Contains("tip: [00eaff]Gem[-]不足", run.Output);
             Assert.Equal(2, System.Linq.Enumerable.Count(run.Received, r => r == "MSG_C2S_DanceGroup_UpdateFacility"));
-            Assert.Contains("tip: DanceGroup_Suc_BaseBuild", run.Output);
+            Assert.Contains("tip: 建设成功，获得舞团币 10", run.Output);
             Assert.Equal("220/500", run.Text("ui_dance_base", "expLabel"));
         }
 

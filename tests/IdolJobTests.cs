@@ -104,11 +104,12 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Idol_BatchReplyApply");
             Assert.Contains("label m_root/m_itemPrefab(Clone)/m_frontLabelName: Ann", run.Output);
             run.AssertSent("MSG_C2S_Idol_KickMember");
-            Assert.Contains("tip: " + Localization.Get("IdolMemberOut"), run.Output);
+            Assert.Contains("tip: Ann离开了组合", run.Output);
             // The empty name is refused before anything is sent; the new one shows.
             Assert.Contains("tip: " + Localization.Get("IdolGroupNameNotNull"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Idol_Rename");
             Assert.Equal("Starry", run.Text("ui_idol_combination", "idolNameLbl"));
+            Assert.Equal("组合ID：7", run.Text("ui_idol_combination", "groupIdLbl"));
             // The default logo: the web service forgets the custom one, the server hears of it.
             run.AssertSent("POST /photo/deleteidolicon");
             run.AssertSent("MSG_C2S_Idol_ChangedLogo");
@@ -148,6 +149,7 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Idol_BattleJoin");
             Assert.Contains("tip: " + Localization.Get("IdolSignUpSuccess"), run.Output);
             Assert.Contains("label m_labelMineNum: 1", run.Output);
+            Assert.Contains("label m_labelMineCharm: 总魅力值：120\n  label m_labelMineCall: 总应援值：3400", run.Output);
             Assert.Contains("label m_rankListRoot/m_rankItemPrefab(Clone)/m_labelName: Stars", run.Output);
             run.AssertSent("MSG_S2C_Idol_SearchBattleGroup");
             Assert.Contains("label m_leftGroupMessage/m_labelMemberName1: Dancer", run.Output);

@@ -170,7 +170,7 @@ namespace Game.Tests
             // The star-sign tab filters on all signs and lists the rooms.
             Assert.Contains("label m_AllStarContent: " + Localization.Get("全部星座"), shows[1]);
             Assert.Contains("label m_SimpRoomItemArray0/m_RoomName: Morning Steps", shows[1]);
-            Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
+            Assert.Contains("tip: 含有敏感词：badword", run.Output);
             Assert.Single(run.Received, "MSG_C2S_CreateRoom");
             Assert.Contains("window ui_waite_room ", shows[2]);
             Assert.Contains("106 Star Hall", shows[2]);

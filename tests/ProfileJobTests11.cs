@@ -22,7 +22,7 @@ namespace Game.Tests
             // The home left, the dance hall's create window opens on the home scene (t_scene 100005).
             run.AssertSent("MSG_C2S_ExitHome");
             Assert.Contains("label roomNameLal: Home Dance Room", shows[1]);
-            Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
+            Assert.Contains("tip: 含有敏感词：badword", run.Output);
             Assert.Single(run.Received, "MSG_C2S_CreateHomeRoom");
             run.AssertNotSent("MSG_C2S_CreateRoom");
             Assert.Contains("window ui_waite_room ", shows[2]);

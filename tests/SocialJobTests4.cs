@@ -92,7 +92,7 @@ namespace Game.Tests
             Assert.Contains("label m_UICrewCtrl/m_labelCrewRank: 7\n", shows[1]);
             Assert.Contains("label m_UICrewCtrl/m_labelAnnouncement: Welcome\n", shows[1]);
             // A sensitive word is refused (nothing sent); the new notice is sent once.
-            Assert.Contains("tip: ContainSensitiveWords", run.Output);
+            Assert.Contains("tip: 含有敏感词：badword", run.Output);
             byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_DanceGroup_UpdateAnnouncement").Value;
             Assert.Contains("Practice on Friday", System.Text.Encoding.UTF8.GetString(sent));
             // The group's new notice (pushed before the answer) shows on the tab.

@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.Contains("selfChatInfo/m_LabelName: Dancer\n  label commonDFSScrollView/chatItemPrefab/selfChatInfo/m_LabelContent: [292828]hello there[-]", shows[2]);
             Assert.Contains("label m_LabelSendChannel: Chat_BigHorn", shows[2]);
             // A big horn with no horn item offers to buy one; the offer opens the quick buy on it.
-            Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("AutoChat_HornNotEnough") + "[-]", shows[2]);
+            Assert.Contains("label m_Content: [3C7ACF]Chat_BigHorn不足1个，是否购买？[-]", shows[2]);
             Assert.Contains("window ui_quick_buy", shows[3]);
             Assert.Contains("label m_LabelName: Big horn", shows[3]);
             // The chat bar's private button opens the private channel with the last private partner.
@@ -155,7 +155,7 @@ namespace Game.Tests
             Assert.Contains("m_SocietyFriend/m_CellContent/0/m_LabelName: Lily", shows[1]);
             Assert.Contains("m_SocietyFriend/m_CellContent/1/m_LabelName: Old pal", shows[1]);
             // A remark with a sensitive word is refused; the next one is sent and shown.
-            Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
+            Assert.Contains("tip: 含有敏感词：badword", run.Output);
             Assert.Single(run.Received, "MSG_C2S_ChangeComment");
             Assert.Contains("m_SocietyFriend/m_CellContent/1/m_LabelName: Best pal", shows[2]);
             // The empty search is refused: one search on opening, one for Rose.

@@ -187,7 +187,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", run.Output);
             // The server's time (00:53) lies in t_system_config 40's hours: the match is asked for,
             // its 30 s count down shows, and the cancel is sent.
-            Assert.Contains("label countDowmTimeLbl: " + Localization.Get("Challenge_EndTime"), run.Output);
+            Assert.Matches("label countDowmTimeLbl: 距结束3时5\\d分\\d+秒", run.Output);
             run.AssertSent("MSG_C2S_DancePartyApplyMatch");
             Assert.Contains("label matchTimeCoundDownLbl: 2", run.Output);
             run.AssertSent("MSG_C2S_DancePartyCancelMatch");
