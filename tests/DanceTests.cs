@@ -41,6 +41,18 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_RequestToStart");
             run.AssertNotSent("MSG_C2S_ChangeRoomRoleState");
             run.AssertSent("MSG_C2S_PreparingProgress");
+
+            // A name of one's own: the name field tapped (which drops the default name), then typed.
+            var own = new PlayerRun("world.replies", "dance.replies");
+            own.Run(PlayerRun.EnterWorld + OpenDanceHall +
+                "click ui_select_room m_CreateRoomBtn\n" +
+                "click ui_create_room m_RoomName\n" +
+                "type ui_create_room m_RoomName Rose Hall\n" +
+                "click ui_create_room m_MakeSureBtn\n" +
+                "wait 3\n");
+            string sent = System.Text.Encoding.UTF8.GetString(own.Server.Frames.Single(f => f.Key == "MSG_C2S_CreateRoom").Value);
+            Assert.Contains("Rose Hall", sent);
+            Assert.DoesNotContain("一起来跳舞吧", sent);
         }
 
         /// <summary>

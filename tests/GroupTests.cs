@@ -193,15 +193,25 @@ namespace Game.Tests
                 "click ui_world_chat_ctrl m_BtnRecvMasterApply\nwait 1\nclick ui_master_apply btnConfirm\nwait 2\nshow\n" +
                 "click ui_master_info directoryWnd/contentHelperHonour/0/btnGift\nwait 2\n" +
                 "click ui_present_gift m_grid1/m_giftTemplate(Clone)/m_button\nwait 2\n" +
+                // The count is taken on Return: 5 (over the bag's 3 flowers) is brought down to 3, 0 up to 1.
+                "type ui_master_gift inputSend 5\nsubmit ui_master_gift inputSend\nshow\n" +
+                "type ui_master_gift inputSend 0\nsubmit ui_master_gift inputSend\nshow\n" +
+                "type ui_master_gift inputSend 2\nsubmit ui_master_gift inputSend\n" +
                 "type ui_master_gift inputContent Keep practising\nclick ui_master_gift btnConfirm\nwait 2\n");
+            string[] shows = run.Output.Split("> show");
             Assert.Contains("label masterName: Moon Hall", run.Output);
             Assert.Contains("label masterContriVal: 500/800", run.Output);
             run.AssertSent("MSG_C2S_Master_CheckIn");
             Assert.Contains("window ui_master_checkin", run.Output);
             // The accepted applicant joins the member list.
             run.AssertSent("MSG_C2S_Master_ReplyApply");
-            Assert.Equal("Hopeful Sam", run.Text("ui_master_info", "directoryWnd/contentHelperHonour/1/labelNickname"));
-            run.AssertSent("MSG_C2S_Master_SendGift");
+            Assert.Contains("label directoryWnd/contentHelperHonour/1/labelNickname: Hopeful Sam", shows[2]);
+            Assert.Contains("input inputSend: 3", shows[3]);
+            Assert.Contains("input inputSend: 1", shows[4]);
+            // The gift (receiver, present, count, greeting) carries the count typed.
+            byte[] gift = run.Server.Frames.Single(f => f.Key == "MSG_C2S_Master_SendGift").Value;
+            Assert.Equal(20040u, System.BitConverter.ToUInt32(gift, 0));
+            Assert.Equal(2u, System.BitConverter.ToUInt32(gift, 8));
             Assert.Contains("tip: " + Localization.Get("赠送成功"), run.Output);
         }
 

@@ -22,7 +22,8 @@ namespace Game.Tests
         public readonly ReplyServer Server = new ReplyServer();
 
         /// <summary>The lines that log in a new account, create the role "Dancer" and wait in the world,
-        /// where the day's check-in window has checked in and shows its reward.</summary>
+        /// where the day's check-in window has checked in and shows its reward: the README's example of the world
+        /// entry, whose waits the rows that hang on the stand-in's seeded Random (the dynamic arrows, the Japan deer) need.</summary>
         public const string EnterWorldCheckedIn =
             "wait 5\n" +
             "type ui_login m_InputLoginAccount tester1\n" +
