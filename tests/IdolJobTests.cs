@@ -41,10 +41,12 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_idol_entry m_btnDialogConfirm\n" +
                 "wait 1\n" +
-                "type ui_idol_entry m_inputName Silver\n" +
+                "type ui_idol_entry m_inputName Nightjar\n" +
                 "click ui_idol_entry m_btnDialogConfirm\n" +
                 "wait 3\n" +
-                "show\n");
+                "show\n" +
+                "click ui_idol_combination closeBtn\n" +
+                "wait 2\n");
             // The list's two groups, then the one found by its id (a name is refused before anything is sent).
             Assert.Contains("label m_idolGroupItemArray1/m_labelName: Moon", run.Output);
             Assert.Contains("tip: " + Localization.Get("IdolSearchGroupIdError"), run.Output);
@@ -54,10 +56,13 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Idol_Apply");
             run.AssertSent("MSG_C2S_Idol_CancelApply");
             Assert.Contains("tip: " + Localization.Get("IdolCancelApplyGroupSuccess"), run.Output);
-            // An empty name is refused; "Silver" is created and the group's window opens.
+            // An empty name is refused; "Nightjar" is created and the group's window opens on it, at level 1,
+            // and closes to the world.
             Assert.Contains("tip: " + Localization.Get("IdolGroupNameNotNull"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Idol_Create");
-            run.AssertShown("ui_idol_combination");
+            Assert.Equal("Nightjar", run.Text("ui_idol_combination", "idolNameLbl"));
+            Assert.Equal("1", run.Text("ui_idol_combination", "idolLevelLbl"));
+            Assert.DoesNotContain("Exception", run.Output);
         }
 
         [Fact]
