@@ -47,7 +47,8 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_GetRoomList");
             Assert.Contains("tip: " + Localization.Get("您已在当前房间！"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_SwitchRoom");
-            Assert.Contains("label lblRoomID: 8002", run.Output);
+            // Room 8002 is a spirit room: the spirit city's window shows it.
+            Assert.Equal("8002", run.Text("ui_spirit", "lblRoomID"));
         }
 
         [Fact]
