@@ -178,7 +178,7 @@ namespace Game.Tests
             Assert.Contains("otherChatInfo/m_LabelName: Rosa\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Practice at eight[-]", run.LastShow);
         }
         [Fact]
-        public void AutoHorn_EmptyTextRefused_TwoLinesGoOutOnTheSmallHorn_ThenItStops()
+        public void AutoHorn_EmptyTextRefused_TwoLinesGoOutOnTheSmallHorn_ThenItStops_FiveBuyTheTwoShort()
         {
             var run = new PlayerRun("world.replies", "social.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -195,13 +195,35 @@ namespace Game.Tests
                 "click ui_chat_auto_horn m_BtnOK\n" +
                 "wait 1\n" +
                 "click UI_MessageBoxWnd m_BtnOK\n" +
-                "wait 4\n");
+                "wait 4\n" +
+                // Five lines on the three small horns: the box offers the two short.
+                "click ui_chat m_BtnAutoVoice\n" +
+                "wait 1\n" +
+                "type ui_chat_auto_horn m_InputContent tango at nine\n" +
+                "type ui_chat_auto_horn m_InputSendCount 5\n" +
+                "click ui_chat_auto_horn m_BtnOK\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_quick_buy m_BtnOK\n" +
+                "wait 2\n" +
+                "click ui_chat_auto_horn m_BtnOK\n" +
+                "wait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 8\n" +
+                "show\n");
             string[] shows = run.Output.Split("> show");
             // The bag's three small horns; empty text is refused before anything is sent.
             Assert.Contains("label m_LabelLeftCount: " + string.Format(Localization.Get("[000000]剩余 [f3a433]{0}[-] 个"), 3), shows[1]);
             Assert.Contains("label m_Content: [3C7ACF]" + Localization.Get("Custom.36") + "[-]", shows[1]);
-            // Confirmed: two lines, each after the server took the one before, and no more.
-            Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_CHAT"));
+            Assert.DoesNotContain("Exception", run.Output);
+            // The two short: the small horn's quick buy, two at 20 gems; bought, the bag holds five.
+            Assert.Contains("label m_LabelName: Small horn\n  label m_LabelOwnCount: 3\n  label m_LabelBuyCount: 2\n  label m_LabelPrice0: 40", shows[2]);
+            Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            Assert.Equal("260", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
+            // Confirmed: two lines, each after the server took the one before, and no more; then the five.
+            Assert.Equal(2 + 5, run.Received.Count(r => r == "MSG_C2S_CHAT"));
         }
     }
 }
