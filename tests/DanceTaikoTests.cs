@@ -80,6 +80,9 @@ namespace Game.Tests
             // Difficulty 4 (UI_Japan_DanceSettingWnd.ChangeDiff) takes the seat on hook (type 1).
             Assert.Equal(1, Bodies(run, "MSG_C2S_EnterTaiko").Single()[0]);
             run.AssertShown("ui_dance_onhook");
+            // The Japan room (type 55): the sakura coins' cap and rate of t_world_constant.
+            Assert.Equal("0/100", run.Text("ui_dance_onhook", "lblLimitUp"));
+            Assert.Equal("2樱花币/分钟", run.Text("ui_dance_onhook", "lblAddValue"));
         }
     }
 }
