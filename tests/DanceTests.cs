@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.Contains("一起来跳舞吧", System.Text.Encoding.UTF8.GetString(run.Server.Frames.Single(f => f.Key == "MSG_C2S_CreateRoom").Value));
             run.AssertShown("ui_room_common");
             run.AssertShown("ui_waite_room");
-            Assert.Contains("105 Evening Glide", run.Text("ui_waite_room", "m_labelRoomInfo"));
+            Assert.Contains("105 一起来跳舞吧", run.Text("ui_waite_room", "m_labelRoomInfo"));
             Assert.Equal("Dancer", run.Text("ui_waite_room", "playerListItemArray0/m_RoleName"));
             Assert.Equal("Ann", run.Text("ui_waite_room", "playerListItemArray1/m_RoleName"));
             // The host asks to start; MSG_S2C_Preparing starts the bubble dance, which reports its loading.

@@ -161,7 +161,7 @@ namespace Game.Tests
                 "click ui_select_room tagManager/m_TagArray1.m_Cell/1\nwait 2\nshow\n" +
                 "click ui_select_room m_CreateRoomBtn\nwait 1\n" +
                 "click ui_create_room m_RoomName\ntype ui_create_room m_RoomName badword\nclick ui_create_room m_MakeSureBtn\nwait 1\n" +
-                "type ui_create_room m_RoomName Star Hall\nclick ui_create_room m_MakeSureBtn\nwait 4\nshow\n" +
+                "type ui_create_room m_RoomName Lantern Hall\nclick ui_create_room m_MakeSureBtn\nwait 4\nshow\n" +
                 // the host's sign boss: an unchanged choice sends nothing; sign 2's boss is sent
                 "click ui_waite_room m_SetRoomBtn\nwait 2\nclick ui_change_star_sign_boss btnOK\nwait 1\n" +
                 "click ui_waite_room m_SetRoomBtn\nwait 2\nshow\n" +
@@ -173,7 +173,8 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("ContainSensitiveWords"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_CreateRoom");
             Assert.Contains("window ui_waite_room ", shows[2]);
-            Assert.Contains("106 Star Hall", shows[2]);
+            // The room shows the name typed.
+            Assert.Contains("106 Lantern Hall", shows[2]);
             Assert.Contains("label cellGrid/cellPrefab(Clone)/lblName: Sign2", shows[3]);
             // Opened again, it lists each sign once: the first opening's cells went with it.
             Assert.Equal(2, shows[3].Split("lblName: Sign").Length - 1);

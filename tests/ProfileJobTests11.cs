@@ -17,7 +17,7 @@ namespace Game.Tests
                 "click UI_MessageBoxWnd m_BtnOK\nwait 8\nshow\n" +
                 "click ui_create_room m_RoomName\ntype ui_create_room m_RoomName badword\n" +
                 "click ui_create_room m_MakeSureBtn\nwait 1\n" +
-                "type ui_create_room m_RoomName Rose Dance\nclick ui_create_room m_MakeSureBtn\nwait 8\nshow\n");
+                "type ui_create_room m_RoomName Marigold Terrace\nclick ui_create_room m_MakeSureBtn\nwait 8\nshow\n");
             string[] shows = run.Output.Split("> show");
             // The home left, the dance hall's create window opens on the home scene (t_scene 100005).
             run.AssertSent("MSG_C2S_ExitHome");
@@ -26,7 +26,8 @@ namespace Game.Tests
             Assert.Single(run.Received, "MSG_C2S_CreateHomeRoom");
             run.AssertNotSent("MSG_C2S_CreateRoom");
             Assert.Contains("window ui_waite_room ", shows[2]);
-            Assert.Contains("402 Rose Dance", shows[2]);
+            // The room shows the name typed.
+            Assert.Contains("402 Marigold Terrace", shows[2]);
             Assert.Contains("label playerListItemArray0/m_RoleName: Dancer", shows[2]);
             Assert.DoesNotContain("Exception", run.Output);
         }
