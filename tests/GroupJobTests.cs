@@ -58,12 +58,13 @@ namespace Game.Tests
                 "click ui_dance_base m_tagManagerRightRoot/m_TagArray1.m_Cell/1\nwait 2\n" +
                 "click ui_dance_base rightWrapContentHelper/1/itemBgSpr\nwait 1\n" +
                 "click ui_dance_base rightWrapContentHelper/1/deleteBtn\nclick ui_dance_base rightWrapContentHelper/1/changeBtn\nwait 2\n" +
-                "type ui_add_dg_post posNameInput Senior\nclick ui_add_dg_post okBtn\nwait 2\nshow\n");
+                "type ui_add_dg_post posNameInput Wardrobe Chief\nclick ui_add_dg_post okBtn\nwait 2\nshow\n");
             // Elder (title 3) is built in: its delete button stays hidden.
             Assert.Contains("not active: ui_dance_base rightWrapContentHelper/1/deleteBtn", run.Output);
             run.AssertNotSent("MSG_C2S_DanceGroup_RemoveTitle");
             Assert.Single(run.Received, "MSG_C2S_DanceGroup_UpdateTitle");
-            Assert.Equal("Senior", run.Text("ui_dance_base", "rightWrapContentHelper/1/postLbl"));
+            // Renamed: the name typed shows.
+            Assert.Equal("Wardrobe Chief", run.Text("ui_dance_base", "rightWrapContentHelper/1/postLbl"));
         }
 
         [Fact]

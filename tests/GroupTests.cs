@@ -62,7 +62,7 @@ namespace Game.Tests
                 "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
                 "click ui_dance_base m_tagManagerRightRoot/m_TagArray1.m_Cell/1\nwait 2\n" +
                 "click ui_dance_base rightWrapContentHelper/2/addPostBtn\nwait 2\nclick ui_add_dg_post okBtn\nwait 1\n" +
-                "type ui_add_dg_post posNameInput Coach\nclick ui_add_dg_post okBtn\nwait 2\nshow ui_dance_base\n" +
+                "type ui_add_dg_post posNameInput Stage Manager\nclick ui_add_dg_post okBtn\nwait 2\nshow ui_dance_base\n" +
                 "click ui_dance_base m_tagManagerRightRoot/m_TagArray2.m_Cell/2\nwait 2\n" +
                 "click ui_dance_base memberListWrapContentHelper/1\nwait 2\nclick ui_view_information changePostBtn\nwait 2\n" +
                 "click ui_transfor_post grid/prefab/btn\nwait 2\nshow ui_dance_base\n" +
@@ -72,7 +72,8 @@ namespace Game.Tests
                 "click ui_dance_base editNoticeCtrl/okBtn\nwait 2\nshow ui_dance_base\n");
             Assert.Contains("tip: " + Localization.Get("DanceGroup_InputPostName"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_DanceGroup_AddTitle");
-            Assert.Contains("label rightWrapContentHelper/3/postLbl: Coach", run.Output);
+            // The new title shows under the name typed.
+            Assert.Contains("label rightWrapContentHelper/3/postLbl: Stage Manager", run.Output);
             Assert.Contains("label rightWrapContentHelper/3/memberCountLbl: 0/5", run.Output);
             run.AssertSent("MSG_C2S_DanceGroup_AssignTitle");
             Assert.Contains("label memberListWrapContentHelper/1/titleLbl: Elder", run.Output);
