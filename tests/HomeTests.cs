@@ -128,10 +128,11 @@ namespace Game.Tests
                 // A tulip sown, then fertilised: refused until a fertiliser is chosen.
                 plant + "m_Btn_Start\nwait 1\n" + cell + plant + "m_Btn_Start\nwait 2\n" + plant + "m_Btn_ShiFei\nwait 1\n" +
                 plant + "m_Btn_Start\n" + cell + plant + "m_Btn_Start\nwait 2\nshow\n" + plant + "m_Btn_Return\nwait 1\n" +
-                // The steward's shop (turned to and tapped): a rose sofa bought.
+                // The steward's shop (turned to and tapped): three rose sofas bought.
                 "drag ui_courtyard_external_main m_CameraCtrl 620 0\nwait 3\nclick ui_courtyard_external_main m_CameraCtrl 1005 459\nwait 6\n" +
                 "click ui_courtyard_external_main m_CameraCtrl 826 474\nwait 3\nclick ui_courtyard_shop_manager PanelPurchase/m_WrapContentHelp/0/0/BtnConfirm\n" +
-                "wait 1\nclick ui_courtyard_plant_buyseed m_Btn_Sure\nwait 2\nclick ui_courtyard_shop_manager m_BtnClose\n" +
+                "wait 1\ntype ui_courtyard_plant_buyseed m_Input 3\nsubmit ui_courtyard_plant_buyseed m_Input\n" +
+                "click ui_courtyard_plant_buyseed m_Btn_Sure\nwait 2\nclick ui_courtyard_shop_manager m_BtnClose\n" +
                 // In the house: the sofa taken from the decoration window's furniture, set down and saved.
                 "click ui_courtyard_external_main m_Room\nwait 6\nclick ui_courtyard_Internal_main m_BtnDecoration\nwait 2\n" +
                 deco + "m_BtnFurniture\nwait 2\n" + deco + "ItemScroll/m_WrapContentItem/29001/m_SpriteBg\nwait 2\n" +
@@ -141,11 +142,12 @@ namespace Game.Tests
             Assert.Contains("tip: " + Localization.Get("施肥成功"), run.Output);
             Assert.Contains("m_WrapContentComm/m_PrefabCell(Clone)/m_LabelCount: X1", run.Output);
             run.AssertSent("MSG_C2S_HomePurchaseShopItem");
-            Assert.Equal("4800", run.Text("ui_courtyard_Internal_main", "UI_CommonCurrency/m_Label_Gold"));
+            Assert.Equal("4400", run.Text("ui_courtyard_Internal_main", "UI_CommonCurrency/m_Label_Gold"));
             run.AssertSent("MSG_C2S_ChangeFurniture");
             Assert.Contains("tip: " + Localization.Get("保存成功"), run.Output);
             Assert.Equal("10", run.Text("ui_courtyard_decoration", "m_Magnificence"));
-            Assert.Equal("x0", run.Text("ui_courtyard_decoration", "ItemScroll/m_WrapContentItem/29001/m_LblCount"));
+            // Of the three bought, one placed: two left.
+            Assert.Equal("x2", run.Text("ui_courtyard_decoration", "ItemScroll/m_WrapContentItem/29001/m_LblCount"));
         }
 
         [Fact]
