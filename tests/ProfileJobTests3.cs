@@ -21,6 +21,8 @@ namespace Game.Tests
                 "click ui_avatar_frame SetAvatarOrFrameBtn\nwait 1\nshow\n" +
                 "click ui_avatar_frame SuperScrollList_Frame/95001\nwait 1\nclick ui_avatar_frame SetAvatarOrFrameBtn\nwait 2\nshow\n");
             string[] shows = run.Output.Split("> show");
+            // The info tab reads world.replies' birthday (20000101).
+            Assert.Contains("label " + Info + "/m_labelBirthday: 1月1日出生", shows[1]);
             Assert.Contains("label SuperScrollList_Frame/95001/m_labelName: Rose Frame", shows[1]);
             Assert.Contains("label SuperScrollList_Frame/95002/m_labelName: Star Frame", shows[1]);
             Assert.Contains("tip: Won in the star avenue", shows[1]);
