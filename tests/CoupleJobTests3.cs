@@ -53,20 +53,51 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BabyHouse_TheShop_OpensForTheBaby_BuyingAllWithNothingTriedOnRefused()
+        public void BabyHouse_TheShop_ListsTheBabyGoods_TheTriedOnBought_OneBeyondTheGoldRefused()
         {
+            const string cell = "m_WrapContentHelp/{0}/m_ArryGoods0";
             var run = new PlayerRun("world.replies", "couple.replies");
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world_map UI_Panel/Names/BabyHouse/Sprite\nwait 3\nclick ui_baby_house m_btnShop\nwait 2\nshow\n" +
-                "click ui_baby_mall m_BtnBuyAll\nwait 1\n");
-            // It threw: the prefab line gave its tag lists no length and its sort popup no choices; and
-            // the one baby's hidden switch arrows took the window with them.
+                "click ui_baby_mall m_BtnBuyAll\nwait 1\n" +
+                "click ui_baby_mall mallTagPos/clothingTagManager/m_TagArray1.m_Cell/1\nwait 1\nshow\n" +
+                "click ui_baby_mall mallTagPos/tagManager/m_TagArray3.m_Cell/3\nwait 1\n" +
+                "click ui_baby_mall mallTagPos/propsTagManager/m_TagArray0.m_Cell/0\nwait 1\nshow\n" +
+                "click ui_baby_mall mallTagPos/propsTagManager/m_TagArray1.m_Cell/1\nwait 1\nshow\n" +
+                "click ui_baby_mall mallTagPos/propsTagManager/m_TagArray2.m_Cell/2\nwait 1\nshow\n" +
+                "click ui_baby_mall mallTagPos/tagManager/m_TagArray1.m_Cell/1\nwait 1\n" +
+                "click ui_baby_mall " + string.Format(cell, 2) + "\nclick ui_baby_mall m_BtnBuyAll\nwait 1\n" +
+                "click ui_shopping_cart btnConfirm\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 1\nshow\n" +
+                "click ui_shopping_cart btnClose\nwait 1\n" +
+                "click ui_baby_mall " + string.Format(cell, 2) + "\nclick ui_baby_mall " + string.Format(cell, 1) + "\n" +
+                "click ui_baby_mall m_BtnBuyAll\nwait 1\n" +
+                "click ui_shopping_cart btnConfirm\nwait 1\nclick UI_MessageBoxWnd m_BtnOK\nwait 2\nshow\n");
             Assert.DoesNotContain("Exception", run.Output);
+            // The boy's default clothes (t_item 1010000...1019000) resolve.
+            Assert.DoesNotContain("not find", run.Output);
             run.AssertSent("MSG_C2S_GetBabyBag");
-            Assert.Equal("[ff458b]Bean[-]", run.Text("ui_baby_mall", "m_labelName"));
-            Assert.Equal("价格由低到高", run.Text("ui_baby_mall", "mallFiltrateCtrl/cellRoot/6"));
-            Assert.Contains("tip: 您已拥有全部所穿服饰！", run.Output);
-            run.AssertNotSent("MSG_C2S_Mall_Buy");
+            string[] shows = run.Output.Split("> show");
+            // It opens on the clothing (the baby goods of the world entry's Mall_Sync, for the boy Bean).
+            Assert.Contains("[ff458b]Bean[-]", shows[1]);
+            Assert.Contains("label mallFiltrateCtrl/cellRoot/6: 价格由低到高", shows[1]);
+            foreach (string goods in new[] { "Curly Locks", "Duck Romper", "Velvet Overalls" })
+                Assert.Contains("m_ArryGoods0/m_LabelName: " + goods, shows[1]);
+            // Nothing tried on: buying all is refused.
+            Assert.Contains("tip: 您已拥有全部所穿服饰！", shows[1]);
+            // The coat tab; the props' baby tabs (food, toys, hygiene), each with its own goods.
+            string[] tabs = { "Duck Romper", "Rice Ball", "Rattle", "Bubble Bath" };
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                Assert.Contains(string.Format(cell, 0) + "/m_LabelName: " + tabs[i], shows[i + 2]);
+                Assert.DoesNotContain(string.Format(cell, 1) + "/m_LabelName", shows[i + 2]);
+            }
+            // The overalls (9000) beyond the 5000 gold: the cart's OK sends nothing, the cart stays.
+            Assert.Contains("m_WrapContentHelp/0/m_LabelName: Velvet Overalls", shows[6]);
+            Assert.Contains("label m_LabelTotalGold: 9000", shows[6]);
+            // The romper tried on instead and bought once (1200 gold), then put on the baby.
+            Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
+            run.AssertSent("MSG_C2S_UpdateBabyCloth");
+            Assert.Equal("3800", run.Text("ui_baby_mall", "Panel15/UI_CommonCurrency/m_Label_Gold"));
         }
     }
 }

@@ -506,7 +506,7 @@ namespace ClientData
             {
                 m_DicFilter_Props =
                     new Dictionary<MallFilter_Props, List<ClientGoodsData>>(ItemCommonDef.MallFilterPropsEnumComparer);
-                for (MallFilter_Props i = MallFilter_Props.GiftBag; i <= MallFilter_Props.Other; ++i)
+                for (MallFilter_Props i = MallFilter_Props.GiftBag; i < MallFilter_Props.Max; ++i)
                 {
                     m_DicFilter_Props.Add(i, new List<ClientGoodsData>());
                 }
