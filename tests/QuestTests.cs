@@ -42,6 +42,9 @@ namespace Game.Tests
             string afterReplies = run.Output.Substring(refreshed);
             Assert.Contains("activeTaskCtrl/lblCurrActiveVal: 40", afterReplies);
             Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/0/m_TitleLbl: Say hello", afterReplies);
+            // The hand-in's reward (t_quest 1001: a dance ticket) shows in the reward window and on its row.
+            Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/1/m_ArrayRewardItem0/m_CountLbl: 1", afterReplies);
+            Assert.Contains("window ui_item_reward (UI_ItemRewardWnd)\n  label m_Root/New Game Object/0/m_countLabel: 1", afterReplies);
             Assert.Contains("panel_1/UI_CommonCurrency/m_Label_Gem: 200", afterReplies);
             // The second refresh costs 250 gems of 200.
             Assert.Single(run.Received, "MSG_C2S_RandQuest");

@@ -60,6 +60,9 @@ namespace Game.Tests
             // The special gift (activity 7) lists its packs; the starter pack's one purchase is made.
             Assert.Contains("m_specialGiftWidget/grid/cellPrefab/lblTitle: Starter Pack", run.LastShow);
             Assert.Contains("m_specialGiftWidget/grid/cellPrefab/lblLeftTimes: " + Localization.Get("购买数量:") + "1/1", run.LastShow);
+            // The dancer pack, never bought, offers its one purchase at its price (unpaid: nothing bought here).
+            Assert.Contains("m_specialGiftWidget/grid/cellPrefab/lblLeftTimes: " + Localization.Get("购买数量:") + "0/1", run.LastShow);
+            Assert.Contains("m_specialGiftWidget/grid/cellPrefab/lblBuy: 30.00", run.LastShow);
             // The daily pack (t_common: a dance ticket) is taken once; taken today, a second click sends nothing.
             Assert.Contains("window ui_item_reward", run.LastShow);
             Assert.Single(run.Received, "MSG_C2S_GetDailyReward");

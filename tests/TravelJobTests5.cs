@@ -101,10 +101,10 @@ namespace Game.Tests
                 "wait 1\n");
             Assert.DoesNotContain("Exception", run.Output);
             string[] shows = run.Output.Split("> show");
-            // Her function 11, the fish tank, lists the Japan scene's fish (t_fishing_catch, scene 2: the clownfish).
-            Assert.Contains("label m_JapanGrid/2001/m_LabName: []ClownFish[-]", shows[1]);
+            // Her function 11, the fish tank, lists the Japan scene's fish (t_fishing_catch, scene 2: the clownfish, in its t_item colour).
+            Assert.Contains("label m_JapanGrid/2001/m_LabName: [00eaff]ClownFish[-]", shows[1]);
             // Function 14 shows the fishing quest t_quest 9102 done (1 of 1) and its reward (a dance ticket).
-            Assert.Contains("label m_questTarget/m_LabName: []ClownFish[-]", shows[2]);
+            Assert.Contains("label m_questTarget/m_LabName: [00eaff]ClownFish[-]", shows[2]);
             Assert.Contains("label m_questTarget/m_Plan: 1/1", shows[2]);
             // Handed in once (quest 9102): rewarded; the claim is then no longer offered (one SubmitQuest in all).
             Assert.Equal(new byte[] { 0x8E, 0x23, 0, 0 }, run.Server.Frames.Single(f => f.Key == "MSG_C2S_SubmitQuest").Value);
