@@ -27,11 +27,18 @@ namespace Game.Tests
             string first = run.Output.Substring(0, run.Output.IndexOf("> click ui_bag wrapContentHelp/1"));
             Assert.Contains("wrapContentHelp/0/m_ArryItem0/m_LabelName: Blue Coat", first);
             Assert.Contains("wrapContentHelp/1/m_ArryItem0/m_LabelName: Old Pants", first);
+            // The permanent coat shows its magnificence, the expired pants their expiry (each label under its part).
+            Assert.Contains("wrapContentHelp/0/m_ArryItem0/magnificence/labelMagnificence: 100", first);
+            Assert.Contains("wrapContentHelp/1/m_ArryItem0/equipTimeLimit/labelEquipTimeLimit: ItemBag_HaveExpired", first);
             Assert.Contains("tip: " + Localization.Get("您试穿了过期物品，保存失败！"), run.Output);
             run.AssertNotSent("MSG_C2S_Item_UpdateClothGroup");
             run.AssertSent("MSG_C2S_Item_Use");
             Assert.Equal("Gift Box", run.Text("ui_bag", "wrapContentHelp/0/m_ArryItem0/m_LabelName"));
             Assert.Equal("x2", run.Text("ui_bag", "wrapContentHelp/0/m_ArryItem0/m_LabelCount"));
+            // The same cells reused for the props: the gift box shows no magnificence, the permanent dye drop no expiry.
+            Assert.Equal("Dye Drop", run.Text("ui_bag", "wrapContentHelp/1/m_ArryItem0/m_LabelName"));
+            Assert.DoesNotContain("labelMagnificence", run.LastShow);
+            Assert.DoesNotContain("labelEquipTimeLimit", run.LastShow);
             run.AssertShown("ui_item_reward");
         }
 
