@@ -118,7 +118,7 @@ namespace Game.Tests
             Assert.Equal(1, run.Received.Count(r => r == "MSG_C2S_WaitToEnd"));
             Assert.Contains("window ui_settlement", run.Output);
             run.AssertShown("ui_waite_room");
-            Assert.Contains("106 Solo Steps", run.Text("ui_waite_room", "m_labelRoomInfo"));
+            Assert.Contains("106 一起来跳舞吧", run.Text("ui_waite_room", "m_labelRoomInfo"));
 
             // With Ann dancing too, the back button is hidden: nothing is quit.
             var two = new PlayerRun("world.replies", "dance.replies");

@@ -56,12 +56,14 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Idol_Apply");
             run.AssertSent("MSG_C2S_Idol_CancelApply");
             Assert.Contains("tip: " + Localization.Get("IdolCancelApplyGroupSuccess"), run.Output);
-            // An empty name is refused; "Nightjar" is created and the group's window opens on it, at level 1,
-            // and closes to the world.
+            // An empty name is refused; "Nightjar" is created and the group's window opens on it, at level 1 with
+            // no fans, and closes to the world.
             Assert.Contains("tip: " + Localization.Get("IdolGroupNameNotNull"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Idol_Create");
             Assert.Equal("Nightjar", run.Text("ui_idol_combination", "idolNameLbl"));
             Assert.Equal("1", run.Text("ui_idol_combination", "idolLevelLbl"));
+            // Its fans toward level 2 (t_idollevel: 50).
+            Assert.Equal(Localization.Get("粉丝数:") + " 0/50", run.Text("ui_idol_combination", "expLbl"));
             Assert.DoesNotContain("Exception", run.Output);
         }
 
