@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void IdolGroup_AcceptsAnApplicant_KicksHer_RenamesWithAnEmptyNameRefused_ResetsTheLogo_Dismisses()
+        public void IdolGroup_AcceptsAnApplicant_KicksHer_RenamesWithAnEmptyNameRefused_ResetsTheLogo_ListsTheGroups_Dismisses()
         {
             var run = new PlayerRun("world.replies", "theatre.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -101,6 +101,11 @@ namespace Game.Tests
                 "click ui_idol_combination idolEditCtrl/defaultBtn\n" +
                 "wait 2\n" +
                 "show\n" +
+                "click ui_idol_combination listBtn\n" +
+                "wait 2\n" +
+                "show\n" +
+                "click ui_idol_grouplist m_btnBack\n" +
+                "wait 2\n" +
                 "click ui_idol_combination leaveBtn\n" +
                 "wait 1\n" +
                 "click UI_MessageBoxWnd m_BtnOK\n" +
@@ -115,11 +120,16 @@ namespace Game.Tests
             // The empty name is refused before anything is sent; the new one shows.
             Assert.Contains("tip: " + Localization.Get("IdolGroupNameNotNull"), run.Output);
             Assert.Single(run.Received, "MSG_C2S_Idol_Rename");
-            Assert.Equal("Starry", run.Text("ui_idol_combination", "idolNameLbl"));
-            Assert.Equal("组合ID：7", run.Text("ui_idol_combination", "groupIdLbl"));
+            Assert.Contains("window ui_idol_combination (UI_IdolCombinationWnd)\n  label idolNameLbl: Starry", run.Output);
+            Assert.Contains("label groupIdLbl: 组合ID：7", run.Output);
             // The default logo: the web service forgets the custom one, the server hears of it.
             run.AssertSent("POST /photo/deleteidolicon");
             run.AssertSent("MSG_C2S_Idol_ChangedLogo");
+            // The group list (theatre.replies: Stars 501, Moon 502) opens over the group's window.
+            run.AssertSent("MSG_C2S_Idol_GetList");
+            Assert.Equal("Stars", run.Text("ui_idol_grouplist", "m_idolGroupItemArray0/m_labelName"));
+            Assert.Equal("502", run.Text("ui_idol_grouplist", "m_idolGroupItemArray1/m_labelId"));
+            Assert.Equal("Moon", run.Text("ui_idol_grouplist", "m_idolGroupItemArray1/m_labelName"));
             run.AssertSent("MSG_C2S_Idol_Dismiss");
             Assert.Contains("tip: " + Localization.Get("IdolDismissGroupSuccess"), run.Output);
         }

@@ -16,7 +16,13 @@ namespace Game.Tests
                 "show\n" +
                 "click ui_task activeTaskCtrl/m_ActiveWrapContent/0/m_BtnOver\n" +
                 "wait 1\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "wait 1\n" +
                 "click ui_task activeTaskCtrl/m_ArrayBox0/m_BoxBtn\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
                 "wait 1\n" +
                 "click ui_task randomTaskCtrl/btnReset\n" +
                 "wait 1\n" +
@@ -27,7 +33,9 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click ui_task monthlyTaskCtrl/m_MainRewardScrollView/m_WrapContent/m_MainRewardCell/m_CommonReward\n" +
                 "wait 2\n" +
-                "show\n");
+                "show\n" +
+                "click ui_item_reward m_Bg\n" +
+                "wait 1\n");
             // The first show: the pushed quests, named from t_quest, and the day's activeness.
             int first = run.Output.IndexOf("> show", run.Output.IndexOf("> click ui_world m_BRBtnCtrl/m_BtnMission"));
             string listed = run.Output.Substring(first);
@@ -36,15 +44,19 @@ namespace Game.Tests
             Assert.Contains("activeTaskCtrl/lblCurrActiveVal: 20", listed);
             run.AssertSent("MSG_C2S_BatchSubmitQuest");
             run.AssertSent("MSG_C2S_GetQuestReward");
+            // The hand-in's reward (t_quest 1001: a dance ticket) shows in the reward window and on its row;
+            // the box's reward (3) shows alone once the first window is closed.
+            string submitted = Between(run.Output, "> click ui_task activeTaskCtrl/m_ActiveWrapContent/0/m_BtnOver", "> click ui_item_reward m_Bg");
+            Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/1/m_ArrayRewardItem0/m_CountLbl: 1", submitted);
+            Assert.EndsWith("window ui_item_reward (UI_ItemRewardWnd)\n  label m_Root/New Game Object/0/m_countLabel: 1\n", submitted);
+            string box = Between(run.Output, "> click ui_task activeTaskCtrl/m_ArrayBox0/m_BoxBtn", "> click ui_item_reward m_Bg");
+            Assert.EndsWith("window ui_item_reward (UI_ItemRewardWnd)\n  label m_Root/New Game Object/0/m_countLabel: 3\n", box);
             // The replies: the submitted quest is rewarded and sorts last, the activeness and the
             // gems follow.
             int refreshed = run.Output.LastIndexOf("> show", run.Output.IndexOf("> click ui_task tagManager"));
             string afterReplies = run.Output.Substring(refreshed);
             Assert.Contains("activeTaskCtrl/lblCurrActiveVal: 40", afterReplies);
             Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/0/m_TitleLbl: Say hello", afterReplies);
-            // The hand-in's reward (t_quest 1001: a dance ticket) shows in the reward window and on its row.
-            Assert.Contains("activeTaskCtrl/m_ActiveWrapContent/1/m_ArrayRewardItem0/m_CountLbl: 1", afterReplies);
-            Assert.Contains("window ui_item_reward (UI_ItemRewardWnd)\n  label m_Root/New Game Object/0/m_countLabel: 1", afterReplies);
             Assert.Contains("panel_1/UI_CommonCurrency/m_Label_Gem: 200", afterReplies);
             // The second refresh costs 250 gems of 200.
             Assert.Single(run.Received, "MSG_C2S_RandQuest");
@@ -54,7 +66,13 @@ namespace Game.Tests
             Assert.Equal("30", run.Text("ui_task", "monthlyTaskCtrl/m_ActiveLevel"));
             Assert.Contains("m_WrapContent/m_MainRewardCell/m_Label_Level_Node: 20", run.LastShow);
             run.AssertSent("MSG_C2S_GetMonthQuestReward");
-            Assert.Contains("m_Root/New Game Object/0/m_countLabel: 3", run.LastShow);
+            Assert.Contains("window ui_item_reward (UI_ItemRewardWnd)\n  label m_Root/New Game Object/0/m_countLabel: 3\n> ", run.Output.Substring(run.Output.LastIndexOf("> show")));
+        }
+
+        private static string Between(string output, string from, string to)
+        {
+            int start = output.IndexOf(from);
+            return output.Substring(start, output.IndexOf(to, start) - start);
         }
 
         [Fact]
