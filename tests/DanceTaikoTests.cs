@@ -34,6 +34,7 @@ namespace Game.Tests
                 "click ui_japan btnChangeRoom\n" +
                 "wait 2\n" +
                 "click ui_change_room btnOK\n" +
+                "wait 1\n" +
                 "click ui_change_room btnCancel\n" +
                 "wait 1\n" +
                 "click ui_japan btnDancing\n" +
@@ -74,6 +75,7 @@ namespace Game.Tests
             var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies");
             run.Run(ToTheTaikoSetting +
                 "click ui_japan_dancesetting diff/4\n" +
+                "wait 1\n" +
                 "click ui_japan_dancesetting btnOk\n" +
                 "wait 6\n" +
                 "show\n");

@@ -55,12 +55,16 @@ namespace Game.Tests
                 "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
                 "wait 1\n" +
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
+                "wait 1\n" +
                 "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
                 "wait 1\n" +
                 "click ui_shopping_cart m_WrapContentHelp/0/m_CheckBoxSelected\n" +
+                "wait 1\n" +
                 "click ui_shopping_cart btnConfirm\n" +
                 "wait 1\n" +
                 "show\n" +
+                "click UI_MessageBoxWnd m_BtnOK\n" +
+                "wait 1\n" +
                 "click ui_shopping_cart m_WrapContentHelp/0/m_CheckBoxSelected\n" +
                 "wait 1\n" +
                 "click ui_shopping_cart btnConfirm\n" +
@@ -75,6 +79,8 @@ namespace Game.Tests
             Assert.Contains("m_Content: [3C7ACF]" + Localization.Get("Mall_Buy_NotSelectedGoods") + "[-]", cart);
             Assert.Single(run.Received, "MSG_C2S_Mall_Buy");
             Assert.Equal("4000", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gold"));
+            // The refusal's box was closed by its OK.
+            Assert.DoesNotContain("window UI_MessageBoxWnd", run.LastShow);
         }
 
         [Fact]
