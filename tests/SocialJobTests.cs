@@ -190,7 +190,7 @@ namespace Game.Tests
                 "wait 1\n" +
                 "show\n" +
                 "click UI_MessageBoxWnd m_BtnOK\n" +
-                "type ui_chat_auto_horn m_InputContent dance party tonight\n" +
+                "type ui_chat_auto_horn m_InputContent swing class at dusk\n" +
                 "type ui_chat_auto_horn m_InputSendCount 2\n" +
                 "click ui_chat_auto_horn m_BtnOK\n" +
                 "wait 1\n" +
@@ -199,7 +199,7 @@ namespace Game.Tests
                 // Five lines on the three small horns: the box offers the two short.
                 "click ui_chat m_BtnAutoVoice\n" +
                 "wait 1\n" +
-                "type ui_chat_auto_horn m_InputContent tango at nine\n" +
+                "type ui_chat_auto_horn m_InputContent foxtrot in the hall\n" +
                 "type ui_chat_auto_horn m_InputSendCount 5\n" +
                 "click ui_chat_auto_horn m_BtnOK\n" +
                 "wait 1\n" +
@@ -212,6 +212,8 @@ namespace Game.Tests
                 "wait 1\n" +
                 "click UI_MessageBoxWnd m_BtnOK\n" +
                 "wait 8\n" +
+                "click ui_chat m_ChannelCheckBox3\n" +
+                "wait 1\n" +
                 "show\n");
             string[] shows = run.Output.Split("> show");
             // The bag's three small horns; empty text is refused before anything is sent.
@@ -224,6 +226,11 @@ namespace Game.Tests
             Assert.Equal("260", run.Text("ui_world", "panel_1/UI_CommonCurrency/m_Label_Gem"));
             // Confirmed: two lines, each after the server took the one before, and no more; then the five.
             Assert.Equal(2 + 5, run.Received.Count(r => r == "MSG_C2S_CHAT"));
+            // Each line comes back as said, numbered, on the small horn: in the chat window's horn tab and the chat bar.
+            Assert.Contains("selfChatInfo/m_LabelContent: [292828]swing class at dusk(2)[-]\n  label hornDFSScrollView/chatItemPrefab/selfChatInfo/m_LabelChannel: Chat_SmallHorn", shows[3]);
+            Assert.Contains("selfChatInfo/m_LabelContent: [292828]foxtrot in the hall(5)[-]", shows[3]);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(shows[3], "：\\[-\\]swing class\\s+at dusk").Count);
+            Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(shows[3], "：\\[-\\]foxtrot in\\s+the hall").Count);
         }
     }
 }

@@ -19,12 +19,12 @@ namespace Game.Tests
                 "type ui_chat m_InputContent  \n" +
                 "click ui_chat m_BtnSendContent\n" +
                 "wait 1\n" +
-                "type ui_chat m_InputContent hello there\n" +
+                "type ui_chat m_InputContent salsa by the fountain\n" +
                 "click ui_chat m_BtnSendContent\n" +
                 "wait 2\n" +
                 "click ui_chat m_SpriteArrow\n" +
                 "click ui_chat m_ChannelPopups/m_CellParent/1\n" +
-                "type ui_chat m_InputContent hello world\n" +
+                "type ui_chat m_InputContent ring the bell\n" +
                 "click ui_chat m_BtnSendContent\n" +
                 "wait 1\n" +
                 "show\n" +
@@ -34,7 +34,7 @@ namespace Game.Tests
                 "click ui_quick_buy m_BtnClose\n" +
                 "click ui_world_chat_ctrl m_BtnPrivate\n" +
                 "wait 2\n" +
-                "type ui_chat m_InputContent see you soon\n" +
+                "type ui_chat m_InputContent meet me by the pier\n" +
                 "click ui_chat m_BtnSendContent\n" +
                 "wait 2\n" +
                 "show\n");
@@ -44,12 +44,13 @@ namespace Game.Tests
             Assert.Matches("Lily\\s*：\\[-\\]Hi\\s+everyone", bar);
             Assert.Matches("Tom\\s*：\\[-\\]Call me\\s+later", bar);
             Assert.Matches("See\\s+you tomorrow", bar);
+            Assert.Matches("Dancer\\s*：\\[-\\]salsa by\\s+the fountain", bar);
             Assert.Equal("3", run.Text("ui_world_chat_ctrl", "m_LblPrivateInfoCount"));
             // The chat window: each line under its sender's name; the said line came back.
             Assert.Contains("window ui_chat", shows[2]);
             Assert.Contains("otherChatInfo/m_LabelName: Lily\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Hi everyone[-]", shows[2]);
             Assert.Contains("otherChatInfo/m_LabelName: Tom\n  label commonDFSScrollView/chatItemPrefab/otherChatInfo/m_LabelContent: [292828]Call me later[-]", shows[2]);
-            Assert.Contains("selfChatInfo/m_LabelName: Dancer\n  label commonDFSScrollView/chatItemPrefab/selfChatInfo/m_LabelContent: [292828]hello there[-]", shows[2]);
+            Assert.Contains("selfChatInfo/m_LabelName: Dancer\n  label commonDFSScrollView/chatItemPrefab/selfChatInfo/m_LabelContent: [292828]salsa by the fountain[-]", shows[2]);
             Assert.Contains("label m_LabelSendChannel: Chat_BigHorn", shows[2]);
             // A big horn with no horn item offers to buy one; the offer opens the quick buy on it.
             Assert.Contains("label m_Content: [3C7ACF]Chat_BigHorn不足1个，是否购买？[-]", shows[2]);
@@ -57,6 +58,11 @@ namespace Game.Tests
             Assert.Contains("label m_LabelName: Big horn", shows[3]);
             // The chat bar's private button opens the private channel with the last private partner.
             Assert.Equal("Chat_Private", run.Text("ui_chat", "lblVoiceMsgFlag"));
+            // The private line comes back in the chat bar as said; the private list keeps to the partner's
+            // talk (the echo's sender is the player, and one's own line is taken back as CHAT_PRIVTOSELF).
+            string lastBar = string.Join("\n", shows[4].Split('\n').SkipWhile(l => !l.StartsWith("window ui_world_chat_ctrl")).Skip(1).TakeWhile(l => !l.StartsWith("window ")));
+            Assert.Matches("Chat_Private\n.*\n\\W*Dancer\n：\\[-\\]meet me by\\s+the pier", lastBar);
+            Assert.DoesNotContain("meet me by the pier[-]", shows[4]);
             // Empty text and the hornless horn line send nothing: the world line and the private line went out.
             Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_CHAT"));
         }
@@ -76,7 +82,7 @@ namespace Game.Tests
                 "wait 2\n" +
                 "click ui_chat m_ChannelCheckBox1\n" +
                 "wait 1\n" +
-                "type ui_chat m_InputContent hi room\n" +
+                "type ui_chat m_InputContent waltz after the song\n" +
                 "click ui_chat m_BtnSendContent\n" +
                 "wait 2\n" +
                 "show\n");
@@ -84,7 +90,9 @@ namespace Game.Tests
             // The current channel in a room is the room's: the line goes out, its echo bubbles in the room.
             Assert.Equal("Chat_Current", run.Text("ui_chat", "lblVoiceMsgFlag"));
             Assert.Single(run.Received, "MSG_C2S_CHAT");
-            Assert.Equal("hello there", run.Text("ui_chat_bubble", "rootObj/prefabChatBubble/lblContent"));
+            Assert.Equal("waltz after the song", run.Text("ui_chat_bubble", "rootObj/prefabChatBubble/lblContent"));
+            Assert.Contains("selfChatInfo/m_LabelContent: [292828]waltz after the song[-]", run.LastShow);
+            Assert.Matches("：\\[-\\]waltz after\\s+the song", run.LastShow);
         }
 
         [Fact]
