@@ -31,6 +31,7 @@ public class AnimationCouple : MonoBehaviour
     private int m_cardIndex;
     private float m_timer;
     private System.Action m_callback;
+    private Coroutine m_loadRoutine;
 
     private bool m_selfIsAsker;
 
@@ -115,9 +116,15 @@ public class AnimationCouple : MonoBehaviour
         // the coroutine, so Update can pick up the new card list only once both characters exist
         // again.
         m_callback = callback;
+        if (m_loadRoutine != null)
+        {
+            StopCoroutine(m_loadRoutine);
+            m_loadRoutine = null;
+            m_PlayOver = true;
+        }
         ResetCards(actionIds);
         Dispose();
-        this.StartCoroutine(LoadModel(ownerModelID, ownerEquip, coupleModelID,baby1ModelId, baby1Equip, baby2ModelId, baby2Equip, coupleEquip, isShowMount));
+        m_loadRoutine = this.StartCoroutine(LoadModel(ownerModelID, ownerEquip, coupleModelID,baby1ModelId, baby1Equip, baby2ModelId, baby2Equip, coupleEquip, isShowMount));
 
     }
 
@@ -127,8 +134,8 @@ public class AnimationCouple : MonoBehaviour
         // This is true only when both baby slots hold the sentinel, i.e. when there is no baby at
         // all.
         bool isHaveBaby = baby1ModelId == nullBabyModelId && baby2ModelId == nullBabyModelId;
-        // Mount mode overrides couple-outfit mode. If neither applies, _AnimType keeps its
-        // previous value and is not reset to AnimCard.
+        // Mount mode overrides couple-outfit mode. If neither applies, _AnimType is reset to
+        // AnimCard.
         bool isMount = isShowMount;
         if (isMount)
         {
@@ -139,6 +146,10 @@ public class AnimationCouple : MonoBehaviour
             if (isHaveBaby && loversIndex != 0)
             {
                 _AnimType = AnimationType.AnimCoupleCloths;
+            }
+            else
+            {
+                _AnimType = AnimationType.AnimCard;
             }
         }
 
@@ -189,7 +200,8 @@ public class AnimationCouple : MonoBehaviour
         {
             case AnimationType.AnimCard:
             {
-                PlayIdle();
+                if (m_couple != null)
+                    PlayIdle();
                 if (m_callback != null)
                     m_callback();
             }
@@ -445,16 +457,14 @@ public class AnimationCouple : MonoBehaviour
     uint CheckLoversClothsAnim(List<ClientData.ClientItemData> player1,List<ClientData.ClientItemData> player2)
     {
         Dictionary<uint, uint> loversClos = new Dictionary<uint, uint>();
-        // Returns at the first item in player1 that has a lovers index, so the player2 loop below
-        // runs only when player1 has none. It then finds no entry in the dictionary and the method
-        // returns 0.
+        // Records every item in player1 that has a lovers index; the player2 loop below returns an
+        // index only when the partner's matching item has the same lovers index, otherwise 0.
         for (int i = 0; i < player1.Count; i++)
         {
             uint loversIndex = Config_t_lovers_intimacy.Singleton.GetLoversClothsIndex(player1[i].ItemID);
             if (loversIndex != 0)
             {
                 loversClos[player1[i].ItemID] = loversIndex;
-                return loversIndex;
             }
         }
         for (int j = 0; j < player2.Count; j++)
