@@ -104,8 +104,8 @@ public class AnimationPlayerBaby : MonoBehaviour
     IEnumerator LoadModel(uint ownerModelID, List<ClientData.ClientItemData> ownerEquip, uint coupleModelID, uint baby1ModelId, List<uint> baby1Equip, uint baby2ModelId, List<uint> baby2Equip, List<ClientData.ClientItemData> coupleEquip, bool isShowMount)
     {
         uint loversIndex = CheckLoversClothsAnim(ownerEquip, coupleEquip);
-        // True only when both baby slots are the sentinel. This class has no AnimCoupleCloths
-        // branch, so that mode falls through the switch and the callback is never called.
+        // True only when both baby slots are the sentinel. The AnimCoupleCloths mode is
+        // handled like the card mode in the switch below.
         bool isHaveBaby = baby1ModelId == nullBabyModelId && baby2ModelId == nullBabyModelId;
         bool isMount = isShowMount;
         if (isMount)
@@ -117,6 +117,10 @@ public class AnimationPlayerBaby : MonoBehaviour
             if (isHaveBaby && loversIndex != 0)
             {
                 _AnimType = AnimationType.AnimCoupleCloths;
+            }
+            else
+            {
+                _AnimType = AnimationType.AnimCard;
             }
         }
         
@@ -141,6 +145,7 @@ public class AnimationPlayerBaby : MonoBehaviour
         switch (_AnimType)
         {
             case AnimationType.AnimCard:
+            case AnimationType.AnimCoupleCloths:
             {
                 PlayIdle();
                 if (m_callback != null)
