@@ -158,7 +158,7 @@ namespace BGM
                 if (AudioManager.GetAudioTime(eAudioChannel.BGM) + 0.5f >= _currAudioSource.clip.length 
                     && !UIManager.IsUIShowing(UIFlag.ui_music_player))
                 {
-                    CSingleton<ClientMusicPlayer>.Singleton.RandomSongAndPlay(RefreshMusicState, true);
+                    CSingleton<ClientMusicPlayer>.Singleton.RandomSongAndPlay(RefreshMusicCtrlState, true);
                 }
             }
         }
