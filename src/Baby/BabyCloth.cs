@@ -163,6 +163,14 @@ namespace Baby
         {
             if (IsPutOn)
             {
+                if (faceSmr != null)
+                {
+                    if (!owner.isStatic)
+                    {
+                        owner.ResetFaceSmr(null, true);
+                    }
+                    faceSmr = null;
+                }
                 if (allSmr != null)
                 {
                     for (int i = 0; i < allSmr.Length; ++i)
