@@ -125,6 +125,8 @@ namespace Baby
                 //表情数据;
                 System.Action tempAction = () =>
                 {
+                    if( curAnimName != _animName )
+                        return;
                     // Runs only after every face texture of this animation has loaded, so the
                     // lookup always finds the entry added below.
                     curEmotionData = dicEmotion[_animName];
@@ -133,13 +135,17 @@ namespace Baby
                     ResetEyeBlink();
                     
                 };
-                // When the entry already exists no callback runs here, so switching back to a
-                // cached animation leaves the current emotion state as it was.
+                // When the entry already exists and has finished loading, the callback runs here
+                // at once so a cached animation shows its emotion again.
                 if( !dicEmotion.ContainsKey( _animName ) )
                 {
                     BabyEmotionData tempData = new BabyEmotionData( _animName );
                     dicEmotion.Add( _animName, tempData );
                     tempData.LoadFaceTexture( JallaRa.Network.Utility.CSingleton<ClientData.ClientEmotion>.Singleton.GetBabyEmotion( sexType, _animName ), tempAction );
+                }
+                else if( dicEmotion[_animName].IsLoadComplete )
+                {
+                    tempAction();
                 }
             }
             else
@@ -236,12 +242,12 @@ namespace Baby
             if( curAnimState != null && curEmotionData != null )
             {
                 frame = curAnimState.time * AnimSpeed;
+                bool matched = false;
                 for( int i = 0; i < curEmotionData.EmotionList.Count; i++ )
                 {
                     //超出指定帧数用默认脸
                     if( frame < curEmotionData.EmotionList[i].f_BeginFrame || frame > curEmotionData.EmotionList[i].f_EndFrame )
                     {
-                        ChangeDefaultFace();
                         continue;
                     }
 
@@ -269,6 +275,11 @@ namespace Baby
                     }
                     curFaceSmr.SetPropertyBlock( mFaceBlocks );
                     isDefaultFace = false;
+                    matched = true;
+                }
+                if( !matched )
+                {
+                    ChangeDefaultFace();
                 }
             }
         }
@@ -385,19 +396,24 @@ namespace Baby
                     tempItem.Load( LoadFinished );
                     dicImage.Add( EmotionList[i].f_EmotionName, tempItem );
                 }
+                else
+                {
+                    LoadFinished();
+                }
             }
 
         }
 
         /// <summary>
         /// Counts every load callback against the list length; entries sharing a texture name load
-        /// once, so in that case the finished callback never fires.
+        /// once, and each repeat is counted on its own in LoadFaceTexture.
         /// </summary>
         private void LoadFinished()
         {
             loadCount++;
             if( EmotionList.Count == loadCount )
             {
+                IsLoadComplete = true;
                 if( loadFinished != null )
                     loadFinished();
             }
