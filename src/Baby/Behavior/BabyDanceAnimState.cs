@@ -238,7 +238,7 @@ namespace Baby.Behavior
                             // Example: 60 frames over 2 s is 30 fps; at audioTime 1 s the clip
                             // time is 30 * 1 / 30 = 1 s.
                             frameTime=totalSpeed *audioTime/ Standard_Speed;
-                            animSpeed=totalSpeed/ Standard_Speed;
+                            animSpeed=keyBeatSpeed[i];
                         }
                         else//计算速度和实时画面
                         {
