@@ -22,6 +22,7 @@ namespace Baby.Behavior
         public override void Enter()
         {
             base.Enter();
+            missEnd = true;
 
             // The callback can arrive after Exit; IsEnter stops it from restarting a state that
             // has already left.
@@ -38,8 +39,8 @@ namespace Baby.Behavior
         {
             base.Update();
 
-            // Until the callback runs, startTime and animLength keep earlier values, and 0 - 0 >=
-            // 0 could end the state at once on first use.
+            // Until the callback runs, missEnd stays true, so the check waits for startTime and
+            // animLength to be set.
             if(!missEnd && (Time.time - startTime >= animLength)) 
             {
                 missEnd = true;
