@@ -226,6 +226,7 @@ public class CameraOperationController : MonoBehaviour
         {
             MoveToFocus = false;
             moveFirstFrame = true;
+            MoveTime = 0.6f;
             CanUsed = true;
         }
     }
@@ -359,13 +360,13 @@ public class CameraOperationController : MonoBehaviour
     /// </summary>
     private void DefaultCamera()
     {
+        // The limits are reset before Distance is assigned, so the default distance is clamped
+        // against the default limits.
+        MaxDistance = 16;
+        MinDistance = 1;
         Distance = DefaultDistance;
         MouseX = 180;
         MouseY = 10;
-        // The limits are reset after Distance is assigned, so the default distance is clamped
-        // against the previous limits.
-        MaxDistance = 16;
-        MinDistance = 1;
         RefreshOffset();
     }
 
