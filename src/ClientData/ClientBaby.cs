@@ -1463,16 +1463,15 @@ namespace ClientData
             {
                 if (r.m_baby != null)
                 {
-                    SetBaby(r.m_baby);
                     BabyInfo babyInfo = GetBabyByID(r.m_baby.m_nID);
                     if (babyInfo != null)
                     {
                         r.m_baby.isTravel = babyInfo.isTravel;
                     }
-                    // babyInfo is the stored entry SetBaby just wrote, which is r.m_baby itself,
-                    // so the stage comparison sees the same object. The isTravel copy reads back
-                    // the value just assigned.
-                    if (r.m_baby.CarriedBySelf && babyInfo.EnumStage != r.m_baby.EnumStage)
+                    SetBaby(r.m_baby);
+                    // babyInfo is the stored entry from before SetBaby, so the stage comparison
+                    // sees the previous stage. The isTravel copy keeps the local travel flag.
+                    if (r.m_baby.CarriedBySelf && babyInfo != null && babyInfo.EnumStage != r.m_baby.EnumStage)
                     {
                         Messenger<uint>.Broadcast(ClientRoom.str_UpdateRoomMyBabyInfo, r.m_baby.modelId);
                     }
