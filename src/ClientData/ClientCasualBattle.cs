@@ -23,7 +23,7 @@ namespace ClientData
         public uint m_nTeamID;        
         int m_MaxNoteNum; 
 
-        Dictionary<uint, RobotLoveHeart> m_RobotLoveHeart = new Dictionary<uint, RobotLoveHeart>();
+        Dictionary<uint, RobotLoveHeart> m_RobotLoveHeart = null;
         class RobotLoveHeart
         {
             public ushort m_LoveHeart;
@@ -567,9 +567,8 @@ namespace ClientData
                         myPlace += lstRoundRank[i].nodeLevel;
                     }
                 }
-                // m_RobotLoveHeart starts out as an empty dictionary and is only rebuilt here
-                // after ClearData has set it to null. An empty dictionary left from construction
-                // is never filled, so the love heart branch below is skipped for it.
+                // m_RobotLoveHeart starts out null and is built here on first use, and rebuilt
+                // after ClearData has set it to null.
                 if (m_RobotLoveHeart == null)
                 {
                     m_RobotLoveHeart = new Dictionary<uint, RobotLoveHeart>();
@@ -591,6 +590,7 @@ namespace ClientData
                 // The end flag reflects only the last robot in the loop. It becomes true once the
                 // next note would reach m_MaxNoteNum. With a maximum of 100 it fires at note 99.
                 isEnd = robotScoreInfo.m_NodeNumb + 1 >= m_MaxNoteNum;
+                byte addNum = myPlace;
                 if (m_RobotLoveHeart != null && m_RobotLoveHeart.ContainsKey(item.Key))
                 {
                     receiveScore.m_LoveHeart = m_RobotLoveHeart[item.Key].m_LoveHeart;
@@ -606,13 +606,12 @@ namespace ClientData
                         m_RobotLoveHeart[item.Key].m_AddNum = myPlace;
                     }
                     m_RobotLoveHeart[item.Key].m_SendRound = round;
-                    // myPlace is overwritten with this robot's running total. The next robot in
-                    // the loop then builds on that total rather than on the original place value,
-                    // so results depend on dictionary order.
-                    myPlace = m_RobotLoveHeart[item.Key].m_AddNum;
+                    // addNum takes this robot's running total. myPlace keeps the original place
+                    // value, so each robot builds on that value alone.
+                    addNum = m_RobotLoveHeart[item.Key].m_AddNum;
                 }
                 receiveScore.m_NoteCount = count;
-                receiveScore.m_RobotAddNum = myPlace;
+                receiveScore.m_RobotAddNum = addNum;
                 receiveScore.m_Score = robotScoreInfo.m_Score;
                 receiveScore.m_Combo = robotScoreInfo.m_Combo;
                 receiveScore.m_MaxCombo = robotScoreInfo.m_MaxCombo;
