@@ -159,6 +159,7 @@ namespace ClientData
         public string GetStartTimeCountDownOrEndTimeCountDown()
         {
             string countDownTimeStr = string.Empty;
+            isCanMatch = false;
             int dayTime = (int)Math.Floor(CSingleton<ClientPlayer>.Singleton.CurDtServerTime.TimeOfDay.TotalSeconds);
             // A time exactly at a start boundary still counts as waiting and shows a zero
             // countdown. A time exactly at an end boundary still counts as open.
@@ -173,8 +174,8 @@ namespace ClientData
                 int countDownSeconds = amEndSeconds - dayTime;
                 TimeSpan timeSpan = new TimeSpan(0, 0, countDownSeconds);
                 countDownTimeStr = string.Format(Localization.Get("Challenge_EndTime"), timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
-                // isCanMatch is only ever set to true in this method, and the other branches leave
-                // it as it was. Only ClearData sets it back to false.
+                // isCanMatch is reset to false at the start of this method and set to true only
+                // in the open window branches.
                 isCanMatch = true;
             }
             else if(dayTime > amEndSeconds && dayTime <= pmStartSeconds)//下午段開始倒計時
