@@ -1380,10 +1380,12 @@ namespace ClientData
         void OnPushSyncOfflineMsg(GameMsg_S2C_Chat_SyncOfflineMsg msg)
         {
             // Chunks are only combined when the end flag arrives. byteList and offlineChatMsgList
-            // are instance fields and are not cleared here or in ClearData, so a second sync would
-            // decode the old bytes again from the start and re-add old messages.
+            // are instance fields and are emptied here before each sync is combined; the message's
+            // static chunk list is emptied once its chunks are taken.
             if (msg.isEnd)
             {
+                byteList.Clear();
+                offlineChatMsgList.Clear();
                 //先处理数据
 
                 //添加最后一块消息
@@ -1393,6 +1395,7 @@ namespace ClientData
                     {
                         byteList.AddRange(buf);
                     }
+                    GameMsg_S2C_Chat_SyncOfflineMsg.msgBuffList.Clear();
                 }
 
                 NetReadBuffer tempNetReadBuff = new NetReadBuffer(byteList.ToArray());
