@@ -329,7 +329,10 @@ namespace ClientData
                 {
                     var data = Config_t_item.Singleton.GetConfig(cloths[j]);
                     if (data == null)
+                    {
                         UnityEngine.Debug.LogWarning("获取服饰配置失败. Item_t_item id:" + cloths[j]);
+                        continue;
+                    }
 
                     ItemCloth_3rdType t = ((ItemCloth_3rdType)data.f_Type2);
                     // Skin is kept out of default sets, so it is never filled into a group.
@@ -587,7 +590,9 @@ namespace ClientData
             {
                 // The current group switches only once the server accepts.
                 m_CurGroupID = updateGroupID;
-                var curEquipedClothList = GetCurrentEquipedCloth();
+                var curEquipedClothList = m_DicClothGroups.ContainsKey(m_CurGroupID)
+                    ? new List<ClientItemData>(m_DicClothGroups[m_CurGroupID].dicCloths.Values)
+                    : new List<ClientItemData>();
                 Dictionary<byte, long> clothDic = new Dictionary<byte, long>();
                 List<uint> newClothArray = new List<uint>();
                 var isChange = false;
