@@ -181,9 +181,15 @@ namespace ClientData
             {
                 if (CoupleInfo != null)
                 {
-                    // Only the female name field is overwritten, whichever partner changed their
-                    // name.
-                    CoupleInfo.m_strFemaleName = r.m_strNewName;
+                    // The name field of the partner's slot is overwritten.
+                    if (CoupleId == CoupleInfo.m_nMaleID)
+                    {
+                        CoupleInfo.m_strMaleName = r.m_strNewName;
+                    }
+                    else
+                    {
+                        CoupleInfo.m_strFemaleName = r.m_strNewName;
+                    }
                 }
                 ResetUI();
             });
