@@ -444,8 +444,8 @@ namespace ClientData
             {
                 if (IsJoinDanceGroup)
                 {
-                    // The stage check also compares the spring level, not a stage level.
-                    if (CurrDanceGroupInfo != null && CurrDanceGroupInfo.BaseInfo.m_nSpringLv <= CurrDanceGroupInfo.BaseInfo.m_nLevel)
+                    // Stage building needs the stage level to be no higher than the group level.
+                    if (CurrDanceGroupInfo != null && CurrDanceGroupInfo.BaseInfo.m_nStageLv <= CurrDanceGroupInfo.BaseInfo.m_nLevel)
                     {
                         if (BuildStageMaxCount > BuildStageCount)
                         {
@@ -3072,12 +3072,15 @@ namespace ClientData
                 {
                     for (int j = 0; j < needitem.Length; j++)
                     {
-                        // Only the last required item decides isAvailable, because each loop pass
-                        // overwrites the value.
+                        // Any required item that is short makes isAvailable false and stops the
+                        // check.
                         if (needitem[j][1] <= CSingleton<ClientItem>.Singleton.GetItemCount(needitem[j][0]))
                             isAvailable = true;
                         else
+                        {
                             isAvailable = false;
+                            break;
+                        }
                     }
                     if (isAvailable)
                         return isAvailable;
