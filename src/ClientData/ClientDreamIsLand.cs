@@ -1131,6 +1131,7 @@ namespace ClientData
             m_mapTitle = res.m_mapTitle;
             // Both ends of every pair go into listPullHands, so RoleHand is true for the inviter
             // and the receiver alike.
+            listPullHands.Clear();
             foreach (KeyValuePair<UInt32, UInt32> kv in m_mapPullHands)
             {
                 listPullHands.Add(kv.Key);
