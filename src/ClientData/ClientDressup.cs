@@ -84,10 +84,15 @@ namespace ClientData
             }
             clientDressupDatas.Sort((ClientDressupData dressup1, ClientDressupData dressup2) =>
             {
-                // Owned entries sort first, then by f_FirstOrder. Both comparisons are summed, so
-                // an ownership difference can be cancelled by the order term. Every entry here has
-                // a non-zero config id, but a missing dressup config would throw at this point.
-                return dressup2.Have.CompareTo(dressup1.Have) + dressup1.DressupConfig.f_FirstOrder.CompareTo(dressup2.DressupConfig.f_FirstOrder);
+                // Owned entries sort first, then by f_FirstOrder. The order term only breaks ties
+                // in ownership. Every entry here has a non-zero config id, but a missing dressup
+                // config would throw at this point.
+                int haveCompare = dressup2.Have.CompareTo(dressup1.Have);
+                if (haveCompare != 0)
+                {
+                    return haveCompare;
+                }
+                return dressup1.DressupConfig.f_FirstOrder.CompareTo(dressup2.DressupConfig.f_FirstOrder);
             });
 
             return clientDressupDatas;
