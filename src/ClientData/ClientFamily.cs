@@ -266,8 +266,8 @@ namespace ClientData
                 return;
             }
 
-            // Assumes SelfFamilyMemberList was already loaded. A null list would throw here.
-            for (int i = 0; i < SelfFamilyMemberList.Count; i++)
+            // Updates the cached member only when SelfFamilyMemberList has been loaded.
+            for (int i = 0; SelfFamilyMemberList != null && i < SelfFamilyMemberList.Count; i++)
             {
                 if (SelfFamilyMemberList[i].roleID == msg.m_nRoleId)
                 {
