@@ -325,7 +325,7 @@ public class MallGoodsComparerByPriceHighToLow : IComparer<ClientGoodsData>
 }
 
 /// <summary>
-/// This never returns 0, even for equal items. Pt-currency items go first.
+/// Pt-currency items go first, then SortIndex decides.
 /// </summary>
 public class MallGoodsComparerByPtFirst : IComparer<ClientGoodsData>
 {
@@ -337,7 +337,7 @@ public class MallGoodsComparerByPtFirst : IComparer<ClientGoodsData>
                 return 1;
             return -1;
         }
-        return -1;
+        return a.SortIndex.CompareTo(b.SortIndex);
     }
 }
 
@@ -346,20 +346,19 @@ public class MallGoodsComparerByGoldFirst : IComparer<ClientGoodsData>
 {
     public int Compare(ClientGoodsData a, ClientGoodsData b)
     {
-        // A Gold item placed before a different currency is decided by comparing the enum values
-        // after offsetting b's by one. When a is not Gold and the currencies differ, this returns
-        // 0.
+        // A Gold item goes before any other currency. Other differing currencies are ordered by
+        // enum value.
         if (a.CurrencyType != b.CurrencyType)
         {
             if (a.CurrencyType == MallCurrencyType.MallCurrencyType_Gold)
             {
-                var v = a.CurrencyType.CompareTo(b.CurrencyType + 1);
-                if (v != 0)
-                {
-                    return v;
-                }
-                return a.SortIndex.CompareTo(b.SortIndex);
+                return -1;
             }
+            if (b.CurrencyType == MallCurrencyType.MallCurrencyType_Gold)
+            {
+                return 1;
+            }
+            return a.CurrencyType.CompareTo(b.CurrencyType);
         }
         else
         {
