@@ -294,8 +294,7 @@ namespace ClientData
             _totalTime = 1;
             for (int a = 0, b = res.ListUpdateStatistics.Count; a < b; a++)
             {
-                // Entries accumulate here and are never cleared in the shown code, so later
-                // refreshes reapply older entries as well.
+                // Entries accumulate here until the next refresh applies and clears them.
                 _achieveStatisticsList.Add(res.ListUpdateStatistics[a]);
             }
         }
@@ -373,6 +372,7 @@ namespace ClientData
                     statistics.Update(tmpList[a]);
                 }
             }
+            _achieveStatisticsList.Clear();
             //传true表示获取到统计数据的更新，需要检查新成就
             CreateListAchievementList(true);
         }
@@ -470,10 +470,11 @@ namespace ClientData
             }
 
             uint totalPoint = 0;
-            // This loop stops before DTZL, while the other type loops include it.
-            for (eAhievementType achType = eAhievementType.CZZL; achType < eAhievementType.DTZL; achType++)
+            // This loop includes DTZL, like the other type loops.
+            for (eAhievementType achType = eAhievementType.CZZL; achType <= eAhievementType.DTZL; achType++)
             {
                 var perItem = new PernalShowAchievementItem();
+                totalPoint = 0;
                 string typeName = "";
                 string iconRes = "";
                 int count = 0;
@@ -482,8 +483,8 @@ namespace ClientData
                 {
                     for (int i = 0, iMax = configList.Count; i < iMax; i++)
                     {
-                        // totalPoint is not reset per type, so each entry holds the running total
-                        // of all types up to and including its own.
+                        // totalPoint is reset per type, so each entry holds only its own type's
+                        // points.
                         totalPoint += configList[i].f_PointReward;
                         // Name and icon come from the first config of the type; count only serves
                         // as a first-item flag.
