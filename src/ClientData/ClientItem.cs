@@ -1317,12 +1317,12 @@ namespace ClientData
         public List<ClientItemData> GetItemByItemID(uint itemID, int count)
         {
             // Copies the first count entries in list order. The check uses the total count, not
-            // the number of entries, so slots holding more than one item can make the loop index
-            // past the list.
+            // the number of entries, so the loop stops at the end of the list when slots hold
+            // more than one item.
             if (m_dicItemTypes.ContainsKey(itemID) && m_dicItemTypes[itemID].Count > 0 && count <= GetItemAllCount(itemID))
             {
                 List<ClientItemData> result = new List<ClientItemData>();
-                for (int i = 0; i < count; i++)
+                for (int i = 0; i < count && i < m_dicItemTypes[itemID].Count; i++)
                 {
                     result.Add(m_dicItemTypes[itemID][i]);
                 }
