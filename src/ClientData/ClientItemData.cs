@@ -576,13 +576,12 @@ namespace ClientData
 				{
 					geneData.geneId = (EGeneID)num;
 				}
-				if (array.Length > 2 && int.TryParse(array[1], out num3))
+				if (array.Length > 1 && int.TryParse(array[1], out num3))
 				{
 					geneData.gene2rdType = num3;
 				}
-				// Reads index 2 after checking only Length > 1, so a two-field gene string throws
-				// here.
-				if (array.Length > 1 && int.TryParse(array[2], out num2))
+				// Reads index 2 only when a third field is present.
+				if (array.Length > 2 && int.TryParse(array[2], out num2))
 				{
 					geneData.perAddExp = num2;
 				}
