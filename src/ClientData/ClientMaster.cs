@@ -207,6 +207,11 @@ namespace ClientData
             promoteMaster = 0;
             timeTag = 0;
             city = 0;
+            IsPromoteMaster = false;
+            PromoteMasterRoleID = 0;
+            masterPromote = new MasterPromote();
+            promotePlayer = new Dictionary<uint, MasterBase>();
+            dicMailGift = new Dictionary<uint, MasterMailGift>();
         }
 
         public void ClearMaster()
