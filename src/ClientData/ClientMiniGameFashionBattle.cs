@@ -453,6 +453,7 @@ namespace ClientData
         {
             // A success reward is appended to Settlementinfo.rewardItemDatas without clearing it
             // first, so whoever fills Settlementinfo must reset that list between rounds.
+            bool finishedAllStage = IsLastStage() && Settlementinfo.isWin;
             if (msg.m_nMsgCode == 0)
             {
                 for (int i = 0; i < msg.m_listItem.Count; i++)
@@ -476,9 +477,9 @@ namespace ClientData
             UI_CatWalk_Settlement.Create(Settlementinfo);
             UIMessageMgr.ShowMsgWait(false);
 
-            // Runs after the stage advance, so on a win this checks the stage now current, not the
-            // one just played. The flag is also reset to 0 when the request fails.
-            if(IsLastStage() && Settlementinfo.isWin)
+            // Uses the stage just played, taken before any stage advance, whether or not the
+            // request succeeded.
+            if(finishedAllStage)
             {
                 PlayerPrefs.SetInt(FinishedAllStage, 1);
             }
