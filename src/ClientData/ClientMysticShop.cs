@@ -163,6 +163,7 @@ namespace ClientData
             Item_t_shop_mystic[] mysticList = Config_t_shop_mystic.Singleton.Array;
             m_maxEndTime = 0;
             m_isOpen = false;
+            nextStartTime = DateTime.MinValue;
             if (m_mysticDic != null)
             {
                 DateTime time;
@@ -187,8 +188,8 @@ namespace ClientData
                         {
                             m_maxEndTime = item.Value;
                         }
-                        // nextStartTime is not reset here, so an earlier value stays unless this
-                        // start is the same or earlier.
+                        // nextStartTime is reset at the start of each refresh, so an earlier value
+                        // from this pass stays unless this start is the same or earlier.
                         if (nextStartTime == DateTime.MinValue || nextStartTime >= time)
                         {
                             nextStartTime = time;
