@@ -484,9 +484,9 @@ namespace ClientData
         //下载服务器配置中图片资源
         public void InitFolderBillboard(bool needDownloadImage, Action finishDownload)
         {
-            // finishDownload runs only when this counter reaches zero. With an empty list it never
-            // runs, and neither does it when an image callback never comes back.
+            // finishDownload runs when this counter reaches zero, or at once for an empty list.
             int downloadCount = m_Newsflash.Count;
+            if (downloadCount == 0) LoadFinished(downloadCount, finishDownload);
             foreach (NewsflashItem item in m_Newsflash)
             {
                 Item_t_newsflash info = new Item_t_newsflash
@@ -621,6 +621,10 @@ namespace ClientData
                     }
                     else if (result.text == "none")
                     {
+                        if (tex != null)
+                        {
+                            tex(null, isBigTex);
+                        }
                     }
                     else
                     {
@@ -635,6 +639,10 @@ namespace ClientData
                 else
                 {
                     Debug.Log(result.error);
+                    if (tex != null)
+                    {
+                        tex(null, isBigTex);
+                    }
                 }
             });
         }
