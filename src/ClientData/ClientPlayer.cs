@@ -1115,7 +1115,7 @@ namespace ClientData
                             break;
                         case EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_VIP_LEVEL:
                             {
-                                Messenger<uint, uint>.Broadcast(ClientPlayer.Str_OnRefreshVipLevelHandle, msg.roleID, msg.vipLevel);
+                                Messenger<uint, uint>.Broadcast(ClientPlayer.Str_OnRefreshOtherVipLevelHandle, msg.roleID, msg.vipLevel);
                             }
                             break;
                     }
@@ -1634,13 +1634,14 @@ namespace ClientData
             if (res.m_nMsgCode == 0)
             {
                 m_RoleInfo.HeadFrame = res.m_nItemType;
-                // The wait spinner is hidden only on success. The failure branch shows tips but
-                // leaves it up.
+                // The wait spinner is hidden on success. The failure branch shows tips and
+                // hides it too.
                 UIMessageMgr.ShowMsgWait(false);
                 Messenger.Broadcast(Str_OnChangeHeadFrameSuc);
             }
             else
             {
+                UIMessageMgr.ShowMsgWait(false);
                 UIMessageMgr.ShowMessageTips(Localization.Get(res.m_nMsgCode.ToString()));
                 return;
             }
@@ -1659,12 +1660,13 @@ namespace ClientData
             if (res.m_nMsgCode == 0)
             {
                 m_RoleInfo.Mood = res.m_nMoodID;
-                // As with head frames, the failure branch does not hide the wait spinner.
+                // As with head frames, the failure branch also hides the wait spinner.
                 UIMessageMgr.ShowMsgWait(false);
                 Messenger.Broadcast(Str_OnChangeMoodSuc);
             }
             else
             {
+                UIMessageMgr.ShowMsgWait(false);
                 UIMessageMgr.ShowMessageTips(Localization.Get(res.m_nMsgCode.ToString()));
                 return;
             }
@@ -1915,7 +1917,7 @@ namespace ClientData
                         m_GrowthLineUnGetRewardFuncIds.Remove((uint)res.m_FuncId);
                     }
                     if (null != act)
-                        act(this.m_GrowthLineFuncId);
+                        act((uint)res.m_FuncId);
                 }
                 else
                 {
