@@ -832,10 +832,10 @@ namespace ClientData
             foreach (var i in posStateDic)
             {
                 // Derives modelId*10+roomId. Example: modelId 12, roomId 3 gives
-                // (1200000+30000)/10000 = 123. A key matches when its own key/10000, as text,
-                // contains that text, so "123" also matches "1234" or "5123".
+                // (1200000+30000)/10000 = 123. A key matches when its own key/10000 equals that
+                // value.
                 var t = (uint)(modelId * 100000 + roomId * 10000) / 10000;
-                if (((i.Key / 10000)).ToString().Contains(t.ToString()))
+                if ((i.Key / 10000) == t)
                 {
                     l.Add(i.Value.roleId);
                 }
