@@ -145,10 +145,10 @@ namespace ClientData
             // table.
             data = Config_t_activity_7day_fight.Singleton.configDic;
             uint count = (uint)data.Count;
-            // Keys start at 1 and stop at Count - 1, so with keys 1..7 and Count 7 only days 1 to
-            // 6 are added; this assumes every key in that range exists, otherwise the lookup
+            // Keys start at 1 and run through Count, so with keys 1..7 and Count 7 all seven days
+            // are added; this assumes every key in that range exists, otherwise the lookup
             // throws.
-            for (uint i = 1; i < count; i++)
+            for (uint i = 1; i <= count; i++)
             {
                 uint Qid = data[i].f_QuestID;
                 sevenDyasTaskId.Add(Qid);
