@@ -89,9 +89,11 @@ namespace ClientData
             GameMsg_S2C_RefreshPineutsShopInfoRes result = (GameMsg_S2C_RefreshPineutsShopInfoRes)obj;
             if(result.m_nMsgCode == 0)
             {
-                // Only the charge id and refresh count change on success; the stored reward list
-                // stays as it was.
+                // On success the charge id, refresh count, stored reward list and the gift that a
+                // reopened window shows all change.
                 m_chargeId = result.m_rGift.m_nRechargeID;
+                m_listrewards = result.m_rGift.m_listProgress;
+                _pinenutsShopDataInfo.m_rGift = result.m_rGift;
                 m_freshtimes = result.m_nRefreshNum;
                 Messenger<GameMsg_S2C_RefreshPineutsShopInfoRes>.Broadcast(clientSongZiShopRefresh, result);
             }
