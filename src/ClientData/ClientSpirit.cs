@@ -1497,7 +1497,7 @@ namespace ClientData
 
         /// <summary>
         /// On an existing point, only a change in id or state triggers a refresh. The stored entry
-        /// is not overwritten, so later pushes are compared with the first value seen.
+        /// is then replaced, so later pushes are compared with the latest value seen.
         /// </summary>
         public void NotifySpiritCityRefreshGather(GameMsg_S2C_SyncRefreshGather res)
         {
@@ -1509,6 +1509,7 @@ namespace ClientData
                     SpriteGatherRefreshInfo data = mapGatherPoints[item.Key];
                     if (data.m_nID != item.Value.m_nID || data.m_nState != item.Value.m_nState)
                     {
+                        mapGatherPoints[item.Key] = item.Value;
                         needRefreshPoint.Add(item.Key);
                     }
                 }
