@@ -396,8 +396,8 @@ namespace ClientData
                     var temp = lang[index];
 
                     // Retries recursively until the pick differs from lastWords; if every entry
-                    // equals lastWords, this never ends.
-                    if (temp.Equals(lastWords))
+                    // equals lastWords, that entry is kept.
+                    if (temp.Equals(lastWords) && Array.Exists(lang, s => !s.Equals(temp)))
                     {
                         RandBossLanguage(config, ref temp);
                     }
