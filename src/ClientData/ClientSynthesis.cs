@@ -314,8 +314,9 @@ namespace ClientData
             listClothBaby.Clear();
             listJewelryBaby.Clear();
             listExpendableBaby.Clear();
-            // listFurniture is not cleared here, so a clear followed by a new InitData appends
-            // duplicate furniture recipes.
+            // listFurniture is cleared too, so a new InitData does not append duplicate
+            // furniture recipes.
+            listFurniture.Clear();
             listEquipBaby.Clear();
         }
         public void Update()
