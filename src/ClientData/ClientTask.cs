@@ -146,6 +146,7 @@ namespace ClientData
             m_coupleQuestList.Clear();
             m_randQuestList.Clear();
             m_familyQuest.Clear();
+            m_fishQuest.Clear();
             m_sevenDaysActivityQuestList.Clear();
 
             m_spiritCollectQuest.Clear();
@@ -1297,7 +1298,9 @@ namespace ClientData
                     // Each id is parsed as uint and looked up in m_DicAllQuest. The state is
                     // written straight onto the cached ClientQuestData, so every list holding the
                     // same object sees the change.
-                    GetQuestInfoById(uint.Parse(rid[i])).EState = eQuestState.eQuestState_HasReward;
+                    ClientQuestData questData = GetQuestInfoById(uint.Parse(rid[i]));
+                    if (questData != null)
+                        questData.EState = eQuestState.eQuestState_HasReward;
                 }
                 Messenger<GameMsg_S2C_SubmitQuestSuitRes>.Broadcast("SubmitSuitQuestRes", res);
             }
