@@ -243,12 +243,12 @@ namespace ClientData
 
 
 		/// <summary>
-		/// Credits the pending draw count to the pool on every reply without checking the message
-		/// code, then clears the pool id so a later reply without a new request adds nothing.
+		/// Credits the pending draw count to the pool only when the reply's message code reports
+		/// success, then clears the pool id so a later reply without a new request adds nothing.
 		/// </summary>
 		private void OnWishingWellCallResHandel(GameMsg_S2C_WishingWellCall msg)
 		{
-			if (tempWishPoolID != 0)
+			if (tempWishPoolID != 0 && msg.m_nMsgCode == 0)
 			{
 				if (!m_DicOpenPoolNum.ContainsKey(tempWishPoolID))
 				{
