@@ -379,6 +379,7 @@ namespace ClientData
         public void Reset()
         {
             this.m_mineRingStar = 0;
+            this.m_coupleRingStar = 0;
             this.m_ringDic.Clear();
             uint tempStar = 0;
             uint tempRingId = 0;
@@ -427,7 +428,7 @@ namespace ClientData
             {
                 var id = Config_t_marry_ring_effect.Singleton.Array[i].f_EffectID;
                 // Clean has zeroed the in-use effect id, so no effect is marked as used in this
-                // rebuild. Partner stars still count toward unlocks.
+                // rebuild. Partner stars are zeroed above, so they no longer count toward unlocks.
                 if (Config_t_marry_ring_effect.Singleton.Array[i].f_RequirementsForActivation <= ringStarSum)
                 {
                     //已开启
