@@ -128,8 +128,9 @@ namespace ClientData
 			    return -a.Data.m_nGetTime.CompareTo(b.Data.m_nGetTime);
 		    }
 
-		    // When either side has no data they compare equal, so unowned titles keep no defined
-		    // order.
+		    // Titles with data come before titles without data; two titles without data compare equal.
+		    if (a.Data != null) return -1;
+		    if (b.Data != null) return 1;
 		    return 0;
 	    }
     }
