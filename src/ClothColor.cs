@@ -48,6 +48,7 @@ public class ClothColor : MonoBehaviour
     private GameObject effect_2 = null;
 
     private float time;
+    private bool maskShown = false;
 
     public enum ClothColorState
     {
@@ -103,6 +104,7 @@ public class ClothColor : MonoBehaviour
         }
 
         UIMessageMgr.ShowMsgEmptyMask(true, null);    //添加屏蔽罩
+        maskShown = true;
         // Loops while progress has not reached the end for the current direction. The mask blocks
         // UI input for the whole run.
         while (isFinish(forward))
@@ -131,6 +133,7 @@ public class ClothColor : MonoBehaviour
             yield return null;
         }
         UIMessageMgr.ShowMsgEmptyMask(false, null);   //移除屏蔽罩
+        maskShown = false;
         // Broadcasts the end with the asker's id so that the listener can finish the action.
         Messenger<uint>.Broadcast("OnClothAwakenEnd", askerID);//通知play端，结束打包生衣动作
     }
@@ -230,6 +233,11 @@ public class ClothColor : MonoBehaviour
     private void OnDestroy()
     {
         // This also broadcasts when no transition ran. In that case askerID is still 0.
+        if (maskShown)
+        {
+            UIMessageMgr.ShowMsgEmptyMask(false, null);
+            maskShown = false;
+        }
         Messenger<uint>.Broadcast("OnClothAwakenEnd", askerID);
         DestoryParticalEffect();
     }
