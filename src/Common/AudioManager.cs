@@ -568,13 +568,9 @@ namespace Common
                 {
                     _callback(audioAsset);
                 }
-                // An entry that already exists (for example one whose clip is not loaded) is not
-                // replaced. The old one was already destroyed above, so the cache keeps the
-                // destroyed item, not the new one.
-                if (!AudioAssets.ContainsKey(audio))
-                {
-                    AudioAssets.Add(audio, audioAsset);
-                }
+                // An entry that already exists (for example one whose clip is not loaded) is
+                // replaced by the new item; the old one was already destroyed above.
+                AudioAssets[audio] = audioAsset;
                 audioAsset.Load(callback);
             }
         }
@@ -697,6 +693,7 @@ namespace Common
         {
             if (!source_bgm.isPlaying)
             {
+                trackBGMStartTime = AudioSettings.dspTime - source_bgm.time;
                 source_bgm.Play();
             }
             Messenger.Messenger.Broadcast(MessengerEventDef.Event_OnBgmMusicReplay);
@@ -726,9 +723,13 @@ namespace Common
             tav.from = max;
             tav.to = min;
             tav.duration = duration;
-            // Playback restarts before the tween starts. The reverse branch fades from min up
-            // toward max.
-            source.Play();
+            // Playback resumes, if not already playing, before the tween starts. The reverse
+            // branch fades from min up toward max.
+            if (!source.isPlaying)
+            {
+                trackBGMStartTime = AudioSettings.dspTime - source.time;
+                source.Play();
+            }
             if (tweenLow)
             {
                 tav.PlayForward();
