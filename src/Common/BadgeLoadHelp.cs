@@ -71,9 +71,9 @@ namespace Common
         }
 
         /// <summary>
-        /// Uploads the texture as JPG. The callback gets false only for server code -1 with msgCode
-        /// 1005 (non-compliant image); a network error, empty body, plain boolean body or other -1
-        /// message never invokes it.
+        /// Uploads the texture as JPG. The callback gets false for server code -1 (msgCode 1005 also
+        /// warns of a non-compliant image), a network error or an empty body, and the parsed value
+        /// for a plain boolean body.
         /// </summary>
         public void UploadBadegeItemToWeb(uint _serverID, uint _groupID, Texture2D _texture ,Action<bool> act)
         {
@@ -84,10 +84,11 @@ namespace Common
                 if (string.IsNullOrEmpty(result.error) && !string.IsNullOrEmpty(result.text))
                 {
                     bool ret;
-                    // A body that parses as "true" or "false" ends handling here without calling
-                    // act.
+                    // A body that parses as "true" or "false" is passed to act and ends handling
+                    // here.
                     if (bool.TryParse(result.text, out ret))
                     {
+                        act(ret);
                         return;
                     }
                     JSONNode _jsonObject = JSON.Parse(result.text);
@@ -101,6 +102,7 @@ namespace Common
                             UIMessageMgr.ShowMessageBoxOnlyOK("这是一张不合规图片，请勿上传！", () => { });
                             return;
                         }
+                        act(false);
                     }
                     else
                     {
@@ -114,6 +116,10 @@ namespace Common
                         act(true);
                     }
                     
+                }
+                else
+                {
+                    act(false);
                 }
             });
         }
