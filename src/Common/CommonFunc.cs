@@ -614,7 +614,7 @@ namespace Common
 
 			RenderTexture.active = null;
 			// The texture came from GetTemporary.
-			rt.Release();
+			RenderTexture.ReleaseTemporary(rt);
 
 			return screenShot;
 		}
