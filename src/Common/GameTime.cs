@@ -30,15 +30,15 @@ namespace Common
 
         /// <summary>
         /// Treats the value as seconds since 1970-01-01 and formats it in the current culture. The
-        /// epoch itself is shifted by the local offset, so the result is local time.
+        /// instant is computed in UTC and then converted to local time for that date.
         /// </summary>
         public static string GetTimeStr(uint timeTicks)
         {
             //1970年1月1日 
-            DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1,1));//设定时间为1970 
+            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);//设定时间为1970 
             Int64 _ticks = (Int64)timeTicks * TimeSpan.TicksPerSecond;
             TimeSpan toNow = new TimeSpan(_ticks);
-            return startTime.Add(toNow).ToString();
+            return startTime.Add(toNow).ToLocalTime().ToString();
         }
 
     }
