@@ -131,10 +131,10 @@ namespace  Common
                     byte[] _data = texture.EncodeToJPG();
                     if(photoType == PhotoType.Badge)
                     {
-                        // The square crop it returns is discarded; listeners receive the uncropped
-                        // texture.
-                        TextureCull(texture);
-                        Messenger<Texture>.Broadcast("OnBadgeEditOver",texture);
+                        // Listeners receive the square crop; the uncropped texture is released.
+                        Texture2D _cropped = TextureCull(texture);
+                        Destroy(texture);
+                        Messenger<Texture>.Broadcast("OnBadgeEditOver",_cropped);
 
                     }else if(photoType == PhotoType.Idol)
                     {
