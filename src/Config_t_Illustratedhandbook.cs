@@ -297,18 +297,22 @@ public class Config_t_Illustratedhandbook : ScriptableObject
     [NonSerialized]
     private Dictionary<HandBookType, List<Item_t_Illustratedhandbook>> handBookTypeDict;
 
+    [NonSerialized]
+    private ClientData.Sex_Type handBookTypeSex;
+
     /// <summary>
-    /// The gender filter is applied only when the cache is first built, so after a player gender
-    /// change the cached result is stale. A compose id of "0" marks an entry as absent for that
+    /// The gender filter is applied when the cache is built, and the cache is rebuilt when the
+    /// player gender changes. A compose id of "0" marks an entry as absent for that
     /// gender. Sex_Type.Both includes every entry.
     /// </summary>
     public List<Item_t_Illustratedhandbook> GetClothConfigsByType(HandBookType handBookType)
     {
         ClientData.Sex_Type sex = CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex;
        
-        if (handBookTypeDict == null)
+        if (handBookTypeDict == null || handBookTypeSex != sex)
         {
             handBookTypeDict = new Dictionary<HandBookType, List<Item_t_Illustratedhandbook>>();
+            handBookTypeSex = sex;
             foreach (Item_t_Illustratedhandbook item in Array)
             {
                 HandBookType type = (HandBookType)item.f_Type;
@@ -366,14 +370,13 @@ public class Config_t_Illustratedhandbook : ScriptableObject
     [SerializeField]
     private List<Item_t_Illustratedhandbook> constellationClothList;
     /// <summary>
-    /// This builds only when the field is non-null, so from an empty start it returns null. Once
-    /// non-null it is rebuilt on every read.
+    /// This builds when the field is null or empty, and keeps the result for later reads.
     /// </summary>
     public List<Item_t_Illustratedhandbook> GetConstellationClothList
     {
         get
         {
-            if (constellationClothList != null)
+            if (constellationClothList == null || constellationClothList.Count == 0)
             {
                 constellationClothList = new List<Item_t_Illustratedhandbook>();
                 for (int i = 0; i < Array.Length; i++)
