@@ -31,13 +31,13 @@ public class Config_t_area : ScriptableObject
     }
 
     /// <summary>
-    /// The dictionary indexer throws KeyNotFoundException for an unknown area instead of returning
-    /// null.
+    /// Returns null for an unknown area.
     /// </summary>
     public Item_t_area GetConfig(uint areaId)
     {
-        if (configDic != null)
-            return configDic[areaId];
+        Item_t_area config;
+        if (configDic != null && configDic.TryGetValue(areaId, out config))
+            return config;
         return null;
     }
 
