@@ -31,13 +31,14 @@ public class Config_t_fishing_bait : ScriptableObject {
     {
         get
         {
-            // The loop body adds nothing, so this returns an empty list that is cached for every
+            // Built once from every entry in configDic and cached for every
             // later read.
             if (m_AllFishingBait == null)
             {
                 m_AllFishingBait = new List<Item_t_fishing_bait>();
                 foreach (var pair in configDic)
                 {
+                    m_AllFishingBait.Add(pair.Value);
                 }
             }
             return m_AllFishingBait;
