@@ -49,7 +49,8 @@ public class Config_t_fishing_catch : ScriptableObject
 	/// <summary>
 	/// Returns one shared list that is cleared on every call, so callers must copy it before
 	/// calling again. With the activity flag set, activity fish come before the normal ones. An
-	/// empty or non-numeric segment in either field makes uint.Parse throw.
+	/// empty activity field is skipped; otherwise an empty or non-numeric segment in either field
+	/// makes uint.Parse throw.
 	/// </summary>
 	public List<uint> GetFishingCatchBySceneID(uint sceneID, bool isOpenActivity = false)
 	{
@@ -63,7 +64,7 @@ public class Config_t_fishing_catch : ScriptableObject
 			if(AllFishingCatch[i].f_SceneID == sceneID)
 			{
 				// 这里说明场景ID查找到了
-				if (isOpenActivity)
+				if (isOpenActivity && !string.IsNullOrEmpty(AllFishingCatch[i].f_Extra_Catch_Activity))
 				{
 					string[] activityFishIDs = AllFishingCatch[i].f_Extra_Catch_Activity.Split('|');
 					for (int j = 0; j < activityFishIDs.Length; ++j)
