@@ -83,11 +83,11 @@ public class Item_t_music
         // Empty fields are skipped, so the list index does not always match the level. With only
         // f_Star2 and f_Star3 set, index 0 is Normal.
         if (!string.IsNullOrEmpty(f_Star1))
-            result.Add(byte.Parse(f_Star1));
+            result.Add(byte.Parse(f_Star1.Split('|')[0]));
         if (!string.IsNullOrEmpty(f_Star2))
-            result.Add(byte.Parse(f_Star2));
+            result.Add(byte.Parse(f_Star2.Split('|')[0]));
         if (!string.IsNullOrEmpty(f_Star3))
-            result.Add(byte.Parse(f_Star3));
+            result.Add(byte.Parse(f_Star3.Split('|')[0]));
 
         return result;
     }
