@@ -50,9 +50,10 @@ public class Config_t_pray_point : ScriptableObject
             {
                 m_themesBoxDic = new Dictionary<uint, List<Item_t_pray_point>>();
                 Item_t_pray_point element;
-                // This loop assumes f_Index values run 1..N without gaps. With indexes 1,2,4 the
-                // count is 3, so the lookup of index 3 throws KeyNotFoundException.
-                for (uint i = 1; i <= configDic.Count; i++)
+                // This loop visits the f_Index values present, in ascending order, so gaps are allowed.
+                List<uint> keys = new List<uint>(configDic.Keys);
+                keys.Sort();
+                foreach (uint i in keys)
                 {
                     element = configDic[i];
                     if (!m_themesBoxDic.ContainsKey(element.f_PreyID))
