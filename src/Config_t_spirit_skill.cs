@@ -61,14 +61,14 @@ public class Config_t_spirit_skill : ScriptableObject
         List<EffectGroup> list = new List<EffectGroup>();
         Item_t_spirit_skill config = GetConfig(skillID);
         // An unknown skill or an empty effect field yields an empty list, never null.
-        if (config==null || config.f_Skilleffect == null)
+        if (config==null || string.IsNullOrEmpty(config.f_Skilleffect))
         {
             Debug.Log("===>" + skillID);
             return list;
         }
         
-        // The format is "id,time|id,time". An empty field (as opposed to null) or a part without a
-        // comma throws, and the time must be a whole number because it goes through uint.Parse.
+        // The format is "id,time|id,time". A part without a comma throws,
+        // and the time must be a whole number because it goes through uint.Parse.
         string[] strlist = config.f_Skilleffect.Split('|');
         foreach (var str in strlist)
         {
