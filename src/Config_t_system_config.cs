@@ -1438,7 +1438,7 @@ public class Config_t_system_config : ScriptableObject
             {
                 if (GetConfig(186) != null)
                 {
-                    string[] configItemArray = GetConfig(150).f_value.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] configItemArray = GetConfig(186).f_value.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
                     burstAuLoveTrough = new float[configItemArray.Length];
                     for (int i = 0, max = configItemArray.Length; i < max; i++)
                     {
@@ -1451,7 +1451,7 @@ public class Config_t_system_config : ScriptableObject
                 }
                 else
                 {
-                    Debug.LogError(string.Format("t_system_config error! id: {0} not find", 150));
+                    Debug.LogError(string.Format("t_system_config error! id: {0} not find", 186));
                 }
 
 
