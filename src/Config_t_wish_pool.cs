@@ -143,6 +143,8 @@ public class Item_t_wish_pool
             }
             // Format of f_OpenTimePeriod: '|'-separated "begin,end" TimeSpan pairs, e.g.
             // "10:00,12:00|20:00,22:00".
+            beginTime = new TimeSpan[0];
+            endTime = new TimeSpan[0];
             s = f_OpenTimePeriod.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             if (s.Length != 0)
             {
