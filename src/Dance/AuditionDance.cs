@@ -100,9 +100,9 @@ namespace Dance
             if (ArrowsCtrl != null)
             {
                 ArrowsCtrl.Update();
-                // The timeout path ignores isSendEndRoom and IsAudience, so once time expires the
-                // end message is sent on every frame.
-                if ((!isSendEndRoom && ArrowsCtrl.IsEnd  && !IsAudience)  || isTimeExpires())
+                // The end message is sent once: by a player when the arrows end, or by anyone
+                // when time expires (as BubbleDance does).
+                if (!isSendEndRoom && ((ArrowsCtrl.IsEnd && !IsAudience) || isTimeExpires()))
                 {
                     JallaRa.Network.Utility.CSingleton<ClientData.ClientRoom>.Singleton.SendMsgWaitToEnd();
                     isSendEndRoom = true;
