@@ -15,8 +15,9 @@ namespace Dance.Behavior
         public override void Enter()
         {
             base.Enter();
-            // Assumes the clip played. Finishes 0.2 s early to leave room for the crossfade.
-            endTime = Time.time + AnimState.length - fadeLength;
+            // Only when the clip played. Finishes 0.2 s early to leave room for the crossfade.
+            if (null != AnimState)
+                endTime = Time.time + AnimState.length - fadeLength;
         }
 
         public override void Update()
