@@ -20,21 +20,12 @@ namespace Dance.Behavior
         {
             if (animState == null) return false;
             animState.speed = speed;
-            // The flag is only set when the animation already exists. The next Enter then returns
-            // without loading the clip and clears the flag.
-            skipFirstFrame = true;
             return true;
         }
         
         public override void Enter()
         {
             base.Enter();
-            
-            if (skipFirstFrame)
-            {
-                skipFirstFrame = false;
-                return;
-            }
             
             PlayerCtrl.PrepareAnim(animName, () =>
             {
@@ -45,15 +36,21 @@ namespace Dance.Behavior
                     animState.speed = animSpeed;
                 }
 
-                // Starts from the first frame. The finish check below treats 0 as done and has no
-                // first-frame skip.
                 animState.normalizedTime = 0;
+                // normalizedTime is 0 right after the reset, which the finish check treats as
+                // done, so one Update is skipped.
+                skipFirstFrame = true;
             });
         }
 
         public override void Update()
         {
             base.Update();
+            if (skipFirstFrame)
+            {
+                skipFirstFrame = false;
+                return;
+            }
 
             // Done means reaching 1 or sitting at 0 or below. animFinish is cleared so it runs
             // only once.
