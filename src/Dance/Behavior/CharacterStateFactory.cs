@@ -1003,15 +1003,15 @@ namespace Dance.Behavior
         }
 
         /// <summary>
-        /// order only reaches the constructor. A reused instance keeps the order from its first
-        /// creation. For example, a state made with order 1, disposed, and then requested with
-        /// order 2 still carries 1.
+        /// A reused instance gets the requested order, as a new one gets it from the constructor.
         /// </summary>
         public static IdolThroneAnimState GetIdolThroneState(uint order)
         {
             if(IdolThroneStateQueue.Count > 0)
             {
-                return IdolThroneStateQueue.Dequeue();
+                var state = IdolThroneStateQueue.Dequeue();
+                state.CurrOrder = order;
+                return state;
             }
             else
             {
@@ -1431,8 +1431,8 @@ namespace Dance.Behavior
                 case eCharState.ReceiveCoupleAnimOnce:
                     ReceiveCoupleAnimOnceQueue.Enqueue((ReceiveCoupleAnimOnceState)state);
                     break;
-                // An IdolThroneAnimState goes back into the pool with the order it was built with,
-                // because GetIdolThroneState never sets order on a reused instance.
+                // An IdolThroneAnimState goes back into the pool with its last order; GetIdolThroneState
+                // sets the requested order on reuse.
                 case eCharState.IdolThroneCharacterState:
                     IdolThroneStateQueue.Enqueue((IdolThroneAnimState)state);
                     break;
