@@ -98,6 +98,10 @@ namespace Dance.Behavior
                 }
                 else 
                 {
+                    if (this.finishMove != null)
+                    {
+                        this.finishMove();
+                    }
                     var state = CharacterStateFactory.GetHoverState();
                     this.PlayerCtrl.stateController.ChangeState(state);
                 }
