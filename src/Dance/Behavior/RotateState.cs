@@ -68,7 +68,7 @@ namespace Dance.Behavior
             // clamping turns that into 1, which finishes the turn.
             float slerp = Mathf.Clamp01(rotateSpeed * Time.deltaTime / deltaAngle);
             PlayerCtrl.transform.SetPositionAndRotation(
-                Vector3.Lerp(beginPos, targetPos, slerp), 
+                Vector3.Lerp(PlayerCtrl.transform.position, targetPos, slerp), 
                 Quaternion.Lerp(PlayerCtrl.transform.rotation, targetRotation, slerp)
             );
             return slerp == 1;
