@@ -781,6 +781,31 @@ namespace Dance
                 }
             }
             //缓存主角所有的动画AnimationClip  key:musicID
+            foreach (var gps in allAnimClipAssetDic_R)
+            {
+                foreach (var item in gps.Value)
+                {
+                    if (item.Value != null)
+                    {
+                        item.Value.Destroy();
+                    }
+                }
+                gps.Value.Clear();
+            }
+            allAnimClipAssetDic_R.Clear();
+            //缓存王子/公主所有的动画AnimationClip  key:musicID
+            foreach (var gps in allAnimClipAssetDic_L)
+            {
+                foreach (var item in gps.Value)
+                {
+                    if (item.Value != null)
+                    {
+                        item.Value.Destroy();
+                    }
+                }
+                gps.Value.Clear();
+            }
+            allAnimClipAssetDic_L.Clear();
             foreach (var gps in allAnimClipDic_R)
             {
                 gps.Value.Clear();
