@@ -297,14 +297,16 @@ namespace Dance
             musicData = null;
             animDataDic.Clear();
 
-            var itera2 = playerAnimItemAssetDic.GetEnumerator();
+            var itera2 = itemAnimDic.GetEnumerator();
             while (itera2.MoveNext())
             {
-                // This destroys the prop assets shared through the group's dictionary for this
-                // music, so other dancers using the same entry lose them too.
-                itera2.Current.Value.Destroy();
+                // Only this dancer's prop copies are destroyed. The prop assets stay in the
+                // group's dictionary for the other dancers using the same music.
+                if (itera2.Current.Value)
+                    UnityEngine.Object.Destroy(itera2.Current.Value.gameObject);
             }
-            playerAnimItemAssetDic.Clear();
+            itemAnimDic.Clear();
+            playerAnimItemAssetDic = new Dictionary<string, ModelAssetItem>();
         }
         
         private void OneDancerBeginDance(DanceBallRoomDancer dancer)
