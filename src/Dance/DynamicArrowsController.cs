@@ -822,9 +822,9 @@ namespace Dance
 
         void RobotCombo(uint roleId, DynamicGroup group, eNoteJudgeLevel judgeLevel)
         {
-            // The robot's combo follows the player's group result, not the robot's own judge
-            // level; the counters and score use the robot's level.
-            if (group.judgeLevel == eNoteJudgeLevel.Perfect)
+            // The robot's combo follows the robot's own judge level, as do the counters and
+            // score.
+            if (judgeLevel == eNoteJudgeLevel.Perfect)
             {
                 m_RobotScore[roleId].m_Combo++;
                 if (m_RobotScore[roleId].m_Combo > m_RobotScore[roleId].m_MaxCombo)
