@@ -129,10 +129,9 @@ namespace Dance
             {
                 ArrowsCtrl.Update();
 
-                // The && terms bind first, so an expired timer sends the end message even for an
-                // audience or after it was already sent; only the arrows-finished path is guarded
-                // by isSendEndRoom and skipped for audiences.
-                if (!isSendEndRoom && ArrowsCtrl.IsEnd && !IsAudience || isTimeExpires())
+                // Sends at most once, guarded by isSendEndRoom: when the arrows finish (never for
+                // an audience) or when the timer expires.
+                if (!isSendEndRoom && ((ArrowsCtrl.IsEnd && !IsAudience) || isTimeExpires()))
                 {
                     CSingleton<ClientRoom>.Singleton.SendMsgWaitToEnd();
                     isSendEndRoom = true;
