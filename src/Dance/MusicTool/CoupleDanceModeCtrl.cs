@@ -475,7 +475,7 @@ namespace Dance.MusicTool
 					}
 				}
 
-				if (this.LoveTrough != null)
+				if (this.LoveTrough != null && this.MaxLoveValue > 0)
 				{
 					float ratio = TeamTotalLove * 1.0f / MaxLoveValue;
 					int changeLvl = 0;
@@ -506,7 +506,7 @@ namespace Dance.MusicTool
 					}
 				}
 
-				if (this.LoveTrough != null)
+				if (this.LoveTrough != null && this.MaxLoveValue > 0)
 				{
 					float ratio = TeamTotalLove * 1.0f / MaxLoveValue;
 					int changeLvl = 0;
