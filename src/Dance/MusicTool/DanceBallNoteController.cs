@@ -302,7 +302,7 @@ namespace Dance.MusicTool
             {
                 DanceBallDanceNote n = notes[i];
                 n.NodeNumb = i;
-                n.DisplayTime = n.EditTime / 1000.0f;
+                n.DisplayTime = n.EditTime / 1000.0f - noteLeadTime;
                 n.DisplayTime += offsetTime;
                 // Notes that would land before zero after the offset are shown at time 0 instead
                 // of never.
@@ -510,10 +510,15 @@ namespace Dance.MusicTool
             if (!isPlaying)
                 return;
 
-            // Nothing advances while the BGM is paused or stopped, so notes and judging follow the
-            // clip and not the frame clock.
+            // Notes and judging do not advance while the BGM is paused or stopped, so they follow
+            // the clip and not the frame clock; only the end check still runs.
             if (!playSource.isPlaying)
+            {
+                sourceTime = AudioManager.GetAudioTime(eAudioChannel.BGM);
+                if (nextNote == null && (sourceTime >= musicEndTime || sourceTime == 0))
+                    this.IsEnd = true;
                 return;
+            }
 
             sourceTime = AudioManager.GetAudioTime(eAudioChannel.BGM);
             //播放选秀特效
