@@ -140,6 +140,7 @@ namespace Dance.MusicTool
             playSource = _playSource;
             musicData = _musicData;
             galsavanMusicData = _galsavanMusicData;
+            this.starBossCtrl = starBossCtrl;
             //获取相关资源
             galsavanWnd = nguiObj.GetComponent<UI_DanceGALSAVAN>().GetTarget;
             galsavanWnd.gameObject.SetActive(true);
