@@ -371,8 +371,8 @@ namespace Dance.MusicTool
                 {
                     int Numb = (allNoteData[noteNumb].Beat - 1) * NotePerBeat + allNoteData[noteNumb].NoteIndex;
                     // Both ends are inclusive. A note exactly on the boundary between two touching
-                    // rounds is added to both, and so it is queued twice.
-                    if (Numb >= startNumb && Numb <= endNumb) trackData[i].NoteList.Add(allNoteData[noteNumb]);
+                    // rounds stays only with the round that took it first, so it is queued once.
+                    if (Numb >= startNumb && Numb <= endNumb && !noteAllList.Contains(allNoteData[noteNumb])) trackData[i].NoteList.Add(allNoteData[noteNumb]);
                 }
                 float platoonNumb = trackData[i].NoteIndex / 4f;
                 trackData[i].BeginTime = musicBeginTime + (trackData[i].Beat + platoonNumb - 1) * oneBeatTime;
@@ -617,7 +617,7 @@ namespace Dance.MusicTool
                         // comboRatio and critNoteRatio are percentages, and 10000 scales basePoint
                         // by ratio. With 110, 100, 10000 and 150 this gives 110 * 100 * 10000 *
                         // 150 / 1000000 = 165.
-                        score = (int)(comboRatio * basePoint * ratio * critNoteRatio / (100 * 10000));
+                        score = (int)((ulong)comboRatio * basePoint * ratio * critNoteRatio / (100 * 10000));
                     }
                     else
                     {
@@ -1482,7 +1482,7 @@ namespace Dance.MusicTool
 
                 if (isOpenCrit && !isMissCrit)
                 {
-                    currentNoteScore = (int)(rat * basePoint * ratio * critNoteRatio / (100 * 10000));
+                    currentNoteScore = (int)((ulong)rat * basePoint * ratio * critNoteRatio / (100 * 10000));
                     currentCritCount++;
                 }
                 else
@@ -1686,7 +1686,7 @@ namespace Dance.MusicTool
             
                 if (isOpenCrit && !isMissCrit)
                 {
-                    critScore = rat * basePoint * ratio * critNoteRatio / (100 * 10000);
+                    critScore = (uint)((ulong)rat * basePoint * ratio * critNoteRatio / (100 * 10000));
                     //SP技能，激励乐谱
                     m_danceSkill.ScoreImprove(note.judgeLevel, ref critScore);
                     currentNoteScore += (int)critScore;
@@ -1840,7 +1840,7 @@ namespace Dance.MusicTool
                     }
                     if (nextIsCrit)
                     {
-                        score = (int)(comboRatio * basePoint * ratio * critNoteRatio / (100 * 10000));
+                        score = (int)((ulong)comboRatio * basePoint * ratio * critNoteRatio / (100 * 10000));
                         judgeCount ++;
                     }
                     else
@@ -1976,6 +1976,7 @@ namespace Dance.MusicTool
             if (judgeLevel == eNoteJudgeLevel.Miss)
             {
                 calculeCount = 0;
+                m_RobotScore[roleId].m_Miss++;
                 if (m_RobotScore[roleId].m_IsOpenCrit && !m_RobotScore[roleId].m_IsMissCrit)
                 {
                     m_RobotScore[roleId].m_IsMissCrit = true;
@@ -1992,7 +1993,10 @@ namespace Dance.MusicTool
                 RobotScore(m_RobotScore[roleId].m_CritNoteCount, note, m_RobotScore[roleId], judgeLevel, calculeCount, out m_RobotScore[roleId].m_CritNoteCount);
             }
             
+            var robotComboBefore = m_RobotScore[roleId].m_Combo;
             RobotSend(note, m_RobotScore[roleId], noteIndex);
+            //重置combo
+            m_RobotScore[roleId].m_Combo = (judgeLevel == eNoteJudgeLevel.Miss || (note.IsLong() && !note.isHitSecond)) ? (ushort)0 : robotComboBefore;
         }
 
         /// <summary>
@@ -2046,7 +2050,7 @@ namespace Dance.MusicTool
             }
             if (scoreInfo.m_IsOpenCrit && !scoreInfo.m_IsMissCrit)
             {
-                score = comboRatio * basePoint * ratio * critNoteRatio / (100 * 10000);
+                score = (ulong)comboRatio * basePoint * ratio * critNoteRatio / (100 * 10000);
                 outCritNoteCount = inCritNoteCount + 1;
             }
             else
