@@ -270,7 +270,6 @@ namespace Dance
 			{
 		    	var itemEff = new EffectAssetItem(EffectAssetHelp.Subfolder_Scene, "qlfx_light");
 				lightAssets.Add(0, itemEff);
-				itemEff.Load(OnLoadEffFinish);
 			}
 			else
 			{
@@ -283,16 +282,19 @@ namespace Dance
                     if (beautyConfig != null && !lightAssets.TryGetValue(beautyConfig.f_Index, out itemEff))
 						{
 							itemEff = new EffectAssetItem(EffectAssetHelp.Subfolder_Scene, beautyConfig.f_Resource);
-							itemEff.Load(OnLoadEffFinish);
 							lightAssets.Add(beautyConfig.f_Index, itemEff);
 						}
 				}
 			}
             lightMaskAsset = new EffectAssetItem(EffectAssetHelp.Subfolder_Scene, "Open_light_Mask");
-            lightMaskAsset.Load(OnLoadEffFinish);
-            // Set after the Load calls, so a load that finishes at once compares against the old
-            // MaxEffectCount of 0 and the first count already passes.
+            // Set before the Load calls, so a load that finishes at once compares against the
+            // full count.
             MaxEffectCount = lightAssets.Count + 1;
+            foreach (var item in lightAssets)
+            {
+                item.Value.Load(OnLoadEffFinish);
+            }
+            lightMaskAsset.Load(OnLoadEffFinish);
         }
 		private void OnLoadEffFinish()
 		{
