@@ -178,6 +178,12 @@ namespace Dance
                 m_assets = null;
             }
 
+            if (galsavanAsset != null)
+            {
+                galsavanAsset.Destroy();
+                galsavanAsset = null;
+            }
+
             base.Dispose();
         }
     }
