@@ -343,7 +343,7 @@ namespace Dance
             }
             this.animDataAssetDic.Clear();
 
-            this.animClipAssetDic.Clear();
+            this.animClipDic.Clear();
             var itor2 = this.animClipAssetDic.GetEnumerator();
             while (itor2.MoveNext())
             {
