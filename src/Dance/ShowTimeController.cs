@@ -187,7 +187,7 @@ namespace Dance
                 {
                     var dancers = AppInterface.DanceModule.DanceLogic.DancersCtrl;
                     // One heart per couple, e.g. 5 dancers gives 3 slots. A slot with no partner
-                    // stays null, and the SetActive loop below does not check for null.
+                    // stays null, and the SetActive loop below skips it.
                     this.loveObjs = new GameObject[(dancers.Count + 1) / 2];
                     for (int i = 0; i < this.loveObjs.Length; i++)
                     {
@@ -207,7 +207,10 @@ namespace Dance
                 }
                 for (int i = 0; i < this.loveObjs.Length; i++)
                 {
-                    this.loveObjs[i].SetActive(true);
+                    if (this.loveObjs[i] != null)
+                    {
+                        this.loveObjs[i].SetActive(true);
+                    }
                 }
             }
             if (AppInterface.DanceModule.DanceLogic.IsCoupleDance)
