@@ -21,6 +21,7 @@ namespace Dance
         private TrackNoteController noteController;
         private TrackCritCrystalController critBallCtrl;
         private bool isSendEndRoom = false;
+        private Coroutine loadUICoroutine;
 
         /// <summary>
         /// Null until loadUIAssets has created the note controller, so this must not be read before
@@ -41,7 +42,7 @@ namespace Dance
         {
             base.LoadUI();
 
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         /// <summary>
@@ -138,6 +139,12 @@ namespace Dance
         /// </summary>
         public override void Dispose()
         {
+            if (loadUICoroutine != null)
+            {
+                GameDefine.Mono.StopCoroutine(loadUICoroutine);
+                loadUICoroutine = null;
+            }
+
             if (noteController != null)
             {
                 noteController.Destroy();
