@@ -127,10 +127,9 @@ namespace Dance
             if (noteController != null)
             {
                 noteController.Update();
-                // Once time has expired, this runs again on every frame, since it is not guarded
-                // by isSendEndRoom; otherwise it runs only once when the notes finish, and never
-                // for the audience.
-                if ((!isSendEndRoom && noteController.IsEnd && !IsAudience) || isTimeExpires())
+                // Runs only once, guarded by isSendEndRoom: when time has expired, or when the
+                // notes finish (never for the audience in that case).
+                if (!isSendEndRoom && ((noteController.IsEnd && !IsAudience) || isTimeExpires()))
                 {
                     ClientData.ClientRoom.Singleton.SendMsgWaitToEnd();
                     isSendEndRoom = true;
