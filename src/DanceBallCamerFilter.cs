@@ -36,7 +36,7 @@ public class DanceBallCamerFilter : MonoBehaviour
         {
             if (retainTras.Contains(colliders[i].transform))
             {
-                return;
+                continue;
             }
             Renderer [] rends = colliders[i].GetComponentsInChildren<Renderer>();
             listLastRend.AddRange(rends);
