@@ -22,6 +22,9 @@ public partial class DanceTimelineLoader
 
     private Dictionary<string, GameObject> cameraDic = new Dictionary<string, GameObject>();
 
+    // Clip names whose virtual camera already carries the view offset.
+    private Dictionary<string, string> offsetAppliedDic = new Dictionary<string, string>();
+
     private List<CinemachineTrack> cinemachineTrackList = new List<CinemachineTrack>();
     private List<CinemachineAssetItem> cinemachineAssetItemList = new List<CinemachineAssetItem>();
     /// <summary>
@@ -154,7 +157,11 @@ public partial class DanceTimelineLoader
                 if (offsetData!=null &&!dic.ContainsKey(timelineClip.displayName))
                 {
                     dic.Add(timelineClip.displayName,null);
-                    cinemachineVirtualCamera.transform.position += offsetData.offsetV3;
+                    if (!offsetAppliedDic.ContainsKey(timelineClip.displayName))
+                    {
+                        offsetAppliedDic.Add(timelineClip.displayName, null);
+                        cinemachineVirtualCamera.transform.position += offsetData.offsetV3;
+                    }
                 }
                 
                 
@@ -192,6 +199,7 @@ public partial class DanceTimelineLoader
         playableAssetItem = null;
         playableDirector = null;
         this.cameraDic.Clear();
+        this.offsetAppliedDic.Clear();
          this.cinemachineTrackList.Clear(); 
          cinemachineBrain = null;
         // SoloCamera is static, so it is reset here; otherwise a camera left pinned by
