@@ -802,7 +802,7 @@ namespace Drarito
             {
                 UserType = usertype,
                 AccessToken = token,
-                AppId = "YOUR_APP_ID",
+                AppId = _config?.AppId,
                 UId = uid
             };
             if (IsInit())
