@@ -48,6 +48,11 @@ public class DraritoSDK : MonoBehaviour
             {
                 CSingleton<ClientData.ClientLogin>.Singleton.SaveSDKInfo(jsonObject);
             }
+            else
+            {
+                Debug.Log(res);
+                return;
+            }
 
             //防沉迷初始化
             int isTourist = 0;
