@@ -299,9 +299,11 @@ public class DreamIsAudio
         // Quarter of the BGM setting, matching CreateSceneBGMSource, e.g. setting 0.8 gives 0.2.
         sceneAudio.volume = AudioManager.GetAudioVolume(eAudioChannel.BGM) * 0.25f;
         effectAudio.volume = AudioManager.GetAudioVolume(eAudioChannel.Sound_UI);
-        // No null checks here, so the piano object must be found by AddSceneExtraScripts before a
-        // volume change arrives.
-        audioSourcePaino.volume = AudioManager.GetAudioVolume(eAudioChannel.BGM);
+        // The piano source exists only if AddSceneExtraScripts found the piano object.
+        if (audioSourcePaino != null)
+        {
+            audioSourcePaino.volume = AudioManager.GetAudioVolume(eAudioChannel.BGM);
+        }
         audioWell.volume = AudioManager.GetAudioVolume(eAudioChannel.BGM);
 
         for (int i = 0, c = audioBeach.Count; i < c; i++)
