@@ -21,6 +21,7 @@ class DreamIsLandAssist
     int maxShowPlyer = 10;
     float showRaduis = 12;
     int dynamicBoneCount = 3;
+    bool hasHidden = false;
 
     public DreamIsLandAssist(DreamIsLandRoom _dlRoom)
     {
@@ -56,6 +57,17 @@ class DreamIsLandAssist
         /// 不满足隐藏条件，直接返回，不处理
         if (!NeedHidePlyer())
         {
+            if (hasHidden)
+            {
+                hasHidden = false;
+                foreach (Room.RoomPlayer item in dlRoom.RemotePlayers.Values)
+                {
+                    if (item.player != null && item.player.gameObject != null)
+                    {
+                        item.SetPlayerAndBabyActive(true);
+                    }
+                }
+            }
             return;
         }
         /// 隔帧执行
@@ -64,6 +76,7 @@ class DreamIsLandAssist
             return;
         }
 
+        hasHidden = true;
         Collider[] allColl = Physics.OverlapSphere(dlRoom.LocalPlayer.player.transform.position, showRaduis, LayerMask.GetMask("Character"));
         // Players are matched by GameObject name, so remote players need distinct names for this
         // to work.
