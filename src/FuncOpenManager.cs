@@ -321,7 +321,7 @@ public class FuncOpenManager
 				list.Add(btnCacheInfo);
 				this.m_DicOriginCallbackList.Add(key, list);
 			}
-			else
+			else if (!this.m_DicOriginCallbackList[key].Exists((BtnCacheInfo info) => info.btn == btn))
 			{
 				BtnCacheInfo btnCacheInfo2 = new BtnCacheInfo();
 				btnCacheInfo2.key = key;
