@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -134,7 +135,7 @@ public class GameObjectContainer : MonoBehaviour
     public float GetNormalValue_Single(string key)
     {
         float _value;
-        float.TryParse(GetNormalValue(key), out _value);
+        float.TryParse(GetNormalValue(key), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _value);
         return _value;
     }
 
