@@ -379,6 +379,8 @@ public class GoodsItemCtrl : XLuaGoodsItemCtrl
             m_isRare = (config.f_EffectOfItemFrame == 1) ? true : false;
             m_isShowDetail = false;
             m_isShowTime = false;
+            m_itemData = null;
+            m_goodItemStyle = goodItemStyle.Default;
             Init();
             return;
         }
@@ -469,9 +471,8 @@ public class GoodsItemCtrl : XLuaGoodsItemCtrl
                         if (m_isCountInBRCorner)
                         {
                             m_countLabel.gameObject.SetActive(false);
-                            // In the corner layout a count of 1 is not shown at all. The corner
-                            // label is also not hidden in that case, so it keeps any text from an
-                            // earlier use of the slot.
+                            // In the corner layout a count of 1 is not shown at all, so the corner
+                            // label is hidden in that case.
                             if (m_goodsCount != 1)
                             {
                                 if (m_countLabel_BR != null)
@@ -486,6 +487,10 @@ public class GoodsItemCtrl : XLuaGoodsItemCtrl
                                         m_countLabel_BR.fontSize = m_countFrontSize;
                                     }
                                 }
+                            }
+                            else if (m_countLabel_BR != null)
+                            {
+                                m_countLabel_BR.gameObject.SetActive(false);
                             }
                         }
                         else
