@@ -35,6 +35,8 @@ public class GuideLongNote : GuideNote
     public Action OnFaild;
     //手指是否按住
     public bool isKeepHold = false;
+    //表现条是否已经播放完毕
+    private bool m_pressFinished = false;
 
     private void CleanLongEffAudio()
     {
@@ -105,6 +107,7 @@ public class GuideLongNote : GuideNote
             // sound comes later in Hide.
             curLevel = CheckIsSuccess(eGuideNoteType.longer);
             PlayLevelEffect(curLevel, false);
+            m_pressFinished = false;
             m_animPressing.Run();
             m_effectPressed.SetActive(true);
             LongEffAudio = AudioManager.PlayLoopEffAudio("long_normal");
@@ -112,12 +115,13 @@ public class GuideLongNote : GuideNote
         }
         else
         {
-            // Any release ends the hold. It calls OnReStart, which plays miss even when the bar
-            // had already finished.
+            // Any release ends the hold. It calls OnReStart, which plays miss, only when the bar
+            // had not finished yet.
             CleanLongEffAudio();
             m_animPressing.Stop();
             m_effectPressed.SetActive(false);
-            OnReStart();
+            if (!m_pressFinished)
+                OnReStart();
             isKeepHold = false;
         }
     }
@@ -171,6 +175,7 @@ public class GuideLongNote : GuideNote
     protected override void Hide()
     {
         base.Hide();
+        m_pressFinished = true;
         CleanLongEffAudio();
         AudioManager.PlayAudio("long_normal_end", eAudioChannel.Sound_Effect);
         PlayLevelEffect(curLevel);
