@@ -53,7 +53,7 @@ public class Guider : MonoBehaviour
 				}
 			}
 			// m_timer only grows while Idle plays and is reset only when a rest action starts.
-			if (m_playingAction.Type == GuiderData.ActionType.Idle)
+			if (m_playingAction != null && m_playingAction.Type == GuiderData.ActionType.Idle)
 			{
 				m_timer += Time.deltaTime;
 			}
@@ -100,6 +100,10 @@ public class Guider : MonoBehaviour
 			}
 		}
 		// If no action of this type is configured, m_playingAction is null here.
+		if (m_playingAction == null)
+		{
+			return;
+		}
 		m_data.m_animation.Play(m_playingAction.Type.ToString() + m_animIndex);
 	}
 
@@ -129,8 +133,8 @@ public class Guider : MonoBehaviour
 
 	public bool IsPlaying(GuiderData.ActionType type)
 	{
-		// Checks the bare type name, while clips are registered with an index suffix.
-		return m_data.m_animation.IsPlaying(type.ToString());
+		// Checks the indexed clip name of the action now playing.
+		return m_playingAction != null && m_playingAction.Type == type && m_data.m_animation.IsPlaying(type.ToString() + m_animIndex);
 	}
 
 	public void SetEndActionCallback(System.Action callback)
