@@ -69,6 +69,7 @@ public class IKCoupleAnimPatch : IKActionPatch
 
         if (bones == null || bones.Length < 1)
         {
+            m_bones = null;
             return;
         }
 
