@@ -32,6 +32,7 @@ public class IKPositionOffsetPatch : IKActionPatch
 
         if (bones == null || bones.Length < 1)
         {
+            m_bones = null;
             return;
         }
 
