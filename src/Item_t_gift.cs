@@ -173,7 +173,7 @@ public class Item_t_gift
 						break;
 					}
 				}
-				if (flag)
+				if (flag && this.beginTime != null)
 				{
 					// Only the time of day is compared. Windows use inclusive start and exclusive
 					// end, so "10:00,12:00" matches 10:00:00 but not 12:00:00.
