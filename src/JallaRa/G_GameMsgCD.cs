@@ -335,14 +335,20 @@ namespace JallaRa
 	public class GameMsg_C2S_HomeVote : GameMsgBase
 	{
 		/// <summary>
-		/// Both fields are private and never assigned here, so this message always sends role id 0
-		/// and false.
+		/// Both fields are private. The parameterless constructor leaves them unset, so that form
+		/// sends role id 0 and false; the other constructor sets them.
 		/// </summary>
 		uint m_nHomeRoleID;
 		bool m_bVote;
 		public GameMsg_C2S_HomeVote()
 		:base(GameMsgType.MSG_C2S_HomeVote)
 		{
+		}
+		public GameMsg_C2S_HomeVote(uint homeRoleID, bool vote)
+		:base(GameMsgType.MSG_C2S_HomeVote)
+		{
+			m_nHomeRoleID = homeRoleID;
+			m_bVote = vote;
 		}
 		public override bool doEncode(NetWriteBuffer DataOut)
 		{
