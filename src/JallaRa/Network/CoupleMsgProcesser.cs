@@ -105,7 +105,9 @@ namespace JallaRa.Network
             OnCoupleInfoReturn = null;
             OnUpdateIntimacy = null;
             OnUpdateCoupleName = null;
-            OnUpdateCoupleName = null;
+            OnPushUsedRing = null;
+            OnCoupleDiarySynInfo = null;
+            OnCoupleHideRes = null;
             OnNotifyChangeLoveDeclaration = null;
             OnPushCoupleInfo = null;
             OnNotifyCreateWeddingRoom = null;
