@@ -377,6 +377,10 @@ namespace JallaRa.Network
 			OnNotifyTeamInfoHandle = null;
 			OnTeamReadyResHandle = null;
 			OnTeamLobbyResHandle = null;
+			OnLobbyInviteResHandle = null;
+			OnNotifyLobbyInviteHandle = null;
+			OnChangeAreaResHandle = null;
+			OnNotifyChangeAreaHandle = null;
 			OnDanceInviteResHandle = null;
 			OnNotifyDanceInviteHandle = null;
 			OnReplyDanceInviteResHandle = null;
