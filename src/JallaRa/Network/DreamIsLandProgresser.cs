@@ -543,8 +543,10 @@ namespace JallaRa.Network
 			// OnDreamIslandBiteFinish is also cleared a few lines above; setting it to null twice
 			// has no further effect.
 			OnDreamIslandBiteFinish = null;
+			OnDreamIslandNotifyBegToAllRes = null;
 			OnDreamIslandChangeInteractionAngleRes = null;
 			OnDreamIslandNotifyInteractionAngleChange = null;
+			OnDreamIslandStartRes = null;
 			OnDreamIslandNotifyFireWorkTeam = null;
 			//排行榜
 			OnDreamIslandRankRes = null;
