@@ -29,6 +29,7 @@ namespace JallaRa.Network
             CSingleton<CGameClient>.Singleton.msgMap.AddMsgConstructer(GameMsgType.MSG_ACCOUNT_HeartBeatRequest, GameMsg_HeartBeatRequest.CreateMsg);
 			CSingleton<CGameClient>.Singleton.msgMap.AddMsgConstructer(GameMsgType.MSG_Account_S2C_GetGameServersInfoRes, GameMsg_Account_S2C_GetGameServersInfoRes.CreateMsg);
 			CSingleton<CGameClient>.Singleton.msgMap.AddMsgConstructer(GameMsgType.MSG_ACCOUNT_S2C_CheckChargeRes, GameMsg_S2C_CheckChargeRes.CreateMsg);
+			CSingleton<CGameClient>.Singleton.msgMap.AddMsgConstructer(GameMsgType.MSG_Account_S2C_DeleteAccountRes, GameMsg_S2C_DeleteAccountRes.CreateMsg);
 
 		}
 
