@@ -128,6 +128,7 @@ namespace JallaRa.Network
                             // 消息类型正确，但是消息体解析错误
                             // 需要调试程序，解决问题
                             UnityEngine.Debug.LogError("Decode message failed, Message msgId" + msgId.ToString()  + "===>" + size.ToString() );
+                            readBuffer.setPostion(pos + size);
                         }
                     }
                     else
@@ -141,7 +142,7 @@ namespace JallaRa.Network
                 }
 
                 // Returns true even when a body fails to decode. In that case the position is
-                // wherever the decoder stopped.
+                // moved to the frame end.
                 return true;
             }
 
