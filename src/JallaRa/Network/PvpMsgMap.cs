@@ -58,6 +58,7 @@ namespace JallaRa.Network
                             else
                             {
                                 CTrace.Singleton.error("Decode message failed, Message Type = {0}, size = {1}", msgType, size);
+                                readBuffer.setPostion(pos + size);
                             }
                         }
                         else
