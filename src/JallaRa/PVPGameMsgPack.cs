@@ -769,7 +769,7 @@ public class GameMsg_P2C_PVP_StartGame : GameMsgBase
 
         public static GameMsgBase CreateMsg()
         {
-            return new GameMsg_P2C_PVP_StartToDancing();
+            return new GameMsg_MSG_P2C_PVP_Ping();
         }
     }
 }
