@@ -195,7 +195,7 @@ public class MallFittingClothesLogic
 
 
         // Origin is copied before the suit cleanup below, so it keeps the slots hidden by a
-        // one-piece outfit and restoring brings them back.
+        // one-piece outfit.
         foreach (var temp in m_CurClothes)
         {
             m_OriginCloth.Add(temp.Key, (MallFittingClothData)(temp.Value.Clone()));
@@ -258,7 +258,33 @@ public class MallFittingClothesLogic
 
         }
 
+        if (!iChanged)
+        {
+            foreach (var temp in m_OriginCloth)
+            {
+                if (!m_CurClothes.ContainsKey(temp.Key) && !IsCoveredBySuit(temp.Key))
+                {
+                    iChanged = true;
+                    break;
+                }
+            }
+        }
+
         return iChanged;
+    }
+
+    private bool IsCoveredBySuit(ItemCloth_3rdType type)
+    {
+        if ((type == ItemCloth_3rdType.Coat || type == ItemCloth_3rdType.Pants) && m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
+        {
+            return true;
+        }
+        if ((type == ItemCloth_3rdType.Hair || type == ItemCloth_3rdType.Coat) && m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
+        {
+            return true;
+        }
+        return (type == ItemCloth_3rdType.Hair || type == ItemCloth_3rdType.Coat || type == ItemCloth_3rdType.Pants || type == ItemCloth_3rdType.Shoes)
+            && m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody);
     }
 
     /// <summary>
@@ -274,6 +300,18 @@ public class MallFittingClothesLogic
             while (enumerator.MoveNext())
             {
                 m_CurClothes.Add(enumerator.Current.Key, (MallFittingClothData)(enumerator.Current.Value.Clone()));
+            }
+            if (m_CurClothes.ContainsKey(ItemCloth_3rdType.All))
+            {
+                RemoveSuitData(ItemCloth_3rdType.All);
+            }
+            if (m_CurClothes.ContainsKey(ItemCloth_3rdType.UpBody))
+            {
+                RemoveSuitData(ItemCloth_3rdType.UpBody);
+            }
+            if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
+            {
+                RemoveSuitData(ItemCloth_3rdType.AllBody);
             }
         }
 
