@@ -23,8 +23,8 @@ namespace Modules.UI
         public void Init(ClientData.BulimGatherRewardItem data)
         {
             m_Item = ClientData.ClientItemData.CreateItem(data.id);
-            // The asset is built only once, so a second Init keeps the first item's icon name;
-            // ClearTex must run before a different item is shown.
+            // Any previously loaded icon is released so each Init builds the asset for its own item.
+            ClearTex();
             if (m_IconElem == null)
             {
                 m_IconElem = new MainImageAssetItem(
