@@ -57,6 +57,8 @@ namespace Modules.UI
             }
 
             RefreshFinishdEventCount(totalFinishedCount);
+            if (CityIconAsset != null)
+                CityIconAsset.Destroy();
             CityIconAsset =
                 new MainImageAssetItem("IdolRoad/", Config.f_Level_Res);
             CityIconAsset.Load(() => { CityTexture.mainTexture = CityIconAsset.TexObject; });
