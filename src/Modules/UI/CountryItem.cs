@@ -83,6 +83,7 @@ namespace Modules.UI
             if (IconAsset != null)
             {
                 IconAsset.Destroy();
+                IconAsset = null;
                 this.CountryTexture.mainTexture = null;
             }
         }
