@@ -171,8 +171,9 @@ namespace Modules.UI
                     }
                     else if (msg.m_nApplyType == 1)
                     {
-                        // The label is updated but CurrLevel is not, so saving without touching
-                        // +/- sends the current CurrLevel rather than the fetched level.
+                        // The label and CurrLevel both take the fetched level, so saving without
+                        // touching +/- sends the fetched level.
+                        CurrLevel = (int)msg.m_nApplyLevel;
                         levelLLbl.text = msg.m_nApplyLevel.ToString();
                     }
                 }
