@@ -95,9 +95,8 @@ namespace Modules.UI
                     }
 
                     string sensitiveWord;
-                    // The sensitive-word check runs on the name with emojis, but the stripped name
-                    // is what is sent.
-                    if (FilterSensitiveWords.IsContainSensitiveWords(ref nameWithEmoji, out sensitiveWord))
+                    // The sensitive-word check runs on the stripped name, which is what is sent.
+                    if (FilterSensitiveWords.IsContainSensitiveWords(ref noEmojiName, out sensitiveWord))
                     {
                         UIMessageMgr.ShowMessageTips(string.Format(Localization.Get("ContainSensitiveWords"), sensitiveWord));
                         return;
