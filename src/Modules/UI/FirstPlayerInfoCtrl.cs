@@ -44,9 +44,10 @@ namespace Modules.UI
                 int offsetX = (member.m_nVipLev > 0 && !member.m_bHideVIP) ? -298 : -338;
                 this.nameLbl.cachedTransform.localPosition = new Vector3(offsetX, this.nameLbl.cachedTransform.localPosition.y, 0);
                 if (member.m_nVipLev > 0 && !member.m_bHideVIP){
-                    if (null == vipAssetItem){
-                        vipAssetItem = new MainImageAssetItem("VIPIcon/TopVip/", member.m_nVipLev.ToString(), true, false);
+                    if (null != vipAssetItem){
+                        vipAssetItem.Destroy();
                     }
+                    vipAssetItem = new MainImageAssetItem("VIPIcon/TopVip/", member.m_nVipLev.ToString(), true, false);
                     this.vipAssetItem.Load(delegate
                     {
                         this.vipTex.mainTexture = this.vipAssetItem.TexObject;
