@@ -386,10 +386,14 @@ namespace Modules.UI
         #region 刷新 大类 子类 任务 层级
         void Refresh(List<Item_t_gain_quest_obtain> config)
         {
-            // The index chosen by ClientTask is used both into config and into m_CellButtonList.
-            // It has to be valid for both lists.
+            // The index chosen by ClientTask is used both into config and into m_CellButtonList;
+            // past the prepared cells no left button is highlighted.
+            if (config.Count == 0)
+            {
+                return;
+            }
             int index = ClientTask.Singleton.GainBigGroupIndex(config);//获取首个列表ID
-            InitLeftButton(m_CellButtonList[index]);
+            InitLeftButton(index < m_CellButtonList.Count ? m_CellButtonList[index] : null);
             LoadRewards(config[index].f_SuitGroup);
 
             uint id = config[index].f_SuitGroup;
@@ -691,8 +695,8 @@ namespace Modules.UI
 
             ShowChoose(0);
 
-            // This Refresh also runs when the tab has no entries. It then indexes an empty
-            // configList.
+            // This Refresh also runs when the tab has no entries. It then returns at once for an
+            // empty configList.
             Refresh(configList);
             smallCellGrid.Reposition();
             m_SmallCell_ScrollView.ResetPosition();
