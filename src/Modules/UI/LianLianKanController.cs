@@ -75,7 +75,7 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Shuffles only the showing cells into random inner slots, and keeps reshuffling until at
+        /// Shuffles all inner cells, showing or hidden, into random inner slots, and keeps reshuffling until at
         /// least one pair can be joined. This recursion has no depth limit.
         /// </summary>
         public void ResetPos()
@@ -94,10 +94,10 @@ namespace Modules.UI
             for (int i = 0; i < m_cells.Count; i++)
             {
                 var cell = m_cells[i];
-                if (cell.Showing)
+                if (cell.X > 0 && cell.X < m_rowCount - 1 && cell.Y > 0 && cell.Y < m_rowCount - 1)
                 {
-                    // Each shown cell draws a slot without replacement, so no two cells share a
-                    // position. The number of shown cells never exceeds the number of inner slots.
+                    // Each inner cell draws a slot without replacement, so no two cells share a
+                    // position. The number of inner cells equals the number of inner slots.
                     int index = Random.Range(0, positions.Count);
                     int position = positions[index];
                     positions.RemoveAt(index);
