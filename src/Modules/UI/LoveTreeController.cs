@@ -53,6 +53,7 @@ namespace Modules.UI
             m_animObj = m_modelRoot.transform.Find("Taoshu_FX").gameObject;
             HideAnim();
             m_modelRoot.SetActive(true);
+            m_isLoadModelFinished = true;
         }
 
         public void ShowAnim(System.Action cb) {
@@ -93,8 +94,7 @@ namespace Modules.UI
                 m_modelAsset.Destroy();
             }
 
-            // m_isLoadModelFinished is never set to true in this class, so IsLoadFinished only
-            // returns false.
+            // Reset so IsLoadFinished returns false once the model is disposed.
             m_isLoadModelFinished = false;
         }
 
