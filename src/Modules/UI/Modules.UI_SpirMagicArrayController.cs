@@ -148,8 +148,8 @@ namespace Modules.UI
         {
             bool isLoad = true;
 
-            // If the slot already holds an asset, nothing new loads and a second model is spawned
-            // from the existing prefab.
+            // If the slot already holds an asset, nothing new loads; while that asset is still
+            // loading this request is dropped, otherwise a second model is spawned from it.
             if (modelAssets[pos] == null)
             {
                 isLoad = false;
@@ -163,6 +163,10 @@ namespace Modules.UI
             else
             {
                 Debug.Log("MagicArray AddSpiritModel Error Same Pos");
+                if (modelObjs[pos] == null)
+                {
+                    yield break;
+                }
             }
 
             // Waits a frame at a time until the Load callback sets isLoad.
@@ -269,7 +273,8 @@ namespace Modules.UI
 
             if (Physics.Raycast(ray, out hit, 100, layer))
             {
-                return int.Parse(hit.transform.name);
+                int id;
+                return int.TryParse(hit.transform.name, out id) ? id : -1;
             }
             else
             {
