@@ -44,8 +44,7 @@ namespace Modules.UI
 
         public void Awake()
         { 
-            // Each exchange response rereads the currency balances of the last shop set by
-            // ShowShopWnd.
+            // Each exchange response rereads the currency balances of the shop currently shown.
             Messenger<GameMsg_S2C_SpriteShopExchangeItemRes>.AddListener("Str_SpiritNewShopExchangeItemRes", OnExchangeRes);
         }
 
@@ -169,9 +168,9 @@ namespace Modules.UI
                 exchangeWnd.OnClickRefreshModel(null);
             }
             curShopID = c.f_ShopID;
+            ItemShowID = c.f_ItemShowID;
             InitShopRewards(c.f_ShopID);
-            // The button path uses c.f_ItemShowID for the coins, while exchange responses use the
-            // ItemShowID saved in ShowShopWnd.
+            // The button path uses c.f_ItemShowID for the coins, and saves it for exchange responses.
             ShowTime(c.f_StartTime);
             InitTopCoin(c.f_ItemShowID);
             m_Item_Scroll.ResetPosition();
@@ -207,7 +206,7 @@ namespace Modules.UI
             {
                 UI_Cell_NewExchangeItem g;
                 // Cells are reused by index and extra ones are created only when needed. When a
-                // shop has fewer goods, the leftover cells are left as they are.
+                // shop has fewer goods, the leftover cells are hidden.
                 if (itemList.Count < index + 1)
                 {
                     g = GameObject.Instantiate(m_Item.gameObject, m_Grid.transform).GetComponent<UI_Cell_NewExchangeItem>();
@@ -219,6 +218,10 @@ namespace Modules.UI
                 g.gameObject.name = index.ToString();
                 g.Show(good, exchangeWnd);
                 index++;
+            }
+            for (int i = index; i < itemList.Count; i++)
+            {
+                itemList[i].Hide();
             }
             m_Grid.GetComponent<UIGrid>().Reposition();
         }
