@@ -237,7 +237,8 @@ namespace Modules.UI
         /// </summary>
         private void OnRefreshMonthlyTaskWnd()
         {
-            m_ActiveLevel.text = CSingleton<ClientTask>.Singleton.activeLevel.ToString();
+            activeLevel = CSingleton<ClientTask>.Singleton.activeLevel;
+            m_ActiveLevel.text = activeLevel.ToString();
             m_WrapContent.ResetChildPositions();
             SetBtnReceiveAllState();
             ReloadPrizePreviewInfo();
