@@ -50,6 +50,11 @@ namespace Modules.UI
             ClearTheme();
             // The config is fetched even for ID 0 but is dereferenced only when hasTheme is false.
             var config = Config_t_Dressup.Singleton.GetConfig(themeID);
+            if (!hasTheme && config == null)
+            {
+                Debug.LogError(string.Format("t_Dressup.xlsx dot find Dressup:{0}", themeID));
+                return;
+            }
             // Example: f_Resources "spring" gives "spring_BG", loaded from Personal/Theme/.
             var themeResource = hasTheme ? "default_theme_BG" : string.Format("{0}_BG", config.f_Resources);
             m_TxThemeArrow.spriteName = hasTheme ? "s_bg_arrow" : "s_arrow";
