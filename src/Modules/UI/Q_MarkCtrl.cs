@@ -88,7 +88,7 @@ namespace Modules.UI
         }
         public void Hide()
         {
-            CacheGameObject.SetActive(true);
+            CacheGameObject.SetActive(false);
         }
 
         
