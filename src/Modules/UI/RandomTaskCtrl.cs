@@ -115,6 +115,9 @@ namespace Modules.UI
             nowActiveCount = CurrRandomTaskList.Count;
             if (nowActiveCount > 0)
             {
+                root.SetActive(true);
+                nodeReset.SetActive(false);
+                lblTips.SetActive(false);
                 UICoroutine.uiCoroutine.StartCoroutine(RefreshTaskList(true));
             }
 
