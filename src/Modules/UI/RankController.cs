@@ -103,6 +103,7 @@ namespace Modules.UI
         private void OnFinishedLoadStageModelHandel()
         {
             isLoadStageFinished = true;
+            isLoadFinished = isLoadPlatformFinished;
 
             StageObject = Object.Instantiate(StageAssetItem.Prefab) as GameObject;
             StageObject.transform.parent = Root.transform;
@@ -250,6 +251,7 @@ namespace Modules.UI
             }
 
             isAutoRotate = true;
+            isLoadFinished = isLoadStageFinished;
         }
 
         /// <summary>
