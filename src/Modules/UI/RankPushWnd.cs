@@ -120,14 +120,17 @@ namespace Modules.UI
                         // The head photo loads asynchronously and the callback writes into the
                         // shared icon texture, so a late load after ClearTxIcon or HideUI can
                         // still set it.
-                        PhotoLoadHelp.instance.LoadPhotoHeadItem(ClientPlayer.Singleton.RoleInfo.SereverID, item.m_Info.m_nRoleID, (Sex_Type)item.m_Info.m_nSex, (_data) =>
+                        if (i == 0)
                         {
-                            iconTex.mainTexture = _data.texture;
-                        });
+                            PhotoLoadHelp.instance.LoadPhotoHeadItem(ClientPlayer.Singleton.RoleInfo.SereverID, item.m_Info.m_nRoleID, (Sex_Type)item.m_Info.m_nSex, (_data) =>
+                            {
+                                iconTex.mainTexture = _data.texture;
+                            });
+                        }
 
-                        // Name, sex and title always come from the first player, so each pass of
-                        // the loop rewrites the same values; only the photo request differs per
-                        // player.
+                        // Name, sex, title and photo always come from the first player, so each
+                        // pass of the loop rewrites the same values; only the first pass requests
+                        // the photo.
                         sexSpr.spriteName = $"Sex_{CurrData.m_listPlayersInfo[0].m_Info.m_nSex}";
                         roleNameLbl.text = CurrData.m_listPlayersInfo[0].m_Info.m_strName;
                         // The title key combines the detail type and rank category, for example
