@@ -67,11 +67,16 @@ namespace Modules.UI
                 m_IconElem = new MainImageAssetItem ( "ItemIcon/", CSingleton<ClientItem>.Singleton.GetItemIconName ( m_ItemData.ConfigData ), true );
                 if ( m_IconElem != null && null != m_IconTex )
                 {
+                    MainImageAssetItem iconElem = m_IconElem;
                     m_IconElem.Load ( () =>
                     {
-                        // The texture is set when the load finishes, which may be after the item
-                        // has been hidden.
-                        m_IconTex.mainTexture = m_IconElem.TexObject;
+                        // The texture is set when the load finishes, unless the item has been
+                        // cleared or re-initialised since.
+                        if ( iconElem != m_IconElem )
+                        {
+                            return;
+                        }
+                        m_IconTex.mainTexture = iconElem.TexObject;
                     } );
                 }
             }
