@@ -33,19 +33,19 @@ namespace Modules.UI
 
 
         /// <summary>
-        /// This reads Input.touches[0]. With no active touch, as with mouse input, the read throws.
+        /// This reads Input.touches[0], or the mouse position when there is no active touch.
         /// </summary>
         private void OnPress(bool isDown)
         {
             if (isDown == true)
             {
                 //按下处理页的动画
-                startPos = Input.touches[0].position;
+                startPos = Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition;
             }
             else
             {
                 //松手处理动画
-                endPos = Input.touches[0].position;
+                endPos = Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition;
                 EventHandle();
             }
         }
