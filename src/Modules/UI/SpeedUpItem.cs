@@ -28,6 +28,7 @@ namespace Modules.UI
         [HideInInspector]
         public uint eventID;
         #pragma warning restore 649
+        private MainImageAssetItem IconAsset = null;
         void Awake()
         {
             UIEventListener.Get(BtnBuy.gameObject).onClick = BuyClickHandler;
@@ -59,9 +60,11 @@ namespace Modules.UI
             // f_Assignment is read as seconds, and integer division drops the remainder. For
             // example, 1800 shows 30 and 150 shows 2.
             Describe.text = string.Format(Localization.Get("加速{0}分钟"), config.f_Assignment / 60);
-            MainImageAssetItem IconAsset =
-                new MainImageAssetItem("ItemIcon/", config.f_IconName);
-            IconAsset.Load(() => { IconTexture.mainTexture = IconAsset.TexObject; });
+            if (IconAsset == null)
+            {
+                IconAsset = new MainImageAssetItem("ItemIcon/", config.f_IconName);
+                IconAsset.Load(() => { IconTexture.mainTexture = IconAsset.TexObject; });
+            }
         }
 
         private void BuyClickHandler(GameObject go)
