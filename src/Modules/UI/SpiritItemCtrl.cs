@@ -23,8 +23,10 @@ namespace Modules.UI
         {
             SetIsItShowing(currActCardCfg, uiCourtyardSpirit, isItShowing);
             NameLbl.text = currActCardCfg.SpiritName;
-            // A new asset item is created on every InitUI call without destroying the previous
-            // one, so only the last one is released in OnDestroy.
+            // A new asset item is created on every InitUI call; the previous one is destroyed
+            // first, and the last one is released in OnDestroy.
+            if (_assetItem != null)
+                _assetItem.Destroy();
             _assetItem = new Common.MainImageAssetItem("ItemIcon/", currActCardCfg.Config.f_SpiritResources);
             if (null != _assetItem && null != IconTex)
             {
