@@ -482,15 +482,16 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// With an empty pool this returns the resource template itself and sets each child panel
-        /// depth one above this view's panel.
+        /// With an empty pool this returns the resource template itself before the view has
+        /// started, or a copy of it afterwards, and sets each child panel depth one above this
+        /// view's panel.
         /// </summary>
         protected Transform PoolDequeue()
         {
             Transform trans = null;
             if (_pool.Count == 0)
             {
-                trans = asset.transform;
+                trans = started ? NGUITools.AddChild(gameObject, asset).transform : asset.transform;
                 UIPanel[] panels = trans.GetComponentsInChildren<UIPanel>(true);
                 foreach (var item in panels)
                 {
