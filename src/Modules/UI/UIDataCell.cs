@@ -30,7 +30,10 @@ namespace Modules.UI
                 if (this.dataView != value)
                 {
                     this.RemoveEventHandler(this.dataView);
-                    this.AddEventHandler(value);
+                    if (base.isActiveAndEnabled)
+                    {
+                        this.AddEventHandler(value);
+                    }
                     this.dataView = value;
                 }
             }
