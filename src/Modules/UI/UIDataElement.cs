@@ -103,9 +103,9 @@ namespace Modules.UI
             }
             if (this.elementType != null)
             {
-                // Conversion is needed when the record member type differs from the target type,
-                // e.g. an int record value written to a string label text.
-                this.needConvert = this.elementType != this.targetType;
+                // Conversion is needed when the record member type cannot be assigned to the target
+                // type, e.g. an int record value written to a string label text.
+                this.needConvert = !this.targetType.IsAssignableFrom(this.elementType);
             }
         }
 
@@ -114,14 +114,14 @@ namespace Modules.UI
             if (base.enabled && this.OnElementInited(data))
             {
                 object obj2 = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
-                if (obj2 != null && !this.GroupBy(obj2))
+                if (!this.GroupBy(obj2))
                 {
                     // The last written value is cached, so an equal value skips the reflection
                     // write unless ForceRefresh is set.
                     if (this.ForceRefresh || ((this.element == null) || !this.element.Equals(obj2)))
                     {
                         object obj3 = obj2;
-                        if (this.needConvert)
+                        if (this.needConvert && obj2 != null)
                         {
                             obj3 = Convert.ChangeType(obj2, this.targetType);
                         }
@@ -154,7 +154,7 @@ namespace Modules.UI
                 if (data != null)
                 {
                     object obj3 = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
-                    flag = element.Equals(obj3);
+                    flag = object.Equals(element, obj3);
                 }
                 base.transform.localScale = flag ? Vector3.zero : Vector3.one;
             }
