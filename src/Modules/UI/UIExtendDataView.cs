@@ -649,6 +649,12 @@ namespace Modules.UI
                         m_CellInfos.Clear();
                         m_CellInfos.Add(0, cellInfo);
                         m_MaxLineIndex = 0;
+                        m_MinLineIndex = 0;
+                        m_LineInfos.RemoveRange(1, m_LineInfos.Count - 1);
+                        m_LineInfos[0].m_MaxIndex = 0;
+                        m_LineInfos[0].m_MinY = m_LayoutType == LayoutType.FlowHorizontal
+                            ? cellInfo.m_RelativeBounds.min.y
+                            : cellInfo.m_RelativeBounds.max.x;
                     }
 
                     ResetPoolCells();
@@ -680,6 +686,7 @@ namespace Modules.UI
                         CellInfo cellInfo = m_CellInfos[index];
 
                         m_MaxLineIndex = Math.Min(cellInfo.m_LineIndex, m_MaxLineIndex);
+                        m_MinLineIndex = Math.Min(cellInfo.m_LineIndex, m_MinLineIndex);
                         m_LineInfos[cellInfo.m_LineIndex].m_MaxIndex = index;
 
                         if (m_LineInfos.Count > cellInfo.m_LineIndex + 1)
