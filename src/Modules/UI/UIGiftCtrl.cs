@@ -32,6 +32,7 @@ namespace Modules.UI
         private int m_MaxGiftShowCount = 6;
         public  List<CPresentInfo> m_CurrAllPresentInfo;
         private uint m_RoleID = 0;
+        private bool m_bWaitOtherInfo = false;
         public void Awake()
         {
             UIEventListener.Get(m_spriteMoreGift.cachedGameObject).onClick = OnMoreGiftClick;
@@ -62,6 +63,11 @@ namespace Modules.UI
         void OnDisable()
         {
             Messenger<GameMSG_S2C_PushPresentInfo>.RemoveListener("OnRefreshPresentInfo", Reset);
+            if (m_bWaitOtherInfo)
+            {
+                Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+                m_bWaitOtherInfo = false;
+            }
         }
 
         /// <summary>
@@ -149,7 +155,7 @@ namespace Modules.UI
         }
         
         /// <summary>
-        /// Unlike the gift list, supporter cells past the current count are not hidden here.
+        /// Like the gift list, supporter cells past the current count are hidden here.
         /// </summary>
         public void ShowSpecialInfo()
         {
@@ -177,6 +183,14 @@ namespace Modules.UI
                     ui.Show(data);
                 }
             }
+
+            for (int i = PopularityForRole.Count, imax = m_specialItemList.Count; i < imax; i++)
+            {
+                if (m_specialItemList[i])
+                {
+                    m_specialItemList[i].gameObject.SetActive(false);
+                }
+            }
             
             m_SpecialGrid.Reposition();
         }
@@ -197,7 +211,11 @@ namespace Modules.UI
                 }
                 else
                 {
-                    Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);                
+                    if (!m_bWaitOtherInfo)
+                    {
+                        Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+                        m_bWaitOtherInfo = true;
+                    }
                     CSingleton<ClientPlayer>.Singleton.GetOtherPlayerInfoAsync(data[0]._RoleID);
                 }
             }
@@ -205,14 +223,15 @@ namespace Modules.UI
         }
         
         /// <summary>
-        /// The listener stays registered until a reply with the matching role id arrives, because
-        /// other requests share the same message name.
+        /// The listener stays registered until a reply with the matching role id arrives or the
+        /// panel is disabled, because other requests share the same message name.
         /// </summary>
         private void GetOtherPlayerInfoByIdRes(OtherPlayerInfo otherPlayer)
         {
             if ( otherPlayer.RoleID == m_RoleID )
             {
                 Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+                m_bWaitOtherInfo = false;
                 m_labelSpecial.text = otherPlayer.Name;
             }
         }
