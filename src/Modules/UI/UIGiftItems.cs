@@ -175,6 +175,7 @@ namespace Modules.UI
         private uint            m_Ranking;
         private uint            m_popularityValue;
         private uint            m_RoleID;
+        private bool            m_Listening;
 
         private void Start()
         {
@@ -189,8 +190,8 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Replies for other roles are skipped. The listener is removed only on a match, because
-        /// many cells listen on the same message.
+        /// Replies for other roles are skipped. The listener is removed on a match (Show and
+        /// OnDestroy drop a pending one), because many cells listen on the same message.
         /// </summary>
         private void GetOtherPlayerInfoByIdRes(OtherPlayerInfo otherInfo)
         {
@@ -200,13 +201,29 @@ namespace Modules.UI
             }
 
             Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+            m_Listening = false;
             
             m_RoelInfo = otherInfo;
             ShowUI( m_RoelInfo , m_Ranking,m_popularityValue , m_RoleID);
         }
         
+        private void OnDestroy()
+        {
+            if (m_Listening)
+            {
+                Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+                m_Listening = false;
+            }
+        }
+
         public void Show(PopularityRankData _data)
         {
+            if (m_Listening)
+            {
+                Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+                m_Listening = false;
+            }
+
             m_RoelInfo = _data._OtherPlayer;
             m_Ranking = _data._Ranking;
             m_popularityValue = _data._PopularityValue ;
@@ -216,6 +233,7 @@ namespace Modules.UI
             if (_data._OtherPlayer == null)
             {
                 Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);                
+                m_Listening = true;
                 CSingleton<ClientPlayer>.Singleton.GetOtherPlayerInfoAsync(_data._RoleID);
                 return;
             }
@@ -293,6 +311,11 @@ namespace Modules.UI
         /// </summary>
         private void OnClickItem(GameObject btn)
         {
+            if (m_RoelInfo == null)
+            {
+                return;
+            }
+
             UI_Chat_PlayerBoardWnd.CreateUI(m_RoelInfo.RoleID, UIFlag.ui_personal_info_new);
         }
     }
