@@ -23,8 +23,7 @@ namespace Modules.UI
 
 		private int m_TotalCount = 5;
 		/// <summary>
-		/// The wrap content range is fixed to m_TotalCount, which is 5 rows, whatever count the
-		/// list holds.
+		/// The wrap content range follows the count the list holds.
 		/// </summary>
 		public void RefreshAchievement( bool isResetPanel )
 		{
@@ -32,7 +31,7 @@ namespace Modules.UI
 			int count = achievementItemList.Count;
 			
 			m_UIWrapContent.minIndex = 0;
-			m_UIWrapContent.maxIndex = m_TotalCount - 1;
+			m_UIWrapContent.maxIndex = count - 1;
 
 			m_UIWrapContent.UpdateAllItem( false);
 		}
