@@ -325,10 +325,15 @@ namespace Modules.UI
             m_labelExp.text = GetExpStr();
 
             // 盲盒徽章
+            for (int i = 0, max = m_CurrBadgeList.Count; i < max; i++)
+            {
+                Destroy(m_CurrBadgeList[i].gameObject);
+            }
+            m_CurrBadgeList.Clear();
+
             if (CSingleton<ClientBlindBox>.Singleton.IsHaveBadge)
             {
-                // New badge cells are cloned on every Reset and appended without clearing earlier
-                // ones, so each call adds another full set.
+                // Earlier badge cells are destroyed above, so each Reset clones one full set.
                 for (int i = 0, max = CSingleton<ClientBlindBox>.Singleton.ListBadge.Count; i < max; i++)
                 {
                     UI_CellBadge badge = Instantiate(badgeIcon.gameObject, badgeParent.transform).GetComponent<UI_CellBadge>();
