@@ -152,6 +152,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SongZiShop_ReopenedAfterARefresh_ShowsTheRefreshedGift()
+        {
+            var run = Run("click ui_world_up_button m_BtnPinenutsShop\nwait 2\n" +
+                "click ui_pinenuts_shop btn_Refresh\nwait 2\n" +
+                "click ui_pinenuts_shop m_BtnHide\nwait 1\n" +
+                "click ui_world_up_button m_BtnPinenutsShop\nwait 2\nshow\n");
+            // The refresh's gift 502: 5 of item 27003 for 12.
+            Assert.Equal("5", run.Text("ui_pinenuts_shop", "itemCenterGrid/0/m_LabelCount"));
+            Assert.Equal("12", run.Text("ui_pinenuts_shop", "lbl_CurrentPrice"));
+        }
+
+        [Fact]
         public void MysticShop_OpensWithItsGoods_AsksBeforeBuyingAnOwnedItem_AndBuys()
         {
             var run = Run("click ui_world_up_button m_BtnShowMystic\n" +
