@@ -103,8 +103,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The ball song's two notes (danceballdata/ball_song: shown 2 s and 4 s into the song, each
-        /// judged 2.2 s later) come 5.37 s and 7.37 s after the song is confirmed; F and J tap them.
+        /// The ball song's two notes (danceballdata/ball_song: due 2 s and 4 s into the song, each
+        /// shown 2.2 s before, the first not before the song starts, so judged 2.2 s in) come 3.37 s
+        /// and 5.17 s after the song is confirmed; F and J tap them.
         /// </summary>
         static string DanceBall(bool keys) => PlayerRun.EnterWorld +
             "click ui_world_map danceBall\n" +
@@ -122,7 +123,7 @@ namespace Game.Tests
             "show\n" +
             "click ui_dance_ball_music contentHelper/0/clickBg\n" +
             "click ui_dance_ball_music btnConfirm\n" +
-            (keys ? "wait 5.37\nkey F\nwait 2\nkey J\nwait 12.63\n" : "wait 20\n") +
+            (keys ? "wait 3.37\nkey F\nwait 1.8\nkey J\nwait 14.83\n" : "wait 20\n") +
             "show\n";
 
         /// <summary>The marks of the round marks that the client sent (GameMsg_C2S_SyncRoundMark: round, mark, ...).</summary>
