@@ -1286,7 +1286,7 @@ namespace Dance.MusicTool
             {
                 if (note.Type == eNoteType.Critical && !isMissCrit)
                 {
-                    score = comboMul * soulBase * noteScoreRatio * critNoteRatio / 10000 / 100;
+                    score = (long)comboMul * soulBase * noteScoreRatio * critNoteRatio / 10000 / 100;
                 }
                 else
                 {
