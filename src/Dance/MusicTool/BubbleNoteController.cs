@@ -1764,7 +1764,7 @@ namespace Dance.MusicTool
             {
                 // Same formula as the player's. Critical hits after a miss in the run score as
                 // normal ones and are not counted.
-                score = (comboRatio * pScore * judgeRatio * critNoteRatio) / 1000000;
+                score = ((ulong)comboRatio * pScore * judgeRatio * critNoteRatio) / 1000000;
                 inCritNoteCount++;
             }
             else
