@@ -1688,6 +1688,7 @@ namespace Dance.MusicTool
             if (eNoteJudgeLevel.Miss == judgeLevel)
             {
                 _RobotScore[roleId].m_Combo = 0;
+                _RobotScore[roleId].m_Miss++;
                 if (note.Type == eNoteType.Critical)
                 {
                     _RobotScore[roleId].m_IsMissCrit = true;
