@@ -190,6 +190,11 @@ namespace Dance
                 }
                 m_assets = null;
             }
+            if (galsavanAsset != null)
+            {
+                galsavanAsset.Destroy();
+                galsavanAsset = null;
+            }
             base.Dispose();
         }
     }
