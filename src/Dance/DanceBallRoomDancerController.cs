@@ -295,7 +295,8 @@ namespace Dance
             Dancer.Dispose();
             isReadyAllRes = false;
             musicData = null;
-            animDataDic.Clear();
+            // The group's table for this music stays filled for the other dancers using it.
+            animDataDic = new Dictionary<string, DanceAnim.DanceAnimData>();
 
             var itera2 = itemAnimDic.GetEnumerator();
             while (itera2.MoveNext())
