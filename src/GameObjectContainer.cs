@@ -55,9 +55,9 @@ public class GameObjectContainer : MonoBehaviour
         if (!string.IsNullOrEmpty(strV3))
         {
             string[] v3s = strV3.Split(new char[] { '[', ']', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            if (v3s.Length > 0) { float.TryParse(v3s[0], out value.x); }
-            if (v3s.Length > 1) { float.TryParse(v3s[1], out value.y); }
-            if (v3s.Length > 2) { float.TryParse(v3s[2], out value.z); }
+            if (v3s.Length > 0) { float.TryParse(v3s[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.x); }
+            if (v3s.Length > 1) { float.TryParse(v3s[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.y); }
+            if (v3s.Length > 2) { float.TryParse(v3s[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.z); }
         }
         return value;
     }
@@ -73,8 +73,8 @@ public class GameObjectContainer : MonoBehaviour
         if (!string.IsNullOrEmpty(strV2))
         {
             string[] v2s = strV2.Split(new char[] { '[', ']', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            if (v2s.Length > 0) { float.TryParse(v2s[0], out value.x); }
-            if (v2s.Length > 1) { float.TryParse(v2s[1], out value.y); }
+            if (v2s.Length > 0) { float.TryParse(v2s[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.x); }
+            if (v2s.Length > 1) { float.TryParse(v2s[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.y); }
         }
         return value;
     }
