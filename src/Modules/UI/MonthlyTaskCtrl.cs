@@ -212,7 +212,8 @@ namespace Modules.UI
         /// </summary>
         private void OnGetRewardRes(List<RewardItemElem> list)
         {
-            m_ActiveLevel.text = CSingleton<ClientTask>.Singleton.activeLevel.ToString();
+            activeLevel = CSingleton<ClientTask>.Singleton.activeLevel;
+            m_ActiveLevel.text = activeLevel.ToString();
             m_WrapContent.ResetChildPositions();
             ReloadPrizePreviewInfo();
             SetBtnReceiveAllState();
