@@ -40,11 +40,11 @@ namespace Modules.UI
                     nameLbl.text = string.Format("{0}", member.m_strName);
 
                     if (member.m_nVipLev > 0 && !member.m_bHideVIP) {
-                        // The VIP loader is created once, so its level is fixed by the first
-                        // member shown through this row.
-                        if (null == assetItem) {
-                            assetItem = new MainImageAssetItem("VIPIcon/TopVip/", member.m_nVipLev.ToString(), true, false);
+                        // The VIP loader is made anew for each member shown through this row.
+                        if (null != assetItem) {
+                            assetItem.Destroy();
                         }
+                        assetItem = new MainImageAssetItem("VIPIcon/TopVip/", member.m_nVipLev.ToString(), true, false);
                         this.assetItem.Load(delegate {
                             this.vipTex.mainTexture = this.assetItem.TexObject;
                         });
