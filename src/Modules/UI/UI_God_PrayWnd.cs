@@ -430,10 +430,10 @@ namespace Modules.UI
             // it is hidden.
             if (memberInfo.m_nVipLev>0 && !memberInfo.m_bHideVIP) //显示Vip
             {
-                // The badge asset is created once per shown item. Hide destroys it, so the next
-                // show loads it again.
-                if (vipAssetItem == null)
-                    vipAssetItem = new MainImageAssetItem("VIPIcon/TopVip/",memberInfo.m_nVipLev.ToString(), true, false);
+                // The badge asset is made anew for each show, as the rank's member may change.
+                if (vipAssetItem != null)
+                    vipAssetItem.Destroy();
+                vipAssetItem = new MainImageAssetItem("VIPIcon/TopVip/",memberInfo.m_nVipLev.ToString(), true, false);
                 vipAssetItem.Load(() =>
                 {
                     vipTex.mainTexture = vipAssetItem.TexObject;
