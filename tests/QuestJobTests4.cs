@@ -86,5 +86,25 @@ namespace Game.Tests
             Assert.Contains("window ui_item_reward", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void GainTab_TheRideTabWithNoSets_ThenTheOutfitsTabAgain()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnMission\n" +
+                "wait 2\n" +
+                "click ui_task tagManager/m_TagArray6.m_Cell/6\n" +
+                "wait 2\n" +
+                "click ui_task tagManager/m_TagArray6.m_Panel/btn_GainRide\n" +
+                "wait 2\n" +
+                "click ui_task tagManager/m_TagArray6.m_Panel/btn_GainCloth\n" +
+                "wait 2\n" +
+                "show\n");
+            // t_gain_quest_obtain lists no ride sets: the ride tab throws nothing, and the outfits tab shows its set again.
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Equal("Spring steps  1/1", run.Text("ui_task", "tagManager/m_TagArray6.m_Panel/TaskGrid/ItemTaskCell/m_LabelTaskName"));
+        }
     }
 }
