@@ -59,6 +59,7 @@ namespace Modules.UI
 		}
 
         private uint m_RoleID;
+        private bool m_bWaitOtherInfo;
 
 		/// <summary>
 		/// 展示更多礼物
@@ -167,7 +168,7 @@ namespace Modules.UI
             }
             SetSpecialLabel(m_OtherPlayerRank);
 
-            // Surplus cells from a longer earlier list are not hidden here.
+            // Surplus cells from a longer earlier list are hidden after this loop.
             for (int i = 0; i < tmp.Count; i++)
             {
                 if (i < tmp.Count)
@@ -179,6 +180,14 @@ namespace Modules.UI
                         m_specialItemList.Add(widget);
                     }
                     widget.Show(m_OtherPlayerRank[i]);
+                }
+            }
+
+            for (int i = tmp.Count, imax = m_specialItemList.Count; i < imax; i++)
+            {
+                if (m_specialItemList[i])
+                {
+                    m_specialItemList[i].gameObject.SetActive(false);
                 }
             }
 
@@ -202,9 +211,13 @@ namespace Modules.UI
                 }
                 else
                 {
-                        // The listener stays registered until a matching reply arrives; each call
-                        // without a cached name adds another registration.
-                        Messenger<ClientData.OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+                        // The listener stays registered until a matching reply arrives or the
+                        // panel is destroyed; a call while it waits adds no other registration.
+                        if (!m_bWaitOtherInfo)
+                        {
+                            Messenger<ClientData.OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+                            m_bWaitOtherInfo = true;
+                        }
                     JallaRa.Network.Utility.CSingleton<ClientPlayer>.Singleton.GetOtherPlayerInfoAsync(data[0]._RoleID);
                 }
             }
@@ -215,7 +228,16 @@ namespace Modules.UI
             if (otherPlayer.RoleID != m_RoleID)
                 return;
             Messenger<ClientData.OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+            m_bWaitOtherInfo = false;
             m_labelSpecial.text = otherPlayer.Name;
+        }
+
+        private void OnDestroy()
+        {
+            if (m_bWaitOtherInfo)
+            {
+                Messenger<ClientData.OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherPlayerInfoByIdRes);
+            }
         }
     }
 
