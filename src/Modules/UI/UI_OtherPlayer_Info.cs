@@ -185,6 +185,13 @@ namespace Modules.UI
 			ShowRing();
 
 			//badge icon
+			// Earlier badge cells are destroyed first, so each Reset clones one full set.
+			for (int i = 0; i < m_CurrBadgeList.Count; i++)
+			{
+				Destroy(m_CurrBadgeList[i].gameObject);
+			}
+			m_CurrBadgeList.Clear();
+
 			for (int i = 0; i < m_roleInfo.BadgeList.Count; i++)
 			{
 				UI_CellBadge newWidget = GameObject.Instantiate<GameObject>(badgeIcon.gameObject, badgeParent.transform).GetComponent<UI_CellBadge>();
