@@ -51,6 +51,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InfoTab_AnOwnedBadgeShowsOnce_AfterASignatureChangeRedrawsTheTab()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            // The role owns one blind box badge (the blind box sync after the role's creation).
+            string badge = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(badge, "on MSG_C2S_CreateRole also\nreply MSG_S2C_Blindbox_SyncInfo u16 0 u16 1 u8 1 u16 0\n");
+            run.Server.LoadReplies(badge);
+            System.IO.File.Delete(badge);
+            string cells = Info + "/Badges/badgeParent/badgeIcon(Clone)";
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "type ui_personal_info_new " + Info + "/m_SignInput Dance all night\n" +
+                "submit ui_personal_info_new " + Info + "/m_SignInput\nwait 2\n" +
+                "click ui_personal_info_new " + cells + "#0\nclick ui_personal_info_new " + cells + "#1\n");
+            run.AssertSent("MSG_C2S_ChangeSignature");
+            // The reply's Reset draws the tab again: still one cell for the one badge.
+            Assert.DoesNotContain("no such object: ui_personal_info_new " + cells + "#0", run.Output);
+            Assert.Contains("no such object: ui_personal_info_new " + cells + "#1", run.Output);
+        }
+
+        [Fact]
         public void SpiritSlotMachine_AFreeSpinRewards_ThenTheUsedUpSpinsCloseIt()
         {
             var run = new PlayerRun("world.replies", "spirits.replies");
