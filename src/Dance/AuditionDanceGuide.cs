@@ -37,7 +37,7 @@ namespace Dance
         protected override void LoadUI()
         {
             base.LoadUI();
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         IEnumerator loadUIAssets()

@@ -87,6 +87,8 @@ namespace Dance
         protected bool isLoadUI = false;
         protected bool isFinishLoading = false;
         protected bool isFullLoading = false;
+        // The running loadUIAssets of a dance that loads its UI so; stopped at Dispose.
+        protected Coroutine loadUICoroutine;
         protected bool isOpeningShow = false;
         protected bool isBeginDancing = false;
         protected bool isTimeExpiresBool = false;
@@ -2444,6 +2446,12 @@ namespace Dance
 
         public virtual void Dispose()
         {
+            if (loadUICoroutine != null)
+            {
+                GameDefine.Mono.StopCoroutine(loadUICoroutine);
+                loadUICoroutine = null;
+            }
+
             // A deferred idol-dance quit runs here instead of the normal teardown.
             if (m_isDestroyWaitRoom)
             {

@@ -33,7 +33,7 @@ namespace Dance
         protected override void LoadUI()
         {
             base.LoadUI();
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         protected override void LoadExtra()

@@ -33,7 +33,7 @@ namespace Dance
 		protected override void LoadUI()
 		{
 			base.LoadUI();
-			Mono.StartCoroutine(loadUIAssets());
+			loadUICoroutine = Mono.StartCoroutine(loadUIAssets());
 		}
 		private IEnumerator loadUIAssets()
 		{

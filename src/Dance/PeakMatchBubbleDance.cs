@@ -33,7 +33,7 @@ namespace Dance
             base.LoadUI();
             // The load runs as a coroutine; isLoadUI is set only at its very end, so the base
             // class must wait on that flag rather than on this call returning.
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         private IEnumerator loadUIAssets()

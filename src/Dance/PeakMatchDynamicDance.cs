@@ -46,7 +46,7 @@ namespace Dance
         protected override void LoadUI()
         {
             base.LoadUI();
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         private IEnumerator loadUIAssets()

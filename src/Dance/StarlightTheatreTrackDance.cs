@@ -21,7 +21,6 @@ namespace Dance
         private TrackNoteController noteController;
         private TrackCritCrystalController critBallCtrl;
         private bool isSendEndRoom = false;
-        private Coroutine loadUICoroutine;
 
         /// <summary>
         /// Null until loadUIAssets has created the note controller, so this must not be read before
@@ -139,12 +138,6 @@ namespace Dance
         /// </summary>
         public override void Dispose()
         {
-            if (loadUICoroutine != null)
-            {
-                GameDefine.Mono.StopCoroutine(loadUICoroutine);
-                loadUICoroutine = null;
-            }
-
             if (noteController != null)
             {
                 noteController.Destroy();

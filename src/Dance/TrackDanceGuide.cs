@@ -40,7 +40,7 @@ namespace Dance
 		{
 			base.LoadUI();
 
-			GameDefine.Mono.StartCoroutine(loadUIAssets());
+			loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
 		}
 
 		IEnumerator loadUIAssets()
