@@ -179,7 +179,7 @@ namespace Dance.Behavior
                             float tempBaseTime = (float)AnimationConfig.KeyBeatFrames[i].Beat / MusicBPM * 60;
                             float tempSpeed = AnimationConfig.KeyBeatFrames[i].Frame / tempBaseTime;
                             animTime = tempSpeed * timePos / Standard_Speed;
-                            speed = tempSpeed / Standard_Speed;
+                            speed = keyBeatSpeed[i];
                             break;
                         }
                         else
