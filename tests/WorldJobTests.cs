@@ -108,6 +108,27 @@ namespace Game.Tests
             Assert.Equal("Evening Breeze", run.Text("ui_music_player", "songNameLbl"));
         }
         [Fact]
+        public void MusicPlayer_PausedForASpellThenPlayed_TheReopenedPlayerShowsTheSongsPlaceWithoutThePause()
+        {
+            var run = new PlayerRun("world.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_chat_ctrl m_BtnOpenMusicBox\n" +
+                "wait 3\n" +
+                "click ui_music_player wrapContentHelper/1/m_ArrayItem0/m_IconTex\n" +
+                "wait 3\n" +
+                "click ui_music_player palyBtnObj\n" +
+                "wait 10\n" +
+                "click ui_music_player palyBtnObj\n" +
+                "wait 3\n" +
+                "click ui_world_chat_ctrl m_BtnOpenMusicBox\n" +
+                "show\n");
+            // Shown again, the player reads the song's place from the music: about 3 s played before the pause
+            // and 3 s after it, not the 10 s paused between.
+            var time = System.Text.RegularExpressions.Regex.Match(run.LastShow, "label songTimeLbl: (\\d\\d):(\\d\\d)/03:00");
+            Assert.True(time.Success, run.LastShow);
+            Assert.InRange(int.Parse(time.Groups[1].Value) * 60 + int.Parse(time.Groups[2].Value), 4, 9);
+        }
+        [Fact]
         public void PersonalInfo_TheSpriteTabShowsTheTrainer_CoupleVisibilityIsSent_ASecondChangeWithinSevenDaysRefused()
         {
             const string settings = "m_TagManager/m_TagArray5.m_Panel/m_SettingBase/";
