@@ -439,7 +439,7 @@ public class MallGoodsComparerByGemFirst : IComparer<ClientGoodsData>
             }
         }
         // Reached only for a currency other than Gold, Pt or Gem.
-        return -1;
+        return a.CurrencyType.CompareTo(b.CurrencyType);
     }
 }
 
