@@ -196,8 +196,9 @@ public class UI_CatWalk_Settlement : UIWndBase
     {
         if (!IsCanContinuePlay())
             return;
-        // On the last stage there is no next level, so the player is offered a replay instead.
-        if (CSingleton<ClientData.ClientMiniGameFashionBattle>.Singleton.IsLastStage())
+        // After the last stage was won there is no next level, so the player is offered a replay
+        // instead. The stage has already advanced, so the flag of the stage just played decides.
+        if (PlayerPrefs.GetInt(ClientData.ClientMiniGameFashionBattle.FinishedAllStage, 0) == 1)
         {
             UIMessageMgr.ShowMessageBoxOKCancel(Localization.Get("新关卡还在准备中，是否再次进行游玩？"), delegate
             {
