@@ -35,5 +35,24 @@ namespace Game.Tests
             Assert.Equal("Autumn Walk", run.Text("ui_fashion_battle_main", "m_mapTypeNameLabel"));
             Assert.DoesNotContain("window ui_catwalk_settlement ", run.LastShow);
         }
+
+        [Fact]
+        public void FashionBattle_TheThirdStageWon_ItsNextStartsTheLastStage()
+        {
+            const string pickTheCoat = "click ui_fashion_battle_main m_partInfoList0/m_equipTexture\n";
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nwait 1\nclick ui_world_up_button m_Btn_FashionBattle\nwait 25\n" + pickTheCoat + "wait 34\n" +
+                "click ui_fashion_battle_actioncard scroll/wrapContent/0/useEquipUnequipBtnGo\nwait 16.5\n" +
+                "click ui_catwalk_settlement m_BtnNext\nwait 8\n" +
+                "click ui_fashion_battle m_startBattle\nwait 14\n" + pickTheCoat + "wait 60\n" +
+                "click ui_catwalk_settlement m_BtnNext\nwait 14\n" + pickTheCoat + "wait 60\nshow\n" +
+                "click ui_catwalk_settlement m_BtnNext\nwait 6\nshow\n", 420);
+            Assert.DoesNotContain("Exception", run.Output);
+            // Stage 103, the last but one, won: its Next starts stage 104, with no box saying that no stage is left.
+            Assert.Contains("label m_Lbl_NextOrAgain: 下一关", run.Output.Split("> show")[1]);
+            Assert.DoesNotContain(Localization.Get("新关卡还在准备中，是否再次进行游玩？"), run.Output);
+            Assert.Equal("第4关", run.Text("ui_fashion_battle_main", "m_mapNameLabel"));
+        }
     }
 }
