@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -54,9 +55,9 @@ public class GameObjectContainer : MonoBehaviour
         if (!string.IsNullOrEmpty(strV3))
         {
             string[] v3s = strV3.Split(new char[] { '[', ']', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            if (v3s.Length > 0) { float.TryParse(v3s[0], out value.x); }
-            if (v3s.Length > 1) { float.TryParse(v3s[1], out value.y); }
-            if (v3s.Length > 2) { float.TryParse(v3s[2], out value.z); }
+            if (v3s.Length > 0) { float.TryParse(v3s[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.x); }
+            if (v3s.Length > 1) { float.TryParse(v3s[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.y); }
+            if (v3s.Length > 2) { float.TryParse(v3s[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.z); }
         }
         return value;
     }
@@ -72,8 +73,8 @@ public class GameObjectContainer : MonoBehaviour
         if (!string.IsNullOrEmpty(strV2))
         {
             string[] v2s = strV2.Split(new char[] { '[', ']', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            if (v2s.Length > 0) { float.TryParse(v2s[0], out value.x); }
-            if (v2s.Length > 1) { float.TryParse(v2s[1], out value.y); }
+            if (v2s.Length > 0) { float.TryParse(v2s[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.x); }
+            if (v2s.Length > 1) { float.TryParse(v2s[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value.y); }
         }
         return value;
     }
@@ -134,7 +135,7 @@ public class GameObjectContainer : MonoBehaviour
     public float GetNormalValue_Single(string key)
     {
         float _value;
-        float.TryParse(GetNormalValue(key), out _value);
+        float.TryParse(GetNormalValue(key), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _value);
         return _value;
     }
 

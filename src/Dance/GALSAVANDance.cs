@@ -33,7 +33,7 @@ namespace Dance
         protected override void LoadUI()
         {
             base.LoadUI();
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         protected override void LoadExtra()
@@ -189,6 +189,11 @@ namespace Dance
                     m_assets[i].Destroy();
                 }
                 m_assets = null;
+            }
+            if (galsavanAsset != null)
+            {
+                galsavanAsset.Destroy();
+                galsavanAsset = null;
             }
             base.Dispose();
         }

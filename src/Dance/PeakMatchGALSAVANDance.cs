@@ -39,7 +39,7 @@ namespace Dance
         protected override void LoadUI()
         {
             base.LoadUI();
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         private IEnumerator loadUIAssets()
@@ -176,6 +176,12 @@ namespace Dance
                     m_assets[i].Destroy();
                 }
                 m_assets = null;
+            }
+
+            if (galsavanAsset != null)
+            {
+                galsavanAsset.Destroy();
+                galsavanAsset = null;
             }
 
             base.Dispose();

@@ -41,7 +41,7 @@ namespace Dance
         {
             base.LoadUI();
 
-            GameDefine.Mono.StartCoroutine(loadUIAssets());
+            loadUICoroutine = GameDefine.Mono.StartCoroutine(loadUIAssets());
         }
 
         /// <summary>

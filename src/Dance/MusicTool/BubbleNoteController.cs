@@ -1688,6 +1688,7 @@ namespace Dance.MusicTool
             if (eNoteJudgeLevel.Miss == judgeLevel)
             {
                 _RobotScore[roleId].m_Combo = 0;
+                _RobotScore[roleId].m_Miss++;
                 if (note.Type == eNoteType.Critical)
                 {
                     _RobotScore[roleId].m_IsMissCrit = true;
@@ -1764,7 +1765,7 @@ namespace Dance.MusicTool
             {
                 // Same formula as the player's. Critical hits after a miss in the run score as
                 // normal ones and are not counted.
-                score = (comboRatio * pScore * judgeRatio * critNoteRatio) / 1000000;
+                score = ((ulong)comboRatio * pScore * judgeRatio * critNoteRatio) / 1000000;
                 inCritNoteCount++;
             }
             else
