@@ -138,10 +138,6 @@ public partial class DanceTimelineLoader
             return;
         }
 
-        // Records clip names already shifted, so a name that repeats across clips is offset only
-        // once per call.
-        var dic = new Dictionary<string, string>();
-        
         this.target = _target;
         foreach (CinemachineTrack cinemachineTrack in cinemachineTrackList)
         {
@@ -154,14 +150,10 @@ public partial class DanceTimelineLoader
                 // found.
                 cinemachineVirtualCamera.Follow = this.target;
                 //视角偏移标记的相机会进行偏移
-                if (offsetData!=null &&!dic.ContainsKey(timelineClip.displayName))
+                if (offsetData!=null &&!offsetAppliedDic.ContainsKey(timelineClip.displayName))
                 {
-                    dic.Add(timelineClip.displayName,null);
-                    if (!offsetAppliedDic.ContainsKey(timelineClip.displayName))
-                    {
-                        offsetAppliedDic.Add(timelineClip.displayName, null);
-                        cinemachineVirtualCamera.transform.position += offsetData.offsetV3;
-                    }
+                    offsetAppliedDic.Add(timelineClip.displayName,null);
+                    cinemachineVirtualCamera.transform.position += offsetData.offsetV3;
                 }
                 
                 
@@ -178,8 +170,6 @@ public partial class DanceTimelineLoader
                 }
             }
         }
-
-        dic.Clear();
     }
 
     public void Begin()

@@ -11,7 +11,6 @@ namespace Dance.Behavior
         public Transform chairTrans;
         public Item_t_scene_interaction config;
         private bool isBeginRotate;
-        private Vector3 beginPos;
         private Vector3 targetPos;
         public Vector3 targetDirection = Vector3.zero;
 
@@ -28,7 +27,6 @@ namespace Dance.Behavior
             // A seat without a "BreakPoint" child makes this throw.
             Transform transPos = chairTrans.Find("BreakPoint");
             targetDirection = transPos.forward;
-            beginPos = PlayerCtrl.transform.position;
             targetPos = transPos.position;
         }
 

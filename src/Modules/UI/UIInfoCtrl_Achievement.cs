@@ -21,7 +21,6 @@ namespace Modules.UI
 
 		private List<UI_Cell_Achievement> m_CellAchievementList = new List<UI_Cell_Achievement>();
 
-		private int m_TotalCount = 5;
 		/// <summary>
 		/// The wrap content range follows the count the list holds.
 		/// </summary>
