@@ -76,13 +76,18 @@ namespace Modules.UI
                 else
                 {
                     // Cells are reused by index and new ones made only when more are needed; extra
-                    // cells from an earlier larger call stay active.
+                    // cells from an earlier larger call are deactivated below.
                     item = NGUITools.AddChild(m_grid.gameObject, m_template.gameObject).GetComponent<UI_Cell_PhotoNew>();
                     m_widgets.Add(item);
                 }
 
                 item.gameObject.SetActive(true);
                 item.InitUI(i, info);
+            }
+
+            for (int i = maxCount; i < m_widgets.Count; i++)
+            {
+                m_widgets[i].gameObject.SetActive(false);
             }
 
             m_grid.Reposition();
