@@ -26,6 +26,7 @@ namespace Modules.UI
         [SerializeField]
         private GameObject m_CityNode = null;
         private List<Account> m_CityNameArray;
+        private string m_LastCenteredName = null;
 
         void Start()
         {
@@ -81,8 +82,9 @@ namespace Modules.UI
                 UILabel label = m_CenterOnChild.centeredObject.GetComponent<UILabel>();
                 if (label != null)
                 {
-                    if (m_InputAccount.value != label.text)
+                    if (m_LastCenteredName != label.text)
                     {
+                        m_LastCenteredName = label.text;
                         m_InputAccount.value = label.text;
                         Account tempAccount = ClientLogin.Singleton.GetPcSavedAccountList().Find(p => p.name == label.text);
                         if(tempAccount != null)
