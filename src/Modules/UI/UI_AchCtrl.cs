@@ -405,6 +405,7 @@ namespace Modules.UI
         {
             List<ClientItemData> rewards = CSingleton<ClientHonor>.Singleton.GetRewardDatasByPoint(
                 CSingleton<ClientHonor>.Singleton.NextGetAchievementRewardPoints() );
+            HideRewards();
             PrepareGoodsByCount(rewards.Count);
             for (int i = 0, length = rewards.Count; i < length; i++)
             {
