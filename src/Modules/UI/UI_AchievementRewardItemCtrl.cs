@@ -138,7 +138,9 @@ namespace Modules.UI
             for (int i = 0, max = goodsList.Count; i < max; i++)
             {
                 goodsList[i].Hide();
+                Destroy(goodsList[i].gameObject);
             }
+            goodsList.Clear();
         }
     }
 }
