@@ -125,7 +125,7 @@ namespace Modules.UI
                 UI_Cell_ActiveShopGoods cell;
 
                 // Cells are only added as needed, never removed. If the new map is shorter, the
-                // cells left over from before stay active with their old data.
+                // cells left over from before are hidden.
                 if ( cellGoods.Count < i + 1 )
                 {
                     cell = Instantiate ( goodItemPre.gameObject , m_Obj_CellRoot.transform ).GetComponent<UI_Cell_ActiveShopGoods>();
@@ -136,6 +136,7 @@ namespace Modules.UI
                 else
                 {
                     cell = cellGoods[i];
+                    cell.gameObject.SetActive ( true );
                 }
 
                 cell.name = i.ToString ( );
@@ -144,6 +145,11 @@ namespace Modules.UI
                 cell.Init ( d.Key , d.Value , item );
 
                 i++;
+            }
+
+            for ( int j = i; j < cellGoods.Count; j++ )
+            {
+                cellGoods[j].gameObject.SetActive ( false );
             }
 
             m_Obj_CellRoot.GetComponent<UIGrid> ( ).Reposition ( );
