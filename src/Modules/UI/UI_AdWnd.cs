@@ -153,7 +153,7 @@ namespace Modules.UI
                 AdDataInfo data = CSingleton<ClientActivity>.Singleton.GetAdInfo(m_Type);
                 uint cd = data.m_AdConfig.m_nCD;
                 m_ServermTime = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.SavedServerTime;
-                int intervalTime = m_ServermTime - (int)data.m_RoleData.m_nUpdateTime;
+                int intervalTime = m_ServermTime - (int)(data.m_RoleData != null ? data.m_RoleData.m_nUpdateTime : 0);
                 int nextTime = Math.Abs(m_NextTime);
                 // Remaining cooldown, clamped at 0. Example: CD 300 and 120 seconds since the last
                 // use gives 180.
@@ -350,7 +350,7 @@ namespace Modules.UI
                 {
                     // Dance sign-in checks the limit against the stored role count again before
                     // allowing an extra check-in.
-                    m_LeftNum = data.m_AdConfig.m_nLimit - data.m_RoleData.m_nNum;
+                    m_LeftNum = data.m_AdConfig.m_nLimit - (data.m_RoleData != null ? data.m_RoleData.m_nNum : 0);
                     if (m_LeftNum <= 0)
                     {
                         UIMessageMgr.ShowMessageTips(Localization.Get("今日已进行过额外打卡"));
