@@ -140,10 +140,9 @@ namespace Modules.UI
             {
                 titleLbl.text = Localization.Get("DanceGroup_TitleUpdatePost");
             }
-            ShowOriginInfo();
-            // This resets the slider after ShowOriginInfo has set it from the stored level, so an
-            // edited post always opens at level 3 here.
+            // The slider is reset first so that ShowOriginInfo can set it from the stored level.
             posLevelSlider.value = 0;
+            ShowOriginInfo();
 
             ShowAllRightContent();
 
