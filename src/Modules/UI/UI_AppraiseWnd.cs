@@ -96,7 +96,7 @@ namespace Modules.UI
         {
             // Cancel sends the current choice too, or 0 when none was made, and closes at once
             // without waiting for the reply.
-            CSingleton<ClientData.ClientActivity>.Singleton.SendEsteemGuide((uint)(m_index + 1), OnClickConfirmRes);
+            CSingleton<ClientData.ClientActivity>.Singleton.SendEsteemGuide((uint)(m_index + 1), res => { });
             Close();
         }
         void StopTweenPosition()
