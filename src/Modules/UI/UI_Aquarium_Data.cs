@@ -75,6 +75,12 @@ namespace Modules.UI
 
         private void SortData()
         {
+            for (int n = 0; n < datas.Count; n++)
+            {
+                datas[n].transform.parent = null;
+                Destroy(datas[n].gameObject);
+            }
+            datas.Clear();
             // Starting at 0 makes the first row get a header, unless its day is 0.
             uint day = 0;
             // Walks the list from its end. A date header is added whenever the day differs from
@@ -87,12 +93,14 @@ namespace Modules.UI
                     go_date.transform.parent = m_Obj_Content.transform;
                     go_date.transform.localScale = Vector3.one;
                     go_date.GetComponent<UI_Aquarium_DataItem>().InitData(ParseData(dataList[i].year, dataList[i].month, dataList[i].day));
+                    datas.Add(go_date.GetComponent<UI_Aquarium_DataItem>());
                     day = dataList[i].day;
                 }
                 GameObject go = Instantiate(m_Pre_EventPrefab);
                 go.transform.parent = m_Obj_Content.transform;
                 go.transform.localScale = Vector3.one;
                 go.GetComponent<UI_Aquarium_DataItem>().InitEvent(dataList[i].oldroleid, dataList[i].action, dataList[i].itemnum, dataList[i].itemid);
+                datas.Add(go.GetComponent<UI_Aquarium_DataItem>());
             }
             // Lays out the grid once, after all rows have been added.
             m_Obj_Content.Reposition();
