@@ -21,6 +21,7 @@ namespace Modules.UI
         string head = "";
         uint playerID;
         bool isSetLabel = false;
+        bool isListening = false;
         public void InitData(string arg1)
         {
             bgAsset = new MainImageAssetItem("UI_BG/", "bg_aquarium_data", true, false);
@@ -41,19 +42,26 @@ namespace Modules.UI
             // is prepended for them.
             if(id != 0 && id != CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)
             {
-               // The listener is global and removed only once a reply with a matching RoleID
-               // arrives, so an unanswered request leaves it registered.
-               Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetOtherInfo);
+               // The listener is global and removed once a reply with a matching RoleID
+               // arrives, or when the row is destroyed.
+               if (!isListening)
+               {
+                   Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetOtherInfo);
+                   isListening = true;
+               }
                CSingleton<ClientPlayer>.Singleton.GetOtherPlayerInfoAsync(playerID);
             }
 
             if (action == 1)
             {
+                string nameColor = "000000FF";
                 if (itemID != 0)
+                {
                     itemName = Config_t_item.Singleton.GetConfig(itemID).f_Name;
-                // The name colour config is read even when itemID is 0, unlike the name lookup
-                // above it.
-                a = string.Format(Localization.Get("拜访了我的水族馆,共收集[{0}]{1}[-]X{2}"), Config_t_item.Singleton.GetConfig(itemID).f_NameColor.Replace("#", ""), itemName, count);
+                    nameColor = Config_t_item.Singleton.GetConfig(itemID).f_NameColor.Replace("#", "");
+                }
+                // The name colour config is read only when itemID is not 0, like the name lookup.
+                a = string.Format(Localization.Get("拜访了我的水族馆,共收集[{0}]{1}[-]X{2}"), nameColor, itemName, count);
             }          
             else if(action == 2)
             {
@@ -100,12 +108,18 @@ namespace Modules.UI
                 }
 
                 Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherInfo);
+                isListening = false;
             }
 
 
         }
         private void OnDestroy()
         {
+            if (isListening)
+            {
+                Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherInfo);
+                isListening = false;
+            }
             // m_BG is cleared only when the asset was loaded, so the texture never outlives its
             // asset.
             if (bgAsset != null)
