@@ -116,8 +116,13 @@ namespace Modules.UI
             // The family tanks request goes out before the rows exist; the reply handler only
             // updates the rows that exist when it runs.
             CSingleton<ClientFish>.Singleton.SendGetFamilysAquarium();
-            // Rows are added to familyItems and are never removed here, so each successful family
-            // info reply appends another full set.
+            // Rows from an earlier family info reply are removed before a new set is built.
+            for (int i = 0; i < familyItems.Count; i++)
+            {
+                familyItems[i].transform.SetParent(null);
+                Destroy(familyItems[i].gameObject);
+            }
+            familyItems.Clear();
             for (int i = 0; i < familyList.Count; i++)
             {
                 GameObject FriendObj = Instantiate(m_Pre_Family) as GameObject;
