@@ -188,10 +188,11 @@ namespace Modules.UI
                     {
                         GameObject fishGroup = GameObject.Instantiate(m_FishCardGroup) as GameObject;
                         fishGroup.transform.parent = m_Grid.transform;
-                        // Unlike the initial build, localScale is not reset here, so new rows keep
-                        // whatever scale the prefab gets when reparented.
+                        // As in the initial build, localScale is reset after reparenting.
+                        fishGroup.transform.localScale = Vector3.one;
                         groupList.Add(fishGroup.GetComponent<UI_Aquarium_FishHourse_Group>());
                     }
+                    m_Grid.Reposition();
                 }
                 else
                 {
