@@ -176,9 +176,9 @@ namespace Modules.UI
                         {
                             //超过一天就显示可领
                             DateTime getTime = Common.CommonFunc.ConvertIntDateTime(tmeS);
-                            // Compares day-of-month only, so a collection on the 31st followed by
-                            // the 1st gives a negative difference and keeps the button hidden.
-                            if ((CSingleton<ClientData.ClientPlayer>.Singleton.CurDtServerTime.Day - getTime.Day) > 0)
+                            // Compares whole calendar dates, so any later day shows the button,
+                            // including across month and year boundaries.
+                            if (CSingleton<ClientData.ClientPlayer>.Singleton.CurDtServerTime.Date > getTime.Date)
                             {
                                 m_Btn_Gif.SetActive(true);
                             }
