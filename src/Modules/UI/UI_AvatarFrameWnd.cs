@@ -325,8 +325,9 @@ namespace Modules.UI
             // items count as equal.
             avatarFrameDatas.Sort((HeadFramData a, HeadFramData b) =>
             {
-                if ((CurrUseFrame_ItemId == 0 && a.isDefault) || (!a.isDefault && CurrUseFrame_ItemId == a.m_ItemConfig.f_ItemID)) return -1;
-                if ((CurrUseFrame_ItemId == 0 && b.isDefault) || (!b.isDefault && CurrUseFrame_ItemId == b.m_ItemConfig.f_ItemID)) return 1;
+                bool aUse = (CurrUseFrame_ItemId == 0 && a.isDefault) || (!a.isDefault && CurrUseFrame_ItemId == a.m_ItemConfig.f_ItemID);
+                bool bUse = (CurrUseFrame_ItemId == 0 && b.isDefault) || (!b.isDefault && CurrUseFrame_ItemId == b.m_ItemConfig.f_ItemID);
+                if (aUse || bUse) return aUse == bUse ? 0 : (aUse ? -1 : 1);
                 // m_Have is only tested against 0 and 1 in this file. Taking b minus a puts owned
                 // frames (1) ahead of unowned ones (0).
                 int compare = (int)(b.m_Have - a.m_Have);
@@ -520,6 +521,11 @@ namespace Modules.UI
 
         void DeleteAvatarClick(GameObject go)
         {
+            if (CurSelectAvatar_Index == 0 || curSelectAvatar_Item == null)
+            {
+                UIMessageMgr.ShowMessageTips(Localization.Get("未选择头像"));
+                return;
+            }
             PhotoLoadHelp.instance.DeletePhotoItem(UI_PersonalInfoNewWnd.roleInfo.SereverID, UI_PersonalInfoNewWnd.roleInfo.RoleID, CurSelectAvatar_Index, true, null);
             UI_PersonalInfoNewWnd.roleInfo.DeletePhoto(CurSelectAvatar_Index);
             CurSelectAvatar_Index = 0;
