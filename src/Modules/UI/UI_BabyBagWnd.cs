@@ -864,11 +864,16 @@ namespace Modules.UI
 
         public void RefreshBagDetailUI()
         {
-            // This depends on an item being selected. Its entry is found again by SingleID after
-            // the list is rebuilt, and refreshItem is null if that item is gone.
+            // When an item is selected, its entry is found again by SingleID after the list is
+            // rebuilt, and refreshItem is null if that item is gone.
+            if (selectedItem == null || selectedItem.ItemData == null)
+            {
+                ShowCurrentTypeItem(false);
+                return;
+            }
             long oldSingleID = selectedItem.ItemData.SingleID;
             ShowCurrentTypeItem(false);
-            DBBabyItem refreshItem = currentItems.Find(s => s.ItemData.SingleID == oldSingleID);
+            DBBabyItem refreshItem = currentItems.Find(s => s.ItemData != null && s.ItemData.SingleID == oldSingleID);
             bagItemDetail.RefreshUI(refreshItem, selectedItem);
         }
     }
