@@ -94,6 +94,7 @@ namespace Modules.UI
                 itemSingleID = 0;
                 m_ItemData = null;
                 m_babyItem = null;
+                Show = true;
                 return;
             }
 
