@@ -287,15 +287,14 @@ namespace Modules.UI
         /// <summary>
         /// Picks the first child whose id differs from the one showing. This toggles cleanly only
         /// with two children; with three or more it keeps bouncing between the first two. Listed
-        /// babies that are not in the child stage have no model, so SetShowingBaby would then find
-        /// no key in m_babyModels.
+        /// babies that are not in the child stage have no model, so they are skipped.
         /// </summary>
         private void SwitchShowingBaby()
         {
             for (int i = 0; i < CSingleton<ClientBaby>.Singleton.Babies.Count; i ++)
             {
                 BabyInfo baby = CSingleton<ClientBaby>.Singleton.Babies[i];
-                if (baby.m_nID != m_showingBabyID)
+                if (baby.m_nID != m_showingBabyID && baby.EnumStage == BabyInfo.Stage.Child)
                 {
                     SetShowingBaby(baby.m_nID);
                     return;
