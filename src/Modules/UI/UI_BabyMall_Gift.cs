@@ -187,6 +187,7 @@ namespace Modules.UI
                 giftListData = CSingleton<ClientMall>.Singleton.GetBabyGiftGoods(MallFilter_Recommend.Gift, sexType, true);                     //获取物品列表
                 CSingleton<ClientMall>.Singleton.SortGoodsByType(ref giftListData, eMallGoodsSortType.DefaultSort);            //根据默认方式对数据进行排序
                 dataCount = giftListData.Count;
+                wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)OnWarpContentInitItem : null;
 
                 //滚动界面归位处理
                 var panelclipOffset = scrollView.panel.clipOffset;
@@ -221,11 +222,16 @@ namespace Modules.UI
                 {
                     Item_t_gift itemGift = Config_t_gift.Singleton.GetConfig(giftListData[dataIndex].ItemID);
                     // Preview ids are a '|'-separated list chosen by gender; a part that is not a
-                    // number makes UInt32.Parse throw and leaves the wait message up.
+                    // number is skipped.
                     string[] idArr = curSexType == ClientData.Sex_Type.SEX_MALE ? itemGift.f_PreviewIDM.Split('|') : itemGift.f_PreviewIDF.Split('|');
                     for (int j = 0; j < idArr.Length; j++)
                     {
-                        var itemInfo = ClientData.ClientItemData.CreateItem(UInt32.Parse(idArr[j]));
+                        uint previewId;
+                        if (!UInt32.TryParse(idArr[j], out previewId))
+                        {
+                            continue;
+                        }
+                        var itemInfo = ClientData.ClientItemData.CreateItem(previewId);
                         if (itemInfo != null)
                         {
                             tempEquipList.Add(itemInfo.ItemID);
