@@ -58,9 +58,9 @@ namespace Modules.UI
         private void ResetStarObj(GameObject obj, BabyStudyPowerShowItem config)
         {
             obj.SetActive(true);
-            // The row is named after its config object; the grid orders children by name when
+            // The row is named after its zero-padded level; the grid orders children by name when
             // repositioning.
-            obj.name = config.ToString();
+            obj.name = config.level.ToString("D10");
             // Rows must be parented to the grid before Reposition so they are laid out.
             obj.transform.parent = m_grid.transform;
             obj.transform.localScale = Vector3.one;
