@@ -34,6 +34,7 @@ namespace Modules.UI
         public Action<UI_Baby_AlbumItem> photoClickCallback;
         Sex_Type m_sex;
         List<uint> m_clothsList;
+        Coroutine m_createPlayerCo;
         private void Start()
         {
             UIEventListener.Get(gameObject).onClick = OnClickSelf;
@@ -41,8 +42,8 @@ namespace Modules.UI
 
         public void Init(BabyTravelPhoto p, bool isNew)
         {
-            // The wait message stays up until CreatePlayer finishes; when the config is missing it
-            // is never hidden.
+            // The wait message stays up until CreatePlayer finishes or the tile is cleaned; when the
+            // config is missing it is hidden at once.
             UIMessageMgr.ShowMsgWait(true);
             m_photoId = p.photoId;
             m_config = Config_t_baby_travel_photo.Singleton.GetConfig(p.photoIndex);
@@ -74,10 +75,11 @@ namespace Modules.UI
                 m_babyImage.CreateBabyRenderer();
                 // Runs on a shared UI coroutine host, so it keeps going even if this tile is
                 // inactive.
-                UICoroutine.uiCoroutine.StartCoroutine(CreatePlayer());
+                m_createPlayerCo = UICoroutine.uiCoroutine.StartCoroutine(CreatePlayer());
             }
             else
             {
+                UIMessageMgr.ShowMsgWait(false);
                 Debug.LogError("UI_Baby_AlbumItem   m_config    null");
             }
         }
@@ -110,6 +112,7 @@ namespace Modules.UI
             // The short delay lets the pose start before the tile is shown.
             yield return new WaitForSeconds(0.2f);
             gameObject.SetActive(true);
+            m_createPlayerCo = null;
             UIMessageMgr.ShowMsgWait(false);
         }
 
@@ -134,6 +137,13 @@ namespace Modules.UI
 
         public void Clean()
         {
+            if (m_createPlayerCo != null)
+            {
+                if (UICoroutine.uiCoroutine != null)
+                    UICoroutine.uiCoroutine.StopCoroutine(m_createPlayerCo);
+                m_createPlayerCo = null;
+                UIMessageMgr.ShowMsgWait(false);
+            }
             if (m_assetImage != null)
             {
                 m_assetImage.Destroy();
