@@ -650,10 +650,18 @@ namespace Modules.UI
             }
         }
 
+        ClientItemData CurrentItemData()
+        {
+            if (cellBagItem != null && cellBagItem.ItemData != null && cellBagItem.ItemData.SingleID == itemSingleID)
+                return cellBagItem.ItemData;
+            return cellBabyBagItem != null ? cellBabyBagItem.ItemData : null;
+        }
+
         (bool show, bool preview) ShowCellItem()
         {
-            if (cellBagItem.ItemData.IsExpendable2ndType_ByType(ItemExpendable_2ndType.Packet) ||
-                  cellBagItem.ItemData.IsExpendable2ndType_ByType(ItemExpendable_2ndType.BabyGift))
+            ClientItemData shownItem = CurrentItemData();
+            if (shownItem != null && (shownItem.IsExpendable2ndType_ByType(ItemExpendable_2ndType.Packet) ||
+                  shownItem.IsExpendable2ndType_ByType(ItemExpendable_2ndType.BabyGift)))
             {
                 // giftConfig is set only here. ShowUI clears it first, so non-gift items never
                 // reuse an old config.
