@@ -51,6 +51,7 @@ namespace Modules.UI
 		private long oldSingleId;
 
 		private UIPlayer _selfCharacter;
+		private float m_SafeAreaShift;
 		private List<NGUIAssetItem> m_asset = new List<NGUIAssetItem>();
 
 		private List<ClientItemData> dideVehicles = new List<ClientItemData>();
@@ -619,8 +620,13 @@ namespace Modules.UI
 			m_BtnJumpAnim.SetActive(false);
 			// The model is shifted right by the safe-area offset.
 			float differ = SafeArea.GetSafeAreaOffset(true);
+			m_CharacterCtrl.transform.localPosition -= new Vector3(m_SafeAreaShift, 0, 0);
+			m_SafeAreaShift = 0;
 			if (differ > 0)
+			{
 				m_CharacterCtrl.transform.localPosition += new Vector3(differ, 0, 0);
+				m_SafeAreaShift = differ;
+			}
 			InitRefreshEnterAnimShow();
 			InitBtnRideShow();
 			#endregion
@@ -1716,8 +1722,16 @@ namespace Modules.UI
 			// id elsewhere.
 			for (byte i = 0; i < clothGroup.Count; ++i)
 			{
-				UI_MagicTransformationThemeCell cell = m_MagicPopupListCell.Instantiate<UI_MagicTransformationThemeCell>(m_MagicGrid.transform);
-				m_MagicCellList.Add(cell);
+				UI_MagicTransformationThemeCell cell;
+				if (i < m_MagicCellList.Count)
+				{
+					cell = m_MagicCellList[i];
+				}
+				else
+				{
+					cell = m_MagicPopupListCell.Instantiate<UI_MagicTransformationThemeCell>(m_MagicGrid.transform);
+					m_MagicCellList.Add(cell);
+				}
 				cell.Show = true;
 				ClientClothGroupData info = clothGroup[i];
 				cell.RefreshInfo(info);
