@@ -89,7 +89,7 @@ namespace Room
         {
             if (babyTopUI != null)
             {
-                babyTopUI.ResetName(name, "");
+                babyTopUI.ResetName(name, owner.roomPlayer.roleName);
             }
         }
 

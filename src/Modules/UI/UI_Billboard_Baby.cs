@@ -68,7 +68,7 @@ namespace Modules.UI
 
             // The owner line is refreshed only while it is visible.
             if (lbl_OwnerName.cachedGameObject.activeSelf)
-                ResetOwnerName(name);
+                ResetOwnerName(ownerName);
         }
 
         public void ResetOwnerName(string name)
