@@ -299,7 +299,7 @@ namespace Modules.UI
         private bool isRingLoading = false;
         /// <summary>
         /// ringId 0 hides an existing ring and moves the speak effect back to a left anchor of 45.
-        /// Any other id loads the ring once per billboard; later calls only reposition it. The ring
+        /// Any other id loads the ring once per billboard; later calls show and reposition it. The ring
         /// effect chosen comes from the first non-zero id.
         /// </summary>
         public void ShowRing(bool isWaitRoom, ushort ringId)
@@ -336,6 +336,10 @@ namespace Modules.UI
                 }
                 else
                 {
+                    if (ring != null)
+                    {
+                        ring.SetActive(true);
+                    }
                     gameObject.SetActive(true);
                     UICoroutine.uiCoroutine.StartCoroutine(RingPos(isWaitRoom));
                 }
@@ -704,7 +708,10 @@ namespace Modules.UI
                     danceBallPlayerHead.InitInfo(roleID);
                 });  
             }
-            danceBallPlayerHead.Show(show);
+            if (danceBallPlayerHead != null)
+            {
+                danceBallPlayerHead.Show(show);
+            }
         }
 
         public bool IsDanceBallShow()
