@@ -100,14 +100,14 @@ namespace Modules.UI
                     case eNPCTopIconState.none:
                         m_TopSprite.gameObject.SetActive(false);
                         break;
-                    // Only the exclamation case sets a sprite name; the question case reuses
-                    // whatever name the sprite already has.
+                    // Each visible state sets its own sprite name.
                     case eNPCTopIconState.Exclamationmark:
                         m_TopSprite.gameObject.SetActive(isShow);
                         m_TopSprite.spriteName = "sign_Exclamationmark";
                         break;
                     case eNPCTopIconState.Questionmark:
                         m_TopSprite.gameObject.SetActive(isShow);
+                        m_TopSprite.spriteName = "sign_Questionmark";
                         break;
                     default:
                         break;
