@@ -105,8 +105,8 @@ namespace Modules.UI
 
         private void isInvokeBubbleRepeat(bool isInvoke)
         {
-            // Nothing starts while no bubble is showing or FollowPos was never resolved.
-            if (followPos == null || !isShow)
+            // Nothing starts while FollowPos was never resolved.
+            if (followPos == null)
                 return;
             if (isInvoke)
             {
