@@ -86,8 +86,8 @@ namespace Modules.UI
                         GameObject go = NGUITools.AddChild(centerOnChild.gameObject, prefabTx.cachedGameObject);
                         go.SetActive(true);
                         // Name is displayed index followed by config index, e.g. "02" for the
-                        // first shown banner from row 2. Both are read back by single character,
-                        // so this only holds while each is one digit.
+                        // first shown banner from row 2. The displayed index is the banner's place
+                        // in texList, and the config index is the rest of the name after it.
                         go.name = activeCount.ToString() + i.ToString();
                         var assetItem = new MainImageAssetItem("MallRecommedTx", _array[i].f_AdvertisingPicture, true, false);
                         assetList.Add(assetItem);
@@ -146,10 +146,12 @@ namespace Modules.UI
         private void OnCenter(GameObject go)
         {
             nowIndex = 0;
-            // First name character is the displayed page, used to light the matching dot and
-            // restart the 3-second rotation.
-            if (int.TryParse(go.name[0].ToString(), out nowIndex))
+            // The banner's place in texList is the displayed page, used to light the matching dot
+            // and restart the 3-second rotation.
+            int page = texList.IndexOf(go.GetComponent<UITexture>());
+            if (page >= 0)
             {
+                nowIndex = page;
                 if (nowIndex < pointList.Count)
                 {
                     pointList[nowIndex].Set(true, false);
@@ -216,8 +218,9 @@ namespace Modules.UI
         private void OnClickTextureJump(GameObject go)
         {
             int index = 0;
-            // Second name character is the config row used for the jump.
-            if (int.TryParse(go.name[1].ToString(), out index))
+            // The name after the displayed page's digits is the config row used for the jump.
+            int page = texList.IndexOf(go.GetComponent<UITexture>());
+            if (page >= 0 && int.TryParse(go.name.Substring(page.ToString().Length), out index))
             {
                 FunJump(index);
             }
