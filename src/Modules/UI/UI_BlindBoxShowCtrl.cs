@@ -21,6 +21,8 @@ namespace Modules.UI
         private List<uint> m_ListBabyEquip = new List<uint>();
 
         private NewPlayer.UIPlayer mSelfCharacter;
+        // Bumped on close so a model arriving for an earlier showing can be discarded.
+        private int m_LoadId;
         private Baby.Baby mSelfBaby;
         private Item_t_blindbox m_config;
 
@@ -67,6 +69,7 @@ namespace Modules.UI
         IEnumerator LoadPlayerModel()
         {
             bool isLoad = false;
+            int loadId = m_LoadId;
             GetShowEquip(false);
             Common.AppInterface.GUIModule.ShowUIPlayer(
                         CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.ModelID,
@@ -74,6 +77,12 @@ namespace Modules.UI
                         delegate (NewPlayer.UIPlayer result)
                         {
                             isLoad = true;
+                            if (loadId != m_LoadId)
+                            {
+                                result.Destroy();
+                                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(result.number);
+                                return;
+                            }
                             mSelfCharacter = result;
                             mSelfCharacter.CreateRoleCamera();
                             mSelfCharacter.PutOnAllCostumes(m_ListPlayerEquip);
@@ -159,6 +168,7 @@ namespace Modules.UI
         /// </summary>
         public void ClickClose(GameObject go)
         {
+            m_LoadId++;
             m_CharacterCtr.TargetPlayer = null;
             //角色
             if (mSelfCharacter != null)
