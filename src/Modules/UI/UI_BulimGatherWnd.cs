@@ -761,9 +761,9 @@ namespace Modules.UI
 			rewardWrapContent.enabled = false;
 			allRewardList = BulimData.GetBulimGatherReward();
 			// The wrap content counts rows downward with negative real indices, so minIndex is
-			// -(Count - 2) and maxIndex is 0. With 10 rewards, realIndex runs from 0 to -8 and
-			// Mathf.Abs maps it to list entries 0..8.
-			rewardWrapContent.minIndex = -allRewardList.Count + 2;
+			// -(Count - 1) and maxIndex is 0. With 10 rewards, realIndex runs from 0 to -9 and
+			// Mathf.Abs maps it to list entries 0..9.
+			rewardWrapContent.minIndex = -allRewardList.Count + 1;
 			rewardWrapContent.maxIndex = 0;
 			// The callback is assigned only once, so showing the preview again does not replace
 			// the handler.
@@ -1063,6 +1063,7 @@ namespace Modules.UI
 		/// </summary>
 		private void SetCameraOriginState()
 		{
+			ResetCameraState();
 			// GameObject.Find returns null if "DanceRoot/Main Camera" does not exist, and then
 			// GetComponent would throw.
 			m_Camera = GameObject.Find("DanceRoot/Main Camera").GetComponent<Camera>();
