@@ -72,6 +72,7 @@ namespace Modules.UI
 
         bool m_IsSingle;
         bool m_RenderSingle;
+        Coroutine m_ShowCharacterCoroutine;
 
         #region 生命周期与调用顺序
 
@@ -232,8 +233,8 @@ namespace Modules.UI
                     bool isRenderSingle = m_IsSingle || ClientCasualBattle.Singleton.m_PvpTeamInfo.listPlayer.Count <= 1;
                     if (m_RenderSingle != isRenderSingle)
                     {
-                        StopCoroutine(YieldShowSelfCharacter());
-                        StartCoroutine(YieldShowSelfCharacter());
+                        if (m_ShowCharacterCoroutine != null) StopCoroutine(m_ShowCharacterCoroutine);
+                        m_ShowCharacterCoroutine = StartCoroutine(YieldShowSelfCharacter());
                     }
                     // Going back to the invite state closes any wait popup that is still open.
                     UIManager.HideUIWnd(UIFlag.ui_casual_battle_wait);
@@ -257,7 +258,7 @@ namespace Modules.UI
         {
             base.OnReadShow();
 
-            StartCoroutine(this.YieldShowSelfCharacter());
+            m_ShowCharacterCoroutine = StartCoroutine(this.YieldShowSelfCharacter());
         }
 
         IEnumerator YieldShowSelfCharacter()
