@@ -67,8 +67,8 @@ namespace Modules.UI
             m_handler = handler;
             m_data = data;
 
-            // ClearData only resets textures; material cells from an earlier Init are reused by
-            // index, and new ones are only added when this list is longer.
+            // ClearData resets textures and releases material icons; material cells from an earlier Init
+            // are reused by index, and new ones are only added when this list is longer.
             ClearData();
 
             //得所需要的材料
@@ -80,6 +80,7 @@ namespace Modules.UI
                 if (i < m_CellMaterialList.Count)
                 {
                     //然材料存在，把纹理和数量赋值进去
+                    m_CellMaterialList[i].SetActive(true);
                     m_Tx = m_CellMaterialList[i].transform.Find("Tex_Icon").GetComponent<UITexture>();
                     UILabel name = m_CellMaterialList[i].transform.Find("_@LabelName").GetComponent<UILabel>();
                     UILabel count = m_CellMaterialList[i].transform.Find("_@LabelCount").GetComponent<UILabel>();
@@ -122,11 +123,16 @@ namespace Modules.UI
                     });
                 }
 
-                // Assets and textures are appended on every Init, so these lists grow with each
-                // call, and ClearData sets the texture entries to null but keeps them.
+                // Assets and textures are appended on every Init; ClearData releases and empties
+                // these lists.
                 m_AssetList.Add(imgAsset);
                 m_TxList.Add(m_Tx);
 
+            }
+
+            for (int i = data.m_ExchangeConfig.Count; i < m_CellMaterialList.Count; i++)
+            {
+                m_CellMaterialList[i].SetActive(false);
             }
 
             //然是装扮
@@ -168,6 +174,16 @@ namespace Modules.UI
                     m_TxList[i] = null;
                 }
             }
+            m_TxList.Clear();
+
+            for (int i = 0; i < m_AssetList.Count; i++)
+            {
+                if (m_AssetList[i] != null)
+                {
+                    m_AssetList[i].Destroy();
+                }
+            }
+            m_AssetList.Clear();
 
             if (m_ExchangeImgAsset != null)
             {
