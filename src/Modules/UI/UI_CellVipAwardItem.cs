@@ -133,7 +133,7 @@ namespace Modules.UI
             {
                 if(i <= m_goodItemCtrl.Count)
                 {
-                    if(m_goodItemCtrl[i - 1].gameObject.activeSelf)
+                    if(!m_goodItemCtrl[i - 1].gameObject.activeSelf)
                     {
                         m_goodItemCtrl[i - 1].gameObject.SetActive(true);
                     }
@@ -151,6 +151,10 @@ namespace Modules.UI
                     // least one reward fits a slot.
                     UIEventListener.Get(m_GetButton).onClick = ClickGetAward;
                 }
+            }
+            for(int i = rewards.Count; i < m_goodItemCtrl.Count; i++)
+            {
+                m_goodItemCtrl[i].gameObject.SetActive(false);
             }
         }
 
@@ -239,7 +243,7 @@ namespace Modules.UI
                 {
                     if(i <= m_goodItemCtrl.Count)
                     {
-                        if(m_goodItemCtrl[i - 1].gameObject.activeSelf)
+                        if(!m_goodItemCtrl[i - 1].gameObject.activeSelf)
                         {
                             m_goodItemCtrl[i - 1].gameObject.SetActive(true);
                         }
