@@ -448,7 +448,7 @@ namespace Modules.UI
                 UnloadEffect(assetItem, obj);
                 if (act != null)
                 {
-                    act.Invoke(null, obj);
+                    act.Invoke(null, null);
                 }
             }
         }
