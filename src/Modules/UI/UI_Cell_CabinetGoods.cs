@@ -47,6 +47,8 @@ namespace Modules.UI
 
         private BlindboxData m_Data;
 
+        private bool m_bGiveSent;
+
         //配置
         private Item_t_blindbox_series m_SeriesConfig;
         private Item_t_blindbox m_BlindBoxConfig;
@@ -119,6 +121,7 @@ namespace Modules.UI
         {
             // Only the first selected friend receives the box; an empty selection list would throw
             // here.
+            this.m_bGiveSent = true;
             CSingleton<ClientBlindBox>.Singleton.SendMsg_SendBlindBox(this.m_nID, friends[0].RoleID);
         }
 
@@ -217,11 +220,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Every cabinet cell receives this broadcast, so one successful give can show the tip once
-        /// per live cell.
+        /// Every cabinet cell receives this broadcast; only the cell that sent the give handles it.
         /// </summary>
         public void OnSendBlindBoxRes(uint m_nMsgCode)
         {
+            if (!this.m_bGiveSent)
+            {
+                return;
+            }
+            this.m_bGiveSent = false;
             if (m_nMsgCode == 0U)
             {
                 UIMessageMgr.ShowMessageTips(Localization.Get("赠送成功"));
