@@ -74,6 +74,16 @@ namespace Modules.UI
             GameObject.Destroy(cell);
         }
 
+        /// 回收全部特效
+        private void ClearEffects()
+        {
+            for (int i = 0; i < m_ListEffect.Count; i++)
+            {
+                RecycleEffectCell(m_ListEffect[i]);
+            }
+            m_ListEffect.Clear();
+        }
+
         public void Show(string content, uint id = 0)
         {
             gameObject.SetActive(true);
@@ -138,9 +148,8 @@ namespace Modules.UI
                     sticker.Hide();
                 }
 
-                // This also checks hidden cells, so a stale type 2 from an earlier message still
-                // counts as dynamic here.
-                if (sticker.GetStickerType() == 2)
+                // Only cells used by the current message are checked.
+                if (i < stickerList.Count && sticker.GetStickerType() == 2)
                 {
                     isDynamicSticker = true;
                     // Dynamic stickers get a fixed offset from the label, overriding the position
@@ -220,6 +229,7 @@ namespace Modules.UI
         {
             // printedSize reflects the text laid out at MAX_CONTENT_SIZE in Show, so the label
             // shrinks to fit. For example, a printed width of 25 is raised to 40.
+            ClearEffects();
             var vec2 = lblContent.printedSize;
             lblContent.width = (int)vec2.x;
             if (lblContent.width < MIN_CONTENT_SIZE)
@@ -335,6 +345,7 @@ namespace Modules.UI
                             // possibly after this method has returned.
                             effect.Load(() => 
                             {
+                                ClearEffects();
                                 //添加特效
                                 for (int j = 0; j < m_EffectPos.Length; j++)
                                 {
