@@ -164,12 +164,14 @@ namespace Modules.UI
                 }
             });
             // Portrait loads by the local player's server ID plus the friend's role ID. The
-            // callback sets the texture unconditionally, so a late reply for an earlier friend can
-            // overwrite the current one.
+            // callback only sets the texture if the cell still shows the friend it was requested for.
             Common.PhotoLoadHelp.instance.LoadPhotoHeadItem(CSingleton<ClientPlayer>.Singleton.RoleInfo.SereverID, info.RoleID, info.Sex, (Common.PhotoItem _data) =>
            {
 
-               m_TxIcon.mainTexture = _data.texture;
+               if (friendInfo != null && friendInfo.RoleID == info.RoleID)
+               {
+                   m_TxIcon.mainTexture = _data.texture;
+               }
 
            });
             cachedGameObject.SetActive(true);
@@ -187,6 +189,11 @@ namespace Modules.UI
         {
             friendInfo = null;
             chatExtend = null;
+            if (frameAsset != null)
+            {
+                frameAsset.Destroy();
+                frameAsset = null;
+            }
         }
 
         private void ClearIcon()
