@@ -413,11 +413,12 @@ namespace Modules.UI
             if (m_shareClothes.Count > 0)
             {
                 m_LabelContent.text = $"[1449AD][u]{m_StringBuilder.ToString()}[/u][-]";
+                m_IsShareContent = true;
             }
             else
             {
                 m_LabelContent.text = $"[292828]{m_StringBuilder.ToString()}[-]";
-                // Only this branch writes the flag, and it only sets it to false.
+                // This branch sets the flag to false.
                 // OnClickShareCloth returns early when it is false.
                 m_IsShareContent = false;
             }
@@ -895,6 +896,11 @@ namespace Modules.UI
         {
             if (m_ChatInfo.TitleId != titleId)
             {
+                if (null != this.m_NodeTitle)
+                {
+                    m_NodeTitle.SetActive(false);
+                }
+
                 return;
             }
 
@@ -1021,7 +1027,7 @@ namespace Modules.UI
 
 
         /// <summary>
-        /// An id of 0 leaves any existing name effect untouched.
+        /// An id of 0 clears any existing name effect.
         /// </summary>
         private void ShowPlayerNameEffect(uint id)
         {
@@ -1033,6 +1039,13 @@ namespace Modules.UI
                 }
 
                 nameEffect.StartNameEffect(id);
+            }
+            else if (null != nameEffect)
+            {
+                // Destroyed, not only stopped: its colour loop starts in Start, so a later sender
+                // with a name effect gets a new component whose loop runs again.
+                Destroy(nameEffect);
+                nameEffect = null;
             }
         }
 
