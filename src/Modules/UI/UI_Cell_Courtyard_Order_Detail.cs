@@ -178,6 +178,7 @@ namespace Modules.UI
         }
         Color labelBtnColor;
         Color labelColor;
+        bool isGreyed;
         /// <summary>
         /// Remaining seconds = saved deadline − current server time. For example, a deadline of
         /// 1000 with a server time of 880 gives 120. The button is greyed out, and its original
@@ -187,9 +188,13 @@ namespace Modules.UI
         {
             Timer = PlayerPrefs.GetInt(string.Format("{0}_{1}", CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, "Courtyard_HelpCountDown")) - CSingleton<ClientPlayer>.Singleton.SavedServerTime;
             countdown.gameObject.SetActive(true);
-            labelBtnColor = btn_help.GetComponent<UISprite>().color;
+            if (!isGreyed)
+            {
+                labelBtnColor = btn_help.GetComponent<UISprite>().color;
+                labelColor = btn_help.transform.GetChild(0).gameObject.GetComponent<UILabel>().color;
+                isGreyed = true;
+            }
             btn_help.GetComponent<UISprite>().color = Color.black;
-            labelColor = btn_help.transform.GetChild(0).gameObject.GetComponent<UILabel>().color;
             btn_help.transform.GetChild(0).gameObject.GetComponent<UILabel>().color = new Color(82f / 255f, 82f / 255f, 82f / 255f);
             StartCoroutine(StartCountDown());
         }
@@ -209,6 +214,7 @@ namespace Modules.UI
                 countdown.gameObject.SetActive(false);
                 btn_help.GetComponent<UISprite>().color = labelBtnColor;
                 btn_help.transform.GetChild(0).gameObject.GetComponent<UILabel>().color = labelColor;
+                isGreyed = false;
                 // Deleting the key is what allows OnClickHelp to send a request again.
                 PlayerPrefs.DeleteKey(string.Format("{0}_{1}", CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, "Courtyard_HelpCountDown"));
             }
