@@ -168,11 +168,12 @@ namespace Modules.UI
 
         public void HideUI()
         {
-            // Unloading the textures here, while shopInfo stays the same, means a later ShowUI
-            // with that same object would skip reloading them.
+            // The info is cleared along with the textures, so a later ShowUI with any object
+            // reloads them.
             cachedGameobject.SetActive(false);
             texBg.UnloadAsset();
             texIcon.UnloadAsset();
+            shopInfo = null;
         }
     }
 }
