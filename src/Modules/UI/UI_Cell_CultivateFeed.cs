@@ -368,7 +368,7 @@ namespace Modules.UI
 
         void OnUpdateSpiritLevel(string singleID)
         {
-            if(spiritData.SingleID == singleID)
+            if(spiritData != null && spiritData.SingleID == singleID)
             {
                 // The cached data is replaced with the owned record so the level shown is current.
                 spiritData = CSingleton<ClientSpirit>.Singleton.GetOwnedSpiritData(singleID);
