@@ -254,10 +254,10 @@ namespace Modules.UI
 
         void OnInputSubmit()
         {
-            // A parse failure or an empty entry resets the count to 1; a value above the limit is
-            // clamped but the input text is not rewritten.
+            // A parse failure, an empty entry or zero resets the count to 1; a value above the limit
+            // is clamped but the input text is not rewritten.
             ushort bCount = 1;
-            if (ushort.TryParse(m_InputBuyCount.value, out bCount))
+            if (ushort.TryParse(m_InputBuyCount.value, out bCount) && bCount > 0)
             {
                 if (bCount > m_MaxBuyCount)
                 {
