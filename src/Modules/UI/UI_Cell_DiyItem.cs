@@ -98,7 +98,7 @@ namespace Modules.UI
             m_LabelName.text = data.ConfigData.f_Name;
           
             // The consume icon and count are shown only when the consume item has an item config.
-            Item_t_item item = Config_t_item.Singleton.GetConfig(discolor.consumeItemId);
+            Item_t_item item = discolor != null ? Config_t_item.Singleton.GetConfig(discolor.consumeItemId) : null;
             if (item!=null)
             { 
                 m_DyeingConsumeElem = new MainImageAssetItem("ItemIcon/", item.f_IconName);
