@@ -99,6 +99,7 @@ namespace Modules.UI
                 m_LabelCount.text = string.Format("x{0}", count);
                 m_LabelCount.cachedGameObject.SetActive(true);
                 m_BtnBuy.SetActive(false);
+                m_ObjLock.SetActive(false);
                 m_BtnEquip.SetActive(true);
             }
             else
