@@ -242,7 +242,7 @@ namespace Modules.UI
                     lblInviteState.text = Localization.Get("不可邀请");
                     lblInviteState.color = new Color32(250, 69, 158, 255);
                 }
-                else if (!isShowTimeCountDown)
+                else
                 {
                     lblInviteState.text = Localization.Get("已邀请");
                     lblInviteState.color = new Color32(114, 134, 215, 255); ;
