@@ -96,9 +96,10 @@ namespace Modules.UI
             CityObj.SetActive(isAreaValid);
             if (isAreaValid)
             {
-                // FirstOrDefault gives null when no area matches m_nCity, and reading f_AreaName
-                // then throws. The area table only has to be non-empty to reach this line.
-                labelCity.text = Config_t_area.Singleton.Array.FirstOrDefault(s => s.f_AreaId == masterListInfo.m_nCity).f_AreaName;
+                // FirstOrDefault gives null when no area matches m_nCity, and the label is then
+                // left empty. The area table only has to be non-empty to reach this line.
+                var area = Config_t_area.Singleton.Array.FirstOrDefault(s => s.f_AreaId == masterListInfo.m_nCity);
+                labelCity.text = area != null ? area.f_AreaName : string.Empty;
 
             }
 
