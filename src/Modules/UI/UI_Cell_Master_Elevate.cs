@@ -94,9 +94,9 @@ namespace Modules.UI
             if (!isEnd)
             {
                 // 计算进度
-                uint buildRes = build - grad.f_ContributionVal;
+                uint buildRes = build > grad.f_ContributionVal ? build - grad.f_ContributionVal : 0;
                 uint expTotalRes = nextGrad.f_ContributionVal - grad.f_ContributionVal;
-                slider.value = 1.0f - (float)buildRes / ((float)expTotalRes * 1.0f);
+                slider.value = (float)buildRes / ((float)expTotalRes * 1.0f);
             }
 
             gameObject.SetActive(true);
