@@ -452,7 +452,7 @@ namespace Modules.UI
       uint coolingTime = Config_t_master_constant.Singleton.Array[0].f_JoinCoolingTime;
       if(curServerTime - masterPlayer.m_nJoinTime >= coolingTime)
       {
-        if(isMaster)
+        if(isMaster && !isSelfRole)
         {
           uint offlineTime = Config_t_master_constant.Singleton.Array[0].f_OfflineTime;
           // A member offline at least f_OfflineTime can be removed for free; an active member
@@ -486,7 +486,7 @@ namespace Modules.UI
       }
       else
       {
-        string content = (isMaster ? Localization.Get("加入师门{0}天内不可请出师门") : Localization.Get("加入师门{0}天内不可离开师门"));
+        string content = (isMaster && !isSelfRole ? Localization.Get("加入师门{0}天内不可请出师门") : Localization.Get("加入师门{0}天内不可离开师门"));
         uint day = coolingTime / (24*60*60);
         UIMessageMgr.ShowMessageBoxOnlyOK(string.Format(content, day));
       }
