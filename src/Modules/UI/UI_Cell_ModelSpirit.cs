@@ -86,9 +86,8 @@ namespace Modules.UI
             IconGrid.Reposition();
 
 
-            // ToUInt32 on the whole string throws when the compose id holds commas, which the
-            // split above allows.
-            uint configId = System.Convert.ToUInt32(config.f_FemaleComposeID);
+            // The owned check uses the same id that was picked from the split compose id above.
+            uint configId = iconId;
             var list = CSingleton<ClientSpirit>.Singleton.GetAllOwnedSpiritList();
             List<uint> ownIdList = new List<uint>();
             foreach (var item in list)
