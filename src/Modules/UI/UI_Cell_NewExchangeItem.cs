@@ -82,12 +82,12 @@ namespace Modules.UI
 
         /// <summary>
         /// Only the cell whose exchange ID matches the response refreshes its limits and opens the
-        /// reward window. A hidden cell has a null exchangeItem, so a response reaching it would
-        /// throw here.
+        /// reward window. A hidden cell has a null exchangeItem, so a response reaching it is
+        /// ignored.
         /// </summary>
         private void OnExchangeRes(GameMsg_S2C_SpriteShopExchangeItemRes arg1)
         {
-            if (arg1.m_nExchangeID == exchangeItem.f_ExchangeID)
+            if (exchangeItem != null && arg1.m_nExchangeID == exchangeItem.f_ExchangeID)
             {
                 ShowLimitCount();
                 UI_ItemRewardWnd.Create(arg1.listRewards);
