@@ -152,7 +152,10 @@ namespace Modules.UI
             PhotoLoadHelp.instance.LoadPhotoHeadItem(CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.SereverID,
                 info.m_nFriendRoleID, gender, _data =>
                 {
-                    m_playerAvatar.mainTexture = _data.texture;
+                    if (info.m_nFriendRoleID == playerID)
+                    {
+                        m_playerAvatar.mainTexture = _data.texture;
+                    }
                 }
             );
 
