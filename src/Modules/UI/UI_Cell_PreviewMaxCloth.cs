@@ -26,6 +26,7 @@ namespace Modules.UI
 
       if (!bHave)
       {
+        Show = true;
         return;
       }
 
