@@ -97,9 +97,8 @@ namespace Modules.UI
                 m_LabelNumb.text = string.Format("[ff4d83]{0}/{1}[-]", m_OwnCount, needCount);
             }
             // The maximum is owned divided by needed, rounded down. For example, 7 owned with 3
-            // needed gives 2, and owning none gives 1. Division by zero throws if NeedCount is 0
-            // while some are owned.
-            m_MaxCount = m_OwnCount == 0 ? 1 : m_OwnCount / needCount;
+            // needed gives 2, and owning none gives 1. A NeedCount of 0 places no limit.
+            m_MaxCount = m_OwnCount == 0 ? 1 : needCount == 0 ? uint.MaxValue : m_OwnCount / needCount;
             return isEnough;
         }
         /// <summary>
