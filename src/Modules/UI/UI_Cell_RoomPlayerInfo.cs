@@ -85,14 +85,17 @@ namespace Modules.UI
             // The effect is created with the same 553 that ClearTxIcon passes when unloading it.
             GameHelper.LoadEffect_DynamicFrame(player.FrameID, txFrame, txIcon, new Vector3(0.0f, -1.0f, 0.0f), 553);
 
-            // The photo callback may arrive after this cell has been reassigned or hidden, and
-            // then writes to the texture anyway.
+            // The photo callback may arrive after this cell has been reassigned or hidden; it
+            // writes to the texture only if the cell still shows the same player.
+            uint photoRoleId = player.roleId;
             PhotoLoadHelp.instance.LoadPhotoHeadItem(
                 CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.SereverID,
                 player.roleId,
                 player.sextype,
                 (PhotoItem _data) =>
                 {
+                    if (roleID != photoRoleId)
+                        return;
                     txIcon.mainTexture = _data.texture;
                 });
 
