@@ -286,13 +286,17 @@ namespace Modules.UI
             ushort temp = 1;
             bool result = false;
             // Non-numeric, negative, or out-of-ushort-range input makes TryParse fail, which
-            // resets the count to 1. Values above 9999 are clamped to 9999.
+            // resets the count to 1. Values above 9999 are clamped to 9999, and 0 is raised to 1.
             result = ushort.TryParse(m_InputBuyCount.value, out temp);
             if (result)
             {
                 if (temp > m_MaxBuyCount)
                 {
                     temp = m_MaxBuyCount;
+                }
+                else if (temp < 1)
+                {
+                    temp = 1;
                 }
             }
             else
