@@ -81,7 +81,8 @@ namespace Modules.UI
 
             lblName.text = spiritData.SpiritName;
             SpiritCommonDef.SetSpiritNameColor(lblName, spiritData.Quality);
-            // Each show resets the check box to unchecked, but isSelected is left as it was.
+            // Each show resets both the check box and isSelected to unchecked.
+            isSelected = false;
             checkBox.Set(false, false);
         }
 
