@@ -156,7 +156,7 @@ namespace Modules.UI
             // Horn messages put StrJoinGroupSpace before everything else, including the VIP
             // spacer, which leaves room for the apply button in front of the line.
             Vector3 vipPos = VipPos1;
-            if (info.HornType == (int)HornType.GroupHorn || info.HornType == (int)HornType.SmallHorn)
+            if (info.HornType == (int)HornType.GroupHorn || info.HornType == (int)HornType.Master)
             {
                 vipPos = VipPos2;
                 strContent.Insert(0, StrJoinGroupSpace);
@@ -185,14 +185,15 @@ namespace Modules.UI
             ChatCommonDef.CalculateSymbolSize(m_LabelContent, strContent.ToString(), ref lstSymbol, ref lstSticker, ref strContentWithoutSymbol);
 
             // 计算出来的内容使用域外字体高度,这边需要加上国服字体高度的偏移量(一共10个)
-            if (ChatCommonDef.RemoveFirstLine(ref strContentWithoutSymbol))
+            bool removedFirstLine = ChatCommonDef.RemoveFirstLine(ref strContentWithoutSymbol);
+            if (removedFirstLine)
             {
                 for (int i = 0, icount = lstSymbol.Count; i < icount; i++)
                 {
                     lstSymbol[i].pos.y += NGUIText.finalLineHeight;
                 }
             }
-            if (ChatCommonDef.RemoveFirstLine(ref strContentWithoutSymbol))
+            if (removedFirstLine)
             {
                 for (int i = 0, icount = lstSticker.Count; i < icount; i++)
                 {
