@@ -176,7 +176,7 @@ namespace Modules.UI
                 }
                 m_RoomList.AddRange(res.m_RoomInfoList);
 				// Full rooms sort after non-full ones, then by ascending room ID. Equal IDs return
-				// 1 both ways, so the order of duplicate IDs is not stable.
+				// 0, so the order of duplicate IDs is not stable.
 				m_RoomList.Sort((RoomBriefInfo a, RoomBriefInfo b) =>
 				{
 					//把满员的房间沉底
@@ -196,7 +196,7 @@ namespace Modules.UI
 					}
 					else
 					{
-						return 1;
+						return a.m_nRoomID > b.m_nRoomID ? 1 : 0;
 					}
 				});
                 m_WrapContentHelp.SetItemRange(m_RoomList.Count);
