@@ -115,6 +115,11 @@ public class UI_CharacterRenderer : UI_BaseWidget
         AppInterface.GUIModule.ShowUIPlayer(modelID, clist, (UIPlayer obj) =>
         {
             isLoad = true;
+            if (this == null)
+            {
+                obj.Destroy();
+                return;
+            }
             // The model is stored under the current m_sex. If Show changed the sex during the
             // load, it is filed under the new sex.
             TargetUIPLayer = obj;
