@@ -149,10 +149,10 @@ namespace Modules.UI
                         //气泡条目价格显示
                         m_PriceNode.SetActive(true);
                         // f_Price is read as "currencyType,amount". For example, "1,200" shows 200
-                        // with the gold sprite. It needs at least two comma-separated parts, and
-                        // an unknown type keeps whatever sprite was set before.
+                        // with the gold sprite. With fewer than two comma-separated parts the
+                        // label is empty, and an unknown type keeps whatever sprite was set before.
                         string[] priceArray = m_config.f_Price.Split(',');
-                        m_PriceLabel.text = priceArray[1];
+                        m_PriceLabel.text = priceArray.Length > 1 ? priceArray[1] : string.Empty;
                         if (priceArray[0].Equals("1"))
                         {
                             m_PriceSprite.spriteName = "new/gold";
