@@ -287,7 +287,8 @@ namespace Modules.UI
                 listFriendInfo.Clear();
             if (curTag == ChatExtendTag.Friend)
             {
-                // The Friend tab uses the friend manager's list itself rather than a copy.
+                // The Friend tab uses a copy of the friend manager's list: ListFriend builds a new
+                // list on each call.
                 listFriendInfo = CSingleton<ClientFriend>.Singleton.ListFriend;
             }
             else if (curTag == ChatExtendTag.Group)
