@@ -78,6 +78,7 @@ namespace Modules.UI
 		bool m_IsSelf = false;
 		Common.MainImageAssetItem m_IconElem;
 		bool canTrace;
+		Vector3 m_LabelNamePos;
 
 		// 静态方法
 		public static void CreateUI(uint roleID, UIFlag preUI, string chatContent = null)
@@ -99,6 +100,7 @@ namespace Modules.UI
 		public override void InitWndOnAwake()
 		{
 			base.InitWndOnAwake();
+			m_LabelNamePos = m_LabelName.cachedTransform.localPosition;
 
 			UIEventListener.Get(m_BtnSelfInfo).onClick = OnClickBtnSelfInfo;
 			UIEventListener.Get(m_BtnOtherInfo).onClick = OnClickBtnOtherInfo;
@@ -116,9 +118,8 @@ namespace Modules.UI
 		{
 			base.RegisterMessage();
 
-			// Any "GetOtherRoleInfo" reply marks the card loaded. The reply's role id is not
-			// compared with m_PlayerRoleID, so a late reply for an earlier player would fill this
-			// card.
+			// A "GetOtherRoleInfo" reply marks the card loaded only when its role id matches
+			// m_PlayerRoleID.
 			Common.Messenger.Messenger<ClientData.OtherPlayerInfo>.AddListener("GetOtherRoleInfo", OnGetPlayerInfoRes);
 		}
 
@@ -133,6 +134,8 @@ namespace Modules.UI
 
 		void OnGetPlayerInfoRes(ClientData.OtherPlayerInfo info)
 		{
+			if (info.RoleID != m_PlayerRoleID)
+				return;
 			m_OtherPlayerInfo = info;
 			m_IsLoaded = true;
 		}
@@ -177,6 +180,7 @@ namespace Modules.UI
 			// wait.
 			m_IsLoaded = false;
 			m_PlayerRoleID = roleID;
+			m_LabelName.cachedTransform.localPosition = m_LabelNamePos;
 
 			if (m_PlayerRoleID.Equals(JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleID))
 			{
@@ -198,8 +202,7 @@ namespace Modules.UI
 				else
 				{
 					// Without a VIP badge the name shifts 37 units left into the badge's space.
-					// The shift is added to the current position and never undone here, so it
-					// builds up each time the card is shown without a badge.
+					// The shift is added to the original position, which Show restores first.
 					m_LabelName.cachedTransform.localPosition += Vector3.left * 37;
 				}
 
