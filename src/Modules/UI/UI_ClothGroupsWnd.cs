@@ -59,6 +59,7 @@ namespace Modules.UI
         /// 搭配Cell列表
         /// </summary>
         private List<UI_Cell_ClothGroup> clothGroupList;
+        private int showVersion;
 
         protected override void SetWndFlag()
         {
@@ -93,6 +94,7 @@ namespace Modules.UI
         public override void OnShowWnd(UIWndData wndData)
         {
             base.OnShowWnd(wndData);
+            showVersion++;
             // Runs on the shared UI coroutine host rather than this window, so the coroutine keeps
             // running even if this object is deactivated.
             UICoroutine.uiCoroutine.StartCoroutine(OnShowWndAsync());
@@ -104,6 +106,7 @@ namespace Modules.UI
 
         private IEnumerator OnShowWndAsync()
         {
+            int version = showVersion;
             UIMessageMgr.ShowMsgWait(true);
             RapidBlurEffect.RenderStart();
             // The capture must wait for end of frame so the blurred frame is fully rendered before
@@ -115,11 +118,13 @@ namespace Modules.UI
             RapidBlurEffect.RenderEnd();
 
             bool isLoad = false;
+            UIPlayer loadedPlayer = null;
 
             AppInterface.GUIModule.ShowUIPlayer(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
                 delegate (UIPlayer result)
                 {
                     isLoad = true;
+                    loadedPlayer = result;
                     selfCharacter = result;
                     selfCharacter.CreateRoleCamera();
                     characterCtrl.TargetPlayer = selfCharacter;
@@ -134,6 +139,20 @@ namespace Modules.UI
 
             UIMessageMgr.ShowMsgWait(false);
 
+            if (version != showVersion)
+            {
+                if (selfCharacter == loadedPlayer)
+                {
+                    characterCtrl.TargetPlayer = null;
+                    selfCharacter = null;
+                }
+                if (loadedPlayer != null)
+                {
+                    AppInterface.GUIModule.PlayerManager.DestroyUICharacter(loadedPlayer.number);
+                }
+                yield break;
+            }
+
             InitCell();
             // Broadcast only after cells exist, so listeners can rely on the group list.
             Messenger.Broadcast("EnterClothGroups");
@@ -142,6 +161,7 @@ namespace Modules.UI
         public override void OnHideWnd()
         {
             base.OnHideWnd();
+            showVersion++;
 
             bagFittingCloths = null;
 
@@ -160,7 +180,7 @@ namespace Modules.UI
 
             // clothGroupList is still null if the window hides before the async show reaches
             // InitCell.
-            for (int i = 0, imax = clothGroupList.Count; i < imax; i++)
+            for (int i = 0, imax = clothGroupList != null ? clothGroupList.Count : 0; i < imax; i++)
             {
                 clothGroupList[i].OnHide();
             }
@@ -175,9 +195,8 @@ namespace Modules.UI
 
         private void OnClickBtnSaveGroup(GameObject go)
         {
-            // Only group 0 is checked for existence; byte.MaxValue, the reset value, passes this
-            // test.
-            if (curSelectGroupID == 0 && !CSingleton<ClientClothGroups>.Singleton.ClothGroups.ContainsKey(curSelectGroupID))
+            // The selected id must exist in the group table.
+            if (!CSingleton<ClientClothGroups>.Singleton.ClothGroups.ContainsKey(curSelectGroupID))
             {
                 UIMessageMgr.ShowMessageTipsById(Localization.Get("请先选择需要保存的搭配位!"));
                 return;
@@ -189,7 +208,7 @@ namespace Modules.UI
 
         private void OnClickBtnUseGroup(GameObject go)
         {
-            if (curSelectGroupID == 0 && !CSingleton<ClientClothGroups>.Singleton.ClothGroups.ContainsKey(curSelectGroupID))
+            if (!CSingleton<ClientClothGroups>.Singleton.ClothGroups.ContainsKey(curSelectGroupID))
             {
                 UIMessageMgr.ShowMessageTipsById(Localization.Get("请先选择需要使用的搭配位!"));
                 return;
