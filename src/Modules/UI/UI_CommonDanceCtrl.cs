@@ -190,6 +190,7 @@ namespace Modules.UI
             Messenger.AddListener(ClientRoom.str_NotifyCheckScoreRank, CheckScoreRank);
             // Runs CheckScoreRank right away, then every 5 seconds, in addition to the rank-check
             // message.
+            CancelInvoke("CheckScoreRank");
             InvokeRepeating("CheckScoreRank", 0,5);
         }
 
@@ -199,6 +200,7 @@ namespace Modules.UI
         public void OnHide()
         {
             IsShow = false;
+            CancelInvoke("CheckScoreRank");
             //清空头像引用
             if (roleHeads != null)
             {
