@@ -249,6 +249,7 @@ namespace Modules.UI
             // The count is sent as a byte, which is why requests above 255 are refused just before
             // this. No material is deducted locally, and the success UI waits for the server's
             // event.
+            tempSendCount = count;
             JallaRa.Network.Utility.CSingleton<ClientData.ClientActivity>.Singleton.SendMsgGetActivityExchangeReward((ushort)Config.f_Type,(ushort)Config.f_ID,(byte)count,null);//本地不扣除资源，等待服务器返回后再显示UI
         }
         #region events
