@@ -186,7 +186,7 @@ namespace Modules.UI
 
         void OnClickTips(GameObject go)
         {
-            UIManager.ShowUISync(UIFlag.ui_item_info, UIFlag.ui_wishingwell_preview, m_Item);
+            UIManager.ShowUISync(UIFlag.ui_item_info, UIFlag.ui_common_reward_preview, m_Item);
         }
     }
 }
