@@ -194,7 +194,7 @@ namespace Modules.UI
             }
             // Only equippable items change the model; other items just update the selection
             // highlight.
-            if (item.IsEquip())
+            if (item.IsEquip() && selfCharacter != null)
             {
                 //存储换装数据
                 var result = m_FittingClothes.TryOnCloth(item);
