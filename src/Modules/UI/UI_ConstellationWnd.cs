@@ -107,8 +107,8 @@ namespace Modules.UI
         {
             base.OnHideWnd();
 
-            // The background image is loaded in InitWndOnStart but released here, so it is gone
-            // after the first hide.
+            // The background image is loaded in InitWndOnStart and released here; the window is
+            // destroyed once hidden, so the next show starts it anew.
             if (m_assetImage != null)
             {
                 m_assetImage.Destroy();
@@ -128,6 +128,21 @@ namespace Modules.UI
             // empty.
             ResetStarSingButtons();
 
+            UI_ConstellationStarSignWidget target = null;
+            for (int i = 0; i < m_starSigns.Count; i++)
+            {
+                // The current sign is matched on f_StarSignID, as in SelectStarSign.
+                if (m_starSigns[i].Config.f_StarSignID == CSingleton<ClientStarSign>.Singleton.CurrStarSignID)
+                {
+                    target = m_starSigns[i];
+                    break;
+                }
+            }
+
+            // With no match the first button is used, even if that sign is not open, which then
+            // shows the lock tip instead.
+            SelectStarSign(target == null ? m_starSigns[0] : target);
+
             // Cleared first so ShowWidget does not skip its early return when the same sub-window
             // is asked for again.
             m_currentSubWindow = SubWindow.None;
@@ -138,26 +153,10 @@ namespace Modules.UI
             }
             else
             {
-                // ShowWidget runs before SelectStarSign, so on first show m_selectedStarSign can
-                // still be null when the star plate is requested.
+                // ShowWidget runs after SelectStarSign, so the star plate can read
+                // m_selectedStarSign.
                 ShowWidget(SubWindow.LightStar);
             }
-
-            UI_ConstellationStarSignWidget target = null;
-            for (int i = 0; i < m_starSigns.Count; i++)
-            {
-                // The current sign is matched on f_BossID here, while SelectStarSign matches on
-                // f_StarSignID.
-                if (m_starSigns[i].Config.f_BossID == CSingleton<ClientStarSign>.Singleton.CurrStarSignID)
-                {
-                    target = m_starSigns[i];
-                    break;
-                }
-            }
-
-            // With no match the first button is used, even if that sign is not open, which then
-            // shows the lock tip instead.
-            SelectStarSign(target == null ? m_starSigns[0] : target);
         }
 
         /// <summary>
