@@ -127,6 +127,10 @@ namespace Modules.UI
             {
                 m_InitCount++;
             }
+            if (m_InitCount <= 0)
+            {
+                m_IsInitFilter = false;
+            }
 
             // Exactly one sort toggle is expected to be on; its callback clears m_IsInitSort
             // without broadcasting.
