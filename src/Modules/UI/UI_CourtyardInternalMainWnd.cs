@@ -1112,10 +1112,10 @@ namespace Modules.UI
                 {
                     foreach (var item in homeInfo.m_mapFurniture[selectRoomId])
                     {
-                        m_Room.AddFurniture(item.m_ModelInfo.m_ItemCode);
-                        m_Room.RemoveModelInfo(item.m_ModelInfo);
+                        m_Room.AddFurniture(item.m_nFurnitureID);
                         if(item.m_ModelInfo != null)
                         {
+                            m_Room.RemoveModelInfo(item.m_ModelInfo);
                             item.m_ModelInfo.UnLoad();
                             UnityEngine.Object.DestroyImmediate(item.m_ModelInfo.gameObject);
                         }
