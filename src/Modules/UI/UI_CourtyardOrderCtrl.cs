@@ -104,6 +104,9 @@ namespace Modules.UI
             // matches.
             root_unlocked.SetActive(false);
             root_locked.SetActive(false);
+            empty_hint.SetActive(false);
+            orderListRoot.SetActive(true);
+            order_Detail.gameObject.SetActive(true);
         }
 
         void OnClickOrderCell(UI_Cell_Courtyard_Order go)
@@ -152,10 +155,12 @@ namespace Modules.UI
                 SortOrderList(currentLevel);
                 RefreshOrderList(currentLevel);
                 RefreshOrderFinishedCount();
-                // Index 0 is read with no count check, so an empty own-order list would throw
-                // here.
-                order_Detail.orderName.text = orderList[0].m_OrderName.text;
-                order_Detail.LoadOrderInfo(ClientCourtyard.Singleton.m_orderList[0]);
+                // Index 0 is read only when the own-order list has entries.
+                if( ClientCourtyard.Singleton.m_orderList.Count > 0 )
+                {
+                    order_Detail.orderName.text = orderList[0].m_OrderName.text;
+                    order_Detail.LoadOrderInfo(ClientCourtyard.Singleton.m_orderList[0]);
+                }
             }
 
             if( ClientCourtyard.Singleton.selfState == eCourtyardRoomState.OtherOutRoom )
@@ -256,6 +261,9 @@ namespace Modules.UI
                 return;
             }
                 
+            empty_hint.SetActive(false);
+            orderListRoot.SetActive(true);
+            order_Detail.gameObject.SetActive(true);
             for( int i = 0; i < orderList.Length; i++ )
             {
                 if( i < m_otherorderList.Count )
@@ -330,8 +338,11 @@ namespace Modules.UI
             {
                 SortOrderList(currentLevel);
                 RefreshOrderList(currentLevel);
-                order_Detail.orderName.text = orderList[0].m_OrderName.text;
-                order_Detail.LoadOrderInfo(ClientCourtyard.Singleton.m_orderList[0]);
+                if( ClientCourtyard.Singleton.m_orderList.Count > 0 )
+                {
+                    order_Detail.orderName.text = orderList[0].m_OrderName.text;
+                    order_Detail.LoadOrderInfo(ClientCourtyard.Singleton.m_orderList[0]);
+                }
             }
 
             if( ClientCourtyard.Singleton.selfState == eCourtyardRoomState.OtherOutRoom )
@@ -418,7 +429,7 @@ namespace Modules.UI
 
             if( ClientCourtyard.Singleton.selfState == eCourtyardRoomState.OtherOutRoom )
             {
-                if( ClientCourtyard.Singleton.m_mapOrder_other.Values.Count(x => x.m_nState == (uint)eCourtyardOrderState.eCourtyardOrderState_Normal) != 0 )
+                if( ClientCourtyard.Singleton.m_mapOrder_other != null && ClientCourtyard.Singleton.m_mapOrder_other.Values.Count(x => x.m_nState == (uint)eCourtyardOrderState.eCourtyardOrderState_Normal) != 0 )
                 {
                     SetNPCChat(eCourtyardShopNpcChat.Order_Visit);
                 }
