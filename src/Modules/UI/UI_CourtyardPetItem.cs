@@ -40,6 +40,7 @@ namespace Modules.UI
         /// </summary>
         private UI_CourtyPetCtrl m_exchangeWnd;
         private Item_t_home_pet m_item = null;
+        private Color m_btnNormalColor = Color.white;
 
         /// <summary>
         /// The buy-result listener is added here and removed in OnDestroy, so it stays subscribed
@@ -50,6 +51,7 @@ namespace Modules.UI
         {
 
             UIEventListener.Get(m_btnBuyPet).onClick = OnClickExchange;
+            m_btnNormalColor = m_BtnColor.color;
 
             Messenger<uint>.AddListener(EGUIEvent.str_OnBuyPetRes.ToString(), RefreshItem);
 
@@ -87,6 +89,8 @@ namespace Modules.UI
                 if (!ClientData.ClientCourtyard.Singleton.CurHomeInfo.m_mapPet.ContainsKey(m_item.f_PetID))
                 {
                     m_labelCanBuyPet.text = Localization.Get("领 养");
+                    m_BtnColor.color = m_btnNormalColor;
+                    m_BoxBtnBuy.enabled = true;
                 }
                 else
                 {
