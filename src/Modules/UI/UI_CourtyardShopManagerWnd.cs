@@ -761,7 +761,7 @@ namespace Modules.UI
 
             // Clicks are ignored while the speak animation plays, so it is not restarted. m_Anim
             // is null until the NPC model has loaded.
-            if (m_Anim.IsPlaying(Room.JapanNPC.SpeakAnim2))
+            if (!m_Anim || m_Anim.IsPlaying(Room.JapanNPC.SpeakAnim2))
 
             {
 
