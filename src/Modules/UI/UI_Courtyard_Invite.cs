@@ -194,7 +194,8 @@ namespace Modules.UI
                 // their names are listed.
                 if (Time.time - GetPlayerInvitedTime(chooseRoleID[i]) < 15f)
                 {
-                    builder.Append(m_listFriends.Find(x => { return x.m_nFriendRoleID == chooseRoleID[i]; }).m_strFriendName);
+                    HomeFriendsInfo info = m_listFriends.Find(x => { return x.m_nFriendRoleID == chooseRoleID[i]; });
+                    builder.Append(info != null ? info.m_strFriendName : chooseRoleID[i].ToString());
                     builder.Append(",");
                 }
             }
