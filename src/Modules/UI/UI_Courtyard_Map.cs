@@ -146,9 +146,17 @@ namespace Modules.UI
                             //获取房间内玩家实例
                             externalRoom = Common.AppInterface.RoomModule.GetRoom() as CourtyardExternalRoom;
                             dic_roomPlayer = externalRoom.GetDicRemotePlayers;
-                            // Throws if the scene list names a player the room has not spawned
-                            // yet.
-                            dic_otherPlayerPlayer[Player.Key] = dic_roomPlayer[Player.Key].player;
+                            // A player the room has not spawned yet is queued for loading.
+                            RoomPlayer roomPlayer;
+                            if (dic_roomPlayer.TryGetValue(Player.Key, out roomPlayer))
+                            {
+                                dic_otherPlayerPlayer[Player.Key] = roomPlayer.player;
+                            }
+                            else
+                            {
+                                list_playerLoading.Add(Player.Key);
+                                isNeedLoad = true;
+                            }
                         }
                     }
                     break;
@@ -189,7 +197,16 @@ namespace Modules.UI
                             //获取房间内玩家实例
                             internalRoom = Common.AppInterface.RoomModule.GetRoom() as CourtyardInternalRoom;
                             dic_roomPlayer = internalRoom.GetDicRemotePlayers;
-                            dic_otherPlayerPlayer[Player.Key] = dic_roomPlayer[Player.Key].player;
+                            RoomPlayer roomPlayer;
+                            if (dic_roomPlayer.TryGetValue(Player.Key, out roomPlayer))
+                            {
+                                dic_otherPlayerPlayer[Player.Key] = roomPlayer.player;
+                            }
+                            else
+                            {
+                                list_playerLoading.Add(Player.Key);
+                                isNeedLoad = true;
+                            }
                         }
                     }
                     break;
@@ -222,8 +239,8 @@ namespace Modules.UI
         public override void OnHideWnd()
         {
             base.OnHideWnd();
-            // Destroys the marker objects, but the dictionaries still hold their ids, so a later
-            // show adds entries on top of the old ones.
+            // Destroys the marker objects; the window itself is destroyed once hidden, so a later
+            // show starts with empty dictionaries.
             foreach (Transform item in this.root_other_player.transform)
             {
                 Destroy(item.gameObject);
