@@ -395,7 +395,12 @@ namespace Modules.UI
 
             // A typed value is clamped to maxUseCount first and then raised to at least 1. Because
             // of that, when maxUseCount is 0 the result is 1.
-            uint num = uint.Parse( input);
+            uint num;
+            if ( !uint.TryParse( input, out num))
+            {
+                UIMessageMgr.ShowMessageTips( Localization.Get( "请输入正确的数量"));
+                return;
+            }
             curNum = num > maxUseCount ? maxUseCount : num;
             curNum = curNum == 0 ? 1 : curNum;
             m_Input.value = curNum.ToString();
