@@ -59,6 +59,7 @@ namespace Modules.UI
         }
 
         private MainImageAssetItem iconAsset;
+        private MainImageAssetItem itemIconAsset;
         private RewardItemElem reward ;//出售的奖励
 
         private uint sellCount;//出售总数
@@ -96,23 +97,25 @@ namespace Modules.UI
             selectedItem = wndData.ExData as HomeHouseData;
             
             // Warehouse type 6 keeps one piece back, so the sellable total is one less than the
-            // owned count. Example: 3 owned gives 2 sellable. An owned count of 0 would wrap the
-            // uint subtraction.
+            // owned count. Example: 3 owned gives 2 sellable. An owned count of 0 gives 0
+            // sellable.
             if (Config_t_home_warehouse.Singleton.configDic[selectedItem.itemID].f_type == 6u)
             {
-                totalAmount = ClientItem.Singleton.GetItemAllCount(selectedItem.itemID)-1;
+                uint owned = ClientItem.Singleton.GetItemAllCount(selectedItem.itemID);
+                totalAmount = owned > 0 ? owned - 1 : 0;
             }
             else
             {
                 totalAmount = ClientItem.Singleton.GetItemAllCount(selectedItem.itemID);
             }
             frameName = Config_t_item.Singleton.GetConfig(selectedItem.itemID).f_IconName;
-            // Item icon is loaded first; the reward icon later reuses iconAsset, so only the last
-            // asset is destroyed in OnHideWnd.
-            iconAsset = new MainImageAssetItem("ItemIcon/",frameName );
-            iconAsset.Load(delegate
+            // Item icon is loaded into its own asset; the reward icon uses iconAsset, and both
+            // assets are destroyed in OnHideWnd.
+            MainImageAssetItem itemAsset = new MainImageAssetItem("ItemIcon/",frameName );
+            itemIconAsset = itemAsset;
+            itemAsset.Load(delegate
             {
-                 m_item_icon.mainTexture = iconAsset.TexObject as Texture;
+                 m_item_icon.mainTexture = itemAsset.TexObject as Texture;
             });
             
             // The input starts at "1" from InitWndOnAwake, so the label opens at 1 of total.
@@ -153,12 +156,13 @@ namespace Modules.UI
         {
             string tmp = m_Input.value;
             
-            // Spaces are stripped before parsing. Non-numeric text makes int.Parse throw.
+            // Spaces are stripped before parsing. Non-numeric text falls back to 1.
             tmp = tmp.Replace(" ", "");
             
             // Empty text or any value below 1 falls back to 1 before the uint parse, which would
             // otherwise reject negatives.
-            if(string.IsNullOrEmpty(tmp) || int.Parse(tmp)<1 )
+            int parsed;
+            if(string.IsNullOrEmpty(tmp) || !int.TryParse(tmp, out parsed) || parsed<1 )
             {
                 tmp = "1";
                 SellCount = 1;
@@ -199,11 +203,16 @@ namespace Modules.UI
             Debug.Log("start selling");
             List<HomeItemInfo> homelist = new List<HomeItemInfo>();
             
-            // Only one entry is sent. The quantity is read back from the input text, not from
+            // Only one entry is sent. The input is applied first, and the quantity is taken from
             // SellCount.
+            OnClickInput();
+            if (totalAmount == 0)
+            {
+                return;
+            }
             HomeItemInfo tmp = new HomeItemInfo();
             tmp.m_nHomeItem = selectedItem.itemID; //物品ID
-            tmp.m_nItemNumber = uint.Parse(m_Input.value); //物品数量
+            tmp.m_nItemNumber = SellCount; //物品数量
             // The sale type is sent as a byte, so config values must fit 0..255.
             tmp.m_nHomeItemType = (byte)Config_t_home_warehouse.Singleton.GetConfig(selectedItem.itemID).f_Sale_type;  //仓库物品类型             1:普通物品    2:家具        3:食物      4:种子      5：肥料
             homelist.Add(tmp);
@@ -278,6 +287,11 @@ namespace Modules.UI
         public override void OnHideWnd()
         {
             base.OnHideWnd();
+            if (itemIconAsset != null)
+            {
+                itemIconAsset.Destroy();
+                itemIconAsset = null;
+            }
             if (iconAsset != null)
             {
                 iconAsset.Destroy();
