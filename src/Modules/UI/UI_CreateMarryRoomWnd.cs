@@ -41,6 +41,7 @@ namespace Modules.UI
         [SerializeField]private UILabel  roomNameLal;     
         private TweenPosition m_TweenPosition;
         private List<Item_t_scene> curModelSceneList;
+        private bool m_WaitingCoupleInfo = false;
 
         public override void OnShowWnd(UIWndData wndData)
         {
@@ -71,6 +72,11 @@ namespace Modules.UI
             base.OnHideWnd();
             Messenger<ECreateRoomRes>.RemoveListener(ClientRoom.str_CallbackCreateRoomFail, OnCreateRoomFial);
             Messenger.RemoveListener(refreshSceneName, SetRoomName);
+            if (m_WaitingCoupleInfo)
+            {
+                m_WaitingCoupleInfo = false;
+                Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", OnGetCoupleInfoRes);
+            }
             m_CreateRoomContentGrid.ClearTexture();
         }
 
@@ -206,9 +212,13 @@ namespace Modules.UI
             //1.如果自己不是单身，则查询配偶信息
             if (!CSingleton<ClientCouple>.Singleton.Single)
             {
-                // The listener is added on each click and removed in the callback. Repeated clicks
-                // before a reply arrive add more registrations.
-                Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", OnGetCoupleInfoRes);
+                // The listener is added once per pending query and removed in the callback or when
+                // the window hides.
+                if (!m_WaitingCoupleInfo)
+                {
+                    m_WaitingCoupleInfo = true;
+                    Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", OnGetCoupleInfoRes);
+                }
                 CSingleton<ClientPlayer>.Singleton.GetOtherPlayerInfoAsync(CSingleton<ClientCouple>.Singleton.CoupleId);
             }
             else
@@ -219,6 +229,7 @@ namespace Modules.UI
         private void OnGetCoupleInfoRes(OtherPlayerInfo info)
         {
             
+            m_WaitingCoupleInfo = false;
             Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", OnGetCoupleInfoRes);
             // Both partners must reach this unlock level. The partner is checked first, so only
             // that message shows when both fall short.
