@@ -240,10 +240,10 @@ namespace Modules.UI
 
             if (goToHomeWait == true)
             {
-                // Jump to the last home scene, then scroll one step per list entry. Scrolling
-                // Count times moves one step more than Count-1 scenes from the first entry.
+                // Jump to the last home scene, then scroll one step per entry after the first, so
+                // the view moves Count-1 scenes from the first entry.
                 m_CreateRoomContentGrid.CurrSceneId = homeRoomMaxId;
-                for (int i = 0; i < m_curModelSceneList.Count; i++)
+                for (int i = 0; i < m_curModelSceneList.Count - 1; i++)
                 {
                     AdjustScollViewPosition(m_ScrollView, true);
                 }
