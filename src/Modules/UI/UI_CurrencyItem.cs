@@ -24,8 +24,11 @@ namespace Modules.UI
             // count stay.
             if (data != null)
             {
-                // Calling Show again replaces the asset reference without destroying the earlier
-                // one.
+                // Calling Show again destroys the earlier asset before replacing the reference.
+                if (m_CurrencyAsset != null)
+                {
+                    m_CurrencyAsset.Destroy();
+                }
                 m_CurrencyAsset = new MainImageAssetItem("ItemIcon/", data.f_IconName);
                 m_CurrencyAsset.Load(() =>
                 {
