@@ -125,7 +125,7 @@ namespace Modules.UI
             }
 
             string content = input.value;
-            if (content == null)
+            if (string.IsNullOrEmpty(content))
             {
                 UIMessageMgr.ShowMessageTipsById(
                     "DanceGroup_InputMailContent");
