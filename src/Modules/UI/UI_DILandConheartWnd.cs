@@ -211,8 +211,13 @@ namespace Modules.UI
             for (float i = 0; i < time; i += Time.deltaTime)
             {
                 int ctime = (int)ClientPlayer.Singleton.SavedServerTime - startTime;
-                // This is unsigned subtraction, so if elapsed server time passes TimeCount,
-                // remainTime wraps to a huge value.
+                // Once elapsed server time passes TimeCount, the round ends with remainTime at
+                // zero.
+                if (ctime > TimeCount)
+                {
+                    remainTime = 0;
+                    break;
+                }
                 remainTime = TimeCount - (uint)ctime;
                 m_lblCount.text = (remainTime + 1).ToString();
                 // The BGM speeds up to 1.5x once, when 30 or fewer seconds remain. GameEnd resets
