@@ -216,6 +216,8 @@ namespace Modules.UI
         /// </summary>
         private void ShowInviting(AllPlayerInfo all)
         {
+            isCaptain = false;
+            isStartUp = false;
             // Index 0 is the captain; only the captain sees the start button for the shark game.
             if (myIndex == 0)
             {
