@@ -107,8 +107,8 @@ namespace Modules.UI
             switch (gamesType)
             {
                 case eGamesType.ConheartPlaying:
-                    // Subscribes on each call, so re-initialising a card adds another handler
-                    // until OnClear removes it.
+                    // Keeps a single handler per card until OnClear removes it.
+                    CSingleton<ClientDreamIsLand>.Singleton.CountDownHandle -= OnCountDown;
                     CSingleton<ClientDreamIsLand>.Singleton.CountDownHandle += OnCountDown;
                     flag = false;
                     break;
@@ -182,6 +182,7 @@ namespace Modules.UI
             if (gamesType == eGamesType.ConheartPlaying)
             {
                 // Countdown runs for the linking game only; the slider is shown for both types.
+                StopAllCoroutines();
                 StartCoroutine(IESlider(countNumber));
             }
         }
