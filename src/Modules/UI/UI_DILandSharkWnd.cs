@@ -794,7 +794,13 @@ namespace Modules.UI
             if (Root != null)
             {
                 //直接释放了，让他自己释放
+                Root.GetComponent<Camera>().targetTexture = null;
                 GameObject.Destroy(Root.gameObject);
+            }
+            if (this.rtt != null)
+            {
+                RenderTexture.ReleaseTemporary(this.rtt);
+                this.rtt = null;
             }
             // The shark's holder object is destroyed on its own, in addition to Root.
             GameObject.Destroy(empty);
