@@ -236,6 +236,12 @@ namespace Modules.UI
 
 			for (int i = 0, imax = boomBlueObjList.Length; i < imax; i++)
 			{
+				// The pools are made only once LoadUIEff has finished loading; a hide before that
+				// finds them null.
+				if (boomBlueObjList[i] == null)
+				{
+					continue;
+				}
 				for (int j = 0, jmax = boomBlueObjList[i].Count; j < jmax; j++)
 				{
 					Destroy(boomBlueObjList[i][j]);
@@ -244,8 +250,6 @@ namespace Modules.UI
 				boomBlueObjList[i].Clear();
 				boomYellowObjList[i].Clear();
 			}
-			// The pools and assets are created only in LoadUIEff. Hiding before loading completes
-			// leaves the lists or assets null here.
 			boomBlueAsset.Destroy();
 			boomBlueAsset = null;
 			boomYellowAsset.Destroy();
