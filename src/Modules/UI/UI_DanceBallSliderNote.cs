@@ -87,8 +87,8 @@ namespace Modules.UI
                 }
 
                 // This comparison depends on the order of the enum values. Ranks that compare
-                // above Great are lowered to Cool before any swipe happens.
-                if (pressJudgeLevel <= eNoteJudgeLevel.Great)
+                // above Cool are lowered to Cool before any swipe happens.
+                if (pressJudgeLevel <= eNoteJudgeLevel.Cool)
                 {
                     finishJudgeLevel = pressJudgeLevel;
                 }
