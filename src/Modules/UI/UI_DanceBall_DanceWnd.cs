@@ -403,7 +403,7 @@ namespace Modules.UI
                     // npc的分数需要保存
                     CSingleton<ClientDanceBall>.Singleton.NpcDanceScore     = otherScore;
                     CSingleton<ClientDanceBall>.Singleton.NpcDanceCombo     = npcMaxCombo;
-                    CSingleton<ClientDanceBall>.Singleton.NpcJudgeRank      = npcJudgeRank;
+                    CSingleton<ClientDanceBall>.Singleton.NpcJudgeRank      = new Dictionary<eNoteJudgeLevel, int>(npcJudgeRank);
                     // 将NPC的分数发送到服务器
                     CSingleton<ClientDanceBall>.Singleton.SendMsgDancePartyNpcScore(
                         new GameMsg_C2S_DanceParty_NpcScore {
