@@ -443,6 +443,7 @@ namespace Modules.UI
                 return;
 
             curMusicTime = totalMusicTime + 1;
+            CancelInvoke("MusicTimeCountDown");
             InvokeRepeating("MusicTimeCountDown", 0, 1);
         }
 
