@@ -218,8 +218,8 @@ namespace Modules.UI
 			UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_bag, m_UIID, false, payload);
 		}
 		/// <summary>
-		/// Both role handlers read the stored players, so the right one throws if clicked while the
-		/// slot is empty.
+		/// Both role handlers read the stored players; the right one does nothing if clicked while
+		/// the slot is empty.
 		/// </summary>
 		void OnClickLeftRole(GameObject go)
 		{
@@ -239,6 +239,10 @@ namespace Modules.UI
 		}
 		void OnClickRightRole(GameObject go)
 		{
+			if (rightPlayer == null)
+			{
+				return;
+			}
 			RoomPlayerData roomPlayerData = new RoomPlayerData
 			{
 				roleId = rightPlayer.m_playerInfo.m_nRoleID,
