@@ -157,6 +157,10 @@ namespace Modules.UI
         //舞团榜
         private void ShowDCRankList(List<DCWRank_DanceGroupListInfo> dclist)
         {
+            if (curDCWRankType != DCWRankType.DanceCompany)
+            {
+                return;
+            }
             rankCount = dclist.Count;
             this.dcRanklist = dclist;
             // Rank and score come from cached singleton values rather than from the received list,
