@@ -73,7 +73,8 @@ namespace Modules.UI
         private GameObject btnArrowRoot;
         private GameObject crazyTimeObj;
         private EffectAssetItem hitBoomAsset;
-        private List<GameObject> hitBoomList;
+        private List<GameObject> hitBoomList = new List<GameObject>();
+        private Coroutine loadUIEffCoroutine;
         //只有情侣关亲密度特殊处理
         private bool isCoupleLove = false;
         protected override void SetWndFlag()
@@ -123,7 +124,7 @@ namespace Modules.UI
             taLeftBG.gameObject.SetActive(false);
             taRightBG.gameObject.SetActive(false);
             lbl_PerfectCount.cachedGameObject.SetActive(false);
-            UICoroutine.uiCoroutine.StartCoroutine(LoadUIEff());
+            loadUIEffCoroutine = UICoroutine.uiCoroutine.StartCoroutine(LoadUIEff());
 
             // Hearts are set up only in couple rooms; elsewhere loveArray stays null, which
             // OpenLove and HideAllLove check for.
@@ -261,6 +262,11 @@ namespace Modules.UI
         public override void OnHideWnd()
         {
             base.OnHideWnd();
+            if (null != loadUIEffCoroutine)
+            {
+                UICoroutine.uiCoroutine.StopCoroutine(loadUIEffCoroutine);
+                loadUIEffCoroutine = null;
+            }
             GameObject.Destroy(rankEffectRoot);
             rankObjDic.Clear();
             foreach (var item in rankAssetDic)
@@ -277,6 +283,8 @@ namespace Modules.UI
             GameObject.Destroy(btnArrowRoot);
             arrowsObjDic.Clear();
             btnArrowAsset.Destroy(); btnArrowAsset = null;
+            GameObject.Destroy(crazyTimeObj); crazyTimeObj = null;
+            crazyTimeAsset.Destroy(); crazyTimeAsset = null;
         }
 
         /// <summary>
