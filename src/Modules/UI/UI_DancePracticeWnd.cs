@@ -213,11 +213,11 @@ namespace Modules.UI
 					break;
 				case 2:
 					m_labelLevel.text = Localization.Get("Music_Level_Normal");
-					rank = songInfo.f_Star1;
+					rank = songInfo.f_Star2;
 					break;
 				case 3:
 					m_labelLevel.text = Localization.Get("Music_Level_Hard");
-					rank = songInfo.f_Star1;
+					rank = songInfo.f_Star3;
 					break;
 			}
 
