@@ -468,11 +468,10 @@ namespace Modules.UI{
             if (CurrGodConstantCfg != null)
             {
                 currTime = CSingleton<ClientPlayer>.Singleton.CurDtServerTime;
-                // The preview, start and end times are built once from the config time-of-day
-                // strings added to the server date of the first tick. After midnight they still
-                // point at the earlier day until the window is reopened. If a string fails to
-                // parse, its DateTime keeps its default value.
-                if (!isInitTmpTime)//仅计算一次的
+                // The preview, start and end times are built from the config time-of-day
+                // strings added to the server date, and built again when that date changes.
+                // If a string fails to parse, its DateTime keeps its earlier value.
+                if (!isInitTmpTime || currTime.Date != currTimeZero)//每天仅计算一次
                 {
                     isInitTmpTime = true;
                     currTimeZero = currTime.Date;
