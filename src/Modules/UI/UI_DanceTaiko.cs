@@ -440,28 +440,28 @@ namespace Modules.UI
     
             if (lHitEffAsset != null)
             {
-                UnityEngine.Object.Destroy(lHitEffCtrl.cachedGameObject);
+                if (lHitEffCtrl != null) UnityEngine.Object.Destroy(lHitEffCtrl.cachedGameObject);
                 lHitEffAsset.Destroy();
                 lHitEffAsset = null;
             }
     
             if (rHitEffAsset != null)
             {
-                UnityEngine.Object.Destroy(rHitEffCtrl.cachedGameObject);
+                if (rHitEffCtrl != null) UnityEngine.Object.Destroy(rHitEffCtrl.cachedGameObject);
                 rHitEffAsset.Destroy();
                 rHitEffAsset = null;
             }
     
             if (hitEffectAsset != null)
             {
-                UnityEngine.Object.Destroy(hitEffCtrl.cachedGameObject);
+                if (hitEffCtrl != null) UnityEngine.Object.Destroy(hitEffCtrl.cachedGameObject);
                 hitEffectAsset.Destroy();
                 hitEffectAsset = null;
             }
     
             if (hunEffectAsset != null)
             {
-                UnityEngine.Object.Destroy(hunEffCtrl.cachedGameObject);
+                if (hunEffCtrl != null) UnityEngine.Object.Destroy(hunEffCtrl.cachedGameObject);
                 hunEffectAsset.Destroy();
                 hunEffectAsset = null;
             }
