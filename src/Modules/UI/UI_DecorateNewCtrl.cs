@@ -40,6 +40,7 @@ namespace Modules.UI
         public List<UI_DecorateCard> AllCard => m_cardWidgets;
 
         private UI_DecorateCard m_buyCard;
+        private bool m_buyListening = false;
 
         private void Awake()
         {
@@ -373,7 +374,11 @@ namespace Modules.UI
                 {
                     // The listener is added only after OK, so cancelling the dialog leaves nothing
                     // subscribed. Each reply removes it once.
-                    Messenger<uint>.AddListener("OnBuyDecorateResHandle", BuyDecorateResHandle);
+                    if (!m_buyListening)
+                    {
+                        m_buyListening = true;
+                        Messenger<uint>.AddListener("OnBuyDecorateResHandle", BuyDecorateResHandle);
+                    }
                     w.Buy();
                 });
             }
@@ -382,6 +387,7 @@ namespace Modules.UI
         private void BuyDecorateResHandle(uint code)
         {
             Messenger<uint>.RemoveListener("OnBuyDecorateResHandle", BuyDecorateResHandle);
+            m_buyListening = false;
             // A code of 0 means success. Any other code is shown as a message looked up by that
             // code's text.
             if (code == 0)
