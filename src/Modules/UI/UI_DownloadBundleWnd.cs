@@ -230,9 +230,9 @@ namespace Modules.UI
                     
                     tip = string.Format(LocalizeScript.Downloading() + "{0:f0}KB / {1:f0}KB ", currentDownloadSize / 1024f, totalDownloadSize / 1024f);
                     Reset(msg, tip, process);
-                    // Finishes only when the downloaded byte count exactly equals the total. If
-                    // the count never matches, this state keeps polling.
-                    if (currentDownloadSize == totalDownloadSize)
+                    // Finishes once the downloaded byte count reaches the total or the reported
+                    // progress is complete.
+                    if (currentDownloadSize >= totalDownloadSize || process >= 1f)
                     {
                         downloadState = DownloadState.DownloadFinished;
                     }
