@@ -88,10 +88,11 @@ namespace Modules.UI
         //异步加载
         IEnumerator OnShowWndAsync()
         {
-            // The cell prefab is loaded only once. The wait that follows lasts a single frame, so
-            // the rows must already exist before ResetCellPanel runs.
+            // The cell prefab is loaded only once. The wait that follows lasts until the load
+            // callback has run, so the rows exist before ResetCellPanel runs.
             if (!m_WrapContentHelp.WasInitPrefab)
             {
+                bool loaded = false;
                 m_asset = new NGUIAssetItem(UIFlag.ui_dreamislandpray, "UI_Cell_DLconfirm_buy_cloth");
                 m_asset.Load(() =>
                              {
@@ -103,8 +104,11 @@ namespace Modules.UI
                                      if(row)
                                         m_ListGoodsRow.Add(row);
                                  }
+                                 loaded = true;
                              }
                             );
+                while (!loaded)
+                    yield return null;
                 
             }
 
