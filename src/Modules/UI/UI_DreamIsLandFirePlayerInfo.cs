@@ -45,6 +45,8 @@ namespace Modules.UI
 
         private EffectAssetItem m_FireworksEffectAssset;
 
+        private bool m_FireworksEffectVisible;
+
         private int index;
 
         private void Awake()
@@ -68,15 +70,16 @@ namespace Modules.UI
         private void Start()
         {
             // The effect loads asynchronously, so m_FireworksEffectObj stays null until the
-            // callback runs; SetFireworksEffectShow before then would throw.
+            // callback runs; SetFireworksEffectShow before then only records the requested state.
             GameHelper.LoadEffect(EffectAssetHelp.Subfolder_UI_DreamIsLand, "UIFX_menghuandao_Start_001",
                 m_FireworksEffectObjParent, true, Vector3.zero,
                 (effectAsset, obj) =>
                 {
                     m_FireworksEffectAssset = effectAsset;
                     m_FireworksEffectObj = obj;
-                    // The effect starts hidden; only SetFireworksEffectShow turns it on.
-                    obj.SetActive(false);
+                    // The effect starts as SetFireworksEffectShow last asked, hidden if it has
+                    // not been called yet.
+                    obj.SetActive(m_FireworksEffectVisible);
                 });
         }
 
@@ -171,7 +174,11 @@ namespace Modules.UI
 
         public void SetFireworksEffectShow(bool show)
         {
-            m_FireworksEffectObj.SetActive(show);
+            m_FireworksEffectVisible = show;
+            if (m_FireworksEffectObj != null)
+            {
+                m_FireworksEffectObj.SetActive(show);
+            }
         }
 
         private void FireworkShow(bool isShow)
