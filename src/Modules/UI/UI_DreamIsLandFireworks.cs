@@ -464,11 +464,14 @@ namespace Modules.UI
 
         /// <summary>
         /// Any events and pending NextEvent invokes left from an earlier round are dropped first.
-        /// Otherwise a queued Invoke could advance the new sequence.
+        /// Otherwise a queued Invoke could advance the new sequence. A result still on screen is
+        /// hidden and its pending result panel dropped.
         /// </summary>
         void InitEvent()
         {
             //清空事件列表
+            CancelInvoke("ShowReulstPanel");
+            m_NodeFireResultObj.SetActive(false);
             if (m_eventList.Count != 0)
             {
                 m_eventList.Clear();
