@@ -559,7 +559,7 @@ namespace Modules.UI
             bool speakerShow = (PlayerPrefs.GetInt(SAVESPEAKERSHOW, 1) == 1);
             SpeakerShow(speakerShow);
             m_CurrentSpeakerStatus = DraritoSDKManager.Singleton.GetStreamVolume() > 0;
-            SetSpekerShowStatus(m_CurrentSpeakerStatus);
+            SetSpekerShowStatus(m_CurrentSpeakerStatus && m_EnableSpeaker);
 
             ZegoManager.instance.SetAudioReceiveRange(m_ReciveRangeMax);
             // Sound levels are reported every 100 milliseconds and feed OnRemoteSoundLevelUpdate.
@@ -1023,9 +1023,9 @@ namespace Modules.UI
                     if (item.Key == message.fromUser.userID)
                     {
                         string[] posArray = message.message.Split(',');
-                        userInfo[message.fromUser.userID].pos[0] = float.Parse(posArray[0]);
-                        userInfo[message.fromUser.userID].pos[1] = float.Parse(posArray[1]);
-                        userInfo[message.fromUser.userID].pos[2] = float.Parse(posArray[2]);
+                        userInfo[message.fromUser.userID].pos[0] = float.Parse(posArray[0], System.Globalization.CultureInfo.InvariantCulture);
+                        userInfo[message.fromUser.userID].pos[1] = float.Parse(posArray[1], System.Globalization.CultureInfo.InvariantCulture);
+                        userInfo[message.fromUser.userID].pos[2] = float.Parse(posArray[2], System.Globalization.CultureInfo.InvariantCulture);
                         UpdateAudioSource(message.fromUser.userID, userInfo[message.fromUser.userID].pos);
                     }
                 }
@@ -1156,7 +1156,7 @@ namespace Modules.UI
                                                     Vector3ToFloatArray(m_LocalPlayer.up));
             //发送语音到服务器上
             float[] pos = Vector3ToFloatArray(playerPos);
-            string info = string.Format("{0},{1},{2}", pos[0], pos[1], pos[2]);
+            string info = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2}", pos[0], pos[1], pos[2]);
             ZegoManager.instance.SendBroadcastMessage(roomId, info);
         }
 
@@ -1567,9 +1567,9 @@ namespace Modules.UI
                         {
                             CSingleton<ClientRoom>.Singleton.ReqStopAniCard();
                         }
-                        // After a ride, the kowtow request is deferred like the sit-down case, yet
-                        // SendSwitchKowtowState also runs below straight away.
-                        isSitDownGetGift = true;
+                        // After a ride, the kowtow request is not deferred; SendSwitchKowtowState
+                        // runs below straight away.
+                        isSitDownGetGift = false;
                         room.LocalPlayer.ChangeMoveType(RoomRoleMoveType.Walk);
                         room.LocalPlayer.SetPlayerRun(false);
 
@@ -1745,12 +1745,16 @@ namespace Modules.UI
             }
             // Refreshes the head icons for both sides of the hand-holding pair. A remote side that
             // is not loaded is skipped.
-            uint changeRoleID = selfID == inviterID ? inviterID : reveiverID;
+            uint changeRoleID = selfID;
             uint playerID = selfID != inviterID ? inviterID : reveiverID;//非自己玩家ID
             room.LocalPlayer.ShowHeadHand(CSingleton<ClientDreamIsLand>.Singleton.RoleHand(changeRoleID));
             if (room.RemotePlayers.ContainsKey(playerID))
             {
                 room.RemotePlayers[playerID].ShowHeadHand(CSingleton<ClientDreamIsLand>.Singleton.RoleHand(playerID));
+            }
+            if (selfID != inviterID && selfID != reveiverID && room.RemotePlayers.ContainsKey(reveiverID))
+            {
+                room.RemotePlayers[reveiverID].ShowHeadHand(CSingleton<ClientDreamIsLand>.Singleton.RoleHand(reveiverID));
             }
             RefreshPlayerWrapContent(false);
         }
