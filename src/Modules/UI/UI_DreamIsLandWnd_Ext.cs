@@ -28,8 +28,8 @@ namespace Modules.UI
         private int curDabaiCount;
         private int curSongziCount;
         /// <summary>
-        /// Counts finished loads and is never reset. StopAllAnim treats a value of zero as "nothing
-        /// built yet" and returns early, because the Animation fields are still null then.
+        /// Counts finished loads and is never reset. StopAllAnim treats any value below sumCount
+        /// as "not all built yet" and returns early, because some Animation fields are still null then.
         /// </summary>
         private int curSumCount = 0;
         /// <summary>
@@ -124,7 +124,7 @@ namespace Modules.UI
             }
             btn_Bet.SetActive(isDisplay);
             // Passing false hides the models but keeps them loaded, so the next true only
-            // reactivates them.
+            // reactivates them and restarts the round.
             LoadAnim(isDisplay);
             btnListGrid.repositionNow = isDisplay && isOpen;
         }
@@ -134,10 +134,12 @@ namespace Modules.UI
         {
             if (!isOpen)
             {
+                StopAllAnim();
                 ModelShowOff();
                 return;
             }
             isLoopPlay = true;
+            bool resume = curSumCount == sumCount && !m_dabai_dajiaModel.activeSelf;
 
             // The model field stays null until both assets of its group have loaded. If LoadAnim
             // runs again before that, the asset is requested a second time and the counters pass
@@ -217,6 +219,11 @@ namespace Modules.UI
             else
             {
                 m_dabai_shuModel.SetActive(true);
+            }
+
+            if (resume)
+            {
+                PlayCuteAnim();
             }
         }
 
@@ -459,12 +466,12 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Zero loads so far means no Animation fields are set, so this returns early. After a
-        /// partial load it still dereferences groups that have not been built yet.
+        /// Until all loads have finished some Animation fields are not set, so this returns
+        /// early.
         /// </summary>
         void StopAllAnim()
         {
-            if (curSumCount <= 0)
+            if (curSumCount < sumCount)
             {
                 return;
             }
@@ -536,7 +543,7 @@ namespace Modules.UI
             {
                 m_xiaohuli_dajiaAsset.Destroy();
                 m_xiaohuli_dajiaAsset = null;
-                Destroy(m_xiaohuli);
+                Destroy(m_xiaohuli_dajiaModel);
             }
             if (m_xiaohuli_shuAsset != null)
             {
@@ -571,6 +578,19 @@ namespace Modules.UI
             if (m_xiaohuli_yingModel)
             {
                 m_xiaohuli_yingModel.SetActive(false);
+            }
+
+            if (m_dabai)
+            {
+                m_dabai.SetActive(false);
+            }
+            if (m_dabai_yingModel)
+            {
+                m_dabai_yingModel.SetActive(false);
+            }
+            if (m_dabai_shuModel)
+            {
+                m_dabai_shuModel.SetActive(false);
             }
 
             if (m_dajia)
