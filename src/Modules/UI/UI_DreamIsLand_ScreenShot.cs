@@ -43,6 +43,7 @@ namespace Modules.UI
         private static List<GameObject> gameObjectsNeedHide = null;
 
         Texture2D mainScreenShot;
+        Texture2D previewShot;
         Texture2D BGItem = null;
 
         protected override void SetWndFlag()
@@ -147,7 +148,12 @@ namespace Modules.UI
             Debug.Log("截图合成开始");
             TextureFormat format = TextureFormat.RGB24;
             // RGB24 drops alpha, so the saved image has no transparency.
+            if (previewShot != null)
+            {
+                Destroy(previewShot);
+            }
             Texture2D outImg = new Texture2D(Screen.width, Screen.height, format, false);
+            previewShot = outImg;
             outImg.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             outImg.Apply();
             // The first capture is shown as the framed preview that the second capture records.
@@ -166,6 +172,10 @@ namespace Modules.UI
             temp.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             temp.Apply();
 
+            if (mainScreenShot != null)
+            {
+                Destroy(mainScreenShot);
+            }
             mainScreenShot = temp;
             Debug.Log("截图合成完成");
 
@@ -216,6 +226,18 @@ namespace Modules.UI
             if (m_Texture.mainTexture != null)
             {
                 m_Texture.mainTexture = null;
+            }
+
+            if (previewShot != null)
+            {
+                Destroy(previewShot);
+                previewShot = null;
+            }
+
+            if (mainScreenShot != null)
+            {
+                Destroy(mainScreenShot);
+                mainScreenShot = null;
             }
 
             if (BGItem != null)
