@@ -85,7 +85,7 @@ namespace Modules.UI
                 }
                 m_effectItem = new EffectAssetItem(EffectAssetHelp.Subfolder_UI_Liwu, effectName);
                 // Load completes later. If the window is disabled first, m_effectItem is destroyed
-                // and nulled in OnDisable, so this callback may run against a stale item.
+                // and nulled in OnDisable, and a destroyed item no longer calls back.
                 m_effectItem.Load(()=> {
                     m_effectObj = (GameObject)GameObject.Instantiate(m_effectItem.Prefab);
                     m_effectObj.transform.parent = m_effectParent;
@@ -106,7 +106,10 @@ namespace Modules.UI
 
             // The coroutine is started on GameDefine.Mono, not on this window, so it keeps running
             // after the window is deactivated.
-            GameDefine.Mono.StartCoroutine(ResetAsync());
+            if (!m_fetching)
+            {
+                GameDefine.Mono.StartCoroutine(ResetAsync());
+            }
         }
 
         /// <summary>
@@ -118,6 +121,8 @@ namespace Modules.UI
         IEnumerator ResetAsync()
         {
             UIMessageMgr.ShowMsgWait(true);
+            m_fetching = true;
+            Content fetchData = data;
             ClearRoleIcons();
 
             // The flag turns true only when the portrait photo callback runs, not when the info
@@ -138,6 +143,12 @@ namespace Modules.UI
             {
                 yield return null;
             }
+            if (fetchData != data)
+            {
+                UIMessageMgr.ShowMsgWait(false);
+                GameDefine.Mono.StartCoroutine(ResetAsync());
+                yield break;
+            }
 
             // RoleSex 0 uses the blue NGUI color tag, and any other value uses the pink one. Each
             // name is wrapped in "[rrggbb]...[-]" markup.
@@ -153,6 +164,7 @@ namespace Modules.UI
                 receiverName,
                 UI_CellGiftItem.GetGiftName(data.Present));
             UIMessageMgr.ShowMsgWait(false);
+            m_fetching = false;
         }
         private void OnGetSenderInfoRes(OtherPlayerInfo info)
         {
@@ -256,6 +268,7 @@ namespace Modules.UI
         }
         private bool gettedSenderData;
         private bool gettedReceiverData;
+        private bool m_fetching;
 
         public class Content
         {
