@@ -166,16 +166,16 @@ namespace Modules.UI
 
 			for (int i = 0; i < posList.Count; i++)
 			{
-				// The vote label is filled for seat i, the loop index, not for the slot value
-				// posList[i]; a player with no entry in DicVoteCount shows 0.
-				RoomPlayerData playerData = Utility.CSingleton<ClientRoom>.Singleton.CurrRoomInfo.GetPlayerByPos(i);
+				// The vote label is filled for the slot value posList[i]; a player with no entry
+				// in DicVoteCount shows 0.
+				RoomPlayerData playerData = Utility.CSingleton<ClientRoom>.Singleton.CurrRoomInfo.GetPlayerByPos(posList[i]);
 				if (playerData!=null && Utility.CSingleton<ClientRoom>.Singleton.DicVoteCount.ContainsKey(playerData.roleId))
 				{
-					SetShowVoteLblVal(i, Utility.CSingleton<ClientRoom>.Singleton.DicVoteCount[playerData.roleId]);
+					SetShowVoteLblVal(posList[i], Utility.CSingleton<ClientRoom>.Singleton.DicVoteCount[playerData.roleId]);
 				}
 				else
                 {
-					SetShowVoteLblVal(i, 0);
+					SetShowVoteLblVal(posList[i], 0);
 				}
 
                 if (posList[i] == 0)
