@@ -1140,7 +1140,7 @@ namespace Modules.UI{
             if (type == EADType.EADType_HotSpring)
             {
                 var data = CSingleton<ClientActivity>.Singleton.GetAdInfo(type);
-                if (data != null && data.m_RoleData.m_nNum > 0)
+                if (data != null && data.m_RoleData != null && data.m_RoleData.m_nNum > 0)
                 {
                     m_SendAdEx = true;
                     // The bonus per minute is the ad config value times the role's count. For
