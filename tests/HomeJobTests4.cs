@@ -52,6 +52,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Aquarium_Data_TappedTwice_ListsTheDayOnce()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_Data\nclick ui_aquarium m_Btn_Data\nwait 3\nshow\n");
+            // Both replies show the one window: its rows are built again, not added twice.
+            Assert.Single(run.LastShow.Split('\n'), l => l.Contains("m_Pre_DatePrefab(Clone)/m_Label_Head: 2026-12-13"));
+            Assert.Single(run.LastShow.Split('\n'), l => l.Contains("m_Pre_EventPrefab(Clone)/m_Label_Event: "));
+        }
+
+        [Fact]
         public void Fishing_TheQuestsReward_Taken_ThenTakenIsShownAndNothingSent()
         {
             var run = new PlayerRun("world.replies", "home.replies");
