@@ -363,6 +363,7 @@ namespace Modules.UI
         public override void OnHideWnd()
         {
             base.OnHideWnd();
+            Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetOtherInfo);
             // The temporary texture goes back to the pool before the camera and UI texture are
             // unbound.
             if (renderTex != null)
