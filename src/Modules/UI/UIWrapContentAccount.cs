@@ -28,6 +28,7 @@ namespace Modules.UI
         GameObject m_CityNode;
 
         private List<Account> m_CityNameArray;
+        private string m_LastCenteredName = null;
 
         // Use this for initialization
         void Start()
@@ -94,8 +95,9 @@ namespace Modules.UI
                 UILabel label = m_CenterOnChild.centeredObject.GetComponent<UILabel>();
                 if (null != label)
                 {
-                    if (m_InputAccount.value != label.text)
+                    if (m_LastCenteredName != label.text)
                     {
+                        m_LastCenteredName = label.text;
                         m_InputAccount.value = label.text;
                         // The list is fetched again here, so a lookup reflects the current saved
                         // list. If no name matches, the password field keeps its old value.
