@@ -169,6 +169,7 @@ namespace Modules.UI
                     CSingleton<ClientMall>.Singleton.SortGoodsByType(ref giftListData, eMallGoodsSortType.DefaultSort);
 
                     dataCount = giftListData.Count;
+                    wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)this.OnWarpContentInitItem : null;
 
                     Vector2 clipOffset = scrollView.panel.clipOffset;
                     clipOffset.x = 0;
@@ -251,6 +252,7 @@ namespace Modules.UI
                     CSingleton<ClientMall>.Singleton.SortGoodsByType(ref giftListData, eMallGoodsSortType.DefaultSort);
 
                     dataCount = giftListData.Count;
+                    wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)this.OnWarpContentInitItem : null;
 
                     Vector2 clipOffset = scrollView.panel.clipOffset;
                     clipOffset.x = 0;
@@ -337,12 +339,17 @@ namespace Modules.UI
                 if (giftListData.Count > 0)
                 {
                     Item_t_gift config = Config_t_gift.Singleton.GetConfig(giftListData[dataIndex].ItemID);
-                    // Preview item IDs are '|' separated. uint.Parse throws on any non-numeric
-                    // entry, and IDs that create no item are skipped.
+                    // Preview item IDs are '|' separated. An entry that is not a number, and IDs
+                    // that create no item, are skipped.
                     string[] itemArray = (curSexType == Sex_Type.Male ? config.f_PreviewIDM : config.f_PreviewIDF).Split('|');
                     for (int i = 0; i < itemArray.Length; i++)
                     {
-                        ClientItemData clothsItemData = ClientItemData.CreateItem(uint.Parse(itemArray[i]));
+                        uint previewId;
+                        if (!uint.TryParse(itemArray[i], out previewId))
+                        {
+                            continue;
+                        }
+                        ClientItemData clothsItemData = ClientItemData.CreateItem(previewId);
                         if (clothsItemData != null)
                         {
                             clothsItemList.Add(clothsItemData);
