@@ -242,6 +242,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Dressing_TheBagShownAgainByTheOutfitSetsClose_ListsEachSetOnce()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnClothGroups\n" +
+                "wait 2\n" +
+                "click ui_magic_translation_theatre m_buttonClose\n" +
+                "wait 2\n" +
+                "click ui_bag m_Magic\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The sets window's close shows the bag again while it is shown; its outfit list still
+            // holds the two sets once each.
+            Assert.Contains("m_MagicGrid/m_MagicPopupListCell/m_LblName: Set One", run.LastShow);
+            Assert.Equal(2, run.LastShow.Split("m_MagicGrid/m_MagicPopupListCell/m_LblName:").Length - 1);
+        }
+
+        [Fact]
         public void Dye_FromTheBag_ASliderStepIsSaved_ThenTooFewDyeItemsAreRefused()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
