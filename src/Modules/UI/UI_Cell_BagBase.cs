@@ -424,7 +424,7 @@ namespace Modules.UI
                     UnloadEffect(assetItem, obj);
                     if (act != null)
                     {
-                        act.Invoke(null, obj);
+                        act.Invoke(null, null);
                     }
                     LoadEffect(effectName, widget, (a, loadObj) =>
                     {
