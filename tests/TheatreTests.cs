@@ -227,6 +227,22 @@ namespace Game.Tests
             Assert.Equal(2, System.Linq.Enumerable.Count(run.Received, r => r == "MSG_C2S_Blindbox_Refresh"));
         }
         [Fact]
+        public void BlindBox_Cabinet_AGiveShowsItsSuccessTipOnce()
+        {
+            var run = Run("click ui_world_up_button m_BtnBlindBox\n" +
+                "wait 2\n" +
+                "click ui_blind_box m_OneTagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 2\n" +
+                "click ui_blind_box m_WrapContentHelpCabine/1/m_ArryGoods0/m_SpriteBtnGive\n" +
+                "wait 1\n" +
+                "click ui_select_friend m_btnConfirm\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_Blindbox_Send");
+            // Every cabinet cell hears the give's answer; only the cell that gave shows the tip.
+            Assert.Single(run.Output.Split('\n'), l => l == "tip: " + Localization.Get("赠送成功"));
+        }
+        [Fact]
         public void IdolRoad_OpensFromTheMap_EntersSpeedsUpAndRewardsAnEvent_TakesAChapterReward_BuysEnergy()
         {
             var run = Run("click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
