@@ -84,6 +84,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Cart_ACountOfZeroTypedIsTakenAsOne_AndTheMinusKeepsIt()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnShop\n" +
+                "wait 2\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
+                "wait 1\n" +
+                "type ui_shopping_cart m_WrapContentHelp/0/m_InputBuyCount 0\n" +
+                "submit ui_shopping_cart m_WrapContentHelp/0/m_InputBuyCount\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_shopping_cart m_WrapContentHelp/0/m_BtnSub\n" +
+                "wait 1\n" +
+                "show\n");
+            // The 0 typed is taken as 1 (1000 gold), and the minus then leaves it at 1, not 65535.
+            string typed = run.Output.Substring(run.Output.IndexOf("> submit ui_shopping_cart"));
+            typed = typed.Substring(0, typed.IndexOf("> click ui_shopping_cart m_WrapContentHelp/0/m_BtnSub"));
+            Assert.Contains("label m_LabelTotalGold: 1000", typed);
+            Assert.Equal("1", run.Text("ui_shopping_cart", "m_WrapContentHelp/0/m_InputBuyCount"));
+            Assert.Equal("1000", run.Text("ui_shopping_cart", "m_LabelTotalGold"));
+        }
+
+        [Fact]
         public void Cart_BuyAllIsConfirmedInTheMessageBox_AndTooLittleGoldSendsNothing()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
