@@ -229,7 +229,8 @@ namespace Modules.UI
 
 			PhotoLoadHelp.instance.LoadPhotoHeadItem(floor_id: ClientData.ClientPlayer.Singleton.RoleInfo.SereverID, role_id: info.RoleID, sex: (int)info.Sex,
 				cb: (_data) => {
-					this.m_TxIcon.mainTexture = _data.texture;
+					if (m_FriendInfo == info)
+						this.m_TxIcon.mainTexture = _data.texture;
 				});
 		}
 
