@@ -99,10 +99,11 @@ namespace Modules.UI
 
             uint nCity = commInfo.m_nCity;
             // When areas are hidden the label is set to an empty string and the config is not
-            // read.
+            // read; a city with no area (0 when unset) also leaves it empty.
             bool isShow = Config_t_area.Singleton.IsShow();
             area.SetActive(isShow);
-            labelArea.text = isShow ? Config_t_area.Singleton.GetConfig(nCity).f_AreaName : "";
+            Item_t_area areaConfig = isShow ? Config_t_area.Singleton.GetConfig(nCity) : null;
+            labelArea.text = areaConfig != null ? areaConfig.f_AreaName : "";
             spriteSex.spriteName = string.Format("Sex_{0}", commInfo.basePlayer.m_nSex);
 
             var tags = isApplyInfo ? applyInfo.apply.m_setTag : applyInfo.invite.m_base.m_setTag;
