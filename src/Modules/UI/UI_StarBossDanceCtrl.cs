@@ -133,14 +133,16 @@ namespace Modules.UI {
             Messenger<int>.AddListener("RefreshBossScore", OnRefreshBossScore);
             Messenger<uint>.AddListener(ClientRoom.str_NotifyQuitHalfwayPlayer, OnQuitHalfwayPlayer);
             Messenger.AddListener(ClientRoom.str_NotifyCheckScoreRank, CheckScoreRank);
-            // Ranks are re-sorted every 5 seconds as well as on explicit notify; nothing in OnHide
-            // cancels this repeat.
+            // Ranks are re-sorted every 5 seconds as well as on explicit notify; OnHide cancels
+            // this repeat.
+            CancelInvoke("CheckScoreRank");
             InvokeRepeating("CheckScoreRank", 0, 5);
         }
 
         public void OnHide()
         {
             IsShow = false;
+            CancelInvoke("CheckScoreRank");
 
             if (null != roleHeads)
             {
