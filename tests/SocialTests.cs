@@ -42,8 +42,8 @@ namespace Game.Tests
             // The chat bar: Zoe's and Lily's lines, the private echo, Tom's offline line, the own offline line.
             string bar = string.Join("\n", shows[2].Split('\n').SkipWhile(l => !l.StartsWith("window ui_world_chat_ctrl")).Skip(1).TakeWhile(l => !l.StartsWith("window ")));
             Assert.Matches("Lily\\s*：\\[-\\]Hi\\s+everyone", bar);
-            Assert.Matches("Tom\\s*：\\[-\\]Call me\\s+later", bar);
-            Assert.Matches("See\\s+you tomorrow", bar);
+            Assert.Matches("Tom\\s*：\\[-\\]Call\\s+me\\s+later", bar);
+            Assert.Matches("See\\s+you\\s+tomorrow", bar);
             Assert.Matches("Dancer\\s*：\\[-\\]salsa by\\s+the fountain", bar);
             Assert.Equal("3", run.Text("ui_world_chat_ctrl", "m_LblPrivateInfoCount"));
             // The chat window: each line under its sender's name; the said line came back.
@@ -61,10 +61,21 @@ namespace Game.Tests
             // The private line comes back in the chat bar as said; the private list keeps to the partner's
             // talk (the echo's sender is the player, and one's own line is taken back as CHAT_PRIVTOSELF).
             string lastBar = string.Join("\n", shows[4].Split('\n').SkipWhile(l => !l.StartsWith("window ui_world_chat_ctrl")).Skip(1).TakeWhile(l => !l.StartsWith("window ")));
-            Assert.Matches("Chat_Private\n.*\n\\W*Dancer\n：\\[-\\]meet me by\\s+the pier", lastBar);
+            Assert.Matches("Chat_Private\n.*Dancer\n：\\[-\\]meet me by\\s+the pier", lastBar);
             Assert.DoesNotContain("meet me by the pier[-]", shows[4]);
             // Empty text and the hornless horn line send nothing: the world line and the private line went out.
             Assert.Equal(2, run.Received.Count(r => r == "MSG_C2S_CHAT"));
+        }
+
+        [Fact]
+        public void ChatBar_LinesOfNoGroupOrMasterHorn_OfflineOnesToo_StartWithNoApplyButtonSpace()
+        {
+            var run = new PlayerRun("world.replies", "social.replies");
+            run.Run(PlayerRun.EnterWorld + "show\n");
+            string bar = string.Join("\n", run.LastShow.Split('\n').SkipWhile(l => !l.StartsWith("window ui_world_chat_ctrl")).Skip(1).TakeWhile(l => !l.StartsWith("window ")));
+            // The own offline line (no horn) starts with its colour, not with the dance group apply button's space.
+            Assert.Matches("m_LabelContent: \\[fe6476\\]See\\s+you\\s+tomorrow", bar);
+            Assert.Matches("m_LabelContent: \\[5dbcf9\\]Tom\\s*：\\[-\\]Call\\s+me\\s+later", bar);
         }
 
         [Fact]
