@@ -141,6 +141,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DanceGroup_GroupMail_AnEmptyContentIsRefused()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base m_tagManagerRightRoot/m_TagArray2.m_Cell/2\nwait 2\nclick ui_dance_base sendGroupMailBtn\nwait 2\n" +
+                "type ui_dance_regiment_group_mail inputTitle Practice\nclick ui_dance_regiment_group_mail grid/mailBtnCtrlPrefab#1/checkBox\n" +
+                "click ui_dance_regiment_group_mail okBtn\nwait 1\n" +
+                "type ui_dance_regiment_group_mail input Eight tonight\nclick ui_dance_regiment_group_mail okBtn\nwait 2\n");
+            // The input's value is empty, not null: the first OK is refused and only the second
+            // mail is sent.
+            Assert.Contains("tip: " + Localization.Get("DanceGroup_InputMailContent"), run.Output);
+            Assert.Single(run.Received, "MSG_C2S_DanceGroup_SendMail");
+        }
+
+        [Fact]
         public void DanceGroup_Rename_AnEmptyNameIsRefused()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
