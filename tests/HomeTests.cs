@@ -118,6 +118,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Courtyard_TheWarehouseSale_ATypedQuantityPastTheStockIsSentAsTheStock()
+        {
+            const string plant = "click ui_courtyard_plant_main ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "click ui_courtyard_external_main m_BtnScenePlant\nwait 2\n" + plant + "m_Btn_Start\nwait 1\n" +
+                "click ui_plant_showseed m_WrapContentComm/m_PrefabCell(Clone)/m_Obj_BG\n" + plant + "m_Btn_Start\nwait 2\n" +
+                plant + "m_Btn_Harvest\nwait 35\n" + plant + "m_Btn_Start\nwait 2\n" +
+                "click ui_item_reward m_Bg\n" + plant + "m_Btn_Return\nwait 1\n" +
+                "click ui_courtyard_external_main m_Btn_House\nwait 2\n" +
+                "click ui_courtyard_warehouse m_WrapContentHelp/0/m_ArryItem0/m_cell\nclick ui_courtyard_warehouse m_btn_sell\nwait 1\n" +
+                // 9 typed, the input not submitted: the sale is clamped to the 3 tulips owned.
+                "type ui_courtyard_warehouse_sell m_Input 9\nclick ui_courtyard_warehouse_sell btn_sell\nwait 2\n");
+            byte[] sent = System.Linq.Enumerable.Single(run.Server.Frames, f => f.Key == "MSG_C2S_HomeSellItems").Value;
+            Assert.Equal(28011u, System.BitConverter.ToUInt32(sent, 2));
+            Assert.Equal(3u, System.BitConverter.ToUInt32(sent, 6));
+        }
+
+        [Fact]
         public void Courtyard_FertilisesACrop_BuysASofaFromTheSteward_AndPlacesItInTheHouse()
         {
             const string plant = "click ui_courtyard_plant_main ", deco = "click ui_courtyard_decoration ";
