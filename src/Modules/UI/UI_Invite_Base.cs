@@ -188,7 +188,8 @@ namespace Modules.UI
             {
                 if (Time.time - GetPlayerInvitedTime(m_ListChooseRoleIDs[i]) < 15f)
                 {
-                    stringBuilder.Append(m_listFriends.Find(x=>x.RoleID == m_ListChooseRoleIDs[i]).Name);
+                    FriendInfo info = m_listFriends.Find(x=>x.RoleID == m_ListChooseRoleIDs[i]);
+                    stringBuilder.Append(info != null ? info.Name : m_ListChooseRoleIDs[i].ToString());
 
                     stringBuilder.Append(",");
                 }
