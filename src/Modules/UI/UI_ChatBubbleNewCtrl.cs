@@ -187,6 +187,7 @@ namespace Modules.UI
         }
 
         UI_ChatBubbleCard m_buyCard;
+        bool m_buyListening = false;
 
         void UI_ChatBubbleCard.IHandler.Buy(UI_ChatBubbleCard w)
         {
@@ -196,9 +197,13 @@ namespace Modules.UI
                 //购买时
                 UIMessageMgr.ShowMessageBoxOKCancel(Localization.Get("是否购买该气泡"), () =>
                 {
-                    // The listener is added only after confirming and is removed on the first
-                    // reply, so each purchase gets one result.
-                    Common.Messenger.Messenger<uint>.AddListener("OnBuyDecorateResHandle", BuyDecorateResHandle);
+                    // The listener is added only after confirming, once while a reply is awaited,
+                    // and is removed on the first reply.
+                    if (!m_buyListening)
+                    {
+                        m_buyListening = true;
+                        Common.Messenger.Messenger<uint>.AddListener("OnBuyDecorateResHandle", BuyDecorateResHandle);
+                    }
                     w.Buy();
                 }, null, null);
             }
@@ -207,6 +212,7 @@ namespace Modules.UI
         private void BuyDecorateResHandle(uint code)
         {
             Common.Messenger.Messenger<uint>.RemoveListener("OnBuyDecorateResHandle", BuyDecorateResHandle);
+            m_buyListening = false;
 
             if (code == 0)
             {
