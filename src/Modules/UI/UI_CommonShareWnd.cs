@@ -251,6 +251,11 @@ namespace Modules.UI
             {
                 m_Texture.mainTexture = null;
             }
+            if (mainScreenShot != null)
+            {
+                Destroy(mainScreenShot);
+                mainScreenShot = null;
+            }
 
             hideAct = null;
             base.OnHideWnd();
