@@ -240,6 +240,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DreamIsland_Fireworks_FiredAgainWhileTheResultShows_TheOldRewardDoesNotPopUpInTheNewRound()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\n" +
+                "click ui_dream_is_land btnLuckyFireworks\nwait 2\nclick ui_dreamisland_fireworks m_BtnNoramlFire\nwait 10\n" +
+                // The result shows; a new firework at once starts the next round.
+                "click ui_dreamisland_fireworks m_BtnNoramlFire\nwait 3\nshow\n");
+            Assert.Equal(2, System.Linq.Enumerable.Count(run.Received, r => r == "MSG_C2S_DreamIsland_FireWorkStart"));
+            Assert.DoesNotContain("window ui_item_reward ", run.LastShow);
+        }
+
+        [Fact]
         public void DreamIsland_PrayGift_ADressRefusedBelowTheVipLevel_ThenAFlowerIsGiven()
         {
             var run = new PlayerRun("world.replies", "home.replies");
