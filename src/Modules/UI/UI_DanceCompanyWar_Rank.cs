@@ -184,6 +184,10 @@ namespace Modules.UI
         //玩家榜
         private void ShowPlayerRankList(List<CRankRowInfo> playerlist)
         {
+            if (curDCWRankType != DCWRankType.Personal)
+            {
+                return;
+            }
             rankCount = playerlist.Count;
             this.playerRankList = playerlist;
             uint rank = ClientDanceCompany.Singleton.CurPersonalScoreRank;
