@@ -100,6 +100,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DanceBallWaitRoom_TheEmptyPartnerSlotTapped_DoesNothing()
+        {
+            // The leader waits alone: the partner's slot shows its add sign, and a tap on that
+            // slot's model texture opens no quick action and throws nothing.
+            var run = new PlayerRun("world.replies", "dance.replies", "groups.replies", "dance-ball.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map danceBall\nwait 4\n" +
+                "click ui_dance_ball_waitroom m_RightTexture\nwait 1\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertShown("ui_dance_ball_waitroom");
+        }
+
+        [Fact]
         public void DanceBallRoom_PowerBought_ASecondPastTheGoldIsRefused()
         {
             // The ball's power (t_consume 51) in the mall for 3000 gold (dance-ball.replies); the role holds 5000.
