@@ -84,6 +84,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Cart_ACountOfZeroTypedIsTakenAsOne_AndTheMinusKeepsIt()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnShop\n" +
+                "wait 2\n" +
+                "click ui_mall mallTagPos/tagManager/m_TagArray2.m_Cell/2\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0\n" +
+                "wait 1\n" +
+                "click ui_mall m_WrapContentHelp/0/m_ArryGoods0/btnBuy\n" +
+                "wait 1\n" +
+                "type ui_shopping_cart m_WrapContentHelp/0/m_InputBuyCount 0\n" +
+                "submit ui_shopping_cart m_WrapContentHelp/0/m_InputBuyCount\n" +
+                "wait 1\n" +
+                "show\n" +
+                "click ui_shopping_cart m_WrapContentHelp/0/m_BtnSub\n" +
+                "wait 1\n" +
+                "show\n");
+            // The 0 typed is taken as 1 (1000 gold), and the minus then leaves it at 1, not 65535.
+            string typed = run.Output.Substring(run.Output.IndexOf("> submit ui_shopping_cart"));
+            typed = typed.Substring(0, typed.IndexOf("> click ui_shopping_cart m_WrapContentHelp/0/m_BtnSub"));
+            Assert.Contains("label m_LabelTotalGold: 1000", typed);
+            Assert.Equal("1", run.Text("ui_shopping_cart", "m_WrapContentHelp/0/m_InputBuyCount"));
+            Assert.Equal("1000", run.Text("ui_shopping_cart", "m_LabelTotalGold"));
+        }
+
+        [Fact]
         public void Cart_BuyAllIsConfirmedInTheMessageBox_AndTooLittleGoldSendsNothing()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
@@ -239,6 +267,27 @@ namespace Game.Tests
             run.AssertSent("MSG_C2S_Item_RenameClothGroup");
             Assert.Contains("m_Content: [3C7ACF]" + string.Format(Localization.Get("是否花费{0}####解锁此变身格？"), 100).Replace("####", "\u3000\u3000"), run.LastShow);
             run.AssertSent("MSG_C2S_Item_UnlockClothGroup");
+        }
+
+        [Fact]
+        public void Dressing_TheBagShownAgainByTheOutfitSetsClose_ListsEachSetOnce()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnClothGroups\n" +
+                "wait 2\n" +
+                "click ui_magic_translation_theatre m_buttonClose\n" +
+                "wait 2\n" +
+                "click ui_bag m_Magic\n" +
+                "wait 1\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // The sets window's close shows the bag again while it is shown; its outfit list still
+            // holds the two sets once each.
+            Assert.Contains("m_MagicGrid/m_MagicPopupListCell/m_LblName: Set One", run.LastShow);
+            Assert.Equal(2, run.LastShow.Split("m_MagicGrid/m_MagicPopupListCell/m_LblName:").Length - 1);
         }
 
         [Fact]

@@ -157,6 +157,10 @@ namespace Modules.UI
         //舞团榜
         private void ShowDCRankList(List<DCWRank_DanceGroupListInfo> dclist)
         {
+            if (curDCWRankType != DCWRankType.DanceCompany)
+            {
+                return;
+            }
             rankCount = dclist.Count;
             this.dcRanklist = dclist;
             // Rank and score come from cached singleton values rather than from the received list,
@@ -180,6 +184,10 @@ namespace Modules.UI
         //玩家榜
         private void ShowPlayerRankList(List<CRankRowInfo> playerlist)
         {
+            if (curDCWRankType != DCWRankType.Personal)
+            {
+                return;
+            }
             rankCount = playerlist.Count;
             this.playerRankList = playerlist;
             uint rank = ClientDanceCompany.Singleton.CurPersonalScoreRank;

@@ -468,11 +468,10 @@ namespace Modules.UI{
             if (CurrGodConstantCfg != null)
             {
                 currTime = CSingleton<ClientPlayer>.Singleton.CurDtServerTime;
-                // The preview, start and end times are built once from the config time-of-day
-                // strings added to the server date of the first tick. After midnight they still
-                // point at the earlier day until the window is reopened. If a string fails to
-                // parse, its DateTime keeps its default value.
-                if (!isInitTmpTime)//仅计算一次的
+                // The preview, start and end times are built from the config time-of-day
+                // strings added to the server date, and built again when that date changes.
+                // If a string fails to parse, its DateTime keeps its earlier value.
+                if (!isInitTmpTime || currTime.Date != currTimeZero)//每天仅计算一次
                 {
                     isInitTmpTime = true;
                     currTimeZero = currTime.Date;
@@ -1141,7 +1140,7 @@ namespace Modules.UI{
             if (type == EADType.EADType_HotSpring)
             {
                 var data = CSingleton<ClientActivity>.Singleton.GetAdInfo(type);
-                if (data != null && data.m_RoleData.m_nNum > 0)
+                if (data != null && data.m_RoleData != null && data.m_RoleData.m_nNum > 0)
                 {
                     m_SendAdEx = true;
                     // The bonus per minute is the ad config value times the role's count. For
