@@ -419,7 +419,7 @@ namespace Modules.UI
             {
                 bgEffectAsset = new EffectAssetItem(EffectAssetHelp.Subfolder_UI_Info, effect);
                 // The callback may run after another SetDressedUpBg; the earlier asset is
-                // destroyed in ClearBg, but a late callback still instantiates into bgRoot.
+                // destroyed in ClearBg, and a destroyed item no longer calls back.
                 bgEffectAsset.Load(() =>
                 {
                     bgObj = (GameObject)Instantiate(bgEffectAsset.Prefab);
