@@ -378,7 +378,7 @@ namespace Modules.UI
             // This is reset on every save, so the recursive call from OnBuySuc, which now owns the
             // item, goes down the send path instead of buying again.
             isQuickSave = false;
-            if (IsEquipCard(m_selectedTheme))
+            if (m_selectedTheme == null || IsEquipCard(m_selectedTheme))
             {
                 UIMessageMgr.ShowMessageTips(Localization.Get("保存成功"));
                 return;
@@ -418,7 +418,7 @@ namespace Modules.UI
         public void SaveBg()
         {
             isQuickSave = false;
-            if (IsEquipCard(m_selectedBg))
+            if (m_selectedBg == null || IsEquipCard(m_selectedBg))
             {
                 // Saving the background that is already equipped needs no request. The preview is
                 // simply closed and success is reported.
