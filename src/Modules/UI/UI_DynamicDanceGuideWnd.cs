@@ -65,6 +65,10 @@ namespace Modules.UI
 		/// Set by the end-of-dance message; after that the next dialog click finishes the dance.
 		/// </summary>
 		private bool m_danceEnd;
+		/// <summary>
+		/// Handle of the running GuideEtor, so it can be stopped on hide, reshow and destroy.
+		/// </summary>
+		private Coroutine m_guideCoroutine;
 
 		private GameObject m_effectPerfect;
 		private GameObject m_effectArrowLeftUp;
@@ -249,6 +253,17 @@ namespace Modules.UI
 			base.OnHideWnd();
 
 			Messenger.RemoveListener("NoviceGuide_EndDance", OnDanceEnd);
+
+			StopGuide();
+		}
+
+		private void StopGuide()
+		{
+			if (m_guideCoroutine != null && GameDefine.Mono != null)
+			{
+				GameDefine.Mono.StopCoroutine(m_guideCoroutine);
+			}
+			m_guideCoroutine = null;
 		}
 
 		/// <summary>
@@ -257,6 +272,8 @@ namespace Modules.UI
 		/// </summary>
 		void OnDestroy()
 		{
+			StopGuide();
+
 			for (int i = 0; i < m_effectAssets.Count; ++i)
 			{
 				m_effectAssets[i].Destroy();
@@ -281,7 +298,8 @@ namespace Modules.UI
 
 			// Runs on a shared global MonoBehaviour, not on this window, so the coroutine is not
 			// stopped by deactivating this window.
-			GameDefine.Mono.StartCoroutine(GuideEtor());
+			StopGuide();
+			m_guideCoroutine = GameDefine.Mono.StartCoroutine(GuideEtor());
 		}
 
 		/// <summary>
@@ -297,6 +315,7 @@ namespace Modules.UI
 
 			int step = 0;
 
+			m_index = step;
 			m_guideWidget.ShowDialog(Localization.Get("欢迎来到动感模式，此模式有点复杂，请认真听讲！"), GuiderData.ActionType.MaiMeng, null);
 
 			while (m_index == step)
@@ -314,6 +333,7 @@ namespace Modules.UI
 			m_animMetronome.Pause();
 
 			m_animArrow.gameObject.SetActive(true);
+			m_index = step;
 			m_guideWidget.ShowTextAndFinger(UI_DanceGuideWidget.FingerType.RightClick, m_colliderArrows.gameObject, Localization.Get("当节拍器走到倒数2时，音符组出现"), NoviceGuideConfig.ContentPos.Top);
 
 			while (m_index == step)
@@ -331,6 +351,7 @@ namespace Modules.UI
 			m_animMetronome.Pause();
 			m_animArrow.Pause();
 
+			m_index = step;
 			m_guideWidget.ShowTextAndFinger(UI_DanceGuideWidget.FingerType.RightClick, m_colliderLight1.gameObject, Localization.Get("当节拍器走到倒数1时，光带出现"), NoviceGuideConfig.ContentPos.Top);
 
 			while (m_index == step)
@@ -343,6 +364,7 @@ namespace Modules.UI
 
 			m_animArrow.Pause();
 
+			m_index = step;
 			m_guideWidget.ShowTextAndFinger(UI_DanceGuideWidget.FingerType.RightClick, m_butonRightDown, Localization.Get("光带顶端与判定线重合时，是最佳点击时机"), NoviceGuideConfig.ContentPos.Left);
 
 			while (m_index == step)
@@ -354,6 +376,7 @@ namespace Modules.UI
 
 			m_animArrow.Pause();
 
+			m_index = step;
 			m_guideWidget.ShowTextAndFinger(UI_DanceGuideWidget.FingerType.LeftClick, m_butonLeftUp, Localization.Get("光带顶端与判定线重合时，是最佳点击时机"), NoviceGuideConfig.ContentPos.Right);
 
 			while (m_index == step)
@@ -365,6 +388,7 @@ namespace Modules.UI
 
 			m_animArrow.Pause();
 
+			m_index = step;
 			m_guideWidget.ShowTextAndFinger(UI_DanceGuideWidget.FingerType.LeftClick, m_butonLeftDown, Localization.Get("光带顶端与判定线重合时，是最佳点击时机"), NoviceGuideConfig.ContentPos.Right);
 
 			while (m_index == step)
@@ -376,6 +400,7 @@ namespace Modules.UI
 
 			m_animArrow.Pause();
 
+			m_index = step;
 			m_guideWidget.ShowTextAndFinger(UI_DanceGuideWidget.FingerType.RightClick, m_butonRightUp, Localization.Get("光带顶端与判定线重合时，是最佳点击时机"), NoviceGuideConfig.ContentPos.Left);
 
 			while (m_index == step)
@@ -392,6 +417,7 @@ namespace Modules.UI
 			m_guideWidget.ActiveGreyBackground = false;
 			m_objRoot.SetActive(false);
 
+			m_index = step;
 			m_guideWidget.ShowDialog(Localization.Get("太棒了，你已经完全学会了，现在开始练习吧"), GuiderData.ActionType.Happy, null);
 
 			while (m_index == step)
