@@ -89,11 +89,11 @@ namespace Modules.UI
         public override void OnShowWnd(UIWndData wndData)
         {
             base.OnShowWnd(wndData);
-            // The list is recreated on every show, but cells are only gathered when the helper
-            // prepares them. On a second show the list therefore stays empty.
-            listWelfares = new List<UI_Cell_Egg_Welfare>();
+            // Cells are only gathered when the helper prepares them, so the list is kept across
+            // shows.
             if (!contentHelper.WasInitPrefab)
             {
+                listWelfares = new List<UI_Cell_Egg_Welfare>();
                 var items = contentHelper.PrepareCell(cell);
                 for (int i = 0,pCount = items.Count; i < pCount; i++)
                 {
@@ -134,11 +134,11 @@ namespace Modules.UI
             contentHelper.SetItemRange(listConfigs.Count);
             contentHelper.ResetPanelAndClildPos();
 
-            // This assumes a config row exists for eggItemID. FirstOrDefault yields null
-            // otherwise.
+            // FirstOrDefault yields null when no config row exists for eggItemID; "N/A" is shown
+            // then.
             Item_t_activity_welfare_egg itemEgg = Config_t_activity_welfare_egg.Singleton.Array.FirstOrDefault(x => x.f_ItemID == eggItemID);
-            string beginTime = itemEgg.f_BeginDate;
-            string endTime = itemEgg.f_EndDate;
+            string beginTime = itemEgg != null ? itemEgg.f_BeginDate : "N/A";
+            string endTime = itemEgg != null ? itemEgg.f_EndDate : "N/A";
             lbl_StartandEndTime.text = string.Format(Localization.Get("活动时间：{0} - {1}"), beginTime, endTime);
         }
 
