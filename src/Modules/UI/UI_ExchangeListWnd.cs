@@ -19,6 +19,7 @@ namespace Modules.UI
         private GameObject m_tagObj;
         private NorvoTro.UITagManager m_tagManager;
         private UIGrid m_tagGrid;
+        private List<GameObject> m_tagItems = new List<GameObject>();
 
         private UI_ExchangeCell_Row m_cellRow;
         private UIWrapContentHelper m_WrapContentHelp;
@@ -117,9 +118,15 @@ namespace Modules.UI
 
         private void InitTags()
         {
+            foreach (GameObject oldTag in m_tagItems)
+            {
+                NGUITools.Destroy(oldTag);
+            }
+            m_tagItems.Clear();
             foreach (uint type in m_listType)
             {
                 var exo = NGUITools.AddChild(m_tagGrid.gameObject, m_tagObj);
+                m_tagItems.Add(exo);
                 var labels = exo.GetComponentsInChildren<UILabel>(true);
                 var conf = Config_t_activity.Singleton.GetConfig(type);
 
@@ -129,8 +136,8 @@ namespace Modules.UI
                 }
             }
             m_tagManager.AutoGetCells();
-            // Subscribes on each call, so calling this more than once would fire the handler
-            // several times per selection.
+            // Any earlier subscription is removed first, so the handler fires once per selection.
+            m_tagManager.OnSelectEvent -= TagManager_OnSelectEvent;
             m_tagManager.OnSelectEvent += TagManager_OnSelectEvent;
             m_tagGrid.repositionNow = true;
         }
