@@ -61,6 +61,12 @@ namespace Modules.UI
             // The highest closeness is read once per show and reused when cells refresh after a
             // claim.
             maxValue = CSingleton<ClientFamily>.Singleton.MaxKinshipValue;
+            for(int i = 0; i < listCell.Count; i++)
+            {
+                if(listCell[i] != null)
+                    NGUITools.Destroy(listCell[i].gameObject);
+            }
+            listCell.Clear();
             // One cell per config row, named by its index and kept in listCell for later
             // refreshes.
             for(int i = 0; i < Config_t_family_head_frame.Singleton.Array.Length; i++)
