@@ -138,6 +138,7 @@ namespace Modules.UI
 					}
 					else
 					{
+						inviteList = new List<FamilyInviteData>();
 						// Blacklisted players and existing family members are dropped before
 						// display.
 						for (int j = 0; j < r.m_listSingles.Count; j++)
@@ -170,6 +171,7 @@ namespace Modules.UI
 				}
 				else
 				{
+					inviteList = new List<FamilyInviteData>();
 					for (int j = 0; j < r.m_listMemberInfo.Count; j++)
 					{
 						if (!CSingleton<ClientData.ClientFriend>.Singleton.IsInBlackList(r.m_listMemberInfo[j].m_nRoleID) && !CSingleton<ClientData.ClientFamily>.Singleton.IsFamilyMember(r.m_listMemberInfo[j].m_nRoleID))
