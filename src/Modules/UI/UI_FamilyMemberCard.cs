@@ -110,6 +110,10 @@ namespace Modules.UI
 			{
 				btnDelete.SetActive(value: false);
 			}
+			else
+			{
+				btnDelete.SetActive(value: true);
+			}
 			// The background is loaded once and kept until hide; the frame icon is reloaded on
 			// every show.
 			if (bgAsset == null)
