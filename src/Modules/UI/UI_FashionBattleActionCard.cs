@@ -256,7 +256,7 @@ public class UI_FashionBattleActionCard : UIWndBase , UI_CellPartCard.IHandler
             ClientGoodsData bGoods = CSingleton<ClientMall>.Singleton.GetGoodsByID(b.f_item);
             if (null == aGoods)
             {
-                return 1;
+                return null == bGoods ? 0 : 1;
             }
             if (null == bGoods)
             {
