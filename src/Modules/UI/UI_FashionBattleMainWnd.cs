@@ -744,6 +744,11 @@ namespace Modules.UI
         public override void OnHideWnd()
         {
             base.OnHideWnd();
+            if (_countDownEnum != null)
+            {
+                GameDefine.Mono.StopCoroutine(_countDownEnum);
+                _countDownEnum = null;
+            }
             if(typeAsset!=null)
             {
                 typeAsset.Destroy();
