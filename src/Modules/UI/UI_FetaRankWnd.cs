@@ -93,6 +93,7 @@ namespace Modules.UI
             });
             // Opening the window resets the rank page counter to zero.
             CSingleton<ClientRank>.Singleton.currPage = 0;//首次请求把页码归0
+            CSingleton<ClientDanceRegiment>.Singleton.CurrFetaRankPage = 0;
             UICoroutine.uiCoroutine.StartCoroutine(ShowBossImage(
                 CSingleton<ClientDanceRegiment>.Singleton.CurrGodSacrificeInfo.m_nGodID)); //界面开启，显示boss
             GetSacrificeRank();
