@@ -321,7 +321,7 @@ namespace Modules.UI
         {
             // The ranking is only requested while this window is open. GetStageRankRes is the only
             // caller of ShowTips, so a closed window produces no ranking and no tips.
-            if (UIManager.IsUIShowing (UIFlag)) {
+            if (UIManager.IsUIShowing (UIFlag) && null != CSingleton<ClientDanceRegiment>.Singleton.CurrGodSacrificeInfo) {
                 GameMsg_C2S_God_GetStageInfo msg = new GameMsg_C2S_God_GetStageInfo ();
                 msg.m_nStageID = CSingleton<ClientDanceRegiment>.Singleton.CurrGodSacrificeInfo.m_nStageID;
                 CSingleton<ClientDanceRegiment>.Singleton.SendMsg_GetStageRank (msg);
