@@ -40,6 +40,7 @@ namespace Modules.UI
     private GameObject m_PrefabBtn;
     private MainImageAssetItem m_IconElem;
     private NewPlayer.UIFishing m_SelfCharacter;
+    private int m_ShowSerial;
 
     private ClientItemData oneItem;
 
@@ -125,6 +126,7 @@ namespace Modules.UI
     {
       // ReadyShow stays false until the backdrop capture is done.
       ReadyShow = false;
+      int serial = ++m_ShowSerial;
       var item = (ClientItemData)wndData.ExData;
       this.oneItem = item;
       //info
@@ -168,6 +170,12 @@ namespace Modules.UI
       AppInterface.GUIModule.ShowUIFishing(path, item.ItemID, (NewPlayer.UIFishing result) =>
       {
         isLoad = true;
+        if (serial != m_ShowSerial)
+        {
+          if (result != null)
+            result.Destroy();
+          return;
+        }
 
         this.m_SelfCharacter = result;
         this.m_SelfCharacter.CreateRoleCamera();
@@ -183,6 +191,7 @@ namespace Modules.UI
     public override void OnHideWnd()
     {
       base.OnHideWnd();
+      m_ShowSerial++;
       Common.Messenger.Messenger.Broadcast("ItemInfoWndClose");
       ClearTxIcon();
       // The capture texture is created for this popup, so it is destroyed here rather than just
