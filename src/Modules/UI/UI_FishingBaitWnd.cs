@@ -79,8 +79,14 @@ namespace Modules.UI
 
 
       int i = 0;
-      // Cells are created on every show; OnHideWnd only clears their textures and empties the
-      // list.
+      // Cells are created on every show; those of a show while shown are destroyed first.
+      // OnHideWnd only clears their textures and empties the list.
+      for (int j = 0; j < m_CellFishingBaitList.Count; j++)
+      {
+        m_CellFishingBaitList[j].ClearTx();
+        NGUITools.Destroy(m_CellFishingBaitList[j].gameObject);
+      }
+      m_CellFishingBaitList.Clear();
       foreach (KeyValuePair<uint, Item_t_fishing_bait> kp in m_AllFishingBait)
       {
         Item_t_item itemConfig = Config_t_item.Singleton.GetConfig(kp.Key);
