@@ -332,15 +332,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Also receives submit replies from other windows; a missing curQuest stops it only after
-        /// the wait overlay is cleared.
+        /// Also receives submit replies from other windows; a missing curQuest or another quest's
+        /// reply stops it only after the wait overlay is cleared.
         /// </summary>
         void OnGetRewardRes(GameMsg_S2C_SubmitQuestRes msg)
         {
             UIMessageMgr.ShowMsgWait(false, "");
 
             //检测是否成功
-            if (curQuest == null)
+            if (curQuest == null || msg.m_nQuestID != curQuest.QuestID)
             {
                 return;
             }
