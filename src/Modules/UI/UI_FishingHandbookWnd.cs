@@ -20,6 +20,7 @@ namespace Modules.UI
         [SerializeField]    UITexture m_Tex_BG = null;
         private MainImageAssetItem BGAsset = null;
         private UI_Cell_FishingHandBook curCellClieck;
+        private List<UI_Cell_FishingHandBook> m_Cells = new List<UI_Cell_FishingHandBook>();
         public static void Create()
        {
            UIManager.ShowUISync( UIFlag.ui_fishing, UIFlag.ui_fishing_handbook);
@@ -56,11 +57,16 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Builds one cell per handbook config. Each new update adds another full set, because old
-        /// cells are kept.
+        /// Builds one cell per handbook config. Cells from an earlier update are removed first.
         /// </summary>
         private void OnUpdateAquariumInfo()
         {
+            for (int i = 0; i < m_Cells.Count; i++)
+            {
+                if (m_Cells[i] != null)
+                    NGUITools.Destroy(m_Cells[i].gameObject);
+            }
+            m_Cells.Clear();
             List<Item_t_fishing_handbook> list = Config_t_fishing_handbook.Singleton.AllFishingHandBook; 
             for (int i=0;i< list.Count;i++)
             {
@@ -69,6 +75,7 @@ namespace Modules.UI
                 cell.Init(this, item, item.f_FishID);
                 cell.name = item.f_FishID.ToString();
                 cell.Show = true;
+                m_Cells.Add(cell);
             }
             m_grid.Reposition();
         }
