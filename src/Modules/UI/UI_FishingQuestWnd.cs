@@ -88,12 +88,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Reward icons are added to the grid each time the window is shown, without clearing
+        /// Reward icons are added to the grid each time the window is shown, after clearing
         /// earlier children.
         /// </summary>
         void ShowReward()
         {
             m_FishingQuest = Config_t_quest.Singleton.GetConfig (QuestDataList[0].QuestID);
+
+            for (int c = m_RewardGrid.transform.childCount - 1; c >= 0; --c)
+                NGUITools.Destroy(m_RewardGrid.transform.GetChild(c).gameObject);
 
             // A sex of 0 selects the male rewards and any other value the female rewards; items
             // that CreateItem returns null for are skipped.
