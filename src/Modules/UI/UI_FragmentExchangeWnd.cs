@@ -167,8 +167,9 @@ namespace Modules.UI
                 var frag = m_selectedFrags[i];
                 fragsID[i] = frag.ConfigFrag.f_RelationItemID;
             }
-            // The byte cast is lossless because the count is capped at 999 only above 255; it
-            // relies on the counts staying within a byte.
+            // The count is brought within a byte first, so the cast is lossless and the shown
+            // count matches what is sent.
+            ExchangeCount = Math.Min(ExchangeCount, (uint)byte.MaxValue);
             CSingleton<ClientWorld>.Singleton.FragmentExchange((byte)ExchangeCount, fragsID, (uint errorcode, RewardItemElem reward) =>
             {
                 if (errorcode == 0)
