@@ -91,11 +91,11 @@ namespace Modules.UI
                 string tempValue = wndData.ExData.ToString();
                 // A failed parse leaves funId at 0. Non-numeric text therefore reaches the
                 // literal-text branch below instead of the config lookup.
-                ushort.TryParse(tempValue, out funId);
+                bool parsed = ushort.TryParse(tempValue, out funId);
 
-                // Id 0 is also FunBag. Passing FunBag or "0" shows the string "0" rather than the
-                // FunBag config entry.
-                if (funId == 0)
+                // Id 0 is also FunBag. A parsed 0 goes to the config lookup like any other
+                // id.
+                if (!parsed)
                 {
                     if(!string.IsNullOrEmpty(tempValue))
                     {
