@@ -565,7 +565,7 @@ public class UI_GALSAVANTatget : MonoBehaviour
 		touchIds.Add(touch.fingerId);
 		bool isHold = true;
 		
-		while (touch.phase != TouchPhase.Ended && isHold)
+		while (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled && isHold)
 		{
 			curTime = AudioManager.GetAudioTime(eAudioChannel.BGM);
 			int ch = noteCtrl.FindChannel(touch.position);
