@@ -203,7 +203,7 @@ namespace Modules.UI
         {
             // A release from a long press sets isOnClick and sends its own message. A click
             // arriving without a press cycle offers exactly one item.
-            if (!isOnClick) return;
+            if (!isOnClick || isSending) return;
             if (null != currWnd)
             {
                 // Resetting to zero first means a single click never carries a leftover count from
@@ -232,14 +232,16 @@ namespace Modules.UI
 
                 timeOfAdd = 0.8f;
                 pressTime = 0;
-                sacrificeCount = 0;
+                if (!isSending)
+                {
+                    sacrificeCount = 0;
+                }
                 isOnClick = false;
-                isSending = false;
             }
             else
             {
                 isOnClick = true;
-                if (sacrificeCount > 0)
+                if (sacrificeCount > 0 && !isSending)
                 {
                     // isSending blocks further offerings until SacrificeRes clears it after the
                     // server replies.
@@ -415,8 +417,8 @@ namespace Modules.UI
         {
             if (null == info) return;
             var memberInfo = CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.GetMember(info.m_nRoleId);
-            // memberInfo is used without a null check. A rank entry whose role is not in the
-            // current group member list would fail here.
+            // A rank entry whose role is not in the current group member list is skipped.
+            if (null == memberInfo) return;
             PhotoLoadHelp.instance.LoadPhotoHeadItem(CSingleton<ClientPlayer>.Singleton.RoleInfo.SereverID,
                   memberInfo.m_nRoleID,
                   (Sex_Type)memberInfo.m_nSex,
