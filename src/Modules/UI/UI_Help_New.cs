@@ -138,7 +138,7 @@ namespace Modules.UI
             }
             // Ignores clicks while a slide is still in progress, so pages can't be skipped
             // mid-animation.
-            if (m_CanLeftMove == true)
+            if (m_CanLeftMove == true || m_CanRightMove == true)
             {
                 return;
             }
