@@ -137,7 +137,7 @@ namespace Modules.UI
             }
             // If not interacted with within 3 seconds, the buttons close and a second state report
             // is sent with index+1.
-            if (Show && (timer > 3))
+            if (needAddTimer && (timer > 3))
             {
                 m_pet.SelfUpdatePetPos();
                 Show = false;               
