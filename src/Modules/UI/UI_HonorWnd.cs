@@ -77,6 +77,7 @@ namespace Modules.UI
 		private int uiIndex = 0;
 		private int currIndex = 1;
 		private int totalPages = 0;
+		private int pokedexShowVersion = 0;
 
 		
 		
@@ -493,6 +494,7 @@ namespace Modules.UI
 				return;
 			}
 			
+			++pokedexShowVersion;
 			ClearItemInfo();
 			
 			currPokedexCfgList.Clear();
@@ -516,10 +518,16 @@ namespace Modules.UI
 		/// </summary>
 		private IEnumerator ShowCurrPokedexInfo()
 		{
+			int version = pokedexShowVersion;
+			List<Item_t_pokedex> cfgList = new List<Item_t_pokedex>(currPokedexCfgList);
 			yield return null;
 			
-			foreach (var item in currPokedexCfgList)
+			foreach (var item in cfgList)
 			{
+				if (version != pokedexShowVersion)
+				{
+					yield break;
+				}
 				uint modelID = CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.ModelID;
 				List<ClientData.ClientItemData> clothList = GetClothList(item);
 				NewPlayer.UIPlayer player = null;
@@ -536,6 +544,10 @@ namespace Modules.UI
 				while (isLoad == false)
 				{
 					yield return null;
+				}
+				if (version != pokedexShowVersion)
+				{
+					yield break;
 				}
 				
 				UI_PokedexItemInfoCtrl info = NGUITools.AddChild(pokedexInfoGrid.gameObject, itemInfoTemplate.CacheObject).GetComponent<UI_PokedexItemInfoCtrl>();
