@@ -456,7 +456,7 @@ namespace Modules.UI
             RefreshCompeteUI();
 
             // After returning from a dance, the scores are fetched again. The wait indicator stays
-            // up until OnGetCompeteMessageFinish clears the flag.
+            // up until OnGetCompeteMessageFinish or OnGetCompeteMessageFailed clears the flag.
             if (CSingleton<ClientIdol>.Singleton.isDanceEndToCompetePanel)
             {
                 OnRefreshCompeteMessage();
@@ -573,6 +573,11 @@ namespace Modules.UI
         /// </summary>
         private void OnGetCompeteMessageFailed()
         {
+            if (CSingleton<ClientIdol>.Singleton.isDanceEndToCompetePanel)
+            {
+                CSingleton<ClientIdol>.Singleton.isDanceEndToCompetePanel = false;
+                UIMessageMgr.ShowMsgWait(false, "");
+            }
             Close();
             UIMessageMgr.ShowMessageTipsById("IdolGetCompeteMessageFailed");
         }
