@@ -73,8 +73,8 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Init may run again on a reused row. The price icon is loaded again each time, and Hide
-        /// never releases it.
+        /// Init may run again on a reused row. The price icon is loaded again each time, and the
+        /// previous one is released first.
         /// </summary>
         public void Init(Item_t_idolshop config, UI_IdolExchangeWnd exchangeWnd)
         {
@@ -109,6 +109,10 @@ namespace Modules.UI
             var Material = Config_t_item.Singleton.GetConfig(config.MaterialData.ItemID);
             // The material's config entry is used without a null check, so an unknown material ID
             // throws here.
+            if (marterialIconAsset != null)
+            {
+                marterialIconAsset.Destroy();
+            }
             marterialIconAsset = new MainImageAssetItem("ItemIcon/", Material.f_IconName, false);
             marterialIconAsset.Load(delegate
             {
@@ -255,6 +259,12 @@ namespace Modules.UI
                 m_textureIconAsset.Destroy();
                 m_textureIconAsset = null;
                 m_textureIcon.mainTexture = null;
+            }
+            if (marterialIconAsset != null)
+            {
+                marterialIconAsset.Destroy();
+                marterialIconAsset = null;
+                PriceTexture.mainTexture = null;
             }
         }
 
