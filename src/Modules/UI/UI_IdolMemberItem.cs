@@ -79,6 +79,10 @@ namespace Modules.UI
                 m_frontTextureAsset.Load(delegate ()
                 {
                     m_frontTexture = m_frontTextureAsset.TexObject;
+                    if (m_isFront == true)
+                    {
+                        m_textureBG.mainTexture = m_frontTexture;
+                    }
                 });
             }
 
