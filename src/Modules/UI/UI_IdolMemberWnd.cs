@@ -39,6 +39,8 @@ namespace Modules.UI
         private uint m_selectedRoleId;
         private uint m_leaderId;
         private Dictionary<uint, UI_IdolMemberItem> m_memberItemDic;
+        private bool m_otherRoleInfoListening = false;
+        private int m_loadVersion = 0;
 
         public bool isMineGroup = false;
 
@@ -60,13 +62,14 @@ namespace Modules.UI
         {
             base.RegisterMessage();
 
-            // The GetOtherRoleInfo listener is not removed in RemoveMessage. ShowMemberCharacter
-            // removes it after the models have loaded.
+            // ShowMemberCharacter removes the GetOtherRoleInfo listener after the models have
+            // loaded. RemoveMessage removes it if it is still registered.
             Messenger<uint, uint>.AddListener("msg_idolChangeLeaderFinish", OnChangeLeaderFinish);
             Messenger<uint, uint>.AddListener("msg_idolRemoveMemberFinish", OnRemoveMemberFinish);
             Messenger<uint>.AddListener("msg_idolMemberOut", OnMemberOut);
             Messenger.AddListener("msg_idolNotifyChangeLeader", RefreshItemsBtnsState);
             Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", GetPlayerInfoByIdRes);
+            m_otherRoleInfoListening = true;
             Messenger.AddListener("msg_idolBeRemovedGroup", MineBeRemovedGroup);
             Messenger.AddListener("msg_idolJoinApplyGroupFinish", OnJoinApplyGroupFinish);
         }
@@ -81,6 +84,11 @@ namespace Modules.UI
             Messenger.RemoveListener("msg_idolNotifyChangeLeader", RefreshItemsBtnsState);
             Messenger.RemoveListener("msg_idolBeRemovedGroup", MineBeRemovedGroup);
             Messenger.RemoveListener("msg_idolJoinApplyGroupFinish", OnJoinApplyGroupFinish);
+            if (m_otherRoleInfoListening == true)
+            {
+                Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetPlayerInfoByIdRes);
+                m_otherRoleInfoListening = false;
+            }
         }
 
         /// <summary>
@@ -175,6 +183,7 @@ namespace Modules.UI
         {
             base.OnHideWnd();
 
+            m_loadVersion++;
             ClearCharacters();
 
             if (m_bgAssetItem != null)
@@ -204,11 +213,11 @@ namespace Modules.UI
 
         /// <summary>
         /// Duplicate replies for the same role are ignored. Once the counts match, the models start
-        /// loading. Replies for players not shown here also count, so the load can start early.
+        /// loading. Replies for players not shown here are ignored.
         /// </summary>
         private void GetPlayerInfoByIdRes(OtherPlayerInfo info)
         {
-            if (m_memberModelMessageDic.ContainsKey(info.RoleID) == false)
+            if (m_memberModelMessageDic.ContainsKey(info.RoleID) == false && m_memberItemDic.ContainsKey(info.RoleID) == true)
             {
                 IdolCombinationData idolCombinationData = new IdolCombinationData();
                 idolCombinationData.roleId = info.RoleID;
@@ -216,11 +225,11 @@ namespace Modules.UI
                 idolCombinationData.equip = info.Equip;
 
                 m_memberModelMessageDic.Add(idolCombinationData.roleId, idolCombinationData);
-            }
 
-            if (m_memberModelMessageDic.Count == m_memberItemDic.Count)
-            {
-                StartCoroutine(ShowMemberCharacter());
+                if (m_memberModelMessageDic.Count == m_memberItemDic.Count)
+                {
+                    StartCoroutine(ShowMemberCharacter());
+                }
             }
         }
 
@@ -230,6 +239,7 @@ namespace Modules.UI
         /// </summary>
         IEnumerator ShowMemberCharacter()
         {
+            int version = m_loadVersion;
             using (Dictionary<uint, IdolCombinationData>.Enumerator iter = m_memberModelMessageDic.GetEnumerator())
             {
                 List<ClientItemData> cloths;
@@ -245,6 +255,11 @@ namespace Modules.UI
                     Common.AppInterface.GUIModule.ShowUIPlayer(msg.Value.modelId, cloths, delegate (UIPlayer result)
                     {
                         isLoad = true;
+                        if (version != m_loadVersion)
+                        {
+                            Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(result.number);
+                            return;
+                        }
                         result.isUpdateAni = false;
                         m_uiCharacterDic.Add(msg.Key, result);
                         // Indexing throws if the role's card was removed while its model was
@@ -264,9 +279,12 @@ namespace Modules.UI
                 }
             }
 
+            if (version != m_loadVersion) yield break;
+
             // Stops listening once the models are loaded. Later GetOtherRoleInfo replies from
             // other screens then won't add entries here.
             Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", GetPlayerInfoByIdRes);
+            m_otherRoleInfoListening = false;
         }
 
         #endregion
