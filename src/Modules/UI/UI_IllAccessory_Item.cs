@@ -156,9 +156,9 @@ namespace Modules.UI
                 //弹出获得通知奖励
                 JallaRa.RewardItemElem rewardItem = new JallaRa.RewardItemElem();
                 rewardItem.m_nItemID = 25;
-                // The popup count is parsed from the male reward text for either sex. The text
+                // The popup count is parsed from the reward text for the player's sex. The text
                 // must be a plain unsigned number.
-                rewardItem.m_nCount = uint.Parse(config.MaleReward);
+                rewardItem.m_nCount = uint.Parse((byte)sex == 0 ? config.MaleReward : config.FeMaleReward);
                 rewardItem.m_nMatune = -1;
                 List<JallaRa.RewardItemElem> rewardItems = new List<JallaRa.RewardItemElem>();
                 rewardItems.Add(rewardItem);
