@@ -138,7 +138,11 @@ namespace Modules.UI
                 bgEffect = null;
                 // The effect instance lives outside the asset item, so it has to be destroyed on
                 // its own.
-                Destroy(bgEffectTrans.gameObject);
+                if (bgEffectTrans != null)
+                {
+                    Destroy(bgEffectTrans.gameObject);
+                    bgEffectTrans = null;
+                }
             }
             DestoryAllModel();
         }
