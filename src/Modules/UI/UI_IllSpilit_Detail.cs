@@ -177,7 +177,11 @@ namespace Modules.UI
             {
                 bgEffect.Destroy();
                 bgEffect = null;
-                Destroy(bgEffectTrans.gameObject);
+                if (bgEffectTrans != null)
+                {
+                    Destroy(bgEffectTrans.gameObject);
+                    bgEffectTrans = null;
+                }
             }
             DestoryModel();
         }
@@ -304,8 +308,11 @@ namespace Modules.UI
                 }
                 curIndex = 3;
             }
-            // An entry with neither link matches no branch, so the slots stay as they were and
-            // stage 1 is returned.
+            else
+            {
+                config_One = config;
+            }
+            // An entry with neither link fills only the first slot, and stage 1 is returned.
             return curIndex;
         }
 
@@ -409,11 +416,10 @@ namespace Modules.UI
             {
                 uint getCount = 0;
 
-                // Stage two and three ids are read for every stage, so config_Two and config_Three
-                // must both be set here.
+                // Stage two and three ids are read for every stage; a missing stage gives id 0.
                 uint m_curId = System.Convert.ToUInt32(curConfig.f_FemaleComposeID);
-                uint m_huanID = System.Convert.ToUInt32(config_Two.f_FemaleComposeID);
-                uint m_shenID = System.Convert.ToUInt32(config_Three.f_FemaleComposeID);
+                uint m_huanID = config_Two != null ? System.Convert.ToUInt32(config_Two.f_FemaleComposeID) : 0;
+                uint m_shenID = config_Three != null ? System.Convert.ToUInt32(config_Three.f_FemaleComposeID) : 0;
                 List<ClientSpiritData> sprites = ClientSpirit.Singleton.GetAllOwnedSpiritList();
                 for (int i = 0; i < sprites.Count; i++)
                 {
