@@ -1040,7 +1040,7 @@ namespace Modules.UI
                         CurCharacter.uiPlayerCa.fieldOfView = 20;
                         if (m_IsCanFlyTrack != CheckCanFlyTrack())//检查快速操作流程
                         {
-                            RefreshTrackPreview(itemData, true);
+                            RefreshTrackPreview(m_CurShowClientItem[(ushort)EquipType.AttachedTrack], true);
                         }
                     }
                 }
@@ -1716,7 +1716,7 @@ namespace Modules.UI
                     {
                         yield return null;
                     }
-                    m_SpEnterAct.cachedGameObject.SetActive(m_IsHaveEnterAni);
+                    m_SpEnterAct.cachedGameObject.SetActive(m_IsHaveEnterAni && m_OtherEquipData != null);
                 }
                 else
                 {
@@ -1725,7 +1725,7 @@ namespace Modules.UI
                         if (_otherCharacter.playerCamer == null)
                             _otherCharacter.CreateRoleCamera();
                         m_CharacterCtrl.TargetPlayer = _otherCharacter;
-                        m_SpEnterAct.cachedGameObject.SetActive(m_IsHaveEnterAni);
+                        m_SpEnterAct.cachedGameObject.SetActive(m_IsHaveEnterAni && m_OtherEquipData != null);
                     }
                 }
                 m_OtherShowClientItem.Clear();
