@@ -90,9 +90,14 @@ namespace Modules.UI
             if(this.CurrData != null) {
                 this.lblLevel.text = this.CurrData.newLevel.ToString();
                 // The window closes itself after 5 seconds, but only when there is a level to
-                // show.
-                this.Invoke("Close", 5f);
+                // show; a level-up shown again while shown restarts the 5 seconds.
+                this.CancelInvoke("CloseByTimer");
+                this.Invoke("CloseByTimer", 5f);
             }
+        }
+        private void CloseByTimer()
+        {
+            OnClickCloseBG(null);
         }
         private void OnClickCloseBG(GameObject go)
         {
