@@ -272,6 +272,7 @@ namespace Modules.UI
             }
             else
             {
+                DestroyRoleCam();
                 mSelfCharacter.CreateRoleCamera();
                 this.m_CharacterCtrl.TargetPlayer = mSelfCharacter;
             }
@@ -469,7 +470,7 @@ namespace Modules.UI
             ++currPage;
             if (currPage >= totalPage)
             {
-                currPage = totalPage;
+                currPage = Math.Max(totalPage - 1, 0);
             }
 
             RequestRoomList();
@@ -617,11 +618,10 @@ namespace Modules.UI
                 currPage = 0;
             }
 
-            // This clamps to totalPage and not totalPage - 1, so the requested page index can be
-            // one past the last page when paging up.
+            // This clamps to the last page, or to page 0 when there are no pages.
             if (currPage >= totalPage)
             {
-                currPage = totalPage;
+                currPage = Math.Max(totalPage - 1, 0);
             }
             
             if (curRoomType == CreateRoomType.StarSignRoom)
@@ -809,6 +809,10 @@ namespace Modules.UI
             }
             
             var starData = Utility.CSingleton<ClientStarSign>.Singleton.GetStarSignData(selectStarSignID);
+            if (starData == null)
+            {
+                return;
+            }
             var sex = Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex;
             var starSignBossConfg = Config_t_star_sign_boss.Singleton.GetConfig(starData.Config.f_BossID);
             var sexStr = sex == ClientData.Sex_Type.SEX_Male ? starSignBossConfg.f_Fight_Boss_DropID_M : starSignBossConfg.f_Fight_Boss_DropID_F;
