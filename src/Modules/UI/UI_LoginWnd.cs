@@ -315,9 +315,9 @@ namespace Modules.UI
             {
                 Account acc = CSingleton<ClientLogin>.Singleton.GetSavedAccount();
                 // When the account input is not active in the hierarchy, the saved account is used
-                // instead. In that case acc must not be null.
-                string loginAccount = m_InputLoginAccount.gameObject.activeInHierarchy ? m_InputLoginAccount.value : acc.name;
-                string loginPassword = m_InputLoginPassword.gameObject.activeInHierarchy ? m_InputLoginPassword.value : acc.password;
+                // instead. With no saved account, empty values are checked and rejected.
+                string loginAccount = m_InputLoginAccount.gameObject.activeInHierarchy ? m_InputLoginAccount.value : (acc?.name ?? string.Empty);
+                string loginPassword = m_InputLoginPassword.gameObject.activeInHierarchy ? m_InputLoginPassword.value : (acc?.password ?? string.Empty);
                 if (CheckAccount(loginAccount) && CheckPassword(loginPassword))
                 {
                     CSingleton<ClientLogin>.Singleton.DraritoLogin(loginAccount, loginPassword);
