@@ -233,8 +233,8 @@ namespace Modules.UI
         /// </summary>
         void Watering(uint totalPrice)
         {
-            // m_Panel stays active until the request ends; ShowRewardWnd or either message box
-            // button turns it off.
+            // m_Panel stays active until the request ends; ShowRewardWnd, an error reply or either
+            // message box button turns it off.
             m_Panel.SetActive(true);
 
             uint myCoinCount = ClientCouple.Singleton.LoveTreeCoinCount;
@@ -277,6 +277,7 @@ namespace Modules.UI
             if (code != 0)
             {
                 // A non-zero code is itself the localization key of the error text.
+                m_Panel.SetActive(false);
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(code.ToString()));
             }
             else
