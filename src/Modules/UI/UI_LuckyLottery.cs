@@ -145,6 +145,10 @@ namespace Modules.UI
         [SerializeField] private UITexture m_bgright;
         private void ShowTopInfo(Item_t_partyisland_firework_opentime config)
         {
+            if (config == null)
+            {
+                return;
+            }
             // proportion is indexed per top slot, so it must have at least as many entries as
             // m_lblLuckyGemCounts has labels.
             float[] proportion = Config_t_partyisland_firework_rank.Singleton.GetRation(config.f_Index);
@@ -218,9 +222,9 @@ namespace Modules.UI
             {
                 if (isLastLucky)
                 {
-                    // Previous-period keys are 1-based and page-offset, for example page 1, index
-                    // 3 reads rank 14; PreRank does not change currPage, so it stays 0 there.
-                    wrapDic[currentWrap][wrapIndex].InitInfo(minIndex, m_lastRankDic[currPage * 10 + minIndex + 1]);
+                    // Previous-period keys are 1-based over the whole ranking, for example index
+                    // 3 reads rank 4; the list holds every rank, so no page offset applies.
+                    wrapDic[currentWrap][wrapIndex].InitInfo(minIndex, m_lastRankDic[minIndex + 1]);
                     return;
                 }
                 wrapDic[currentWrap][wrapIndex].InitInfo(m_rankList[minIndex]);
@@ -310,9 +314,8 @@ namespace Modules.UI
                 ++currPage;
                 if (currPage >= totlaPages)
                 {
-                    // Keeps the page within range; with totlaPages 0 the ushort subtraction wraps
-                    // to 65535.
-                    currPage = (ushort)(totlaPages - 1);
+                    // Keeps the page within range; with totlaPages 0 the page stays at 0.
+                    currPage = (ushort)(totlaPages > 0 ? totlaPages - 1 : 0);
                 }
                 GetCurrRankData();
             }
