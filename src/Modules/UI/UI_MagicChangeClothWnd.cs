@@ -475,13 +475,13 @@ namespace Modules.UI
                 m_SelectedItem.RefreshCellItemStyle(true);
             }
 
-            if (itemData.IsEquip())
+            if (itemData.IsEquip() && selfCharacter != null)
             {
                 TryClothType tryClostType = m_FittingClothes.TryOnCloth(itemData);
                 if (tryClostType == TryClothType.TryOn)
                 {
-                    // selfCharacter is null until the model callback runs, so clicking an equip
-                    // item before then would throw.
+                    // selfCharacter is null until the model callback runs, so equip clicks are
+                    // ignored before then.
                     selfCharacter.PutOnOneCostumes(itemData, true);
                 }
                 else if (tryClostType == TryClothType.TryOff)
