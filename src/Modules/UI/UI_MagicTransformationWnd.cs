@@ -182,9 +182,9 @@ namespace Modules.UI
 
         void OnSelectClothGroupRes(bool res, List<uint> items)
         {
-            // Only a successful reply with no item list reapplies the equipped outfit; assumes the
-            // preview character has finished loading.
-            if(res == true && items == null)
+            // Only a successful reply with no item list reapplies the equipped outfit; skipped
+            // while no preview character is loaded.
+            if(res == true && items == null && selfCharacter != null)
             {
                 //没有ID传入默认穿戴当前服
                 selfCharacter.ChangeAllCostumes(CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),true);
