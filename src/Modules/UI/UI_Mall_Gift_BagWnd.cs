@@ -106,8 +106,7 @@ namespace Modules.UI
             else
                 count = CSingleton<ClientMall>.Singleton.GetRecommendGoods(MallFilter_Recommend.Gift, sex).Count;
 
-            // The window only opens when there is at least one gift, since later code reads the
-            // first entry of the list without checking.
+            // The window only opens when there is at least one gift for the player's own sex.
             if (count > 0)
                 UIManager.ShowUISync(UIFlag.ui_bag, UIFlag.ui_mall_gift_bag, preUIFlag, false, type); // false -- 不要播放进入动画
 
@@ -326,9 +325,10 @@ namespace Modules.UI
                     break;
             }
 
-            // This assumes the sorted list has at least one entry; an empty list would fail here.
-            // CreateView only opens the window when the filtered count is above zero.
-            m_SelectItemId = m_GiftListData[0].ItemID;
+            // The first entry becomes the selection only when the sorted list is not empty; the
+            // other sex may have no gifts, and then the previous selection is kept.
+            if (m_GiftListData.Count > 0)
+                m_SelectItemId = m_GiftListData[0].ItemID;
             RefreshGiftUsedCount();
         }
         void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
