@@ -45,6 +45,7 @@ namespace Modules.UI
             {
                 CSingleton<ClientNotice>.Singleton.InitFolderMall(needDownd, () =>
                 {
+                    root.SetActive(true);
                     pointGrid.transform.parent.gameObject.SetActive(true);
                     if (!isShow)
                     {
@@ -82,8 +83,8 @@ namespace Modules.UI
 
                                 GameObject go = NGUITools.AddChild(centerOnChild.gameObject, prefabTx.cachedGameObject);
                                 go.SetActive(true);
-                                // The object name carries the billboard ID, which OnCenter and
-                                // OnClickTextureJump read back.
+                                // The object name carries the billboard ID, which
+                                // OnClickTextureJump reads back.
                                 go.name = item.Value.f_BillboardID.ToString();
                                 UITexture tex = go.GetComponent<UITexture>();
                                 tex.mainTexture = item.Value.tex2D;
@@ -147,8 +148,9 @@ namespace Modules.UI
         private void OnCenter(GameObject go)
         {
             nowIndex = 0;
-            // Only the first character of the name is read, so the value is a single digit.
-            if (int.TryParse(go.name[0].ToString(), out nowIndex))
+            // The index is the banner's position in texList, which matches the dot order.
+            nowIndex = texList.IndexOf(go.GetComponent<UITexture>());
+            if (nowIndex >= 0)
             {
                 if (nowIndex < pointList.Count)
                 {
