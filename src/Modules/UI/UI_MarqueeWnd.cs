@@ -79,8 +79,11 @@ namespace Modules.UI
             {
                 OnMarqueeInfo();
             }
-            thSpBG.SetOnFinished(OnHideFinished);
-            thSpBG.PlayReverse();
+            else
+            {
+                thSpBG.SetOnFinished(OnHideFinished);
+                thSpBG.PlayReverse();
+            }
             
             m_ClickIndex = -1;
         }
