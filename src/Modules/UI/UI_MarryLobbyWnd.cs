@@ -132,8 +132,8 @@ namespace Modules.UI
             // Entering the lobby here is paired with SendMsgExitLobby in OnHideWnd.
             CSingleton<ClientRoom>.Singleton.SendMsgEnterLobby(CreateRoomType.MarryRoom);
             SlideInPage.slideDir = eSlideInPage.Vertical;
-            // These handlers are added on every show and never removed in the shown code, so each
-            // reopen adds another pair and one slide can request the list several times.
+            // These handlers are added on every show and removed in OnHideWnd, so only one pair is
+            // attached while the window is shown.
             SlideInPage.EvSlideUp += SlideBGUp;
             SlideInPage.EvSlideDown += SlideBGDown;
 
@@ -149,6 +149,7 @@ namespace Modules.UI
             }
 
             searchRoomCtrl.Hide();
+
 
             bgAsset = new MainImageAssetItem("UI_BG/", "BG_MarryLobby");
             bgAsset.Load(() =>
@@ -288,6 +289,9 @@ namespace Modules.UI
             base.OnHideWnd();
 
             CSingleton<ClientRoom>.Singleton.SendMsgExitLobby();
+
+            SlideInPage.EvSlideUp -= SlideBGUp;
+            SlideInPage.EvSlideDown -= SlideBGDown;
 
             if (bgAsset != null)
             {
