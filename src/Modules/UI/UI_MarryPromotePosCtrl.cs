@@ -82,6 +82,7 @@ namespace Modules.UI
                 // A refresh also drops the choice, because the chosen player may have left or
                 // changed seats.
                 chooseRoleID = 0;
+                spChoose.SetActive(false);
                 ClientData.ClientRoomInfo roomInfo = Utility.CSingleton<ClientData.ClientRoom>.Singleton.CurrRoomInfo;
                 ClientData.RoomPlayerData roomPlayerInfo = null;
                 int spCnt = 0;
@@ -132,8 +133,8 @@ namespace Modules.UI
         {
             chooseRoleID = roleID;
 
-            // The marker stays hidden until the first pick after each Show and then moves onto the
-            // picked cell.
+            // The marker stays hidden until the first pick after each Show or refresh and then moves
+            // onto the picked cell.
             if (!spChoose.activeSelf)
                 spChoose.SetActive(true);
             spChoose.transform.position = trans.position;
