@@ -76,12 +76,19 @@ namespace Modules.UI
             input.defaultText = string.Format(Localization.Get("可输入字符最大数量为{0}"), CSingleton<ClientMaster>.Singleton.MasterApplyLimit);
             masterListInfo = (MasterListInfo)wndData.ExData;
             showGift.SetActive(false);
+            presentId = 0;
+            btnEnterGift.SetActive(true);
             spriteIcon.spriteName = CommonClass.GetCurrencySpriteName(MallCurrencyType.MallCurrencyType_Gold);
             labelCost.text = Config_t_master_constant.Singleton.Array[0].f_MasterMailCost.ToString();
 
             var listTag = CSingleton<ClientMaster>.Singleton.ListTag;
-            // Tag cells are added on every show and none are removed here, so repeated shows of
-            // the same instance add to what is already in the grid.
+            // Tag cells from an earlier show are removed before the current ones are added.
+            for (int i = tagGrid.transform.childCount - 1; i >= 0; i--)
+            {
+                var child = tagGrid.transform.GetChild(i);
+                if (child.gameObject != cellTag && child.GetComponent<UI_Cell_Master_Tag>() != null)
+                    NGUITools.Destroy(child.gameObject);
+            }
             for (int i = 0, count = listTag.Count; i < count; i++)
             {
                 var item = NGUITools.AddChild(tagGrid.gameObject, cellTag).GetComponent<UI_Cell_Master_Tag>();
