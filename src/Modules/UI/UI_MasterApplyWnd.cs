@@ -107,8 +107,16 @@ namespace Modules.UI
             spriteSex.spriteName = string.Format("Sex_{0}", commInfo.basePlayer.m_nSex);
 
             var tags = isApplyInfo ? applyInfo.apply.m_setTag : applyInfo.invite.m_base.m_setTag;
-            // Tag cells are instantiated without clearing the grid, so repeated shows add to the
-            // existing cells.
+            // Tag cells from an earlier show are removed before the current tags are instantiated.
+            for (int i = gridTag.transform.childCount - 1; i >= 0; i--)
+            {
+                var child = gridTag.transform.GetChild(i);
+                if (child.gameObject != cellTag && child.GetComponent<UI_Cell_Master_Tag>() != null)
+                {
+                    child.parent = null;
+                    Destroy(child.gameObject);
+                }
+            }
             for (int i = 0, count = tags.Count; i < count; i++)
             {
                 var item = Instantiate(cellTag, gridTag.transform).GetComponent<UI_Cell_Master_Tag>();
