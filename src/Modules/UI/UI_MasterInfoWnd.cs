@@ -242,7 +242,7 @@ namespace Modules.UI
             //判断是否有修改师门信息的权限
             changeTag.SetActive(masterInfo.SelfIsLeader);
             //生成多个组员
-            for (int i = 0; i < maxPlayerCount; i++)
+            for (int i = listMemeberSimple.Count; i < maxPlayerCount; i++)
             {
                 GameObject gameObj = NGUITools.AddChild(memberSimpleGrid.gameObject, memberSimplePrefab.gameObject);
                 gameObj.name = i.ToString();
