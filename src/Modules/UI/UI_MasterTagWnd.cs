@@ -52,9 +52,8 @@ namespace Modules.UI
             }
             grid.Reposition();
 
-            // This is the caller's list, not a copy, so SetTag changes it even when confirm is
-            // never pressed.
-            listTags = masterTagParam.curTags;
+            // Work on a copy so the caller's list changes only through the confirm callback.
+            listTags = new List<uint>(masterTagParam.curTags);
             int maxCurt = curTags.Count;
             for (int i = 0; i < maxCurt; i++)
             {
