@@ -339,9 +339,12 @@ namespace Modules.UI
             // The three filter initialisers add their keys to dicFilter with Add, which throws on
             // a duplicate key. They must not run again on an instance that has already filled
             // dicFilter.
-            InitFilterSort();
-            InitFilterSex();
-            InitFilterPos();
+            if (!dicFilter.ContainsKey(EMasterFilter.Sort))
+            {
+                InitFilterSort();
+                InitFilterSex();
+                InitFilterPos();
+            }
             // Closes the search-type dropdown so its arrow tween starts from the reverse state.
             OnClickFilterSearchClose(null);
             ResetLabelSearch();
