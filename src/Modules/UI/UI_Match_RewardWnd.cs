@@ -286,7 +286,7 @@ namespace Modules.UI
             }
             // Only card 0's finish is watched; the cards share gatherSpeed, so all should finish
             // together.
-            GatherTweens[0].AddOnFinished(new EventDelegate(Licesing));
+            GatherTweens[0].AddOnFinished(new EventDelegate(Licesing) { oneShot = true });
         }
 
         void Licesing()
@@ -296,7 +296,7 @@ namespace Modules.UI
             {
                 GatherTweens[i].PlayReverse();
             }
-            GatherTweens[0].AddOnFinished(new EventDelegate(SetCardState));
+            GatherTweens[0].AddOnFinished(new EventDelegate(SetCardState) { oneShot = true });
         }
 
         void SetCardState()
