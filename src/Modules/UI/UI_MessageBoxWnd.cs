@@ -163,6 +163,7 @@ namespace Modules.UI
             // Callbacks are cleared first so a previous box's handlers can never fire for this
             // one.
             CleanCallBack();
+            m_IsLeftTimeType = false;
             ScrollTip.gameObject.SetActive(type == MsgBoxType.ScrollTip);
             //设置tip
             if (string.IsNullOrEmpty(tip))
@@ -232,6 +233,8 @@ namespace Modules.UI
                 m_CancelCallBack = cancel;
                 m_OnlyOKRoot.SetActive(false);
                 m_OKAndCancelRoot.SetActive(true);
+                m_BtnCancel.SetActive(true);
+                m_BtnAd.gameObject.SetActive(false);
                 string lblOk = "";
 
                 if (MsgBoxType.OKAndCancelLeftTime == type)
@@ -304,6 +307,8 @@ namespace Modules.UI
             m_Root.SetActive(true);
             currentBoxType = type;
             CleanCallBack();
+            m_IsLeftTimeType = false;
+            ScrollTip.gameObject.SetActive(false);
 
             //设置tip
             m_Tip.text = Localization.Get("Hint");
@@ -331,6 +336,8 @@ namespace Modules.UI
                 m_CancelCallBack = cancel;
                 m_OnlyOKRoot.SetActive(false);
                 m_OKAndCancelRoot.SetActive(true);
+                m_BtnCancel.SetActive(true);
+                m_BtnAd.gameObject.SetActive(false);
 
                 // The ad button decides its own visibility through the callback; when the ad is
                 // available it replaces the Cancel button.
@@ -362,6 +369,7 @@ namespace Modules.UI
             content = string.Format(m_FontColorNew, content);
             //最后一个货币所在的位置
             int lastCurrencyIndex = content.LastIndexOf("####");
+            if (lastCurrencyIndex > 0) lastCurrencyIndex = content.Substring(0, lastCurrencyIndex).Replace("####", space).Length;
             //需要替换空格
             content = content.Replace("####", space);
             m_Content.text = content;
@@ -412,6 +420,7 @@ namespace Modules.UI
         private void ClickOK(GameObject go)
         {
             m_Root.SetActive(false);
+            m_IsLeftTimeType = false;
             // Callbacks are not cleared here, so the same OK callback could run again if the box
             // is closed another way before the next show.
             if (m_OKCallBack != null) m_OKCallBack();
