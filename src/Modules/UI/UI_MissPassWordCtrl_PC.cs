@@ -84,6 +84,7 @@ namespace Modules.UI
                 m_Question1.text = Localization.Get(_popupList1.value);
                 int index = _popupList1.items.IndexOf(_popupList1.value);
                 QuestionId1 = _questionInfo[index].QuestionId;
+                info1.QuestionId = QuestionId1;
             });
 
             EventDelegate.Add(_popupList2.onChange, () =>
@@ -91,6 +92,7 @@ namespace Modules.UI
                 m_Question2.text = Localization.Get(_popupList2.value);
                 int index = _popupList2.items.IndexOf(_popupList2.value);
                 QuestionId2 = _questionInfo[index].QuestionId;
+                info2.QuestionId = QuestionId2;
             });
         }
 
@@ -143,6 +145,7 @@ namespace Modules.UI
         }
 
         void GetQuestionBack(List<QuestionGetBack> questionGetBack) {
+            _questionInfo = questionGetBack;
             if (questionGetBack.Count < 2) {
                 UIMessageMgr.ShowMessageTips("您未設定密保問題");
                 m_LoginWnd.SetActive(true);
