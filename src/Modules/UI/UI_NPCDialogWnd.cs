@@ -173,9 +173,12 @@ namespace Modules.UI
         /// </summary>
         void ResetFunctions()
         {
-            // Buttons are only ever activated here and never deactivated, so a button left under
-            // the grid from an earlier npc stays visible when the next npc does not list that
-            // index.
+            // Buttons left under the grid from an earlier npc are hidden first, and only the
+            // indices this npc lists are activated again.
+            foreach (Transform child in m_grid.transform)
+            {
+                child.gameObject.SetActive(false);
+            }
             string[] splitIDs = m_config.f_NpcFunction.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string id in splitIDs)
             {
