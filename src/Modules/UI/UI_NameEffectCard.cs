@@ -110,6 +110,14 @@ namespace Modules.UI
             CSingleton<ClientPlayer>.Singleton.OnChangeNameColorChangeState(itemID);
             go.SetActive(false);
             m_buttonStop.SetActive(true);
+            foreach (UI_NameEffectCard card in transform.parent.GetComponentsInChildren<UI_NameEffectCard>(true))
+            {
+                if (card != this && card.m_buttonStop.activeSelf)
+                {
+                    card.m_buttonStop.SetActive(false);
+                    card.m_buttonUse.SetActive(true);
+                }
+            }
         }
 
         private void onEffectStop(GameObject go)
