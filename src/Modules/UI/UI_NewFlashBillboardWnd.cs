@@ -217,11 +217,12 @@ namespace Modules.UI
 
         private void OnSelectSmallClick(GameObject go)
         {
-            // The index is taken from the first character of the cell name only.
+            // The index is the clicked cell's position in the thumbnail list.
             int index = 0;
             if (m_TexBigEx != null)
             {
-                if (int.TryParse(go.name[0].ToString(), out index))
+                index = m_TexEx.FindIndex(t => t.gameObject == go);
+                if (index >= 0)
                 {
                     m_TexCenterOnChild.CenterOn(m_TexBigEx[index].cachedTransform);
                 }
@@ -231,9 +232,8 @@ namespace Modules.UI
         //下方缩略条目被选中
         private void OnSelectClick(GameObject go)
         {
-            // The config is looked up by the selected index, not by the cell name, so the result
-            // depends on how config keys line up with list positions.
-            Item_t_newsflash config = Config_t_newsflash.Singleton.GetConfig((uint)m_SelectIndex);
+            // The config is looked up by the banner ID held in the cell name.
+            Item_t_newsflash config = Config_t_newsflash.Singleton.GetConfig(uint.Parse(go.name));
             m_NewFlashID = config.f_NewsflashID;
             bool showBlueBtnGo = config.f_Link != 0;
             m_GoToBtn.gameObject.SetActive(showBlueBtnGo);
@@ -308,8 +308,9 @@ namespace Modules.UI
         private void OnTexCenter(GameObject go)
         {
             m_SelectIndex = 0;
-            // If the name does not parse, TryParse sets the index to 0 and nothing else changes.
-            if (int.TryParse(go.name[0].ToString(),out m_SelectIndex))
+            // If the cell is not in the large list, the index is -1 and nothing else changes.
+            m_SelectIndex = m_TexBigEx.FindIndex(t => t.gameObject == go);
+            if (m_SelectIndex >= 0)
             {
                 m_CenterOnChild.CenterOn(m_TexEx[m_SelectIndex].cachedTransform);
                 OnSelectClick(m_TexEx[m_SelectIndex].gameObject);
