@@ -65,7 +65,7 @@ namespace Modules.UI
                         // earlier show must already have been destroyed by OnHideWnd.
                         m_AllNewFlashList.Clear();
                         hasConfig = (dict != null && dict.Count > 0);
-                        // The close button appears only when there is no config at all. Otherwise
+                        // The close button appears only when no card is shown. Otherwise
                         // each card's own close button moves the player through the banners.
                         btnClose.SetActive(!hasConfig);
                         if (hasConfig)
@@ -107,6 +107,10 @@ namespace Modules.UI
                             hasConfig = true;
                             m_AllNewFlashList[0].Show = true;
                             m_AllNewFlashList[0].ShowTsAnim();
+                        }
+                        else
+                        {
+                            btnClose.SetActive(true);
                         }
                     }
                 );
