@@ -145,7 +145,7 @@ namespace Modules.UI
 				{
 					UIMessageMgr.ShowMsgWait(false);
 					UI_ItemRewardWnd.ShowItemRewardWnd(((int)CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? Config.f_MaleRewardItem : Config.f_FeMaleRewardItem, UIFlag.none);
-					Close();
+					OnClickClose(null);
 				});
 			}
 			else
