@@ -51,6 +51,8 @@ namespace Modules.UI
 
 		private float dirDistence = 0;
 
+		private float appliedDirDistence = 0;
+
 		private bool isDoubleDone = false;
 
 		public bool IsDoubleDone
@@ -81,8 +83,10 @@ namespace Modules.UI
 			// 1 gives 0.
 			float yPos = GALSAVANDef.NoteHight * (1 - progress) ;
 			// The sideways drift stops at progress 1 so a slanted single note ends on its target
-			// lane. This adds to the current x each frame.
-			float xPos = transform.localPosition.x + dirDistence*(progress>1?1:progress);
+			// lane. Only the change in drift since the last frame is added to the current x.
+			float drift = dirDistence*(progress>1?1:progress);
+			float xPos = transform.localPosition.x - appliedDirDistence + drift;
+			appliedDirDistence = drift;
 
 			Vector3 p = new Vector3(xPos, yPos + GALSAVANDef.BtnPosY, transform.localPosition.z);
 			// The curve maps progress to a depth factor. Negative values are clamped to 0 so the
@@ -112,6 +116,7 @@ namespace Modules.UI
 			// until UpdateTime places it again.
 			transform.localPosition = transform.localPosition + new Vector3(1000, 0, 0);
 			dirDistence = 0;
+			appliedDirDistence = 0;
 			IsDoubleDone = false;
 		}
 
@@ -158,6 +163,7 @@ namespace Modules.UI
             allTime = tweenDuration;
             curNoteSkinNum = _skinNum;
             dirDistence = 0;
+            appliedDirDistence = 0;
             if (galsavanNote.doubleNoteType == eGALSAVANDoubleType.Single)
             {
                 // Only Single notes slide across lanes. Each lane step is BtnDistance, so channel
