@@ -721,6 +721,7 @@ namespace Modules.UI
             // invokes its handlers.
             ClearAll();
             TriggerEvent();
+            m_targetUIObj = null;
             GoToNextStep();
         }
 
@@ -734,6 +735,7 @@ namespace Modules.UI
                 Collider collider = m_targetUIObj.GetComponent<Collider>();
                 Common.AppInterface.GUIModule.WorldMapCtrl.View.ClickMap(collider);
             }
+            m_targetUIObj = null;
             GoToNextStep();
         }
 
@@ -744,6 +746,7 @@ namespace Modules.UI
             {
                 guideRoom.ClickSpirit();
             }
+            m_targetUIObj = null;
             GoToNextStep();
         }
 
