@@ -157,11 +157,17 @@ namespace Modules.UI
                 else
                 {
                     item = m_ArryExchangeItem[index];
+                    item.gameObject.SetActive(true);
                 }
 
                 item.gameObject.name = index.ToString();
                 item.Show(listData[i]);
                 index++;
+            }
+            
+            for (int i = listData.Count; i < m_ArryExchangeItem.Count; i++)
+            {
+                m_ArryExchangeItem[i].gameObject.SetActive(false);
             }
             
             itemCenterGrid.GetComponent<UICenterGrid>().Reposition();
@@ -217,15 +223,19 @@ namespace Modules.UI
             {
                 case 1:
                     lbl_FreshPrice.text = Localization.Get("本次免费刷新");
+                    btn_Refresh.SetActive(true);
+                    btn_Watch.SetActive(false);
                     break;
                 case 2:
                     string currency = cfg.f_Name;
                     lbl_FreshPrice.text = string.Format(Localization.Get("本次刷新需要消耗{0}{1}"), price, currency);
+                    btn_Refresh.SetActive(true);
+                    btn_Watch.SetActive(false);
                     break;
                 case 3:
                     lbl_FreshPrice.text = Localization.Get("本次刷新需要观看一次广告");
-                    // Ad mode swaps the refresh button for the watch button. The other modes do
-                    // not swap it back here.
+                    // Ad mode swaps the refresh button for the watch button. The free and currency
+                    // modes swap it back.
                     btn_Refresh.SetActive(false);
                     btn_Watch.SetActive(true);
                     break;
