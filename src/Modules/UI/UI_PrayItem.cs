@@ -292,10 +292,9 @@ namespace Modules.UI
         {
             foreach (var data in totalDic)
             {
-                if (data.Value != null)
+                if (data.Value != null && data.Value.asset != null)
                 {
-                    // asset stays null when the item config is missing, and this call would then
-                    // throw.
+                    // asset stays null when the item config is missing, and is skipped then.
                     data.Value.asset.Destroy();
                 }
             }
