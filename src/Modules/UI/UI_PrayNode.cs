@@ -78,20 +78,37 @@ namespace Modules.UI
             // 2i+1.
             NGUIText.PrintExactCharacterPositions(processedText, mTempVerts, mTempIndices);
             lblContent.ApplyOffset(mTempVerts, 0);
-            for (int i = 0; i < mTempIndices.buffer.Length; i++)
+            int found = -1;
+            for (int i = 0; i < mTempIndices.size; i++)
             {
                 if (mTempIndices.buffer[i] == index)
                 {
-                    index = i;
+                    found = i;
                     break;
                 }
             }
+            if (found < 0)
+            {
+                spCurrency.gameObject.SetActive(false);
+                mTempVerts.Clear();
+                mTempIndices.Clear();
+                return;
+            }
+            index = found;
             Vector2 spPos;
             // Index * 2 - 1 is the right edge of the character before the marker; an index of 0
-            // reads verts[-1].
-            spPos.x = mTempVerts[index * 2 - 1].x;//index是第一个字符，index-1则是最后一个字符
-            // The vertical center is the mean of the previous character's two vertex y values.
-            spPos.y = (mTempVerts[index * 2 - 2].y + mTempVerts[index * 2 - 1].y) * 0.5f;
+            // uses the left edge of the marker itself.
+            if (index == 0)
+            {
+                spPos.x = mTempVerts[0].x;
+                spPos.y = (mTempVerts[0].y + mTempVerts[1].y) * 0.5f;
+            }
+            else
+            {
+                spPos.x = mTempVerts[index * 2 - 1].x;//index是第一个字符，index-1则是最后一个字符
+                // The vertical center is the mean of the previous character's two vertex y values.
+                spPos.y = (mTempVerts[index * 2 - 2].y + mTempVerts[index * 2 - 1].y) * 0.5f;
+            }
             spCurrency.cachedTransform.localPosition = spPos + offsetPos;
             spCurrency.gameObject.SetActive(true);
             // The static buffers are shared between instances and must be cleared after each use.
