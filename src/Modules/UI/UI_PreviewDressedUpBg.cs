@@ -122,6 +122,7 @@ namespace Modules.UI
             w.SelectUnlock();
             if (isQuickSave)
             {
+                SetSelectDressup(w);
                 SaveBg();
             }
         }
