@@ -176,7 +176,7 @@ namespace Modules.UI
                 var itemCount = actionTypes.Count == 0 ? 1 : actionTypes.Count;
                 float singleAngle = (360f / itemCount) * Mathf.Deg2Rad;
                 int i = 0;
-                for (var item = QuickActionType.Personal; item < QuickActionType.Max; ++item)
+                foreach (var item in actionTypes)
                 {
                     // 如果检查模式下 不显示追踪按钮
                     if (!GameDefine.IsTrackOpen && item == QuickActionType.Track)
