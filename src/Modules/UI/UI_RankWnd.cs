@@ -404,9 +404,9 @@ namespace Modules.UI
 
         private void OnChooseTagRank(int index)
         {
-            // Index 10 is refused only in the all-time view. The previous tag is selected again so
+            // Index 10 is refused only in the weekly view. The previous tag is selected again so
             // the highlighted tag stays in step with currSelectIndex.
-            if (CurrDetaiType == ERankDetailType.ERankDetailType_Global && index == 10)
+            if (CurrDetaiType == ERankDetailType.ERankDetailType_CurrentWeek && index == 10)
             {
                 tagManager.SetSelectedIndex(currSelectIndex);
                 UIMessageMgr.ShowMessageTips(Localization.Get("暂无华丽榜的周榜"));
