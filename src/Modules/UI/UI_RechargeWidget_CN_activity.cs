@@ -22,9 +22,11 @@ namespace Modules.UI
 
 		public void Reset()
 		{
-			// The shown period comes from the first activity row, read before the length check
-			// below, so an empty table fails here.
-			m_activeTime.text = "活动时间：\n" + Convert.ToDateTime(Config_t_Recharge_CN_activity.Singleton.Array[0].f_BeginDate).ToString("yyyy-MM-dd HH:mm") + "\n— " + Convert.ToDateTime(Config_t_Recharge_CN_activity.Singleton.Array[0].f_EndDate).ToString("yyyy-MM-dd HH:mm");
+			// The shown period comes from the first activity row, when the table has one.
+			if (Config_t_Recharge_CN_activity.Singleton.Array.Length != 0)
+			{
+				m_activeTime.text = "活动时间：\n" + Convert.ToDateTime(Config_t_Recharge_CN_activity.Singleton.Array[0].f_BeginDate).ToString("yyyy-MM-dd HH:mm") + "\n— " + Convert.ToDateTime(Config_t_Recharge_CN_activity.Singleton.Array[0].f_EndDate).ToString("yyyy-MM-dd HH:mm");
+			}
 			if (Config_t_Recharge_CN_activity.Singleton.Array.Length != 0 && DateTime.Now >= Convert.ToDateTime(Config_t_Recharge_CN_activity.Singleton.Array[0].f_EndDate))
 			{
 				UIMessageMgr.ShowMessageBoxOnlyOK("活动已结束");
