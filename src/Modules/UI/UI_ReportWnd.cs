@@ -63,7 +63,7 @@ namespace Modules.UI
             }
 
 
-            if (m_ChatParam.reportType == ReportType.ChatReport)
+            if (m_ChatParam.reportType == ReportType.none)
             {
                 m_ToggleTitle.SetActive(true);
                 m_ToggleGrid.SetActive(true);
