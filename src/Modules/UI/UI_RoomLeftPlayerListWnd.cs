@@ -186,6 +186,10 @@ namespace Modules.UI
                     // jump ahead of the panel.
                     playerTweenPos.SetOnFinished(() =>
                     {
+                        if (playerTweenPos.direction != AnimationOrTween.Direction.Reverse)
+                        {
+                            return;
+                        }
                         btnOpenPlayer.transform.localPosition = new Vector3(
                             btnOpenPlayer.transform.localPosition.x + anchor.w,
                             btnOpenPlayer.transform.localPosition.y, btnOpenPlayer.transform.localPosition.z);
