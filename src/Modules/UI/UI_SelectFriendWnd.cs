@@ -121,6 +121,7 @@ namespace Modules.UI
             m_labelButton.text = m_content.ButtonText;
 
             var friends = Friends;
+            m_selectedFriends.Clear();
             // In single-select mode the first friend starts selected, so confirming right away
             // picks them.
             if (friends.Count > 0 && !m_content.CanSelectMulti)
