@@ -248,6 +248,14 @@ namespace Modules.UI
                     }
                 }
 
+                for (int i = count; i < m_HeadSprites.Length; ++i)
+                {
+                    if (null != m_HeadSprites[i])
+                    {
+                        m_HeadSprites[i].gameObject.SetActive(false);
+                    }
+                }
+
                 m_PlayerCount.text = string.Format("{0}/{1}", total.ToString(), roomInfo.m_nCapacity.ToString());
                 // For example, total 4, m_nCurCount 2, capacity 6 and a list of 4 gives 6 >= 10,
                 // so the room is not full.
