@@ -263,6 +263,7 @@ namespace Modules.UI
             var isOpen = CSingleton<ClientData.ClientPlayer>.Singleton.isSystemOpen(EFunctionSwitch.EFunctionSWitch_DanceBall);
             IsShowDanceBallUI(isOpen);
             ClientData.ClientPeakMatch.SendMsgSummitDuel_Info();
+            autoCreate = false;
             if (null != wndData && null != wndData.ExData)
             {
                 RoomExtendData data = (RoomExtendData)wndData.ExData;
