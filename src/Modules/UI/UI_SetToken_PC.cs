@@ -156,9 +156,8 @@ namespace Modules.UI
         {
             m_Title.text = Localization.Get("验证密码");
             m_Account.text = CSingleton<ClientLogin>.Singleton.LoginInfo.LoginBack.UserName;
-            // GetComponentInParent also searches this object itself, so this can resolve to this
-            // window's own GameObject.
-            var obj = GetComponentInParent<Component>();
+            // The search starts at the parent so this window's own GameObject is skipped.
+            var obj = transform.parent.GetComponentInParent<Component>();
             loginWnd = obj.gameObject;
         }
 
