@@ -131,7 +131,7 @@ namespace Modules.UI
         {
             // The slider is the single source of the speed; the input box is only its display.
             btnSpeedValue = m_Slider.value;
-            m_Input.value = string.Format("{0:F1}", (btnSpeedValue * 5f));
+            m_Input.value = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F1}", (btnSpeedValue * 5f));
         }
         /// <summary>
         /// 清空选择状态
@@ -227,7 +227,7 @@ namespace Modules.UI
             {
                 speed = 0;
             }
-            m_Input.value = speed.ToString();
+            m_Input.value = speed.ToString(System.Globalization.CultureInfo.InvariantCulture);
             // Mapping back to 0..1 fires OnSliderChange, which rewrites the box in F1 format, e.g.
             // "3" becomes "3.0".
             m_Slider.value = speed / 5f;
