@@ -130,6 +130,7 @@ namespace Modules.UI
                 return;
             }
             CleanTagList();
+            selectedShopID = 0;
             Item_t_shop_mystic[] configArray = Config_t_shop_mystic.Singleton.Array;
             // Tags are stacked downward one grid cell apart.
             float tagHeight = tagRoot.GetComponent<UIGrid>().cellHeight * -1f;
@@ -179,8 +180,8 @@ namespace Modules.UI
 
         public void ChooseOneTag(uint shopID)
         {
-            // Reselecting the current tab does nothing. selectedShopID is not cleared on hide, so
-            // the same first tab is not redrawn when the window opens again.
+            // Reselecting the current tab does nothing. selectedShopID is cleared whenever the shop
+            // list arrives, so the first tab is redrawn when the window opens or refreshes.
             if (shopID == selectedShopID)
                 return;
 
