@@ -129,8 +129,8 @@ namespace Modules.UI
 				}
 				Item_t_activity_coupon config = Config_t_activity_coupon.Singleton.GetConfig(a.ItemID);
 				Item_t_activity_coupon config2 = Config_t_activity_coupon.Singleton.GetConfig(b.ItemID);
-				// Ties in deduction never return 0, so equal coupons may come out in any order.
-				return (config.f_DeductionNum > config2.f_DeductionNum) ? (-1) : 1;
+				// Ties in deduction return 0, so equal coupons may come out in any order.
+				return (config.f_DeductionNum > config2.f_DeductionNum) ? (-1) : ((config.f_DeductionNum < config2.f_DeductionNum) ? 1 : 0);
 			});
 			m_CurDataCount = m_ListCurGoods.Count;
 			bool flag = m_CurDataCount == 0;
