@@ -294,8 +294,8 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// The lover count is shown as 0/1 or 1/1. This handler also fills m_ListInfo and sets
-        /// SyncLoverDataFinished, which releases the wait in GetData.
+        /// The lover count is shown as 0/1 or 1/1. This handler sets SyncLoverDataFinished, which
+        /// releases the wait in GetData, and fills m_ListInfo when the lover tab is current.
         /// </summary>
         private void RefreshLoverList()
         {
@@ -309,6 +309,11 @@ namespace Modules.UI
             }
 
             SyncLoverDataFinished = true;
+
+            if ((ClientData.UIFriendTagType) (byte) m_CurrentIndex != ClientData.UIFriendTagType.Lover)
+            {
+                return;
+            }
 
             if (m_ListInfo == null)
             {
