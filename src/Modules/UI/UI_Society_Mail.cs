@@ -260,7 +260,7 @@ namespace Modules.UI
         {
             CurrUnfoldItem = null;
             m_MailID = 0;
-            m_ListInfo.Clear();
+            m_ListInfo = new List<ClientData.ClientMailData>();
             SetNodeActive(false);
             m_DetailView.Hide();
             for (int i = 0, imax = m_ListCell.Count; i < imax; i++)
@@ -515,7 +515,7 @@ namespace Modules.UI
         /// <param name="mailID"></param>
         public void OnShowMailInfo(long mailID)
         {
-            mailID = clickMailID;
+            clickMailID = mailID;
             SetNodeActive(true);
             this.m_DetailView.ShowUI(mailID, this);
         }
@@ -537,9 +537,9 @@ namespace Modules.UI
             {
                 m_DicChecked[m_ListInfo[i].MailID] = checkBox.value;
             }
-            for (int i = 0, imax = m_ListCell.Count; i < imax; i++)
+            for (int i = 0, imax = newMailList == null ? 0 : newMailList.Count; i < imax; i++)
             {
-                m_ListCell[i].SetCheckBox();
+                newMailList[i].SetCheckBox();
             }
         }
     }
