@@ -118,6 +118,7 @@ namespace Modules.UI
         void ClearAllButtonInfo(bool arg1)
         {
             // 100 means 1.00x, so every slot shows the neutral multiplier after a clear.
+            listTimes = new List<uint>();
             ClearAllTimes();
         }
         void ClearAllTimes()
@@ -157,7 +158,7 @@ namespace Modules.UI
             listTimes.Sort((u, u1) => { return u1.CompareTo(u); });
             for (int i = 0; i < itemList.Count; ++i)
             {
-                itemList[i].Show(this, listTimes[i], i);
+                itemList[i].Show(this, i < listTimes.Count ? listTimes[i] : 100, i);
             }
         }
 
@@ -278,8 +279,9 @@ namespace Modules.UI
             spCurrency1.spriteName = "btn_key";
             spCurrency2.spriteName = "btn_key";
             string symbol = "    ";
-            // The last placeholder's index is taken before the replace; four spaces match four
+            // The first and last placeholders' indices are taken before the replace; four spaces match four
             // characters, so later indices do not shift.
+            int index0 = s.IndexOf("####");
             int index1 = s.LastIndexOf("####");
             s = s.Replace("####", symbol);
             lblContent.text = s;
@@ -290,8 +292,17 @@ namespace Modules.UI
             NGUIText.PrintExactCharacterPositions(processStr, mTempVerts, mTempIndices);
             this.lblContent.ApplyOffset(mTempVerts, 0);
             Vector2 pos;
+            Vector2 pos0;
             // Maps the character index to its slot in the vertex list; two verts per printed
             // character, hence the *2 below.
+            for (int i = 0; i < mTempIndices.buffer.Length; i++)
+            {
+                if (mTempIndices.buffer[i] == index0)
+                {
+                    index0 = i;
+                    break;
+                }
+            }
             for (int i = 0; i < mTempIndices.buffer.Length; i++)
             {
                 if (mTempIndices.buffer[i] == index1)
@@ -303,8 +314,10 @@ namespace Modules.UI
             // Icon anchor is the placeholder's right edge, vertically centred on its two verts.
             pos.x = mTempVerts[index1 * 2 - 1].x;
             pos.y = (mTempVerts[index1 * 2 - 2].y + mTempVerts[index1 * 2 - 1].y) * 0.5f;
-            // Both icons sit on the one position found; only their offsets differ.
-            spCurrency1.cachedTransform.localPosition = pos + offsetPos1;
+            pos0.x = mTempVerts[index0 * 2 - 1].x;
+            pos0.y = (mTempVerts[index0 * 2 - 2].y + mTempVerts[index0 * 2 - 1].y) * 0.5f;
+            // Each icon sits on its own placeholder, with its own offset.
+            spCurrency1.cachedTransform.localPosition = pos0 + offsetPos1;
             spCurrency2.cachedTransform.localPosition = pos + offsetPos2;
             // The buffers are static and shared, so they are cleared for the next call.
             mTempVerts.Clear();
