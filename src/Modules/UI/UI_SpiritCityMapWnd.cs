@@ -121,6 +121,7 @@ namespace Modules.UI
             }
             if (m_TexEffect.mainTexture != null)
             {
+                UnityEngine.Object.Destroy(m_TexEffect.mainTexture);
                 m_TexEffect.mainTexture = null;
             }
         }
