@@ -613,13 +613,15 @@ namespace Modules.UI
         }
 
         private uint tempUnlockPrices = 0;
+        private ushort tempUnlockExchangeID = 0;
         /// <summary>
         /// The unlock price is kept in a field because the OK callback takes no arguments. The item
-        /// unlocked is m_SelectExchangeID, not the exchangeID passed in.
+        /// unlocked is the exchangeID passed in, also kept in a field.
         /// </summary>
         public void UnlockExchangeItem(ushort exchangeID, uint unlockPrice, uint exchangePrices)
         {
             tempUnlockPrices = unlockPrice;
+            tempUnlockExchangeID = exchangeID;
             UIMessageMgr.ShowMessageBoxOKCancel(string.Format(Localization.Get("您消耗{0}钻石仅能解锁传说物品，解锁后还需消耗{1}金铃购买。"), unlockPrice, exchangePrices), AskUnlock_MsgBoxOK);
         }
         void AskUnlock_MsgBoxOK()
@@ -630,7 +632,7 @@ namespace Modules.UI
             }
 
             UIMessageMgr.ShowMsgWait(true);
-            CSingleton<ClientSpirit>.Singleton.SendMsgExchangeUnlock(m_SelectExchangeID);
+            CSingleton<ClientSpirit>.Singleton.SendMsgExchangeUnlock(tempUnlockExchangeID);
         }
         void OnUnlockExchangeItemRes(uint resType, ushort exchangeID)
         {
