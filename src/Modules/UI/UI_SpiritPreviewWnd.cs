@@ -362,9 +362,16 @@ namespace Modules.UI
 
         void SpiritEndSkill(ClientData.eSpiritSkillType skillType)
         {
-            // Ending a skill rebuilds the character from the start instead of reversing the skill
+            // Ending a skill rebuilds the model from the start instead of reversing the skill
             // on the current one.
-            UICoroutine.uiCoroutine.StartCoroutine(ShowCharacterInfo());
+            if (currSpiritConfig != null && currSpiritConfig.f_NextStarID != 0)
+            {
+                UICoroutine.uiCoroutine.StartCoroutine(ShowSpiritInfo());
+            }
+            else
+            {
+                UICoroutine.uiCoroutine.StartCoroutine(ShowCharacterInfo());
+            }
             RefreshSkillBtnStatus();
         }
 
