@@ -24,8 +24,8 @@ namespace Modules.UI
         int dataCount;
         bool isPlayAnim = false;
         /// <summary>
-        /// Filled on each show without being cleared first, so reopening the window repeats every
-        /// owned creature in the list.
+        /// Cleared and refilled on each show, so reopening the window lists every owned creature
+        /// once.
         /// </summary>
         List<ClientData.ClientSpiritData> listData = new List<ClientData.ClientSpiritData>();
 
@@ -59,6 +59,7 @@ namespace Modules.UI
 
             // 排序
             var ownedSpiritList = JallaRa.Network.Utility.CSingleton<ClientData.ClientSpirit>.Singleton.GetAllOwnedSpiritList();
+            listData.Clear();
             for (int i = 0, max = ownedSpiritList.Count; i < max; ++i)
             {
                 listData.Add(ownedSpiritList[i]);
