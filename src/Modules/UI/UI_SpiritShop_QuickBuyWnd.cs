@@ -242,17 +242,22 @@ namespace Modules.UI
             {
                 // The value is clamped to 1..99 before the limit checks, so those checks compare
                 // the clamped quantity.
+                uint oldNum = curNum;
                 CurNum = num;
-                // When the remaining count is too small the tip is shown, but the clamped value is
-                // already stored while the input text and cost label are left as they were.
+                // When the remaining count is too small the tip is shown and the previous quantity
+                // is restored and shown again in the input.
                 if (curInfo.config.f_LimitedTimes != 0 && curInfo.config.f_LimitedTimes - curInfo.config.m_totalExchangeCount < curNum)
                 {
                     UIMessageMgr.ShowMessageTips(Localization.Get("您的剩余购买次数不足"));
+                    CurNum = oldNum;
+                    m_Input.value = CurNum.ToString();
                     return;
                 }
                 if (curInfo.config.f_WeekLimitedTimes != 0 && curInfo.config.f_WeekLimitedTimes - curInfo.config.m_weekExchangeCount < curNum)
                 {
                     UIMessageMgr.ShowMessageTips(Localization.Get("您的剩余购买次数不足"));
+                    CurNum = oldNum;
+                    m_Input.value = CurNum.ToString();
                     return;
                 }
                 m_Input.value = CurNum.ToString();
