@@ -87,9 +87,11 @@ namespace Modules.UI
         {
             base.OnHideWnd();
 
-            // Relies on the model having loaded; TargetPlayer is set only inside the load
-            // callback.
-            Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(txModel.TargetPlayer.number);
+            // TargetPlayer is set only inside the load callback, so it may still be null here.
+            if (txModel.TargetPlayer != null)
+            {
+                Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(txModel.TargetPlayer.number);
+            }
             if(isShowEmptyMask)
             {
                 UIMessageMgr.ShowMsgEmptyMask(false);
