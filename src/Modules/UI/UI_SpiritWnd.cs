@@ -386,7 +386,9 @@ namespace Modules.UI
         {
             if (this.goToBattleAct != null)
             {
-                this.goToBattleAct();
+                System.Action act = this.goToBattleAct;
+                this.goToBattleAct = null;
+                act();
                 
                 return;
             }
