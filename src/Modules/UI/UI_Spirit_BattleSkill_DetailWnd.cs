@@ -102,10 +102,12 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Rows are added each time this runs, so the grid holds whatever earlier calls left in it.
+        /// Rows left by earlier calls are removed before this call's rows are added.
         /// </summary>
         void LoadAllLevelBattleSkill(JallaRa.SpriteSkill battleSkill)
         {
+            ClearChildren(m_Grid.gameObject);
+            ClearChildren(root_battleSkill_Break);
             m_Grid.repositionNow = true;
             m_BattleSkill_Icon.SetMainTexture("SpriteBattleSkillIcon/",
                   CSingleton<ClientData.ClientSpirit>.Singleton.GetSpiritBattleSkillSpriteName(battleSkill.m_nSkillID));
@@ -170,6 +172,20 @@ namespace Modules.UI
 
         }
         
+
+        private void ClearChildren(GameObject root)
+        {
+            for (int i = root.transform.childCount - 1; i >= 0; i--)
+            {
+                Transform child = root.transform.GetChild(i);
+                if (child.gameObject == cell_BattleSkillInfo)
+                {
+                    continue;
+                }
+                child.SetParent(null, false);
+                GameObject.Destroy(child.gameObject);
+            }
+        }
 
         void OnCloseWnd(GameObject go)
         {
