@@ -324,7 +324,7 @@ namespace Modules.UI
             ////奖励
             List<ClientItemData> list1 = GameHelper.ParseItemList(itemdiff.f_RewardShow, true);
             // The reward item pool only grows. Existing items are reused and only the first
-            // list1.Count of them are refreshed with new data.
+            // list1.Count of them are refreshed with new data; the rest are hidden.
             if (m_RewardItemList.Count < list1.Count)
             {
                 int i1 = list1.Count - m_RewardItemList.Count;
@@ -337,9 +337,13 @@ namespace Modules.UI
                 // New children were added, so the grid must lay them out again.
                 m_RewardGrid.repositionNow = true;
             }
-            for (int i = 0, imax = list1.Count; i < imax; i++)
+            for (int i = 0, imax = m_RewardItemList.Count; i < imax; i++)
             {
-                m_RewardItemList[i].Show(list1[i], false, false, true);
+                m_RewardItemList[i].gameObject.SetActive(i < list1.Count);
+                if (i < list1.Count)
+                {
+                    m_RewardItemList[i].Show(list1[i], false, false, true);
+                }
             }
             ////可获得奖励
             List<ClientItemData> list2 = GameHelper.ParseItemList(itemdiff.f_MayRewardShow, true);
@@ -355,9 +359,13 @@ namespace Modules.UI
                 }
                 m_MayRewardGrid.repositionNow = true;
             }
-            for (int i = 0, imax = list2.Count; i < imax; i++)
+            for (int i = 0, imax = m_MayRewardItemList.Count; i < imax; i++)
             {
-                m_MayRewardItemList[i].Show(list2[i], false, false, true);
+                m_MayRewardItemList[i].gameObject.SetActive(i < list2.Count);
+                if (i < list2.Count)
+                {
+                    m_MayRewardItemList[i].Show(list2[i], false, false, true);
+                }
             }
 
             m_LblTeamConsumes.text = itemdiff.f_TeamConsumes.ToString();
@@ -493,7 +501,8 @@ namespace Modules.UI
         {
            
             uint playerpower = ClientSpirit.Singleton.SpiritTrainerInfo.m_nPower;
-            uint power = Config_t_spirit_fight_chapter.Singleton.GetConfig(ClientSpirit.Singleton.spriteTeamInfo.m_set.m_nChapterID).f_TeamConsumes;
+            Item_t_spirit_fight_chapter chapterCfg = Config_t_spirit_fight_chapter.Singleton.GetConfig(ClientSpirit.Singleton.spriteTeamInfo.m_set.m_nChapterID);
+            uint power = ClientSpirit.Singleton.spriteTeamInfo.m_set.m_bTeam ? chapterCfg.f_TeamConsumes : (uint)chapterCfg.f_SingleConsumes;
 
             if (playerpower >= power)
             {
