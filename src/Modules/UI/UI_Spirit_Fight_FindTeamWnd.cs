@@ -394,14 +394,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Only the chapter list changes here. The new filter takes effect on the next request,
-        /// whether from polling, a drag or a refresh.
+        /// Only the chapter list changes here, and paging goes back to the first page. The new
+        /// filter takes effect on the next request, whether from polling, a drag or a refresh.
         /// </summary>
         void OnFilterFinishClick(uint area, uint group, uint diff)
         {
             m_SelectArea = area;
             m_SelectGroup = group;
             m_SelectDiff = diff;
+            m_CurPage = 0;
 
             RefreshFilter();
             m_OpenChapter.Clear();
