@@ -346,7 +346,7 @@ namespace Modules.UI
                 else
                 {
                     // An owner ID of 0 is not a player, so no teammate animation is played for it.
-                    if (npc.spriteRankInfo.m_nOwerID > 0)
+                    if (npc.spriteRankInfo.m_nOwerID > 0 && spiritBattleRoom.otherCharacter != null)
                     {
                         spiritBattleRoom.otherCharacter.ChangeStateMachine(NewPlayer.BattlePlayer.EStateMachine.SingleAtk, 0);
                     }
