@@ -113,6 +113,10 @@ namespace Modules.UI {
             }
             // poolID must match the key that the fake pool puts in the map, so both read Array[0].
             poolID = Config_t_activity_welfare_spirithatch.Singleton.Array[0].f_HatchPoolID;
+            if (!hatchPool.m_mapSpriteHatch.ContainsKey(poolID))
+            {
+                hatchPool.m_mapSpriteHatch[poolID] = 0;
+            }
             m_HatchCount.text = hatchPool.m_mapSpriteHatch[poolID].ToString();
             Load(hatchPool.m_setRecord);
         }
