@@ -229,6 +229,11 @@ namespace Modules.UI
 
         private void OnGetCompeteMessageFailed()
         {
+            if (JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.isDanceEndToCompetePanel)
+            {
+                JallaRa.Network.Utility.CSingleton<ClientData.ClientIdol>.Singleton.isDanceEndToCompetePanel = false;
+                UIMessageMgr.ShowMsgWait(false, "");
+            }
             Close();
             UIMessageMgr.ShowMessageTipsById("IdolGetCompeteMessageFailed");
         }
