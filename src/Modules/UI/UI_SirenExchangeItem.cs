@@ -118,8 +118,11 @@ namespace Modules.UI
 
             m_labelPrice.text = config.MaterialData.Count.ToString();
             Item_t_item configItem1 = Config_t_item.Singleton.GetConfig(config.MaterialData.ItemID);
-            // Unlike the reward icon, the material icon asset is not released in ClearTextureIcon,
-            // and GetConfig is not null-checked here.
+            // The previous material icon asset is released first, as ClearTextureIcon releases it
+            // too; GetConfig is not null-checked here.
+            if (marterialIconAsset != null) {
+                marterialIconAsset.Destroy();
+            }
             marterialIconAsset = new MainImageAssetItem("ItemIcon/", configItem1.f_IconName, false, false);
             marterialIconAsset.Load(() =>
             {
@@ -254,14 +257,19 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Only the reward icon is released here; the slot is nulled so a second call from Hide and
-        /// then OnDestroy does nothing.
+        /// The reward and material icons are released here; the slots are nulled so a second call
+        /// from Hide and then OnDestroy does nothing.
         /// </summary>
         void ClearTextureIcon() {
             if (m_textureIconAsset != null) { 
                 m_textureIconAsset.Destroy();
                 m_textureIconAsset = null;
                 m_textureIcon.mainTexture = null;
+            }
+            if (marterialIconAsset != null) {
+                marterialIconAsset.Destroy();
+                marterialIconAsset = null;
+                PriceTexture.mainTexture = null;
             }
         }
 
