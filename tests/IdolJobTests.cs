@@ -177,6 +177,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IdolElection_TheScoresRefreshAfterTheSongFails_TheWaitEndsAndTheRoleStaysInTheWorld()
+        {
+            var run = new PlayerRun("world.replies", "theatre.replies", "idol-election.replies");
+            // The contest's info, asked for again on the way back from the song, ends 25 s after the role's
+            // server time (the sign-up's own info ends in 2030), so that refresh finds it over.
+            string late = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(late, "on MSG_C2S_Idol_BattleInfo\nreply MSG_S2C_Idol_BattleInfoRes u8 1 u8 2 u32 1796083225 bool false u16 1 u32 1 u8 1 u8 1 u8 3 u8 0\n  u16 0 u16 0 u32 0 u8 0\n");
+            run.Server.LoadReplies(late);
+            System.IO.File.Delete(late);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Arena/Sprite\n" +
+                "wait 3\n" +
+                "click ui_bulim_gather mainItemArray1\n" +
+                "wait 2\n" +
+                "click ui_idol_compete m_btnSignUp\n" +
+                "wait 2\n" +
+                "click ui_idol_compete m_competeSoundItemArray0/m_btnStart\n" +
+                "wait 12.45\nkey F\nwait 0.95\nkey J\nwait 0.95\nkey F\nwait 0.95\nkey J\nwait 6.95\n" +
+                "click ui_settlement m_GoBackBtn\n" +
+                "wait 52\n" +
+                "show\n", 180);
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("tip: " + Localization.Get("IdolGetCompeteMessageFailed"), run.Output);
+            // The refresh's wait indicator ended with it: past its 45 s the game has not gone back to the
+            // login (which logs in again).
+            Assert.Single(run.Received, "MSG_ACCOUNT_Login");
+        }
+
+        [Fact]
         public void IdolRoadDanceEvent_OpensTheGroupsWaitingRoom_StartsAndDancesTheSong()
         {
             var run = new PlayerRun("world.replies", "theatre.replies", "idol-road-dance.replies");
