@@ -109,6 +109,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GuardianAngel_TheStagesRankSkipsARoleNoLongerInTheGroup()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            // The stage's rank is led by role 20099, one who has left the group, before Rosa.
+            string rank = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(rank, "on MSG_C2S_God_GetStageInfo\nreply MSG_S2C_God_GetStageInfoRes u16 2\n" +
+                "  u16 1 u32 20099 u32 300\n  u16 2 u32 20010 u32 250\n  bool true\n");
+            run.Server.LoadReplies(rank);
+            System.IO.File.Delete(rank);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 2\nclick ui_guardian_angle fetaBtn\nwait 2\n" +
+                "click ui_feta modelGrid/modelItemPrefab\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertSent("MSG_C2S_God_GetStageInfo");
+            // The window shows, the former member's row left hidden.
+            Assert.Equal("250/1000", run.Text("ui_start_feta", "fetaDegreeLbl"));
+            Assert.Null(run.Text("ui_start_feta", "rankItemArray0/nameLbl"));
+        }
+
+        [Fact]
         public void DanceCompanyWar_ShowsTheApplyStage_RewardAndRanksNotYetOpen_SignsUp_ASecondSignUpIsRefused()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
