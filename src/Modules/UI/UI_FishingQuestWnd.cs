@@ -180,6 +180,12 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowMsgWait(false, "");
 
+            // Another window's quest: its reply is not this window's.
+            if (m_FishingQuest.f_TaskId != msg.m_nQuestID)
+            {
+                return;
+            }
+
             //检测是否成功
             if (msg.m_nMsgCode != 0)
             {
@@ -188,11 +194,6 @@ namespace Modules.UI
             }
     
             //弹出奖励预览
-            if (m_FishingQuest.f_TaskId != msg.m_nQuestID)
-            {
-                m_FishingQuest = Config_t_quest.Singleton.GetConfig(msg.m_nQuestID);
-            }
-
             List<RewardItemElem> rewardItemList = GameHelper.ParseRewardItems((byte)roleSex == 0 ? m_FishingQuest.f_MaleReward : m_FishingQuest.f_FemaleReward);
 
             m_Btn_GetReward.SetActive(false);
