@@ -513,9 +513,9 @@ namespace Modules.UI
                 Item_t_Illustratedhandbook itemRecode = Config_t_Illustratedhandbook.Singleton.IllHandBookDict[handBookID];
                 RewardItemElem handbookMoney = new RewardItemElem();
                 handbookMoney.m_nItemID = Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.IllustrationCion);
-                // The amount shown always comes from MaleReward, whatever the player's sex;
+                // The amount shown is the reward of the player's sex, as UpdateUI's price shows it;
                 // uint.Parse throws if the text is not a plain number.
-                handbookMoney.m_nCount = uint.Parse(itemRecode.MaleReward);
+                handbookMoney.m_nCount = uint.Parse(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? itemRecode.MaleReward : itemRecode.FeMaleReward);
                 handbookMoney.m_nMatune = -1;
                 List<RewardItemElem> rewardlist = new List<RewardItemElem>();
                 rewardlist.Add(handbookMoney);
