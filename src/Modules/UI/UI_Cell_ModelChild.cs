@@ -184,9 +184,9 @@ namespace Modules.UI
             {
                 RewardItemElem reward = new RewardItemElem();
                 reward.m_nItemID = 25;
-                // The count is always read from MaleReward whatever sex is shown; uint.Parse
+                // The count is read from the reward of the sex shown, as the price label; uint.Parse
                 // throws on an empty or non-numeric string.
-                reward.m_nCount = uint.Parse(config.MaleReward);
+                reward.m_nCount = uint.Parse(sex == Sex_Type.Boy ? config.MaleReward : config.FeMaleReward);
                 reward.m_nMatune = -1;
                 List<RewardItemElem> rList = new List<RewardItemElem>();
                 rList.Add(reward);
