@@ -339,9 +339,8 @@ namespace Modules.UI
                     UpdateUI();
                     RewardItemElem reward = new RewardItemElem();
                     reward.m_nItemID = 25;
-                    // As in the child cell, the count comes from MaleReward even though the label
-                    // shows FeMaleReward.
-                    reward.m_nCount = uint.Parse(curConfig.MaleReward);
+                    // The count comes from FeMaleReward, the reward the label shows.
+                    reward.m_nCount = uint.Parse(curConfig.FeMaleReward);
                     reward.m_nMatune = -1;
                     List<RewardItemElem> rList = new List<RewardItemElem>();
                     rList.Add(reward);
