@@ -378,15 +378,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Shows a reward popup for item 25, its count parsed from the entry's MaleReward, then
-        /// refreshes the button.
+        /// Shows a reward popup for item 25, its count parsed from the entry's FeMaleReward (the
+        /// price label's), then refreshes the button.
         /// </summary>
         void GetHandBookRewardBack(uint handBookId)
         {
             Item_t_Illustratedhandbook illHandBook = Config_t_Illustratedhandbook.Singleton.IllHandBookDict[handBookId];
             JallaRa.RewardItemElem rewardItemElem = new JallaRa.RewardItemElem();
             rewardItemElem.m_nItemID = 25;
-            rewardItemElem.m_nCount = uint.Parse(illHandBook.MaleReward);
+            rewardItemElem.m_nCount = uint.Parse(illHandBook.FeMaleReward);
             rewardItemElem.m_nMatune = -1;
             List <JallaRa.RewardItemElem> ownItemList = new List<JallaRa.RewardItemElem>();
             ownItemList.Add(rewardItemElem);
