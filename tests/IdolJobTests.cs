@@ -135,6 +135,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IdolGroupList_AnotherGroupsMembers_IgnoreAProfileOfARoleNotInTheGroup()
+        {
+            // theatre.replies answers each role-info request with the role's own profile (10001), a role that
+            // Stars (Mia alone) does not hold: the member window waits for Mia's and loads no model for 10001.
+            var run = new PlayerRun("world.replies", "theatre.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Idol/Sprite\n" +
+                "wait 3\n" +
+                "click ui_idol_combination listBtn\n" +
+                "wait 2\n" +
+                "click ui_idol_grouplist m_idolGroupItemArray0\n" +
+                "wait 3\n" +
+                "show\n" +
+                "click ui_idol_member m_btnBack\n" +
+                "wait 2\n");
+            Assert.Contains("label m_root/m_itemPrefab(Clone)/m_frontLabelName: Mia", run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void IdolElection_FromTheArenaTile_SignsUp_ShowsTheScores_DancesTheSong()
         {
             var run = new PlayerRun("world.replies", "theatre.replies", "idol-election.replies");
