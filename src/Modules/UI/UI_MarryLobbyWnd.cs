@@ -322,13 +322,13 @@ namespace Modules.UI
 
         private void SlideBGUp()
         {
-            // Clamped at totalPage rather than totalPage - 1, so sliding past the end asks for one
-            // page beyond the last; the server's m_nCurPage then replaces currPage in the
+            // Clamped at the last page (page 0 when there are none), so sliding past the end asks
+            // for the last page again; the server's m_nCurPage then replaces currPage in the
             // response.
             currPage++;
             if (currPage >= totalPage)
             {
-                currPage = totalPage;
+                currPage = System.Math.Max(totalPage - 1, 0);
             }
             RequestRoomList();
         }
@@ -353,7 +353,7 @@ namespace Modules.UI
             //最后一页
             if (currPage >= totalPage)
             {
-                currPage = totalPage;
+                currPage = System.Math.Max(totalPage - 1, 0);
             }
 
             // The empty-room checkbox value is stored but not sent; this request always passes 0
