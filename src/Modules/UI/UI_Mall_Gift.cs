@@ -169,6 +169,7 @@ namespace Modules.UI
                     CSingleton<ClientMall>.Singleton.SortGoodsByType(ref giftListData, eMallGoodsSortType.DefaultSort);
 
                     dataCount = giftListData.Count;
+                    gameObject.SetActive(dataCount > 0);
                     wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)this.OnWarpContentInitItem : null;
 
                     Vector2 clipOffset = scrollView.panel.clipOffset;
@@ -180,9 +181,14 @@ namespace Modules.UI
                     scrollView.currentMomentum = Vector3.zero;
                     wrapContent.SortBasedOnScrollMovement();
                     wrapContent.WrapContent();
-                    // Recentring may not fire onCenter after a data swap, so the preview and
-                    // rewards are refreshed for the current centre index directly.
-                    ShowDropItemCell(centerIndex);
+                    // Recentring may not fire onCenter after a data swap, so the preview and rewards
+                    // are refreshed directly for the first pack, where the carousel restarts.
+                    centerIndex = 0;
+                    if (dataCount > 0)
+                    {
+                        ShowDropItemCell(centerIndex);
+                        curShowItemID = giftListData[centerIndex].ItemID;
+                    }
                 }
             }
         }
@@ -252,6 +258,7 @@ namespace Modules.UI
                     CSingleton<ClientMall>.Singleton.SortGoodsByType(ref giftListData, eMallGoodsSortType.DefaultSort);
 
                     dataCount = giftListData.Count;
+                    gameObject.SetActive(dataCount > 0);
                     wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)this.OnWarpContentInitItem : null;
 
                     Vector2 clipOffset = scrollView.panel.clipOffset;
@@ -263,7 +270,12 @@ namespace Modules.UI
                     scrollView.currentMomentum = Vector3.zero;
                     wrapContent.SortBasedOnScrollMovement();
                     wrapContent.WrapContent();
-                    ShowDropItemCell(centerIndex);
+                    centerIndex = 0;
+                    if (dataCount > 0)
+                    {
+                        ShowDropItemCell(centerIndex);
+                        curShowItemID = giftListData[centerIndex].ItemID;
+                    }
                 }
             }
         }
