@@ -199,8 +199,9 @@ namespace Modules.UI
                 scrollView.currentMomentum = Vector3.zero;
                 wrapContent.SortBasedOnScrollMovement();
                 wrapContent.WrapContent();
-                // The centre callback does not fire again here, so the reward list and outfit for
-                // the current centre are rebuilt directly.
+                // The centre callback does not fire again here, so the reward list and outfit are
+                // rebuilt directly for the first pack, where the scroll restarts.
+                centerIndex = 0;
                 ShowDropItemCell(centerIndex, m_BabyMallWnd, currShowBaby);
             }
         }
