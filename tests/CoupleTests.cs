@@ -146,6 +146,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LoveTree_AWateringTheServerRefuses_TakesTheWaitPanelOff()
+        {
+            // The server refuses the watering (code 5): the message box shows the code's text, and
+            // the panel that Watering put up comes off, as after a reward.
+            string refuse = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(refuse, "on MSG_C2S_WaterMarryTree\nreply MSG_S2C_WaterMarryTreeRes u32 5 u16 0\n");
+            var run = new PlayerRun("world.replies", "couple.replies", "church.replies");
+            run.Server.LoadReplies(refuse);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Church/Sprite\n" +
+                "wait 2\n" +
+                "click ui_church_map m_BtnLoveTree\n" +
+                "wait 3\n" +
+                "click ui_lovetree m_btnOne\n" +
+                "wait 4\n" +
+                "click UI_MessageBoxWnd m_BtnOnlyOK\n" +
+                "wait 1\n" +
+                "click ui_lovetree m_Panel\n");
+            run.AssertSent("MSG_C2S_WaterMarryTree");
+            Assert.Contains("not active: ui_lovetree m_Panel", run.Output);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void Baby_FeedsStudiesSolvesThePuzzleRenamesAndTravels_RefusingAnEmptyNameAndTravelWithoutFood()
         {
             // The baby in the house is tapped where the house's camera shows it (334, 420 of 1280 x 720).
