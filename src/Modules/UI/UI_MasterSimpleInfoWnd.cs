@@ -159,7 +159,7 @@ namespace Modules.UI
                 listTags = tags;
                 SetTags();
             };
-            // The tag window gets listTags itself, not a copy, and changes it in place.
+            // The tag window works on a copy of listTags; only its confirm hands the new list back.
             UI_MasterTagWnd.CreateUI(new MasterTagParam() { curTags = listTags, action = action });
         }
 
