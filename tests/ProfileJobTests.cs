@@ -109,6 +109,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NewsBoard_ABannerNotYetUpIsLeftOut_TheOtherShowsItsOwnCaption()
+        {
+            var run = new PlayerRun("world.replies", "profile.replies");
+            // Two banners: the first (sorts 1, id 0) goes up in 2099, so the board shows only the second (id 1).
+            string news = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(news, "on http /api/v1/newsflash/getNewsflash\nreply body {\"code\":0,\"msg\":\"\",\"list\":[" +
+                "{\"skip\":\"0\",\"Webpage\":\"\",\"Link\":\"0\",\"ChooseID\":\"0\",\"SpiritType\":\"0\",\"ActivityID\":\"0\",\"UpTime\":\"2099-01-01 00:00:00\",\"DownTime\":\"\",\"Label\":\"\",\"sorts\":\"1\",\"AdvertisingText\":\"Winter Gala\",\"AdvertisingPicture\":\"winter.png\"}," +
+                "{\"skip\":\"0\",\"Webpage\":\"\",\"Link\":\"0\",\"ChooseID\":\"0\",\"SpiritType\":\"0\",\"ActivityID\":\"0\",\"UpTime\":\"\",\"DownTime\":\"\",\"Label\":\"\",\"sorts\":\"2\",\"AdvertisingText\":\"Summer Dance Festival\",\"AdvertisingPicture\":\"summer.png\"}]}\n");
+            run.Server.LoadReplies(news);
+            System.IO.File.Delete(news);
+            run.Run(PlayerRun.EnterWorld + "click ui_world_up_button m_BtnNewFlash\nwait 3\nshow\n");
+            // Its one cell (named by its id, 1) is the list's first: the caption is its own, and nothing throws.
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Equal("Summer Dance Festival", run.Text("ui_newflash_billboard", "m_LblSelect"));
+        }
+
+        [Fact]
         public void MakingFriends_LikeAndSwipe_ASmallDragSendsNothing_TheFilterSearchesAgain_TheClapSetting()
         {
             const string tab = "ui_society m_SocietyMakingFriend/";
