@@ -238,10 +238,11 @@ namespace Modules.UI
 						ring.transform.localPosition = new Vector3(m_labelName.width + 20, 0, 0);
 					});
 				}
-				else
+				else if (ring != null)
 				{
-					// Reuses the loaded ring and only moves it to fit the new name width; the ring
-					// type isn't reloaded.
+					// Reuses the ring once its load has finished (until then the load callback
+					// places it) and only moves it to fit the new name width; the ring type isn't
+					// reloaded.
 					ring.transform.localPosition = new Vector3(m_labelName.width + 20, 0, 0);
 				}
 
