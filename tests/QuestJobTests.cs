@@ -36,7 +36,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RankViews_TheWeekAndTheTotalEachAskForThePage_AndTheTotalRefusesTab10()
+        public void RankViews_TheWeekAndTheTotalEachAskForThePage_AndTheWeekRefusesTab10()
         {
             var run = new PlayerRun("world.replies", "quests.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -48,12 +48,12 @@ namespace Game.Tests
                 "click ui_rank weekOrTotal/checkBoxWeek\n" +
                 "wait 2\n" +
                 "show\n" +
-                "click ui_rank weekOrTotal/checkBoxTotal\n" +
-                "wait 2\n" +
                 "click ui_rank tagManager/m_TagArray10.m_Cell/10\n" +
                 "wait 1\n" +
+                "click ui_rank weekOrTotal/checkBoxTotal\n" +
+                "wait 2\n" +
                 "show\n");
-            // The tab, then the week, then the total: each view asks for its page.
+            // The tab, then the week (where tab 10 is refused), then the total: each view asks for its page.
             Assert.Equal(3, System.Array.FindAll(run.Received, r => r == "MSG_C2S_Rank_GetDatas").Length);
             string week = run.Output.Substring(run.Output.IndexOf("> show"));
             Assert.Contains("contentHelper/1/nickNameLbl1: Second Step", week);

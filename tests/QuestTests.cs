@@ -171,7 +171,7 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void RankLists_TheHallAndAListFromTheReplies_AndTheTabTheAllTimeViewRefusesIsRefused()
+        public void RankLists_TheHallAndAListFromTheReplies_AndTab10AskedForInTheAllTimeView()
         {
             var run = new PlayerRun("world.replies", "quests.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -188,9 +188,9 @@ namespace Game.Tests
             Assert.Equal("Top Dancer", run.Text("ui_rank", "contentHelper/0/nickNameLbl1"));
             Assert.Equal("4500", run.Text("ui_rank", "contentHelper/1/rankValueLbl"));
             Assert.Equal("5", run.Text("ui_rank", "myselfRankLbl"));
-            // Tab 10 has no all-time list: refused, nothing more is sent.
-            Assert.Contains("tip: " + Localization.Get("暂无华丽榜的周榜"), run.Output);
-            Assert.Single(run.Received, "MSG_C2S_Rank_GetDatas");
+            // Tab 10 (the magnificence list) lacks only a weekly list: the all-time view asks for it.
+            Assert.DoesNotContain("tip: " + Localization.Get("暂无华丽榜的周榜"), run.Output);
+            Assert.Equal(2, System.Array.FindAll(run.Received, r => r == "MSG_C2S_Rank_GetDatas").Length);
         }
 
         [Fact]
