@@ -152,6 +152,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SongZiShop_ARefreshWithFewerRewards_HidesTheCellsPastThem()
+        {
+            var run = Run("click ui_world_up_button m_BtnPinenutsShop\nwait 2\n" +
+                "click ui_pinenuts_shop btn_Refresh\nwait 2\n" +
+                "click ui_pinenuts_shop itemCenterGrid/1\nwait 1\nshow\n");
+            // The push's gift holds two rewards, the refresh's gift 502 one (5 of item 27003): the second
+            // cell, item 27002 of the old gift, is hidden.
+            Assert.Equal("5", run.Text("ui_pinenuts_shop", "itemCenterGrid/0/m_LabelCount"));
+            Assert.Contains("not active: ui_pinenuts_shop itemCenterGrid/1", run.Output);
+        }
+
+        [Fact]
         public void SongZiShop_ReopenedAfterARefresh_ShowsTheRefreshedGift()
         {
             var run = Run("click ui_world_up_button m_BtnPinenutsShop\nwait 2\n" +
