@@ -134,6 +134,23 @@ namespace Game.Tests
             Assert.Equal("5", run.Text("ui_item_reward", "m_Root/New Game Object/0/m_countLabel"));
         }
             [Fact]
+        public void SpiritCity_Exchange_TheLockedItemsUnlockSendsItsOwnId()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            // The list's second item (t_spirit_exchange 2, the berries) locked.
+            string locked = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(locked, "on MSG_C2S_Sprite_GetExchangeList\nreply MSG_S2C_Sprite_GetExchangeListRes u8 0 u16 0 u16 2 u16 1 bool true bool false u16 2 bool true bool true\n" +
+                "on MSG_C2S_Sprite_ExchangeUnlock\nreply MSG_S2C_Sprite_ExchangeUnlockRes u32 0 u16 $got@0\n");
+            run.Server.LoadReplies(locked);
+            System.IO.File.Delete(locked);
+            run.Run(PlayerRun.EnterWorld + City +
+                "click ui_spirit m_Btn_Exchange\nwait 3\nclick ui_spirit_exchange m_Obj_Grid/1/m_BtnUnlock\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Unlocked without choosing the item first: the request names the item whose unlock was confirmed.
+            Assert.Equal(2, System.BitConverter.ToUInt16(run.Server.Frames.Single(f => f.Key == "MSG_C2S_Sprite_ExchangeUnlock").Value, 0));
+        }
+            [Fact]
         public void SpiritBattle_TheChaptersBuffBagAndShop_ATonicUsed()
         {
             const string chapter = "click ui_spirit_fight_area_chapter ";
