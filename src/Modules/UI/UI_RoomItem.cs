@@ -294,6 +294,14 @@ namespace Modules.UI
                     }
                 }
 
+                for (int i = expectNum; i < m_HeadSprites.Length; ++i)
+                {
+                    if (null != m_HeadSprites[i])
+                    {
+                        m_HeadSprites[i].spriteName = "new/head";
+                    }
+                }
+
 
                 m_AudiencePercentLabel.text = string.Format("{0}/{1}", roomInfo.m_nCurCount.ToString(), roomInfo.m_nCapacity.ToString());
                 // Full when players plus current count reach capacity plus the number of seat
