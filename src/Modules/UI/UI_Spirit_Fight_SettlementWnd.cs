@@ -245,8 +245,8 @@ namespace Modules.UI
             if (!ClientSpirit.Singleton.spriteTeamInfo.m_set.m_bTeam)
             {
                 var cost = ClientSpirit.Singleton.SpiritTrainerInfo.m_nPower;
-                var maxCost = Config_t_spirit_fight_chapter.Singleton.GetConfig(ClientSpirit.Singleton.spriteTeamInfo.m_set.m_nChapterID).f_TeamConsumes;
-                // The start condition is power >= f_TeamConsumes, so equal power is enough;
+                var maxCost = Config_t_spirit_fight_chapter.Singleton.GetConfig(ClientSpirit.Singleton.spriteTeamInfo.m_set.m_nChapterID).f_SingleConsumes;
+                // The start condition is power >= f_SingleConsumes, so equal power is enough;
                 // otherwise the player is offered the stamina purchase instead.
                 if (cost >= maxCost)
                 {
