@@ -406,7 +406,10 @@ namespace Room
 
 		public void OtherCharachterUseSkill(uint skillId)
 		{
-			otherCharacter.ChangeStateMachine(BattlePlayer.EStateMachine.SkillAtkStart, skillId);
+			if (otherCharacter != null)
+			{
+				otherCharacter.ChangeStateMachine(BattlePlayer.EStateMachine.SkillAtkStart, skillId);
+			}
 		}
 
 		public void PlaySkillEffect(uint skillID, Vector3 targetPos)
