@@ -857,7 +857,7 @@ namespace Modules.UI
                 currPage++;
                 if (currPage >= totalPage)
                 {
-                    currPage = totalPage;
+                    currPage = Math.Max(totalPage - 1, 0);
                     return;
                 }
                 RequestRoomList();
@@ -1000,11 +1000,11 @@ namespace Modules.UI
             {
                 currPage = 0;
             }
-            // The page index is clamped to totalPage, not totalPage - 1, so with 0 known pages the
-            // request still goes out for page 0.
+            // The page index is clamped to the last page, so with 0 known pages the request still
+            // goes out for page 0.
             if (currPage >= totalPage)
             {
-                currPage = totalPage;
+                currPage = Math.Max(totalPage - 1, 0);
             }
             if (curRoomType == CreateRoomType.Normal || curRoomType == CreateRoomType.DanceCompanyWar)
             {
