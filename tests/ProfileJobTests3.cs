@@ -55,6 +55,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DressedUp_SaveBeforeAnyPick_KeepsTheWornThemeAndBackground_NothingSent()
+        {
+            const string Ctrl = "ui_personal_info_new m_DressedUpCtrl/";
+            var run = new PlayerRun("world.replies", "profile.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BtnPersonalInfo\nwait 2\n" +
+                "click ui_personal_info_new m_SpriteDressedUp\nwait 2\nclick " + Ctrl + "m_BtnSave\nwait 1\n" +
+                "click " + Ctrl + "m_TagManager/m_TagArray1.m_Cell/1\nwait 1\nclick " + Ctrl + "m_BtnSave\nwait 1\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Equal(2, run.Output.Split('\n').Count(l => l == "tip: " + Localization.Get("保存成功")));
+            run.AssertNotSent("MSG_C2S_ChangeTheme");
+            run.AssertNotSent("MSG_C2S_ChangeBackground");
+        }
+
+        [Fact]
         public void Beautify_ACardBoughtAndUsedIsSaved_LeavingUnchangedSendsNothing()
         {
             const string Deco = "ui_personal_info_new m_decorateCtrl/m_Grid/";
