@@ -216,5 +216,17 @@ namespace Game.Tests
             Assert.Equal("x10", run.Text("ui_egg_welfareWnd", "contentHelper/0/m_Grid/cell_Item/lbl_Count"));
             run.AssertShown("ui_item_reward");
         }
+
+        [Fact]
+        public void EggWelfare_OpenedTwiceFromTheGiftBag_StillListsItsTiers()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nclick ui_world m_BtnEasterEggs\nwait 1\n" +
+                "click ui_mall_gift_bag btn_EggWelfare\nwait 2\nclick ui_mall_gift_bag btn_EggWelfare\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Equal("x1", run.Text("ui_egg_welfareWnd", "contentHelper/0/m_Grid/cell_Item/lbl_Count"));
+            Assert.Equal("x10", run.Text("ui_egg_welfareWnd", "contentHelper/1/m_Grid/cell_Item/lbl_Count"));
+        }
     }
 }
