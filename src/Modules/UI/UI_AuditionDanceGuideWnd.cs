@@ -27,6 +27,7 @@ namespace Modules.UI
         [SerializeField] private BoxCollider m_colliderCetnerPoint;
         private int m_index = 0;
         private bool m_danceEnd = false;
+        private Coroutine m_guideCoroutine;
         private GameObject m_boomEffectObj;
         private GameObject m_arrowBtnEffectObj;
         private GameObject m_perfectEffectObj;
@@ -169,6 +170,8 @@ namespace Modules.UI
         {
             base.OnHideWnd();
             Common.Messenger.Messenger.RemoveListener("NoviceGuide_EndDance", OnDanceEnd);
+            if (m_guideCoroutine != null)
+                GameDefine.Mono.StopCoroutine(m_guideCoroutine);
         }
 
         void OnDestroy()
@@ -191,9 +194,8 @@ namespace Modules.UI
             m_objArrows.SetActive(false);
             m_spriteLeftArrow.spriteName = "arrow_13";
             m_spriteUpArrow.spriteName = "arrow_11";
-            // Runs on a shared MonoBehaviour, so the coroutine is not stopped when this window is
-            // hidden.
-            GameDefine.Mono.StartCoroutine(GuideEtor());
+            // Runs on a shared MonoBehaviour, so OnHideWnd stops it by its handle.
+            m_guideCoroutine = GameDefine.Mono.StartCoroutine(GuideEtor());
         }
 
         IEnumerator GuideEtor()
