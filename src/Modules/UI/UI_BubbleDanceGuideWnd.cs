@@ -17,6 +17,7 @@ namespace Modules.UI
         [SerializeField] private GuideSlideNote m_noteSlide;
         private int m_index = 0;
         private bool m_danceEnd = false;
+        private Coroutine m_guideCoroutine;
 
         protected override UIFlag UIFlag
         {
@@ -53,13 +54,15 @@ namespace Modules.UI
             base.OnHideWnd();
             Common.Messenger.Messenger<List<JallaRa.DancingResult>>.RemoveListener(ClientData.ClientRoom.str_NotifyEndDancing, NotifyEndDancing);
             Common.Messenger.Messenger.RemoveListener("NoviceGuide_EndDance", OnDanceEnd);
+            if (m_guideCoroutine != null)
+                GameDefine.Mono.StopCoroutine(m_guideCoroutine);
         }
 
         void StartGuide()
         {
             m_index = 0;
             m_danceEnd = false;
-            GameDefine.Mono.StartCoroutine(GuideEtor());
+            m_guideCoroutine = GameDefine.Mono.StartCoroutine(GuideEtor());
         }
 
         IEnumerator GuideEtor()
