@@ -19,6 +19,7 @@ public class UI_TrackDanceGuideWnd : UI_AutoSortDepthWnd
 	GameObject m_buttonRight;     // 播放器右侧按钮
 	private int m_index;
 	private bool m_danceEnd;      // 舞蹈是否结束
+	private Coroutine m_guideCoroutine;
 	private UI_DanceTrackGuide m_trackCtrlWnd;
 
 	protected override UIFlag UIFlag { get { return UIFlag.ui_track_dance_guide; } }
@@ -65,15 +66,16 @@ public class UI_TrackDanceGuideWnd : UI_AutoSortDepthWnd
 	{
 		base.OnHideWnd();
 		Messenger.RemoveListener("NoviceGuide_EndDance", OnDanceEnd);
+		if (m_guideCoroutine != null)
+			GameDefine.Mono.StopCoroutine(m_guideCoroutine);
 	}
 
 	void StartGuide()
 	{
 		m_index = 0;
 		m_danceEnd = false;
-		// Runs on the shared game MonoBehaviour, so hiding this window does not stop the
-		// coroutine.
-		GameDefine.Mono.StartCoroutine(GuideEtor());
+		// Runs on the shared game MonoBehaviour, so OnHideWnd stops it by its handle.
+		m_guideCoroutine = GameDefine.Mono.StartCoroutine(GuideEtor());
 	}
 
 	System.Collections.IEnumerator GuideEtor()
