@@ -34,6 +34,7 @@ namespace Modules.UI
         
         private int m_index;
         private bool m_danceEnd;
+        private Coroutine m_guideCoroutine;
         private int curStep;
         private int sTime;
 
@@ -75,9 +76,9 @@ namespace Modules.UI
         {
             m_index = 0;
             m_danceEnd = false;
-            // The coroutines run on GameDefine.Mono rather than this window, so they are not tied
-            // to this object's lifetime.
-            GameDefine.Mono.StartCoroutine(GuideEtor());
+            // The coroutines run on GameDefine.Mono rather than this window, so OnHideWnd stops
+            // them: GuideEtor by its handle, PlayLoopBGM through isBGMOver.
+            m_guideCoroutine = GameDefine.Mono.StartCoroutine(GuideEtor());
             GameDefine.Mono.StartCoroutine(PlayLoopBGM());
         }
         
@@ -519,6 +520,9 @@ namespace Modules.UI
         public override void OnHideWnd()
         {
             base.OnHideWnd();
+            isBGMOver = true;
+            if (m_guideCoroutine != null)
+                GameDefine.Mono.StopCoroutine(m_guideCoroutine);
             ClearTex();
             if (TeachTex!=null)
             {
