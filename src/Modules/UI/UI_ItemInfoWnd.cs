@@ -424,6 +424,14 @@ namespace Modules.UI
                 Common.AppInterface.GUIModule.ShowUIFurnitureModel(modelRes, isComplexFurniture, (FurnitureType)furniture.f_FurnitureType, localRot, (NewPlayer.UIModel result) =>
                 {
                     isLoad = true;
+                    // Closed before the model loaded: OnHideWnd has already run, so the model is
+                    // destroyed here instead.
+                    if (!IsShow)
+                    {
+                        if (result != null)
+                            result.Destroy();
+                        return;
+                    }
                     m_Model = result;
                     m_UIModelCtrl.TargetModel = result;
                     m_UIModelCtrl.SetCanRot(!isSpecial);
