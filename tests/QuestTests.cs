@@ -171,7 +171,7 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void RankLists_TheHallAndAListFromTheReplies_AndTheTabTheAllTimeViewRefusesIsRefused()
+        public void RankLists_TheHallAndAListFromTheReplies_AndTab10AskedForInTheAllTimeView()
         {
             var run = new PlayerRun("world.replies", "quests.replies");
             run.Run(PlayerRun.EnterWorld +
@@ -188,9 +188,9 @@ namespace Game.Tests
             Assert.Equal("Top Dancer", run.Text("ui_rank", "contentHelper/0/nickNameLbl1"));
             Assert.Equal("4500", run.Text("ui_rank", "contentHelper/1/rankValueLbl"));
             Assert.Equal("5", run.Text("ui_rank", "myselfRankLbl"));
-            // Tab 10 has no all-time list: refused, nothing more is sent.
-            Assert.Contains("tip: " + Localization.Get("暂无华丽榜的周榜"), run.Output);
-            Assert.Single(run.Received, "MSG_C2S_Rank_GetDatas");
+            // Tab 10 (the magnificence list) lacks only a weekly list: the all-time view asks for it.
+            Assert.DoesNotContain("tip: " + Localization.Get("暂无华丽榜的周榜"), run.Output);
+            Assert.Equal(2, System.Array.FindAll(run.Received, r => r == "MSG_C2S_Rank_GetDatas").Length);
         }
 
         [Fact]
@@ -215,6 +215,18 @@ namespace Game.Tests
             // The claimed 5-egg tier sorts after the open 20-egg one, and its reward shows.
             Assert.Equal("x10", run.Text("ui_egg_welfareWnd", "contentHelper/0/m_Grid/cell_Item/lbl_Count"));
             run.AssertShown("ui_item_reward");
+        }
+
+        [Fact]
+        public void EggWelfare_OpenedTwiceFromTheGiftBag_StillListsItsTiers()
+        {
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nclick ui_world m_BtnEasterEggs\nwait 1\n" +
+                "click ui_mall_gift_bag btn_EggWelfare\nwait 2\nclick ui_mall_gift_bag btn_EggWelfare\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Equal("x1", run.Text("ui_egg_welfareWnd", "contentHelper/0/m_Grid/cell_Item/lbl_Count"));
+            Assert.Equal("x10", run.Text("ui_egg_welfareWnd", "contentHelper/1/m_Grid/cell_Item/lbl_Count"));
         }
     }
 }

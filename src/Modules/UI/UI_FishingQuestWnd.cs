@@ -88,12 +88,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Reward icons are added to the grid each time the window is shown, without clearing
+        /// Reward icons are added to the grid each time the window is shown, after clearing
         /// earlier children.
         /// </summary>
         void ShowReward()
         {
             m_FishingQuest = Config_t_quest.Singleton.GetConfig (QuestDataList[0].QuestID);
+
+            for (int c = m_RewardGrid.transform.childCount - 1; c >= 0; --c)
+                NGUITools.Destroy(m_RewardGrid.transform.GetChild(c).gameObject);
 
             // A sex of 0 selects the male rewards and any other value the female rewards; items
             // that CreateItem returns null for are skipped.
@@ -177,6 +180,12 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowMsgWait(false, "");
 
+            // Another window's quest: its reply is not this window's.
+            if (m_FishingQuest.f_TaskId != msg.m_nQuestID)
+            {
+                return;
+            }
+
             //检测是否成功
             if (msg.m_nMsgCode != 0)
             {
@@ -185,11 +194,6 @@ namespace Modules.UI
             }
     
             //弹出奖励预览
-            if (m_FishingQuest.f_TaskId != msg.m_nQuestID)
-            {
-                m_FishingQuest = Config_t_quest.Singleton.GetConfig(msg.m_nQuestID);
-            }
-
             List<RewardItemElem> rewardItemList = GameHelper.ParseRewardItems((byte)roleSex == 0 ? m_FishingQuest.f_MaleReward : m_FishingQuest.f_FemaleReward);
 
             m_Btn_GetReward.SetActive(false);

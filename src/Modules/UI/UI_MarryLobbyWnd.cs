@@ -132,8 +132,8 @@ namespace Modules.UI
             // Entering the lobby here is paired with SendMsgExitLobby in OnHideWnd.
             CSingleton<ClientRoom>.Singleton.SendMsgEnterLobby(CreateRoomType.MarryRoom);
             SlideInPage.slideDir = eSlideInPage.Vertical;
-            // These handlers are added on every show and never removed in the shown code, so each
-            // reopen adds another pair and one slide can request the list several times.
+            // These handlers are added on every show and removed in OnHideWnd, so only one pair is
+            // attached while the window is shown.
             SlideInPage.EvSlideUp += SlideBGUp;
             SlideInPage.EvSlideDown += SlideBGDown;
 
@@ -149,6 +149,7 @@ namespace Modules.UI
             }
 
             searchRoomCtrl.Hide();
+
 
             bgAsset = new MainImageAssetItem("UI_BG/", "BG_MarryLobby");
             bgAsset.Load(() =>
@@ -289,6 +290,9 @@ namespace Modules.UI
 
             CSingleton<ClientRoom>.Singleton.SendMsgExitLobby();
 
+            SlideInPage.EvSlideUp -= SlideBGUp;
+            SlideInPage.EvSlideDown -= SlideBGDown;
+
             if (bgAsset != null)
             {
                 txBG.mainTexture = null;
@@ -318,13 +322,13 @@ namespace Modules.UI
 
         private void SlideBGUp()
         {
-            // Clamped at totalPage rather than totalPage - 1, so sliding past the end asks for one
-            // page beyond the last; the server's m_nCurPage then replaces currPage in the
+            // Clamped at the last page (page 0 when there are none), so sliding past the end asks
+            // for the last page again; the server's m_nCurPage then replaces currPage in the
             // response.
             currPage++;
             if (currPage >= totalPage)
             {
-                currPage = totalPage;
+                currPage = System.Math.Max(totalPage - 1, 0);
             }
             RequestRoomList();
         }
@@ -349,7 +353,7 @@ namespace Modules.UI
             //最后一页
             if (currPage >= totalPage)
             {
-                currPage = totalPage;
+                currPage = System.Math.Max(totalPage - 1, 0);
             }
 
             // The empty-room checkbox value is stored but not sent; this request always passes 0
