@@ -295,9 +295,9 @@ namespace Modules.UI
             UIManager.ShowUISync(UIFlag.ui_item_reward,res.m_listItems);
             if (res.m_nLeftCount > 0)
             {
-                // Both placeholders are {0}, so the price argument is never shown and the left
-                // count appears twice.
-                lblLeftCountTips.text = string.Format(Localization.Get("还可开箱[00ff00]{0}[-]次，本次开箱[00ff00]{0}[-]"), res.m_nLeftCount,
+                // The first placeholder shows the left count and the second the price of the next
+                // open.
+                lblLeftCountTips.text = string.Format(Localization.Get("还可开箱[00ff00]{0}[-]次，本次开箱[00ff00]{1}[-]"), res.m_nLeftCount,
                     curOpenPrices);
                 spCurrency.cachedGameObject.SetActive(true);
                 spCurrency.UpdateAnchors();
