@@ -278,8 +278,8 @@ namespace Modules.UI
             UIManager.ShowUISync(UIFlag.ui_item_reward,res.m_listItems);
             if (res.m_nLeftCount > 0)
             {
-                // Both placeholders are {0}, so the price argument is never shown.
-                lblLeftCountTips.text = string.Format(Localization.Get("还可开箱[00ff00]{0}[-]次，本次开箱[00ff00]{0}[-]"), res.m_nLeftCount,
+                // The first placeholder is the left count, the second is the next open price.
+                lblLeftCountTips.text = string.Format(Localization.Get("还可开箱[00ff00]{0}[-]次，本次开箱[00ff00]{1}[-]"), res.m_nLeftCount,
                     curOpenPrices);
                 spCurrency.cachedGameObject.SetActive(true);
                 spCurrency.UpdateAnchors();
