@@ -603,12 +603,11 @@ namespace Modules.UI
 
         private void OnSpiritDailyTaskChage(bool add)
         {
-            // Expects the collect list to hold a quest with a PetInvation event and one with a
-            // MonsterInvation event, because the Find result is read directly. The daily tab's dot
-            // is set if either is claimable.
-            var d1 = CSingleton<ClientData.ClientTask>.Singleton.SpiritCollectQuestList.Find(_ => _.ConfigData.f_Event == (uint)eReason.PetInvation).EState == eQuestState.eQuestState_Completed;
+            // A missing PetInvation or MonsterInvation quest counts as not claimable. The daily
+            // tab's dot is set if either is claimable.
+            var d1 = CSingleton<ClientData.ClientTask>.Singleton.SpiritCollectQuestList.Exists(_ => _.ConfigData.f_Event == (uint)eReason.PetInvation && _.EState == eQuestState.eQuestState_Completed);
             LittleRedPointManager.Singleton.Show(m_Spr_Daily_Collect.GetHashCode().ToString(), d1);
-            add = CSingleton<ClientData.ClientTask>.Singleton.SpiritCollectQuestList.Find(_ => _.ConfigData.f_Event == (uint)eReason.MonsterInvation).EState == eQuestState.eQuestState_Completed;
+            add = CSingleton<ClientData.ClientTask>.Singleton.SpiritCollectQuestList.Exists(_ => _.ConfigData.f_Event == (uint)eReason.MonsterInvation && _.EState == eQuestState.eQuestState_Completed);
 
             LittleRedPointManager.Singleton.Show(m_Spr_Daily_Fight.GetHashCode().ToString(), add);
             add = d1 || add;
