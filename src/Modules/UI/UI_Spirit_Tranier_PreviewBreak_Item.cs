@@ -35,11 +35,10 @@ namespace Modules.UI
             var str = Localization.Get("突破后等级上限提升为{0}");
             m_Label_Tip.text = string.Format(str, nextLevelConfig.f_Level);
 
-            // Always three material cells; a non-empty f_MaterialItem is expected to parse into at
-            // least three rewards.
+            // Always three material cells; cells beyond the parsed rewards are hidden.
             for (int i = 0; i < 3; i++)
             {
-                if (string.IsNullOrEmpty(config.f_MaterialItem))
+                if (string.IsNullOrEmpty(config.f_MaterialItem) || i >= materials.Count)
                 {
                     m_Tex_NeedMaterial[i].gameObject.SetActive(false);
                 }
