@@ -181,7 +181,7 @@ namespace Modules.UI
         /// </summary>
         void OtherTeamInfo()
         {
-            if (otherInfo.m_mapTeams.Count == 0)
+            if (otherInfo.m_mapTeams.Count == 0 || !otherInfo.m_mapTeams.Values.Any(x => x.m_bEquip == true))
             {
                 for (var i = 0; i < 3; ++i)
                 {
@@ -189,8 +189,8 @@ namespace Modules.UI
                 }
                 return;
             }
-            // Takes the first equipped team; if none is equipped this is null and the loop below
-            // throws.
+            // Takes the first equipped team; the case with none equipped is handled above with
+            // empty cells.
             SpriteTeam spriteTeam = otherInfo.m_mapTeams.Values.ToList().Where(x => x.m_bEquip == true).FirstOrDefault();
             for (var i = 0; i < 3; ++i)
             {
