@@ -208,6 +208,12 @@ namespace Modules.UI
             }
 
             m_CharacterCtrl.TargetPlayer = null;
+            if (renderTex != null)
+            {
+                m_background.mainTexture = null;
+                RenderTexture.ReleaseTemporary(renderTex);
+                renderTex = null;
+            }
             ClearData();
             m_SelectExchangeID = 0;
             m_FittingClothes.CleanData();

@@ -1277,6 +1277,8 @@ namespace Modules.UI
         public void OnStarExchangeWndCallback()
         {
             CachedGameObject.SetActive(true);
+            // The exchange drew the camera into its own texture, released when it hid.
+            Common.AppInterface.GUIModule.WishingWellCtrl.SetCameraTargetTx(renderTex);
         }
 
         /// <summary>
