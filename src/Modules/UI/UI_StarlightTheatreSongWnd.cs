@@ -272,7 +272,7 @@ namespace Modules.UI
             // visible slot. With 12 songs and index 7: (7 - 5 + 1) / (12 - 5) = 3/7, about 0.43. A
             // negative result clamps to 0 in Lerp.
             m_scrollBar.value = Mathf.Lerp(0f, 1f, (lastUnlockIndex - size + 1)
-                / (m_configSongs.Count - size));
+                / Mathf.Max(m_configSongs.Count - size, 1f));
         }
 
         private void OnClickSongWidget(Item_t_perform_music config,
