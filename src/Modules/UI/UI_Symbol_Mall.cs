@@ -211,10 +211,13 @@ namespace Modules.UI
             //已拥有的表情
             for (int j = 0; j < hadSymbolList.Count; j++)
             {
-                // Find returns null for an owned id that has no config entry, and that null then
-                // reaches the comparer.
+                // Find returns null for an owned id that has no config entry, and such ids are
+                // skipped.
                 sticker = listSymbol.Find(t => t.f_GroupID == hadSymbolList[j]);
-                hadlist.Add(sticker);
+                if (sticker != null)
+                {
+                    hadlist.Add(sticker);
+                }
             }
 
             hadlist.Sort(new MallItemComparer());
