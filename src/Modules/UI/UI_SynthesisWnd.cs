@@ -493,10 +493,12 @@ namespace Modules.UI
 
         private void OnClickMax(GameObject go)
         {
-            // Max jumps straight to the material-limited count computed in ShowFormulaInfo.
-            if (synthesisNumb == m_MaxSynthetiseCount)
+            // Max jumps to the material-limited count computed in ShowFormulaInfo, kept between 1
+            // and MaxNumb.
+            uint maxCount = Math.Max(1u, Math.Min(m_MaxSynthetiseCount, MaxNumb));
+            if (synthesisNumb == maxCount)
                 return;
-            synthesisNumb = m_MaxSynthetiseCount;
+            synthesisNumb = maxCount;
             RefreshFormulaNumb();
         }
 
@@ -577,8 +579,8 @@ namespace Modules.UI
             }
             if (m_formulaType == ClientData.FormulaType.Player)
             {
-                // The role request carries the quantity as ushort. The +1 button caps it at 99,
-                // but Max copies m_MaxSynthetiseCount, which the +1 cap does not bound.
+                // The role request carries the quantity as ushort. The +1 and Max buttons cap it
+                // at 99.
                 JallaRa.Network.Utility.CSingleton<ClientData.ClientSynthesis>.Singleton.SendMsgSynthetiseItem(chooseFormulaData.FormulaID, (ushort)synthesisNumb);
             }
             else
