@@ -489,9 +489,8 @@ namespace Modules.UI
             {
                 if (msg.m_nMsgCode == 0)
                 {
-                    // This refreshes the tab taken from the caller's data, not CurrTagIndex. With
-                    // no caller data, this is the default TaskExtendData's tagIndex.
-                    OnChooseTagTaskHandle(currExtendData.tagIndex);
+                    // This refreshes the currently selected tab.
+                    OnChooseTagTaskHandle(CurrTagIndex);
                 }
                 else
                 {
