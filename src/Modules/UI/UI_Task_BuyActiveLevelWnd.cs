@@ -97,7 +97,7 @@ namespace Modules.UI
             currentActiveLevel = (uint)ClientData.ClientTask.Singleton.activeLevel;
 
             maxActiveLevelCanBuy = (uint)ClientData.ClientTask.Singleton.GetMaxActiveLevelCanBuy();
-            // With only one level left to buy there is a single step, so dragging the slider is
+            // With only one level left to buy there is a single choice, so dragging the slider is
             // disabled.
             if (currentActiveLevel == maxActiveLevelCanBuy - 1)
             {
@@ -111,10 +111,10 @@ namespace Modules.UI
             EventDelegate.Add(m_Slider.onChange, OnChangeSlider);
 
             // 表示可以升级的最多次数，就是分为了多少段
-            m_Slider.numberOfSteps = (int)(maxActiveLevelCanBuy - currentActiveLevel);
+            m_Slider.numberOfSteps = (int)(maxActiveLevelCanBuy - currentActiveLevel) + 1;
 
             // 对slider进行赋值，默认值需要进行一次初始化
-            m_Slider.value = 1f / m_Slider.numberOfSteps;
+            m_Slider.value = 1f / (m_Slider.numberOfSteps - 1);
 
 
             m_WrapContentHelp.onInitItem = OnInitializeItem;
@@ -210,8 +210,8 @@ namespace Modules.UI
                 else
                 {
                     // Converts value to a step count, adds one and converts back, e.g. 0.4 with 5
-                    // steps becomes (2+1)/5 = 0.6.
-                    m_Slider.value = (m_Slider.value * m_Slider.numberOfSteps + 1) / m_Slider.numberOfSteps;
+                    // levels becomes (2+1)/5 = 0.6.
+                    m_Slider.value = (m_Slider.value * (m_Slider.numberOfSteps - 1) + 1) / (m_Slider.numberOfSteps - 1);
                 }
             }
 
@@ -267,7 +267,7 @@ namespace Modules.UI
                 {
                     // Stopping at 1 step comes from OnChangeSlider, which pushes a zero value back
                     // up to one step.
-                    m_Slider.value = (m_Slider.value * m_Slider.numberOfSteps - 1) / m_Slider.numberOfSteps;
+                    m_Slider.value = (m_Slider.value * (m_Slider.numberOfSteps - 1) - 1) / (m_Slider.numberOfSteps - 1);
                 }
             }
 
@@ -282,7 +282,7 @@ namespace Modules.UI
             // re-enters OnChangeSlider once.
             if (m_Slider.value == 0)
             {
-                m_Slider.value = 1f / m_Slider.numberOfSteps;
+                m_Slider.value = 1f / (m_Slider.numberOfSteps - 1);
             }
 
             if (m_Slider.value == 0)
@@ -291,9 +291,9 @@ namespace Modules.UI
             }
             else
             {
-                // value*steps gives the level count, e.g. 0.6 with 5 steps is 3; the cast
-                // truncates, so float error below a whole number drops a level.
-                buyActiveAmount = (uint)(m_Slider.value * m_Slider.numberOfSteps);
+                // value*levels gives the level count, e.g. 0.6 with 5 levels is 3; rounding
+                // absorbs float error near a whole number.
+                buyActiveAmount = (uint)Mathf.RoundToInt(m_Slider.value * (m_Slider.numberOfSteps - 1));
             }
 
 
