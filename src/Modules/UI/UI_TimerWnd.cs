@@ -63,6 +63,7 @@ namespace Modules.UI
             curStatusTime = CSingleton<ClientPlayer>.Singleton.CurDtServerTime;
             InitDanceBall();
             RefreshChatTime();
+            CancelInvoke("DanceBallWaitNextOpen");
             InvokeRepeating("DanceBallWaitNextOpen", 0.0f, 1.0f);
             CheckDreamBet();
         }
