@@ -333,6 +333,21 @@ namespace Modules.UI
                     RefreshTitleList(false);  
 
                 ResetCurrTitleInfo();
+                TitleInfo temp_EquipTitle = CSingleton<ClientHonor>.Singleton.CurrEquipTitle;
+                if (temp_EquipTitle == null)
+                {
+                    this.btn_add.SetActive(false);
+                    this.lbl_aging.text = "";
+                }
+                else if (temp_EquipTitle.Config.f_TitleTime == 0)
+                {
+                    this.btn_add.SetActive(false);
+                    this.lbl_aging.text = Localization.Get("永 久");
+                }
+                else
+                {
+                    this.lbl_aging.text = ClientHonor.GetStringOfLeftTime((int)temp_EquipTitle.Data.m_nExpireTime, ref m_IsOverdue);
+                }
               
             }
         }
