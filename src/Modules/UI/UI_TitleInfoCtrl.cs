@@ -111,7 +111,7 @@ namespace Modules.UI
                         effectTitleObj.transform.localPosition = new Vector3(-15, 7, 0);
                         effectTitleObj.transform.localRotation = Quaternion.identity;
                         effectTitleObj.transform.localScale = Vector3.one;
-                        effectTitleObj.SetActive(true);
+                        effectTitleObj.SetActive(!titleBG.cachedGameObject.activeSelf);
                         effectTitleObj.AddComponent<UISelfParticalEffectAutoSort>();
                     });
                 }
