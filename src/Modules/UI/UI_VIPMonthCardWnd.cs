@@ -75,8 +75,8 @@ namespace Modules.UI
                 m_CardCellInfo.Add(cardInfo);
                 m_CardCellList.Add(prefabCell.Instantiate<UI_VipCardCell>(m_WrapContent.transform));
             }
-            // Sorting reorders configs but not cells, which is fine because cells are bound by
-            // wrap index in OnInitializeItem.
+            // Sorting reorders configs but not cells, which is fine because cells are bound through
+            // the object passed to OnInitializeItem.
             m_CardCellInfo = m_CardCellInfo.OrderBy(x => x.f_Order).ToList();
             m_WrapContent.minIndex = 0;
             // With no cards maxIndex is -1, an empty range.
@@ -202,12 +202,12 @@ namespace Modules.UI
         {
             if (realIndex >= 0 && realIndex < m_CardCellInfo.Count)
             {
-                m_CardCellList[wrapIndex].InitData(m_CardCellInfo[realIndex]);
+                go.GetComponent<UI_VipCardCell>().InitData(m_CardCellInfo[realIndex]);
             }
             else
             {
                 // Wrap slots outside the data range are hidden rather than bound.
-                m_CardCellList[wrapIndex].gameObject.SetActive(false);
+                go.SetActive(false);
             }
         }
     }
