@@ -567,10 +567,9 @@ namespace Modules.UI
                     };
                 }
 
-                // This check stands apart from the chain above. Every room type that is not an
-                // idol-road room, including notice and playoff rooms, goes into the else branch.
-                // That branch shows the toggle and plain label again, overwriting part of what was
-                // set above.
+                // This check stands apart from the chain above. Idol notice and playoff rooms keep
+                // the display set above. Every other room type that is not an idol-road room goes
+                // into the last branch, which shows the toggle and plain label.
                 if (CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == CreateRoomType.IdolRoadWaitRoom)
                 {
                     var config = Config_t_idolroad_event.Singleton.GetItemById(CSingleton<ClientIdol>.Singleton.CurIdolRoadEventID);
@@ -587,7 +586,8 @@ namespace Modules.UI
                     m_labelRoomInfo.text = string.Format("[7be3f7]{0}[-] [08f710]{1}[-]  {2}", roomName, modeName, levelName);
                     m_labelRoomInfoWithTime.cachedGameObject.SetActive(false);
                 }
-                else
+                else if (CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType != CreateRoomType.IdolNoticeRoom &&
+                    CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType != CreateRoomType.IdolPlayoffRoom)
                 {
                     changeGuestsToggle.transform.parent.gameObject.SetActive(true);
                     m_labelRoomInfo.cachedGameObject.SetActive(true);
