@@ -676,6 +676,10 @@ namespace Modules.UI
             m_TxBG.cachedGameObject.SetActive(false);
 
             //许愿池背景换成RenderTexture2D
+            if (renderTex != null)
+            {
+                RenderTexture.ReleaseTemporary(renderTex);
+            }
             renderTex = RenderTexture.GetTemporary(Screen.width, Screen.height, 24);
             renderTex.antiAliasing = 2;
             renderTex.filterMode = FilterMode.Bilinear;
