@@ -699,6 +699,12 @@ namespace Modules.UI
                 RecycleSymbolCell(m_HornSymbolList[i]);
             }
             m_HornSymbolList.Clear();
+            for (int i = 0, cnt = m_HornStickerList.Count; i < cnt; i++)
+            {
+                m_HornStickerList[i].Hide();
+                RecycleStickerCell(m_HornStickerList[i]);
+            }
+            m_HornStickerList.Clear();
 
             // Lifts the voice buttons to y = 220 while the banner is visible. HideHornContent puts
             // them back at y = 110.
@@ -1507,12 +1513,12 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// A new effect component is added on every call with a non-zero ID. The local variable is
-        /// always null, so an existing component is never reused.
+        /// The effect component is added on the first call with a non-zero ID and reused on later
+        /// calls.
         /// </summary>
         void ShowPlayerNameEffect(uint id)
         {
-            UI_ChatInfoNameEffect chatInfoNameEffect = null;
+            UI_ChatInfoNameEffect chatInfoNameEffect = this.m_LabelName.gameObject.GetComponent<UI_ChatInfoNameEffect>();
             if (id != 0)
             {
                 if (null == chatInfoNameEffect)
