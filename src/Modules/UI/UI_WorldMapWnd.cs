@@ -210,7 +210,7 @@ namespace Modules.UI
 
         /// <summary>
         /// Builds a bubble for a building that became unlocked after Awake. Unlike Awake, this path
-        /// does not check levelLock for null or f_level for empty. A new bubble forces a red-dot
+        /// does not check levelLock for null. A new bubble forces a red-dot
         /// refresh for its type.
         /// </summary>
         private void CheckNewPaoPaoCreate(Name name)
@@ -219,7 +219,7 @@ namespace Modules.UI
             {
                 eFuncOpenKey openKey = FuncOpenManager.Singleton.GetFunOpenKeyByMapType(name.Type);
                 Item_t_levellock levelLock = Config_t_levellock.Singleton.GetConfig((uint)openKey);
-
+                if (levelLock.f_level == "") return;
 
                 GameObject go = GameObject.Instantiate(m_paopaoObj, name.Obj.transform);
                 go.transform.localPosition = new Vector3(0, 40, 0);
