@@ -290,8 +290,7 @@ namespace Modules.UI
             // Placed once here, because the grid may not reposition on this show.
             SetBtn_DanceCompanyWar_Pos();
             // The expand menu is hidden inside a dance company war room.
-            if (ClientData.ClientRoom.Singleton.CurrRoomInfo.roomType == ClientData.CreateRoomType.DanceCompanyWar)
-                m_btnOpenMenu.gameObject.SetActive(false);
+            m_btnOpenMenu.gameObject.SetActive(ClientData.ClientRoom.Singleton.CurrRoomInfo.roomType != ClientData.CreateRoomType.DanceCompanyWar);
 
             m_Btn_cs_qq.gameObject.SetActive(GameDefine.IsShow_QQ_AdditiveGroup);
             m_Btn_cs_wx.gameObject.SetActive(GameDefine.IsShow_WX_AdditiveGroup);
@@ -1362,6 +1361,7 @@ namespace Modules.UI
             {
                 UIMessageMgr.ShowMessageTips(Localization.Get("不在比赛时间内"));
                 IsShowFashionBattle(false);
+                return;
             }
             WebQueue.Singleton.Add("19000", WebQueue.SendType.Statistic);
             Common.AppInterface.GUIModule.FashionBattleCtrl.StartMiniGame();
