@@ -130,15 +130,15 @@ namespace Modules.UI
         void RefeshTaskInfo()
         {
             giftTips.SetActive(false);
+            for (int i = 0; i < listTask.Count; i++)
+                listTask[i].gameObject.SetActive(i < listShow.Count);
             for (int i = 0; i < listShow.Count; i++)
             {
                 listTask[i].TaskInfo(listShow[i], this);
-                // The gift tip shows only while expanded and a completed quest is listed; the loop
-                // stops at the first one, so cells after it are not refreshed in this pass.
+                // The gift tip shows only while expanded and a completed quest is listed.
                 if (!isClickChange && listShow[i].EState == eQuestState.eQuestState_Completed)
                 {
                     giftTips.SetActive(true);
-                    break;
                 }
             }
         }
