@@ -89,6 +89,7 @@ namespace Modules.UI
             {
                 info = (JallaRa.PartyInviteInfo)wndData.ExData;
                 myPartyInviteList = ClientData.ClientParty.Singleton.myPartyInviteList;
+                CurIndex = 0;
                 // With more than one invite, only the right arrow shows (type 2). This assumes the
                 // starting index is 0.
                 SetArrowShow(myPartyInviteList.Count > 1 ? 2 : 0);
