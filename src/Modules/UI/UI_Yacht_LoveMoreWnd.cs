@@ -221,9 +221,10 @@ namespace Modules.UI
                 return;
 			}
 			
-			// uint.Parse throws on text that is not a plain non-negative number, or one larger
-			// than uint.MaxValue.
-			SetGemCount(uint.Parse(m_Add_GemInput.value));
+			// uint.TryParse fails on text that is not a plain non-negative number, or one larger
+			// than uint.MaxValue; such text counts as 0.
+			uint gem;
+			SetGemCount(uint.TryParse(m_Add_GemInput.value, out gem) ? gem : 0);
         }
 
         private void OnAddGoldSubmit()
@@ -233,7 +234,8 @@ namespace Modules.UI
                 SetGoldCount(0);
                 return;
             }
-            SetGoldCount(uint.Parse(m_Add_GoldInput.value));
+            uint gold;
+            SetGoldCount(uint.TryParse(m_Add_GoldInput.value, out gold) ? gold : 0);
         }
 
         private void OnCloseClick(GameObject go)
