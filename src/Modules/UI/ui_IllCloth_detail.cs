@@ -347,7 +347,7 @@ namespace Modules.UI
             int outFirstClickIndex = 1;
             // Tier slots are not cleared here, so a slot this branch leaves unset keeps whatever
             // value it had before.
-            if (config.f_Pre == 0 && config.f_Next != 0)
+            if (config.f_Pre == 0 && config.f_Next != 0 && Config_t_Illustratedhandbook.Singleton.GetConfig(config.f_Next).f_Next != 0)
             {
                 config_One = config;
                 config_Two = Config_t_Illustratedhandbook.Singleton.GetConfig(config_One.f_Next);
@@ -364,7 +364,7 @@ namespace Modules.UI
                 config_Three = Config_t_Illustratedhandbook.Singleton.GetConfig(config.f_Next);
                 outFirstClickIndex = 2;
             }
-            else if (config.f_Pre != 0 && config.f_Next == 0)
+            else if (config.f_Pre != 0 && config.f_Next == 0 && Config_t_Illustratedhandbook.Singleton.GetConfig(config.f_Pre).f_Pre != 0)
             {
                 config_Three = config;
                 config_Two = Config_t_Illustratedhandbook.Singleton.GetConfig(config_Three.f_Pre);
