@@ -114,6 +114,9 @@ namespace Modules.UI
             m_AreaID = m_ExData.Area;
             m_GroupID = m_ExData.Group;
             m_Diff = m_ExData.Diff;
+            m_OldArea = UInt32.MaxValue;
+            m_OldGroup = UInt32.MaxValue;
+            m_OldDiff = UInt32.MaxValue;
             // InitShowWnd resets m_ShowAllFilter, so it has to run before InitFilter reads that
             // flag.
             InitShowWnd();
@@ -143,8 +146,12 @@ namespace Modules.UI
         {
             var list = CSingleton<ClientData.ClientSpirit>.Singleton.GetListSpiritFightFilterArea(m_ShowAllFilter);
 
-            // Area cells are added on every show without clearing m_ListArea, so each reopen of
-            // the same instance appends another set.
+            // Area cells from an earlier show are destroyed before the new set is added.
+            for (int i = 0; i < m_ListArea.Count; i++)
+            {
+                NGUITools.Destroy(m_ListArea[i].gameObject);
+            }
+            m_ListArea.Clear();
             for (int i = 0, size = list.Count; i < size; i++)
             {
                 GameObject go = NGUITools.AddChild(m_GridArea.gameObject, m_CellArea);
@@ -286,13 +293,18 @@ namespace Modules.UI
 
             List<ClientData.SpiritFightFilter> list = CSingleton<ClientData.ClientSpirit>.Singleton.GetListSpiritFightFilterDiff(groupID, m_ShowAllFilter);
 
-            // Unlike chapters, difficulty cells are never hidden, so cells left over from a longer
-            // earlier list stay visible.
+            // As with chapters, all pooled difficulty cells are hidden first, then only as many
+            // as the new list needs are shown again.
             int count = m_ListDiff.Count;
+            for (int i = 0; i < count; i++)
+            {
+                m_ListDiff[i].gameObject.SetActive(false);
+            }
             for (int i = 0, size = list.Count; i < size; i++)
             {
                 if(i < count)
                 {
+                    m_ListDiff[i].gameObject.SetActive(true);
                     m_ListDiff[i].Show(list[i].m_FilterIndex, list[i].m_FilterKey, list[i].m_FilterName, list[i].m_FilterOpen,
                     (id, key) => { RefreshFilterDiffCell(key, id); });
                 }
