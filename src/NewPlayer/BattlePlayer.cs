@@ -122,9 +122,12 @@ namespace NewPlayer
         public void ChangeStateMachine(EStateMachine state,uint skillId = 0)
         {
 
-            // Clearing the skill stiffness timer on every transition keeps a pending timer from
-            // forcing SkillAtkEnd after the player has already moved to another state.
-            RemoveTimer();
+            // Clearing the skill stiffness timer on every transition except into SkillAtk keeps a
+            // pending timer from forcing SkillAtkEnd after the player has already moved to another state.
+            if (state != EStateMachine.SkillAtk)
+            {
+                RemoveTimer();
+            }
             switch (state)
             {
                 case EStateMachine.None:
