@@ -1664,6 +1664,14 @@ namespace NewPlayer
         /** 脱下一个装备 */
         public void PutOffOneCostume(ClientData.ItemCloth_3rdType itemType, uint itemId = 0)
         {
+            if (itemId == 0 && mCurrentCostumeDic.ContainsKey(itemType))
+            {
+                itemId = mCurrentCostumeDic[itemType].ItemID;
+            }
+            else if (itemId == 0 && mOriginCostumeDic.ContainsKey(itemType))
+            {
+                itemId = mOriginCostumeDic[itemType];
+            }
             if (mOriginCostumeDic.ContainsKey(itemType))
             {
                 // Taking off the active vehicle keeps its origin entry and only clears
@@ -2463,7 +2471,7 @@ namespace NewPlayer
                 {
                     // The wait ends early if StopEnterCostumesAnim has cleared the effect asset or
                     // the model was destroyed. Either way, the using block restores state on exit.
-                    if (enterEffectAsset == null || gameObject == null)
+                    if ((!string.IsNullOrEmpty(effectName) && enterEffectAsset == null) || gameObject == null)
                     {
                         yield break;
                     }
@@ -2471,7 +2479,7 @@ namespace NewPlayer
                     yield return null;
                 }
 
-                if (enterEffectAsset != null && gameObject != null)
+                if ((string.IsNullOrEmpty(effectName) || enterEffectAsset != null) && gameObject != null)
                 {
                     if (!string.IsNullOrEmpty(effectName))
                     {
@@ -2494,7 +2502,7 @@ namespace NewPlayer
                     // character to idle if it is still in OnceAnim.
                     while (stateController.CurrState.State == eCharState.OnceAnim)
                     {
-                        if (enterEffectAsset == null || gameObject == null)
+                        if ((!string.IsNullOrEmpty(effectName) && enterEffectAsset == null) || gameObject == null)
                         {
                             yield break;
                         }
