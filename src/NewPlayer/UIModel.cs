@@ -99,6 +99,7 @@ namespace NewPlayer
                         m_MaterialAsset.Load(delegate () {
                             Material material = m_Model.GetComponent<MeshRenderer>().material;
                             Material number = m_MaterialAsset.material;
+                            m_Model.GetComponent<MeshRenderer>().material = number;
                         });
                     }
                 }
