@@ -828,8 +828,8 @@ namespace NewPlayer
             if (model != null )
             {
                 model.StopTrackWalkPreviewAnim();
-                CheckCameraFOVValue();
                 playerCamer.transform.localPosition = new Vector3(0, 1f, 8f);
+                CheckCameraFOVValue();
             }
         }
 
