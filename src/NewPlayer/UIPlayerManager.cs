@@ -203,6 +203,13 @@ namespace NewPlayer
             listSpirit.Clear();
             dicSpirit.Clear();
 
+            foreach (UISacrificeBoss boss in dicSacrificeBoss.Values)
+            {
+                boss.Destroy();
+            }
+
+            dicSacrificeBoss.Clear();
+
             // ResetModel removes the newest model first, and the loop destroys the rest.
             ResetModel();
             for(int i = 0; i < m_ModelList.Count;++i)
@@ -392,7 +399,7 @@ namespace NewPlayer
     /// </summary>
     public class UISacrificeBoss
     {
-        uint counter;
+        static uint counter;
         public uint number;
 
         string modelName;
