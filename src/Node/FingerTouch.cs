@@ -203,8 +203,8 @@ namespace Node
             // fingerId after the slots are rebuilt.
             touches.CopyTo(temp, 0);
             ResetTouches();
-            // Input.GetTouch with an index of 2 or more would overflow the two slots. This loop
-            // relies on touchCount never exceeding MAX_FINGER.
+            // Input.GetTouch with an index of 2 or more would overflow the two slots, so Update
+            // passes at most MAX_FINGER.
             for (int i = 0; i < touchCount; i++)
             {
                 Touch touch = Input.GetTouch(i);
@@ -318,7 +318,7 @@ namespace Node
 
         void Update()
         {
-            int count = GetTouchCount();
+            int count = Mathf.Min(GetTouchCount(), MAX_FINGER);
             UpdateTouches(count);
 
             // Two-finger handling runs before the per-finger gestures in the same frame.
