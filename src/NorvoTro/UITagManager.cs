@@ -41,7 +41,10 @@ namespace NorvoTro
         {
             for (int i = 0; i < m_TagCells.Length; i++)
             {
-                UIEventListener.Get(m_TagCells[i].m_Unselected).onClick += OnClickCell;
+                if (m_TagCells[i].m_Unselected)
+                {
+                    UIEventListener.Get(m_TagCells[i].m_Unselected).onClick += OnClickCell;
+                }
             }
         }
 
