@@ -27,6 +27,7 @@ public class PCAuditionClickProcess
             float time = Time.time;
             KeyCode currentKeyCode = Event.current.keyCode;
             EventType type = Event.current.type;
+            if (type != EventType.KeyDown) return;
             if (dicKey == null) dicKey = new Dictionary<float, KeyCode>();
             if (dicKey.ContainsKey(time)) return;
 
