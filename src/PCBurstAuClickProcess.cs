@@ -28,6 +28,7 @@ public class PCBurstAuClickProcess
             KeyCode currentKeyCode = Event.current.keyCode;
             EventType type = Event.current.type;
             if (dicKey == null) dicKey = new Dictionary<float, KeyCode>();
+            if (type != EventType.KeyDown) return;
             if (dicKey.ContainsKey(time)) return;
 
             dicKey.Add(time, currentKeyCode);
