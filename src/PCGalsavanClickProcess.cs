@@ -87,9 +87,8 @@ public class PCGalsavanClickProcess
             _noteCtrl.TestKeepPress(keyNum, audioTime, ref nodeTab);
             yield return null;
         }
-        // The release is stamped with Time.time, while the hold and click checks use the BGM audio
-        // time.
-        _noteCtrl.TestUnPress(Time.time, keyNum); 
+        // The release is stamped with the BGM audio time, like the hold and click checks.
+        _noteCtrl.TestUnPress(Common.AudioManager.GetAudioTime(Common.eAudioChannel.BGM), keyNum);
     }
 
     public void UpDate()
