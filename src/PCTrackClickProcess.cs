@@ -27,6 +27,7 @@ public class PCTrackClickProcess
     private readonly Dictionary<KeyCode, KeyCode> _trackKeyMap;
     private UI_DanceTrack _uiDanceTrack;
     private KeyCode curKeyCode;
+    private readonly HashSet<KeyCode> _heldKeys = new HashSet<KeyCode>();
     public PCTrackClickProcess(PCInputManager inputManager)
     {
         _trackKeyMap=inputManager.GetKeymap(DanceMode.Track);
@@ -42,6 +43,8 @@ public class PCTrackClickProcess
             switch (eventType)
             {
                 case EventType.KeyDown:
+                    if (!_heldKeys.Add(keyDown))
+                        break;
                     switch (curKeyCode)
                     {
                       
@@ -69,6 +72,7 @@ public class PCTrackClickProcess
 
                     break;
                 case EventType.KeyUp:
+                    _heldKeys.Remove(keyDown);
                     switch (curKeyCode)
                     {
                         
