@@ -499,6 +499,7 @@ namespace Room
             // present in the message are re-added to the map; types not mentioned are dropped by
             // the Clear above.
             GameDefine.Mono.StopCoroutine(_placePetsInTheScene);
+            (_placePetsInTheScene as System.IDisposable)?.Dispose();
             _placePetsInTheScene = PlacePetsInTheScene();
             GameDefine.Mono.StartCoroutine(_placePetsInTheScene);
         }
@@ -617,7 +618,10 @@ namespace Room
             }
             // 刷新
             if (_placeSpritesInTheScene != null)
+            {
                 GameDefine.Mono.StopCoroutine(_placeSpritesInTheScene);
+                ((System.IDisposable)_placeSpritesInTheScene).Dispose();
+            }
             _placeSpritesInTheScene = PlaceSpritesInTheScene();
             GameDefine.Mono.StartCoroutine(_placeSpritesInTheScene);
 
@@ -647,7 +651,10 @@ namespace Room
             }
             // 刷新
             if (_placePetsInTheScene != null)
+            {
                 GameDefine.Mono.StopCoroutine(_placePetsInTheScene);
+                ((System.IDisposable)_placePetsInTheScene).Dispose();
+            }
             _placePetsInTheScene = PlacePetsInTheScene();
             GameDefine.Mono.StartCoroutine(_placePetsInTheScene);
 
