@@ -1927,6 +1927,10 @@ namespace Room
             for (int i = 0, max = addList.Count; i < max; i++)
             {
                 var info = addList[i];
+                if (!homeInfo.m_mapFurniture.ContainsKey(roomId))
+                {
+                    homeInfo.m_mapFurniture.Add(roomId, new List<DBHomeFurniture>());
+                }
                 homeInfo.m_mapFurniture[roomId].Add(info);
                 AddFurniture(roomId, info);
             }
@@ -2150,8 +2154,8 @@ namespace Room
                 if (modelInfo.m_IsAnimChair)
                 {
                     // Animated chairs are registered by AnimId so GetChairPath can find them. A
-                    // duplicate AnimId throws.
-                    m_ChairPath.Add(modelInfo.AnimId, modelInfo);
+                    // duplicate AnimId replaces the earlier entry.
+                    m_ChairPath[modelInfo.AnimId] = modelInfo;
                 }
                 if (callbak != null)
                 {
@@ -2348,7 +2352,7 @@ namespace Room
                                         }
                                         else
                                         {
-                                            m_ModelInfos[i] = CreatePosFurniture(itemId, (byte)FurnitureMap.Pos, -1, roomId, (modelinfo) =>
+                                            m_ModelInfos[m_ModelInfos.IndexOf(fixPosModels[i])] = CreatePosFurniture(itemId, (byte)FurnitureMap.Pos, -1, roomId, (modelinfo) =>
                                             {
                                                 furn.m_ModelInfo = modelinfo;
                                                 act(modelinfo);
