@@ -426,7 +426,12 @@ namespace Room{
                         DisposeNpcDancer(m_team.m_mapPlayer[0].m_nRoleID, obj);
                         curNpcObjDir.Remove(m_team.m_nPos);
                     }
-                    underLinePlayer.Remove(roleIds);
+                    uint npcPartnerPlayerId;
+                    if (underLinePlayer.TryGetValue(roleIds, out npcPartnerPlayerId))
+                    {
+                        underLinePlayer.Remove(roleIds);
+                        OnQuitPlayer(npcPartnerPlayerId);
+                    }
                     OnRemoveDance(m_team.m_nPos);                 
                 }
                 else
