@@ -50,9 +50,10 @@ namespace Room
                 m_asset.Destroy();
                 m_asset = null;
             }
-            // godBlessCtrl is created in LoadOther, so disposing the room before that point throws
-            // here.
-            godBlessCtrl.Destroy();
+            // godBlessCtrl is created in LoadOther, so it is still null if the room is disposed
+            // before that point.
+            if (godBlessCtrl != null)
+                godBlessCtrl.Destroy();
             base.Dispose();
             ResetCam();
             if (fishFXAsset != null)
@@ -248,9 +249,9 @@ namespace Room
                 InitFishPosEffect(root);
             });
 
-            // NPC loading waits for the dance position asset, not for the fishing point asset, so
-            // "NpcPos" may not exist yet when the model callback runs below.
-            while (!m_asset.IsLoadComplete)
+            // NPC loading waits for both the dance position asset and the fishing point asset, so
+            // "NpcPos" exists when the model callback runs below.
+            while (!m_asset.IsLoadComplete || !m_assetFish.IsLoadComplete)
             {
                 yield return null;
             }
@@ -259,7 +260,7 @@ namespace Room
             {
                 GameObject prefab = modelAssetItem.Prefab as GameObject;
                 // Find("NpcPos") depends on the fishing prefab having been instantiated and
-                // renamed in the callback above; if that load has not finished, root is null.
+                // renamed in the callback above, which the wait above ensures.
                 Transform root = StageObject.transform.Find("NpcPos").transform;
 
                 GameObject obj = UnityEngine.Object.Instantiate(modelAssetItem.Prefab) as GameObject;
@@ -604,12 +605,12 @@ namespace Room
             uint bait = CSingleton<ClientFish>.Singleton.FishingFoodID;
             if (CSingleton<ClientItem>.Singleton.GetItemAllCount(bait) < 1)
             {
-                // A lack of bait only shows a message and continues; the flow does not return
-                // here.
+                // A lack of bait shows a message and stops the flow here.
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("鱼饵不足！"), () =>
                  {
                      Messenger.Broadcast("str_OnFishNoFood");
                  });
+                return;
             }
             if (LocalPlayer.player.IsInHotSpring)
             {
@@ -764,8 +765,9 @@ namespace Room
             if (!HadSyncAllBlessPlayerStatus)
                 return;
             RoomPlayer remotePlayer = GetRoomPlayer(roleId);
-            // GetRoomPlayer may return null for a role that is not loaded, which this line does
-            // not guard against.
+            // GetRoomPlayer may return null for a role that is not loaded; such a role is skipped.
+            if (remotePlayer == null)
+                return;
             remotePlayer.player.StopMove();
             Vector3 blessPos;
             if(m_DicDancePos.TryGetValue(pos,out blessPos))
