@@ -161,7 +161,7 @@ namespace Room
 
         /// <summary>
         /// Resets the cast timers first so a god spawned later starts a fresh cycle, then plays the
-        /// vanish effect for one second before destroying it.
+        /// vanish effect for one second before destroying it, unless a dancer has joined meanwhile.
         /// </summary>
         System.Collections.IEnumerator DestroyGod() {
             godPlayAnimInterval = 10f;
@@ -174,6 +174,16 @@ namespace Room
                 godDisEffectObj.SetActive(true);
             }
             yield return new WaitForSeconds(1f);
+            if (dancerCtrl.listDancers.Count > 0) {
+                if (null != godDisEffectObj) {
+                    godDisEffectObj.SetActive(false);
+                }
+                // The god stays, so its cast length comes back (a god still loading sets it itself).
+                if (CurrBlessGod != null && CurrBlessGod.IsLoadComplete) {
+                    durationBlessAni = CurrBlessGod.CharacterAim.GetClip("shifa").length;
+                }
+                yield break;
+            }
             GameObject.Destroy(godDisEffectObj);
             GameObject.Destroy(shiEffectObj);
             // Null both so OnLoadGodModelComplete rebuilds them for the next god.
