@@ -233,6 +233,11 @@ namespace Room
                 ass.Value.Destroy();
             }
             mAnimationAssets.Clear();
+            if (m_texture)
+            {
+                RenderTexture.ReleaseTemporary(m_texture);
+                m_texture = null;
+            }
         }
 
         void Update()
