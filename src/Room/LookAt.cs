@@ -39,7 +39,7 @@ namespace Room
 		private void QuaterLook()
 		{
 			Vector3 a = this._navMeshAgent.steeringTarget - base.transform.position;
-			if (a == Vector3.one)
+			if (a == Vector3.zero)
 			{
 				return;
 			}
