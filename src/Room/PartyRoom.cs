@@ -316,9 +316,11 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
         }
 
         player.LeadingSpirit();
-        // Unlike the entry path, the shadow is reached without a null check, so a player whose
-        // shadow object is missing throws on leaving water.
-        player.player.ShadowObj.SetActive(value: true);
+        // As on the entry path, the shadow is shown again only when the player has one.
+        if (player.player.ShadowObj != null)
+        {
+            player.player.ShadowObj.SetActive(value: true);
+        }
         // The move type is read before ExitSea and then reapplied, so leaving water restores
         // running instead of the walk forced on entry.
         RoomRoleMoveType moveType = player.roomPlayer.moveType;
