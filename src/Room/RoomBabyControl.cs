@@ -181,6 +181,10 @@ namespace Room
                 {
                     dicBaby[ownerID].baby.LoadShadow();
                     dicBaby[ownerID].ResetParent(roomCamera);
+                    if (dicBaby[ownerID].IsUsingBabyView && dicBaby[ownerID].babyTopUI != null)
+                    {
+                        dicBaby[ownerID].babyTopUI.UsingBabyView(true, dicBaby[ownerID].owner.roomPlayer.roleName);
+                    }
                     dicBaby[ownerID].baby.BabyFollow(dicBaby[ownerID].owner.player);
 
                     CommonFunc.SetLayer(dicBaby[ownerID].baby.gameObject, dicBaby[ownerID].owner.player.gameObject.layer);
@@ -368,9 +372,12 @@ namespace Room
             {
                 roomBabyInfo.IsUsingBabyView = isUsed;
                 roomBabyInfo.baby.UsingBabyView(roomBabyInfo.owner.player, isUsed);
-                // babyTopUI is only set after loading, so this assumes the baby has already
-                // loaded.
-                roomBabyInfo.babyTopUI.UsingBabyView(isUsed, roomBabyInfo.owner.roomPlayer.roleName);
+                // babyTopUI is only set after loading; a baby still loading gets the view state
+                // applied to its billboard in OnLoadComplete.
+                if (roomBabyInfo.babyTopUI != null)
+                {
+                    roomBabyInfo.babyTopUI.UsingBabyView(isUsed, roomBabyInfo.owner.roomPlayer.roleName);
+                }
                 if (!isUsed)
                 {
                     roomBabyInfo.ResetPos();
