@@ -1038,10 +1038,9 @@ namespace Room
                         {
                             _loadingPlayers.Remove(loadingPlayer[i].roleId);
                             loadingPlayer[i].Dispose();
-                            // The yield break also skips the rest of the batch, the cloth refresh
-                            // and the flags below. Single-player joins only ever have one entry in
-                            // the batch.
-                            yield break;
+                            // Only this player is skipped; the rest of the batch, the cloth
+                            // refresh and the flags below still run.
+                            continue;
                         }
 
                         // A RefreshRoomRoleEquip event for a player still loading only sets
@@ -1602,8 +1601,8 @@ namespace Room
             {
                 if (otherPlayer.player.PlayingCardBaby != null)
                 {
-                    // The baby is looked up by askerId, not by the receiver's id.
-                    var temBaby = BabyControl.GetRoomBabyInfo(askerId);
+                    // The baby is looked up by the receiver's id.
+                    var temBaby = BabyControl.GetRoomBabyInfo(recvId);
                     if (temBaby != null)
                     {
                         if (temBaby.baby.IsPlayCardAnim)
@@ -2338,7 +2337,10 @@ namespace Room
 
             if (rmIndex >= 0)
             {
-                _couplePlayer[rmIndex].obj.SetActive(false);
+                if (_couplePlayer[rmIndex].obj != null)
+                {
+                    _couplePlayer[rmIndex].obj.SetActive(false);
+                }
                 _couplePlayer.RemoveAt(rmIndex);
             }
         }
