@@ -876,6 +876,10 @@ namespace Room
             if (dancerCtrl != null)
             {
                 RoomPlayer player = GetRoomPlayer(roleID);
+                if (player == null)
+                {
+                    return;
+                }
                 // 宝宝视角时由宝宝跳舞
                 if (!player.roomPlayer.IsBabyView)
                 {
@@ -1422,6 +1426,7 @@ namespace Room
                     Messenger.Broadcast("str_OnFishNoFood");
                     return;
                 });
+                return;
             }
             Collider value;
             if (m_DicFishingArea.TryGetValue(fishPos, out value))
