@@ -1254,7 +1254,7 @@ namespace Room
       }
 
       var foodID = CSingleton<ClientFish>.Singleton.FishingFoodID;
-      // Without bait, a message box is shown, but this method still goes on to start fishing. The
+      // Without bait, a message box is shown and fishing does not start. The
       // cancel is sent only when the box is confirmed.
       if (CSingleton<ClientItem>.Singleton.GetItemAllCount(foodID) < 1)
       {
@@ -1262,6 +1262,7 @@ namespace Room
         {
           Messenger.Broadcast("LocalPlayerCancelFish");
         });
+        return;
       }
 
       Collider AreaRoot;
