@@ -118,6 +118,11 @@ namespace Room
 
 		public void Destroy()
 		{
+			if (this.moveCoroutine != null)
+			{
+				GameDefine.Mono.StopCoroutine(this.moveCoroutine);
+				this.moveCoroutine = null;
+			}
 			UnityEngine.Object.Destroy(this.PetObject);
 			this.petAsset.Destroy();
 			if (this.shadowAsset != null)
@@ -173,15 +178,15 @@ namespace Room
 		{
 			if (this.topUI != null)
 			{
-				// topUI is not cleared after recycling, so a second call recycles the same
-				// billboard again.
+				// topUI is cleared after recycling, so a second call does nothing.
 				AppInterface.GUIModule.BillboardUI.RecycleSpiritUI(this.topUI);
+				this.topUI = null;
 			}
 		}
 
 		public void MoveFreely(Transform[] spiritInitPos)
 		{
-			GameDefine.Mono.StartCoroutine(this.OnMoveFreely(spiritInitPos));
+			this.moveCoroutine = GameDefine.Mono.StartCoroutine(this.OnMoveFreely(spiritInitPos));
 		}
 
 		/// <summary>
@@ -219,8 +224,9 @@ namespace Room
 							break;
 						}
 						// Random.Range with ints excludes the max, so this adds 0, 1 or 2. If
-						// every spot equals the current position, this loop never ends.
+						// every spot equals the current position, this loop waits a frame per try.
 						i += UnityEngine.Random.Range(0, 3);
+						yield return null;
 					}
 					if (NavMesh.CalculatePath(this.PetObject.transform.position, temp, 1, path))
 					{
@@ -276,5 +282,7 @@ namespace Room
 		private Transform footTrans;
 
 		private UI_Billboard_SpiritTopUI topUI;
+
+		private Coroutine moveCoroutine;
 	}
 }
