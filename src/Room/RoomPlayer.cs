@@ -643,12 +643,12 @@ namespace Room
 		/// <param name="isShow">是否显示</param>
 		public void ShowCatchEffect(bool isShow)
 		{
-			if(topUI!=null)
+			if(characterTopUI!=null)
             {
 				if(isShow)
-					topUI.ShowCatchEffect();
+					characterTopUI.ShowCatchEffect();
 				else
-					topUI.HideCatchEffect();
+					characterTopUI.HideCatchEffect();
 			}
 		}
 
