@@ -233,11 +233,12 @@ namespace Room {
         }
 
         /// <summary>
-        /// topUI is not set to null here, so a second call recycles the same instance again.
+        /// topUI is set to null here, so a second call does nothing.
         /// </summary>
         public void HideTopUI(){
             if(topUI != null){
                 AppInterface.GUIModule.BillboardUI.RecycleSpiritUI(topUI);
+                topUI = null;
             }
         }
         #endregion
