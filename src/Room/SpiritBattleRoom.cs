@@ -504,13 +504,22 @@ namespace Room
 			{
 				battleEffectCtrl.DestroyAllAssets();
 			}
-			// These calls assume loading finished; if the room is disposed earlier, battleSound or
-			// the start assets may still be null.
+			// If the room is disposed before loading finished, battleSound or the start assets
+			// may still be null, so each is checked first.
 			UnityEngine.Object.Destroy(shakeCamera);
-			battleSound.Dispose();
-			startBattleEffect.Destroy();
+			if (battleSound != null)
+			{
+				battleSound.Dispose();
+			}
+			if (startBattleEffect != null)
+			{
+				startBattleEffect.Destroy();
+			}
 			startBattleEffect = null;
-			startBattleImage.Destroy();
+			if (startBattleImage != null)
+			{
+				startBattleImage.Destroy();
+			}
 			startBattleImage = null;
 		}
 
