@@ -32,6 +32,11 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
     /// </summary>
     private Dictionary<uint, ModelAssetItem> trackProto;
 
+    /// <summary>
+    /// Requests that arrived while the prototype of an id was still loading
+    /// </summary>
+    private Dictionary<uint, List<Action<TrackPool_Adapter>>> trackWaiting;
+
 
     /// <summary>
     /// 轨迹初始化
@@ -46,6 +51,7 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
             this.trackPool = new Dictionary<uint, GameObject>();
             this.trackTypePool = new Dictionary<uint, Queue<TrackPool_Adapter>>();
             this.trackProto = new Dictionary<uint, ModelAssetItem>();
+            this.trackWaiting = new Dictionary<uint, List<Action<TrackPool_Adapter>>>();
 
             this.baseNode = new GameObject();
             this.baseNode.name = "PlayerTrackPool";
@@ -76,6 +82,12 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
         // later request reuses them.
         if (this.trackPool.ContainsKey(id))
         {
+            List<Action<TrackPool_Adapter>> waiting;
+            if (this.trackWaiting.TryGetValue(id, out waiting))
+            {
+                waiting.Add(call);
+                return;
+            }
             if (this.trackTypePool[id].Count > 0)
             {
                 // A pooled trail whose particles are still playing is not reused. A new copy is
@@ -100,8 +112,8 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
         else
         {
             // The group node and queue are registered before the prototype finishes loading. A
-            // second request arriving during the load therefore takes the first branch and reads a
-            // prototype whose Prefab may not be ready yet.
+            // second request arriving during the load therefore takes the first branch and waits
+            // until the prototype has loaded.
             GameObject track = new GameObject();
             track.name = "Track_" + id.ToString();
             track.transform.parent = this.baseNode.transform;
@@ -111,12 +123,23 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
             this.trackTypePool.Add(id, queue);
             ModelAssetItem item = new ModelAssetItem(ModelAssetHelp.SubFolder_Equip, Config_t_equip.Singleton.GetConfig(id).f_Model);
             this.trackProto.Add(id, item);
+            List<Action<TrackPool_Adapter>> pending = new List<Action<TrackPool_Adapter>>();
+            this.trackWaiting[id] = pending;
             // The callback runs only after the equipment model has loaded, so the caller may
             // receive the adapter on a later frame.
             item.Load(() =>
             {
+                List<Action<TrackPool_Adapter>> current;
+                if (this.trackWaiting.TryGetValue(id, out current) && current == pending)
+                {
+                    this.trackWaiting.Remove(id);
+                }
                 adapter = copyOne(id);
                 call(adapter);
+                foreach (var waiter in pending)
+                {
+                    waiter(copyOne(id));
+                }
             });
         }
     }
