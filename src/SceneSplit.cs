@@ -107,7 +107,7 @@ public class SceneSplit : MonoBehaviour
             // Slice bounds, for example with 100 entries: 25 per slice, so index 1 covers entries
             // 25 to 49.
             startNode = (all.Count / SplitHideStep) * startIndex;
-            endNode = (all.Count / SplitHideStep) * (startIndex + 1);
+            endNode = (startIndex == (SplitHideStep - 1)) ? all.Count : (all.Count / SplitHideStep) * (startIndex + 1);
             ++splitHideIndex;
             // lastPos only moves after the fourth slice. Once triggered, all four slices run on
             // consecutive frames, then wait for the next 2-unit move.
@@ -123,9 +123,8 @@ public class SceneSplit : MonoBehaviour
             for (int i = startNode; i < endNode; i++)
             {
                 Transform t = all[i];
-                // The object cast tests the plain reference and bypasses Unity's overloaded null
-                // comparison.
-                if ((object)t == null)
+                // Unity's overloaded null comparison also treats destroyed pieces as null.
+                if (t == null)
                 {
                     continue;
                 }
