@@ -57,6 +57,7 @@ namespace SelectRole
 
     public void Start()
     {
+      SelectRole.currSelectRoleIndex = 0U;
       Messenger<uint>.AddListener("RaySelectRoleUI", new Callback<uint>(this.OnClickRay));
       UICoroutine.uiCoroutine.StartCoroutine(this.LoadAssets());
     }
