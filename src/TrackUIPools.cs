@@ -326,6 +326,7 @@ public class TrackUIPools
                 if(curHideNote == null)
                 {
                     curHideNote = hideNoteQueue.Dequeue();
+                    tempHoldNumb = 0;
                 }
                 curDispalyNote = null;
                 if (displayNoteQueue.Count > 0)
