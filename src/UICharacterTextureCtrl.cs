@@ -135,6 +135,7 @@ public class UICharacterTextureCtrl : MonoBehaviour
     {
         if (targetPlayer != null)
         {
+            m_Rotation = 0;
             if (Input.touchCount > 1)  //如果是多指触屏 缩放大小
             {
                 if (m_CanScale)
@@ -179,6 +180,8 @@ public class UICharacterTextureCtrl : MonoBehaviour
 
     private void OnScroll(float delta)
     {
+        if (targetPlayer == null)
+            return;
         if (m_CanScale)  //缩放
         {
             // Each scroll unit moves the zoom ratio by speed/600, so the default 200 gives a third
