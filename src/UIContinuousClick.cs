@@ -64,7 +64,7 @@ public class UIContinuousClick : MonoBehaviour {
             {
                 if(interval > minInterval)
                 {
-					interval -= curTime;
+					interval -= RealTime.deltaTime;
 					if(interval < minInterval)
 					{
                         interval = minInterval;
