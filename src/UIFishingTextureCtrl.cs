@@ -121,11 +121,14 @@ public class UIFishingTextureCtrl : MonoBehaviour
             }
 
             RePosition();
+            m_Rotation = 0;
         }
     }
 
     private void OnScroll(float delta)
     {
+        if (targetFishing == null)
+            return;
         if (m_CanScale)  //缩放
         {
             // Scroll step is fixed: one unit moves the zoom ratio by 10/600 ≈ 0.017.
