@@ -137,6 +137,7 @@ public class UIModelTextureCtrl : MonoBehaviour
     {
         if (targetModel != null)
         {
+            m_Rotation = 0;
             if (Input.touchCount > 1)  //如果是多指触屏 缩放大小
             {
                 if (m_CanScale)
@@ -175,6 +176,9 @@ public class UIModelTextureCtrl : MonoBehaviour
 
     private void OnScroll(float delta)
     {
+        if (targetModel == null)
+            return;
+
         if (m_CanScale)  //缩放
         {
             m_xDistance += (float)(10 * delta) / m_Vertical;
