@@ -30,9 +30,9 @@ public class UIWeekLeftTimer : MonoBehaviour
 		{
 			int target_PassSeconds = (int)resultTimeSpan.TotalSeconds;	//换算成秒
 			int curr_PassSeconds = (int)currDateTime.TimeOfDay.TotalSeconds;  //当前秒
-			// Seconds to the target time today, or to midnight if it has passed; day gaps below
-			// add the rest.
-			totalSeconds = curr_PassSeconds <= target_PassSeconds ? target_PassSeconds - curr_PassSeconds : perDaySeconds - curr_PassSeconds;
+			// Seconds to the target time if today is the target day and it has not passed, else to
+			// midnight; day gaps below add the rest.
+			totalSeconds = currDateTime.DayOfWeek == dayWeek && curr_PassSeconds <= target_PassSeconds ? target_PassSeconds - curr_PassSeconds : perDaySeconds - curr_PassSeconds;
 			// DayOfWeek counts Sunday as 0, so for Monday this branch covers Tuesday to Saturday
 			// and Sunday falls in the last branch with addDay 0.
 			if ((int)currDateTime.DayOfWeek > (int)dayWeek)
