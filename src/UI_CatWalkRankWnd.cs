@@ -176,7 +176,7 @@ public class UI_CatWalkRankWnd : UIWndBase
         {
             catWalkRankItemDatas = CSingleton<ClientData.ClientMiniGameFashionBattle>.Singleton.catWalkRankItemDatas;
         }
-        else
+        else if (CSingleton<ClientData.ClientMiniGameFashionBattle>.Singleton.curPage > 0)
         {
             --CSingleton<ClientData.ClientMiniGameFashionBattle>.Singleton.curPage;
         }
