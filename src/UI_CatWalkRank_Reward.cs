@@ -55,6 +55,13 @@ public class UI_CatWalkRank_Reward : Modules.UI.UI_AutoSortDepthWnd
 		// fine for short reward tables.
 		rewardList = rewardList.Where((x, i) => rewardList.FindIndex(s => s.ItemID == x.ItemID) == i).ToList();
 
+		for (int i = grid.transform.childCount - 1; i >= 0; i--)
+		{
+			Transform child = grid.transform.GetChild(i);
+			child.SetParent(null);
+			UnityEngine.Object.Destroy(child.gameObject);
+		}
+
 		for (int i = 0, l = rewardList.Count; i < l; i++)
 		{
 			GoodsItemCtrl c = NGUITools.AddChild(grid.gameObject, GoodsItemCtrl.prefab).GetComponent<GoodsItemCtrl>();
