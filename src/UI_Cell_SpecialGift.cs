@@ -297,11 +297,11 @@ public class UI_Cell_SpecialGift : UI_BaseWidget
         {
             TimeSpan span = TimeSpan.FromSeconds(leftSeconds);
             int day = span.Days;
-            int hours = span.Hours;
+            int hours = (int)span.TotalHours;
             int mins = span.Minutes;
             int seconds = span.Seconds;
             // Above one day only whole days are shown; e.g. 200000 s is 2 days and shows "2天",
-            // while 90000 s is 1 day and shows "01:01:00" from the hours part.
+            // while 90000 s is 1 day and shows "25:00:00" from the total hours.
             if (day > 1)
             {
                 leftTimeString = string.Format(Localization.Get("{0}天"), day);
