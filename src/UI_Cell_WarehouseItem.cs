@@ -140,6 +140,10 @@ public class UI_Cell_WarehouseItem : MonoBehaviour
     {
         string itemIconName = Config_t_item.Singleton.GetConfig(item.itemID).f_IconName;
 
+        if(iconAsset != null)
+        {
+            iconAsset.Destroy();
+        }
         iconAsset = new MainImageAssetItem("ItemIcon/", itemIconName);
         iconAsset.Load(() =>
         {
