@@ -132,12 +132,14 @@ public class UI_Cell_WarehouseSellAllItem : MonoBehaviour
 
         //开启
         this.transform.GetChild(2).gameObject.SetActive(true);
+        isSelected = true;
         //遍历拿到的sellAll数据
         for(int i = 0;i < warehouse.sellAllItemList_original.Count;i++)
         {
             if(warehouse.sellAllItemList_original[i].indexID == item.indexID)
             {
                 this.transform.GetChild(2).gameObject.SetActive(false);
+                isSelected = false;
             }
         }
 
