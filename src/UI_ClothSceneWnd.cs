@@ -240,6 +240,14 @@ public class UI_ClothSceneWnd : UI_AutoSortDepthWnd
     public override void OnHideWnd()
     {
         base.OnHideWnd();
+        if (camera != null && camera.targetTexture != null)
+        {
+            RenderTexture rt = camera.targetTexture;
+            camera.targetTexture = null;
+            if (ui_Tx != null && ui_Tx.mainTexture == rt)
+                ui_Tx.mainTexture = null;
+            RenderTexture.ReleaseTemporary(rt);
+        }
         // Destroying sceneRoot also removes the scene, the camera and the model that were attached
         // to it.
         UnityEngine.Object.Destroy(sceneRoot);
