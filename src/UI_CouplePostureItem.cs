@@ -71,12 +71,15 @@ public class UI_CouplePostureItem : UI_BaseWidget
 
 
     /// <summary>
-    /// Adds a drag-scroll component to this template, expecting parent's parent to hold the scroll
-    /// view, then clones it. Copies made after the first therefore carry the component too.
+    /// Gives this template one drag-scroll component, adding it only if absent, expecting parent's
+    /// parent to hold the scroll view, then clones it. Copies therefore carry the component too.
     /// </summary>
     public UI_CouplePostureItem Instantiate(Transform parent)
     {
-        gameObject.AddComponent<UIDragScrollView>().scrollView = parent.transform.parent.GetComponent<UIScrollView>();
+        var drag = gameObject.GetComponent<UIDragScrollView>();
+        if (drag == null)
+            drag = gameObject.AddComponent<UIDragScrollView>();
+        drag.scrollView = parent.transform.parent.GetComponent<UIScrollView>();
         return Instantiate<UI_CouplePostureItem>(parent);
     }
     public void Reset(Item_t_animation_card data, UI_CouplePostureItem.IHandler handler)
