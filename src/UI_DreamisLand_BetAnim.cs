@@ -59,6 +59,7 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
     //消除缓存
     private int m_result;
     private RenderTexture rtt;
+    private GameObject m_cuteCam;
     private uint m_count;
     private MainImageAssetItem m_imageAsset;    //奖励底图
     private string m_betType;
@@ -108,7 +109,9 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
         CSingleton<ClientDreamIsLand>.Singleton.OnCreateJettons -= OnCreateJettons;
         // The render texture comes from RenderTexture.GetTemporary in GetUICamera.
         if (rtt != null)
-            rtt.Release();
+            RenderTexture.ReleaseTemporary(rtt);
+        if (m_cuteCam != null)
+            Destroy(m_cuteCam);
     }
     #region 播放结果
 
@@ -311,6 +314,15 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
         anchor_top.SetActive(true);
         m_showResult.SetActive(true);
         m_ResultAnim.SetActive(false);
+        if (m_imageAsset == null)
+        {
+            MainImageAssetItem asset = new MainImageAssetItem("UI_BG/", "reward_lowbg", true);
+            m_imageAsset = asset;
+            asset.Load(() =>
+            {
+                m_rewardBg.mainTexture = (Texture)asset.TexObject;
+            });
+        }
         
         lb_prereward.text = string.Format(Localization.Get("可获得{0}："), m_betType);
         lb_reward.text = m_count.ToString();
@@ -322,7 +334,10 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
     {
         // Each call creates a new camera under DanceRoot/mhd_Model, which must exist in the scene.
         // The layer mask limits it to objects on the Feedback layer.
+        if (m_cuteCam != null)
+            Destroy(m_cuteCam);
         GameObject cam = new GameObject("cuteCamera");
+        m_cuteCam = cam;
         cam.SetActive(false);
         Camera cuteCam = cam.AddComponent<Camera>();
 
@@ -339,6 +354,8 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
         cam.SetActive(true);
 
         // The 1080x720 target is fed into ui_Tx so the model scene appears inside the UI.
+        if (rtt != null)
+            RenderTexture.ReleaseTemporary(rtt);
         rtt = RenderTexture.GetTemporary(1080, 720, 24);
         rtt.antiAliasing = 2;
         rtt.filterMode = FilterMode.Bilinear;
@@ -409,18 +426,23 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
             }
         }
 
-        // Keys start at 1 (result slots), so looping i from 0 to Count-1 checks key 0 and leaves
-        // out the highest key.
-        for (int i = 0; i < dic_allicon.Count; i++)
+        // Keys start at 1 (result slots); every slot's chips are destroyed and its marker hidden.
+        foreach (var pair in dic_allicon)
         {
-            if (dic_allicon.ContainsKey(i))
+            spr_mark[pair.Key - 1].SetActive(false);
             {
-                List<GameObject> temp = dic_allicon[i];
+                List<GameObject> temp = pair.Value;
                 for (int j = 0; j < temp.Count; j++)
                 {
                     Destroy(temp[j]);
                 }
             }
+        }
+        dic_allicon.Clear();
+        if (m_cuteCam != null)
+        {
+            Destroy(m_cuteCam);
+            m_cuteCam = null;
         }
         m_showResult.SetActive(false);
         ob_resultLose.SetActive(false);
