@@ -119,8 +119,12 @@ public class UI_DreamisLand_BetPlayer : MonoBehaviour
             for (int i = 0; i < robots.Count; i++)
             {
                 GameObject go = Instantiate(m_prefab, m_grid.transform);
-                go.GetComponent<PlayerHeadItem>().SetRobotInfo(robots[i].m_headName, robots[i].m_robName);
+                PlayerHeadItem copy = go.GetComponent<PlayerHeadItem>();
+                copy.SetRobotInfo(robots[i].m_headName, robots[i].m_robName);
                 go.SetActive(true);
+                if (robots[i])
+                    Destroy(robots[i].gameObject);
+                robots[i] = copy;
             }
         }
         #endregion
@@ -148,9 +152,8 @@ public class UI_DreamisLand_BetPlayer : MonoBehaviour
         {
             DeletePlayer(item.Key); 
         }
-        // After this, DicAllPlayer is null; TeamAdd reads its Count, so calling it before
-        // re-creating the dictionary will throw.
-        DicAllPlayer = null;
+        // After this, DicAllPlayer is empty, so TeamAdd can fill it again.
+        DicAllPlayer.Clear();
 
         //机器人
         if (CSingleton<ClientDreamIsLand>.Singleton.BetRobList == null) return;
