@@ -155,6 +155,7 @@ internal sealed class UI_FixNameWnd : UIWndBase
                     else
                     {
                         m_gemLabel.text = residueZC.ToString();
+                        m_gemSprite.cachedGameObject.SetActive(true);
                         // When gems are needed the pt icon moves down to y -36 so both rows fit.
                         m_spCurrency.cachedTransform.localPosition = new Vector3(105, -36, 0);
                         if(residuePt == 0)
