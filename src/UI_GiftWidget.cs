@@ -69,10 +69,15 @@ public class UI_GiftWidget : MonoBehaviour
         GameHelper.TryGetPrice(m_data.f_ItemID, out goldType, out currnecy);
         m_name.text = UI_CellGiftItem.GetGiftName(m_data);
         m_popValue.text = goldType.ToString();
-        // Without a cached texture a new asset is loaded. m_imgAsset is overwritten without
-        // destroying the old one.
+        // Without a cached texture a new asset is loaded. The previous m_imgAsset is
+        // destroyed before it is replaced.
         if (m_textureIcon == null)
         {
+            if (m_imgAsset != null)
+            {
+                m_imgAsset.Destroy();
+                m_imgAsset = null;
+            }
             m_imgAsset = new MainImageAssetItem("ItemIcon/", m_data.f_Icon, true, false);
             m_imgAsset.Load(delegate () {
                 m_icon.mainTexture = m_imgAsset.TexObject;
