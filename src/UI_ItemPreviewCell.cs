@@ -216,6 +216,11 @@ public class UI_ItemPreviewCell : UI_BaseWidget
         }
     }
 
+    void OnDestroy()
+    {
+        ClearTxIcon();
+    }
+
     public UI_ItemPreviewCell Instantiate(Transform parent)
     {
         return this.Instantiate<UI_ItemPreviewCell>(parent);
