@@ -56,6 +56,7 @@ public class UI_PlayerHead : UI_BaseWidget
             // 根据传入的VIP等级，设置中间标识显示与否
             if (m_spriteVip != null)
             {
+                m_spriteVip.cachedGameObject.SetActive(true);
                 if (m_vipIcon == null)
                 {
                     m_vipIcon = Modules.UI.UI_VIPIcon.AddNewVipIcon(vipLevel, m_spriteVip.cachedTransform, new Vector3(2f, -2f, 0), 0.7f, false);
