@@ -13,6 +13,7 @@ public class UI_RechargeWidget : UI_BaseWidget
 
     public void Reset()
     {
+        int shown = 0;
         for (int i = 0; i < Config_t_Recharge.Singleton.Array.Length; ++i)
         {
             var config = Config_t_Recharge.Singleton.Array[i];
@@ -20,12 +21,11 @@ public class UI_RechargeWidget : UI_BaseWidget
             if (config.f_ID >= 1000 && config.f_ID < 2000)
             {
                 UI_RechargeItemWidget widget;
-                // Cells are reused by their index in the whole config array rather than by count
-                // shown, so skipped entries shift which pooled cell is used, and extra old cells
-                // are never hidden.
-                if (i < m_widgets.Count)
+                // Cells are reused by the count shown so far, and extra old cells are hidden
+                // after the loop.
+                if (shown < m_widgets.Count)
                 {
-                    widget = m_widgets[i];
+                    widget = m_widgets[shown];
                 }
                 else
                 {
@@ -35,7 +35,13 @@ public class UI_RechargeWidget : UI_BaseWidget
 
                 widget.Show = true;
                 widget.Reset(config);
+                ++shown;
             }
+        }
+
+        for (int j = shown; j < m_widgets.Count; ++j)
+        {
+            m_widgets[j].Show = false;
         }
 
         m_grid.Reposition();
