@@ -139,6 +139,10 @@ public class UI_SevenPieceGame : UI_BaseWidget, UI_SevenPieceItem.IHandler
         m_objMap.transform.localPosition = Vector3.zero;
         for (var i = 0; i < 7; i++)
         {
+            if (m_mapPieces[i] != null)
+            {
+                Destroy(m_mapPieces[i].gameObject);
+            }
             // Each target is copied from its piece, so it shares the type. It is then moved to
             // that type's config position.
             var mapPiece = m_pieces[i].CopyAMapPiece(m_objMap.transform);
