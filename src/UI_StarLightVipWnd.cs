@@ -302,6 +302,12 @@ public class UI_StarLightVipWnd : UIWndBase
     GameObject m__CdRotationObj;
     private void LoadEffect()
     {
+        if (m_CdRotationEffect != null || m__CdRotationObj != null)
+        {
+            GameHelper.UnLoadEffect(m_CdRotationEffect, m__CdRotationObj);
+            m_CdRotationEffect = null;
+            m__CdRotationObj = null;
+        }
         GameHelper.LoadEffect(EffectAssetHelp.Subfolder_UI, "UIFX_CD_Rotation", m_effectParent.transform, (asset, obj) =>
         {
             m_CdRotationEffect = asset;
