@@ -414,12 +414,12 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
         m_TxBG.gameObject.SetActive(true);
         m_TxBGRank.gameObject.SetActive(false);
         Item_t_activity config = null;
-        // 45 is the activity ID for this event. The text shown is the localized string of the
-        // detail joined to the start time.
+        // 45 is the activity ID for this event. The text shown is the localized detail joined to
+        // the start time.
         Config_t_activity.Singleton.configDic.TryGetValue(45, out config);
         if (config != null)
         {
-            m_LabelDec.text = Localization.Get(string.Format("{0}{1}", config.f_Detail, config.f_StartTime));
+            m_LabelDec.text = string.Format("{0}{1}", Localization.Get(config.f_Detail), config.f_StartTime);
         }
         else
         {
