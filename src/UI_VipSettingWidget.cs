@@ -105,14 +105,14 @@ public class UI_VipSettingWidget : UI_BaseWidget, UI_VipCardWidget.IHandler
         ushort selectedEnterRoomIndex;
         // A missing key yields 0, so a card with f_Index 0 becomes the default.
         dic.TryGetValue(EBeautifySetting.VIPRoomAction, out selectedEnterRoomIndex);
-        // First card with this index in any category; null just refreshes the cards.
-        UI_VipCardWidget defaultCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedEnterRoomIndex);
+        // First room-entry card with this index; null just refreshes the cards.
+        UI_VipCardWidget defaultCard = m_cardWidgets.Find(w => w.Config.f_Type == 0 && w.Config.f_Index == selectedEnterRoomIndex);
         ((UI_VipCardWidget.IHandler)this).OnClick(defaultCard);
 
         m_selectedBeautyEffectCard = null;
         ushort selectedBeautyEffectIndex;
         dic.TryGetValue(EBeautifySetting.VIPShowEffect, out selectedBeautyEffectIndex);
-        UI_VipCardWidget defaultBeaytyEffectCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedBeautyEffectIndex);
+        UI_VipCardWidget defaultBeaytyEffectCard = m_cardWidgets.Find(w => w.Config.f_Type == 2 && w.Config.f_Index == selectedBeautyEffectIndex);
         ((UI_VipCardWidget.IHandler)this).OnClick(defaultBeaytyEffectCard);
     }
 
