@@ -76,7 +76,7 @@ public class UI_YachtPlayerHeadInfo : MonoBehaviour
 		}
 		else
 		{
-			if (!targetEffectObj.activeSelf) targetEffectObj.SetActive(true);
+			if (targetEffectObj != null && !targetEffectObj.activeSelf) targetEffectObj.SetActive(true);
 		}
 	}
 
