@@ -81,7 +81,10 @@ public class VehicleEffectAudio : MonoBehaviour
                 moveAsset.Load(() =>
                 {
                     moveAudio.clip = moveAsset.Clip;
-                    moveAudio.Play();
+                    if (IsPlayMoveAudio)
+                    {
+                        moveAudio.Play();
+                    }
                 });
             }
             else
@@ -96,8 +99,8 @@ public class VehicleEffectAudio : MonoBehaviour
 
     public void StopMoveEffectAudio()
     {
-        // The flag is cleared even while the clip is loading, but the load callback still starts
-        // the loop afterwards.
+        // The flag is cleared even while the clip is loading, and the load callback checks it
+        // before starting the loop.
         IsPlayMoveAudio = false;
         if (moveAudio != null && moveAudio.isPlaying)
         {
