@@ -345,8 +345,8 @@ namespace WeddingSite
 
             // If no ring is found, ringItemId stays 0 and that id is looked up as-is.
             Item_t_equip itemData = Config_t_equip.Singleton.GetConfig(ringItemId);
-            ringAsset = new ModelAssetItem(ModelAssetHelp.SubFolder_Equip, itemData.f_Model);
-            ringAsset.Load(() =>
+            ringAsset = itemData == null ? null : new ModelAssetItem(ModelAssetHelp.SubFolder_Equip, itemData.f_Model);
+            ringAsset?.Load(() =>
             {
                 ringObj = UnityEngine.Object.Instantiate(ringAsset.Prefab) as GameObject;
                 ringObj.transform.parent = playableDirector2.transform;
@@ -676,7 +676,10 @@ namespace WeddingSite
             }
             else if (eventName.Equals(SetRingActive))
             {
-                ringObj.SetActive(true);
+                if (ringObj != null)
+                {
+                    ringObj.SetActive(true);
+                }
 
                 for (int i = 4; i < characterList.Count; i++)
                 {
@@ -873,8 +876,8 @@ namespace WeddingSite
             characterList.Clear();
 
             UnityEngine.Object.Destroy(ringObj);
-            // ringAsset is assumed set; Destroy before ring loading started would throw here.
-            ringAsset.Destroy();
+            // ringAsset stays null when no ring was found or ring loading never started.
+            ringAsset?.Destroy();
             ringAsset = null;
 
             UnityEngine.Object.Destroy(weddingTopUIRoot);
