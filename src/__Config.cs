@@ -548,14 +548,14 @@ public class Config_t_partyisland_bet : ScriptableObject
 	}
 
 	/// <summary>
-	/// Returns the latest entry that has already started, whether or not it has ended. The last
-	/// entry in Array is never checked by this loop. Returns null if nothing has started yet.
+	/// Returns the latest entry that has already started, whether or not it has ended.
+	/// Returns null if nothing has started yet.
 	/// </summary>
 	public Item_t_partyisland_bet GetLastConfig()
 	{
 		var curTime = CSingleton<ClientData.ClientPlayer>.Singleton.CurDtServerTime;
 		int last = -1;
-		for (int i = 0; i < Array.Length-1; i++)
+		for (int i = 0; i < Array.Length; i++)
 		{
 			if (curTime < Array[i].StartTime)
 				break;
@@ -880,14 +880,14 @@ public class Item_t_partyisland_firework_opentime
 	private double f_waitTime = 0;
 
 	/// <summary>
-	/// The windows are built once, from the date of the first curtime passed in, and then cached. A
-	/// later call on another day still compares against the first day's dates. A malformed window
+	/// The windows are built from the date of curtime and cached, and are built again when a
+	/// later call comes on another day. A malformed window
 	/// leaves the cache null, so the string is parsed again on every call and the result is always
 	/// false.
 	/// </summary>
 	public bool isOpenTime(DateTime curtime,ref double waitTime)
 	{
-		if (m_DateTimesdic == null)
+		if (m_DateTimesdic == null || m_DateTimesdic[0][0].Date != curtime.Date)
 		{
 			m_DateTimesdic = GetOpenTimes(curtime);
 		}
