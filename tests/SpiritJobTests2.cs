@@ -32,6 +32,23 @@ namespace Game.Tests
             Assert.Equal(string.Format(Localization.Get("当前等级上限为{0}"), 20), run.Text("ui_spirit_trainer", "m_Label_Simple_LevelTip"));
             Assert.Equal("15/10", run.Text("ui_spirit_trainer", "m_Obj_Simple_Break_MaterialRoot/m_Item_Simple_BreakItem(Clone)/m_Label_NumNeed"));
         }
+
+        [Fact]
+        public void SpiritCity_TaskRewardTaken_WithOnlyTheCollectQuestListed()
+        {
+            // The daily list holds the collect quest 11001 only: the dots' refresh after the reward reads the
+            // missing battle quest as unclaimable.
+            string replies = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(replies, System.IO.File.ReadAllText(System.IO.Path.Combine(PlayerRun.Root(), "stubs", "GameServer", "spirits.replies"))
+                .Replace("reply MSG_S2C_GetQuestListRes u16 2\n    u32 11001 u8 3 u32 3\n    u32 11002 u8 0 u32 0\n", "reply MSG_S2C_GetQuestListRes u16 1\n    u32 11001 u8 3 u32 3\n"));
+            Assert.DoesNotContain("u32 11002 u8 0", System.IO.File.ReadAllText(replies));
+            var run = new PlayerRun("world.replies", replies);
+            run.Run(PlayerRun.EnterWorld + City + "click ui_spirit m_Btn_SpiritTask\nwait 2\n" +
+                "click ui_spirit_task_collect m_Btn_TaskInfo_GetReward\nwait 2\nshow\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            run.AssertSent("MSG_C2S_SubmitQuest");
+            Assert.Contains("label m_Label_TaskInfo_Process: " + string.Format(Localization.Get("进度： {0}：{1}/{2}"), "Caught", 3, 3), run.Output);
+        }
             [Fact]
         public void Spirits_EvolveRefusedWithoutMaterials_ThreeChosen_TheFourthRefused_PipEvolves()
         {
