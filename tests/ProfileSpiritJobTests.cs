@@ -59,6 +59,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SpiritDestinyWheel_AfterTheFreeBox_TheTipShowsTheBoxesLeftAndTheNextPrice()
+        {
+            var run = new PlayerRun("world.replies", "spirits.replies", "spirit-destiny.replies");
+            run.Run(PlayerRun.EnterWorld + EnterSpiritCity +
+                "click ui_spirit m_CatchBtn/m_Tex_Head\nwait 1\nclick ui_spirit_game_help btnOk\nwait 2\n" +
+                "click ui_spirit_whell_fortune btnStart\nwait 8\nclick ui_spirit_whell_fortune UI_Spirit_OpenAngleBox/1\nwait 2\nshow\n");
+            // Two boxes left, the next for 5000 spirit stones (t_sundry 23).
+            Assert.Contains("label UI_Spirit_OpenAngleBox/lblLeftCountTips: 还可开箱[00ff00]2[-]次，本次开箱[00ff00]5000[-]", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void MagicArrayUnlock_SlotOneForItsGems_SlotTwoBeyondThemRefused()
         {
             var run = new PlayerRun("world.replies", "spirits.replies", "spirit-unlock.replies");
