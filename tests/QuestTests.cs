@@ -120,6 +120,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Titles_EquippingAPermanentTitle_ShowsItsTimeAsPermanent()
+        {
+            // Nothing is worn at the opening; the worn title's time label follows the equip reply.
+            var run = new PlayerRun("world.replies", "quests.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\n" +
+                "click ui_world m_BRBtnCtrl/m_BtnHonor\n" +
+                "wait 2\n" +
+                "click ui_honor titleItem\n" +
+                "wait 4\n" +
+                "click ui_honor titleCtrl/wrapContentHelper/0/equipBtn\n" +
+                "wait 2\n" +
+                "show\n");
+            run.AssertSent("MSG_C2S_EquipTitle");
+            Assert.Equal(Localization.Get("永 久"), run.Text("ui_honor", "titleCtrl/lbl_aging"));
+        }
+
+        [Fact]
         public void CheckIn_TheWorldEntryOpensTheWindowWhichChecksInAndMarksTheDay_AndASecondCheckInTheSameDayIsRefused()
         {
             // The window opens by itself at the day's first world entry (a PlayerPrefs key that
