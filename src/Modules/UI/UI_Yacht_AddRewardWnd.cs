@@ -240,8 +240,10 @@ namespace Modules.UI
 				SetGemCount(0);
 				return;
 			}
-			// uint.Parse throws on text that isn't a non-negative number or that overflows uint.
-			SetGemCount(uint.Parse(m_Add_GemInput.value));
+			// uint.TryParse fails on text that isn't a non-negative number or that overflows uint;
+			// such text counts as 0.
+			uint gem;
+			SetGemCount(uint.TryParse(m_Add_GemInput.value, out gem) ? gem : 0);
 		}
 		void OnAddGoldSubmit()
 		{
@@ -250,7 +252,8 @@ namespace Modules.UI
 				SetGoldCount(0);
 				return;
 			}
-			SetGoldCount(uint.Parse(m_Add_GoldInput.value));
+			uint gold;
+			SetGoldCount(uint.TryParse(m_Add_GoldInput.value, out gold) ? gold : 0);
 		}
 		void HideSeconderTips()
 		{
