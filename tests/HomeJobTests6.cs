@@ -31,6 +31,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Yacht_TheRoomsReward_AnAmountTooLargeForANumberCountsAsNone()
+        {
+            const string reward = "ui_yacht_party_addreward ";
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + PartyTab + "click ui_select_room m_QuickJoin\nwait 6\n" +
+                "click ui_yacht_partyroom downBtns/m_RewardBtn\nwait 1\nclick " + reward + "m_CheckBoxAddGem\n" +
+                "type " + reward + "m_Add_GemInput 99999999999\nsubmit " + reward + "m_Add_GemInput\nwait 1\nshow\n");
+            // Past uint's range the typed text counts as 0: the box shows 0 (no least reward here), nothing thrown.
+            Assert.Equal("0", run.Text("ui_yacht_party_addreward", "m_Add_GemInput"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void Yacht_AStartedParty_LoveStartsAGameWithItsBonus_FewerThanThreeAboardRefused_ThenAWishReachesRose()
         {
             const string love = "ui_yacht_party_lovemore ";
@@ -55,6 +68,21 @@ namespace Game.Tests
             Assert.Equal(new byte[] { 0xBD, 2, 0, 0, 0x22, 0x4E, 0, 0 }, wish);
             Assert.Equal("1", run.Text("ui_yacht_partyroom", "lblHighScore"));
             Assert.Equal("10", run.Text("ui_yacht_partyroom", "gameReward/m_RewardGemLabel"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
+        public void Yacht_AStartedParty_LovesAmountsNegativeOrTooLargeCountAsItsLeastBonus()
+        {
+            const string love = "ui_yacht_party_lovemore ";
+            var run = new PlayerRun("world.replies", "home.replies", "home-yacht-started.replies");
+            run.Run(PlayerRun.EnterWorld + PartyTab + "click ui_select_room m_QuickJoin\nwait 6\n" +
+                "click ui_yacht_partyroom m_LoveMoreBtn\nwait 1\n" +
+                "type " + love + "m_Add_GemInput -20\nsubmit " + love + "m_Add_GemInput\n" +
+                "type " + love + "m_Add_GoldInput 99999999999\nsubmit " + love + "m_Add_GoldInput\nwait 1\nshow\n");
+            // Text that is no uint counts as 0, raised to t_partyroom 1's least bonus (10 gems, 50 gold); nothing thrown.
+            Assert.Equal("10", run.Text("ui_yacht_party_lovemore", "m_Add_GemInput"));
+            Assert.Equal("50", run.Text("ui_yacht_party_lovemore", "m_Add_GoldInput"));
             Assert.DoesNotContain("Exception", run.Output);
         }
 
