@@ -87,6 +87,23 @@ namespace Game.Tests
             "wait 4\n";
 
         [Fact]
+        public void DanceHall_YachtTabsTwoInvites_MyInvitesAgainAfterAStep_StartsAtTheFirst()
+        {
+            var run = new PlayerRun("world.replies");
+            // Two birthday parties' invites (701 Rose's, 702 Lily's) for the yacht tab's my invites.
+            string invites = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(invites, "on MSG_C2S_Party_InviteList\nreply MSG_S2C_Party_InviteListRes u16 2\n" +
+                "  u32 701 u32 20001 u32 0 u32 0 u32 4000000000 u8 6 str \"Rose\"\n  u32 702 u32 20002 u32 0 u32 0 u32 4000000000 u8 6 str \"Lily\"\n");
+            run.Server.LoadReplies(invites);
+            System.IO.File.Delete(invites);
+            const string again = "click ui_select_room m_MyInviteBtn\nwait 2\nclick ui_yacht_invitation m_RightArrow\nwait 1\n";
+            run.Run(PlayerRun.EnterWorld + OpenDanceHall + "click ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n" + again + again + "show\n");
+            // Shown again on the first invite, the letter steps from it: the right arrow stays in the list.
+            run.AssertShown("ui_yacht_invitation");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void Dance_QuitMidSongBackToTheRoom_SettlementGoesBackToTheRoom_TwoDancersCannotQuit()
         {
             // Alone in the room (dance-solo.replies): the back button quits the song, confirmed.
