@@ -890,6 +890,10 @@ namespace Room
       if (dancerCtrl != null)
       {
         var p = this.GetRoomPlayer(roleID);
+        if (p == null)
+        {
+          return;
+        }
         // Whether the player is in baby view decides which model joins the dance. A baby-view
         // player with no baby info is not added at all, but is still moved to the seat.
         if (!p.roomPlayer.IsBabyView)
