@@ -1145,7 +1145,10 @@ namespace Room
             }
 
             player.LeadingSpirit();
-            player.player.ShadowObj.SetActive(true);
+            if (player.player.ShadowObj != null)
+            {
+                player.player.ShadowObj.SetActive(true);
+            }
 
             if (IsPutOnRenYuCloth(player))
             {
