@@ -2243,7 +2243,10 @@ namespace Room
                 BabyControl.InitOneBaby(player);
             }
             player.LeadingSpirit();
-            player.player.ShadowObj.SetActive(true);
+            if (player.player.ShadowObj != null)
+            {
+                player.player.ShadowObj.SetActive(true);
+            }
             
             if (IsPutOnRenYuCloth(player))
             {
