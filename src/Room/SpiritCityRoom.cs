@@ -1956,9 +1956,10 @@ namespace Room
             uint itemId = CSingleton<ClientFish>.Singleton.FishingFoodID;
             if (CSingleton<ClientItem>.Singleton.GetItemAllCount(itemId) < 1)
             {
-                // The bait message is shown, but the fishing attempt still goes on.
+                // The bait message is shown and fishing does not start.
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("鱼饵不足！"),
                     () => Messenger.Broadcast("str_OnFishNoFood"));
+                return;
             }
             if (m_DicFishingArea.TryGetValue(fishPos, out var value))
             {
