@@ -1948,6 +1948,7 @@ namespace Room
                 {
                     Messenger.Broadcast("str_OnFishNoFood");
                 });
+                return;
             }
 
             Collider area;
