@@ -71,6 +71,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HawaiiDanceSeat_ASeatHeldByARoleNotYetInTheRoom_TheSceneStillOpens()
+        {
+            // The taiko sync names seat 1 held by a role (30001) whose player is not in the room (not yet loaded).
+            var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-hawaii.replies");
+            string seats = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(seats, "on MSG_C2S_QuickEnterRoom also\nreply MSG_S2C_SyncTaikoInfo u16 1 u32 30001 u8 1\n");
+            run.Server.LoadReplies(seats);
+            System.IO.File.Delete(seats);
+            run.Run(PlayerRun.EnterWorld + EnterHawaii + "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Contains("window ui_hawaii ", run.LastShow);
+        }
+
+        [Fact]
         public void HawaiiFishing_FromTheBeach_RefusedWithoutABait_ThenCatchesTheRepliedFish()
         {
             var run = new PlayerRun("world.replies", "dance.replies", "dance-taiko.replies", "travel-hawaii.replies");
