@@ -510,12 +510,13 @@ namespace ClientData
             {
                 TimeSpan ts = TimeSpan.FromSeconds(leftSeconds);
                 int days = ts.Days;
-                int hours = ts.Hours;
+                int hours = (int)ts.TotalHours;
                 int minutes = ts.Minutes;
                 int seconds = ts.Seconds;
 
                 // Over one full day the day format is used; otherwise the hours, minutes and
-                // seconds format. Exactly one day and some hours uses the hour format.
+                // seconds format. Exactly one day and some hours uses the hour format, with the day
+                // counted in the hours, e.g. 1 day 3 hours gives 27 hours.
                 if (days > 1)
                 {
                     leftTimeString = string.Format(strDay, days);
