@@ -70,6 +70,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VipGiftTab_ASpecialGiftEndingInADayAndAHalf_CountsTheDayInItsHours()
+        {
+            // The special gift ends 36 hours after the server's time (1796083200).
+            var run = new PlayerRun("world.replies", "shop.replies");
+            string end = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(end, "on MSG_C2S_GetActivityDiscountGift\nreply MSG_S2C_GetActivityDiscountGiftRes u16 7 u32 1796212800 u16 1 u32 1001 u32 1\n");
+            run.Server.LoadReplies(end);
+            System.IO.File.Delete(end);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nclick ui_world m_VipLevelBtn\nwait 1\n" +
+                "click ui_vip m_tagManager/m_TagArray4.m_Cell/4\nwait 1\nshow\n");
+            Assert.Contains("m_specialGiftWidget/grid/cellPrefab/lblTime: 35:59:", run.LastShow);
+        }
+
+        [Fact]
         public void FirstRecharge_UnpaidBothTiersOfferARecharge_AClickOpensTheRechargeTab_NoRewardAsked()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
