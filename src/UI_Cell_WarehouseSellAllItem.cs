@@ -162,6 +162,10 @@ public class UI_Cell_WarehouseSellAllItem : MonoBehaviour
     {
         string itemIconName = Config_t_item.Singleton.GetConfig(item.itemID).f_IconName;
 
+        if(iconAsset != null)
+        {
+            iconAsset.Destroy();
+        }
         iconAsset = new MainImageAssetItem("ItemIcon/", itemIconName);
         iconAsset.Load(() =>
         {
