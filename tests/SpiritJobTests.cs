@@ -89,5 +89,20 @@ namespace Game.Tests
             Assert.Equal("Each stage won adds its grades", run.Text("ui_catwalkrank_reward", "lblRule"));
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.LastShow, "label grid/ui_goods_item/m_countLabel"));
         }
+
+        [Fact]
+        public void FashionBattle_TheRankRewardsAskedTwice_ListEachRewardOnce()
+        {
+            // The ranking stays under its rewards window, so its button can be clicked again.
+            var run = new PlayerRun("world.replies", "spirits.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_checkin m_BtnClose\nwait 1\nclick ui_world_up_button m_Btn_FashionBattle\nwait 25\n" +
+                "click ui_fashion_battle_main m_partInfoList0/m_equipTexture\nwait 9\n" +
+                "click ui_fashion_battle_main m_partInfoList0/m_equipTexture\nwait 25\n" +
+                "click ui_fashion_battle_actioncard scroll/wrapContent/0/useEquipUnequipBtnGo\nwait 16.5\n" +
+                "click ui_catwalk_settlement m_BtnReturn\nwait 6\n" +
+                "click ui_fashion_battle m_btnRank\nwait 2\nclick ui_catwalkrank Btn_Reward\nwait 1\nclick ui_catwalkrank Btn_Reward\nwait 1\nshow\n");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.LastShow, "label grid/ui_goods_item/m_countLabel"));
+        }
     }
 }
