@@ -151,15 +151,14 @@ public class UI_VipSettingNewWidget : UI_BaseWidget, UI_VipCardCtrl.IHandler
         // A missing key leaves the index at 0, so the card with f_Index 0, if any, becomes the
         // default.
         dic.TryGetValue(EBeautifySetting.VIPRoomAction, out selectedEnterRoomIndex);
-        // Find returns the first card with a matching index across all types, so an equal index in
-        // another category can win; null only refreshes the cards.
-        UI_VipCardCtrl defaultCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedEnterRoomIndex);
+        // First room-entry card with this index; null only refreshes the cards.
+        UI_VipCardCtrl defaultCard = m_cardWidgets.Find(w => w.Config.f_Type == 0 && w.Config.f_Index == selectedEnterRoomIndex);
         ((UI_VipCardCtrl.IHandler)this).OnClick(defaultCard);
 
         m_selectedBeautyEffectCard = null;
         ushort selectedBeautyEffectIndex;
         dic.TryGetValue(EBeautifySetting.VIPShowEffect, out selectedBeautyEffectIndex);
-        UI_VipCardCtrl defaultBeaytyEffectCard = m_cardWidgets.Find(w => w.Config.f_Index == selectedBeautyEffectIndex);
+        UI_VipCardCtrl defaultBeaytyEffectCard = m_cardWidgets.Find(w => w.Config.f_Type == 2 && w.Config.f_Index == selectedBeautyEffectIndex);
         ((UI_VipCardCtrl.IHandler)this).OnClick(defaultBeaytyEffectCard);
     }
 
