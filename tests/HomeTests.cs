@@ -253,6 +253,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DreamIsland_FireworksOpenTime_TheNextDaysWindowCountsAfterMidnight()
+        {
+            var openTime = new Item_t_partyisland_firework_opentime { f_OpenTime = "10:00:00,11:00:00" };
+            double wait = 0;
+            Assert.True(openTime.isOpenTime(new System.DateTime(2026, 12, 15, 10, 30, 0), ref wait));
+            Assert.True(openTime.isOpenTime(new System.DateTime(2026, 12, 16, 10, 30, 0), ref wait));
+        }
+
+        [Fact]
         public void DreamIsland_PrayGift_ADressRefusedBelowTheVipLevel_ThenAFlowerIsGiven()
         {
             var run = new PlayerRun("world.replies", "home.replies");
