@@ -56,6 +56,7 @@ public class UISpiritTextureCtrl : MonoBehaviour
     {
         if (targetSpirit != null && m_CanRotate)
         {
+            m_Rotation = 0;
             if ((Mathf.Abs(delta.x)) > (Mathf.Abs(delta.y)))   //保留水平方向
                 m_Rotation = delta.x * m_DragLimit;
 
