@@ -699,7 +699,7 @@ public class GuidTrackDanceNoteCtrl
                 if (curHideNote == null)
                 {
                     curHideNote = hideNoteQueue.Dequeue();
-
+                    tempHoldNumb = 0;
                 }
 
                 curDispalyNote = null;
