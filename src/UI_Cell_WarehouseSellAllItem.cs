@@ -132,12 +132,14 @@ public class UI_Cell_WarehouseSellAllItem : MonoBehaviour
 
         //开启
         this.transform.GetChild(2).gameObject.SetActive(true);
+        isSelected = true;
         //遍历拿到的sellAll数据
         for(int i = 0;i < warehouse.sellAllItemList_original.Count;i++)
         {
             if(warehouse.sellAllItemList_original[i].indexID == item.indexID)
             {
                 this.transform.GetChild(2).gameObject.SetActive(false);
+                isSelected = false;
             }
         }
 
@@ -160,6 +162,10 @@ public class UI_Cell_WarehouseSellAllItem : MonoBehaviour
     {
         string itemIconName = Config_t_item.Singleton.GetConfig(item.itemID).f_IconName;
 
+        if(iconAsset != null)
+        {
+            iconAsset.Destroy();
+        }
         iconAsset = new MainImageAssetItem("ItemIcon/", itemIconName);
         iconAsset.Load(() =>
         {

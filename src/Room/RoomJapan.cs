@@ -890,6 +890,10 @@ namespace Room
       if (dancerCtrl != null)
       {
         var p = this.GetRoomPlayer(roleID);
+        if (p == null)
+        {
+          return;
+        }
         // Whether the player is in baby view decides which model joins the dance. A baby-view
         // player with no baby info is not added at all, but is still moved to the seat.
         if (!p.roomPlayer.IsBabyView)
@@ -1254,7 +1258,7 @@ namespace Room
       }
 
       var foodID = CSingleton<ClientFish>.Singleton.FishingFoodID;
-      // Without bait, a message box is shown, but this method still goes on to start fishing. The
+      // Without bait, a message box is shown and fishing does not start. The
       // cancel is sent only when the box is confirmed.
       if (CSingleton<ClientItem>.Singleton.GetItemAllCount(foodID) < 1)
       {
@@ -1262,6 +1266,7 @@ namespace Room
         {
           Messenger.Broadcast("LocalPlayerCancelFish");
         });
+        return;
       }
 
       Collider AreaRoot;

@@ -676,6 +676,10 @@ namespace Modules.UI
             m_TxBG.cachedGameObject.SetActive(false);
 
             //许愿池背景换成RenderTexture2D
+            if (renderTex != null)
+            {
+                RenderTexture.ReleaseTemporary(renderTex);
+            }
             renderTex = RenderTexture.GetTemporary(Screen.width, Screen.height, 24);
             renderTex.antiAliasing = 2;
             renderTex.filterMode = FilterMode.Bilinear;
@@ -1277,6 +1281,8 @@ namespace Modules.UI
         public void OnStarExchangeWndCallback()
         {
             CachedGameObject.SetActive(true);
+            // The exchange drew the camera into its own texture, released when it hid.
+            Common.AppInterface.GUIModule.WishingWellCtrl.SetCameraTargetTx(renderTex);
         }
 
         /// <summary>
