@@ -55,11 +55,11 @@ namespace JallaRa
         /// </summary>
         public void SendMsg_ItemWelfareInfo(Action<GameMsg_S2C_ItemWelfareInfoRes> onReturn)
         {
-            GameMsg_C2S_ItemWelfareInfo gameMsg_C2S_ItemWelfareInfo = new GameMsg_C2S_ItemWelfareInfo();
+            GameMsg_C2S_ItemWelfareInfo msg = new GameMsg_C2S_ItemWelfareInfo();
             // The handler is assigned before the send so that the welfare info reply finds it in
             // place.
             CGameClient.Singleton.activityMsgProcesser.ItemWelfareInfoRes = onReturn;
-            CGameClient.Singleton.net.SendMessage(gameMsg_C2S_ItemWelfareInfo);
+            CGameClient.Singleton.net.SendMessage(msg);
         }
 
         /// <summary>
@@ -68,9 +68,9 @@ namespace JallaRa
         /// </summary>
         public void SendMsg_GetItemWelfareReward(uint id,Action<GameMsg_S2C_GetItemWelfareRewardRes> onReturn)
         {
-            GameMsg_C2S_GetItemWelfareReward gameMsg_C2S_GetItemWelfareReward = new GameMsg_C2S_GetItemWelfareReward(id);
+            GameMsg_C2S_GetItemWelfareReward msg = new GameMsg_C2S_GetItemWelfareReward(id);
             CGameClient.Singleton.activityMsgProcesser.GetItemWelfareRewardRes = onReturn;
-            CGameClient.Singleton.net.SendMessage(gameMsg_C2S_GetItemWelfareReward);
+            CGameClient.Singleton.net.SendMessage(msg);
         }
     }
 }
