@@ -317,10 +317,10 @@ namespace JallaRa
         /// <param name="onReturn">返回时做的操作</param>
         public void GetDiscolor(Action<GameMsg_S2C_Item_GetDiscolorInfoRes> onReturn)
         {
-            GameMsg_C2S_Item_GetDiscolorInfo _msgSendUpdateDiscolor;
-            _msgSendUpdateDiscolor = new GameMsg_C2S_Item_GetDiscolorInfo();
+            GameMsg_C2S_Item_GetDiscolorInfo _msgGetDiscolorInfo;
+            _msgGetDiscolorInfo = new GameMsg_C2S_Item_GetDiscolorInfo();
 
-            CSingleton<CGameClient>.Singleton.net.SendMessage(_msgSendUpdateDiscolor);
+            CSingleton<CGameClient>.Singleton.net.SendMessage(_msgGetDiscolorInfo);
 
             CSingleton<CGameClient>.Singleton.discolorProgresser.SynchDiscolorInfoHandler = onReturn;
         }

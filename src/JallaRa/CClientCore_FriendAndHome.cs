@@ -187,10 +187,10 @@ namespace JallaRa
         /// The request is built here from the room id and the new name. The callback is stored
         /// first, so it is already in place when the reply comes back.
         /// </summary>
-        public void GetChangeHomeBuildingName(byte m_nRoomID, string arg1,System.Action<GameMsg_S2C_ChangeHomeBuildingNameRes> handle)
+        public void GetChangeHomeBuildingName(byte m_nRoomID, string name,System.Action<GameMsg_S2C_ChangeHomeBuildingNameRes> handle)
         {
             CSingleton<CGameClient>.Singleton.homeProgresser.ChangeHomeBuildingNameRes = handle;
-            GameMsg_C2S_ChangeHomeBuildingName msg = new GameMsg_C2S_ChangeHomeBuildingName(m_nRoomID, arg1);
+            GameMsg_C2S_ChangeHomeBuildingName msg = new GameMsg_C2S_ChangeHomeBuildingName(m_nRoomID, name);
             CSingleton<CGameClient>.Singleton.net.SendMessage(msg);
 
         }
