@@ -55,11 +55,11 @@ public abstract class DataCollection<T1, T2> : IDataCollection, IDataCollection<
 
 	object IDataCollection.GetLastDataValueAt(int lastIndex)
 	{
-		int num = this.count - lastIndex - 1;
+		int index = this.count - lastIndex - 1;
 		object result;
-		if (num >= 0)
+		if (index >= 0)
 		{
-			result = this.GetDataValueAt(num);
+			result = this.GetDataValueAt(index);
 		}
 		else
 		{
@@ -75,11 +75,11 @@ public abstract class DataCollection<T1, T2> : IDataCollection, IDataCollection<
 
 	T1 IDataCollection<T1>.GetLastDataValueAt(int lastIndex)
 	{
-		int num = this.count - lastIndex - 1;
+		int index = this.count - lastIndex - 1;
 		T1 result;
-		if (num >= 0)
+		if (index >= 0)
 		{
-			result = this.GetDataValueAt(num);
+			result = this.GetDataValueAt(index);
 		}
 		else
 		{
@@ -102,11 +102,11 @@ public abstract class DataCollection<T1, T2> : IDataCollection, IDataCollection<
 
 	public T1 GetLastDataValueAt(int lastIndex)
 	{
-		int num = this.count - lastIndex - 1;
+		int index = this.count - lastIndex - 1;
 		T1 result;
-		if (num >= 0)
+		if (index >= 0)
 		{
-			result = this.GetDataValueAt(num);
+			result = this.GetDataValueAt(index);
 		}
 		else
 		{

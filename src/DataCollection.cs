@@ -34,11 +34,11 @@ public abstract class DataCollection<T> : IDataCollection, IDataCollection<T>
 	{
 		// Index counted from the end, so lastIndex 0 with count 5 reads index 4; out-of-range
 		// gives default.
-		int num = this.count - lastIndex - 1;
+		int index = this.count - lastIndex - 1;
 		T result;
-		if (num >= 0)
+		if (index >= 0)
 		{
-			result = this.GetDataValueAt(num);
+			result = this.GetDataValueAt(index);
 		}
 		else
 		{
@@ -54,11 +54,11 @@ public abstract class DataCollection<T> : IDataCollection, IDataCollection<T>
 
 	T IDataCollection<T>.GetLastDataValueAt(int lastIndex)
 	{
-		int num = this.count - lastIndex - 1;
+		int index = this.count - lastIndex - 1;
 		T result;
-		if (num >= 0)
+		if (index >= 0)
 		{
-			result = this.GetDataValueAt(num);
+			result = this.GetDataValueAt(index);
 		}
 		else
 		{
