@@ -2525,7 +2525,7 @@ namespace ClientData
             {
                 CurrDanceGroupInfo.BaseInfo.m_nGodExp = msg.m_nExp;
                 CurrDanceGroupInfo.BaseInfo.m_nGodLv = msg.m_nLevel;
-                Messenger<uint, uint, ushort>.Broadcast("NotifyRefresnGodExpAndLevel", (uint)CurrDanceGroupInfo.BaseInfo.m_nGodId, msg.m_nExp, msg.m_nLevel);
+                Messenger<uint, uint, ushort>.Broadcast("NotifyRefresnGodExpAndLevel", CurrDanceGroupInfo.BaseInfo.m_nGodId, msg.m_nExp, msg.m_nLevel);
             }
         }
         #endregion

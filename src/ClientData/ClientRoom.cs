@@ -2985,11 +2985,11 @@ namespace ClientData
                     byte pos = (byte)rpd.rolePos;
                     int totalScore = msg.m_nMark;
                     Messenger<byte, int, int>.Broadcast("SyncRoomPlayerRoundScore", pos, totalScore, msg.m_nRound);
-                    Messenger<int, int>.Broadcast("ShowOtherPlayerGrade", (int)msg.m_nRoleID, (int)msg.m_nKeyRank);
+                    Messenger<int, int>.Broadcast("ShowOtherPlayerGrade", (int)msg.m_nRoleID, msg.m_nKeyRank);
                     // A love value of 0 is not broadcast.
                     if (msg.m_nLoveHeart != 0)
                     {
-                        Messenger<int, int>.Broadcast("SyncPlayersLoveValue", (int)msg.m_nRoleID, (int)msg.m_nLoveHeart);
+                        Messenger<int, int>.Broadcast("SyncPlayersLoveValue", (int)msg.m_nRoleID, msg.m_nLoveHeart);
                     }
                 }
             }
@@ -3004,10 +3004,10 @@ namespace ClientData
                 byte pos = (byte)rpd.rolePos;
                 int totalScore = msg.m_nMark;
                 Messenger<byte, int, int>.Broadcast("SyncRoomPlayerRoundScore", pos, totalScore, msg.m_nRound);
-                Messenger<int, int>.Broadcast("ShowOtherPlayerGrade", (int)msg.m_nRoleID, (int)msg.m_nKeyRank);
+                Messenger<int, int>.Broadcast("ShowOtherPlayerGrade", (int)msg.m_nRoleID, msg.m_nKeyRank);
                 if (msg.m_nLoveHeart != 0)
                 {
-                    Messenger<int, int>.Broadcast("SyncPlayersLoveValue", (int)msg.m_nRoleID, (int)msg.m_nLoveHeart);
+                    Messenger<int, int>.Broadcast("SyncPlayersLoveValue", (int)msg.m_nRoleID, msg.m_nLoveHeart);
                 }
             }
             Messenger<int>.Broadcast("OnDanceScoreSyncToServer", msg.m_nMark);
@@ -3121,7 +3121,7 @@ namespace ClientData
             {
                 CSingleton<ClientCouple>.Singleton.SetWeddingDay(suc.marryData);
             }
-            CurrRoomInfo.bossId = (byte)1;
+            CurrRoomInfo.bossId = 1;
             Messenger.Broadcast(str_NotifyStartWeddingSuc);
         }
         #endregion

@@ -331,14 +331,14 @@ namespace ClientData
 
             bossId = roomInfo.m_nExtend;
             roomType = (CreateRoomType) roomInfo.m_nType;
-            teamType = (ERoomTeamType) roomInfo.m_nTeamType;
+            teamType = roomInfo.m_nTeamType;
             roomNum = roomInfo.m_nID;
             // Listeners run before the name, password, players and seats are filled, so at that
             // point they only see the new room number.
             RoomNumEvent?.Invoke(roomNum);
             roomName = roomInfo.m_strName;
             roomHasPwd = roomInfo.m_bHasPassword;
-            roomSceneId = (int) roomInfo.m_nScene;
+            roomSceneId = roomInfo.m_nScene;
             roomPwd = roomInfo.m_strPassword;
 
             if (roomInfo.m_listPlayer != null)
@@ -989,7 +989,7 @@ namespace ClientData
                 lbl.color = GetSpiritNameQualityColor(qual);
                 // Only white names get an 8-way outline of 2 pixels, since white text needs an
                 // edge to stand out. All other qualities drop the outline.
-                if ((int)qual == (int)eSpiritQuality.Quality_White)
+                if (qual == eSpiritQuality.Quality_White)
                 {
                     lbl.effectStyle = UILabel.Effect.Outline8;
                     lbl.effectDistance = Vector2_Two;
