@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Couple jobs, second pass: stubs/GameServer/couple.replies.</summary>
+    /// <summary>Couple jobs: the diary's entries, with stubs/GameServer/couple.replies.</summary>
     public class CoupleJobTests
     {
         [Fact]

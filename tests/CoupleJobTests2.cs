@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Couple, wedding and baby house jobs, third pass: couple.replies, wedding.replies, church.replies.</summary>
+    /// <summary>Couple jobs: the proposal's love letter, the diary's make-up check-in and the divorce (couple.replies, church.replies).</summary>
     public class CoupleJobTests2
     {
         [Fact]

@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Couple, wedding and baby house jobs, fourth pass: couple.replies, wedding.replies, church.replies.</summary>
+    /// <summary>Couple and baby house jobs: the love declaration, the couple info's pose, search and ring, the baby house's shop
+    /// (couple.replies).</summary>
     public class CoupleJobTests3
     {
         [Fact]

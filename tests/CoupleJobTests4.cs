@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Wedding jobs, fifth pass: the lobby's targets, a room found by its number, the invite, the church map's tasks
+    /// <summary>Wedding jobs: the lobby's targets, a room found by its number, the invite, the church map's tasks
     /// (wedding.replies, wedding-guest.replies, wedding-single.replies).</summary>
     public class CoupleJobTests4
     {

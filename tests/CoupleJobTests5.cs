@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Couple jobs, fifth pass: the married couple's ring and its effects (couple.replies, church.replies).</summary>
+    /// <summary>Couple jobs: the married couple's ring and its effects (couple.replies, church.replies).</summary>
     public class CoupleJobTests5
     {
         [Fact]

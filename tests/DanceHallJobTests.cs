@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The dance hall's and rooms' jobs left after two passes (dance.replies and its siblings).</summary>
+    /// <summary>The dance hall's and rooms' jobs (dance.replies and its siblings).</summary>
     public class DanceHallJobTests
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The peak match's detail and exchange (dance-peak.replies), second pass.</summary>
+    /// <summary>The peak match's detail, exchange and reward panel, and the dance ball's rank (dance-peak.replies).</summary>
     public class DanceModeJobTests2
     {
         [Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Dance group and dance ball jobs, second pass: stubs/GameServer/groups.replies.</summary>
+    /// <summary>Dance group and dance ball jobs: stubs/GameServer/groups.replies.</summary>
     public class GroupJobTests
     {
         [Fact]

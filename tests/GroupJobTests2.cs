@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Dance group, guardian angel, company war, dance ball, master and family jobs, fourth pass (groups*.replies).</summary>
+    /// <summary>Master, family, dance group and dance ball jobs: a rename, a member deleted, applications agreed, the group
+    /// dissolved, the ball's bag and team invite (groups*.replies).</summary>
     public class GroupJobTests2
     {
         [Fact]

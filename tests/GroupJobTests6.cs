@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Dance group jobs, sixth pass: the base's build, the facilities, the manor
+    /// <summary>Dance group jobs: the base's build, the facilities, the manor
     /// (groups.replies, groups_member.replies).</summary>
     public class GroupJobTests6
     {

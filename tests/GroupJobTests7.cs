@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Dance group jobs, seventh pass: the manor's spa (groups.replies, groups_member.replies).</summary>
+    /// <summary>Dance group jobs: the manor's spa (groups.replies, groups_member.replies).</summary>
     public class GroupJobTests7
     {
         [Fact]

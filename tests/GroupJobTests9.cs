@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Dance group jobs, ninth pass: the manor's blessing (groups.replies, groups_member.replies,
+    /// <summary>Dance group jobs: the manor's blessing (groups.replies, groups_member.replies,
     /// groups_bless.replies).</summary>
     public class GroupJobTests9
     {

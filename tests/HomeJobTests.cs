@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The home jobs of the second pass, with stubs/GameServer/world.replies and home.replies.</summary>
+    /// <summary>The courtyard's, dream island's and aquarium's jobs, with stubs/GameServer/world.replies and home.replies.</summary>
     public class HomeJobTests
     {
         [Fact]

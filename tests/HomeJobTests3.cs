@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The home jobs of the fourth pass, with stubs/GameServer/world.replies and home.replies.</summary>
+    /// <summary>The dream island's jobs, with stubs/GameServer/world.replies and home.replies.</summary>
     public class HomeJobTests3
     {
         [Fact]

@@ -3,8 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The aquarium, fishing, yacht and island jobs of the third pass (split from HomeJobTests2 so
-    /// that the classes run side by side), with stubs/GameServer/world.replies and home.replies.</summary>
+    /// <summary>The aquarium, fishing, yacht and island jobs, with stubs/GameServer/world.replies and home.replies.</summary>
     public class HomeJobTests4
     {
         [Fact]

@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The home jobs of the fifth pass, with stubs/GameServer/world.replies and home.replies.</summary>
+    /// <summary>A fish deleted from the aquarium; the dream island's room change, holding hands with Rose and its task,
+    /// with stubs/GameServer/world.replies and home.replies.</summary>
     public class HomeJobTests5
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The jobs of the sixth pass: the yacht party's (the room's reward, love, wish, stand-up and the bullet screen's
+    /// <summary>The yacht party's jobs (the room's reward, love, wish, stand-up and the bullet screen's
     /// cash gift; the party tab's search) and the island fireworks' lucky pool, with
     /// stubs/GameServer/world.replies and home.replies (home-yacht-started.replies: a party already started;
     /// home-yacht-guest.replies: Rose's party).</summary>

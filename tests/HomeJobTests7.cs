@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The home jobs of the seventh pass, with stubs/GameServer/world.replies and home.replies.</summary>
+    /// <summary>The courtyard's log and the dream island's piano, with stubs/GameServer/world.replies and home.replies.</summary>
     public class HomeJobTests7
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (the home dance room, ...), through the boot with PlayerRun.</summary>
+    /// <summary>Profile-group jobs (the home dance room, the courtyard's workshop, spirit and pet), through the boot with PlayerRun.</summary>
     public class ProfileJobTests11
     {
         [Fact]

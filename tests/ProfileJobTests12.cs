@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (the pregnancy steps), through the boot.</summary>
+    /// <summary>Profile-group jobs (the pregnancy steps, the star avenue's rank, the yacht's copter and firework), through the boot.</summary>
     public class ProfileJobTests12
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (the yacht party's rite), through the boot.</summary>
+    /// <summary>Profile-group jobs (the yacht party's rite), through the boot.</summary>
     public class ProfileJobTests13
     {
         [Fact]

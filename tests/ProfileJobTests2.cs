@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (star avenue, the top bar's gifts), with world.replies, profile.replies
+    /// <summary>Profile-group jobs (star avenue's levels), with world.replies, profile.replies
     /// and the job's own file.</summary>
     public class ProfileJobTests2
     {

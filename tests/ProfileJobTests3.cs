@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The profile group's later jobs (head frames, ...), with world.replies, profile.replies
+    /// <summary>Profile-group jobs (head frames, dress-up, beautify, pets, the baby bag, gifts, share, family invite), with world.replies, profile.replies
     /// and the job's own file where it needs one.</summary>
     public class ProfileJobTests3
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The profile group's later jobs (the top bar's new gift, ...), with world.replies,
+    /// <summary>Profile-group jobs (the top bar's new gift and Tuanzi gift), with world.replies,
     /// profile.replies and the job's own file where it needs one.</summary>
     public class ProfileJobTests4
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (the rooms' action bar: flight), with world.replies, the Japan room's
+    /// <summary>Profile-group jobs (the rooms' action bar: flight), with world.replies, the Japan room's
     /// dance.replies and dance-taiko.replies, and the job's own file.</summary>
     public class ProfileJobTests6
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (the rooms' action bar: the spirit's skills), with world.replies,
+    /// <summary>Profile-group jobs (the rooms' action bar: the spirit's skills), with world.replies,
     /// spirits.replies and the job's own file.</summary>
     public class ProfileJobTests7
     {

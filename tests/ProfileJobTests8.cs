@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (the courtyard's pets placed), with world.replies and home.replies.</summary>
+    /// <summary>Profile-group jobs (the courtyard's pets placed), with world.replies and home.replies.</summary>
     public class ProfileJobTests8
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>More profile-group jobs (joining a star-sign room, ...), through the boot with PlayerRun.</summary>
+    /// <summary>Profile-group jobs (joining a star-sign room, the baby bag's coat), through the boot with PlayerRun.</summary>
     public class ProfileJobTests9
     {
         [Fact]

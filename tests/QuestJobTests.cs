@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The second jobs of quests.replies: the gift bag's buy, with stubs/GameServer/world.replies and quests.replies.</summary>
+    /// <summary>Quest jobs: the gift bag's buy, ranks, achievements, titles, activeness and the active shop, with stubs/GameServer/world.replies and quests.replies.</summary>
     public class QuestJobTests
     {
         [Fact]

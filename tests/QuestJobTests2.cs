@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The third jobs of quests.replies: the main quests, with stubs/GameServer/world.replies and quests.replies.</summary>
+    /// <summary>The main quests, with stubs/GameServer/world.replies and quests.replies.</summary>
     public class QuestJobTests2
     {
         [Fact]

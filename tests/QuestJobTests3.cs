@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The fourth jobs of quests.replies: the main tab's receive-all, the month's reward preview, a ranked player's home (with home.replies too), with stubs/GameServer/world.replies and quests.replies.</summary>
+    /// <summary>The main tab's receive-all, the month's reward preview, a ranked player's home (with home.replies too), with stubs/GameServer/world.replies and quests.replies.</summary>
     public class QuestJobTests3
     {
         [Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The bag's and the mall's second jobs, with stubs/GameServer/world.replies and shop.replies.</summary>
+    /// <summary>The bag's and the mall's jobs, with stubs/GameServer/world.replies and shop.replies.</summary>
     public class ShopJobTests
     {
         [Fact]

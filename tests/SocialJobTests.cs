@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Chat, friends and mail: the further jobs, with stubs/GameServer/world.replies and social.replies.</summary>
+    /// <summary>Chat, friends and mail jobs, with stubs/GameServer/world.replies and social.replies.</summary>
     public class SocialJobTests
     {
         [Fact]

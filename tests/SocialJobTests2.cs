@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Chat and social jobs of the second pass (issue 25), each through the player.</summary>
+    /// <summary>Chat jobs (the emote panel, the chat bar's daily gift), each through the player.</summary>
     public class SocialJobTests2
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Chat and social jobs of the third pass (issue 25), each through the player.</summary>
+    /// <summary>Chat jobs (emotes typed in, a master's mail, the outfit show), each through the player.</summary>
     public class SocialJobTests3
     {
         [Fact]

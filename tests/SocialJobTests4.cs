@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Personal info jobs of the fourth pass (issue 25), each through the player.</summary>
+    /// <summary>Personal info jobs (the account, gift and crew tabs), each through the player.</summary>
     public class SocialJobTests4
     {
         [Fact]
@@ -33,7 +33,7 @@ namespace Game.Tests
                 "wait 1\n" +
                 "show\n");
             string[] shows = run.Output.Split("> show");
-            // The account tab no longer throws; its binding button goes as far as its code (the sign-in SDK off).
+            // The account tab does not throw; its binding button goes as far as its code (the sign-in SDK off).
             Assert.Contains("Start Binding Account ...", run.Output);
             // The binding's reward preview: t_account row 2's reward for a female role (three flowers).
             Assert.Contains("window ui_accountbinding_rewardperviewwnd (UI_AccountBinding_RewardPerviewWnd)\n" +

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Personal info jobs of the sixth pass (issue 25), each through the player.</summary>
+    /// <summary>Personal info jobs (the settings tab, the group voice), each through the player.</summary>
     public class SocialJobTests5
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The spirit and battle jobs of the second pass, with stubs/GameServer/world.replies and
+    /// <summary>The spirit and battle jobs, with stubs/GameServer/world.replies and
     /// spirits.replies.</summary>
     public class SpiritJobTests
     {

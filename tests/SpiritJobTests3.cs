@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The spirit and battle jobs of the fourth pass, with stubs/GameServer/world.replies and
+    /// <summary>The spirit team battle's jobs, with stubs/GameServer/world.replies and
     /// spirits.replies.</summary>
     public class SpiritJobTests3
     {

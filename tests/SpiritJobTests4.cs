@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The spirit jobs of the sixth pass, with stubs/GameServer/world.replies, spirits.replies and spirits-array.replies.</summary>
+    /// <summary>The magic array's slots, with stubs/GameServer/world.replies, spirits.replies and spirits-array.replies.</summary>
     public class SpiritJobTests4
     {
         [Fact]

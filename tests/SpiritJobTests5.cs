@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The fashion battle's next stage (seventh pass), with stubs/GameServer/world.replies and spirits.replies.</summary>
+    /// <summary>The fashion battle's next stage, with stubs/GameServer/world.replies and spirits.replies.</summary>
     public class SpiritJobTests5
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The theatre-and-shops jobs of the second pass, with stubs/GameServer/world.replies and
+    /// <summary>The theatre-and-shops jobs, with stubs/GameServer/world.replies and
     /// theatre.replies (the role has 5000 gold, 60 chart items, no sprite coins).</summary>
     public class TheatreJobTests
     {

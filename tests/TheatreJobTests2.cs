@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The theatre-and-shops jobs of the sixth pass, with stubs/GameServer/world.replies and theatre.replies.</summary>
+    /// <summary>The theatre-and-shops jobs (the blind box's hints, the star sign's clothes upgrade), with stubs/GameServer/world.replies and theatre.replies.</summary>
     public class TheatreJobTests2
     {
         static PlayerRun Run(string lines, int timeoutSeconds = 120)

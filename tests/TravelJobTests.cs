@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The world's travel, meet and trade street jobs, with stubs/GameServer/world.replies and travel.replies.</summary>
+    /// <summary>The meet from the top bar, with stubs/GameServer/world.replies and travel.replies.</summary>
     public class TravelJobTests
     {
         [Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The world's trade street and travel jobs (second class), with stubs/GameServer/world.replies and travel.replies.</summary>
+    /// <summary>The world's trade street jobs, with stubs/GameServer/world.replies and travel.replies.</summary>
     public class TravelJobTests2
     {
         [Fact]

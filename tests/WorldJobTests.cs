@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The login's and the world's further jobs, with stubs/GameServer/world.replies and login.replies.</summary>
+    /// <summary>The login's and the world's jobs, with stubs/GameServer/world.replies and login.replies.</summary>
     public class WorldJobTests
     {
         [Fact]

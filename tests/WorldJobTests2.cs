@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>World jobs of the third pass (issue 25), each through the player.</summary>
+    /// <summary>World jobs (the music player's loop, the task tip, the personal info's mood and birthday), each through the player.</summary>
     public class WorldJobTests2
     {
         [Fact]
