@@ -4,7 +4,7 @@ namespace Game.Tests
 {
     /// <summary>Wedding jobs: the lobby's targets, a room found by its number, the invite, the church map's tasks
     /// (wedding.replies, wedding-guest.replies, wedding-single.replies).</summary>
-    public class CoupleJobTests4
+    public class WeddingJobTests
     {
         [Fact]
         public void WeddingLobby_ASingleIsRefused_FindsLoversAndPutsTheRingOn_ACoupleWithoutARingIsSentToBuyOne()

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Couple jobs: the married couple's ring and its effects (couple.replies, church.replies).</summary>
-    public class CoupleJobTests5
+    public class CoupleRingJobTests
     {
         [Fact]
         public void CoupleInfo_TheMarriedRingOpensTheRingWindow_ALockedEffectOnlyHinted_AnOpenOneWorn()

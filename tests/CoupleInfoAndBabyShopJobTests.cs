@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Couple and baby house jobs: the love declaration, the couple info's pose, search and ring, the baby house's shop
     /// (couple.replies).</summary>
-    public class CoupleJobTests3
+    public class CoupleInfoAndBabyShopJobTests
     {
         [Fact]
         public void LoveDeclaration_ASensitiveWordRefused_TheNewOneSentOnce()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Couple jobs: the proposal's love letter, the diary's make-up check-in and the divorce (couple.replies, church.replies).</summary>
-    public class CoupleJobTests2
+    public class ProposalAndDivorceJobTests
     {
         [Fact]
         public void Propose_FromTheSinglesList_ALoveLetter_AnEmptyLetterRefused()
