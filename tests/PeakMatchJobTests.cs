@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The peak match's detail, exchange and reward panel, and the dance ball's rank (dance-peak.replies).</summary>
-    public class DanceModeJobTests2
+    public class PeakMatchJobTests
     {
         [Fact]
         public void PeakMatch_ExchangeWithNoOpenActivitySaysSo_DetailShowsTheRules()

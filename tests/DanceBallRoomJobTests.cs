@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class DanceHallJobTests2
+    public class DanceBallRoomJobTests
     {
         [Fact]
         public void DanceBallRoom_APlayerInvitedFromHerHead_TheInviteCancelled()

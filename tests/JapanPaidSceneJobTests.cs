@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class DanceHallJobTests3
+    public class JapanPaidSceneJobTests
     {
         [Fact]
         public void JapanPaidScene_TicketBoughtForGold_AFriendInvited()
