@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class GroupJobTests3
+    public class FamilyShopAndAngelJobTests
     {
         [Fact]
         public void Family_TheShop_AnExchangeWithTooFewTeaSetsRefused_BuyingOneSent()

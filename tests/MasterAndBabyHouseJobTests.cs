@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class GroupJobTests5
+    public class MasterAndBabyHouseJobTests
     {
         [Fact]
         public void Family_TheQuests_TheDoneOneClaimedOnce_AFamilyQuestOffersNoRefresh()

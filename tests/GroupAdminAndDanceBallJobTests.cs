@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Master, family, dance group and dance ball jobs: a rename, a member deleted, applications agreed, the group
     /// dissolved, the ball's bag and team invite (groups*.replies).</summary>
-    public class GroupJobTests2
+    public class GroupAdminAndDanceBallJobTests
     {
         [Fact]
         public void Master_Rename_AnEmptyNameRefused_TheNewNameShows()

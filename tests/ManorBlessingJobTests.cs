@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Dance group jobs: the manor's blessing (groups.replies, groups_member.replies,
     /// groups_bless.replies).</summary>
-    public class GroupJobTests9
+    public class ManorBlessingJobTests
     {
         [Fact]
         public void Manor_TheGodsBlessingJoinedAtASeat_ASecondRefused_ThenLeft()

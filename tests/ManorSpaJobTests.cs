@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Dance group jobs: the manor's spa (groups.replies, groups_member.replies).</summary>
-    public class GroupJobTests7
+    public class ManorSpaJobTests
     {
         [Fact]
         public void Manor_TheSpaAsksAtTheSpringsWayIn_RefusedWhileASpiritSkillIsOn_ThenInAndOut()

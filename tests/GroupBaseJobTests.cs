@@ -4,7 +4,7 @@ namespace Game.Tests
 {
     /// <summary>Dance group jobs: the base's build, the facilities, the manor
     /// (groups.replies, groups_member.replies).</summary>
-    public class GroupJobTests6
+    public class GroupBaseJobTests
     {
         [Fact]
         public void DanceGroup_TheTreeFosteredThenTheBaseBuilt_AChoicePastTheGemsRefused()
