@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>A fish deleted from the aquarium; the dream island's room change, holding hands with Rose and its task,
     /// with stubs/GameServer/world.replies and home.replies.</summary>
-    public class HomeJobTests5
+    public class DreamIslandRoomJobTests
     {
         [Fact]
         public void Aquarium_DeletingOneFish_ATapShowsNoDelete_TheBoxsCancelSendsNothing_ThenDeleted()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The courtyard's log and the dream island's piano, with stubs/GameServer/world.replies and home.replies.</summary>
-    public class HomeJobTests7
+    public class CourtyardLogAndPianoJobTests
     {
         [Fact]
         public void Courtyard_TheLog_ItsEntriesNewestFirst_UnderTheirDay_AVisitorsEntryOpensHerBoard()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The courtyard's jobs, with stubs/GameServer/world.replies and home.replies.</summary>
-    public class HomeJobTests2
+    public class CourtyardJobTests
     {
         [Fact]
         public void Courtyard_Task_TheCompletedDailyTaskHandedIn_TheUnfinishedOneOffersNoReceive()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The aquarium, fishing, yacht and island jobs, with stubs/GameServer/world.replies and home.replies.</summary>
-    public class HomeJobTests4
+    public class AquariumFishingJobTests
     {
         [Fact]
         public void Aquarium_AClownFishIntoTheTank_ANoughtCountRefused_ThenItSwimsIn()

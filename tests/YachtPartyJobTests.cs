@@ -7,7 +7,7 @@ namespace Game.Tests
     /// cash gift; the party tab's search) and the island fireworks' lucky pool, with
     /// stubs/GameServer/world.replies and home.replies (home-yacht-started.replies: a party already started;
     /// home-yacht-guest.replies: Rose's party).</summary>
-    public class HomeJobTests6
+    public class YachtPartyJobTests
     {
         const string PartyTab = "click ui_world_map UI_Panel/Names/DanceHall/Sprite\nwait 2\nclick ui_select_room tagManager/m_TagArray2.m_Cell/2\nwait 2\n";
 

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The dream island's jobs, with stubs/GameServer/world.replies and home.replies.</summary>
-    public class HomeJobTests3
+    public class DreamIslandJobTests
     {
         [Fact]
         public void DreamIsland_Invite_RoseOnTheIslandRefused_LilyInvited()
