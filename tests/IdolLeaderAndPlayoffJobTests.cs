@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>The idol group's leader change and chat, the playoffs (idol-playoff.replies) and the closed road festival, with
     /// stubs/GameServer/world.replies and theatre.replies.</summary>
-    public class IdolJobTests3
+    public class IdolLeaderAndPlayoffJobTests
     {
         [Fact]
         public void IdolGroup_MakesAnApplicantLeader_ChatsOnTheGroupChannel_LeavesAndIsRefusedThere()

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The idol notices, with stubs/GameServer/world.replies, theatre.replies and idol-notice.replies.</summary>
-    public class IdolJobTests2
+    public class IdolNoticeJobTests
     {
         [Fact]
         public void IdolNotices_ListedOnceTheirSongsLoad_ARewardClaimed_ANoticeTakenToItsRoom_AndPerformed()
