@@ -4,7 +4,7 @@ namespace Game.Tests
 {
     /// <summary>Profile-group jobs (the top bar's new gift and Tuanzi gift), with world.replies,
     /// profile.replies and the job's own file where it needs one.</summary>
-    public class ProfileJobTests4
+    public class TopBarGiftJobTests
     {
         [Fact]
         public void NewGift_ItsPackShows_ItsChargeIsCheckedAndStaysUnpaid()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Profile-group jobs (the courtyard's pets placed), with world.replies and home.replies.</summary>
-    public class ProfileJobTests8
+    public class CourtyardPetJobTests
     {
         [Fact]
         public void CourtyardPets_TheAdoptedPuppyIsPlaced_ThenTakenBack()

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Profile-group jobs (star avenue's single rewards), with world.replies, profile.replies
     /// and the job's own file.</summary>
-    public class ProfileJobTests5
+    public class StarAvenueRewardJobTests
     {
         [Fact]
         public void StarAvenue_AReachedLevelsRewardIsTaken_ALockedLevelIsRefused()

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The carried spirit's skill bubble (profile group), through the boot with PlayerRun.</summary>
-    public class ProfileSpiritJobTests2
+    public class SpiritSkillBubbleJobTests
     {
         [Fact]
         public void SpiritSkillBubble_ItsClickTakesTheCarrySkillsReward_ThenItIsGone()

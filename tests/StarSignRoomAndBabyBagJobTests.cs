@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Profile-group jobs (joining a star-sign room, the baby bag's coat), through the boot with PlayerRun.</summary>
-    public class ProfileJobTests9
+    public class StarSignRoomAndBabyBagJobTests
     {
         [Fact]
         public void StarSignRooms_AFullRoomIsRefused_AListedOneIsJoined()

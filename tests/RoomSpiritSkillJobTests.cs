@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Profile-group jobs (the rooms' action bar: the spirit's skills), with world.replies,
     /// spirits.replies and the job's own file.</summary>
-    public class ProfileJobTests7
+    public class RoomSpiritSkillJobTests
     {
         [Fact]
         public void SpiritSkill_TheUnionSkillIsUsedAndPutAway_TheMountSkillIsRefused()

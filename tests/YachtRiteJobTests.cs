@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Profile-group jobs (the yacht party's rite), through the boot.</summary>
-    public class ProfileJobTests13
+    public class YachtRiteJobTests
     {
         [Fact]
         public void YachtRite_AfterTheStart_ItsEventEndsTheRite_AndThePartyRoomShowsAgain()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Profile-group jobs (the pregnancy steps, the star avenue's rank, the yacht's copter and firework), through the boot.</summary>
-    public class ProfileJobTests12
+    public class PregnancyAndYachtJobTests
     {
         [Fact]
         public void BabyEmbryo_TheBoyCardUsed_AtTheMostRefused_SpedUpWithGems_ThenBorn()

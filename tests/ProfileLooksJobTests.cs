@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Profile-group jobs (head frames, dress-up, beautify, pets, the baby bag, gifts, share, family invite), with world.replies, profile.replies
     /// and the job's own file where it needs one.</summary>
-    public class ProfileJobTests3
+    public class ProfileLooksJobTests
     {
         private const string Info = "m_TagManager/m_TagArray0.m_Panel";
 

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Profile-group jobs (the rooms' action bar: flight), with world.replies, the Japan room's
     /// dance.replies and dance-taiko.replies, and the job's own file.</summary>
-    public class ProfileJobTests6
+    public class RoomFlightJobTests
     {
         [Fact]
         public void RoomFlight_TheWingsAreActivated_DownOnTheGroundSendsNothing_UpTakesOff_DownLands()

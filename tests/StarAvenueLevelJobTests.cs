@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>Profile-group jobs (star avenue's levels), with world.replies, profile.replies
     /// and the job's own file.</summary>
-    public class ProfileJobTests2
+    public class StarAvenueLevelJobTests
     {
         [Fact]
         public void StarAvenue_OneKeyTakesTheReachedLevels_ASecondOneKeyIsRefused()

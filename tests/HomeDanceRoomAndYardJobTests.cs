@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Profile-group jobs (the home dance room, the courtyard's workshop, spirit and pet), through the boot with PlayerRun.</summary>
-    public class ProfileJobTests11
+    public class HomeDanceRoomAndYardJobTests
     {
         [Fact]
         public void HomeDanceRoom_CreatedFromTheHouse_ASensitiveNameIsRefused()
