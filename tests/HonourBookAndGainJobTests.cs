@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The honour window's illustration book (quests.replies turns on switch 24) and the quests' gain tab, with stubs/GameServer/world.replies and quests.replies.</summary>
-    public class QuestJobTests4
+    public class HonourBookAndGainJobTests
     {
         [Fact]
         public void Book_ItsActivityRewardIsClaimed_ThenShowsAsTaken()

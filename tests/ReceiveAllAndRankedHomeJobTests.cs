@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The main tab's receive-all, the month's reward preview, a ranked player's home (with home.replies too), with stubs/GameServer/world.replies and quests.replies.</summary>
-    public class QuestJobTests3
+    public class ReceiveAllAndRankedHomeJobTests
     {
         [Fact]
         public void MainReceiveAll_TheCompletedMainQuestIsClaimed_TheTabStays_AndTheButtonTurnsGrey()

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The quests' couple tab for a married role (stubs/GameServer/world.replies, quests.replies and quests-couple.replies) and the month tab's double-card button.</summary>
-    public class QuestJobTests5
+    public class CoupleQuestJobTests
     {
         [Fact]
         public void CoupleTab_DrawsTheQuests_ARefreshWithoutLovePointsIsRefused_TheCompletedOneIsClaimed()

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The main quests, with stubs/GameServer/world.replies and quests.replies.</summary>
-    public class QuestJobTests2
+    public class MainQuestJobTests
     {
         [Fact]
         public void MainQuest_TheCompletedOneIsHandedIn_AndItsRewardShows_ASecondHandInSendsNothing()
