@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The bag's synthesis (the magic workshop), with stubs/GameServer/world.replies and shop.replies.</summary>
-    public class ShopJobTests3
+    public class SynthesisJobTests
     {
         [Fact]
         public void Synthesis_TwoAtOnceLackRosesAndAreRefused_OneIsMadeForItsGold_AndShows()

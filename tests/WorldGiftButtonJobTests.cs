@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The world window's gift button, with stubs/GameServer/world.replies and shop.replies.</summary>
-    public class ShopJobTests4
+    public class WorldGiftButtonJobTests
     {
         [Fact]
         public void WorldGiftButton_HiddenOnEntry_ShownWhenTheWorldShowsAgain_OpensTheVipGiftTab()

@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The mall's and the VIP window's jobs: the cart's coupon, the gift tab, first recharge, with stubs/GameServer/world.replies and shop.replies.</summary>
-    public class ShopJobTests2
+    public class CouponAndGiftTabJobTests
     {
         [Fact]
         public void Coupon_OneBelowItsThresholdIsNotChosen_TheNoThresholdOneTakes100GoldOffTheBuy()
