@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Chat jobs (emotes typed in, a master's mail, the outfit show), each through the player.</summary>
-    public class SocialJobTests3
+    public class ChatEmoteAndOutfitJobTests
     {
         [Fact]
         public void ChatWindow_TappedEmotesGoIntoTheInputAndAreSaid_OnePastTheCharLimitIsLeftOut()

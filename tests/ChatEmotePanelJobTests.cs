@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Chat jobs (the emote panel, the chat bar's daily gift), each through the player.</summary>
-    public class SocialJobTests2
+    public class ChatEmotePanelJobTests
     {
         [Fact]
         public void ChatWindow_TheEmotePanelOpensOnItsDefaultSet_ATapOutsideClosesIt_NothingSent()

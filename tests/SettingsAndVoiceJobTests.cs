@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Personal info jobs (the settings tab, the group voice), each through the player.</summary>
-    public class SocialJobTests5
+    public class SettingsAndVoiceJobTests
     {
         [Fact]
         public void Settings_AutoPrepareOff_AGuestIsNotMadeReadyOnEntry_OnlyTheButtonReadies()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Personal info jobs (the account, gift and crew tabs), each through the player.</summary>
-    public class SocialJobTests4
+    public class PersonalInfoJobTests
     {
         [Fact]
         public void PersonalInfo_TheAccountTabOpensTheLogout_AnUncheckedConfirmDoesNothing()
