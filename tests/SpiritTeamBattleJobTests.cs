@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>The spirit team battle's jobs, with stubs/GameServer/world.replies and
     /// spirits.replies.</summary>
-    public class SpiritJobTests3
+    public class SpiritTeamBattleJobTests
     {
         const string City = "click ui_world m_BRBtnCtrl/m_BtnSprite\nwait 1\nclick ui_world m_BRBtnCtrl/m_BtnSpiritCity\nwait 5\n";
 

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The fashion battle's next stage, with stubs/GameServer/world.replies and spirits.replies.</summary>
-    public class SpiritJobTests5
+    public class FashionBattleStageJobTests
     {
         [Fact]
         public void FashionBattle_TwoWinsPassingTheOldPants_NextHeldBackForTheStory_ThenTheThirdStageStarts()

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The magic array's slots, with stubs/GameServer/world.replies, spirits.replies and spirits-array.replies.</summary>
-    public class SpiritJobTests4
+    public class MagicArraySlotJobTests
     {
         [Fact]
         public void MagicArray_SolPutInTheOpenSlot_TwiceRefused_PipTakenOut()
