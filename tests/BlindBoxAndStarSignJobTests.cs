@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The theatre-and-shops jobs (the blind box's hints, the star sign's clothes upgrade), with stubs/GameServer/world.replies and theatre.replies.</summary>
-    public class TheatreJobTests2
+    public class BlindBoxAndStarSignJobTests
     {
         static PlayerRun Run(string lines, int timeoutSeconds = 120)
         {
