@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>The Japan scene's deer, and the invited side of a Japan scene's invite (stubs/GameServer/world.replies,
     /// dance.replies, dance-taiko.replies, travel-japan.replies / travel-invited.replies).</summary>
-    public class TravelJobTests7
+    public class JapanDeerAndInviteJobTests
     {
         private const string EnterJapan =
             "click ui_world_map UI_Panel/Names/Plane/Sprite\n" +

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>The meet's like, give up and sex filter (with meet-match.replies) and the trade street's illustration shop, with
     /// stubs/GameServer/world.replies and travel.replies; the Japan scene's NPC (dance-taiko.replies, travel-japan.replies).</summary>
-    public class TravelJobTests3
+    public class MeetAndIllustrationShopJobTests
     {
         [Fact]
         public void Meet_LikesTheOneMet_ASecondLikeIgnored_GivesUp_ChangesTheSexFilter()

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>The Japan scene's NPC, her fashion puzzle and rainbow exchange (stubs/GameServer/world.replies, dance.replies,
     /// dance-taiko.replies, travel-japan.replies).</summary>
-    public class TravelJobTests5
+    public class JapanNpcJobTests
     {
         [Fact]
         public void JapanNpc_FashionPuzzle_ACellLitWithItsPiece_ACellWithoutItsPieceRefused()

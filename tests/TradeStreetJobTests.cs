@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The world's trade street jobs, with stubs/GameServer/world.replies and travel.replies.</summary>
-    public class TravelJobTests2
+    public class TradeStreetJobTests
     {
         [Fact]
         public void TradeStreet_RefusesTheSakuraExchangeWithTravelOff_OpensTheSirenShop_RefusesOverTheCoins_ExchangesOne()

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>The Japan scene's NPC, her other functions (stubs/GameServer/world.replies, dance.replies, dance-taiko.replies,
     /// travel-japan.replies).</summary>
-    public class TravelJobTests4
+    public class JapanFragmentJobTests
     {
         [Fact]
         public void JapanNpc_FragmentExchange_TwoPiecesRefused_ThreeExchangedForItsReward()

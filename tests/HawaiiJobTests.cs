@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>The Hawaii scene: its boxes, its dance seat, fishing and its NPC's parachute game
     /// (stubs/GameServer/world.replies, dance.replies, dance-taiko.replies, travel-hawaii.replies).</summary>
-    public class TravelJobTests6
+    public class HawaiiJobTests
     {
         const string EnterHawaii =
             "click ui_world_map UI_Panel/Names/Plane/Sprite\n" +
