@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>World jobs (the music player's loop, the task tip, the personal info's mood and birthday), each through the player.</summary>
-    public class WorldJobTests2
+    public class MusicPlayerAndInfoJobTests
     {
         [Fact]
         public void MusicPlayer_SingleLoopKeepsTheSongOnNext_OrderMovesOn()
