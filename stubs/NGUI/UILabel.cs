@@ -79,7 +79,7 @@ public class UILabel : UIWidget
     public Modifier modifier { get => mModifier; set => mModifier = value; }
     public UIFont bitmapFont { get => mFont; set { mFont = value; if (value != null) mTrueTypeFont = null; } }
     public Font trueTypeFont { get => mTrueTypeFont != null ? mTrueTypeFont : (mFont != null ? mFont.dynamicFont : null); set { mTrueTypeFont = value; if (value != null) mFont = null; } }
-    public Object ambigiousFont { get => mFont != null ? (Object)mFont : mTrueTypeFont; set { if (value is UIFont f) bitmapFont = f; else if (value is Font t) trueTypeFont = t; } }
+    public Object ambigiousFont { get => mFont != null ? mFont : mTrueTypeFont; set { if (value is UIFont f) bitmapFont = f; else if (value is Font t) trueTypeFont = t; } }
     public UIFont font { get => bitmapFont; set => bitmapFont = value; }
     public int lineWidth { get => width; set => width = value; }
     public int lineHeight { get => height; set => height = value; }

@@ -88,7 +88,7 @@ namespace UnityEngine
             return null;
         }
         public bool TryGetComponent<T>(out T component) { component = GetComponentNoCreate<T>(); return component != null; }
-        public bool TryGetComponent(Type type, out Component component) { component = (Component)GetComponentsNoCreate(type).FirstOrDefault(); return component != null; }
+        public bool TryGetComponent(Type type, out Component component) { component = GetComponentsNoCreate(type).FirstOrDefault(); return component != null; }
         internal T GetComponentNoCreate<T>() => (T)(object)GetComponentsNoCreate(typeof(T)).FirstOrDefault();
         internal IEnumerable<Component> GetComponentsNoCreate(Type type) => m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => GetComponentsNoCreate(typeof(T)).Cast<T>().ToArray();

@@ -51,7 +51,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    var args = ctor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 2 : p.ParameterType == typeof(string) ? (object)name
+                    var args = ctor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 2 : p.ParameterType == typeof(string) ? name
                         : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
                     o = (Object)ctor.Invoke(args);
                     break;

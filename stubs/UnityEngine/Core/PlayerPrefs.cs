@@ -35,7 +35,7 @@ namespace UnityEngine
                             if (!(kv.Value is JsonObject e)) continue;
                             string t = (string)e["type"];
                             var v = e["value"];
-                            s_Values[kv.Key] = t == "int" ? (object)(int)v : t == "float" ? (object)(float)v : (string)v;
+                            s_Values[kv.Key] = t == "int" ? (int)v : t == "float" ? (float)v : (string)v;
                         }
                 }
                 catch (Exception ex) { Console.Error.WriteLine("PlayerPrefs: cannot read " + FilePath + ": " + ex.Message); }

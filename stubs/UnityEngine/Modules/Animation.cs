@@ -216,7 +216,7 @@ namespace UnityEngine
                             float t = ev.time + k * len;
                             if (t <= from || t > to || (!loop && t > len)) continue;
                             ev.animationState = s;
-                            object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? (object)ev.intParameter : null;
+                            object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? ev.intParameter : null;
                             a.gameObject.SendMessage(ev.functionName, p, ev.messageOptions);
                             if (a.m_Destroyed) break;
                         }
@@ -383,7 +383,7 @@ namespace UnityEngine
                 foreach (var ev in evs)
                 {
                     if (ev.time <= from || ev.time > to || !a.fireEvents) continue;
-                    object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? (object)ev.intParameter : null;
+                    object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? ev.intParameter : null;
                     a.gameObject.SendMessage(ev.functionName, p, ev.messageOptions);
                     if (a.m_Destroyed || a.gameObject == null) break;
                 }
