@@ -33,7 +33,7 @@ public partial class DanceTimelineLoader
             this.playableDirector.SetGenericBinding(cinemachineTrack, this.cinemachineBrain);
             if (this.firstCamra == null)
             {
-                foreach (TimelineClip timelineClip in (cinemachineTrack as TrackAsset).GetClips())
+                foreach (TimelineClip timelineClip in cinemachineTrack.GetClips())
                 {
                     this.firstCamra = this.cameraDic[timelineClip.displayName].GetComponent<CinemachineVirtualCamera>();
                     break;
