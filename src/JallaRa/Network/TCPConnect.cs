@@ -225,8 +225,7 @@ namespace JallaRa.Network
 
         protected virtual void PostDisconnectMsg()
         {
-            GameMsgBase gameMsgBase = new GameMsg_Disconnect();
-            CSingleton<CGameClient>.Singleton.msgQueue.Enqueue(gameMsgBase);
+            CSingleton<CGameClient>.Singleton.msgQueue.Enqueue(new GameMsg_Disconnect());
         }
 
         public virtual void ConnectCallback(IAsyncResult ar)
@@ -249,8 +248,7 @@ namespace JallaRa.Network
                 connetTime = m_ConnectWatch.ElapsedMilliseconds;
             }
 
-            GameMsgBase gameMsgBase = new GameMsg_Connect(connected);
-            CSingleton<CGameClient>.Singleton.msgQueue.Enqueue(gameMsgBase);
+            CSingleton<CGameClient>.Singleton.msgQueue.Enqueue(new GameMsg_Connect(connected));
             if (connected)
             {
                 CSingleton<CTrace>.Singleton.debug("connect success");
