@@ -21,10 +21,10 @@ public class UI_SystemMessageBoxWnd : MonoBehaviour
 
     public static void Show(string title, string content, Action ok = null, Action cancel = null)
     {
-        var worldRoot = NGUIAssetItem.NGUIRoot;
+        var uiRoot = NGUIAssetItem.NGUIRoot;
 
         var prefab = JallaRa.Network.Utility.CSingleton<LoadLocalBundle>.Singleton.LoadBundle<GameObject>("ui_system_messagebox.u", "ui_system_messagebox");
-        var obj = worldRoot != null ? GameObject.Instantiate(prefab, worldRoot.transform) : GameObject.Instantiate(prefab);
+        var obj = uiRoot != null ? GameObject.Instantiate(prefab, uiRoot.transform) : GameObject.Instantiate(prefab);
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
         var wnd = obj.GetComponent<UI_SystemMessageBoxWnd>();
