@@ -45,9 +45,8 @@ public class BackAndForthWindow : MonoBehaviour
     private void Play(bool forward)
     {
         m_forward = forward;
-        UITweener[] tweens = Tweens;
         m_pending = 0;
-        foreach (UITweener tween in tweens)
+        foreach (UITweener tween in Tweens)
         {
             if (tween == null)
                 continue;
