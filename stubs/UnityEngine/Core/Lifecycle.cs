@@ -170,7 +170,7 @@ namespace UnityEngine
             switch (obj)
             {
                 case GameObject go: DestroyGameObject(go); break;
-                case Transform t: Debug.LogError("Destroying the transform component is not allowed."); break;
+                case Transform _: Debug.LogError("Destroying the transform component is not allowed."); break;
                 case Component c: DestroyComponent(c); break;
                 case ScriptableObject so:
                     if (so.m_OnEnableCalled) { so.m_OnEnableCalled = false; Call(so, "OnDisable"); }

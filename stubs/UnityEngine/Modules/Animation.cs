@@ -149,7 +149,7 @@ namespace UnityEngine
         // Time runs with game time while enabled; a Once/Default state disables itself at its end.
         public bool enabled
         {
-            get { if (m_Enabled) { float t = time; } return m_Enabled; }
+            get { if (m_Enabled) { _ = time; } return m_Enabled; }
             set { m_Time = time; m_Stamp = Time.time; m_Enabled = value; }
         }
         public float time

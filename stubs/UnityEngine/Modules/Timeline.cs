@@ -59,7 +59,7 @@ namespace UnityEngine.Playables
             }
             set { m_Offset = value; m_Stamp = Time.time; }
         }
-        public PlayState state { get { var t = time; return m_State; } }
+        public PlayState state { get { _ = time; return m_State; } }
 
         public void Play() { if (!m_Started) { m_Offset = initialTime; m_Started = true; } m_Stamp = Time.time; m_State = PlayState.Playing; if (played != null) played(this); }
         public void Play(PlayableAsset asset) { playableAsset = asset; Play(); }
