@@ -105,8 +105,7 @@ namespace Common
         /// </summary>
         public void LoadPhotoItemWithMd5(uint serverID, uint roleID, uint index, bool isHeadIcon, bool isLocalSave, string md5, Action<PhotoItem> callback = null)
         {
-            bool isNew;
-            PhotoItem item = GetOrAdd(serverID, roleID, index, isHeadIcon, isLocalSave, false, out isNew);
+            PhotoItem item = GetOrAdd(serverID, roleID, index, isHeadIcon, isLocalSave, false, out _);
             Load(item, true, md5 ?? string.Empty, callback);
         }
 
@@ -115,8 +114,7 @@ namespace Common
         /// </summary>
         public void UpdatePhotoItem(uint serverID, uint roleID, uint index, bool isHeadIcon, Texture2D texture)
         {
-            bool isNew;
-            PhotoItem item = GetOrAdd(serverID, roleID, index, isHeadIcon, false, false, out isNew);
+            PhotoItem item = GetOrAdd(serverID, roleID, index, isHeadIcon, false, false, out _);
             item.texture = texture;
         }
 
