@@ -164,7 +164,7 @@ namespace Modules.UI
                     {
                         m_IconElem.Load(delegate
                         {
-                            icomTex.mainTexture = m_IconElem.TexObject as Texture;
+                            icomTex.mainTexture = m_IconElem.TexObject;
                         });
                     }
                 }
@@ -190,7 +190,7 @@ namespace Modules.UI
                 m_IconElem = new MainImageAssetItem("ItemIcon/", CSingleton<ClientItem>.Singleton.GetItemIconName(currItemData.ConfigData), true, false);
                 m_IconElem.Load(delegate
                 {
-                    icomTex.mainTexture = m_IconElem.TexObject as Texture;
+                    icomTex.mainTexture = m_IconElem.TexObject;
                 });
             }
             else if(cfg.f_type != (int)ItemConfigData_Def.TypeOfItemEnum.ENUM_ITEM_TYPE_SPIRIT)
@@ -361,7 +361,7 @@ namespace Modules.UI
                     {
                         m_IconElem.Load(delegate
                         {
-                            icomTex.mainTexture = m_IconElem.TexObject as Texture;
+                            icomTex.mainTexture = m_IconElem.TexObject;
                         });
                     }
                 }
@@ -392,7 +392,7 @@ namespace Modules.UI
                 m_IconElem = new MainImageAssetItem("ItemIcon/", spirit.f_SpiritResources, true, false);
                 m_IconElem.Load(delegate
                 {
-                    icomTex.mainTexture = m_IconElem.TexObject as Texture;
+                    icomTex.mainTexture = m_IconElem.TexObject;
                 });
             }
 

@@ -68,9 +68,9 @@ namespace Modules.UI
         /// Reads god id, experience and level from the current dance group's base info.
         /// </summary>
         public void OnRefreshInfo() {
-            OnRefreshInfo((uint)CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodId,
-                (uint)CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodExp,
-                (ushort)CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodLv);
+            OnRefreshInfo(CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodId,
+                CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodExp,
+                CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodLv);
         }
     }
 }

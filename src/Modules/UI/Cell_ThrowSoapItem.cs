@@ -68,7 +68,7 @@ namespace Modules.UI
                 iconElem = new MainImageAssetItem("ItemIcon/", CSingleton<ClientItem>.Singleton.GetItemIconName(itemData), true, false);
                 iconElem.Load(delegate
                 {
-                    rewardIconTx.mainTexture = (Texture)iconElem.TexObject;
+                    rewardIconTx.mainTexture = iconElem.TexObject;
                 });
                 rewardNameLbl.text = string.Format("{0} x{1}", itemData.f_Name, rewardItem.ItemCount.ToString());
             }
@@ -84,7 +84,7 @@ namespace Modules.UI
             {
                 iconElem.Destroy();
                 iconElem = null;
-                rewardIconTx.mainTexture = (Texture)null;
+                rewardIconTx.mainTexture = null;
             }
         }
 

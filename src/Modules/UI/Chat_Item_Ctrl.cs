@@ -49,7 +49,7 @@ namespace Modules.UI
 
                 base.SetData(data, index);
 
-                ChatInfo chatInfo = data as ChatInfo;
+                ChatInfo chatInfo = data;
                 if (chatInfo.IsSenderSelf)
                 {
                     selfChatInfo.Init(chatInfo, chatWnd);

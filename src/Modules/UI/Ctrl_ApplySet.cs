@@ -173,7 +173,7 @@ namespace Modules.UI
                     {
                         // The label and CurrLevel both take the fetched level, so saving without
                         // touching +/- sends the fetched level.
-                        CurrLevel = (int)msg.m_nApplyLevel;
+                        CurrLevel = msg.m_nApplyLevel;
                         levelLLbl.text = msg.m_nApplyLevel.ToString();
                     }
                 }

@@ -496,7 +496,7 @@ namespace Modules.UI
             animPathArray.Add( "shibai" );
             animPathArray.Add( "xm_shengli" );
             animPathArray.Add( "bm_zoulu" );
-            m_SelfPlayer = new NewPlayer.Player( (uint)ClientPlayer.Singleton.RoleInfo.ModelID, animPathArray );
+            m_SelfPlayer = new NewPlayer.Player( ClientPlayer.Singleton.RoleInfo.ModelID, animPathArray );
             m_playerCurEquipIdList = ClientMiniGameFashionBattle.Singleton.GetPlayerEquipedClothID();
             m_SelfPlayer.BeginLoad( null, m_playerCurEquipIdList );
             while(!m_SelfPlayer.IsLoadComplete)
@@ -1268,7 +1268,7 @@ namespace Modules.UI
             List<byte> partScores = new List<byte>();
             for(int i = 0 ; i < m_getScore.Count ; i++)
             {
-                info.totalScore += (byte)m_getScore[i];
+                info.totalScore += m_getScore[i];
             }
             ClientMiniGameFashionBattle.Singleton.Settlementinfo = null;
             
@@ -1670,7 +1670,7 @@ namespace Modules.UI
                 data = ClientItemData.CreateItem( entry.Value.ItemID );
                 // Only the main body slots are returned to the caller for the equipped-cloth
                 // record. The other slots still appear in the returned item list.
-                if(entry.Key == ItemCloth_3rdType.All || (byte)entry.Key == 0 || entry.Key == ItemCloth_3rdType.Coat || entry.Key == ItemCloth_3rdType.Shoes || entry.Key == ItemCloth_3rdType.UpBody || entry.Key == ItemCloth_3rdType.AllBody || entry.Key == ItemCloth_3rdType.Pants)
+                if(entry.Key == ItemCloth_3rdType.All || entry.Key == 0 || entry.Key == ItemCloth_3rdType.Coat || entry.Key == ItemCloth_3rdType.Shoes || entry.Key == ItemCloth_3rdType.UpBody || entry.Key == ItemCloth_3rdType.AllBody || entry.Key == ItemCloth_3rdType.Pants)
                 {
                     clothIDs.Add( entry.Value.ItemID );
                 }

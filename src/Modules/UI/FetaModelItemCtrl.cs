@@ -109,7 +109,7 @@ namespace Modules.UI
 
                 // Locked tiles are tinted black to look gray.
                 isLock = currSelectStageIndex > infoStageIndex;
-                Color c = isLock ? Color.black : (Color)Color.white;
+                Color c = isLock ? Color.black : Color.white;
                 this.modelBgSpr.color = c;
                 this.frameSpr.color = c;
                 this.upBgSpr.color = c;

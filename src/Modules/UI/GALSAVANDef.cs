@@ -71,7 +71,7 @@ namespace Modules.UI
                 // first use only.
                 if (noteMaxSpeedConf < 0)
                 {
-                    noteMaxSpeedConf = (float)Config_t_settlement_coefficient.Singleton.Array[0].f_GalsavanSpeed;
+                    noteMaxSpeedConf = Config_t_settlement_coefficient.Singleton.Array[0].f_GalsavanSpeed;
                 }
                 return noteMaxSpeedConf;
             }

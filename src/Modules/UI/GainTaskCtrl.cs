@@ -244,7 +244,7 @@ namespace Modules.UI
         {
             // The claimed-list request is sent right after the submit. The later
             // "GetAllHasRewardQuestId" reply then relabels the button as claimed.
-            ClientTask.Singleton.SendMsgSuitQuest((uint)taskId);
+            ClientTask.Singleton.SendMsgSuitQuest(taskId);
 
             ClientTask.Singleton.SendMsgGetRewardQuestID();
         }
@@ -253,7 +253,7 @@ namespace Modules.UI
         #region 点击预览
         void OnClickPreviewBtn(GameObject go)
         {
-            var t_model = ClientData.ClientItemData.CreateItem((uint)rewardId);
+            var t_model = ClientData.ClientItemData.CreateItem(rewardId);
             if (t_model == null)
             {
                 return;
@@ -357,9 +357,9 @@ namespace Modules.UI
         {
             // All sets in one suit group. ClientTask picks the set to focus on, and the result is
             // used as a set f_Id.
-            var config = Config_t_gain_quest_obtain_suit.Singleton.Array.Where(c => c.f_SuitGroup == (uint)suitId).ToList();
+            var config = Config_t_gain_quest_obtain_suit.Singleton.Array.Where(c => c.f_SuitGroup == suitId).ToList();
 
-            return (uint)ClientTask.Singleton.GainQuestSuitID(config);
+            return ClientTask.Singleton.GainQuestSuitID(config);
 
         }
         #endregion
@@ -412,7 +412,7 @@ namespace Modules.UI
             for (int i = 0, max = config.ListQuests.Count; i < max; i++)
             {
 
-                var quest = ClientTask.Singleton.GetQuestInfoById((uint)config.ListQuests[i]);
+                var quest = ClientTask.Singleton.GetQuestInfoById(config.ListQuests[i]);
 
                 if (quest != null && quest.EState == eQuestState.eQuestState_Completed)
                 {
@@ -558,12 +558,12 @@ namespace Modules.UI
             }
             LoadRewards(config.f_SuitGroup);
 
-            var groupConfig = Config_t_gain_quest_obtain_suit.Singleton.Array.Where(c => c.f_SuitGroup == (uint)config.f_SuitGroup).ToList();
+            var groupConfig = Config_t_gain_quest_obtain_suit.Singleton.Array.Where(c => c.f_SuitGroup == config.f_SuitGroup).ToList();
 
             // The index into groupConfig and the focused set id both come from ClientTask.
             // ClickBigGroupToShow uses the index for the data and the id for the highlight.
             int index = ClientTask.Singleton.FromClothGroupFindIndex(groupConfig);
-            uint questID = (uint)ClientTask.Singleton.GainQuestSuitID(groupConfig);
+            uint questID = ClientTask.Singleton.GainQuestSuitID(groupConfig);
 
             ClickBigGroupToShow(index, questID, groupConfig);//定位到对应服装
 

@@ -82,7 +82,7 @@ namespace Modules.UI
             {
                 var config = arr[i];
                 var reached = data.m_nActivity >= config.f_ActiveValue;
-                m_ArrayBox[i].Show(config, this, data.m_nActivity, data.m_setActive.Contains((ushort)(byte)config.f_ActiveValue));
+                m_ArrayBox[i].Show(config, this, data.m_nActivity, data.m_setActive.Contains((byte)config.f_ActiveValue));
                 if (reached)
                 {
                     reachedCount++;

@@ -297,7 +297,7 @@ namespace Modules.UI
 
             // f_Times is read as a percentage bonus. For example, 100 gives 100 * 0.01 + 1 = 2 for
             // a double activity label.
-            var times = (float)Config_t_activie_doublepoint.Singleton.Array[0].f_Times * 0.01f + 1f;
+            var times = Config_t_activie_doublepoint.Singleton.Array[0].f_Times * 0.01f + 1f;
             string elementStr = times.ToString();
             m_ActivePointActivity.text = Localization.Get(string.Format("正在进行: 活跃值{0}倍活动", elementStr));
 

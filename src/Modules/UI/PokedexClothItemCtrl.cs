@@ -60,7 +60,7 @@ namespace Modules.UI
 
                 iconAssetItem.Load(() =>
                 {
-                    iconTex.mainTexture = (Texture) iconAssetItem.TexObject;
+                    iconTex.mainTexture = iconAssetItem.TexObject;
                 });
 
                 // A count of zero or less counts as not owned. The icon and its background are

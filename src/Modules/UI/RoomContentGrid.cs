@@ -95,7 +95,7 @@ namespace Modules.UI
 			foreach ( Item_t_scene vConfigElem in Config_t_scene.Singleton.GetRoomDatasByType( 2 ) )
             {
                 ++totalRoomCount;
-                GameObject itemGo = GameObject.Instantiate( m_ItemGo ) as GameObject;
+                GameObject itemGo = GameObject.Instantiate( m_ItemGo );
                 SceneItem item = itemGo.GetComponent<SceneItem>();
                 if ( null != item )
                 {

@@ -49,8 +49,8 @@ namespace Modules.UI
             filterList.Add(Localization.Get("男"));
             filterList.Add(Localization.Get("女"));
             filterList.Add(Localization.Get("不限性别"));
-            popupView.m_Txt.text = filterList[(byte)CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nLimitSex];
-            popupView.CenterIndex = (byte)CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nLimitSex;
+            popupView.m_Txt.text = filterList[CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nLimitSex];
+            popupView.CenterIndex = CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nLimitSex;
             popupView.Hide();
         }
 
@@ -92,7 +92,7 @@ namespace Modules.UI
         {
             // A request is sent only when the picked index differs from the stored filter; closing
             // the list without a change sends nothing.
-            if (popupView.CenterIndex != (byte)CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nLimitSex)
+            if (popupView.CenterIndex != CSingleton<ClientCouple>.Singleton.CurrMeetInfo.m_nLimitSex)
             {
                 UIMessageMgr.ShowMsgWait(true);
                 CSingleton<ClientCouple>.Singleton.SendMsg_MeetChangeSex(new GameMsg_C2S_Meet_ChangeSex((byte)popupView.CenterIndex));

@@ -96,7 +96,7 @@ namespace Modules.UI
             {
                 ClientData.ClientCouple.Singleton.ListenCoupleActionDone(null);
 
-                m_animCouple.Reset((uint)ClientData.ClientPlayer.Singleton.RoleInfo.ModelID, equips, m_couplePlayerInfo.ModelID, m_couplePlayerInfo.Equip, ClientData.ClientCouple.Singleton.UsedCoupleActions, delegate {
+                m_animCouple.Reset(ClientData.ClientPlayer.Singleton.RoleInfo.ModelID, equips, m_couplePlayerInfo.ModelID, m_couplePlayerInfo.Equip, ClientData.ClientCouple.Singleton.UsedCoupleActions, delegate {
                     // Mount setup runs after the two characters are loaded, since the costume and
                     // vehicle attach to their models.
                     if (isShowMount)

@@ -81,7 +81,7 @@ namespace Modules.UI
 
                 m_imgAsset = new MainImageAssetItem("ItemIcon/", present.f_Icon);
                 // The callback reads m_imgAsset when it runs, not when it was set up.
-                m_imgAsset.Load(() => { m_textureIcon.mainTexture = (Texture)m_imgAsset.TexObject; });
+                m_imgAsset.Load(() => { m_textureIcon.mainTexture = m_imgAsset.TexObject; });
             }
         }
 

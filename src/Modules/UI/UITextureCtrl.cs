@@ -195,7 +195,7 @@ namespace Modules.UI
 
         public void ShowSelfCharacter(List<ClientData.ClientItemData> equipCloths)
         {
-            ShowCharacter((uint)CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
+            ShowCharacter(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
              equipCloths,
              CSingleton<ClientSpirit>.Singleton.LeadingSpirit);
         }

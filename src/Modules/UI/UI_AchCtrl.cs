@@ -163,13 +163,13 @@ namespace Modules.UI
         {
             // Each icon opens a fixed achievement type: ChengZhang 0, CaiFu 1, Wuji 2, SheJiao 3,
             // ChaoLiu 4. Indexing [0] requires at least one config row of that type.
-            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType((uint)0)[0];
+            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType(0)[0];
             UIManager.ShowUISync(UIFlag.ui_honor, UIFlag.ui_achievement_event, UIFlag.none, false, info);
         }
 
         void OnClickChaoLiu(GameObject go)
         {
-            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType((uint)4)[0];
+            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType(4)[0];
             UIManager.ShowUISync(UIFlag.ui_honor, UIFlag.ui_achievement_event, UIFlag.none, false, info);
 
         }
@@ -177,19 +177,19 @@ namespace Modules.UI
 
         void OnClickSheJiao(GameObject go)
         {
-            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType((uint)3)[0];
+            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType(3)[0];
             UIManager.ShowUISync(UIFlag.ui_honor, UIFlag.ui_achievement_event, UIFlag.none, false, info);
         }
 
         void OnClickWuji(GameObject go)
         {
-            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType((uint)2)[0];
+            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType(2)[0];
             UIManager.ShowUISync(UIFlag.ui_honor, UIFlag.ui_achievement_event, UIFlag.none, false, info);
         }
 
         void OnClickCaiFu(GameObject go)
         {
-            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType((uint)1)[0];
+            Item_t_achievement info = Config_t_achievement.Singleton.GetAchievementListByType(1)[0];
             UIManager.ShowUISync(UIFlag.ui_honor, UIFlag.ui_achievement_event, UIFlag.none, false, info);
 
         }

@@ -108,7 +108,7 @@ namespace Modules.UI
         {
             // The reward string is split on '|', and m_nRewardNum picks the entry, so it has to be
             // a valid index into that list or Parse and the indexer will throw.
-            uint rewardId = uint.Parse(Config_t_tuanzigift.Singleton.Array[0].f_RewardID.Split(new char[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries)[(int)activityADGifitInfo.m_nRewardNum]);
+            uint rewardId = uint.Parse(Config_t_tuanzigift.Singleton.Array[0].f_RewardID.Split(new char[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries)[activityADGifitInfo.m_nRewardNum]);
             var dropCof = Config_t_drop.Singleton.GetConfig(rewardId);
             var rewards = GameHelper.ParseRewardItems(dropCof.f_ItemId);
             var items = new ClientItemData[rewards.Count];
@@ -164,7 +164,7 @@ namespace Modules.UI
             {
                 // The effect is placed under the box's parent at local zero because the box itself
                 // has just been hidden.
-                GameObject go = GameObject.Instantiate(effectAssetItem.Prefab as GameObject, Vector3.zero, Quaternion.identity, m_Spr_Box.transform.parent) as GameObject;
+                GameObject go = GameObject.Instantiate(effectAssetItem.Prefab as GameObject, Vector3.zero, Quaternion.identity, m_Spr_Box.transform.parent);
                 go.transform.localPosition = Vector3.zero;
             });
             yield return new WaitForSeconds(2f);

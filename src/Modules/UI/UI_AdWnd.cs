@@ -259,7 +259,7 @@ namespace Modules.UI
 
                     // Without role data the last-use time counts as 0, so the interval covers the
                     // whole server time and the cooldown reads as over.
-                    uint updateTime = (uint)(data.m_RoleData != null ? data.m_RoleData.m_nUpdateTime : 0);
+                    uint updateTime = data.m_RoleData != null ? data.m_RoleData.m_nUpdateTime : 0;
                     int intervalTime = (int)(m_ServermTime - updateTime);//距离上次刷新时间
                     m_NextTime = Math.Abs((int)(m_ServermTime - data.m_AdConfig.m_nNextTime));//距离下次刷新广告界面的时间
                     int curTime = (int)(data.m_AdConfig.m_nCD - intervalTime > 0 ? (data.m_AdConfig.m_nCD - intervalTime) : 0);
@@ -407,7 +407,7 @@ namespace Modules.UI
                 return;
             }
             data.m_nVIPLeft = msg.m_nVIPLeft;
-            m_LeftNum = data.m_AdConfig.m_nLimit - (int)msg.m_nNum;
+            m_LeftNum = data.m_AdConfig.m_nLimit - msg.m_nNum;
 
             int cdTime = data.m_nVIPLeft == msg.m_nVIPLeft ? (int)data.m_AdConfig.m_nCD : 0;
             m_LeftTime = (uint)(m_LeftNum > 0 ? cdTime : m_NextTime);

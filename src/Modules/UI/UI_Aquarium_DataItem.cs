@@ -27,7 +27,7 @@ namespace Modules.UI
             bgAsset = new MainImageAssetItem("UI_BG/", "bg_aquarium_data", true, false);
             bgAsset.Load(()=>
             {
-                m_BG.mainTexture = bgAsset.TexObject as Texture;
+                m_BG.mainTexture = bgAsset.TexObject;
             });
 
             m_Label_Head.text = arg1;

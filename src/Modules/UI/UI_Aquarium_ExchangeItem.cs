@@ -87,7 +87,7 @@ namespace Modules.UI
             {
                 IconAsset = new Common.MainImageAssetItem("ItemIcon/", configData.f_IconName, true, false);
                 IconAsset.Load(() => {
-                    m_Tex_Icon.mainTexture = (Texture)IconAsset.TexObject;
+                    m_Tex_Icon.mainTexture = IconAsset.TexObject;
                 });
             }
 

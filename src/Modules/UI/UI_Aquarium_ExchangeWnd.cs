@@ -87,7 +87,7 @@ namespace Modules.UI
                 bgAsset = new MainImageAssetItem("UI_BG/", "BG_Common", true, false);
                 bgAsset.Load(() =>
                 {
-                    m_Tex_BG.mainTexture = bgAsset.TexObject as Texture;
+                    m_Tex_BG.mainTexture = bgAsset.TexObject;
                 });
             }
             UICoroutine.uiCoroutine.StartCoroutine(loadModel());
@@ -108,7 +108,7 @@ namespace Modules.UI
                 m_ListCurItem.Add(itemData);
                 // Cells are instantiated on every show; OnHideWnd clears the list but does not
                 // destroy the GameObjects.
-                GameObject mCur = (GameObject.Instantiate(m_Pre_Item) as GameObject);
+                GameObject mCur = GameObject.Instantiate(m_Pre_Item);
                 mCur.transform.SetParent(m_Obj_Grid.transform);
                 mCur.transform.localScale = Vector3.one;
                 mCur.SetActive(true);

@@ -88,9 +88,9 @@ namespace Modules.UI
         {
             base.OnShowWnd(wndData);
             commonBGAsset = new Common.MainImageAssetItem("UI_BG/", "idol_road_popwnd", true, false);
-            commonBGAsset.Load(() => { m_MainBG.mainTexture = (Texture)commonBGAsset.TexObject; });
+            commonBGAsset.Load(() => { m_MainBG.mainTexture = commonBGAsset.TexObject; });
             stoneAsset = new Common.MainImageAssetItem("ItemIcon/", "item_aquarium_fivecolorstone", true, false);
-            stoneAsset.Load(() => { m_TextureStone.mainTexture = (Texture)stoneAsset.TexObject; });
+            stoneAsset.Load(() => { m_TextureStone.mainTexture = stoneAsset.TexObject; });
             InitData();
         }
 

@@ -125,7 +125,7 @@ namespace Modules.UI
             familyItems.Clear();
             for (int i = 0; i < familyList.Count; i++)
             {
-                GameObject FriendObj = Instantiate(m_Pre_Family) as GameObject;
+                GameObject FriendObj = Instantiate(m_Pre_Family);
                 FriendObj.transform.SetParent(m_Obj_Grid.transform);
                 FriendObj.transform.localScale = Vector3.one;
                 FriendObj.SetActive(true);

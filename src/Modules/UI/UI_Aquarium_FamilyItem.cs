@@ -116,7 +116,7 @@ namespace Modules.UI
             // rebound since.
             iconAsset.Load((() =>
             {
-                this.m_Tex_Frame.mainTexture = (Texture)iconAsset.TexObject;
+                this.m_Tex_Frame.mainTexture = iconAsset.TexObject;
 
             }));
         }

@@ -162,7 +162,7 @@ namespace Modules.UI
             // and groupList.Count match only on the first show after the window is created.
             for (int i = 0; i < allGroup; i++)
             {
-                GameObject fishGroup = GameObject.Instantiate(m_FishCardGroup) as GameObject;
+                GameObject fishGroup = GameObject.Instantiate(m_FishCardGroup);
                 fishGroup.transform.parent = m_Grid.transform;
                 fishGroup.transform.localScale = Vector3.one;
                 groupList.Add(fishGroup.GetComponent<UI_Aquarium_FishHourse_Group>());
@@ -186,7 +186,7 @@ namespace Modules.UI
                     int add = newGroup - allGroup;
                     for (int i = 0; i < add; i++)
                     {
-                        GameObject fishGroup = GameObject.Instantiate(m_FishCardGroup) as GameObject;
+                        GameObject fishGroup = GameObject.Instantiate(m_FishCardGroup);
                         fishGroup.transform.parent = m_Grid.transform;
                         // As in the initial build, localScale is reset after reparenting.
                         fishGroup.transform.localScale = Vector3.one;
@@ -392,7 +392,7 @@ namespace Modules.UI
             string num = m_ReUseChooseNumInput.value;
             if (string.IsNullOrEmpty(num))
             {
-                num = ((Int32)1).ToString();
+                num = 1.ToString();
             }
             num = num.Replace(" ", "");
             selectReUseCount = UInt32.Parse(num);
@@ -518,7 +518,7 @@ namespace Modules.UI
             string num = m_EnWaterInput.value;
             if (string.IsNullOrEmpty(num))
             {
-                num = ((Int32)1).ToString();
+                num = 1.ToString();
             }
             num = num.Replace(" ", "");
             enWaterCount = UInt32.Parse(num);

@@ -201,7 +201,7 @@ namespace Modules.UI
             {
                 // One operation widget per fish, cloned from a template and kept in the same order
                 // as allFishList.
-                GameObject temObj = (GameObject)GameObject.Instantiate(m_FishOpObj);
+                GameObject temObj = GameObject.Instantiate(m_FishOpObj);
                 temObj.SetActive(true);
                 temObj.transform.parent = m_FishOpRoot.transform;
                 UI_Aquarium_FishOpObj t_OpObj = temObj.GetComponent<UI_Aquarium_FishOpObj>();
@@ -306,7 +306,7 @@ namespace Modules.UI
                 clickTime = 0;
                 m_Label_FeedAllCount.text = CSingleton<ClientFish>.Singleton.AquariumFoodCount.ToString();
                 {
-                    GameObject clone = (GameObject)Instantiate(m_FoodPre.gameObject);
+                    GameObject clone = Instantiate(m_FoodPre.gameObject);
                     clone.transform.parent = m_FishOpRoot.transform;
                     clone.SetActive(true);
                     clone.transform.localScale = Vector3.one;

@@ -123,7 +123,7 @@ namespace Modules.UI
             }
 
             bgAsset = new MainImageAssetItem("UI_BG/", "bg_aquarium", true, false);
-            bgAsset.Load(() => { m_MainBG.mainTexture = bgAsset.TexObject as Texture; });
+            bgAsset.Load(() => { m_MainBG.mainTexture = bgAsset.TexObject; });
 
             this.playerID = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID;
             CSingleton<ClientFish>.Singleton.GetSelfAquariumInfo();
@@ -369,7 +369,7 @@ namespace Modules.UI
         {         
             for (int i = 0; i < allFishList.Count; i++)
             {
-                GameObject obj = Instantiate(m_FishOpObj) as GameObject;
+                GameObject obj = Instantiate(m_FishOpObj);
                 obj.SetActive(true);
                 obj.transform.parent = m_FishOpRoot.transform;
                 UI_Aquarium_FishOpObj uiFishOpObj = obj.GetComponent<UI_Aquarium_FishOpObj>();
@@ -419,7 +419,7 @@ namespace Modules.UI
             // Restarts the feed cooldown and its fill animation.
             clickTime = 0;
 
-            GameObject clone = GameObject.Instantiate(m_FoodPreObj.gameObject) as GameObject;
+            GameObject clone = GameObject.Instantiate(m_FoodPreObj.gameObject);
             clone.transform.parent = m_FishOpRoot.transform;
             clone.SetActive(true);
             clone.transform.localScale = Vector3.one;
@@ -430,11 +430,11 @@ namespace Modules.UI
             if (foodAsset == null)
             {
                 foodAsset = new MainImageAssetItem("ItemIcon/", "item_fish_food", true, false);
-                foodAsset.Load(() => { clone.GetComponent<UITexture>().mainTexture = foodAsset.TexObject as Texture; });
+                foodAsset.Load(() => { clone.GetComponent<UITexture>().mainTexture = foodAsset.TexObject; });
             }
             else
             {
-                clone.GetComponent<UITexture>().mainTexture = foodAsset.TexObject as Texture;
+                clone.GetComponent<UITexture>().mainTexture = foodAsset.TexObject;
             }
             aquariumCtrl.AddFood(clone);
         }
@@ -482,7 +482,7 @@ namespace Modules.UI
             UIMessageMgr.ShowMessageTips(string.Format(Localization.Get("成功放入{0}条鱼"), fishList.Count));
             for (int i = 0; i < fishList.Count; i++)
             {
-                GameObject obj = Instantiate(m_FishOpObj) as GameObject;   
+                GameObject obj = Instantiate(m_FishOpObj);   
                 obj.transform.parent = m_FishOpRoot.transform;
                 obj.SetActive(true);
                 UI_Aquarium_FishOpObj temp = obj.GetComponent<UI_Aquarium_FishOpObj>();

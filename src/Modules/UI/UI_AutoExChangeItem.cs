@@ -67,7 +67,7 @@ namespace Modules.UI
             foreach (RewardItemElem oldItem in oldItemElems)
             {
                 GameObject goods = NGUITools.AddChild(UIGrid1.gameObject, GoodsItemCtrl.prefab);
-                goods.GetComponent<GoodsItemCtrl>().Show(ClientItemData.CreateItem(oldItem.m_nItemID, oldItem.m_nCount, (int)oldItem.m_nMatune),false);
+                goods.GetComponent<GoodsItemCtrl>().Show(ClientItemData.CreateItem(oldItem.m_nItemID, oldItem.m_nCount, oldItem.m_nMatune),false);
                 goods.GetComponent<GoodsItemCtrl>().AddScrollView(View1);
                 goods.AddComponent<UIDragScrollView>().scrollView = View2;
             }
@@ -76,7 +76,7 @@ namespace Modules.UI
             foreach (RewardItemElem newItem in newItemElems)
             {
                 GameObject goods = NGUITools.AddChild(UIGrid2.gameObject, GoodsItemCtrl.prefab);
-                goods.GetComponent<GoodsItemCtrl>().Show(ClientItemData.CreateItem(newItem.m_nItemID,newItem.m_nCount,(int)newItem.m_nMatune),false);
+                goods.GetComponent<GoodsItemCtrl>().Show(ClientItemData.CreateItem(newItem.m_nItemID,newItem.m_nCount,newItem.m_nMatune),false);
                 goods.GetComponent<GoodsItemCtrl>().AddScrollView(View2);
                 goods.AddComponent<UIDragScrollView>().scrollView = View1;
             }

@@ -169,7 +169,7 @@ namespace Modules.UI
             MainImageAssetItem m_HeadFrameImage = new MainImageAssetItem("ItemIcon/", path, true,false);
             m_HeadFrameImage.Load(() =>
             {
-                AvatarFrameTexture.mainTexture = (Texture2D)m_HeadFrameImage.TexObject;
+                AvatarFrameTexture.mainTexture = m_HeadFrameImage.TexObject;
                 LoadEffect();
             });
         }

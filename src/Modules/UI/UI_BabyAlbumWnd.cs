@@ -147,19 +147,19 @@ namespace Modules.UI
             m_bgAssetImage = new MainImageAssetItem("Baby/", "albumBg", false, false);
             m_bgAssetImage.Load(() =>
             {
-                m_bg.mainTexture = m_bgAssetImage.TexObject as Texture;
+                m_bg.mainTexture = m_bgAssetImage.TexObject;
             });
 
             m_shareAssetImage = new MainImageAssetItem("Baby/", "shareBg", false, false);
             m_shareAssetImage.Load(() =>
             {
-                m_shareBg.mainTexture = m_shareAssetImage.TexObject as Texture;
+                m_shareBg.mainTexture = m_shareAssetImage.TexObject;
             });
 
             m_logoAssetImage = new MainImageAssetItem("Baby/", "LOGO", false, false);
             m_logoAssetImage.Load(() =>
             {
-                m_shareLogo.mainTexture = m_logoAssetImage.TexObject as Texture;
+                m_shareLogo.mainTexture = m_logoAssetImage.TexObject;
             });
 
             m_maxPhotoCount = Config_t_baby_constant.Singleton.Array[0].f_AlbumCapacity;

@@ -484,8 +484,8 @@ namespace Modules.UI
                 // ahead of any item whose order value is below that. For example, an equipped item
                 // with order 5 scores 1000000005 and beats an unequipped item with order 900. The
                 // sum is taken in long so the bonus cannot overflow int.
-                long aValue = (long)a.ItemData.ConfigData.f_FirstOrder + (a.ItemData.IsEquiped ? 1000000000 : 0);
-                long bValue = (long)b.ItemData.ConfigData.f_FirstOrder + (b.ItemData.IsEquiped ? 1000000000 : 0);
+                long aValue = a.ItemData.ConfigData.f_FirstOrder + (a.ItemData.IsEquiped ? 1000000000 : 0);
+                long bValue = b.ItemData.ConfigData.f_FirstOrder + (b.ItemData.IsEquiped ? 1000000000 : 0);
                 // The comparison is b against a, so the order is descending: equipped items come
                 // first, then higher f_FirstOrder values.
                 return bValue.CompareTo(aValue);

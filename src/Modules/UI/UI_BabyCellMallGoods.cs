@@ -196,7 +196,7 @@ namespace Modules.UI
             m_LabelName.effectColor = UI_Cell_BagBase.ColorEffect(goods.ItemData.ConfigData.f_LabelType);
 
             // 加载光效
-            UI_Cell_BagBase.LoadEffect((uint)goods.ItemData.ConfigData.f_LightEffect, m_TxIcon, effectItem, effectObj, (assetItem, loadObj) =>
+            UI_Cell_BagBase.LoadEffect(goods.ItemData.ConfigData.f_LightEffect, m_TxIcon, effectItem, effectObj, (assetItem, loadObj) =>
             {
                 effectItem = assetItem;
                 effectObj = loadObj;

@@ -187,7 +187,7 @@ namespace Modules.UI
                 giftListData = CSingleton<ClientMall>.Singleton.GetBabyGiftGoods(MallFilter_Recommend.Gift, sexType, true);                     //获取物品列表
                 CSingleton<ClientMall>.Singleton.SortGoodsByType(ref giftListData, eMallGoodsSortType.DefaultSort);            //根据默认方式对数据进行排序
                 dataCount = giftListData.Count;
-                wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)OnWarpContentInitItem : null;
+                wrapContent.onInitializeItem = dataCount > 0 ? OnWarpContentInitItem : null;
 
                 //滚动界面归位处理
                 var panelclipOffset = scrollView.panel.clipOffset;

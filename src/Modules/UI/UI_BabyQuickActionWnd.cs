@@ -152,7 +152,7 @@ namespace Modules.UI
                 m_assetImage = new MainImageAssetItem(dir, iconName, true, false);
                 m_assetImage.Load(() =>
                 {
-                    m_textureIcon.mainTexture = m_assetImage.TexObject as Texture;
+                    m_textureIcon.mainTexture = m_assetImage.TexObject;
                 });
             }
 

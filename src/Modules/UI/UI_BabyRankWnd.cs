@@ -347,7 +347,7 @@ namespace Modules.UI
                     CSingleton<ClientCouple>.Singleton.ListenCoupleActionDone(() =>
                     {
                         CSingleton<ClientCouple>.Singleton.ListenCoupleActionDone(null);
-                        m_animCouple.Reset((uint)selfData.m_ModelID, selfEquips, (uint)(loverData.m_ModelID), loverEquips,
+                        m_animCouple.Reset(selfData.m_ModelID, selfEquips, loverData.m_ModelID, loverEquips,
                             babyList[0].modelId, babyList[0].m_listClothTypes,
                             CSingleton<ClientCouple>.Singleton.UsedCoupleActions, () =>
                         {
@@ -361,7 +361,7 @@ namespace Modules.UI
                     CSingleton<ClientCouple>.Singleton.ListenCoupleActionDone(() =>
                     {
                         CSingleton<ClientCouple>.Singleton.ListenCoupleActionDone(null);
-                        m_animCouple.Reset((uint)selfData.m_ModelID, selfEquips, (uint)(loverData.m_ModelID), loverEquips,
+                        m_animCouple.Reset(selfData.m_ModelID, selfEquips, loverData.m_ModelID, loverEquips,
                             babyList[0].modelId, babyList[0].m_listClothTypes,
                             babyList[1].modelId, babyList[1].m_listClothTypes,
                             CSingleton<ClientCouple>.Singleton.UsedCoupleActions, () =>

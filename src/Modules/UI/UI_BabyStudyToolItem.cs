@@ -106,7 +106,7 @@ namespace Modules.UI
             m_assetImage = new MainImageAssetItem("ItemIcon/", iconName, true, false);
             m_assetImage.Load(() =>
             {
-                m_textureIcon.mainTexture = m_assetImage.TexObject as Texture;
+                m_textureIcon.mainTexture = m_assetImage.TexObject;
             });
 
             var second = m_config.f_Assignment;

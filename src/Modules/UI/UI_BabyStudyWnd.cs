@@ -94,7 +94,7 @@ namespace Modules.UI
             UIEventListener.Get(this.m_btnStudy).onClick = new UIEventListener.VoidDelegate(this.OnClickStudy);
             UIEventListener.Get(this.m_btnPowerDesc).onClick = new UIEventListener.VoidDelegate(this.onClickPowerDesc);
             this.m_imageAsset = new MainImageAssetItem("Baby", "bgBabyNenLi", true, false);
-            this.m_imageAsset.Load(() => this.m_textureBg.mainTexture = (Texture) this.m_imageAsset.TexObject);
+            this.m_imageAsset.Load(() => this.m_textureBg.mainTexture = this.m_imageAsset.TexObject);
             SafeArea.AddComponent(base.transform.Find("UI_CommonCurrency/Panel_20/Anchor_TL"), ESafeArea.Left, null, false, ESafeAreaOffset.All);
             SafeArea.AddComponent(base.transform.Find("UI_CommonCurrency/Panel_20/Anchor_TR"), ESafeArea.Right, new List<string> { "CurrencyRoot/Sprite_TopCurrencyBG" }, false, ESafeAreaOffset.All);
         }
@@ -141,7 +141,7 @@ namespace Modules.UI
                         UI_BabyStudyToolWnd.Create(this.m_babyInfo.m_nID);
                         // Raised by 195 units and coloured red while the tool window is open;
                         // ResetTimeLabel puts it back at (0, -265) in white.
-                        this.m_labelTime.transform.localPosition += (Vector3) (Vector3.up * 195f);
+                        this.m_labelTime.transform.localPosition += Vector3.up * 195f;
                         this.m_labelTime.label.color = Color.red;
                     }
                 }
@@ -430,7 +430,7 @@ namespace Modules.UI
             {
                 this.m_labelBar.text = $"{this.currentExp}/{this.maxExp}";
                 // The 1f factor forces float division; maxExp zero would give infinity or NaN.
-                this.m_spriteBar.fillAmount = 1f * this.currentExp / ((float) this.maxExp);
+                this.m_spriteBar.fillAmount = 1f * this.currentExp / this.maxExp;
             }
             string str = "circleYellow";
             string str2 = "circleBlue";

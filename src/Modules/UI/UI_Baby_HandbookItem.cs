@@ -35,7 +35,7 @@ namespace Modules.UI
                 // Init must run before Start so m_itemId and m_state are set when the icon is
                 // chosen.
                 this.m_assetImage = new MainImageAssetItem("ItemIcon/", CSingleton<ClientItem>.Singleton.GetItemIconName(Config_t_item.Singleton.GetConfig(this.m_itemId)), true, false);
-                this.m_assetImage.Load(() => this.m_handbookImage.mainTexture = (Texture) this.m_assetImage.TexObject);
+                this.m_assetImage.Load(() => this.m_handbookImage.mainTexture = this.m_assetImage.TexObject);
             }
             UIEventListener.Get(base.gameObject).onClick = delegate (GameObject go) {
                 if (this.m_state == EBabyHandbookState.EBabyHandbookState_Finished)

@@ -97,14 +97,14 @@ namespace Modules.UI
 
             m_nameLabel.text = data.ConfigData.f_Name;
             m_countLabel.text = data.Count.ToString();
-            ((Component)transform).GetComponent<UITextureEx>().SetMainTexture("CommonTex/", "ItemBG_0");
+            transform.GetComponent<UITextureEx>().SetMainTexture("CommonTex/", "ItemBG_0");
 
             // Any icon asset loaded by an earlier Show is replaced here without being destroyed;
             // only the last one is freed in OnDestroy.
             m_imageAsset = new MainImageAssetItem("ItemIcon/", JallaRa.Network.Utility.CSingleton<ClientItem>.Singleton.GetItemIconName(data.ConfigData), true, false);
             m_imageAsset.Load(() =>
             {
-                m_itemIcon.mainTexture = m_imageAsset.TexObject as Texture;
+                m_itemIcon.mainTexture = m_imageAsset.TexObject;
             });
 
             UIEventListener.Get(m_DetailBtn).onClick = OnClickShowItemInfo;

@@ -713,7 +713,7 @@ namespace Modules.UI
                                     limitTimes.Add((uint)igIdArray[i], igTimesArray[i]);
                                 }
                             }
-                            giftOpenTime.text = string.Format(Localization.Get("当前已开启次数：{0}"), (uint)(curOpenTimes.ContainsKey(giftConfig.f_ItemId) ? curOpenTimes[giftConfig.f_ItemId] : 0));
+                            giftOpenTime.text = string.Format(Localization.Get("当前已开启次数：{0}"), curOpenTimes.ContainsKey(giftConfig.f_ItemId) ? curOpenTimes[giftConfig.f_ItemId] : 0);
                         }
                         break;
                     case ItemGift_Type.Gift_Selectable:
@@ -1161,7 +1161,7 @@ namespace Modules.UI
             CSingleton<ClientItem>.Singleton.CurrentUseItemID = itemID;
             // Zero is sent as the selection index because only selectable gifts pick a specific
             // reward.
-            CSingleton<ClientItem>.Singleton.UseItem(itemSingleID, (byte)curNum, (byte)0);
+            CSingleton<ClientItem>.Singleton.UseItem(itemSingleID, (byte)curNum, 0);
         }
 
         void OnClickSendPresent(GameObject go)

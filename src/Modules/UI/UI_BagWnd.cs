@@ -2358,21 +2358,21 @@ namespace Modules.UI
 			{
 				_listCurItem = _listCurItem.FindAll((ClientItemData s) =>
 				{
-					return s.SingleID != 0 && (listRate.Contains((int)s.ConfigData.f_LabelType));
+					return s.SingleID != 0 && (listRate.Contains(s.ConfigData.f_LabelType));
 				});
 			}
 			else if (listRate.Count == 0 && listStar.Count > 0)//星级
 			{
 				_listCurItem = _listCurItem.FindAll((ClientItemData s) =>
 				{
-					return s.SingleID != 0 && (listStar.Contains((int)s.m_nStarRate));
+					return s.SingleID != 0 && (listStar.Contains(s.m_nStarRate));
 				});
 			}
 			else if (listRate.Count >= 0 && listStar.Count > 0)//稀有度+星级
 			{
 				_listCurItem = _listCurItem.FindAll((ClientItemData s) =>
 				{
-					return s.SingleID != 0 && (listRate.Contains((int)s.ConfigData.f_LabelType) && listStar.Contains((int)s.m_nStarRate));
+					return s.SingleID != 0 && (listRate.Contains(s.ConfigData.f_LabelType) && listStar.Contains(s.m_nStarRate));
 				});
 			}
 

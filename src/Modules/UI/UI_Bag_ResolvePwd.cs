@@ -92,7 +92,7 @@ namespace Modules.UI
                 m_AssetBg = new MainImageAssetItem("CommonTex/", "panel_bg_new", true, false);
                 m_AssetBg.Load(delegate ()
                 {
-                    m_TxBg.mainTexture = (Texture)m_AssetBg.TexObject;
+                    m_TxBg.mainTexture = m_AssetBg.TexObject;
                 });
             }
 

@@ -94,7 +94,7 @@ namespace Modules.UI
             m_IconElem = new MainImageAssetItem("ItemIcon/", JallaRa.Network.Utility.CSingleton<ClientItem>.Singleton.GetItemIconName(itemData.ConfigData), true, false);
             m_IconElem.Load(delegate ()
             {
-                m_TxIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                m_TxIcon.mainTexture = m_IconElem.TexObject;
             });
 
             m_ObjRoot.SetActive(true);

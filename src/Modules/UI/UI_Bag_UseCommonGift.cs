@@ -145,7 +145,7 @@ namespace Modules.UI
                 m_IconElem = new MainImageAssetItem("ItemIcon/", CSingleton<ClientItem>.Singleton.GetItemIconName(item.ConfigData), true, false);
                 m_IconElem.Load(delegate ()
                 {
-                    m_TxItemIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                    m_TxItemIcon.mainTexture = m_IconElem.TexObject;
                 });
 
                 // Title items keep whatever title text the prefab or last showing left.

@@ -183,7 +183,7 @@ namespace Modules.UI
                     m_combinationAsset = new MainImageAssetItem(m_CombinationPath, name);
                     m_combinationAsset.Load(() =>
                     {
-                        m_combination.mainTexture = m_combinationAsset.TexObject as Texture;
+                        m_combination.mainTexture = m_combinationAsset.TexObject;
                     });
                 }
                 // The name is stored at once, before loading finishes, so a repeated call with the

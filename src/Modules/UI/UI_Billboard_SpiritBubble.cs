@@ -88,7 +88,7 @@ namespace Modules.UI
             iconAsset = new MainImageAssetItem("ItemIcon/", iconName, true, false);
             iconAsset.Load(() =>
             {
-                txIcon.mainTexture = (Texture)iconAsset.TexObject;
+                txIcon.mainTexture = iconAsset.TexObject;
             });
 
             // Uses the field rather than FollowPos, so it relies on FollowPos having been read

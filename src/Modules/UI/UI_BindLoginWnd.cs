@@ -43,7 +43,7 @@ namespace Modules.UI
                 m_AssetBg = new ImageAssetItem("CommonTex/", "panel_bg_new", true, false);
                 m_AssetBg.Load(() =>
                 {
-                    m_TxBg.mainTexture = m_AssetBg.TexObject as Texture;
+                    m_TxBg.mainTexture = m_AssetBg.TexObject;
                 });
             }
         }

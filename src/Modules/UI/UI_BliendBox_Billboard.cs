@@ -94,7 +94,7 @@ namespace Modules.UI
                         UITexture tx = go.GetComponent<UITexture>();
                         assetItem.Load(() =>
                         {
-                            tx.mainTexture = (Texture)assetItem.TexObject;
+                            tx.mainTexture = assetItem.TexObject;
                         });
                         texList.Add(tx);
                         UIEventListener.Get(go).onClick = OnClickTextureJump;

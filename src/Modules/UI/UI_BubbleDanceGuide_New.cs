@@ -66,7 +66,7 @@ namespace Modules.UI
                 TeachTex = new MainImageAssetItem(@"UI_BG/", "guidedanceteach_new", true, false);
                 TeachTex.Load(()=>
                 {
-                    m_Tex_Video.mainTexture = (Texture)TeachTex.TexObject;
+                    m_Tex_Video.mainTexture = TeachTex.TexObject;
                 });
             }
             StartGuide();
@@ -165,7 +165,7 @@ namespace Modules.UI
             TipTexAsset = new MainImageAssetItem(@"NoviceGuide/", "sign_popsingle", true, true);
             TipTexAsset.Load(() =>
             {
-                m_Tex_Tip.mainTexture = (Texture)TipTexAsset.TexObject;
+                m_Tex_Tip.mainTexture = TipTexAsset.TexObject;
             });
             
             // Each practice stage runs three notes; the task label shows sTime/singTime, for
@@ -231,7 +231,7 @@ namespace Modules.UI
             TipTexAsset = new MainImageAssetItem(@"NoviceGuide/", "sign_poplong", true, true);
             TipTexAsset.Load(() =>
             {
-                m_Tex_Tip.mainTexture = (Texture)TipTexAsset.TexObject;
+                m_Tex_Tip.mainTexture = TipTexAsset.TexObject;
             });
             
             // The counter is reset so the hold stage starts again from 0/3.
@@ -306,7 +306,7 @@ namespace Modules.UI
             TipTexAsset = new MainImageAssetItem(@"NoviceGuide/", "sign_popslider", true, true);
             TipTexAsset.Load(() =>
             {
-                m_Tex_Tip.mainTexture = (Texture)TipTexAsset.TexObject;
+                m_Tex_Tip.mainTexture = TipTexAsset.TexObject;
             });
             
             sTime = 0;

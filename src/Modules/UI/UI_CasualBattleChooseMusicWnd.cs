@@ -311,7 +311,7 @@ namespace Modules.UI
             timer = 0;
             // ModeIndex is read here, before Update leaves modeBegin, because endPos and the title
             // sprite are both derived from it.
-            ModeIndex = (int)JallaRa.Network.Utility.CSingleton<ClientData.ClientCasualBattle>.Singleton.m_PvpTeamInfo.mode;
+            ModeIndex = JallaRa.Network.Utility.CSingleton<ClientData.ClientCasualBattle>.Singleton.m_PvpTeamInfo.mode;
         }
 
         void InitBanMusic()
@@ -448,7 +448,7 @@ namespace Modules.UI
             // still selectable.
             for (int i = 0; i < musicMenuList.Count; i++)
             {
-                GameObject item = GameObject.Instantiate(m_MusicPrefab, m_Root_Music.transform) as GameObject;
+                GameObject item = GameObject.Instantiate(m_MusicPrefab, m_Root_Music.transform);
                 item.SetActive(true);
                 UI_Match_MusicItem itemScript = item.GetComponent<UI_Match_MusicItem>();
                 itemScript.Init(musicMenuList[i], this);
@@ -506,7 +506,7 @@ namespace Modules.UI
                             UI_Match_MusicItem ui = musicItemList[rindex];
                             // The true flag marks this as a robot ban, and OnSelectMusicRes
                             // ignores the reply to it.
-                            JallaRa.Network.Utility.CSingleton<ClientData.ClientCasualBattle>.Singleton.SendMsgPVPSelectMusic((uint)ui.musicID, true);
+                            JallaRa.Network.Utility.CSingleton<ClientData.ClientCasualBattle>.Singleton.SendMsgPVPSelectMusic(ui.musicID, true);
                         }
                     }
                 }
@@ -646,7 +646,7 @@ namespace Modules.UI
                     // The stage comes from the scene the room chose, looked up among the scenes of
                     // type 2 gathered in OnShowWnd. If there is no match, the stage name is empty
                     // and the camera effects are 0.
-                    if ((long)m_danceScenes[i].f_SceneID == roomData.chooseSceneId)
+                    if (m_danceScenes[i].f_SceneID == roomData.chooseSceneId)
                         tmpScene = m_danceScenes[i];
                 }
 

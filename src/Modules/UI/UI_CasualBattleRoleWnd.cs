@@ -309,7 +309,7 @@ namespace Modules.UI
                     // the load callback.
                     m_CharacterCtrl.ui_Tx.enabled = false;
 
-                    m_animCouple.Reset((uint)playerInfos[0].m_ModelID, playerInfos[0].GetEquipItems(), (uint)playerInfos[1].m_ModelID, playerInfos[1].GetEquipItems(), CSingleton<ClientCouple>.Singleton.UsedCoupleActions, delegate()
+                    m_animCouple.Reset(playerInfos[0].m_ModelID, playerInfos[0].GetEquipItems(), playerInfos[1].m_ModelID, playerInfos[1].GetEquipItems(), CSingleton<ClientCouple>.Singleton.UsedCoupleActions, delegate()
                         {
                             isLoad = true;
                             m_selfCharacter = m_animCouple.Character;
@@ -405,7 +405,7 @@ namespace Modules.UI
         {
             // Zero means the room was dissolved, so the window closes. Other codes are shown as
             // localized tips.
-            if (msg.m_nMsgCode == (byte)0)
+            if (msg.m_nMsgCode == 0)
             {
                 UIMessageMgr.ShowMessageTips(Localization.Get("您的匹配队伍已解散"));
                 CloseView();

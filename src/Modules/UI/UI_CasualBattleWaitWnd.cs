@@ -69,7 +69,7 @@ namespace Modules.UI
             // can appear a frame or more after the window.
             m_BgAsset.Load(() => 
             {
-                m_TextureBg.mainTexture = m_BgAsset.TexObject as Texture;
+                m_TextureBg.mainTexture = m_BgAsset.TexObject;
             });
 
             // Reset on every show so a reopened wait window counts again from zero instead of

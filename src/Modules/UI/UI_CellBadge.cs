@@ -32,7 +32,7 @@ namespace Modules.UI
                 m_IconElem = new Common.MainImageAssetItem("BadgeIcon/", m_IconName, true, false);
                 m_IconElem.Load(() =>
                 {
-                    m_Icon.mainTexture = (Texture)m_IconElem.TexObject;
+                    m_Icon.mainTexture = m_IconElem.TexObject;
                 });
             }
             cachedGameObject.SetActive(true);

@@ -75,7 +75,7 @@ namespace Modules.UI
 
             // The slider uses the raw, unconverted values and is not clamped. This means it still
             // reads 0.25 for 150/600, even where the minute label would truncate.
-            m_Slider.value = (float)((float)taskInfo.Progress / (float)m_config.f_Value);
+            m_Slider.value = (float)(taskInfo.Progress / (float)m_config.f_Value);
             m_Slider.thumb.gameObject.SetActive(!(m_Slider.value == 0));
             List<GameHelper.RewardItem> awardList = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.eSex_Male ? GameHelper.ParseRewards(m_config.f_MaleReward) : GameHelper.ParseRewards(m_config.f_FemaleReward);
             // Only the first reward in the list is shown. The config must give at least one reward

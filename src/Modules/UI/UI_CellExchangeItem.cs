@@ -119,7 +119,7 @@ namespace Modules.UI
                     imgAsset = new MainImageAssetItem("Beautify/Icon", data.m_ExchangeConfig[i].f_Icon);
                     imgAsset.Load(() =>
                     {
-                        m_Tx.mainTexture = imgAsset.TexObject as Texture;
+                        m_Tx.mainTexture = imgAsset.TexObject;
                     });
                 }
 
@@ -150,7 +150,7 @@ namespace Modules.UI
                     m_ExchangeImgAsset = new MainImageAssetItem("Beautify/Icon", config.f_Icon);
                     m_ExchangeImgAsset.Load(() =>
                     {
-                        m_TxIcon.mainTexture = m_ExchangeImgAsset.TexObject as Texture;
+                        m_TxIcon.mainTexture = m_ExchangeImgAsset.TexObject;
                     });
                 }
             }

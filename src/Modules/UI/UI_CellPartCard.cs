@@ -205,7 +205,7 @@ public class UI_CellPartCard : MonoBehaviour
                 {
                     m_IconElem.Load(() =>
                     {
-                        icomTex.mainTexture = (Texture)m_IconElem.TexObject;
+                        icomTex.mainTexture = m_IconElem.TexObject;
                     });
                 }
             }
@@ -224,7 +224,7 @@ public class UI_CellPartCard : MonoBehaviour
             m_IconElem = new MainImageAssetItem("ItemIcon/", CSingleton<ClientItem>.Singleton.GetItemIconName(this.currItemData.ConfigData), true, false);
             m_IconElem.Load(() =>
             {
-                icomTex.mainTexture = (Texture)m_IconElem.TexObject;
+                icomTex.mainTexture = m_IconElem.TexObject;
             });
 
 
@@ -410,7 +410,7 @@ public class UI_CellPartCard : MonoBehaviour
                 {
                     m_IconElem.Load(() =>
                     {
-                        icomTex.mainTexture = (Texture)m_IconElem.TexObject;
+                        icomTex.mainTexture = m_IconElem.TexObject;
                     });
                 }
             }
@@ -436,7 +436,7 @@ public class UI_CellPartCard : MonoBehaviour
             m_IconElem = new MainImageAssetItem("ItemIcon/", itemSpiritCfg.f_SpiritResources, true, false);
             m_IconElem.Load(() =>
             {
-                icomTex.mainTexture = (Texture)m_IconElem.TexObject;
+                icomTex.mainTexture = m_IconElem.TexObject;
             });
 
         }
@@ -503,7 +503,7 @@ public class UI_CellPartCard : MonoBehaviour
     /// </summary>
     void ClickFromBtn(GameObject go)
     {
-        UIManager.ShowUISync(UIFlag.ui_item_info, UIFlag.ui_bag, true, (object)currItemData, UIFlag.none);
+        UIManager.ShowUISync(UIFlag.ui_item_info, UIFlag.ui_bag, true, currItemData, UIFlag.none);
     }
 
     /// <summary>

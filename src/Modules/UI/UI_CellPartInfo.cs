@@ -65,7 +65,7 @@ public class UI_CellPartInfo : MonoBehaviour
             m_imageAsset = new MainImageAssetItem("ItemIcon/", cillIemCfg.f_IconName, true, false);
             m_imageAsset.Load(() =>
 			{
-                    m_equipTexture.mainTexture = (Texture)m_imageAsset.TexObject;
+                    m_equipTexture.mainTexture = m_imageAsset.TexObject;
 			});
         }
 

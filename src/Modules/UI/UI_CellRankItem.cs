@@ -52,8 +52,8 @@ namespace Modules.UI
                 // The VIP icon is created once per row and then reused. When the player has no VIP
                 // level, or hides it, the level is set to 0 instead of destroying the icon.
                 SetVip(rankInfo.rowInfo, ref m_vipIcon, m_LabelName.cachedTransform);
-                SetRankVal((uint)rankInfo.rowInfo.m_nRank, m_LabelRank);
-                SetRankIcon((uint)rankInfo.rowInfo.m_nRank);
+                SetRankVal(rankInfo.rowInfo.m_nRank, m_LabelRank);
+                SetRankIcon(rankInfo.rowInfo.m_nRank);
                 SetPhoto(rankInfo.rowInfo);
                 RefreshState();
                 this.gameObject.SetActive(true);

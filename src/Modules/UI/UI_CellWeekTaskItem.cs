@@ -118,7 +118,7 @@ namespace Modules.UI
                     {
                         // The slider uses raw progress over raw target, before any minute
                         // conversion; progress above target gives a value over 1.
-                        m_Slider.value = (float)((float)questInfo.Progress / (float)m_config.f_Value);
+                        m_Slider.value = (float)(questInfo.Progress / (float)m_config.f_Value);
                         m_Slider.thumb.gameObject.SetActive(m_Slider.value == 0 ? false : true);
                         var max = m_config.f_Value;
                         var cur = questInfo.Progress;
@@ -172,7 +172,7 @@ namespace Modules.UI
                         this.m_SpriteLock.gameObject.SetActive(false);
                         m_LabelDec.text = m_config.f_Describe;
                         m_LabelName.text = m_config.f_TaskName;
-                        m_Slider.value = (float)((float)m_TaskInfo.Progress / (float)m_config.f_Value);
+                        m_Slider.value = (float)(m_TaskInfo.Progress / (float)m_config.f_Value);
                         this.m_Slider.thumb.gameObject.SetActive(m_Slider.value == 0 ? false : true);
                         var max = m_config.f_Value;
                         var cur = m_TaskInfo.Progress;

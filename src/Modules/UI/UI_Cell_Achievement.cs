@@ -47,7 +47,7 @@ namespace Modules.UI
 				{
 					assetItem.Load(() =>
 					{
-						iconTex.mainTexture = (Texture)assetItem.TexObject;
+						iconTex.mainTexture = assetItem.TexObject;
 					});
 				}
 

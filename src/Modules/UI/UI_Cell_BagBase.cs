@@ -290,7 +290,7 @@ namespace Modules.UI
             RefreshCount();
 
             //受LightEffect影响的Fx
-            LoadEffect((uint)m_ItemData.ConfigData.f_LightEffect, m_TxIcon, effectItem, effectObj,
+            LoadEffect(m_ItemData.ConfigData.f_LightEffect, m_TxIcon, effectItem, effectObj,
                 (assetItem, loadObj) =>
                 {
                     effectItem = assetItem;

@@ -149,7 +149,7 @@ namespace Modules.UI
             m_IconElem = new MainImageAssetItem("ItemIcon/", config.f_IconID);
             // The callback reads the field, not a local, so a load finishing after CleanData reads
             // a null m_IconElem.
-            m_IconElem.Load(() => { m_TxIcon.mainTexture = (Texture) m_IconElem.TexObject; });
+            m_IconElem.Load(() => { m_TxIcon.mainTexture = m_IconElem.TexObject; });
             //2. 设置当前物品的货币类型
             currCurrencyType = (MallCurrencyType) config.f_Currency;
             SetCurrencyType(currCurrencyType);

@@ -85,7 +85,7 @@ namespace Modules.UI
                     m_IconElem = new Common.MainImageAssetItem("ItemIcon/", "blindbox_hide_icon", true, false);
                     m_IconElem.Load(() =>
                     {
-                        m_TxIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                        m_TxIcon.mainTexture = m_IconElem.TexObject;
                     });
                 }
                 else
@@ -94,7 +94,7 @@ namespace Modules.UI
                     m_IconElem = new Common.MainImageAssetItem("ItemIcon/", config.f_StylePictureID, true, false);
                     m_IconElem.Load(() =>
                     {
-                        m_TxIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                        m_TxIcon.mainTexture = m_IconElem.TexObject;
                     });
                 }
             }
@@ -104,7 +104,7 @@ namespace Modules.UI
                 m_IconElem = new Common.MainImageAssetItem("ItemIcon/", config.f_StylePictureID, true, false);
                 m_IconElem.Load(() =>
                 {
-                    m_TxIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                    m_TxIcon.mainTexture = m_IconElem.TexObject;
                 });
             }
 

@@ -212,7 +212,7 @@ namespace Modules.UI
                 m_IconElem = new Common.MainImageAssetItem("ItemIcon/", path, true, false);
                 m_IconElem.Load(() =>
                 {
-                    m_TxIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                    m_TxIcon.mainTexture = m_IconElem.TexObject;
                 });
             }
 

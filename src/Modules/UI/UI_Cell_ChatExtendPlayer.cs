@@ -160,7 +160,7 @@ namespace Modules.UI
                 // so a callback arriving after a later ClearIcon can still set it.
                 if (m_TxFrame.mainTexture == null)
                 {
-                    m_TxFrame.mainTexture = frameAsset.TexObject as Texture;
+                    m_TxFrame.mainTexture = frameAsset.TexObject;
                 }
             });
             // Portrait loads by the local player's server ID plus the friend's role ID. The

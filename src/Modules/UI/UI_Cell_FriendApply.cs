@@ -141,7 +141,7 @@ namespace Modules.UI
 				// Only fills an empty frame, so a callback arriving after another texture was set
 				// does not overwrite it.
 				if (this.m_TxFrame.mainTexture == null)
-					this.m_TxFrame.mainTexture = (Texture)frameAsset.TexObject;
+					this.m_TxFrame.mainTexture = frameAsset.TexObject;
 			});
 
 			PhotoLoadHelp.instance.LoadPhotoHeadItem(floor_id: ClientData.ClientPlayer.Singleton.RoleInfo.SereverID, role_id: info.RoleID, sex: (int)info.Sex,

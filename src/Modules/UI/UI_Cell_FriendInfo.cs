@@ -221,7 +221,7 @@ namespace Modules.UI
 	        frameAsset = new Common.MainImageAssetItem("ItemIcon/", frameName,true, false);
 	        frameAsset.Load( () => {
 	            if (this.m_TxFrame.mainTexture == null)
-	                this.m_TxFrame.mainTexture = (Texture)frameAsset.TexObject;
+	                this.m_TxFrame.mainTexture = frameAsset.TexObject;
             });
 
 			// Effect slot 548 is shared with OnDestroy, which unloads the same slot.

@@ -201,7 +201,7 @@ namespace Modules.UI
             {
                 // Reports the state of whichever checkbox fired, after the cooldown veto may have
                 // cleared it.
-                wnd.RefereshHadInvitedPlayerList((bool)checkBox.value, roleId);
+                wnd.RefereshHadInvitedPlayerList(checkBox.value, roleId);
             }
         }
 

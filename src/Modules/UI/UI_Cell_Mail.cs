@@ -167,7 +167,7 @@ namespace Modules.UI
 			{
                 m_IconElem = new MainImageAssetItem("RoleIcon/",CommonFunc.GetDefaultRoleIconName(mailData.SenderID, mailData.SenderSexType), false, false);
                 m_IconElem.Load( () => {
-                    m_TxIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                    m_TxIcon.mainTexture = m_IconElem.TexObject;
                 });
             }
 			else

@@ -96,7 +96,7 @@ namespace Modules.UI
                 // 计算进度
                 uint buildRes = build > grad.f_ContributionVal ? build - grad.f_ContributionVal : 0;
                 uint expTotalRes = nextGrad.f_ContributionVal - grad.f_ContributionVal;
-                slider.value = (float)buildRes / ((float)expTotalRes * 1.0f);
+                slider.value = buildRes / (expTotalRes * 1.0f);
             }
 
             gameObject.SetActive(true);

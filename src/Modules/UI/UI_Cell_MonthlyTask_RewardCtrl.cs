@@ -253,7 +253,7 @@ namespace Modules.UI
                     if (prevStage == 0)
                     {
                         // 当activeLevel在当前节点范围内时，计算进度条宽度
-                        float progress = (float)( activeLevel ) / ( nextStage );
+                        float progress = activeLevel / ( nextStage );
                         m_Progressbar_Value.width = (int)( 67 * progress );
                     }
                     else
@@ -262,11 +262,11 @@ namespace Modules.UI
                         //前一节点
                         if (activeLevel < item.f_ActivityStage)
                         {
-                            progress = ( (float)activeLevel - prevStage ) / ( item.f_ActivityStage - prevStage);
+                            progress = ( activeLevel - prevStage ) / ( item.f_ActivityStage - prevStage);
                             m_Progressbar_Value.width = (int)(67 *    progress);
                         }
                         else {//后一节点
-                            progress = (float)(activeLevel - item.f_ActivityStage) / ( nextStage - (float)item.f_ActivityStage);
+                            progress = (activeLevel - item.f_ActivityStage) / ( nextStage - item.f_ActivityStage);
                             m_Progressbar_Value.width = 67 + (int)( 67 * progress );
 
                         }

@@ -34,13 +34,13 @@ namespace Modules.UI {
 
 			// Sex 0 gets the blue NGUI color tag and any other value gets pink. The name goes into
 			// the {0} slot.
-			string nameColor = (byte)baby.EnumSex == 0 ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
+			string nameColor = baby.EnumSex == 0 ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
 			nameColor = string.Format(nameColor, baby.m_strName);
 			lblName.text = nameColor;
 			
 			string iconKey = string.Format("baby_{0}_{1}", baby.m_nStage, baby.m_nSex);
 			iconAsset = new MainImageAssetItem("baby/icon", iconKey, true, false);
-			iconAsset.Load(() => { txIcon.mainTexture = (Texture)iconAsset.TexObject; });
+			iconAsset.Load(() => { txIcon.mainTexture = iconAsset.TexObject; });
 
 			hintCoupleCarry.SetActive(false);
 			btnCarry.SetActive(false);

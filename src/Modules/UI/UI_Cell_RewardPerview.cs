@@ -34,7 +34,7 @@ namespace Modules.UI
             reward_pre_wnd = wnd;
             string icon_texture_name = Config_t_item.Singleton.GetConfig(id).f_IconName;
             iconAsset = new MainImageAssetItem("ItemIcon/", icon_texture_name);
-            iconAsset.Load(() => { rewardIcon.mainTexture = iconAsset.TexObject as Texture; });
+            iconAsset.Load(() => { rewardIcon.mainTexture = iconAsset.TexObject; });
         }
         void OnDestroy()
         {

@@ -131,7 +131,7 @@ namespace Modules.UI
             {
                 isCollection = true;
             }
-            ClientRoom.Singleton.SendMsgModifyCollectMusic((uint)musicConfig.f_MusicId, isCollection);
+            ClientRoom.Singleton.SendMsgModifyCollectMusic(musicConfig.f_MusicId, isCollection);
             // The wait mask stays up until ModifyCollectMusicRes closes it, whether the reply
             // succeeded or failed.
             UIMessageMgr.ShowMsgWait(true);
@@ -221,7 +221,7 @@ namespace Modules.UI
             {
                 m_IconElem.Load(delegate
                 {
-                    m_IconTex.mainTexture = (Texture)m_IconElem.TexObject;
+                    m_IconTex.mainTexture = m_IconElem.TexObject;
                 });
             }
             if (panelType == eSongPanel.MusicPlayerPanel) //音乐播放器面板
@@ -278,7 +278,7 @@ namespace Modules.UI
                 }
 
                 m_FlagTypeSp.gameObject.SetActive(!(0 == musicConfig.f_IsNew));
-                m_DethFlag.SetActive(musicConfig.f_Death.Equals((byte)1));
+                m_DethFlag.SetActive(musicConfig.f_Death.Equals(1));
                 if (m_OriginalObj)
                 {
                     m_OriginalObj.SetActive(musicConfig.f_Original == 1);

@@ -80,9 +80,9 @@ namespace Modules.UI
             wnd = _wnd;
             playerInfo = info;
 
-            this.gender = (ClientData.Sex_Type)info.Sex;
+            this.gender = info.Sex;
             m_Tex_Head.InitInfo(info.RoleID, this.gender, info.frameID);
-            m_Sprite_Sex.spriteName = (byte)info.Sex == 0 ? "Sex_0" : "Sex_1";
+            m_Sprite_Sex.spriteName = info.Sex == 0 ? "Sex_0" : "Sex_1";
             m_Label_Name.text = info.Name;
 
             // The VIP icon is rebuilt on each reset, because rows are reused for different

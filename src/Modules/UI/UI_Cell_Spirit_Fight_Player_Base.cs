@@ -30,7 +30,7 @@ namespace Modules.UI
             this.index = index;
             m_SpritePlayerInfo = playerInfo;
             // Role ID 0 is the empty-slot marker that every later branch and the subclasses test.
-            m_RoleID = (uint)(playerInfo != null ? playerInfo.m_PlayerBaseInfo.m_nRoleID : 0);
+            m_RoleID = playerInfo != null ? playerInfo.m_PlayerBaseInfo.m_nRoleID : 0;
             if (m_HasPlayer != null)
             {
                 m_HasPlayer.SetActive(m_RoleID != 0);

@@ -56,7 +56,7 @@ namespace Modules.UI
         /// <summary>
         /// Config stores the effect time in milliseconds; 1500 becomes 1.5 seconds.
         /// </summary>
-        public float EffectTime => (float)this.Skill.f_SkilleffectTime / 1000f;
+        public float EffectTime => this.Skill.f_SkilleffectTime / 1000f;
 
         private void OnPressSkill(GameObject go,bool show)
         {

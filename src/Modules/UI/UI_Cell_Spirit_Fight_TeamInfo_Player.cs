@@ -62,7 +62,7 @@ namespace Modules.UI
                     clothes.Add(ClientItemData.CreateItem(item.Key));
                 }
 
-                m_TextureCtrl.ShowCharacter((uint)spritePlayer.m_nModelID,
+                m_TextureCtrl.ShowCharacter(spritePlayer.m_nModelID,
                     clothes,
                     null, "", "");
             }

@@ -21,7 +21,7 @@ namespace Modules.UI
             // assumed to be on the same server.
             PhotoLoadHelp.instance.LoadPhotoHeadItem(JallaRa.Network.Utility.CSingleton<ClientPlayer>.Singleton.RoleInfo.SereverID, data.roleId, data.sextype, delegate (PhotoItem _data)
             {
-                txIcon.mainTexture = (Texture)_data.texture;
+                txIcon.mainTexture = _data.texture;
             });
             lblName.text = data.roleName;
             if (data.vipLevel > 0 && !data.isHideVip)

@@ -113,7 +113,7 @@ namespace Modules.UI
             // MaxCount is how many crafts the owned stock covers. For example, owning 10 with 4
             // needed per craft gives 2, and owning none gives 1. A per-craft need of zero sets no
             // limit.
-            m_MaxCount = m_OwnCount == 0 ? 1 : m_NeedData.NeedCount == 0 ? uint.MaxValue : (uint)(m_OwnCount / m_NeedData.NeedCount);
+            m_MaxCount = m_OwnCount == 0 ? 1 : m_NeedData.NeedCount == 0 ? uint.MaxValue : m_OwnCount / m_NeedData.NeedCount;
             return _isEnough;
         }
 

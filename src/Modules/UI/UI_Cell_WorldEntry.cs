@@ -151,8 +151,8 @@ public class UI_Cell_WorldEntry : UI_BaseWidget
         iconAssetDark = new MainImageAssetItem("ScenePay/", _icon + "_dark");
         // Textures are assigned in the load callbacks. If a load finishes later, the icon set here
         // stays on the old value until SetState runs in the next Update.
-        iconAsset.Load(() => { this.texture = (Texture2D) this.iconAsset.TexObject; });
-        iconAssetDark.Load(() => { this.textureDark = (Texture2D) this.iconAssetDark.TexObject; });
+        iconAsset.Load(() => { this.texture = this.iconAsset.TexObject; });
+        iconAssetDark.Load(() => { this.textureDark = this.iconAssetDark.TexObject; });
         Icon.mainTexture = texture;
         m_labelName.text = config.f_SceneName;
 

@@ -54,7 +54,7 @@ namespace Modules.UI
             m_imageAsset = new MainImageAssetItem("CommonTex/", "panel_bg_new", false, false);
             m_imageAsset.Load(delegate ()
             {
-                uiTX.mainTexture = m_imageAsset.TexObject as Texture;
+                uiTX.mainTexture = m_imageAsset.TexObject;
             });
             if (wndData != null && wndData.ExData != null)
             {

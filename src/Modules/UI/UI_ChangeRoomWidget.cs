@@ -61,7 +61,7 @@ namespace Modules.UI
 
 			// Fill ratio, e.g. 30 of 40 gives 0.75. A capacity of zero divides to infinity or NaN
 			// in float rather than throwing.
-			float progress = (info.m_nCurCount * 1.0f) / (float)info.m_nCapacity;
+			float progress = (info.m_nCurCount * 1.0f) / info.m_nCapacity;
 			
 			m_labelState.text = GetState(progress);
 			if (m_topSpirit!=null){

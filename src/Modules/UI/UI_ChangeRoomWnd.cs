@@ -169,7 +169,7 @@ namespace Modules.UI
             if (res.m_nCurPage > curPage)
             {
                 curPage = res.m_nCurPage;
-                totalCount = (int)res.m_nTotalCount;
+                totalCount = res.m_nTotalCount;
                 if (null == m_RoomList)
                 {
                     m_RoomList = new List<RoomBriefInfo>();

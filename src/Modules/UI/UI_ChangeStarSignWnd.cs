@@ -78,7 +78,7 @@ namespace Modules.UI
             bgAsset = new MainImageAssetItem("UI_BG/", "BG_Lobby_Boss", true, false);
             bgAsset.Load(delegate
             {
-                txBG.mainTexture = (Texture)bgAsset.TexObject;
+                txBG.mainTexture = bgAsset.TexObject;
             });
             currBossID = JallaRa.Network.Utility.CSingleton<ClientRoom>.Singleton.CurrRoomInfo.bossId;
             List<ClientStarSignData> list = JallaRa.Network.Utility.CSingleton<ClientStarSign>.Singleton.ListAllSign;
@@ -87,7 +87,7 @@ namespace Modules.UI
             // grid fills with duplicates.
             for (int i = 0; i < list.Count; i++)
             {
-                GameObject go = GameObject.Instantiate(cellPrefab) as GameObject;
+                GameObject go = GameObject.Instantiate(cellPrefab);
                 go.transform.parent = t;
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localRotation = Quaternion.identity;

@@ -127,12 +127,12 @@ namespace Modules.UI
                 // callback does not replace a newer texture.
                 if (texFrame.mainTexture == null)
                 {
-                    texFrame.mainTexture = frameAsset.TexObject as Texture;
+                    texFrame.mainTexture = frameAsset.TexObject;
                 }
             });
             PhotoLoadHelp.instance.LoadPhotoHeadItem(ClientPlayer.Singleton.RoleInfo.SereverID, info.RoleID, info.Sex, (PhotoItem _data) =>
             {
-                texIcon.mainTexture = _data.texture as Texture;
+                texIcon.mainTexture = _data.texture;
             });
             if (info.IsHideVIP)
             {

@@ -105,7 +105,7 @@ namespace Modules.UI
             if ((int)CSingleton<ClientPlayer>.Singleton.CurDtServerTime.DayOfWeek + 1 >
                 CSingleton<ClientCheckIn>.Singleton.TotalCheckInCount)
             {
-                m_ObjAd.transform.parent = m_ListItem[(int)CSingleton<ClientCheckIn>.Singleton.TotalCheckInCount].transform;
+                m_ObjAd.transform.parent = m_ListItem[CSingleton<ClientCheckIn>.Singleton.TotalCheckInCount].transform;
                 // Cell 6 (day 7) uses a different marker offset.
                 m_ObjAd.transform.localPosition = (CSingleton<ClientCheckIn>.Singleton.TotalCheckInCount == 6) ? new Vector3(-95f, -53f, 0f) : new Vector3(-43f, -53f, 0);
                 m_ObjAd.SetActive(true);

@@ -214,7 +214,7 @@ namespace Modules.UI
                 m_BGElem = new MainImageAssetItem($"UI_BG/", "BG_Church");
                 m_BGElem.Load(() =>
                 {
-                    m_TxBG.mainTexture = (Texture) m_BGElem.TexObject;
+                    m_TxBG.mainTexture = m_BGElem.TexObject;
                 });
             }
         }
@@ -343,7 +343,7 @@ namespace Modules.UI
                         uint keepNum = CSingleton<ClientCouple>.Singleton.ringManager.keepGemNum;
                         // divorceTime is converted as a timestamp and shown as yyyy-MM-dd. In the
                         // message, {0} is this date and {1} is coupleName.
-                        string time = CommonFunc.ConvertIntDateTime((double)CSingleton<ClientCouple>.Singleton.divorceTime).ToString("yyyy-MM-dd");
+                        string time = CommonFunc.ConvertIntDateTime(CSingleton<ClientCouple>.Singleton.divorceTime).ToString("yyyy-MM-dd");
                         m_LblContent.text = string.Format(Localization.Get("{0}，您与{1}解除了伴侣关系，您的戒指将重置为初始状态,可花钱保级"),time,selfName);  
                         // A keepGemNum of 0 shows a "free" label instead of the number, so keeping
                         // the level costs nothing in that case.
@@ -361,7 +361,7 @@ namespace Modules.UI
                     {
                         string selfName = CSingleton<ClientCouple>.Singleton.coupleName;
                         uint keepNum = CSingleton<ClientCouple>.Singleton.ringManager.keepGemNum;
-                        string time = CommonFunc.ConvertIntDateTime((double)CSingleton<ClientCouple>.Singleton.divorceTime).ToString("yyyy-MM-dd");
+                        string time = CommonFunc.ConvertIntDateTime(CSingleton<ClientCouple>.Singleton.divorceTime).ToString("yyyy-MM-dd");
                         m_LblContent.text = string.Format(Localization.Get("{0}，您与{1}解除了伴侣关系，您的戒指将重置为初始状态,可花钱保级"),time,selfName);  
                         m_LblKeepLevelCost.text = keepNum.ToString();
                         if (keepNum==0)

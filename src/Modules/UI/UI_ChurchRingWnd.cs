@@ -172,7 +172,7 @@ namespace Modules.UI
                 // Created only when absent; OnHideWnd destroys it and sets it to null, so the next
                 // show loads it again.
                 m_BGElem = new MainImageAssetItem("UI_BG/", "BG_Mall_New", false, false);
-                m_BGElem.Load(() => { m_TxBG.mainTexture = (Texture)m_BGElem.TexObject; });
+                m_BGElem.Load(() => { m_TxBG.mainTexture = m_BGElem.TexObject; });
             }
             OnShowRingList();
             // The window always opens on the ring tab, so the refresh button restores the ring
@@ -323,7 +323,7 @@ namespace Modules.UI
 			CSingleton<ClientCouple>.Singleton.ListenCoupleActionDone(() =>
 			{
 				CSingleton<ClientCouple>.Singleton.ListenCoupleActionDone(null);
-				m_animCouple.Reset((uint)CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, tempConfigs, (uint)info.ModelID,
+				m_animCouple.Reset(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, tempConfigs, info.ModelID,
 						info.Equip, CSingleton<ClientCouple>.Singleton.UsedCoupleActions, () =>
 						{
 							m_CharacterCtrl.TargetPlayer = m_animCouple.Character;

@@ -162,15 +162,15 @@ namespace Modules.UI
 
             assetCommon.Load(() =>
             {
-                commonBGTex.mainTexture = assetCommon.TexObject as Texture2D;
+                commonBGTex.mainTexture = assetCommon.TexObject;
             });
             assetHeart.Load(() =>
             {
-                heartBGTex.mainTexture = assetHeart.TexObject as Texture2D;
+                heartBGTex.mainTexture = assetHeart.TexObject;
             });
             assetRole.Load(() =>
             {
-                roleBGTex.mainTexture = assetRole.TexObject as Texture2D;
+                roleBGTex.mainTexture = assetRole.TexObject;
             });
         }
 

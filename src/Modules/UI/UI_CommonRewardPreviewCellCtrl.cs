@@ -72,7 +72,7 @@ namespace Modules.UI
             m_IconElem = new MainImageAssetItem("ItemIcon/", CSingleton<ClientData.ClientItem>.Singleton.GetItemIconName(m_Item.ConfigData), true);
             m_IconElem.Load(() =>
             {
-                m_TxIcon.mainTexture = m_IconElem.TexObject as Texture2D;
+                m_TxIcon.mainTexture = m_IconElem.TexObject;
             });
             // Any nonzero f_LightEffect shows the light tag.
             if (0 != m_Item.ConfigData.f_LightEffect)

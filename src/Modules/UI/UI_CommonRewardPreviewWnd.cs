@@ -63,7 +63,7 @@ namespace Modules.UI
                 imageAssetItem = new MainImageAssetItem("UI_BG/", "BG_Mall", true);
                 imageAssetItem.Load(() =>
                 {
-                    m_TxBG.mainTexture = imageAssetItem.TexObject as Texture;
+                    m_TxBG.mainTexture = imageAssetItem.TexObject;
                 });
             }
 

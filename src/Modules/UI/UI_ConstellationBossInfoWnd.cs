@@ -72,7 +72,7 @@ namespace Modules.UI
                 m_BGElem = new MainImageAssetItem("UI_BG/", "BG_Red2");
                 m_BGElem.Load(() =>
                 {
-                    m_TextureBack.mainTexture = m_BGElem.TexObject as Texture;
+                    m_TextureBack.mainTexture = m_BGElem.TexObject;
                 });
             }
         }

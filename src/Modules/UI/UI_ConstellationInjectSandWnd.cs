@@ -119,7 +119,7 @@ namespace Modules.UI
             }
             // Fill is the stored plus pending count over the required count, e.g. 4 + 2 of 12
             // gives 0.5.
-            m_SpriteStar.fillAmount = (float)(m_StarData.CurrentCount + m_InjectStarCount) / (float)m_StarData.Config.f_StarSandNum;
+            m_SpriteStar.fillAmount = (m_StarData.CurrentCount + m_InjectStarCount) / (float)m_StarData.Config.f_StarSandNum;
         }
 
         IEnumerator LoadBlurBG()
@@ -297,7 +297,7 @@ namespace Modules.UI
         {
             AdDataInfo info = CSingleton<ClientActivity>.Singleton.GetAdInfo(adType);
             // Sends the first male reward count of the ad config as the amount to inject.
-            SendInjectMsg((uint)info.m_AdConfig.m_listRewardMale[0].m_nCount);
+            SendInjectMsg(info.m_AdConfig.m_listRewardMale[0].m_nCount);
         }
 
         public struct Content

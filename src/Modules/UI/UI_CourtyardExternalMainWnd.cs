@@ -945,7 +945,7 @@ namespace Modules.UI
                     // it does not already carry one.
                     if (fieldTipShow == cellID && info.tipModePrefab == null)
                     {
-                        GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj()) as GameObject;
+                        GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj());
                         tipObj.transform.parent = zhongzhi.transform.Find(cellID.ToString());
                         tipObj.transform.localPosition = Vector3.zero;
                         tipObj.transform.localScale = Vector3.one;
@@ -966,7 +966,7 @@ namespace Modules.UI
                     {
                         if (cellID == fieldTipShow)
                         {
-                            GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj()) as GameObject;
+                            GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj());
                             tipObj.transform.parent = zhongzhi.transform.Find(cellID.ToString());
                             tipObj.transform.localPosition = Vector3.zero;
                             tipObj.transform.localScale = Vector3.one;

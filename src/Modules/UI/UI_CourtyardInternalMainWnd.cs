@@ -1355,7 +1355,7 @@ namespace Modules.UI
                 if (currLevel < allLevel[allLevel.Length - 1].f_HomeLevel)
                 {
                     var needItem = GameHelper.ParseReward(Config_t_home_level.Singleton.GetConfig(currLevel + 1u).f_LevelUp1);
-                    if ((long)CSingleton<ClientPlayer>.Singleton.RoleInfo.HomeCoinCount >= needItem.ItemCount)
+                    if (CSingleton<ClientPlayer>.Singleton.RoleInfo.HomeCoinCount >= needItem.ItemCount)
                     {
                         show = true;
                     }
@@ -1369,7 +1369,7 @@ namespace Modules.UI
                         m_LevelUpEffObj = Instantiate(m_LevelUpEffAsset.Prefab) as GameObject;
                         m_LevelUpEffObj.AddComponent<UIParticlesEffectAutoSort>();
                         
-                        m_LevelUpEffObj.transform.parent = m_BtnHomeLv.transform as Transform;
+                        m_LevelUpEffObj.transform.parent = m_BtnHomeLv.transform;
                         m_LevelUpEffObj.transform.localPosition = new Vector3(20, -15, 0);
                         m_LevelUpEffObj.transform.localScale = Vector3.one;
                     });

@@ -98,7 +98,7 @@ namespace Modules.UI
             // Texture loads asynchronously; the background stays empty until the callback runs.
             imageAssetItem?.Load((() =>
             {
-                UI_BG.mainTexture = imageAssetItem.TexObject as Texture;
+                UI_BG.mainTexture = imageAssetItem.TexObject;
             }));
             // Closing also tells the courtyard to reinitialise and to show its main UI again, so
             // the scene does not stay without a main window.
@@ -280,7 +280,7 @@ namespace Modules.UI
                         // reads the newer item.
                         _assetItem.Load((() =>
                         {
-                            Icon1.mainTexture = _assetItem.TexObject as Texture;
+                            Icon1.mainTexture = _assetItem.TexObject;
                            
                         }));
                         
@@ -308,7 +308,7 @@ namespace Modules.UI
                         _assetItem1 = new MainImageAssetItem("ItemIcon/", iconPath);  
                         _assetItem1.Load((() =>
                         {
-                            Icon2.mainTexture = _assetItem1.TexObject as Texture;
+                            Icon2.mainTexture = _assetItem1.TexObject;
                            
                         }));
                         nameObj2.SetActive(true);

@@ -234,7 +234,7 @@ namespace Modules.UI
             iconAssets = new MainImageAssetItem( "ItemIcon/", itemConfig.f_IconName, true);
             iconAssets.Load( () =>
             {
-                m_Tex_Icon.mainTexture = ( Texture)iconAssets.TexObject;
+                m_Tex_Icon.mainTexture = iconAssets.TexObject;
             });               
             m_Label_Name.text = itemConfig.f_Name;
                        

@@ -133,7 +133,7 @@ namespace Modules.UI
             {
                 imageAssetItem.Load(() =>
                 {
-                    UI_BG.mainTexture = imageAssetItem.TexObject as Texture;
+                    UI_BG.mainTexture = imageAssetItem.TexObject;
 
                 });
             }
@@ -329,7 +329,7 @@ namespace Modules.UI
                         _assetItem = new MainImageAssetItem("ItemIcon/", isMyShowSprite.Config.f_SpiritResources, true);
                         _assetItem.Load(() =>
                         {
-                            Icon1.mainTexture = _assetItem.TexObject as Texture;
+                            Icon1.mainTexture = _assetItem.TexObject;
 
                         });
                         nameObj1.SetActive(true);
@@ -352,7 +352,7 @@ namespace Modules.UI
                         _assetItem1 = new MainImageAssetItem("ItemIcon/", isMyShowSprite.Config.f_SpiritResources, true);
                         _assetItem1.Load(() =>
                         {
-                            Icon2.mainTexture = _assetItem1.TexObject as Texture;
+                            Icon2.mainTexture = _assetItem1.TexObject;
 
                         });
                         nameObj2.SetActive(true);

@@ -115,7 +115,7 @@ namespace Modules.UI
             itemIconAsset = itemAsset;
             itemAsset.Load(delegate
             {
-                 m_item_icon.mainTexture = itemAsset.TexObject as Texture;
+                 m_item_icon.mainTexture = itemAsset.TexObject;
             });
             
             // The input starts at "1" from InitWndOnAwake, so the label opens at 1 of total.
@@ -139,7 +139,7 @@ namespace Modules.UI
                     iconAsset = new MainImageAssetItem("ItemIcon/",frameName );
                     iconAsset.Load(delegate
                     {
-                        m_Reward_icon.mainTexture = iconAsset.TexObject as Texture;
+                        m_Reward_icon.mainTexture = iconAsset.TexObject;
                     });
 
                     // Reward shown for one unit, matching the initial quantity of 1.

@@ -515,7 +515,7 @@ namespace Modules.UI
             iconAsset.Load(delegate
             {
                 // Writes to m_icon_perview rather than the texture parameter.
-                m_icon_perview.mainTexture = iconAsset.TexObject as Texture;
+                m_icon_perview.mainTexture = iconAsset.TexObject;
             });
 
         }

@@ -136,7 +136,7 @@ namespace Modules.UI
         private void CreateDanceGroupRes(GameMsg_S2C_DanceGroup_CreateRes msg)
         {
             // Code 0 means success; any other code is shown as a message id.
-            if (msg.m_nMsgCode.Equals((uint)0))
+            if (msg.m_nMsgCode.Equals(0))
             {
                 EnterDanceGroupRoom();
             }

@@ -117,7 +117,7 @@ namespace Modules.UI
             // This arrow raises the ID. With a first ID of 10 and 4 scenes, the cap is 13.
             m_CreateRoomContentGrid.CurrSceneId++;
             int offestTotalSecne = 0;
-            offestTotalSecne = (int)m_CreateRoomContentGrid.totalSceneCount + (int) curModelSceneList[0].f_SceneID- 1;
+            offestTotalSecne = m_CreateRoomContentGrid.totalSceneCount + (int) curModelSceneList[0].f_SceneID- 1;
             if (m_CreateRoomContentGrid.CurrSceneId > offestTotalSecne)
             {
                 // At the end of the range, the ID is clamped and the method returns before
@@ -146,7 +146,7 @@ namespace Modules.UI
         {
             int offestTotalSecne = 0;
             int minTotalSecne = 0;
-            offestTotalSecne = (int)m_CreateRoomContentGrid.totalSceneCount + (int)curModelSceneList[0].f_SceneID- 1;
+            offestTotalSecne = m_CreateRoomContentGrid.totalSceneCount + (int)curModelSceneList[0].f_SceneID- 1;
             minTotalSecne = (int)curModelSceneList[0].f_SceneID;
             // A white arrow means another step is possible that way; black marks the end of the
             // range.

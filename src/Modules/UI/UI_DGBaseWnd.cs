@@ -470,7 +470,7 @@ namespace Modules.UI
             else
             {
                 UIManager.ShowUISync(UIFlag.ui_dance_regiment, UIFlag.ui_build_dg_base, UIFlag.none, false,
-                    (object)eBaseBuildType.BaseBuild);
+                    eBaseBuildType.BaseBuild);
             }     
         }
 
@@ -634,7 +634,7 @@ namespace Modules.UI
             {
                 // The fill ratio is current build over required build. For example, 300 / 1200
                 // gives 0.25.
-                expSlider.value = (float)(((double)currLevelBuild / (double)maxLevelBuild) * 1.0);
+                expSlider.value = (float)((currLevelBuild / (double)maxLevelBuild) * 1.0);
 
                 // Reaching the requirement exactly shows "Max" instead of the numbers.
                 if (currLevelBuild == maxLevelBuild)

@@ -207,10 +207,10 @@ namespace Modules.UI
             // The loop bound adds Time.deltaTime while the display uses server seconds. For
             // example, with TimeCount 120 and 5 server seconds elapsed, remainTime is 115 and the
             // label shows 116.
-            int startTime = (int)ClientPlayer.Singleton.SavedServerTime;
+            int startTime = ClientPlayer.Singleton.SavedServerTime;
             for (float i = 0; i < time; i += Time.deltaTime)
             {
-                int ctime = (int)ClientPlayer.Singleton.SavedServerTime - startTime;
+                int ctime = ClientPlayer.Singleton.SavedServerTime - startTime;
                 // Once elapsed server time passes TimeCount, the round ends with remainTime at
                 // zero.
                 if (ctime > TimeCount)

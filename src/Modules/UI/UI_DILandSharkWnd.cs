@@ -151,7 +151,7 @@ namespace Modules.UI
             m_imageAsset = new Common.MainImageAssetItem("UI_BG/", "bg_dreamisland_shark_finish", false, false);
             m_imageAsset.Load(() =>
             {
-                m_GameOverBG.mainTexture = m_imageAsset.TexObject as Texture;
+                m_GameOverBG.mainTexture = m_imageAsset.TexObject;
             });
             uint RoleID = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID;
             // The camera is built while inactive and is switched on only after its parent, pose

@@ -674,7 +674,7 @@ namespace Modules.UI
             // clamped to 0..1. For example, with selfScore 5000, totalNoteScore 10000 and
             // maxDropStarValue 2, the bar is at 0.25. This is the same scale ShowStarCount uses to
             // place the markers.
-            float num = Mathf.Clamp01( ( float )selfScore * 1f / ( ( float )totalNoteScore * this.maxDropStarValue ) );
+            float num = Mathf.Clamp01( selfScore * 1f / ( totalNoteScore * this.maxDropStarValue ) );
             this.ts_StarSlider.to = num;
             this.ts_StarSlider.SetStartToCurrentValue();
             this.ts_StarSlider.PlayForward();

@@ -175,7 +175,7 @@ namespace Modules.UI
 			bgmAudio = AudioManager.GetAudioSource(eAudioChannel.BGM);
 			PhotoLoadHelp.instance.LoadPhotoHeadItem(CSingleton<ClientPlayer>.Singleton.RoleInfo.SereverID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex, (_data) =>
 			{
-				txSelfIcon.mainTexture = (Texture)_data.texture;
+				txSelfIcon.mainTexture = _data.texture;
 			});
 
 			witchIconAsset = new MainImageAssetItem("RoleIcon/", "default_1");

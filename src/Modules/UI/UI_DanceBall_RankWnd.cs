@@ -369,12 +369,12 @@ namespace Modules.UI
                 // model.
                 if (temp.Count == 1)
                 {
-                    modelCtrl.ShowCharacter((uint)temp[0].m_ModelID, temp[0].m_ListEquip);
+                    modelCtrl.ShowCharacter(temp[0].m_ModelID, temp[0].m_ListEquip);
                 }else if (temp.Count == 2)
                 {
                     var male = temp[0];
                     var female = temp[1];
-                    modelCtrl.DoubleAnimationCouple((uint)male.m_ModelID,male.m_ListEquip,(uint)female.m_ModelID,female.m_ListEquip);
+                    modelCtrl.DoubleAnimationCouple(male.m_ModelID,male.m_ListEquip,female.m_ModelID,female.m_ListEquip);
                 }
                 // Every pooled cell redraws its background so the new selection mark is shown.
                 for (int i = 0, len = listRanks.Count; i < len; i++)

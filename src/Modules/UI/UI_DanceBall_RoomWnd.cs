@@ -543,7 +543,7 @@ namespace Modules.UI
             if (playerData != null)
             {
                 //这里颜色要转换
-                var nameStr = string.Format(Localization.Get((byte)playerData.sextype == (byte)ClientData.Sex_Type.en_Male ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), playerData.roleName);
+                var nameStr = string.Format(Localization.Get(playerData.sextype == (byte)ClientData.Sex_Type.en_Male ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), playerData.roleName);
                 Item_t_item configItem = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string msg = null;
                 if (data.config.f_type != (uint)eAnimCardType.Num1)

@@ -126,7 +126,7 @@ namespace Modules.UI
 			settlementInfo.rewardList.Add(rewardGold);
 			RewardItemElem rewardExp = new RewardItemElem();
 			rewardExp.m_nItemID = Config_t_consume.Singleton.GetConsumeItemID(Config_t_consume.eConsumeItemType.Exp);
-			rewardExp.m_nCount = (uint)settlementInfo.exp;
+			rewardExp.m_nCount = settlementInfo.exp;
 			settlementInfo.rewardList.Add(rewardExp);
 			for (int i = 0, imax = settlementInfo.rewardList.Count; i < imax; i++)
 			{

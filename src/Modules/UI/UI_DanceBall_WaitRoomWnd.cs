@@ -287,7 +287,7 @@ namespace Modules.UI
 			if (leftRoleID != leftPlayer.m_playerInfo.m_nRoleID)
 			{
 				m_LeftTexture.DestroyCharacter();
-				m_LeftTexture.ShowCharacter((uint)leftPlayer.m_nModelID, leftPlayer.m_mapClothes, hideClotheTypes, null, "", "", FOV, false);
+				m_LeftTexture.ShowCharacter(leftPlayer.m_nModelID, leftPlayer.m_mapClothes, hideClotheTypes, null, "", "", FOV, false);
 				CharacterTopParam param = new CharacterTopParam(leftPlayer.m_playerInfo.m_nRoleID, (ClientData.Sex_Type)leftPlayer.m_playerInfo.m_nSex, leftPlayer.m_playerInfo.m_strName, leftPlayer.m_playerInfo.m_nLev,
 					leftPlayer.m_playerInfo.m_nVipLev, leftPlayer.m_playerInfo.m_bHideVIP, leftPlayer.m_playerInfo.m_nDanceGroupId, leftPlayer.m_playerInfo.m_strDanceGroupName, 0, 0, leftPlayer.m_playerInfo.m_nNameColor);
 				m_LeftCharTop.Show(param);
@@ -308,7 +308,7 @@ namespace Modules.UI
 				// was destroyed only when the slot emptied.
 				if (rightRoleID != rightPlayer.m_playerInfo.m_nRoleID)
 				{
-					m_RightTexture.ShowCharacter((uint)rightPlayer.m_nModelID, rightPlayer.m_mapClothes, hideClotheTypes, null, "", "", FOV, false);
+					m_RightTexture.ShowCharacter(rightPlayer.m_nModelID, rightPlayer.m_mapClothes, hideClotheTypes, null, "", "", FOV, false);
 					CharacterTopParam param = new CharacterTopParam(rightPlayer.m_playerInfo.m_nRoleID, (ClientData.Sex_Type)rightPlayer.m_playerInfo.m_nSex, rightPlayer.m_playerInfo.m_strName, rightPlayer.m_playerInfo.m_nLev,
 						rightPlayer.m_playerInfo.m_nVipLev, rightPlayer.m_playerInfo.m_bHideVIP, rightPlayer.m_playerInfo.m_nDanceGroupId, rightPlayer.m_playerInfo.m_strDanceGroupName, 0, 0, rightPlayer.m_playerInfo.m_nNameColor);
 					m_RightCharTop.Show(param);

@@ -750,7 +750,7 @@ namespace Modules.UI
                 loveArray[index].gameObject.SetActive(true);
                 pos.y += 64;
                 //第一拍和第三拍飘高一些
-                if (((int)(index / (keyGroups.Length * 3))) == 1)
+                if (index / (keyGroups.Length * 3) == 1)
                 {
                     pos.y += 47;
                 }

@@ -226,7 +226,7 @@ namespace Modules.UI
         private void KickOutRes(GameMsg_S2C_DanceGroup_KickMemberRes msg)
         {
             // Any non-zero code is shown as a tip; the window closes whatever the result.
-            if (msg != null && !msg.m_nMsgCode.Equals((uint)0))
+            if (msg != null && !msg.m_nMsgCode.Equals(0))
             {
                 UIMessageMgr.ShowMessageTips(msg.m_nMsgCode.ToString());
             }

@@ -120,7 +120,7 @@ namespace Modules.UI
             // The token count is looked up in the non-clothing bag; if the player holds none,
             // myCount is 0.
             ClientItemData ticketOne = ClientItem.Singleton.GetFilteredBagOfItem(ItemBagFilter_Props.All).Find((ClientItemData x) => (x.ItemID == configDiscolor.consumeItemId));
-            uint myCount = (uint)(ticketOne != null ? ticketOne.Count : 0);
+            uint myCount = ticketOne != null ? ticketOne.Count : 0;
 
             // The count turns red while the player holds fewer tokens than one save costs, for
             // example 2 held against 3 needed shows as 2/3 in red.

@@ -966,7 +966,7 @@ namespace Modules.UI
                 bool isAllEqual = true;
                 for (int i = 0; i < dic.Count; i++)
                 {
-                    list.Add((uint)dic[winerIDs[i]].m_nScore);
+                    list.Add(dic[winerIDs[i]].m_nScore);
 
                     if (i - 1 >= 0 && isAllEqual)
                         isAllEqual = list[i] == list[i - 1];

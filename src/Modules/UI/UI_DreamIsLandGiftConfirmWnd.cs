@@ -223,7 +223,7 @@ namespace Modules.UI
                 // Clamped to 1..MaxCount through float. Example: MaxCount 5 with input 9 gives 5,
                 // and input 0 gives 1. If MaxCount is 0 Mathf.Clamp yields 1, and a negative
                 // MaxCount is possible from an oversized uint cast.
-                this.m_count = (uint)Mathf.Clamp((float)value, 1f, (float)this.MaxCount);
+                this.m_count = (uint)Mathf.Clamp(value, 1f, this.MaxCount);
                 // Writing back to the input normalises whatever the player typed to the clamped
                 // value.
                 this.m_inputCount.value = this.m_count.ToString();

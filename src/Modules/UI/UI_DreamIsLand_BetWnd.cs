@@ -336,7 +336,7 @@ namespace Modules.UI
             }
             else//没开启
             {
-                OnShowNextBet((int)msg.m_lastRoundInfo.m_nResult);
+                OnShowNextBet(msg.m_lastRoundInfo.m_nResult);
             }
         }
 
@@ -376,7 +376,7 @@ namespace Modules.UI
             lb_over.gameObject.SetActive(false);
             for (int i = 0; i < btn_class.Length; i++)
             {
-                btn_class[i].ShowResult((int)res);
+                btn_class[i].ShowResult(res);
             }
             spr_mark.SetActive(false);
             NextBetCountDown();

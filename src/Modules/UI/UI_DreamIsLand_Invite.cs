@@ -30,7 +30,7 @@ namespace Modules.UI
         /// </summary>
         public static void Create(EDreamIslandInviteType inviteType)
         {
-            UIManager.ShowUISync(UIFlag.ui_dream_is_land, UIFlag.ui_dream_island_invite, UIFlag.none, false, (object)inviteType);
+            UIManager.ShowUISync(UIFlag.ui_dream_is_land, UIFlag.ui_dream_island_invite, UIFlag.none, false, inviteType);
         }
 
         protected override void SetWndFlag()

@@ -338,7 +338,7 @@ namespace Modules.UI
             {
                 for (int j = 0; j < temp.width; j++)
                 {
-                    temp.SetPixel(j, i, tex.GetPixelBilinear((float)j / (float)temp.width, (float)i / (float)temp.height));
+                    temp.SetPixel(j, i, tex.GetPixelBilinear(j / (float)temp.width, i / (float)temp.height));
                 }
 
                 if (i > 0 && i % 50 == 0)

@@ -280,7 +280,7 @@ namespace Modules.UI
             if (m_ImageAsset == null)
             {
                 m_ImageAsset = new MainImageAssetItem("Personal/Theme/", "default_theme_BG1", true);
-                m_ImageAsset.Load(() => { m_TxBg.mainTexture = (Texture)m_ImageAsset.TexObject; });
+                m_ImageAsset.Load(() => { m_TxBg.mainTexture = m_ImageAsset.TexObject; });
             }
 
             cachedGameObject.SetActive(true);
@@ -650,7 +650,7 @@ namespace Modules.UI
             if (m_ThemeBgImage == null)
             {
                 m_ThemeBgImage = new MainImageAssetItem("Personal/Theme/", bg, false, false);
-                m_ThemeBgImage.Load(() => { m_TxThemeBG.mainTexture = (Texture)m_ThemeBgImage.TexObject; });
+                m_ThemeBgImage.Load(() => { m_TxThemeBG.mainTexture = m_ThemeBgImage.TexObject; });
             }
         }
 
@@ -710,7 +710,7 @@ namespace Modules.UI
                     m_DressedUpBgImage = new MainImageAssetItem("Personal/Bg", "personal_default_bg", true);
                     m_DressedUpBgImage.Load(() =>
                     {
-                        m_TxDressedUpBg.mainTexture = (Texture)m_DressedUpBgImage.TexObject;
+                        m_TxDressedUpBg.mainTexture = m_DressedUpBgImage.TexObject;
                         m_Wnd.TxBg.cachedGameObject.SetActive(false);
                     });
                 }
@@ -757,7 +757,7 @@ namespace Modules.UI
                             new MainImageAssetItem("Personal/Bg", data.DressupConfig.f_Resources, true);
                         m_DressedUpBgImage.Load(() =>
                         {
-                            m_TxDressedUpBg.mainTexture = (Texture)m_DressedUpBgImage.TexObject;
+                            m_TxDressedUpBg.mainTexture = m_DressedUpBgImage.TexObject;
                             m_Wnd.TxBg.cachedGameObject.SetActive(false);
                         });
                     }

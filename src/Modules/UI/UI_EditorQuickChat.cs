@@ -34,7 +34,7 @@ namespace Modules.UI
             // 40 apart starting at y=-180.
             for (int i = 0; i < quickReplyContent.Count; i++)
             {
-                GameObject go = Instantiate(cellQuickReplyGo, cellQuickReplyPar) as GameObject;
+                GameObject go = Instantiate(cellQuickReplyGo, cellQuickReplyPar);
                 go.SetActive(true);
                 go.transform.localPosition = new Vector3(-40, -180 - i * 40, 0);
                 cells.Add(go.GetComponent<UI_Cell_quickReplyInput>());

@@ -39,7 +39,7 @@ namespace Modules.UI
             if (data !=null)
             {
                 //时间戳转换时间
-                DateTime time = Common.CommonFunc.ConvertIntDateTime((double)data.m_nTime);
+                DateTime time = Common.CommonFunc.ConvertIntDateTime(data.m_nTime);
                 timeLbl.text = time.ToString();
                 eventContentLbl.text = Common.CommonFunc.ParsingMsgCode(data.m_strContent);
                 CachedGameObject.SetActive(true);

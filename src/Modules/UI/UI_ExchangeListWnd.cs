@@ -330,7 +330,7 @@ namespace Modules.UI
                 (MainImageAssetItem asset) =>
                 {
                     m_assetImgBg = asset;
-                    m_bgImageTex.mainTexture = (Texture)asset.TexObject;
+                    m_bgImageTex.mainTexture = asset.TexObject;
                 }, true, false);
         }
 

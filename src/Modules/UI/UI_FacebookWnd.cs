@@ -63,7 +63,7 @@ namespace Modules.UI
             {
                 imageAssetNormalItem = new MainImageAssetItem("UI_BG/", "facebookshare");
                 imageAssetNormalItem.Load(() => {
-                    this.m_Texture.mainTexture = (Texture) imageAssetNormalItem.TexObject;
+                    this.m_Texture.mainTexture = imageAssetNormalItem.TexObject;
                 });
 
             }

@@ -192,7 +192,7 @@ namespace Modules.UI
                     bool isLoad = false;
                     // For the opposite sex a fixed model ID is used, 1 here and 3 for girls. For
                     // the player's own sex, their own model ID is used.
-                    uint modelID = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex != nowSex ? 1u : (uint)CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
+                    uint modelID = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex != nowSex ? 1u : CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
 
                     AppInterface.GUIModule.ShowUIPlayer(modelID, GetItems(), result =>
                     {
@@ -214,7 +214,7 @@ namespace Modules.UI
                 {
                     UIMessageMgr.ShowMsgWait(true);
                     bool isLoad = false;
-                    uint modelId = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex != nowSex ? 3u : (uint)CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
+                    uint modelId = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex != nowSex ? 3u : CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
                     AppInterface.GUIModule.ShowUIPlayer(modelId, GetItems(), result =>
                     {
                         isLoad = true;

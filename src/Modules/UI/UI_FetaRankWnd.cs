@@ -121,7 +121,7 @@ namespace Modules.UI
             GameMsg_C2S_God_GetSacrificeRank msg = new GameMsg_C2S_God_GetSacrificeRank();
             // Each request asks for one page of 20 entries. The page index comes from
             // CurrFetaRankPage, which the drag handlers change.
-            msg.m_nCount = (byte)20;
+            msg.m_nCount = 20;
             msg.m_nPage = (ushort)CSingleton<ClientDanceRegiment>.Singleton.CurrFetaRankPage;
             CSingleton<ClientDanceRegiment>.Singleton.SendMsg_GetSacrificeRank(msg);
         }

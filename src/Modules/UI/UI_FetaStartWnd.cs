@@ -139,7 +139,7 @@ namespace Modules.UI
             }
             assetItem.Load(() =>
             {
-                this.texBG.mainTexture = (Texture)(assetItem.TexObject);
+                this.texBG.mainTexture = assetItem.TexObject;
             });
         }
 
@@ -304,7 +304,7 @@ namespace Modules.UI
                 }
                 noPlayerAssetItem.Load(() =>
                 {
-                    this.noPlayerTex.mainTexture = (Texture)(noPlayerAssetItem.TexObject);
+                    this.noPlayerTex.mainTexture = noPlayerAssetItem.TexObject;
                 });
             }
             else {

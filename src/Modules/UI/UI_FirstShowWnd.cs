@@ -80,7 +80,7 @@ namespace Modules.UI
             bgAsset = new MainImageAssetItem("UI_BG/", "FirstShowBG", true, false);
             bgAsset.Load(() =>
             {
-                txBG.mainTexture = (Texture)bgAsset.TexObject;
+                txBG.mainTexture = bgAsset.TexObject;
             });
             for (int i = 0; i < showParam.equipIDs.Count; i++)
             {
@@ -103,7 +103,7 @@ namespace Modules.UI
                     // therefore follows load completion, not equipIDs order.
                     itemAsset.Load(() =>
                     {
-                        obj.GetComponent<UITexture>().mainTexture = (Texture)itemAsset.TexObject;
+                        obj.GetComponent<UITexture>().mainTexture = itemAsset.TexObject;
 
                         // The flying copy shares the loaded texture and stays inactive until
                         // AysncShowModel starts its tween.
@@ -119,7 +119,7 @@ namespace Modules.UI
                             fItem.obj = tempObj;
                             fItem.target = obj;
                             fItem.txIcon = tempObj.GetComponent<UITexture>();
-                            fItem.txIcon.mainTexture = (Texture)itemAsset.TexObject;
+                            fItem.txIcon.mainTexture = itemAsset.TexObject;
                             flyItems.Add(fItem);
                         }
                     });

@@ -51,7 +51,7 @@ namespace Modules.UI
                 // 延迟加载
                 BGAsset.Load(() =>
                 {
-                    m_Tex_BG.mainTexture = BGAsset.TexObject as Texture;
+                    m_Tex_BG.mainTexture = BGAsset.TexObject;
                 });
             }
         }

@@ -62,7 +62,7 @@ namespace Modules.UI
                     // 延迟加载
                     fishAsset.Load(() =>
                     {
-                        this.m_Tex_Fish.mainTexture = fishAsset.TexObject as Texture;
+                        this.m_Tex_Fish.mainTexture = fishAsset.TexObject;
                     });
                 }
 
@@ -72,7 +72,7 @@ namespace Modules.UI
                     // 延迟加载
                     successAsset.Load(() =>
                     {
-                        this.m_TexSuccessTex.mainTexture = successAsset.TexObject as Texture;
+                        this.m_TexSuccessTex.mainTexture = successAsset.TexObject;
                     });
                 }
 
@@ -93,7 +93,7 @@ namespace Modules.UI
                     // 延迟加载
                     faildAsset.Load(() =>
                     {
-                        this.m_Tex_Falid.mainTexture = faildAsset.TexObject as Texture;
+                        this.m_Tex_Falid.mainTexture = faildAsset.TexObject;
                     });
                 }
             }

@@ -169,7 +169,7 @@ namespace Modules.UI
             }
             // The count is brought within a byte first, so the cast is lossless and the shown
             // count matches what is sent.
-            ExchangeCount = Math.Min(ExchangeCount, (uint)byte.MaxValue);
+            ExchangeCount = Math.Min(ExchangeCount, byte.MaxValue);
             CSingleton<ClientWorld>.Singleton.FragmentExchange((byte)ExchangeCount, fragsID, (uint errorcode, RewardItemElem reward) =>
             {
                 if (errorcode == 0)

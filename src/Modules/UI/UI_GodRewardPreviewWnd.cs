@@ -100,7 +100,7 @@ namespace Modules.UI
             {
                 // Row height follows the first entry's reward count, four per line at 160 each: 1
                 // to 4 rewards give 160 and 5 to 8 give 320. All rows share this height.
-                grid.cellHeight = (float)(((itemList[0].rewardList.Count - 1) / 4 + 1) * 160);
+                grid.cellHeight = ((itemList[0].rewardList.Count - 1) / 4 + 1) * 160;
             }
             grid.Reposition();
         }

@@ -205,7 +205,7 @@ namespace Modules.UI {
                 assetItem_01 = new MainImageAssetItem("UI_BG/", "BG_Lobby_Boss");
             }
 
-            assetItem_01.Load(() => { texBg.mainTexture = (Texture)assetItem_01.TexObject; });
+            assetItem_01.Load(() => { texBg.mainTexture = assetItem_01.TexObject; });
             godEvolveTex.cachedGameObject.SetActive(false);
         }
 
@@ -350,10 +350,10 @@ namespace Modules.UI {
             }
 
             // The exp displays are refreshed even when the deity config is missing.
-            expRinglike.OnRefreshInfo((uint)ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodId,
+            expRinglike.OnRefreshInfo(ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodId,
                 ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodExp,
                 ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodLv);
-            expStrip.OnRefreshInfo((uint)ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodId,
+            expStrip.OnRefreshInfo(ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodId,
                 ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodExp,
                 ClientDanceRegiment.Singleton.CurrDanceGroupInfo.BaseInfo.m_nGodLv);
 

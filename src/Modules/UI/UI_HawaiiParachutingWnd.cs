@@ -125,7 +125,7 @@ namespace Modules.UI
             anims.Add("xiaweiyi_tiaosan_01");
             anims.Add("xiaweiyi_tiaosan_02");
             anims.Add("xiaweiyi_tiaosan_03");
-            playerModel = new Player((uint)CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, anims);
+            playerModel = new Player(CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID, anims);
             playerModel.BeginLoad(OnLoadComplete, putOnItems: CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedClothByID());
 
             // Puts the player into the skydiving action state; OnHideWnd leaves it again.

@@ -165,7 +165,7 @@ namespace Modules.UI
             // Loading is asynchronous. After fast paging, a late callback may set an image from
             // the previous page.
             asset.Load(() => {
-                texture.mainTexture = (Texture)asset.TexObject;
+                texture.mainTexture = asset.TexObject;
             });
         }
 

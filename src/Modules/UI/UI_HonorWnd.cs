@@ -116,27 +116,27 @@ namespace Modules.UI
 
 			titleAssetItem = new MainImageAssetItem("UI_BG/", "title", true);
 			titleAssetItem.Load(delegate {
-				titleTex.mainTexture = titleAssetItem.TexObject as Texture;
+				titleTex.mainTexture = titleAssetItem.TexObject;
 			});
 
 			pakedexAssetItem = new MainImageAssetItem("UI_BG/", "pakedex", true);
 			pakedexAssetItem.Load(delegate {
-				pakedexTex.mainTexture = pakedexAssetItem.TexObject as Texture;
+				pakedexTex.mainTexture = pakedexAssetItem.TexObject;
 			});
 
 			achievementAssetItem = new MainImageAssetItem("UI_BG/", "achievement", true);
 			achievementAssetItem.Load(delegate {
-				achievementTex.mainTexture = achievementAssetItem.TexObject as Texture;
+				achievementTex.mainTexture = achievementAssetItem.TexObject;
 			});
 
 			bgAssetItem = new MainImageAssetItem("UI_BG/", "HornBG", true);
 			bgAssetItem.Load(delegate {
-				bgTex.mainTexture = bgAssetItem.TexObject as Texture;
+				bgTex.mainTexture = bgAssetItem.TexObject;
 			});
 
 			bgPokdexAssetItem = new MainImageAssetItem("UI_BG/", "BG_achievement", true);
 			bgPokdexAssetItem.Load(delegate {
-				bgPokdex.mainTexture = bgPokdexAssetItem.TexObject as Texture;
+				bgPokdex.mainTexture = bgPokdexAssetItem.TexObject;
 			});
 
 			for (int i = 0; i < pokedexItemArray.Length; ++i)

@@ -128,7 +128,7 @@ namespace Modules.UI
             // A zero cap would divide by zero, so the slider is left unchanged.
             if(maxRecycleValue != 0)
             {
-                RecycleSlider.value = (float)curValue / (float)maxRecycleValue;
+                RecycleSlider.value = curValue / (float)maxRecycleValue;
             }
 
             // Buttons are enabled only while the claimed amount is below the cap, whatever is

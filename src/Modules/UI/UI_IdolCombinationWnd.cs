@@ -101,7 +101,7 @@ namespace Modules.UI
             }
             else
             { 
-                ((MonoBehaviour)UICoroutine.uiCoroutine).StartCoroutine(ShowWaiting());
+                UICoroutine.uiCoroutine.StartCoroutine(ShowWaiting());
             }  
             // CurrExtend is kept from the last opening that carried extra data, so a reopening
             // without ExData keeps the earlier preWnd.
@@ -114,7 +114,7 @@ namespace Modules.UI
             ReadyShow = false;
             idolEditCtrl.Hide();
             idolApplyCtrl.Hide();
-            ((MonoBehaviour)UICoroutine.uiCoroutine).StartCoroutine(InitData());
+            UICoroutine.uiCoroutine.StartCoroutine(InitData());
         }
         /// <summary>
         /// Brings back the world window and map hidden in InitData, then tears down the idol stage

@@ -88,7 +88,7 @@ namespace Modules.UI
                 m_bgAssetItem = new MainImageAssetItem("UI_BG/", "BG_Common", true);
                 m_bgAssetItem.Load(delegate
                 {
-                    m_panelBG.mainTexture = m_bgAssetItem.TexObject as Texture;
+                    m_panelBG.mainTexture = m_bgAssetItem.TexObject;
                 });
             }
 

@@ -101,7 +101,7 @@ namespace Modules.UI
                 m_textureIconAsset = new MainImageAssetItem("ItemIcon/", itemConf.f_IconName, true);
                 m_textureIconAsset.Load(delegate
                 {
-                    m_textureIcon.mainTexture = m_textureIconAsset.TexObject as Texture;
+                    m_textureIcon.mainTexture = m_textureIconAsset.TexObject;
                 });
             }
 

@@ -93,7 +93,7 @@ namespace Modules.UI
             m_bgAsset = new MainImageAssetItem("UI_BG/", "BG_Common", true);
             m_bgAsset.Load(() =>
             {
-                m_textureBg.mainTexture = m_bgAsset.TexObject as Texture;
+                m_textureBg.mainTexture = m_bgAsset.TexObject;
             });
 
             SafeArea.AddComponent(transform.Find("Panel_17/Anchor_CL"), ESafeArea.Left);
@@ -135,7 +135,7 @@ namespace Modules.UI
             // in mRowList.
             if (!WrapContent.WasInitPrefab)
             {
-                List<GameObject> goList = WrapContent.PrepareCell((RowPrefab as Component).gameObject);
+                List<GameObject> goList = WrapContent.PrepareCell(RowPrefab.gameObject);
                 for (int i = 0, len = goList.Count; i < len; i++)
                 {
                     UI_IdolExchargeRow row = goList[i].GetComponent<UI_IdolExchargeRow>();

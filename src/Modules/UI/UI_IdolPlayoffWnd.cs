@@ -75,7 +75,7 @@ namespace Modules.UI
             if (m_bgAssetItem == null)
             {
                 m_bgAssetItem = new Common.MainImageAssetItem("UI_BG/", "IdolCompeteBg", true, false);
-                m_bgAssetItem.Load(() => { m_textureBG.mainTexture = m_bgAssetItem.TexObject as Texture; });
+                m_bgAssetItem.Load(() => { m_textureBG.mainTexture = m_bgAssetItem.TexObject; });
             }
 
             if (m_lineAssetItem == null)
@@ -83,8 +83,8 @@ namespace Modules.UI
                 m_lineAssetItem = new Common.MainImageAssetItem("UI_BG/", "IdolCompeteLine", true, false);
                 m_lineAssetItem.Load(() =>
                 {
-                    m_textureLeftLine.mainTexture = m_lineAssetItem.TexObject as Texture;
-                    m_textureRightLine.mainTexture = m_lineAssetItem.TexObject as Texture;
+                    m_textureLeftLine.mainTexture = m_lineAssetItem.TexObject;
+                    m_textureRightLine.mainTexture = m_lineAssetItem.TexObject;
                 });
             }
 

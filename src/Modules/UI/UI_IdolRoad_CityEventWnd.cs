@@ -291,7 +291,7 @@ namespace Modules.UI
                         item.f_MusicMode = (byte)Config2.f_Pattern;
 
                         count = UI_IdolRoad_EventDetail.GetTotalScore(musicData, item.f_MusicMode, item.f_MusicStar);
-                        Content3.text = string.Format(Localization.Get("总打Call数≥{0}"),count* (long)Config2.f_Scores/100);
+                        Content3.text = string.Format(Localization.Get("总打Call数≥{0}"),count* Config2.f_Scores/100);
                     });
                 }
 

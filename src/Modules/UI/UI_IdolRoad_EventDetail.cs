@@ -110,7 +110,7 @@ namespace Modules.UI
                             count = GetTotalScore(musicData, Item.f_MusicMode, Item.f_MusicStar);
                             // Required calls are f_Scores percent of the chart total, e.g. 1500 ×
                             // 60 / 100 gives 900.
-                            Content3.text = string.Format(Localization.Get("总打Call数≥{0}"), count * (long)item.f_Scores / 100);
+                            Content3.text = string.Format(Localization.Get("总打Call数≥{0}"), count * item.f_Scores / 100);
                         });
                     }
                 }

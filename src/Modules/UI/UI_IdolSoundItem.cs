@@ -64,7 +64,7 @@ namespace Modules.UI
             m_imageAssetItem = new Common.MainImageAssetItem("SongIcon/", JallaRa.Network.Utility.CSingleton<ClientData.ClientRoom>.Singleton.GetSongIconName(item.musicItem), false, false);
             if (m_imageAssetItem != null)
             {
-                m_imageAssetItem.Load(() => { m_textureSound.mainTexture = m_imageAssetItem.TexObject as Texture; }); 
+                m_imageAssetItem.Load(() => { m_textureSound.mainTexture = m_imageAssetItem.TexObject; }); 
             }
 
             RefreshState();

@@ -101,7 +101,7 @@ namespace Modules.UI {
                 var obj = NGUITools.AddChild(m_table.gameObject, GoodsItemCtrl.prefab);
                 var goods = obj.GetComponent<GoodsItemCtrl>();
 
-                goods.Show((ClientData.ClientItemData)items[i]);
+                goods.Show(items[i]);
                 goods.SetScale(GoodsItemCtrl.minScale);
                 goods.AddScrollView(scrollView);
             }

@@ -79,7 +79,7 @@ namespace Modules.UI {
                 bgAsset = new MainImageAssetItem("UI_BG/", "HandBook_C", false);
                 bgAsset.Load(() =>
                 {
-                    bgTexture.mainTexture = bgAsset.TexObject as Texture;
+                    bgTexture.mainTexture = bgAsset.TexObject;
                 });
             }
             if (bgEffect == null)

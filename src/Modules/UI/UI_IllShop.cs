@@ -136,7 +136,7 @@ namespace Modules.UI
                 bgAsset = new MainImageAssetItem("UI_BG/", "HandBook_C", false);
                 bgAsset.Load(() =>
                 {
-                    bgTexture.mainTexture = bgAsset.TexObject as Texture;
+                    bgTexture.mainTexture = bgAsset.TexObject;
                 });
             }
             if (bgEffect == null)
@@ -158,7 +158,7 @@ namespace Modules.UI
                 bg2Asset = new MainImageAssetItem("UI_BG/", "BlindBoxMall_BG", false);
                 bg2Asset.Load(() =>
                 {
-                    bg2Trxture.mainTexture = bg2Asset.TexObject as Texture;
+                    bg2Trxture.mainTexture = bg2Asset.TexObject;
                 });
             }
             cachedTagScroll.Clear();

@@ -66,7 +66,7 @@ namespace Modules.UI
                 iconAsset = new MainImageAssetItem("ItemIcon/", ItemConfig.f_IconName, true);
                 iconAsset.Load(() =>
                 {
-                    Icon.mainTexture = iconAsset.TexObject as Texture;
+                    Icon.mainTexture = iconAsset.TexObject;
                 });
             }
 

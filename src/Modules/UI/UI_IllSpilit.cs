@@ -100,7 +100,7 @@ namespace Modules.UI
                 bgAsset = new MainImageAssetItem("UI_BG/", "HandBook_C");
                 bgAsset.Load(() =>
                 {
-                    bgTexture.mainTexture = bgAsset.TexObject as Texture;
+                    bgTexture.mainTexture = bgAsset.TexObject;
                 });
             }
 
@@ -241,7 +241,7 @@ namespace Modules.UI
             {
                 // Returning to the list screen passes the stored flag when it is 0 and 338 in
                 // every other case.
-                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, (UIFlag)((int)_preFlag == 0 ? (int)_preFlag : 338), false, _preFlag, UIID);
+                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, (UIFlag)(_preFlag == 0 ? (int)_preFlag : 338), false, _preFlag, UIID);
             }
             else
             {

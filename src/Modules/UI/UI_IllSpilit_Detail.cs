@@ -126,7 +126,7 @@ namespace Modules.UI
                 bgAsset = new MainImageAssetItem("UI_BG/", "HandBook_C");
                 bgAsset.Load(() =>
                 {
-                    bgTexture.mainTexture = bgAsset.TexObject as Texture;
+                    bgTexture.mainTexture = bgAsset.TexObject;
                 });
             }
 

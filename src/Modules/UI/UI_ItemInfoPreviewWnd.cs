@@ -352,8 +352,8 @@ namespace Modules.UI
                             // the opposite-sex default model. The player's own model id is kept in
                             // m_CoupleID for paired riding, and m_CoupleIDInit stops the default
                             // couple id from overwriting it later.
-                            m_SelfSex = (byte)CurrSex == (byte)Sex_Type.Boy ? Sex_Type.Girl : Sex_Type.Boy;
-                            m_ModelId = (byte)CurrSex == (byte)Sex_Type.Boy ? (uint)CharacterKind.BabyGirl : (uint)CharacterKind.BabyBoy;
+                            m_SelfSex = CurrSex == (byte)Sex_Type.Boy ? Sex_Type.Girl : Sex_Type.Boy;
+                            m_ModelId = CurrSex == (byte)Sex_Type.Boy ? (uint)CharacterKind.BabyGirl : (uint)CharacterKind.BabyBoy;
                             m_CoupleID = ClientPlayer.Singleton.RoleInfo.ModelID;
                             m_CoupleIDInit = true;
                         }
@@ -1323,7 +1323,7 @@ namespace Modules.UI
                 if (m_DressedUpBgImage == null)
                 {
                     m_DressedUpBgImage = new MainImageAssetItem("Personal/Bg", "personal_default_bg", true, false);
-                    m_DressedUpBgImage.Load(() => { m_TxDressedUpBg.mainTexture = (Texture)m_DressedUpBgImage.TexObject; });
+                    m_DressedUpBgImage.Load(() => { m_TxDressedUpBg.mainTexture = m_DressedUpBgImage.TexObject; });
                 }
             }
             else
@@ -1356,7 +1356,7 @@ namespace Modules.UI
                     if (m_DressedUpBgImage == null)
                     {
                         m_DressedUpBgImage = new MainImageAssetItem("Personal/Bg", data.DressupConfig.f_Resources, true, false);
-                        m_DressedUpBgImage.Load(() => { m_TxDressedUpBg.mainTexture = (Texture)m_DressedUpBgImage.TexObject; });
+                        m_DressedUpBgImage.Load(() => { m_TxDressedUpBg.mainTexture = m_DressedUpBgImage.TexObject; });
                     }
                 }
             }

@@ -345,7 +345,7 @@ namespace Modules.UI
             m_IconElem.Load(
                 () =>
                 {
-                    m_TxIcon.mainTexture = (UnityEngine.Texture)m_IconElem.TexObject;
+                    m_TxIcon.mainTexture = m_IconElem.TexObject;
                 }
             );
 

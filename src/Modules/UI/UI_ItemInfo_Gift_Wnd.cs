@@ -140,7 +140,7 @@ namespace Modules.UI
             // drop tables. The role's sex picks the male or female list.
             if (2 == config.f_Type || config.f_Type == 0)
             {
-                var totalItems = GameHelper.ParseRewards((byte)ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? config.f_RewardMaleItem : config.f_RewardFemaleItem );
+                var totalItems = GameHelper.ParseRewards(ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? config.f_RewardMaleItem : config.f_RewardFemaleItem );
                 foreach (var item in totalItems)
                 {
                     // A reward is skipped when an entry with the same ItemID and HoldTime is
@@ -153,7 +153,7 @@ namespace Modules.UI
             }
             else
             {
-                List<uint> dropIds = (byte)ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? config.DropMaleIds : config.DropFemaleId;
+                List<uint> dropIds = ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == (byte)ClientData.Sex_Type.Boy ? config.DropMaleIds : config.DropFemaleId;
                 for (int i = 0; i < dropIds.Count; i++)
                 {
                     var configDrop = Config_t_drop.Singleton.GetConfig(dropIds[i]);

@@ -119,7 +119,7 @@ namespace Modules.UI
                 // source gives a scale of 2 and a 38x25 icon.
                 float _temp = ((float)_icon.height) / 38;
                 m_SpriteIcon.height = 38;
-                m_SpriteIcon.width = (int)(((float)_icon.width) / _temp);
+                m_SpriteIcon.width = (int)(_icon.width / _temp);
             }
             else
             {

@@ -244,7 +244,7 @@ namespace Modules.UI
             startTime = Time.time;
             // Hold length in seconds is Duration * 15 / bpm, i.e. Duration in sixteenths of a
             // beat: 8 at 120 bpm gives 1 s.
-            float preHitTime = ((float)bubbleNote.Duration) * 15.0f / bpm;
+            float preHitTime = bubbleNote.Duration * 15.0f / bpm;
             perfectStartTime = startTime + tweenDuration;
             float endPerfectTime = perfectStartTime + preHitTime;
             endTime = endPerfectTime;

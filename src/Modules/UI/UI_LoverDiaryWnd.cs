@@ -99,7 +99,7 @@ namespace Modules.UI
             {
                 // Otherwise, the sex value 0 gets the blue colour and the other role gets the pink
                 // one.
-                if ((byte)CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0)
+                if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0)
                 {
                     dic[roleID].nameColor = new Color32(24, 170, 255, 255);
                     dic[coupleID].nameColor = new Color32(255, 59, 128, 255);
@@ -210,7 +210,7 @@ namespace Modules.UI
                         noWriteAsset = new MainImageAssetItem("UI_BG/", "dabai_xiaohuli_1", true, false);
                         noWriteAsset.Load(delegate ()
                         {
-                            txNoWrite.mainTexture = noWriteAsset.TexObject as Texture;
+                            txNoWrite.mainTexture = noWriteAsset.TexObject;
                             txNoWrite.cachedGameObject.SetActive(true);
                         });
                     }
@@ -578,7 +578,7 @@ namespace Modules.UI
                         noWriteAsset = new MainImageAssetItem("UI_BG/", "dabai_xiaohuli_1", true, false);
                         noWriteAsset.Load(delegate ()
                         {
-                            txNoWrite.mainTexture = noWriteAsset.TexObject as Texture;
+                            txNoWrite.mainTexture = noWriteAsset.TexObject;
                             txNoWrite.cachedGameObject.SetActive(true);
                         });
                     }

@@ -81,7 +81,7 @@ namespace Modules.UI
                 }
             }            
             // The previous pool count is halved for display, for example 300 shows as 150.
-            m_lblJiangChiCount.text = ((float)res.m_nPreRewardCount * 0.5f).ToString();
+            m_lblJiangChiCount.text = (res.m_nPreRewardCount * 0.5f).ToString();
             ShowLastLucky(mylastRank, mylastlucky, myLuckGem);
             // The lucky owner button and head only appear when the first lucky-point star exists.
             btn_LuckyOwner.SetActive(m_lastStarDic.ContainsKey((int)ClientData.DreamIsLand_Rank_Type.DreamIsLand_Rank_Type_LuckPointFirst));
@@ -357,7 +357,7 @@ namespace Modules.UI
             uint[][] luckyAward = GameHelper.ParseuintsArray(Config_t_partyisland_firework.Singleton.Array[0].f_LuckyAwardPartRatio);
             // Expected lucky prize is pool × LuckyAwardRatio% × first part ratio %, for example
             // 1000 × 20% × 50% = 100, rounded up.
-            double cnt = CSingleton<ClientData.ClientDreamIsLand>.Singleton.FireworkReward * (float)Config_t_partyisland_firework.Singleton.Array[0].f_LuckyAwardRatio / 100f * (float)luckyAward[0][1] / 100f;
+            double cnt = CSingleton<ClientData.ClientDreamIsLand>.Singleton.FireworkReward * Config_t_partyisland_firework.Singleton.Array[0].f_LuckyAwardRatio / 100f * luckyAward[0][1] / 100f;
             lbl_PreRewardCount.text = ((uint)Math.Ceiling(cnt)).ToString();
             float[] proportion = Config_t_partyisland_firework_rank.Singleton.GetRation(CSingleton<ClientData.ClientDreamIsLand>.Singleton.curConfig.f_Index);
             float top3 = 0;
@@ -365,11 +365,11 @@ namespace Modules.UI
             {
                 // Collects ranks 1 to 3 from the sorted list and stops at rank 4 or a repeated
                 // rank; m_rankDic persists, so later pages never replace the first top three.
-                if (m_rankList[i].m_nRank > 3 || m_rankDic.ContainsKey((int)m_rankList[i].m_nRank))
+                if (m_rankList[i].m_nRank > 3 || m_rankDic.ContainsKey(m_rankList[i].m_nRank))
                 {
                     break;
                 }
-                m_rankDic.Add((int)m_rankList[i].m_nRank, m_rankList[i].m_listPlayersInfo[0]);
+                m_rankDic.Add(m_rankList[i].m_nRank, m_rankList[i].m_listPlayersInfo[0]);
             }
             for (int i = 0; i < m_lblLuckyGemCounts.Length; i++)
             {
@@ -401,7 +401,7 @@ namespace Modules.UI
             Anchor_r.SetActive(true);
             Anchor_c.SetActive(true);
             Anchor_l.SetActive(true);
-            UITweener tween = (UITweener)TweenScale.Begin(Anchor_r, 0.4f, Vector3.one);
+            UITweener tween = TweenScale.Begin(Anchor_r, 0.4f, Vector3.one);
             tween.method = UITweener.Method.EaseInOut;
             tween.SetOnFinished(delegate
             {
@@ -410,8 +410,8 @@ namespace Modules.UI
                 m_wrapContentHelper.gameObject.SetActive(true);
                 this.ResetPanel(true, this.m_wrapContentHelper, this.m_rankPrefab);
             });
-            ((UITweener)TweenScale.Begin(Anchor_c, 0.4f, Vector3.one)).method = UITweener.Method.EaseInOut;
-            ((UITweener)TweenScale.Begin(Anchor_l, 0.4f, Vector3.one)).method = UITweener.Method.EaseInOut;
+            TweenScale.Begin(Anchor_c, 0.4f, Vector3.one).method = UITweener.Method.EaseInOut;
+            TweenScale.Begin(Anchor_l, 0.4f, Vector3.one).method = UITweener.Method.EaseInOut;
         }
         private void ShowSelfInfo(ushort myRank, int count, uint myValue)
         {

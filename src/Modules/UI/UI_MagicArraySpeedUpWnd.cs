@@ -111,7 +111,7 @@ namespace Modules.UI
         {
             // The smallest number of units that covers the remaining time. With maxTime 25 and 10
             // minutes per unit, that is 3, which may go a little past the cooldown.
-            int minMaxAddNumb = Mathf.CeilToInt((float)maxTime / (float)oneNumbTime);
+            int minMaxAddNumb = Mathf.CeilToInt(maxTime / (float)oneNumbTime);
             if (curAddNumb != minMaxAddNumb)
             {
                 curAddNumb = minMaxAddNumb;
@@ -145,7 +145,7 @@ namespace Modules.UI
             // player can be told.
             maxTime = Mathf.CeilToInt(CSingleton<ClientSpirit>.Singleton.MagicArrayCD() * 1f / 60);
 
-            int minMaxAddNumb = Mathf.CeilToInt((float)maxTime / (float)oneNumbTime);
+            int minMaxAddNumb = Mathf.CeilToInt(maxTime / (float)oneNumbTime);
             isOverdraw = false;
 
             if (curAddNumb > minMaxAddNumb)

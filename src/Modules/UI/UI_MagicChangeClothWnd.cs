@@ -373,10 +373,10 @@ namespace Modules.UI
             string name = !string.IsNullOrEmpty(groupsDataList[curSelectGroupID].groupName) ? groupsDataList[curSelectGroupID].groupName : string.Format(Localization.Get("ClothGroup_DefaultName"), (groupsDataList[curSelectGroupID].groupID + 1).ToString());
             m_labelName.text = name;
             m_image1Elem = new MainImageAssetItem("UI_BG/", "Bg_Transformation2", false, false);
-            m_image1Elem.Load(() => { m_TxBG.mainTexture = (Texture)m_image1Elem.TexObject; });
+            m_image1Elem.Load(() => { m_TxBG.mainTexture = m_image1Elem.TexObject; });
 
             m_image2Elem = new MainImageAssetItem("UI_BG/", "Bg_wight_cell", false, false);
-            m_image2Elem.Load(() => { m_RightBG.mainTexture = (Texture)m_image2Elem.TexObject; });
+            m_image2Elem.Load(() => { m_RightBG.mainTexture = m_image2Elem.TexObject; });
             Messenger.Broadcast("EnterChangeClothGroups");
             // RegisterMessage already adds this listener, so the handler can be attached twice.
             // OnHideWnd removes only one of the two.

@@ -1067,7 +1067,7 @@ namespace Modules.UI
             List<GameObject> listTrail = new List<GameObject>();
             List<GameObject> listBoom = new List<GameObject>();
 
-            for (int i = 0, imax = (int)m_NeedItems.Length; i < imax; ++i)
+            for (int i = 0, imax = m_NeedItems.Length; i < imax; ++i)
             {
                 // One trail per ingredient slot, cloned from prefabEffectBoom under the same
                 // parent and started at effectRoot.

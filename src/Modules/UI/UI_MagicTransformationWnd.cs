@@ -108,13 +108,13 @@ namespace Modules.UI
             m_imageAsset = new MainImageAssetItem("UI_BG/", "BG_Transformation", false, false);
             m_imageAsset.Load(delegate ()
             {
-                m_textureBackground.mainTexture = (Texture)m_imageAsset.TexObject;
+                m_textureBackground.mainTexture = m_imageAsset.TexObject;
             });
 
             m_Elem = new MainImageAssetItem("UI_BG/", "BG_Transform_Base", false, false);
             m_Elem.Load(delegate ()
             {
-                m_textureBase.mainTexture = (Texture)m_Elem.TexObject;
+                m_textureBase.mainTexture = m_Elem.TexObject;
             });
 
             // Announces entry into the outfit-theme screen; OnHideWnd broadcasts the matching

@@ -170,7 +170,7 @@ namespace Modules.UI
 
                     dataCount = giftListData.Count;
                     gameObject.SetActive(dataCount > 0);
-                    wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)this.OnWarpContentInitItem : null;
+                    wrapContent.onInitializeItem = dataCount > 0 ? this.OnWarpContentInitItem : null;
 
                     Vector2 clipOffset = scrollView.panel.clipOffset;
                     clipOffset.x = 0;
@@ -259,7 +259,7 @@ namespace Modules.UI
 
                     dataCount = giftListData.Count;
                     gameObject.SetActive(dataCount > 0);
-                    wrapContent.onInitializeItem = dataCount > 0 ? (UIWrapContent.OnInitializeItem)this.OnWarpContentInitItem : null;
+                    wrapContent.onInitializeItem = dataCount > 0 ? this.OnWarpContentInitItem : null;
 
                     Vector2 clipOffset = scrollView.panel.clipOffset;
                     clipOffset.x = 0;

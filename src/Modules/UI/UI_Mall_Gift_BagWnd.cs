@@ -200,7 +200,7 @@ namespace Modules.UI
             {
                 // A gift that has never been opened has no entry in the open-count table and
                 // counts as 0.
-                previewData.m_OpenTime = (uint)(giftCountData.ContainsKey(m_SelectItemId) ? giftCountData[m_SelectItemId] : 0);
+                previewData.m_OpenTime = giftCountData.ContainsKey(m_SelectItemId) ? giftCountData[m_SelectItemId] : 0;
             }
             var config = Config_t_gift.Singleton.GetConfig(m_SelectItemId);
             //已累计开启{0}个
@@ -208,7 +208,7 @@ namespace Modules.UI
             {
                 m_EggGiftCountNode.SetActive(true);
                 SetEggWelfareRedPointState();
-                m_EggGiftCountText.text = string.Format(Localization.Get("[0F5DE0FF]已累计开启[-][F73575FF]{0}[-][0F5DE0FF]个[-]"), (uint)(giftCountData.ContainsKey(m_SelectItemId) ? 
+                m_EggGiftCountText.text = string.Format(Localization.Get("[0F5DE0FF]已累计开启[-][F73575FF]{0}[-][0F5DE0FF]个[-]"), (giftCountData.ContainsKey(m_SelectItemId) ? 
                     giftCountData[m_SelectItemId] : 0));
             }
             else
@@ -259,7 +259,7 @@ namespace Modules.UI
                 m_BgAsset = new Common.MainImageAssetItem("UI_BG/", "BG_Gift_Bag", true);
                 m_BgAsset.Load(() =>
                 {
-                    m_TxBg.mainTexture = m_BgAsset.TexObject as Texture;
+                    m_TxBg.mainTexture = m_BgAsset.TexObject;
                 });
             }
             m_GridTexBg.SetMainTexture("UI_BG/", "bg_eggitem");
@@ -567,13 +567,13 @@ namespace Modules.UI
                     if (m_SelectSelfSex)
                     {
                         m_SelfCharacter = result;
-                        m_SelfCharacter.CreateRoleCamera((int)m_CharacterCtr.ui_Tx.width, (int)m_CharacterCtr.ui_Tx.height);
+                        m_SelfCharacter.CreateRoleCamera(m_CharacterCtr.ui_Tx.width, m_CharacterCtr.ui_Tx.height);
                         m_CharacterCtr.TargetPlayer = m_SelfCharacter;
                     }
                     else
                     {
                         m_OtherCharacter = result;
-                        m_OtherCharacter.CreateRoleCamera((int)m_CharacterCtr.ui_Tx.width, (int)m_CharacterCtr.ui_Tx.height);
+                        m_OtherCharacter.CreateRoleCamera(m_CharacterCtr.ui_Tx.width, m_CharacterCtr.ui_Tx.height);
                         m_CharacterCtr.TargetPlayer = m_OtherCharacter;
                     }
 
@@ -679,7 +679,7 @@ namespace Modules.UI
                 previewData.m_DropsId = m_DropsId;
                 //开启次数
                 var giftCountData = CSingleton<ClientItem>.Singleton.OpenCountGiftNumData;
-                previewData.m_OpenTime = (uint)(giftCountData.ContainsKey(m_SelectItemId)? giftCountData[m_SelectItemId] : 0);
+                previewData.m_OpenTime = giftCountData.ContainsKey(m_SelectItemId)? giftCountData[m_SelectItemId] : 0;
 
                 // Preview item ids are '|' separated; each one is created as an item and worn by
                 // the model.
@@ -738,13 +738,13 @@ namespace Modules.UI
                 if (m_SelectSelfSex)
                 {
                     m_SelfCharacter = result;
-                    m_SelfCharacter.CreateRoleCamera((int)m_CharacterCtr.ui_Tx.width, (int)m_CharacterCtr.ui_Tx.height);
+                    m_SelfCharacter.CreateRoleCamera(m_CharacterCtr.ui_Tx.width, m_CharacterCtr.ui_Tx.height);
                     m_CharacterCtr.TargetPlayer = m_SelfCharacter;
                 }
                 else
                 {
                     m_OtherCharacter = result;
-                    m_OtherCharacter.CreateRoleCamera((int)m_CharacterCtr.ui_Tx.width, (int)m_CharacterCtr.ui_Tx.height);
+                    m_OtherCharacter.CreateRoleCamera(m_CharacterCtr.ui_Tx.width, m_CharacterCtr.ui_Tx.height);
                     m_CharacterCtr.TargetPlayer = m_OtherCharacter;
                 }
 

@@ -235,7 +235,7 @@ namespace Modules.UI
         {
             // A quit type of 0 shows no message. Any other value is turned into a localization key
             // by its enum name.
-            if ((byte)msg.m_nQuitType != 0)
+            if (msg.m_nQuitType != 0)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
@@ -481,7 +481,7 @@ namespace Modules.UI
             {
                 // The inviter's name is coloured by sextype: 0 gets one colour and any other value
                 // the other.
-                var format = (byte)inviteRole.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]";
+                var format = inviteRole.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]";
                 string roleName = string.Format(Localization.Get(format), inviteRole.roleName);
                 var tableItem = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string tips = null;

@@ -157,7 +157,7 @@ namespace Modules.UI
         {
             var prn = System.Array.Find(Config_t_present.Singleton.Array, p => p.f_PresentId == presentID);
             var clientData = CSingleton<ClientItem>.Singleton.GetItemByItemID(prn.f_ItemID);
-            sendMaxCount = (uint)(clientData != null ? clientData.Count : 0);
+            sendMaxCount = clientData != null ? clientData.Count : 0;
             labelOwnCount.text = sendMaxCount.ToString();
             UIMessageMgr.ShowMessageTips(Localization.Get("赠送成功"));
             Close();

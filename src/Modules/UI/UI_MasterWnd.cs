@@ -542,7 +542,7 @@ namespace Modules.UI
                 if (isActive)
                 {
                     // 外观
-                    roleTextureCtrl.ShowCharacter((uint)masterInfo.m_nModelID, masterInfo.m_mapClothes, null, null);
+                    roleTextureCtrl.ShowCharacter(masterInfo.m_nModelID, masterInfo.m_mapClothes, null, null);
                     masterChatLabel.text = masterInfo.m_nContent;
                 }
 

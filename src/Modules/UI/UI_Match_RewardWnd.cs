@@ -457,7 +457,7 @@ namespace Modules.UI
             MainImageAssetItem iconAsset = new MainImageAssetItem("ItemIcon/", icon_texture_name);
             // Child path 0/0/0 must hold the UITexture, 0/0/1 the count label, 0/0/2 the days
             // label and 0/1/0 the name label, or these lookups throw.
-            iconAsset.Load(() => { CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<UITexture>().mainTexture = iconAsset.TexObject as Texture; });
+            iconAsset.Load(() => { CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<UITexture>().mainTexture = iconAsset.TexObject; });
             CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<UILabel>().text = rewardItems[index].m_nCount.ToString();
             // The days label is only written when the value's string form is exactly "-1".
             if (rewardItems[index].m_nMatune.ToString() == "-1")
@@ -476,7 +476,7 @@ namespace Modules.UI
         {
             string icon_texture_name = Config_t_item.Singleton.GetConfig(item.m_nItemID).f_IconName;
             MainImageAssetItem iconAsset = new MainImageAssetItem("ItemIcon/", icon_texture_name);
-            iconAsset.Load(() => { CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<UITexture>().mainTexture = iconAsset.TexObject as Texture; });
+            iconAsset.Load(() => { CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<UITexture>().mainTexture = iconAsset.TexObject; });
             CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<UILabel>().text = item.m_nCount.ToString();
             if (item.m_nMatune.ToString() == "-1")
             {

@@ -363,7 +363,7 @@ namespace Modules.UI
                         
                 // 0.5s flight after a 0.8s delay; the window is hidden only when the tween
                 // finishes.
-                TweenPosition tween = TweenPosition.Begin(m_moveEffect, 0.5f, control.m_BtnNewPlayerDailyGift.transform.position, true) as TweenPosition;
+                TweenPosition tween = TweenPosition.Begin(m_moveEffect, 0.5f, control.m_BtnNewPlayerDailyGift.transform.position, true);
                 tween.delay = 0.8f;
                 EventDelegate.Add(tween.onFinished, delegate ()
                 {

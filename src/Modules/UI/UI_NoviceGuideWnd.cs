@@ -508,7 +508,7 @@ namespace Modules.UI
             {
                 Destroy(m_cloneUIObj);
             }
-            GameObject cloneUI = Instantiate(targetUIObj, targetUIObj.transform.position, Quaternion.identity, m_panel.transform) as GameObject;
+            GameObject cloneUI = Instantiate(targetUIObj, targetUIObj.transform.position, Quaternion.identity, m_panel.transform);
             m_cloneUIObj = cloneUI;
             cloneUI.SetActive(true);
             cloneUI.transform.localScale = Vector3.one;

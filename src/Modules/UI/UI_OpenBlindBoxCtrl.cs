@@ -121,7 +121,7 @@ namespace Modules.UI
                 m_IconElem = new Common.MainImageAssetItem("ItemIcon/", seriesConfig.f_IconID, true, false);
                 m_IconElem.Load(() =>
                 {
-                    m_TXIcon.mainTexture = (Texture)m_IconElem.TexObject;
+                    m_TXIcon.mainTexture = m_IconElem.TexObject;
                 });
             }
 

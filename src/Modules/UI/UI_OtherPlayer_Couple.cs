@@ -253,7 +253,7 @@ namespace Modules.UI
                     m_labelIntimacyLevel.text = string.Format(Localization.Get("LV{0}"), nlevel);
                     // Fraction of the current intimacy level; for example 30 of 120 exp gives
                     // 0.25.
-                    m_BarIntimacyExp.value = (float)nCurExp / (float)nMaxExp;
+                    m_BarIntimacyExp.value = nCurExp / (float)nMaxExp;
                     m_labelIntimacyExp.text = string.Format("{0}/{1}", nCurExp, nMaxExp);
                 }
 
@@ -336,7 +336,7 @@ namespace Modules.UI
             if (UI_ExpressLoveWnd.IsOnline(m_showInfo.RoleID))
             {
                 UIManager.ShowUISync(UIFlag.ui_personal_info_new, UIFlag.ui_express_love, UIFlag.ui_other_player_info_new, false, 
-                    (object)m_showInfo.RoleID, UIFlag.none);
+                    m_showInfo.RoleID, UIFlag.none);
             }
             else
             {

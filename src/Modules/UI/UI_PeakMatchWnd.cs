@@ -171,7 +171,7 @@ namespace Modules.UI
             GameHelper.LoadImage("UI_BG/", "Bg_PeakMatch", (resultAsset) =>
             {
                 m_ImageBg = resultAsset;
-                m_TexBg.mainTexture = (Texture)m_ImageBg.TexObject;
+                m_TexBg.mainTexture = m_ImageBg.TexObject;
             });
             
             // Reassigned on every show, so a handler set from outside before showing is replaced.

@@ -80,7 +80,7 @@ namespace Modules.UI
             maxCount = allSeedList.Count < 6 ? allSeedList.Count : 6;
             for (int i = 0; i < maxCount; ++i)
             {
-                GameObject go = GameObject.Instantiate(m_PrefabCell, m_WrapContentComm.transform) as GameObject;
+                GameObject go = GameObject.Instantiate(m_PrefabCell, m_WrapContentComm.transform);
                 go.SetActive(true);
                 m_PrefabList.Add(go.GetComponent<UI_Courtyard_Plan_SeedItem>());
             }

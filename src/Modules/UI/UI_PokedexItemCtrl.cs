@@ -66,7 +66,7 @@ namespace Modules.UI
 
 			assetItem = new MainImageAssetItem("Pokedex/", prefix + index.ToString(), true);
 			assetItem.Load(delegate {
-				itemTex.mainTexture = assetItem.TexObject as Texture;
+				itemTex.mainTexture = assetItem.TexObject;
 			});
 
 			nameLbl.text = Localization.Get(prefix + ((ePokedexType)index).ToString());

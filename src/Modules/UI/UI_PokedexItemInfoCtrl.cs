@@ -246,7 +246,7 @@ namespace Modules.UI
                     }
                     iconAssetItem.Load(() =>
                     {
-                        rewardIconTex.mainTexture = (Texture)iconAssetItem.TexObject;
+                        rewardIconTex.mainTexture = iconAssetItem.TexObject;
                     });
                 }
             }

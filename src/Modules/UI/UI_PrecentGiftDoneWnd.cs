@@ -120,9 +120,9 @@ namespace Modules.UI
 
             // Boy names are tinted blue and all other values pink, using NGUI [rrggbb]...[-]
             // colour tags.
-            var nameF = (byte)m_senderInfo.RoleSex == (byte)Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
+            var nameF = m_senderInfo.RoleSex == (byte)Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
             nameF = string.Format(nameF, m_senderInfo.Name);
-            var nameT = (byte)m_receiverInfo.RoleSex == (byte)Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
+            var nameT = m_receiverInfo.RoleSex == (byte)Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
             nameT = string.Format(nameT, m_receiverInfo.Name);
             // The localized format takes {0} as the sender, {1} as the receiver and {2} as the
             // gift name.

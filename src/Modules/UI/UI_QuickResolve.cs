@@ -64,7 +64,7 @@ namespace Modules.UI
             {
                 m_AssetBg = new Common.MainImageAssetItem("CommonTex/",
                     "panel_bg_new_big", true, false);
-                m_AssetBg.Load(() => { m_TxBg.mainTexture = m_AssetBg.TexObject as Texture; });
+                m_AssetBg.Load(() => { m_TxBg.mainTexture = m_AssetBg.TexObject; });
             }
 
             curItemDic.Clear();
@@ -208,7 +208,7 @@ namespace Modules.UI
             {
                 RewardItemElem elem = new RewardItemElem();
                 elem.m_nItemID = (uint) ResourceType.ResourceType_Coin;
-                elem.m_nCount = (uint) coin;
+                elem.m_nCount = coin;
                 elem.m_nMatune = 0;
                 ElemList.Add(elem);
             }
@@ -217,7 +217,7 @@ namespace Modules.UI
             {
                 RewardItemElem elem = new RewardItemElem();
                 elem.m_nItemID = (uint) ResourceType.ResourceType_RedGem;
-                elem.m_nCount = (uint) redGem;
+                elem.m_nCount = redGem;
                 elem.m_nMatune = 0;
                 ElemList.Add(elem);
             }

@@ -39,7 +39,7 @@ namespace Modules.UI
             // keep stale textures.
             CleanIcon();
             asset = new MainImageAssetItem("ItemIcon/", itemData.ConfigData.f_IconName, true, false);
-            asset.Load(delegate { Icon.mainTexture = asset.TexObject as Texture; });
+            asset.Load(delegate { Icon.mainTexture = asset.TexObject; });
 
             Name.text = itemData.ConfigData.f_Name;
             Type.text = BagWndData_Def.GetStringOfLeftTime(itemData.MatureTimestamp, ref isUpdateDate);

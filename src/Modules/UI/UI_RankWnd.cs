@@ -146,7 +146,7 @@ namespace Modules.UI
             {
                 imageAssetItem.Load(() =>
                                     {
-                                        texBg.mainTexture = (Texture)imageAssetItem.TexObject;
+                                        texBg.mainTexture = imageAssetItem.TexObject;
                                     });
             }
 
@@ -637,8 +637,8 @@ namespace Modules.UI
                     {
                         CSingleton<ClientCouple>.Singleton.ListenCoupleActionDone(null);
                         m_animCouple.Reset(
-                                      (uint)selfData.m_ModelID, selfEquips,
-                                      (uint)loverData.m_ModelID, loverEquips,
+                                      selfData.m_ModelID, selfEquips,
+                                      loverData.m_ModelID, loverEquips,
                                       CSingleton<ClientCouple>.Singleton.UsedCoupleActions,
                                       () =>
                                       {

@@ -180,7 +180,7 @@ namespace Modules.UI
                         {
                             itemAsset.Load(() =>
                             {
-                                m_ModelTex.mainTexture = itemAsset.TexObject as Texture2D;
+                                m_ModelTex.mainTexture = itemAsset.TexObject;
                             });
                         }
                     }
@@ -258,7 +258,7 @@ namespace Modules.UI
                         // together.
                         itemAsset.Load(() =>
                         {
-                            m_ModelTex.mainTexture = itemAsset.TexObject as Texture2D;
+                            m_ModelTex.mainTexture = itemAsset.TexObject;
                             modeLbl.text = modeName;
                         });
                     }

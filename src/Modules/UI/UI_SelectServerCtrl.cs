@@ -25,7 +25,7 @@ namespace Modules.UI
             m_maxServerItemCount = ClientServer.Singleton.GetServerData().Count; 
 
             m_UIWrapContentHelper.onInitItem = OnInitializeItem;
-            ((MonoBehaviour)UICoroutine.uiCoroutine).StartCoroutine(OnShowPhotoItemsAsync());
+            UICoroutine.uiCoroutine.StartCoroutine(OnShowPhotoItemsAsync());
 
             EventDelegate.Add(m_ButtonClose.onClick, CloseClick);
 

@@ -87,7 +87,7 @@ namespace Modules.UI
             {
                 // Areas are numbered from 1, so label i shows the first saved account of area i +
                 // 1.
-                List<ClientData.Account> list = Utility.CSingleton<ClientData.ClientLogin>.Singleton.GetSavedAccountListByArea((int)i + 1);                
+                List<ClientData.Account> list = Utility.CSingleton<ClientData.ClientLogin>.Singleton.GetSavedAccountListByArea(i + 1);                
                 if (list.Count > 0)
                 {                    
                     ClientData.Account account = list[0];
@@ -115,7 +115,7 @@ namespace Modules.UI
             m_serverNameLabelList[m_currentSelect - 1].color = new Color(250.0f / 255.0f, 191.0f / 255.0f, 133.0f / 255.0f);
             m_playerNameLabelList[m_currentSelect - 1].color = new Color(250.0f / 255.0f, 191.0f / 255.0f, 133.0f / 255.0f);
             // Selection 3 gets a wider highlight than 1 and 2.
-            switch ((int)m_currentSelect)
+            switch (m_currentSelect)
             {
                 case 1:
                     m_currentSelectLanguage = Language.th;

@@ -293,7 +293,7 @@ namespace Modules.UI
 				babyTx.CreateBabyRenderer();
 
 				//设置宽口模型
-				babyMode = babyTx.BabyRenderer.CreateModel((uint)roleInfo.roomBaby.m_nModelID, roleInfo.roomBaby.m_listCothType);
+				babyMode = babyTx.BabyRenderer.CreateModel(roleInfo.roomBaby.m_nModelID, roleInfo.roomBaby.m_listCothType);
 
 				// Polls every frame until both the model and its costumes have finished loading.
 				while (!babyMode.IsLoadComplete || babyMode.IsLoadingCostumes)
@@ -847,8 +847,8 @@ namespace Modules.UI
                     // The label ends up as current/target. The ratio drives both the percent text
                     // and the fill, for example 30/120 gives "25%" and a fill of 0.25.
                     this.fetaDegreeLbl.text = string.Format("{0}/{1}", val, target);
-                    this.fetaPercentLbl.text = ((float)val / (float)target).ToString("0%");
-                    this.fetaDegreeSpr.fillAmount = (float)val / (float)target;
+                    this.fetaPercentLbl.text = (val / (float)target).ToString("0%");
+                    this.fetaDegreeSpr.fillAmount = val / (float)target;
 
                     NGUITools.SetActive(fetaNode, true);
                 }                    

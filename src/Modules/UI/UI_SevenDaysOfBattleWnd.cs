@@ -87,8 +87,8 @@ namespace Modules.UI
                 // Cell index i shows the day config with id i+1, so the first cell is id 1.
                 cell_TaskList[i].SetInfo(Config_t_activity_7day_fight.Singleton.GetConfig(i + 1));
                 // Cells past the quest count are greyed out and show the reward as not received.
-                cell_TaskList[i].Show((long)i < count);
-                if ((long)i < count)
+                cell_TaskList[i].Show(i < count);
+                if (i < count)
                 {
                     // Completed tasks can be claimed and get a red point; accepted ones only open
                     // a preview.

@@ -112,7 +112,7 @@ namespace Modules.UI
                 m_textureIconAsset = new MainImageAssetItem("ItemIcon/", configItem.f_IconName);
                 m_textureIconAsset.Load(() =>
                 {
-                    m_textureIcon.mainTexture = (Texture)m_textureIconAsset.TexObject;
+                    m_textureIcon.mainTexture = m_textureIconAsset.TexObject;
                 });
             }
 
@@ -168,9 +168,9 @@ namespace Modules.UI
                 curNum = 0;
                 //检查嘉年华、限量兑换
                 if(exchangeInfo != null && 
-                    exchangeInfo.m_mapTotal.ContainsKey((ushort)(byte)m_item.f_ExchangeID))
+                    exchangeInfo.m_mapTotal.ContainsKey((byte)m_item.f_ExchangeID))
                 {
-                    curNum = exchangeInfo.m_mapTotal[(ushort)(byte)m_item.f_ExchangeID];
+                    curNum = exchangeInfo.m_mapTotal[(byte)m_item.f_ExchangeID];
                 }
 
                 

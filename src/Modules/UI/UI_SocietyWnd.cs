@@ -189,9 +189,9 @@ public class UI_SocietyWnd : UI_AutoSortDepthWnd, ILittleRedPointable
 		BtnHelp.gameObject.SetActive(m_CurrentTag==ClientData.SocietyTagType.Friend);
 		// Tag values double as indexes into m_Tags, so each SocietyTagType value must be less than
 		// m_Tags.Length.
-		if(!m_Tags[(int)((byte)m_CurrentTag)].startsActive)
+		if(!m_Tags[(byte)m_CurrentTag].startsActive)
 		{
-			m_Tags[(int)((byte)m_CurrentTag)].startsActive = true;
+			m_Tags[(byte)m_CurrentTag].startsActive = true;
 		}
 
 		if (m_CurrentTag == ClientData.SocietyTagType.Friend)

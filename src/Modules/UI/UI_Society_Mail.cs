@@ -139,7 +139,7 @@ namespace Modules.UI
             m_imageAsset = new MainImageAssetItem("UI_BG/", "dabai_xiaohuli_1", true, false);
             m_imageAsset.Load(() =>
             {
-                m_NomailTip.mainTexture = m_imageAsset.TexObject as Texture;
+                m_NomailTip.mainTexture = m_imageAsset.TexObject;
             });
         }
 
@@ -353,8 +353,8 @@ namespace Modules.UI
                             RewardItemElem itemReward = new RewardItemElem
                             {
                                 m_nItemID = mailInfo.ListItems[k].ItemID,
-                                m_nCount = (uint)mailInfo.ListItems[k].Count,
-                                m_nMatune = (int)mailInfo.ListItems[k].MatureTimestamp
+                                m_nCount = mailInfo.ListItems[k].Count,
+                                m_nMatune = mailInfo.ListItems[k].MatureTimestamp
                             };
                             listItem.Add(itemReward);
                         }

@@ -52,7 +52,7 @@ namespace Modules.UI
             m_imageAsset = new MainImageAssetItem("UI_BG/", "dabai_xiaohuli_1", true, false);
             m_imageAsset.Load(() =>
             {
-                m_textureDabai.mainTexture = m_imageAsset.TexObject as Texture;
+                m_textureDabai.mainTexture = m_imageAsset.TexObject;
             });
         }
 

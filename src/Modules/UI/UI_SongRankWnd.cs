@@ -85,7 +85,7 @@ namespace Modules.UI
                 }
                 assetItem.Load(() =>
                 {
-                    songIconTex.mainTexture = assetItem.TexObject as Texture;
+                    songIconTex.mainTexture = assetItem.TexObject;
                 });
                 songNameLbl.text = songData.f_Name_old + "-" + songData.f_Singer_old;
                 bpmLbl.text = "BPM:" + songData.f_BPM;

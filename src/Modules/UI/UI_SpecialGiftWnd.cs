@@ -48,7 +48,7 @@ namespace Modules.UI
             // for the first frames the window is shown.
             bgAsset.Load(() =>
             {
-                m_textureBg.mainTexture = (Texture)bgAsset.TexObject;
+                m_textureBg.mainTexture = bgAsset.TexObject;
             });
             
             m_timeLabels = new List<UILabel>();

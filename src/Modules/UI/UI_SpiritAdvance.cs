@@ -597,9 +597,9 @@ namespace Modules.UI
             {
                 // Config values are stored in hundredths of a percent. For example, 1550 becomes
                 // 15.5%.
-                this.lbl_CriticalRate.text = string.Format("{0}{1}", (float)configSpiritMonsterLevel.f_Crit / 100f, "%");
-                this.lbl_CriticalDamage.text = string.Format("{0}{1}", (float)configSpiritMonsterLevel.f_CritDamage / 100f, "%");
-                this.lbl_AttackSpeed.text = string.Format("{0}{1}", (float)configSpiritMonsterLevel.f_AtkSpeed / 100f, "%");
+                this.lbl_CriticalRate.text = string.Format("{0}{1}", configSpiritMonsterLevel.f_Crit / 100f, "%");
+                this.lbl_CriticalDamage.text = string.Format("{0}{1}", configSpiritMonsterLevel.f_CritDamage / 100f, "%");
+                this.lbl_AttackSpeed.text = string.Format("{0}{1}", configSpiritMonsterLevel.f_AtkSpeed / 100f, "%");
 
                 this.sprite_AttributeATK.spriteName = ClientSpirit.Singleton.GetSpiritAttributeIconName(curSpirit);
                 // Integer division by 100u drops the fraction, unlike the float labels above.
@@ -626,7 +626,7 @@ namespace Modules.UI
                     // The current-level row is read as a cumulative experience total. CurrentExp
                     // is assumed to be at least that total, otherwise the uint subtraction wraps
                     // around.
-                    this.bar_EXP.width = (int)(350f * ((float)(curSpirit.CurrentExp - curLevelNeedExp) / (float)(nextLevelNeedExp - curLevelNeedExp)));
+                    this.bar_EXP.width = (int)(350f * ((curSpirit.CurrentExp - curLevelNeedExp) / (float)(nextLevelNeedExp - curLevelNeedExp)));
                 }
             }
             else
@@ -743,7 +743,7 @@ namespace Modules.UI
                 else
                 {
                     this.lbl_EXP_LevelUp.text = string.Format("{0}/{1}", curSpirit.CurrentExp, nextLevelNeedExp.ToString());
-                    this.bar_EXP_LevelUp.width = (int)(350f * ((float)(curSpirit.CurrentExp - curLevelNeedExp) / (float)(nextLevelNeedExp - curLevelNeedExp)));
+                    this.bar_EXP_LevelUp.width = (int)(350f * ((curSpirit.CurrentExp - curLevelNeedExp) / (float)(nextLevelNeedExp - curLevelNeedExp)));
                 }
             }
             else
@@ -854,7 +854,7 @@ namespace Modules.UI
                 return;
             }
 
-            uint aimLevel = curSpirit.m_bBreak ? (uint)50 : (uint)30;
+            uint aimLevel = curSpirit.m_bBreak ? 50 : (uint)30;
 
             // This value is overwritten by UpdateInfoByUpgradeSpirit with what the owned items can
             // really reach.
@@ -1009,7 +1009,7 @@ namespace Modules.UI
                     // Bar width is the share of the current level's span, scaled to 350 pixels.
                     // For example, with 150 exp, a current level at 100 and the next at 200, the
                     // width is 350*50/100 = 175.
-                    this.bar_EXP_LevelUp.width = (int)(350f * ((float)(targetCurrentExp - curLevelNeedExp) / (float)(nextLevelNeedExp - curLevelNeedExp)));
+                    this.bar_EXP_LevelUp.width = (int)(350f * ((targetCurrentExp - curLevelNeedExp) / (float)(nextLevelNeedExp - curLevelNeedExp)));
                     this.lbl_spiritLevel_Target.text = string.Format("Lv.{0}", curLevel);
                 }
                 
@@ -1136,7 +1136,7 @@ namespace Modules.UI
             // RecycleAllSpiritUI returns cells to the pool.
             if (this.queueSpirit.Count == 0)
             {
-                spiritUI = (Instantiate(this.prefabSpirit) as GameObject).GetComponent<UI_Cell_SpiritEvolution>();
+                spiritUI = Instantiate(this.prefabSpirit).GetComponent<UI_Cell_SpiritEvolution>();
             }
             else
             {

@@ -213,13 +213,13 @@ namespace Modules.UI
             m_Tex_MapBG.SetMainTexture("SpiritImage/", "Spirit_Map_Bg");
 
             // player pos;
-            selfPoint = (GameObject)GameObject.Instantiate(m_PlayerPointPrefab, this.m_PlayerRoot.transform);
+            selfPoint = GameObject.Instantiate(m_PlayerPointPrefab, this.m_PlayerRoot.transform);
             selfPoint.SetActive(true);
             mapPlayerPoints.Add(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, selfPoint);
 
             foreach (KeyValuePair<byte, GameObject> p in spiritRoom.JumpingPointObj)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_Obj_JumpPointPre, this.m_PlayerRoot.transform);
+                GameObject go = GameObject.Instantiate(m_Obj_JumpPointPre, this.m_PlayerRoot.transform);
                 go.SetActive(true);
                 go.name = p.Key.ToString();
                 mapJumpPointDir[p.Key] = go;
@@ -235,7 +235,7 @@ namespace Modules.UI
             var npcList = spiritRoom.GetNpcList();
             for (int i = 0; i < npcList.Count; i++)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_Obj_NpcPointPre, this.m_PlayerRoot.transform);
+                GameObject go = GameObject.Instantiate(m_Obj_NpcPointPre, this.m_PlayerRoot.transform);
                 go.SetActive(true);
                 // Copied to a local so each NPC lambda keeps its own ID rather than the loop
                 // index.

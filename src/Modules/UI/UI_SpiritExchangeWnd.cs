@@ -393,7 +393,7 @@ namespace Modules.UI
             bgAsset = new MainImageAssetItem("UI_BG/", "Bg_SpiritCommon", true, false);
             bgAsset.Load(() =>
             {
-                txBG.mainTexture = bgAsset.TexObject as Texture;
+                txBG.mainTexture = bgAsset.TexObject;
             });
 
             UIMessageMgr.ShowMsgWait(true);

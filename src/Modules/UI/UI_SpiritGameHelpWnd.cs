@@ -84,7 +84,7 @@ namespace Modules.UI
             helpAsset = new MainImageAssetItem("SpiritImage/", path, true, true);
             helpAsset.Load(() =>
             {
-                txHelp.mainTexture = helpAsset.TexObject as Texture;
+                txHelp.mainTexture = helpAsset.TexObject;
             });
 
             m_Tex_PanelBG.SetMainTexture("CommonTex/", "panel_bg_new");

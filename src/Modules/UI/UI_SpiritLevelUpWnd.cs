@@ -61,7 +61,7 @@ namespace Modules.UI
             imageAsset = new MainImageAssetItem("SpiritImage/", "Spirit_LevelUp", true);
             // The texture loads asynchronously and is applied in the callback.
             imageAsset.Load(() => {
-                this.txImage.mainTexture = imageAsset.TexObject as Texture;
+                this.txImage.mainTexture = imageAsset.TexObject;
             });
             //label
             this.lblLevel.text = data.CurrentLevel.ToString();

@@ -182,7 +182,7 @@ namespace Modules.UI
             ReadyShow = false;
             // The bundle is unloaded with false right after Init, which keeps the instantiated
             // controller's assets alive while releasing the bundle itself.
-            GameObject ctrl = (GameObject)Instantiate(CSingleton<LoadLocalBundle>.Singleton.LoadBundle<GameObject>("spiritmagicarrayctrl.u", "SpiritMagicArrayCtrl"));
+            GameObject ctrl = Instantiate(CSingleton<LoadLocalBundle>.Singleton.LoadBundle<GameObject>("spiritmagicarrayctrl.u", "SpiritMagicArrayCtrl"));
 
             bool isLoadCtrl = false;
             magicCtrl = ctrl.GetComponent<SpiritMagicArrayController>();
@@ -335,7 +335,7 @@ namespace Modules.UI
             // rotation set.
             if (queueCellSpirit.Count == 0)
             {
-                GameObject obj = (GameObject)Instantiate(prefabSpirit);
+                GameObject obj = Instantiate(prefabSpirit);
                 obj.transform.parent = spiritCellRoot;
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localRotation = Quaternion.identity;

@@ -182,7 +182,7 @@ namespace Modules.UI
                 points[i] = UICamera.first.cachedCamera.WorldToScreenPoint(beginPos[i].position);
             }
             Vector3 endPoint = UICamera.first.cachedCamera.WorldToScreenPoint(endPos.position);
-            GameObject gameCtrlObj = UnityEngine.Object.Instantiate(CSingleton<LoadLocalBundle>.Singleton.LoadBundle<GameObject>("spiritsportsctrl.u", "SpiritSportsCtrl")) as GameObject;
+            GameObject gameCtrlObj = UnityEngine.Object.Instantiate(CSingleton<LoadLocalBundle>.Singleton.LoadBundle<GameObject>("spiritsportsctrl.u", "SpiritSportsCtrl"));
             gameCtrl = gameCtrlObj.GetComponent<SpiritSportsController>();
             gameCtrl.Init(points, endPoint, spiritCfg.f_SpiritCatchID, onInitFinish);
             // The race is rendered by the controller's own camera, and its render texture is shown

@@ -502,7 +502,7 @@ namespace Modules.UI
            
             uint playerpower = ClientSpirit.Singleton.SpiritTrainerInfo.m_nPower;
             Item_t_spirit_fight_chapter chapterCfg = Config_t_spirit_fight_chapter.Singleton.GetConfig(ClientSpirit.Singleton.spriteTeamInfo.m_set.m_nChapterID);
-            uint power = ClientSpirit.Singleton.spriteTeamInfo.m_set.m_bTeam ? chapterCfg.f_TeamConsumes : (uint)chapterCfg.f_SingleConsumes;
+            uint power = ClientSpirit.Singleton.spriteTeamInfo.m_set.m_bTeam ? chapterCfg.f_TeamConsumes : chapterCfg.f_SingleConsumes;
 
             if (playerpower >= power)
             {

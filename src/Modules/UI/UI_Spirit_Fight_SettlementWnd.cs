@@ -163,7 +163,7 @@ namespace Modules.UI
                 }
                 else
                 {
-                    m_TexCtrl.ShowCharacter((uint)info.m_nModelID, items, null, "dance_win", "guanjun", null, false);
+                    m_TexCtrl.ShowCharacter(info.m_nModelID, items, null, "dance_win", "guanjun", null, false);
                 }
 
                 // One drop cell is instantiated per reward, and the grid is repositioned once

@@ -232,7 +232,7 @@ namespace Modules.UI
             // gives 65/10 = 6 gems. If currency has risen to the price or beyond, the uint
             // subtraction wraps and the result is no longer a small count.
             int needGemCount =
-                Mathf.FloorToInt((float)
+                Mathf.FloorToInt(
                     (curOpenPrices -
                      currencyPtCountToGem) /
                     10f);

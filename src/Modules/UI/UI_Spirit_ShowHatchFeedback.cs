@@ -140,7 +140,7 @@ namespace Modules.UI
             if (!Config_t_spirit_hatch.Singleton.Array
                     .SelectMany(s => rewardIndexList, (s, y) => new { s, y })
                     .Where(a => a.s.f_HatchID == a.y)
-                    .Select(a => a.s.f_ProduceType).ToList().Contains((ushort)1))
+                    .Select(a => a.s.f_ProduceType).ToList().Contains(1))
             {
                 UI_ItemRewardWnd.Create(m_RewardItemElemList);
                 yield break;

@@ -65,9 +65,9 @@ namespace Modules.UI
                 if (chooseSpiritDir == null)
                 {
                     chooseSpiritDir = new Dictionary<byte, string>();
-                    chooseSpiritDir[(byte)1] = null;
-                    chooseSpiritDir[(byte)2] = null;
-                    chooseSpiritDir[(byte)3] = null;
+                    chooseSpiritDir[1] = null;
+                    chooseSpiritDir[2] = null;
+                    chooseSpiritDir[3] = null;
                 }
                 return chooseSpiritDir;
             }
@@ -427,7 +427,7 @@ namespace Modules.UI
                 {
                     clientSpiritDatas = ClientSpirit.ChooseSpiritDataByCommonSelect(clientSpiritDatas, curChooseFilter);
                 }
-                clientSpiritDatas = clientSpiritDatas.FindAll(x => { return (long)x.Config.f_SpiritClan == box.mIndex || box.mIndex == 0; });
+                clientSpiritDatas = clientSpiritDatas.FindAll(x => { return x.Config.f_SpiritClan == box.mIndex || box.mIndex == 0; });
                 DoSortByCurChoose();
             }
         }

@@ -64,7 +64,7 @@ namespace Modules.UI
         /// </summary>
         public override void DoCellClick()
         {
-            Messenger<int, int>.Broadcast("Str_TrainerEditorClickCell", (int)groupID, cellPos);
+            Messenger<int, int>.Broadcast("Str_TrainerEditorClickCell", groupID, cellPos);
         }
 
         private void OnClickSkill(GameObject go)

@@ -329,7 +329,7 @@ namespace Modules.UI
                 (result) =>
                 {
                     isLoad = true;
-                    selfCharacter = (UIPlayer)result;
+                    selfCharacter = result;
                     // The camera made here is released in OnHideWnd together with the character.
                     selfCharacter.CreateRoleCamera(850, 600);
                     m_CharacterCtrl.TargetPlayer = selfCharacter;
@@ -398,7 +398,7 @@ namespace Modules.UI
             // 当前等级
             m_Label_Simple_CurrentLevel.text = $"Lv.{spiritTrainerInfo.m_nLevel}";
             // 等级进度条
-            m_Slider_Level.value = IsAlreadyBreakMaxLevel ? 1 : ((float)spiritTrainerInfo.m_nExp * 1f / (float)masterLevelConfig.f_RoleExp);
+            m_Slider_Level.value = IsAlreadyBreakMaxLevel ? 1 : (spiritTrainerInfo.m_nExp * 1f / masterLevelConfig.f_RoleExp);
             // The absolute cap and an ordinary stage both show f_Level; only an active break shows
             // the finish lock.
             var curLevelRange = IsAlreadyBreakMaxLevel ? playerLevelConfig.f_Level : (isBreaking ? playerLevelConfig.f_FinishLevelLock : playerLevelConfig.f_Level);

@@ -211,7 +211,7 @@ namespace Modules.UI {
                 }
                 // The tween restarts from the value currently displayed, so a new score arriving
                 // mid-tween carries on smoothly instead of jumping back.
-                dancerScoreScroll.from = (int)dancerScoreScroll.Value;
+                dancerScoreScroll.from = dancerScoreScroll.Value;
                 dancerScoreScroll.to = dancerTotalScore;
                 dancerScoreScroll.ResetToBeginning();
                 dancerScoreScroll.PlayForward();
@@ -292,7 +292,7 @@ namespace Modules.UI {
             bossTotalScore = totalScore;
             // As with the dancer total, the tween starts from the value currently shown; the plain
             // label is set straight to the final number.
-            bossScoreScroll.from = (int)bossScoreScroll.Value;
+            bossScoreScroll.from = bossScoreScroll.Value;
             bossScoreScroll.to = bossTotalScore;
             bossScoreScroll.ResetToBeginning();
             bossScoreScroll.PlayForward();

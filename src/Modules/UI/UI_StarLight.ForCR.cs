@@ -131,7 +131,7 @@ namespace Modules.UI
             }
 
             m_LabelExp.text = string.Format(Localization.Get("经验值:{0}/{1}"), curExp, endLevelExp);
-            m_SliderLevel.value = (float)curExp / (float)endLevelExp;
+            m_SliderLevel.value = curExp / (float)endLevelExp;
             // Hides the thumb on an empty bar.
             m_SliderLevel.thumb.gameObject.SetActive(m_SliderLevel.value != 0);
             m_LabelLevel.text = string.Format(Localization.Get("星光等级.{0}"), CSingleton<ClientActivity>.Singleton.Level.ToString());

@@ -460,7 +460,7 @@ namespace Modules.UI
             {
                 if (m_selectedPlayerIds[i].HasValue)
                 {
-                    ad += (float)Config_t_perform_assist.Singleton.GetByRoleType((int)AssistType.Friend).f_ScoreAddition / 10000f;
+                    ad += Config_t_perform_assist.Singleton.GetByRoleType((int)AssistType.Friend).f_ScoreAddition / 10000f;
                 }
             }
             efficacyStr = ad > 0 ? string.Format(Localization.Get("分数+{0}"), ad.ToString("p0")) : Localization.Get("暂无");

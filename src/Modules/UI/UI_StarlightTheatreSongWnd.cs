@@ -185,7 +185,7 @@ namespace Modules.UI
                     }
                     // Keyed by the song's index, not its music ID; two songs with the same index
                     // would share one entry.
-                    this.m_songsInfo[(uint)orderID] = info;
+                    this.m_songsInfo[orderID] = info;
                 }
 
                 this.StartCoroutine(this.ResetSongs());
@@ -234,7 +234,7 @@ namespace Modules.UI
                 var config = this.m_configSongs[i];
                 var musicData = this.m_dictMusicData[config.f_MusicID];
                 UI_StarlightTheatreSongWidget wg;
-                var data = this.m_songsInfo[(uint)config.f_MusicIndex];
+                var data = this.m_songsInfo[config.f_MusicIndex];
                 // Songs up to and including the last unlock index are playable; everything after
                 // is locked.
                 bool unlocked = i <= lastUnlockIndex;
@@ -305,7 +305,7 @@ namespace Modules.UI
             for (int i = this.m_configSongs.Count - 1; i >= 0; --i)
             {
                 var config = this.m_configSongs[i];
-                var data = this.m_songsInfo[(uint)config.f_MusicIndex];
+                var data = this.m_songsInfo[config.f_MusicIndex];
                 if (data != null)
                 {
                     // Only the song with index 0 can count as cleared by grade alone, when its

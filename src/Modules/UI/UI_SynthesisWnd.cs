@@ -199,7 +199,7 @@ namespace Modules.UI
                 m_BGElem = new Common.MainImageAssetItem("UI_BG/", "BG_Synthesis", false, false);
                 m_BGElem.Load(() =>
                 {
-                    m_TxBG.mainTexture = m_BGElem.TexObject as Texture;
+                    m_TxBG.mainTexture = m_BGElem.TexObject;
                 });
             }
 
@@ -222,7 +222,7 @@ namespace Modules.UI
             {
                 m_CellBgTxAsset=new Common.MainImageAssetItem("UI_BG/","BG_Mall_Right");
                 m_CellBgTxAsset.Load(()=>{
-                    m_CellBgTx.mainTexture = m_CellBgTxAsset.TexObject as Texture;
+                    m_CellBgTx.mainTexture = m_CellBgTxAsset.TexObject;
                 });
             }
 
@@ -347,7 +347,7 @@ namespace Modules.UI
             m_FormulaAsset = new Common.MainImageAssetItem("ItemIcon/", chooseFormulaData.SynthesisItem.GetTxIconName(JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex), true);
             m_FormulaAsset.Load(() =>
             {
-                m_TxChooseItem.mainTexture = m_FormulaAsset.TexObject as Texture;
+                m_TxChooseItem.mainTexture = m_FormulaAsset.TexObject;
             });
         }
 

@@ -582,7 +582,7 @@ namespace Modules.UI
             Item_t_master_active cur = Config_t_master_active.Singleton.Array.FirstOrDefault(s=>s.f_ActiveValue == activeId);
             UI_ItemRewardWnd.Create(
                 GameHelper.ParseRewardItems(
-                    (byte)CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)Sex_Type.Boy ? cur.f_RewardMale : cur.f_RewardFemale));
+                    CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == (byte)Sex_Type.Boy ? cur.f_RewardMale : cur.f_RewardFemale));
             masterTaskCtrl.RefreshBox();
         }
 

@@ -30,7 +30,7 @@ namespace Modules.UI
             // Levels past the buyable limit, divided by f_RandomActive; at least 1 means a reward
             // is claimable. A zero f_RandomActive throws on the division.
             if ((int)(ClientTask.Singleton.activeLevel - ClientTask.Singleton.GetMaxActiveLevelCanBuy()) /
-                (long)ClientTask.Singleton.GetCurrentMonthlyTaskSettingConfigInfo()[0].f_RandomActive >= 1)
+                ClientTask.Singleton.GetCurrentMonthlyTaskSettingConfigInfo()[0].f_RandomActive >= 1)
             {
                 ClientTask.Singleton.SendMsgGetRandomReward();
 
@@ -47,7 +47,7 @@ namespace Modules.UI
         {
             // Same test as OnClickReward; the spin starts only when a reward is ready on enable.
             if ((int)(ClientTask.Singleton.activeLevel - ClientTask.Singleton.GetMaxActiveLevelCanBuy()) /
-                (long)ClientTask.Singleton.GetCurrentMonthlyTaskSettingConfigInfo()[0].f_RandomActive >= 1)
+                ClientTask.Singleton.GetCurrentMonthlyTaskSettingConfigInfo()[0].f_RandomActive >= 1)
             {
                 m_TweenRotation.PlayForward();
             }

@@ -127,7 +127,7 @@ namespace Modules.UI
             // The cast to byte keeps only the low 8 bits, so 256 becomes 0, which the setter then
             // raises to 1.
             Amount = (byte)itemAmount;
-            Refresh(root, (int)Amount);
+            Refresh(root, Amount);
         }
 
         private void OnClickAdd(GameObject go)

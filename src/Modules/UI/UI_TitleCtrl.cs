@@ -128,8 +128,8 @@ namespace Modules.UI
             bg.SetMainTexture("UI_BG", "PlayerTitle_BG2");
             // The left anchor's offsets are authored for a 1282x722 background and scale with the
             // texture's real size. For example, a width of 2564 gives x = -268 * 2 = -536.
-            anchor_left.transform.localPosition = new Vector2(-268.0f * ((float)TexBgPokedex.width / 1282.0f), 0.01f * ((float)TexBgPokedex.height / 722.0f));
-            titleInfoCtrl.gameObject.transform.localPosition = new Vector2(-2.50f * ((float)TexBgPokedex.width / 1282.0f), titleInfoCtrl.gameObject.transform.localPosition.y);
+            anchor_left.transform.localPosition = new Vector2(-268.0f * (TexBgPokedex.width / 1282.0f), 0.01f * (TexBgPokedex.height / 722.0f));
+            titleInfoCtrl.gameObject.transform.localPosition = new Vector2(-2.50f * (TexBgPokedex.width / 1282.0f), titleInfoCtrl.gameObject.transform.localPosition.y);
 
             TitleInfo temp_TitleInfo = CSingleton<ClientHonor>.Singleton.CurrEquipTitle;
             if (temp_TitleInfo != null)
@@ -439,7 +439,7 @@ namespace Modules.UI
             characterCtrl.gameObject.SetActive(false);
             this.assetItem = new MainImageAssetItem("UI_BG/", "PlayerTitle_BG", true);
             this.assetItem.Load(()=> {
-                this.texBG.mainTexture = (Texture)this.assetItem.TexObject;
+                this.texBG.mainTexture = this.assetItem.TexObject;
             });
             DestroyRoleCam();
 

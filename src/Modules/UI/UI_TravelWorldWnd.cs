@@ -79,7 +79,7 @@ namespace Modules.UI
             m_imageAsset = new MainImageAssetItem("UI_BG/", "bg_travel_world");
             m_imageAsset.Load(() =>
             {
-                m_textureBackground.mainTexture = m_imageAsset.TexObject as Texture;
+                m_textureBackground.mainTexture = m_imageAsset.TexObject;
             });
             // The currency bar corners are kept inside the device safe area.
             SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_20/Anchor_TL"), ESafeArea.Left);

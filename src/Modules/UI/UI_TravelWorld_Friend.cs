@@ -69,7 +69,7 @@ namespace Modules.UI
                 frameAsset = new MainImageAssetItem("ItemIcon/", framImageName);
                 frameAsset.Load(() =>
                 {
-                    Frame.mainTexture = frameAsset.TexObject as Texture;
+                    Frame.mainTexture = frameAsset.TexObject;
                 });
                 // 554 is the key used both to load this dynamic frame effect and to unload it in
                 // ClearIcon; keep the two the same.

@@ -34,7 +34,7 @@ namespace Modules.UI
             m_imageAsset = new MainImageAssetItem("ItemIcon/", item.f_IconName);
             m_imageAsset.Load(() =>
             {
-                Icon.mainTexture = m_imageAsset.TexObject as Texture;
+                Icon.mainTexture = m_imageAsset.TexObject;
             });
 
             // Owning any copies of the ticket switches the button from buy to activate.

@@ -61,7 +61,7 @@ namespace Modules.UI
             if (CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo!=null)
             {
                 //根据树的等级  显示相应的消耗.
-                uint TreeLvl = (uint)CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nTreeLv;
+                uint TreeLvl = CSingleton<ClientDanceRegiment>.Singleton.CurrDanceGroupInfo.BaseInfo.m_nTreeLv;
                 var baseCinfig = Config_t_dance_company_tree.Singleton.GetConfig(TreeLvl);
                 if (baseCinfig != null)
                 {

@@ -279,7 +279,7 @@ namespace Modules.UI
         {
             // Captures at full screen size; the texture is owned by this window and freed in
             // OnHideWnd.
-            txPhoto.mainTexture = CommonFunc.CaptureCamera(weddingCa, new Rect(0f, 0f, (float)Screen.width, (float)Screen.height));
+            txPhoto.mainTexture = CommonFunc.CaptureCamera(weddingCa, new Rect(0f, 0f, Screen.width, Screen.height));
             AudioManager.PlayAudio("photograph", eAudioChannel.Sound_UI, null);
             // Run on the shared UI coroutine host rather than this window.
             UICoroutine.uiCoroutine.StartCoroutine(PlayTweener());

@@ -330,19 +330,19 @@ namespace Modules.UI
             m_ImageAngel = new MainImageAssetItem("UI_BG/", "WishingCard_2");
             m_ImageAngel.Load(() =>
             {
-                m_TxAngel.mainTexture = (Texture) m_ImageAngel.TexObject;
+                m_TxAngel.mainTexture = m_ImageAngel.TexObject;
             });
             
             m_ImageSprite = new MainImageAssetItem("UI_BG/", "WishingCard_1");
             m_ImageSprite.Load(() =>
             {
-                m_TxSprite.mainTexture = (Texture) m_ImageSprite.TexObject;
+                m_TxSprite.mainTexture = m_ImageSprite.TexObject;
             });
             
             m_ImageExchange = new MainImageAssetItem("UI_BG/", "WishingCard_3");
             m_ImageExchange.Load(() =>
             {
-                m_TxExchange.mainTexture = (Texture) m_ImageExchange.TexObject;
+                m_TxExchange.mainTexture = m_ImageExchange.TexObject;
             });
             // Activity 27 is the same one opened by OnClickGift. The gift button needs both the
             // activity to be open and its Lua window to exist.

@@ -1095,7 +1095,7 @@ namespace Modules.UI
                         // Male is role sex 0. Every other value uses the female list.
                         UI_FirstShowWnd.CreateUI(new UI_FirstShowWnd.FirstShowParam()
                         {
-                            equipIDs = ((byte)ClientPlayer.Singleton.RoleInfo.RoleSex == 0 ? item2.FirstDisplayMaleList : item2.FirstDisplayFemaleList),
+                            equipIDs = (ClientPlayer.Singleton.RoleInfo.RoleSex == 0 ? item2.FirstDisplayMaleList : item2.FirstDisplayFemaleList),
                             firstShowIDs = NotHave
                         });
                     }
@@ -1498,14 +1498,14 @@ namespace Modules.UI
             // Fill is the fraction of the current level's exp range. Example: thresholds 100 and
             // 300 with exp 200 gives 0.5. At max level there is no next-level config, so the bar
             // is full.
-            m_Sp_Exp.fillAmount = (float)(ClientPlayer.Singleton.RoleInfo.Exp - itemCfgCurLvl.f_RoleExp) * 1.0f / (float)(itemCfgNextLvl.f_RoleExp - itemCfgCurLvl.f_RoleExp);
+            m_Sp_Exp.fillAmount = (ClientPlayer.Singleton.RoleInfo.Exp - itemCfgCurLvl.f_RoleExp) * 1.0f / (float)(itemCfgNextLvl.f_RoleExp - itemCfgCurLvl.f_RoleExp);
         }
 
         void ShowSex(Sex_Type sex)
         {
             if (null != m_PlayerSex)
             {
-                if ((byte)sex == 0)
+                if (sex == 0)
                     m_PlayerSex.spriteName = "chat_bubble2/gender_boy";
                 else
                     m_PlayerSex.spriteName = "chat_bubble2/gender_girl"; ;

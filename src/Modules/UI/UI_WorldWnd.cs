@@ -695,7 +695,7 @@ namespace Modules.UI
                 worldmapmaskItem = new MainImageAssetItem("UI_BG/", "worldmapmask", true, false);
                 worldmapmaskItem.Load(() =>
                 {
-                    m_Tex_WorldMapMask.mainTexture = worldmapmaskItem.TexObject as Texture;
+                    m_Tex_WorldMapMask.mainTexture = worldmapmaskItem.TexObject;
                 });
             }
         }
@@ -823,7 +823,7 @@ namespace Modules.UI
                 m_HeadFrame = new MainImageAssetItem("ItemIcon/", name, true, false);
                 m_HeadFrame.Load(() =>
                 {
-                    m_PlayerHeadFrame.mainTexture = m_HeadFrame.TexObject as Texture;
+                    m_PlayerHeadFrame.mainTexture = m_HeadFrame.TexObject;
                 });
             }
         }

@@ -255,8 +255,8 @@ namespace Modules.UI
 		/// </summary>
 		int ComparePlayerList(byte _a, byte _b)
 		{
-			int a = (int)_a;
-			int b = (int)_b;
+			int a = _a;
+			int b = _b;
 			return a.CompareTo(b);
 		}
 

@@ -134,7 +134,7 @@ namespace Modules.UI
 			// reward is already at or over the cap, the amount becomes 0.
 			if (count + CSingleton<ClientParty>.Singleton.CurrentPartyGame.rewardGem > maxGemCount)
 			{
-				count = (uint)(maxGemCount > CSingleton<ClientParty>.Singleton.CurrentPartyGame.rewardGem ? maxGemCount - CSingleton<ClientParty>.Singleton.CurrentPartyGame.rewardGem : 0);
+				count = maxGemCount > CSingleton<ClientParty>.Singleton.CurrentPartyGame.rewardGem ? maxGemCount - CSingleton<ClientParty>.Singleton.CurrentPartyGame.rewardGem : 0;
 			}
 			setGemCount = count;
 			if (setGemCount < defaultGemCount)

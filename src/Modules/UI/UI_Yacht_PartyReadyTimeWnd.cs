@@ -42,7 +42,7 @@ namespace Modules.UI
                 bgAsset = new MainImageAssetItem("PartyRoom", "BG_YachtRoom_LoverMore", true, false);
                 bgAsset.Load(() =>
                 {
-                    m_TxtureBG.mainTexture = bgAsset.TexObject as Texture;
+                    m_TxtureBG.mainTexture = bgAsset.TexObject;
                 });
             }
             if (helperAsset == null)
@@ -50,7 +50,7 @@ namespace Modules.UI
                 helperAsset = new MainImageAssetItem("PartyRoom", "BG_YachtRoom_Helper", true, true);
                 helperAsset.Load(() =>
                 {
-                    m_TxtureHelper.mainTexture = helperAsset.TexObject as Texture;
+                    m_TxtureHelper.mainTexture = helperAsset.TexObject;
                 });
             }
         }

@@ -366,7 +366,7 @@ namespace Modules.UI
             // The chapter is looked up by group and difficulty; with no matching config
             // m_ChapterID becomes 0 and OnClickBtnOk then sends nothing.
             var config = Config_t_spirit_fight_chapter.Singleton.GetConfig(m_GroupID, m_Diff);
-            m_ChapterID = (uint)(config != null ? config.f_ChapterID : 0);
+            m_ChapterID = config != null ? config.f_ChapterID : 0;
 
             for (int i = 0, size = m_ListDiff.Count; i < size; i++)
             {
