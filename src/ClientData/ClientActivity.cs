@@ -1998,7 +1998,7 @@ namespace ClientData
             {
                 // Only tiers whose use threshold is at or below the current count are collected
                 // here.
-                ordData.AddRange(this.GetEggWelfareInfoByID(kv.Key, (uint) kv.Value));
+                ordData.AddRange(this.GetEggWelfareInfoByID(kv.Key, kv.Value));
             }
 
             Dictionary<uint, List<uint>> openIds = GetOpenIds();

@@ -672,7 +672,7 @@ namespace ClientData
                         BabyInfo baby = m_babies[i];
                         if (baby.m_nID == r.m_nBabyID)
                         {
-                            baby.m_nCarrierID = (uint) (r.m_bCarry ? roleId : 0);
+                            baby.m_nCarrierID = r.m_bCarry ? roleId : 0;
                         }
                         else if (r.m_bCarry && baby.m_nCarrierID == roleId)
                         {

@@ -98,7 +98,7 @@ namespace ClientData
 			UIMessageMgr.ShowMsgWait(false, "");
 			if (res.m_nMsgCode == 0)
 			{
-				Messenger<int, int>.Broadcast(BlindBox_UseLucky, (int)res.m_nCount, (int)m_CurrTipsStyleID);
+				Messenger<int, int>.Broadcast(BlindBox_UseLucky, res.m_nCount, m_CurrTipsStyleID);
 			}
 			else
 			{

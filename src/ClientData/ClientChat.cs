@@ -375,7 +375,7 @@ namespace ClientData
             if (m_DicReceiveChannel.ContainsKey(tag))
             {
                 // Only a stored value of exactly 1 shows the channel. An unknown tag hides it.
-                isHide = m_DicReceiveChannel[tag].Equals((byte)1) ? false : true;
+                isHide = m_DicReceiveChannel[tag].Equals(1) ? false : true;
             }
 
             return isHide;

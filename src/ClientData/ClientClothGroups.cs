@@ -367,7 +367,7 @@ namespace ClientData
             for (int i = 0, len = config.Length; i < len; i++)
             {
                 // The group count is the largest per-VIP allowance across all VIP rows.
-                MaxGroups = Math.Max((int)config[i].f_FashionCollocationNum, MaxGroups);
+                MaxGroups = Math.Max(config[i].f_FashionCollocationNum, MaxGroups);
             }
             // 添加默认服装与解锁服装信息
             for (int i = 0; i < MaxGroups; i++)

@@ -1126,7 +1126,7 @@ namespace ClientData
 		private void SendMsgRingEquipCallback(GameMsg_S2C_Ring_EquipRes res)
 		{
 			UIMessageMgr.ShowMsgWait(false, "");
-			Messenger<uint>.Broadcast(str_UseRingRes, (uint)res.m_nMsgCode);
+			Messenger<uint>.Broadcast(str_UseRingRes, res.m_nMsgCode);
 		}
 
 		public void SendMsgRingLevelUp(uint ringId)
@@ -1140,7 +1140,7 @@ namespace ClientData
 		private void SendMsgRingLevelUpCallback(GameMsg_S2C_Ring_LevelUpRes res)
 		{
 			UIMessageMgr.ShowMsgWait(false, "");
-			Messenger<uint>.Broadcast(str_RingLevelUpRes, (uint)res.m_nMsgCode);
+			Messenger<uint>.Broadcast(str_RingLevelUpRes, res.m_nMsgCode);
 		}
 
 		public void SendMsgRingEquipEffect(uint ringEffectId)
@@ -1154,7 +1154,7 @@ namespace ClientData
 		private void SendMsgRingEquipEffectCallback(GameMsg_S2C_Ring_EquipEffectRes res)
 		{
 			UIMessageMgr.ShowMsgWait(false, "");
-			Messenger<uint, uint>.Broadcast(str_UseRingEffectRes, (uint)res.m_nMsgCode, (uint)res.effectId);
+			Messenger<uint, uint>.Broadcast(str_UseRingEffectRes, res.m_nMsgCode, res.effectId);
 		}
 
 		public void SendMsgRingKeepLevel(bool isKeepLevel)
@@ -1168,7 +1168,7 @@ namespace ClientData
 		private void SendMsgRingKeepLevelCallback(GameMsg_S2C_Ring_KeepLevelRes res)
 		{
 			UIMessageMgr.ShowMsgWait(false, "");
-			Messenger<uint>.Broadcast(str_KeepRingLevelRes, (uint)res.m_nMsgCode);
+			Messenger<uint>.Broadcast(str_KeepRingLevelRes, res.m_nMsgCode);
 		}
 
 		/// <summary>
@@ -1192,12 +1192,12 @@ namespace ClientData
 		/// </summary>
 		private void RegistUpdateEquipedRing(GameMsg_S2C_UpdateEquipedRing res)
 		{
-			Messenger<uint, uint>.Broadcast(str_UpdateEquipedRing, res.m_nRoleID, (uint)res.m_nRingID);
+			Messenger<uint, uint>.Broadcast(str_UpdateEquipedRing, res.m_nRoleID, res.m_nRingID);
 		}
 
 		private void RegistUpdateEquipedRingEffect(GameMsg_S2C_UpdateEquipedRingEffect res)
 		{
-			Messenger<uint, uint>.Broadcast(str_UpdateEquipedRingEffect, res.m_nRoleID, (uint)res.m_nRingEffectID);
+			Messenger<uint, uint>.Broadcast(str_UpdateEquipedRingEffect, res.m_nRoleID, res.m_nRingEffectID);
 		}
 
 		private void RegistRingNotifyStarChange(GameMsg_S2C_Ring_NotifyStarChange res)
@@ -1211,7 +1211,7 @@ namespace ClientData
 			// An effect ID of 0 means the partner removed their effect, and any other ID means
 			// they equipped a new one.
 			ringManager.UseEffect(res.m_nEffectID);
-			Messenger<uint>.Broadcast(str_RingNotifyEquipEffect, (uint)res.m_nEffectID);
+			Messenger<uint>.Broadcast(str_RingNotifyEquipEffect, res.m_nEffectID);
 			if (res.m_nEffectID == 0)
 			{
 				UIMessageMgr.ShowMessageTipsById("您的伴侣卸下了原特效");

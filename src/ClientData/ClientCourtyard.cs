@@ -2542,7 +2542,7 @@ namespace ClientData
         public void ChangeHomeShowState(uint petID, byte showType, byte state, int indexPos, float petPosX, float petPosY, float petPosZ, float petVecX, float petVecY, float petVecZ, uint roleID, uint interactRoleID, uint holdTime = 0)
         {
             GameMsg_C2S_ChangeHomeShowState msg = new GameMsg_C2S_ChangeHomeShowState();
-            msg.m_nShowTypeID = (uint)petID;
+            msg.m_nShowTypeID = petID;
             msg.m_nShowType = showType;
             msg.m_nState = state;
             msg.m_nIndex = indexPos;

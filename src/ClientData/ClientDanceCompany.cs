@@ -135,7 +135,7 @@ namespace ClientData
             // Float division before scaling avoids integer truncation. For example, atmosphere 45
             // with a max of 200 gives 22. A zero max gives infinity or NaN, and the int cast of
             // that is not meaningful.
-            int atmospherePercentage = (int)((float)Atmosphere / (float)temp.f_AtmValueMax * 100);
+            int atmospherePercentage = (int)(Atmosphere / (float)temp.f_AtmValueMax * 100);
 
             return atmospherePercentage;
         }
@@ -561,7 +561,7 @@ namespace ClientData
                 // Advances the local skill to the next-level config's ID. This assumes the server
                 // accepted exactly one level and that a next level exists.
                 Item_t_dance_skill config = Config_t_dance_skill.Singleton.GetNextLevelConfig(ClientPlayer.Singleton.RoleInfo.DanceCompanySkill[res.m_nType]);
-                ClientPlayer.Singleton.RoleInfo.DanceCompanySkill[res.m_nType] = (uint)config.f_SkillID;
+                ClientPlayer.Singleton.RoleInfo.DanceCompanySkill[res.m_nType] = config.f_SkillID;
                 Messenger<byte>.Broadcast(MessengerEventDef.UpgradeSkillRes, res.m_nType);
 
             }
@@ -629,7 +629,7 @@ namespace ClientData
                 // Shows the share of the group's total score with two decimals. For example, 250
                 // of 1000 gives "25.00". A zero total shows "0.00" instead of dividing by zero.
                 if (ClientDanceCompany.Singleton.CurDCScore > 0)
-                    return ((double)PlayerScore / (double)ClientDanceCompany.Singleton.CurDCScore * 100).ToString("F2");
+                    return (PlayerScore / (double)ClientDanceCompany.Singleton.CurDCScore * 100).ToString("F2");
                 return "0.00";
             }
         }

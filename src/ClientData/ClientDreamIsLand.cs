@@ -1336,7 +1336,7 @@ namespace ClientData
         {
             if (BiteSelectRes != null)
             {
-                BiteSelectRes((int)res.m_nTeethIndex);
+                BiteSelectRes(res.m_nTeethIndex);
             }
         }
 
@@ -2009,10 +2009,10 @@ namespace ClientData
         //  竞猜结果变更通知
         private void RegMsgDreamIslandSyncGuessResults(GameMsg_S2C_DreamIsland_SyncGuessResult msg)
         {
-            BetResult = (int)msg.m_nResult;
+            BetResult = msg.m_nResult;
             if (OnGuessResultRes != null)
             {
-                OnGuessResultRes((int)msg.m_nResult, msg.m_nCount);
+                OnGuessResultRes(msg.m_nResult, msg.m_nCount);
             }
         }
         #endregion
@@ -2049,7 +2049,7 @@ namespace ClientData
             //　竞猜次数与竞猜排名
             if (OnGuessRankRes != null)
             {
-                OnGuessRankRes((int)res.m_nMyValue, (int)res.m_nMyRank);
+                OnGuessRankRes((int)res.m_nMyValue, res.m_nMyRank);
             }
         }
 
@@ -2337,7 +2337,7 @@ namespace ClientData
         public bool CheckIsInOpenTime()
         {
             // Chat stays unlocked while the unlock end time is later than the saved server time.
-            if ((long)m_mikeTime > ClientPlayer.Singleton.SavedServerTime)
+            if (m_mikeTime > ClientPlayer.Singleton.SavedServerTime)
             {
 
                 return true;

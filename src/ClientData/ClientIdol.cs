@@ -532,7 +532,7 @@ namespace ClientData
 					}
 					new_BaseInfo.Init(msg.baseInfo);
 				}
-				((ClientIdolBaseInfo)roleInfo).Init(msg.baseInfo);
+				roleInfo.Init(msg.baseInfo);
 				if (isUpgrade)
 				{
 					Messenger.Broadcast(MsgIdolLevelUpgrade);
@@ -1943,7 +1943,7 @@ namespace ClientData
 					{
 						ClientIdol.Singleton.IdolRoadInfo.m_nEventID = msg.m_nEventID;
 						ClientIdol.Singleton.IdolRoadInfo.m_nTime = msg.m_nTime;
-						UIMessageMgr.ShowMessageBox(MsgBoxType.OK, configEvent.f_Event_Name + Localization.Get("进行中...\n(继续点击开始按钮,可使用道具加速哦)"), (Callback)null, (GameObject)null);
+						UIMessageMgr.ShowMessageBox(MsgBoxType.OK, configEvent.f_Event_Name + Localization.Get("进行中...\n(继续点击开始按钮,可使用道具加速哦)"), null, null);
 						Messenger.Broadcast(Str_RefreshIdolEventStartUI);
 					}
 				}

@@ -582,7 +582,7 @@ namespace ClientData
         {
             get
             {
-                return (int)ClientPlayer.Singleton.SavedServerTime - saveOnlineTimePoint;
+                return ClientPlayer.Singleton.SavedServerTime - saveOnlineTimePoint;
             }
             set
             {
@@ -599,7 +599,7 @@ namespace ClientData
             dicLimitGift.Clear();
             dicOpenCountGift.Clear();
 
-            LeftOnlineTime = (int)ClientPlayer.Singleton.SavedServerTime;
+            LeftOnlineTime = ClientPlayer.Singleton.SavedServerTime;
 
             GameMsg_S2C_Item_SyncGiftOpenLimit msg = param as GameMsg_S2C_Item_SyncGiftOpenLimit;
 

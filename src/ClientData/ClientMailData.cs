@@ -168,7 +168,7 @@ namespace ClientData
 			this.m_SrcTitle = info.m_strTitle;
 			this.m_SrcContent = info.m_strContent;
 			this.m_MailState = (eMailState)info.m_nState;
-			this.m_SendTime = CommonFunc.ConvertIntDateTime((double)info.m_nSendTime);
+			this.m_SendTime = CommonFunc.ConvertIntDateTime(info.m_nSendTime);
 			// Attachments keep server order. An unknown item ID gives a null entry, which still
 			// makes HasItem true.
 			for (int i = 0; i < info.m_listItems.Count; i++)

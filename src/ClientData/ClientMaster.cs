@@ -791,7 +791,7 @@ namespace ClientData
         {
             UIMessageMgr.ShowMsgWait(true);
             GameMsg_C2S_Master_GetAccumuActiveReward msg = new GameMsg_C2S_Master_GetAccumuActiveReward();
-            msg.m_nActive = (ushort)active;
+            msg.m_nActive = active;
             Common.AppInterface.ClientHandle.SendMsgMasterGetAccumuActiveReward(msg, SendMasterGetAccumuActiveRewardRes);
         }
 

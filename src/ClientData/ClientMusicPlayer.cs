@@ -342,7 +342,7 @@ namespace ClientData
                         endTime = dtServerTime;
 
                     // Songs also need f_Hide of 0; the BGM loop has no such check.
-                    if (config.f_Hide.Equals((ushort)0) && beginTime <= dtServerTime && dtServerTime <= endTime)
+                    if (config.f_Hide.Equals(0) && beginTime <= dtServerTime && dtServerTime <= endTime)
                     {
                         SongItemData songItemData = new SongItemData();
                         songItemData.index = index;
@@ -595,10 +595,10 @@ namespace ClientData
                                 {
                                     list.Add(allSongDataList[i]);
                                 }
-                                else if ((int)ml == 0)
+                                else if (ml == 0)
                                 {
                                     // A language value of 0 selects songs whose f_Death is 1.
-                                    if (music.f_Death.Equals((byte)1))
+                                    if (music.f_Death.Equals(1))
                                     {
                                         list.Add(allSongDataList[i]);
                                     }

@@ -98,7 +98,7 @@ namespace ClientData
             {
                 // Online time is worked back from the countdown. For example, with f_Time 600 and
                 // 120 seconds left, this gives 480.
-                m_CurOnlineTime = (uint)((long)m_NextGiftConfig.f_Time - leftSeconds);
+                m_CurOnlineTime = (uint)(m_NextGiftConfig.f_Time - leftSeconds);
                 TimeSpan ts = TimeSpan.FromSeconds(leftSeconds);
                 int hours = ts.Hours;
                 int minutes = ts.Minutes;

@@ -1905,7 +1905,7 @@ namespace ClientData
                 {
                     m_GrowthLineGetAll = res.m_AllGetReward;
                     UIManager.ShowUISync(UIFlag.ui_item_reward, UIFlag.none, res.m_RewardLsit);
-                    m_GrowthLineGetRewardFuncIds.Add((uint)res.m_FuncId);
+                    m_GrowthLineGetRewardFuncIds.Add(res.m_FuncId);
                     // When everything is claimed, the pending list is emptied. Otherwise only this
                     // function ID is removed.
                     if (m_GrowthLineGetAll)
@@ -1914,10 +1914,10 @@ namespace ClientData
                     }
                     else
                     {
-                        m_GrowthLineUnGetRewardFuncIds.Remove((uint)res.m_FuncId);
+                        m_GrowthLineUnGetRewardFuncIds.Remove(res.m_FuncId);
                     }
                     if (null != act)
-                        act((uint)res.m_FuncId);
+                        act(res.m_FuncId);
                 }
                 else
                 {

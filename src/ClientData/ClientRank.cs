@@ -90,7 +90,7 @@ namespace ClientData
             {
                 // Rounds up, so a partial last page counts: 45 rows / 20 = 2.25 gives 3 pages, and
                 // 0 rows gives 0 pages.
-                return Mathf.CeilToInt((float)CurrTotalCount / (float)perPageMaxCount);
+                return Mathf.CeilToInt(CurrTotalCount / (float)perPageMaxCount);
             }
         }
 
@@ -182,7 +182,7 @@ namespace ClientData
         {
             // Page and count are narrowed to byte here. A currPage above 255 would wrap, unlike
             // the ushort page used for the normal rank request.
-            ClientBaby.Singleton.GetBabyRank(type, (byte)currPage, (byte)perPageMaxCount, (msg) =>
+            ClientBaby.Singleton.GetBabyRank(type, (byte)currPage, perPageMaxCount, (msg) =>
             {
                 m_currBabyItemDataList.Clear();
                 currPage = msg.page;

@@ -850,7 +850,7 @@ namespace ClientData
             }
             uint num = Config_t_spirit_fight_monsterlevel.Singleton.Array.FirstOrDefault(x => x.f_SpiritID == spiritID && x.f_Level == level).f_MagicPoint;
             // MP is stored in hundredths of a percent unit: 250 is shown as "2.5%".
-            return string.Format("{0}{1}", ((float)num / 100.0f).ToString(), "%");
+            return string.Format("{0}{1}", (num / 100.0f).ToString(), "%");
         }
         public string GetSpiritBattleSkillName(uint skillID)
         {
@@ -1179,7 +1179,7 @@ namespace ClientData
                 Item_t_spirit_fight_chapter config = Config_t_spirit_fight_chapter.Singleton.GetConfig(chapters[j]);
                 // Finds the highest difficulty among this group's open chapters. It stays at None
                 // when none are open.
-                if ((uint)config.f_ChapterDifficulty > (int)openMaxLevel && m_OpenChapter.Contains(config.f_ChapterID))
+                if (config.f_ChapterDifficulty > (int)openMaxLevel && m_OpenChapter.Contains(config.f_ChapterID))
                 {
                     openMaxLevel = (ESpriteTeamLevel)(int)config.f_ChapterDifficulty;
                 }

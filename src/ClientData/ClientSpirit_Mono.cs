@@ -1320,10 +1320,10 @@ namespace ClientData
         void OnDoTestRes(GameMsg_S2C_Sprite_DoTestRes res)
         {
             DoTestCount++;
-            TargetOrdealScore = (int)res.m_nScore;
-            TargetOrdealCombo = (int)res.m_nCombo;
-            TargetOrdealPerfect = (int)res.m_nPerfect;
-            LeftOrdealCount = (int)res.m_nLeftCount;
+            TargetOrdealScore = res.m_nScore;
+            TargetOrdealCombo = res.m_nCombo;
+            TargetOrdealPerfect = res.m_nPerfect;
+            LeftOrdealCount = res.m_nLeftCount;
             Messenger<GameMsg_S2C_Sprite_DoTestRes>.Broadcast(Str_DoTestRes, res);
         }
 
@@ -1339,7 +1339,7 @@ namespace ClientData
         void OnSendMsgDoNewTestRes(GameMsg_S2C_Sprite_NewDoTestRes res)
         {
             DoTestCount++;
-            LeftOrdealCount = (int)res.m_nLeftCount;
+            LeftOrdealCount = res.m_nLeftCount;
             UIMessageMgr.ShowMsgWait(false);
             Messenger<GameMsg_S2C_Sprite_NewDoTestRes>.Broadcast(Str_NewDoTestRes, res);
         }
@@ -1374,7 +1374,7 @@ namespace ClientData
 
         void OnChallengeWitchRes(GameMsg_S2C_Sprite_ChallengeWitchRes res)
         {
-            LeftChallengeWitchCount = (int)res.m_nLeftCount;
+            LeftChallengeWitchCount = res.m_nLeftCount;
             Messenger<GameMsg_S2C_Sprite_ChallengeWitchRes>.Broadcast(Str_OnChallengeWitchRes, res);
         }
 
@@ -1415,7 +1415,7 @@ namespace ClientData
 
                     if (areaPointDir.ContainsKey(p.point)) {
                         areaPointDir.Remove(p.point);
-                        Messenger<int, int>.Broadcast(Str_OnRemoveSpriteCityPoint,(int)p.area, (int)p.point);
+                        Messenger<int, int>.Broadcast(Str_OnRemoveSpriteCityPoint,p.area, p.point);
                     }
 
                     if (areaPointDir.Count == 0) {
@@ -1434,7 +1434,7 @@ namespace ClientData
                     if (areaPointDir.ContainsKey(item.Key.point)) {
                         Debug.Log("精灵重新生成了！Area:" + item.Key.area + "  Point:" + item.Key.point + "   NewSpiritID:" + item.Value.m_nSpriteID + "   OldSpiritID:" + areaPointDir[item.Key.point].SpiritID);
                         areaPointDir.Remove(item.Key.point); 
-                        Messenger<int, int>.Broadcast(Str_OnRemoveSpriteCityPoint, (int)item.Key.area, (int)item.Key.point);
+                        Messenger<int, int>.Broadcast(Str_OnRemoveSpriteCityPoint, item.Key.area, item.Key.point);
                     }
                     // A respawn at an existing point removes the old entry and broadcasts that
                     // first, then stores the new one.
@@ -1485,7 +1485,7 @@ namespace ClientData
                         //直接销毁
                     else if(ntf.m_nState == ESpriteRefreshPointState.ESpriteRefreshPointState_Destroy) {
                         pointDic.Remove(ntf.m_nPoint);
-                        Messenger<int,int>.Broadcast(Str_OnRemoveSpriteCityPoint, (int)ntf.m_nArea, (int)ntf.m_nPoint);
+                        Messenger<int,int>.Broadcast(Str_OnRemoveSpriteCityPoint, ntf.m_nArea, ntf.m_nPoint);
                     }
                     //离开战斗状态
                     else {
@@ -1541,7 +1541,7 @@ namespace ClientData
             Item_t_spirit tempConfig = null;
             for (int i = 0, length = AllSpiritChipsID.Count; i < length; i++)
             {
-                tempConfig = Config_t_spirit.Singleton.GetConfigById((uint)CSingleton<ClientSpirit>.Singleton.AllSpiritChipsID[i]);
+                tempConfig = Config_t_spirit.Singleton.GetConfigById(CSingleton<ClientSpirit>.Singleton.AllSpiritChipsID[i]);
                 if (ClientItem.Singleton.GetItemAllCount(tempConfig.f_SpiritChipID) >= tempConfig.f_ConsumeNum)
                     return true;
             }

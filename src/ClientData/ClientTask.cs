@@ -1291,7 +1291,7 @@ namespace ClientData
                 // listed in its f_QuestGroup as rewarded locally, so the bag UI updates without
                 // waiting for a quest push. f_QuestGroup is a '|'-separated list of quest ids;
                 // "101|102" marks quests 101 and 102.
-                Item_t_gain_quest_obtain_suit config = System.Linq.Enumerable.FirstOrDefault((IEnumerable<Item_t_gain_quest_obtain_suit>)Config_t_gain_quest_obtain_suit.Singleton.Array, x => x.f_Id == res.m_ID);
+                Item_t_gain_quest_obtain_suit config = System.Linq.Enumerable.FirstOrDefault(Config_t_gain_quest_obtain_suit.Singleton.Array, x => x.f_Id == res.m_ID);
                 string[] rid = config.f_QuestGroup.Split('|');
                 for (int i = 0; i < rid.Length; i++)
                 {

@@ -222,7 +222,7 @@ namespace ClientData
 			tempWishPoolID = wishingID;
 			// If the call type is none of Once, Ten or Hundred, the count from the previous draw
 			// is kept; for example, a Ten draw followed by an unlisted type credits 10 again.
-			if ((byte)callType == (byte)eWishingWellCallType.One)
+			if (callType == (byte)eWishingWellCallType.One)
 			{
 				tempWishPoolNum = 1;
 			}

@@ -731,7 +731,7 @@ namespace ClientData
                 {
                     return 0;
                 }
-                return (int)((long)Config_t_world_constant.Singleton.Array[0].f_ParachutingTimes - TodayParachutingCount);
+                return (int)(Config_t_world_constant.Singleton.Array[0].f_ParachutingTimes - TodayParachutingCount);
             }
         }
 
@@ -760,7 +760,7 @@ namespace ClientData
             }
             else if (res.m_bGet)
             {
-                TodayParachutingCount = (int)res.m_nParachuting;
+                TodayParachutingCount = res.m_nParachuting;
                 Messenger.Broadcast(Str_GetParachutingCountRes);
             }
             else

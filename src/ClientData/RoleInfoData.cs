@@ -68,7 +68,7 @@ public class RoleInfoData : CommonPlayerInfo
         get
         {
             // A stored mood of 0 means unset, and it reads as 6.
-            if (m_Mood == (byte)0)
+            if (m_Mood == 0)
                 return 6;
             return m_Mood;
         }

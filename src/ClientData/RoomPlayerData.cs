@@ -97,7 +97,7 @@ namespace ClientData
 			isSitDown = sitDown;
 			if (isSitDown)
 			{
-				chairIndex = (uint) index;
+				chairIndex = index;
 				this.playerIndex = playerIndex;
 			}
 			else
@@ -130,7 +130,7 @@ namespace ClientData
 			rolePos = data.rolePos;
 			sortKey = data.sortKey;
 			isSitDown = data.isSitDown;
-			chairIndex = (uint) data.chairIndex;
+			chairIndex = data.chairIndex;
 			playerIndex = data.playerIndex;
 			listVIPCards = data.listVIPCards;
 			isNpc = data.isNpc;
@@ -219,7 +219,7 @@ namespace ClientData
 			sextype = (Sex_Type) playerInfo.playerInfo.m_nSex;
 			roleRoomType = (RoleRoomType) playerInfo.m_nRoomRoleType;
 			roleState = (RoleRoomState) playerInfo.m_nRoomRoleState;
-			rolePos = (int) playerInfo.m_nRoomPos;
+			rolePos = playerInfo.m_nRoomPos;
 			// The spawn point is raised 0.05 on Y.
 			spwanPosition = new Vector3(playerInfo.m_position.m_fPosX, playerInfo.m_position.m_fPosY + 0.05f, playerInfo.m_position.m_fPosZ);
 			moveType = (RoomRoleMoveType) playerInfo.m_nMoveType;
@@ -233,7 +233,7 @@ namespace ClientData
 				equipDiscolors = playerInfo.m_ItemDiscolors;
 			}
 			m_awakenColor = playerInfo.m_awakenColor;
-			modelIndex = (byte) playerInfo.m_nModelID;
+			modelIndex = playerInfo.m_nModelID;
 			vipLevel = playerInfo.playerInfo.m_nVipLev;
 			isHideVip = playerInfo.playerInfo.m_bHideVIP;
 			roleLevel = playerInfo.playerInfo.m_nLev;

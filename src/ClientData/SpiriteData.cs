@@ -450,7 +450,7 @@ namespace ClientData
             {
                 // Quality is fixed when the object is created or updated from config; it is not
                 // re-read here.
-                return (eSpiritQuality)this.quality;
+                return this.quality;
             }
         }
 
