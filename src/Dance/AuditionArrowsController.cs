@@ -238,7 +238,7 @@ namespace Dance
                     }
 
                     // Scales by a ratio chosen from the dancer count minus one.
-                    perNoteScore = (int)(perNoteScore * starBossCtrl.GetBossScoreRatio(AppInterface.DanceModule.DancerCount - 1) / 10000);
+                    perNoteScore = perNoteScore * starBossCtrl.GetBossScoreRatio(AppInterface.DanceModule.DancerCount - 1) / 10000;
 
                     sumNoteScore += perNoteScore;
                 }

@@ -82,7 +82,7 @@ namespace Dance
                     // Computed in ulong so the product cannot overflow before the division; for
                     // example a note score of 100, 3 crits and a ratio of 150 give 100*3*150/100 =
                     // 450.
-                    ulong scorec = (ulong)Config_t_system_config.Singleton.BubbleCritNoteScore
+                    ulong scorec = Config_t_system_config.Singleton.BubbleCritNoteScore
                                  * (ulong)(uint)critCount
                                  * Config_t_system_config.Singleton.BubbleCritRoundRatio
                                  / 100;
@@ -114,7 +114,7 @@ namespace Dance
 
                     // Same crit bonus as the PvP branch: note score times crit count times ratio
                     // percent.
-                    ulong scorec = (ulong)Config_t_system_config.Singleton.BubbleCritNoteScore
+                    ulong scorec = Config_t_system_config.Singleton.BubbleCritNoteScore
                                  * (ulong)(uint)critCount
                                  * Config_t_system_config.Singleton.BubbleCritRoundRatio
                                  / 100;

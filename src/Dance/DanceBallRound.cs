@@ -88,7 +88,7 @@ namespace Dance
                 msg.m_bAllBurst = true;
                 // Multiplied as ulong so a large per-note score times the count cannot overflow
                 // int before the ratio is applied.
-                ulong criticalScore = (ulong)Config_t_system_config.Singleton.DanceBallCritNoteScore * (ulong)(uint)critCount;
+                ulong criticalScore = Config_t_system_config.Singleton.DanceBallCritNoteScore * (ulong)(uint)critCount;
                 
                 // The ratio is a percentage, e.g. 100 per note × 3 crits × 50 / 100 = 150, and
                 // integer division drops any remainder.

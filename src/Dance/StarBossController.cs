@@ -159,7 +159,7 @@ namespace Dance
             {
                 //生成节点的数据
                 BossNode bossNode = new BossNode();
-                bossNode.nodeLevel = (byte)bossData[i].m_nNodeLevel;
+                bossNode.nodeLevel = bossData[i].m_nNodeLevel;
                 // Ranks from the room are one-based while eNoteJudgeLevel is zero-based, so rank 1
                 // maps to enum value 0.
                 bossNode.judgeLevel = (MusicTool.eNoteJudgeLevel)(bossData[i].m_nRank - 1);

@@ -107,7 +107,7 @@ namespace Dance.Behavior
                     {
                         // Segment time is beats / BPM * 60 seconds. At 120 BPM, 4 beats take 2 s,
                         // and 60 frames over 2 s gives 30 fps, which is speed 1.
-                        float time = (float)AnimationConfig.KeyBeatFrames[i].Beat / MusicBPM * 60 - timeDistance / keyBeatCount;
+                        float time = AnimationConfig.KeyBeatFrames[i].Beat / MusicBPM * 60 - timeDistance / keyBeatCount;
                         float speed = AnimationConfig.KeyBeatFrames[i].Frame / time; 
                         keyBeatSpeed[i] = speed / Standard_Speed;
                         // This is the clip time at which this segment ends and the next speed
@@ -116,15 +116,15 @@ namespace Dance.Behavior
                     }
                     else
                     {
-                        float time = (float)(AnimationConfig.KeyBeatFrames[i].Beat - AnimationConfig.KeyBeatFrames[i - 1].Beat) / MusicBPM * 60 - timeDistance / keyBeatCount;
-                        float speed = (float)(AnimationConfig.KeyBeatFrames[i].Frame - AnimationConfig.KeyBeatFrames[i - 1].Frame) / time;
+                        float time = (AnimationConfig.KeyBeatFrames[i].Beat - AnimationConfig.KeyBeatFrames[i - 1].Beat) / MusicBPM * 60 - timeDistance / keyBeatCount;
+                        float speed = (AnimationConfig.KeyBeatFrames[i].Frame - AnimationConfig.KeyBeatFrames[i - 1].Frame) / time;
                         keyBeatSpeed[i] = speed / Standard_Speed;
                         keyBeatTime[i] = AnimationConfig.KeyBeatFrames[i].Frame / Standard_Speed;
                     }
                 }
 
-                float Alltime = (float)AnimationConfig.BeatCount / MusicBPM * 60 - timeDistance;
-                float Allspeed = (float)AnimationConfig.FrameCount / Alltime;
+                float Alltime = AnimationConfig.BeatCount / MusicBPM * 60 - timeDistance;
+                float Allspeed = AnimationConfig.FrameCount / Alltime;
                 defaultSpeed = Allspeed / Standard_Speed;
             }
             else
@@ -145,8 +145,8 @@ namespace Dance.Behavior
                 }
                 else
                 {
-                    float time = (float)AnimationConfig.BeatCount / MusicBPM * 60 - timeDistance;
-                    float speed = (float)AnimationConfig.FrameCount / time;
+                    float time = AnimationConfig.BeatCount / MusicBPM * 60 - timeDistance;
+                    float speed = AnimationConfig.FrameCount / time;
                     defaultSpeed = speed / Standard_Speed;
                 }
 
@@ -166,7 +166,7 @@ namespace Dance.Behavior
                 bool isfind = false;
                 for (int i = 0; i < AnimationConfig.KeyBeatFrames.Count; i++)
                 {
-                    float tempTime = (float)AnimationConfig.KeyBeatFrames[i].Beat / MusicBPM * 60;
+                    float tempTime = AnimationConfig.KeyBeatFrames[i].Beat / MusicBPM * 60;
                     // Finds the first key beat still ahead of the music position. That segment's
                     // speed and offset give the seek time.
                     if (timePos <= tempTime)
@@ -176,7 +176,7 @@ namespace Dance.Behavior
                         keyBeatIndex = i;
                         if (i == 0)
                         {
-                            float tempBaseTime = (float)AnimationConfig.KeyBeatFrames[i].Beat / MusicBPM * 60;
+                            float tempBaseTime = AnimationConfig.KeyBeatFrames[i].Beat / MusicBPM * 60;
                             float tempSpeed = AnimationConfig.KeyBeatFrames[i].Frame / tempBaseTime;
                             animTime = tempSpeed * timePos / Standard_Speed;
                             speed = keyBeatSpeed[i];
@@ -184,9 +184,9 @@ namespace Dance.Behavior
                         }
                         else
                         {
-                            float tempFrontTime = (float)AnimationConfig.KeyBeatFrames[i - 1].Beat / MusicBPM * 60;
-                            float tempBaseTime = (float)(AnimationConfig.KeyBeatFrames[i].Beat - AnimationConfig.KeyBeatFrames[i - 1].Beat) / MusicBPM * 60;
-                            float tempSpeed = (float)( AnimationConfig.KeyBeatFrames[i].Frame - AnimationConfig.KeyBeatFrames[i - 1].Frame) / tempBaseTime;
+                            float tempFrontTime = AnimationConfig.KeyBeatFrames[i - 1].Beat / MusicBPM * 60;
+                            float tempBaseTime = (AnimationConfig.KeyBeatFrames[i].Beat - AnimationConfig.KeyBeatFrames[i - 1].Beat) / MusicBPM * 60;
+                            float tempSpeed = ( AnimationConfig.KeyBeatFrames[i].Frame - AnimationConfig.KeyBeatFrames[i - 1].Frame) / tempBaseTime;
                             animTime = (AnimationConfig.KeyBeatFrames[i - 1].Frame + tempSpeed * (timePos - tempFrontTime)) / Standard_Speed;
                             speed = tempSpeed / Standard_Speed;
 
@@ -198,10 +198,10 @@ namespace Dance.Behavior
                 {
                     // When the music is past the last key beat, the tail from that beat to
                     // BeatCount is interpolated. If the tail has no beats, its speed is 0.
-                    float tempBaseTime = timePos - (float)AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Beat / MusicBPM * 60;
-                    float tempLastTime = (float)(AnimationConfig.BeatCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Beat) / MusicBPM * 60;
-                    float tempSpeed = tempLastTime > 0? (float)(AnimationConfig.FrameCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Frame) / tempLastTime : 0 ;
-                    animTime = ((float)AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Frame + tempSpeed * tempBaseTime) / Standard_Speed;
+                    float tempBaseTime = timePos - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Beat / MusicBPM * 60;
+                    float tempLastTime = (AnimationConfig.BeatCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Beat) / MusicBPM * 60;
+                    float tempSpeed = tempLastTime > 0? (AnimationConfig.FrameCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Frame) / tempLastTime : 0 ;
+                    animTime = (AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Frame + tempSpeed * tempBaseTime) / Standard_Speed;
                     speed = tempSpeed / Standard_Speed;
 
                     keyBeatIndex = keyBeatCount;
@@ -214,15 +214,15 @@ namespace Dance.Behavior
                     float time = AnimationConfig.FrameCount / Standard_Speed;
                     // Here time equals FrameCount / 30, so this reduces to animTime = timePos,
                     // which is real time at speed 1.
-                    animTime = (float)AnimationConfig.FrameCount * timePos / time / Standard_Speed;
+                    animTime = AnimationConfig.FrameCount * timePos / time / Standard_Speed;
                     speed = 1;
                     keyBeatIndex = 0;
                 }
                 else
                 {
-                    float tempTime = (float)AnimationConfig.BeatCount / MusicBPM * 60;
-                    float tempSpeed = (float)AnimationConfig.FrameCount / tempTime;
-                    animTime = (float)AnimationConfig.FrameCount * timePos / tempTime / Standard_Speed;
+                    float tempTime = AnimationConfig.BeatCount / MusicBPM * 60;
+                    float tempSpeed = AnimationConfig.FrameCount / tempTime;
+                    animTime = AnimationConfig.FrameCount * timePos / tempTime / Standard_Speed;
                     speed = tempSpeed / Standard_Speed;
 
                     keyBeatIndex = 0;
@@ -261,8 +261,8 @@ namespace Dance.Behavior
                     {
                         // After the last key beat, the speed covers the remaining frames over the
                         // remaining beats, or 0 if no beats remain.
-                        float tempLastTime = (float)(AnimationConfig.BeatCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Beat) / MusicBPM * 60;
-                        float tempSpeed = tempLastTime > 0 ? (float)(AnimationConfig.FrameCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Frame) / tempLastTime : tempSpeed = 0;
+                        float tempLastTime = (AnimationConfig.BeatCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Beat) / MusicBPM * 60;
+                        float tempSpeed = tempLastTime > 0 ? (AnimationConfig.FrameCount - AnimationConfig.KeyBeatFrames[keyBeatCount - 1].Frame) / tempLastTime : tempSpeed = 0;
                         animState.speed = tempSpeed / Standard_Speed;
                     }
                     if (itemAnimState != null)

@@ -70,7 +70,7 @@ namespace Dance.Behavior
                 if (!agent.hasPath && !agent.pathPending && agent.remainingDistance < 0.1f)
                 {
                     //Agent到达
-                    IdleState state = CharacterStateFactory.GetIdleState() as IdleState;
+                    IdleState state = CharacterStateFactory.GetIdleState();
                     PlayerCtrl.stateController.ChangeState(state);
                 }
             }

@@ -32,7 +32,7 @@ namespace Dance.Behavior
                 }
                 else
                 {
-                    IdleState state = CharacterStateFactory.GetIdleState() as IdleState;
+                    IdleState state = CharacterStateFactory.GetIdleState();
                     PlayerCtrl.stateController.ChangeState(state);
                 }
             }

@@ -271,7 +271,7 @@ namespace Dance.Behavior
         /// </summary>
         protected override void EndIK()
         {
-            CharacterState nextState = (CharacterState)PlayerCtrl.stateController.NextState;
+            CharacterState nextState = PlayerCtrl.stateController.NextState;
             if (NeedIk == false || nextState == null || (nextState.State != eCharState.RideIdle && nextState.State != eCharState.RideMove))
             {
                 base.EndIK();

@@ -188,7 +188,7 @@ namespace Dance.Behavior
                     }
                     else
                     {
-                        idx = (byte)localplayerSex == 0 ? 0 : 1;
+                        idx = localplayerSex == 0 ? 0 : 1;
                         return actions[idx];
                     }
                 }

@@ -95,7 +95,7 @@ namespace Dance.Behavior
         /// </summary>
         public string GetAnimName()
         {
-            if ((byte)PlayerCtrl.PlayerSex == 0)
+            if (PlayerCtrl.PlayerSex == 0)
             {
                 if (!isLeft)
                     return RightBoyName;

@@ -432,7 +432,7 @@ namespace Dance.MusicTool
                         noteEnd = false;
                         // At the end of a critical run a bonus of BubbleCritNoteScore per critical
                         // judgement, scaled by BubbleCritRoundRatio percent, is added once.
-                        critScore = (long)Config_t_system_config.Singleton.BubbleCritNoteScore * critNotCount * (long)Config_t_system_config.Singleton.BubbleCritRoundRatio / 100;
+                        critScore = Config_t_system_config.Singleton.BubbleCritNoteScore * critNotCount * Config_t_system_config.Singleton.BubbleCritRoundRatio / 100;
                     }
                     noteScore += critScore;
                     // The dance skill boost is applied per judgement here too, so the maximum
@@ -550,13 +550,13 @@ namespace Dance.MusicTool
                 if (roundEnd)
                 {
                     roundEnd = false;
-                    critScore = (long)Config_t_system_config.Singleton.BubbleCritNoteScore * critNotCount * (long)Config_t_system_config.Singleton.BubbleCritRoundRatio / 100;
+                    critScore = Config_t_system_config.Singleton.BubbleCritNoteScore * critNotCount * Config_t_system_config.Singleton.BubbleCritRoundRatio / 100;
                     // Only the note that ends a critical run carries the bonus in specialScore.
                     bossNode.specialScore = (int)critScore;	//用于表现击败分计算
                 }
                 // The boss score ratio is per ten thousand and depends on the number of other
                 // dancers. It applies to the note score and the crit bonus together.
-                noteScore = (noteScore + critScore) * (long)starBossCtrl.GetBossScoreRatio(AppInterface.DanceModule.DancerCount - 1) / 10000;
+                noteScore = (noteScore + critScore) * starBossCtrl.GetBossScoreRatio(AppInterface.DanceModule.DancerCount - 1) / 10000;
                 totalNum += (int)noteScore;
                 bossNode.nodeScore = (int)noteScore;
                 bossNode.totalScore = totalNum;
@@ -1297,7 +1297,7 @@ namespace Dance.MusicTool
 				// Weak scales only the player's score per ten thousand. Under the other skill,
 				// anything short of Perfect loses its score instead of gaining it.
 				if(starBossCtrl.IsSufferSkillEffect(note.NodeNumb, eBossSkillType.XuRuo)){            //这一判定只作用于本人不作用于团长
-					noteScore = noteScore * (long)starBossCtrl.GetNodeSkill(note.NodeNumb).f_WeakCoefficient / 10000;	//星星团长
+					noteScore = noteScore * starBossCtrl.GetNodeSkill(note.NodeNumb).f_WeakCoefficient / 10000;	//星星团长
 				}else if(starBossCtrl.IsSufferSkillEffect(note.NodeNumb, eBossSkillType.RuoShi)){
 					if(eNoteJudgeLevel.Perfect != rank){
 						noteScore *= -1;
@@ -1335,7 +1335,7 @@ namespace Dance.MusicTool
                 }
 
                 //当前的积分与总积分
-                Messenger<uint, float>.Broadcast("BubbleModeComboAdd", combo_now, (((float)comboRatio) / 100f));
+                Messenger<uint, float>.Broadcast("BubbleModeComboAdd", combo_now, (comboRatio / 100f));
                 Messenger<int, int>.Broadcast("BubbleModeScoreChange", totalScore, totalNoteScore);
             }
 
@@ -1411,7 +1411,7 @@ namespace Dance.MusicTool
                 {
                     totalScore += CurrRound.critScore;
                     Messenger<int, int>.Broadcast("BubbleModeScoreChange", totalScore, totalNoteScore);
-                    Messenger<int, int>.Broadcast("CollectAllCritBall", (int)this.clickCritCount, CurrRound.critScore);
+                    Messenger<int, int>.Broadcast("CollectAllCritBall", this.clickCritCount, CurrRound.critScore);
                     this.clickCritCount = 0;
                 }
                 CurrRound = null;
@@ -1797,7 +1797,7 @@ namespace Dance.MusicTool
             if (isSend)
             {
                 var isCritEnd = currentCritRound != null && currentCritRound.IsEnd;
-                uint critNoteCount = (uint)(isCritEnd ? robotCombo.m_CritNoteCount : 0);
+                uint critNoteCount = isCritEnd ? robotCombo.m_CritNoteCount : 0;
                 ulong critScore = 0;
                 // A robot's critical bonus is added only when a critical round completes, using
                 // the critical hits it counted in that round.

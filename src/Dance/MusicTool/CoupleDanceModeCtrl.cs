@@ -451,7 +451,7 @@ namespace Dance.MusicTool
 			this.judgeLoveValue.TryGetValue(eNoteJudgeLevel.Perfect, out perfectVal);
 			for (int i = 0; i < lvlList.Length; i++)
 			{
-				totalVal += lvlList[i] * perfectVal / (uint)100;
+				totalVal += lvlList[i] * perfectVal / 100;
 			}
 
 			MaxLoveValue = totalVal * 2;

@@ -495,7 +495,7 @@ namespace Dance.MusicTool
                             isEndCrit = false;
                             // Bonus = crit note score * hits in the run * round ratio / 100.
                             // Example: 50 * 6 * 200 / 100 = 600.
-                            critScore = (long)Config_t_system_config.Singleton.DanceBallCritNoteScore * critNote * Config_t_system_config.Singleton.DanceBallCritRoundRatio / 100;
+                            critScore = Config_t_system_config.Singleton.DanceBallCritNoteScore * critNote * Config_t_system_config.Singleton.DanceBallCritRoundRatio / 100;
                         }
                         noteScore += (int)(score + critScore);
                     }
@@ -924,7 +924,7 @@ namespace Dance.MusicTool
             // the shared loaded data.
             if (loadCount == 4)
             {
-                MusicData temp = musicDataAsset.AssetData.Clone() as MusicData;
+                MusicData temp = musicDataAsset.AssetData.Clone();
                 musicData = temp;
 
                 this.danceBallMusicData = this.danceBallMusicDataAsset.AssetData.Clone();

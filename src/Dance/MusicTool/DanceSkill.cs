@@ -24,7 +24,7 @@ namespace Dance.MusicTool
             {
                 Item_t_dance_skill config = Config_t_dance_skill.Singleton.GetConfig(skill.Value);
                 // Add throws if the same skill key appears twice in the role's skill list.
-                m_DanceSkill.Add((eDanceSkill)skill.Key, (int)config.f_SkillEffect);
+                m_DanceSkill.Add((eDanceSkill)skill.Key, config.f_SkillEffect);
             }
         }
 

@@ -452,7 +452,7 @@ namespace Dance.MusicTool
                         if (isAllCrit)
                         {
                             isAllCrit = false;
-                            tempScore = (long)(Config_t_system_config.Singleton.GALSAVANCritNoteScore * currentCount * Config_t_system_config.Singleton.GALSAVANCritRoundRatio) / 100;
+                            tempScore = Config_t_system_config.Singleton.GALSAVANCritNoteScore * currentCount * Config_t_system_config.Singleton.GALSAVANCritRoundRatio / 100;
                             currentCount = 0;
                         }
                         score += tempScore;
@@ -487,7 +487,7 @@ namespace Dance.MusicTool
                 {
                     break;
                 }
-                ratio = (uint)comboRatios[i].ratio;
+                ratio = comboRatios[i].ratio;
             }
             return ratio;
         }
@@ -1528,7 +1528,7 @@ namespace Dance.MusicTool
                 {
                     NotePool.SetRankEffectShow((int)note.Channel, (int)rank);
                 }
-                if ((int)rank != 0 && isDone)
+                if (rank != 0 && isDone)
                 {
                     galsavanWnd.SetPressFxShow((int)note.Channel - 1, false);
                 }
@@ -1542,16 +1542,16 @@ namespace Dance.MusicTool
                 if (note.SendType == eNoteChannel.Double)
                 {
                     NotePool.SetRankEffectShow((int)note.doubleOtherChannel, (int)rank);
-                    if ((int)rank != 0)
+                    if (rank != 0)
                         galsavanWnd.SetHitFxShow((int)note.doubleOtherChannel - 1);
                 }
                 NotePool.SetRankEffectShow((int)note.Channel, (int)rank);
-                if ((int)rank != 0)
+                if (rank != 0)
                     galsavanWnd.SetHitFxShow((int)note.Channel - 1);
             }
             // Rank value 0 is a miss: the combo breaks, and a Cool or Bad dance result drops to
             // Finish.
-            if ((int)rank == 0)
+            if (rank == 0)
             {
                 if (AppInterface.DanceModule.DanceLogic.mineDanceResult == eDanceResult.AC || AppInterface.DanceModule.DanceLogic.mineDanceResult == eDanceResult.Bad)
                 {

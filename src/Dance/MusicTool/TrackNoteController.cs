@@ -650,13 +650,13 @@ namespace Dance.MusicTool
                         // The section bonus is the per-note crit score times the number of
                         // critical notes counted, scaled by a percentage. It is computed in long
                         // to avoid overflow.
-                        critAdd = (int)((long)Config_t_system_config.Singleton.TrackCritNoteScore * judgeCount *
-                                        (long)Config_t_system_config.Singleton.TrackCritRoundRatio / 100);
+                        critAdd = (int)(Config_t_system_config.Singleton.TrackCritNoteScore * judgeCount *
+                                        Config_t_system_config.Singleton.TrackCritRoundRatio / 100);
                     }
 
                     // The boss score is then scaled by a ratio out of 10000 that depends on the
                     // number of dancers, where 10000 keeps it unchanged.
-                    score = (int)((score + critAdd) * starBossCtrl.GetBossScoreRatio(AppInterface.DanceModule.DancerCount - 1) / 10000);
+                    score = (score + critAdd) * starBossCtrl.GetBossScoreRatio(AppInterface.DanceModule.DancerCount - 1) / 10000;
                     
                     outScore += score;
                     node.nodeScore = score;
@@ -1613,7 +1613,7 @@ namespace Dance.MusicTool
             }
             //更新
             var clint = getComboRatio(currentCombo);
-            Messenger<uint,float>.Broadcast("BubbleModeComboAdd", currentCombo, (float)clint / 100.0f);
+            Messenger<uint,float>.Broadcast("BubbleModeComboAdd", currentCombo, clint / 100.0f);
             if (isCoupleDance)
             {
                 if (coupleMode.UpdateLoveCombo(currentCombo))//更新连击值成功
@@ -1701,7 +1701,7 @@ namespace Dance.MusicTool
             }
 
             //刷新总得分
-            Messenger<int, int>.Broadcast("BubbleModeScoreChange", currentTotalScore + (int)currentNoteScore, totalNoteScore);
+            Messenger<int, int>.Broadcast("BubbleModeScoreChange", currentTotalScore + currentNoteScore, totalNoteScore);
             uint currentCmbo;
             // A long note whose release was judged and missed shows a broken combo.
             if (!note.isHitSecond && note.isJudgeSecond)
@@ -1745,7 +1745,7 @@ namespace Dance.MusicTool
 
             //更新
             var clint = getComboRatio(currentCmbo);
-            Messenger<uint, float>.Broadcast("BubbleModeComboAdd", currentCmbo, (float)clint / 100.0f);
+            Messenger<uint, float>.Broadcast("BubbleModeComboAdd", currentCmbo, clint / 100.0f);
 
             if (isCoupleDance)
             {
@@ -1861,8 +1861,8 @@ namespace Dance.MusicTool
                     if (isAddStart)
                     {
                         isAddStart = false;
-                        critAdd = (int)((long)Config_t_system_config.Singleton.TrackCritNoteScore * judgeCount *
-                                        (long)Config_t_system_config.Singleton.TrackCritRoundRatio / 100);
+                        critAdd = (int)(Config_t_system_config.Singleton.TrackCritNoteScore * judgeCount *
+                                        Config_t_system_config.Singleton.TrackCritRoundRatio / 100);
                     }
                     score += critAdd;
 
