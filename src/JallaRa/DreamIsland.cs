@@ -1042,7 +1042,7 @@ namespace JallaRa
                 m_setTeeth = new System.Collections.Generic.List<byte>();
                 // The count is read as a ushort and widened, so it never exceeds 65535 even though
                 // it is held in a UInt32.
-                UInt32 nCount = (UInt32)DataIn.GetUShort();
+                UInt32 nCount = DataIn.GetUShort();
                 for (int i = 0; i < nCount; ++i)
                 {
                     byte nTeethIndex = DataIn.GetByte();
@@ -1052,7 +1052,7 @@ namespace JallaRa
                 m_listRole = new System.Collections.Generic.List<uint>();
                 // The role list has its own ushort count and follows the teeth list, so both lists
                 // must be fully read before the message is complete.
-                nCount = (UInt32)DataIn.GetUShort();
+                nCount = DataIn.GetUShort();
                 for (int i = 0; i < nCount; ++i)
                 {
                     UInt32 nRoleID = DataIn.GetUInt();

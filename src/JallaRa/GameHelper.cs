@@ -475,7 +475,7 @@ namespace JallaRa
                 var currencyItem = new CurrencyItem
                 {
                     currencyType = (MallCurrencyType) currencytype,
-                    count = (uint) count
+                    count = count
                 };
 
                 list.Add(currencyItem);
@@ -921,7 +921,7 @@ namespace JallaRa
             // The virtual canvas keeps one side at the 1280x720 reference and stretches the other
             // side to the real aspect ratio. A 2400x1080 screen (ratio 2.22) gives 1600x720. A
             // 2048x1536 screen (ratio 1.33) gives 1280x960.
-            var ratio = (float)Screen.width / (float)Screen.height;
+            var ratio = Screen.width / (float)Screen.height;
             //定义16:9的宽高比
             const float defaultScreenHeightRatio = 16 / 9f;
             var nguiSize = new Vector2();
@@ -1314,10 +1314,10 @@ namespace JallaRa
         {
             // strColor formate: #ff8000FF or #ff8000
             str = str.Replace("#", string.Empty);
-            byte r = (byte) 255;
-            byte g = (byte) 255;
-            byte b = (byte) 255;
-            byte a = (byte) 255;
+            byte r = 255;
+            byte g = 255;
+            byte b = 255;
+            byte a = 255;
             // The color may be 8 or 6 hex digits. Any other length leaves the channels white, and
             // invalid hex digits throw.
             if (str.Length == 8)

@@ -217,7 +217,7 @@ namespace JallaRa
 					// The config holds IDs joined by '|'. A string like "3|7" yields [3, 7]; a
 					// non-numeric part throws.
 					foreach(var languageIdStr in languageStr.Split('|')){
-						m_languageList.Add((uint)uint.Parse(languageIdStr));
+						m_languageList.Add(uint.Parse(languageIdStr));
 					}
 				}
 

@@ -99,7 +99,7 @@ namespace JallaRa
             // between attacks. Example: 20000 means 2.0 attacks per second, so 1 / (20000 / 10000)
             // = 0.5 s. A raw 0 divides a float by zero and yields positive infinity rather than
             // throwing.
-            m_nBossAtkSpeed =1f/((float)DataIn.GetUInt()/10000f);
+            m_nBossAtkSpeed =1f/(DataIn.GetUInt()/10000f);
             // The list is always rebuilt, so decoding the same object again replaces earlier
             // members instead of appending to them.
             m_listMember = new List<SpriteTeamRoleInfo>();
@@ -476,7 +476,7 @@ namespace JallaRa
             // Same scaling as the boss rate: the raw value is attacks per second times 10000, and
             // the result is the interval in seconds. Example: 5000 gives 1 / 0.5 = 2 s; a raw 0
             // yields positive infinity.
-            m_nAtkSpeed = 1f / ((float)DataIn.GetUInt() / 10000f);
+            m_nAtkSpeed = 1f / (DataIn.GetUInt() / 10000f);
             return true;
         }
     }

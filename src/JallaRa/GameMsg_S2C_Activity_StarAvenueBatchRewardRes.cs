@@ -27,7 +27,7 @@ namespace JallaRa
 				ushort count = DataIn.GetUShort();
 				// The capacity is presized from the count, which avoids regrowing the list while
 				// it is filled.
-				m_setNormalLevel = new List<byte>((int)count);
+				m_setNormalLevel = new List<byte>(count);
 				for(int i=0, iMax=count; i<iMax; i++){
 					m_setNormalLevel.Add(DataIn.GetByte());
 				}
@@ -35,7 +35,7 @@ namespace JallaRa
 				// The luxury list follows the normal list directly; swapping these two reads would
 				// mix up the two lists.
 				count = DataIn.GetUShort();
-				m_setLuxuryLevel = new List<byte>((int)count);
+				m_setLuxuryLevel = new List<byte>(count);
 				for(int i=0, iMax=count; i<iMax; i++){
 					m_setLuxuryLevel.Add(DataIn.GetByte());
 				}

@@ -22,9 +22,9 @@ namespace JallaRa
 			m_bCanPray= DataIn.GetBool();
 			
 			// The ushort count caps the list at 65535 IDs, each 4 bytes.
-			UInt16 nListCountm_listRoleId = (UInt16)DataIn.GetUShort();
+			UInt16 nListCountm_listRoleId = DataIn.GetUShort();
 			for (long i = 0; i < nListCountm_listRoleId; ++i)
-				m_listRoleId.Add((UInt32 )DataIn.GetUInt() );
+				m_listRoleId.Add(DataIn.GetUInt() );
 
 
 			return true;

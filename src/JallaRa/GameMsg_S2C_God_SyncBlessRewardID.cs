@@ -23,9 +23,9 @@ namespace JallaRa
 			// The list is cleared first, so a reused instance holds only the latest push.
 			m_listRewardId.Clear();
 			// A ushort count is followed by one byte per reward ID.
-			UInt16 nListCountm_listRewardId = (UInt16)DataIn.GetUShort();
+			UInt16 nListCountm_listRewardId = DataIn.GetUShort();
 			for (long i = 0; i < nListCountm_listRewardId; ++i)
-				m_listRewardId.Add((Byte)DataIn.GetByte());
+				m_listRewardId.Add(DataIn.GetByte());
 			return true;
 		}
 		public static GameMsgBase CreateMsg() 

@@ -66,7 +66,7 @@ namespace JallaRa
             for (i = 0; i < len1; i++)
             {
                 byte sex = DataIn.GetByte();
-                m_listPlayerSex.Add((int)sex);
+                m_listPlayerSex.Add(sex);
             }
             ushort len2 = DataIn.GetUShort();
             for (i = 0; i < len2; i++)

@@ -69,7 +69,7 @@ namespace JallaRa.Network
             if (readBuffer.remaining() > 1)
             {
                 int pos = readBuffer.getPostion();
-                int size = (int)readBuffer.GetUShort();
+                int size = readBuffer.GetUShort();
 
                 //单个消息大小不能小于协议头（size+type）
                 if (size < 4 || size > UInt16.MaxValue)

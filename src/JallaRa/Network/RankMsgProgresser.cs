@@ -29,7 +29,7 @@ namespace JallaRa.Network
         {
             // Claims every id whose high byte is 0x16, the leaderboard category, whatever its low
             // byte; e.g. 0x1603 & 0xFF00 = 0x1600 matches, 0x1703 does not.
-            if ((msgId & (ushort)0xFF00) == 0x1600)
+            if ((msgId & 0xFF00) == 0x1600)
             {
                 return true;
             }
