@@ -30,7 +30,7 @@ namespace Room
             int serverTime = Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.SavedServerTime;
             // Seconds left on the player's own cooldown; last ride at 1000, now 1030 gives 30 and
             // blocks the ride.
-            int lastTime = (int)(Network.Utility.CSingleton<ClientData.ClientParty>.Singleton.SelfLastCopterTime + SelfCDTime - serverTime);
+            int lastTime = Network.Utility.CSingleton<ClientData.ClientParty>.Singleton.SelfLastCopterTime + SelfCDTime - serverTime;
             if(lastTime > 0)
             {
                 UIMessageMgr.ShowMessageTips(string.Format(Localization.Get("距离下次乘坐倒计时{0}秒"), lastTime.ToString()));
@@ -38,7 +38,7 @@ namespace Room
             }
 
             // Also blocked while the room's current flight is still running.
-            lastTime = (int)(Network.Utility.CSingleton<ClientData.ClientParty>.Singleton.LastRoomCopterBeginTime + flyTime - serverTime);
+            lastTime = Network.Utility.CSingleton<ClientData.ClientParty>.Singleton.LastRoomCopterBeginTime + flyTime - serverTime;
             if (lastTime > 0)
             {
                 UIMessageMgr.ShowMessageTips(string.Format(Localization.Get("距离下次飞行倒计时{0}秒"), lastTime.ToString()));

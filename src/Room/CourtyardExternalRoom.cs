@@ -406,7 +406,7 @@ namespace Room
         public override void ChangeChairShader(GameObject obj, bool isClick)
         {
             // Swing objects use the float shader variant; other seats use the default.
-            if (((GameObject)obj.gameObject).name.Contains("jiayuan_qiuqian"))
+            if (obj.gameObject.name.Contains("jiayuan_qiuqian"))
             {
                 base.ChangeChairShaderFloat(obj, isClick);
             }
@@ -838,7 +838,7 @@ namespace Room
                 {
                     // Plant cell objects are named by their numeric cell id, and the same byte key
                     // is used in plantCell.
-                    Messenger<byte>.Broadcast(str_OnClickHomeLandCell, byte.Parse(((GameObject)hitObj).name));
+                    Messenger<byte>.Broadcast(str_OnClickHomeLandCell, byte.Parse(hitObj.name));
                 }
             }
             else if (hitObj.CompareTag(TagName.HomeSpirit))

@@ -133,7 +133,7 @@ namespace Room{
         /// </summary>
         private GameObject CreateNpcDancerObj(GameObject old)
         {
-            GameObject obj = GameObject.Instantiate(old, RoomRoot) as GameObject;
+            GameObject obj = GameObject.Instantiate(old, RoomRoot);
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localEulerAngles = Vector3.zero;
             obj.SetActive(true);
@@ -959,7 +959,7 @@ namespace Room{
                 if (list[i].m_nRoleID == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)
                 {
                     // Place 1 for the local player marks the blue side as the winner.
-                    if ((byte)list[i].m_nPlace == (byte)1)
+                    if (list[i].m_nPlace == 1)
                     {
                         isBlueWin = true;
                     }
@@ -1362,7 +1362,7 @@ namespace Room{
         {
             pos = Vector3.zero;
             rot = Vector3.zero;
-            switch((uint)npcConfig.f_NpcID)
+            switch(npcConfig.f_NpcID)
             {
                 case (uint)JpanNPCGame.NPC_FemalieReceptionist:
                     pos = new Vector3(9.47f, 0f, 4.35f);

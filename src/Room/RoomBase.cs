@@ -633,7 +633,7 @@ namespace Room
             if (player != null)
             {
                 Item_t_scene_interaction config =
-                    Config_t_scene_interaction.Singleton.GetConfig((uint)CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomSceneId, (uint)data.m_Index);
+                    Config_t_scene_interaction.Singleton.GetConfig((uint)CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomSceneId, data.m_Index);
                 Transform trans = StageObject.transform.Find(string.Format(ChairPath_FromStage, data.m_Index.ToString()));
                 player.ResObjectInterection(trans, config);
             }
@@ -949,7 +949,7 @@ namespace Room
                 while (_loadPlayerQueue.Count != 0)
                 {
                     RoomPlayerData roomPlayerData = _loadPlayerQueue.Dequeue();
-                    var character = new Player((uint)roomPlayerData.modelIndex, actionPathList);
+                    var character = new Player(roomPlayerData.modelIndex, actionPathList);
                     // Hot spring state is applied only in dance group rooms. Elsewhere the server
                     // flag is ignored.
                     character.IsInHotSpring = EModel == eRoomModel.DanceGroup && roomPlayerData.IsInHotSpring;
@@ -1331,12 +1331,12 @@ namespace Room
 
         private void ApplyForDivorceRes(uint res)
         {
-            LocalPlayer.ShowTopUI((ushort)0, IsWaitRoom());
+            LocalPlayer.ShowTopUI(0, IsWaitRoom());
         }
 
         private void RefreshRoomRingCallback()
         {
-            LocalPlayer.ShowTopUI((ushort)0, IsWaitRoom());
+            LocalPlayer.ShowTopUI(0, IsWaitRoom());
         }
 
         public void OnRefreshOtherPlayerTopUIDanceGroupName(string danceGroupName)
@@ -2282,10 +2282,10 @@ namespace Room
             }
 
             //加载ring特效资源
-            if (!_dicEffectAsset.ContainsKey((uint)coupleInfo.GetEffectId()))
+            if (!_dicEffectAsset.ContainsKey(coupleInfo.GetEffectId()))
             {
-                EffectAssetItem temp = new EffectAssetItem(Common.EffectAssetHelp.Subfolder_UI_Ring, Config_t_marry_ring_effect.Singleton.configDic[(uint)coupleInfo.GetEffectId()].f_EffectResource);
-                _dicEffectAsset.Add((uint)coupleInfo.effectId, temp);
+                EffectAssetItem temp = new EffectAssetItem(Common.EffectAssetHelp.Subfolder_UI_Ring, Config_t_marry_ring_effect.Singleton.configDic[coupleInfo.GetEffectId()].f_EffectResource);
+                _dicEffectAsset.Add(coupleInfo.effectId, temp);
                 temp.Load();
             }
 
@@ -2296,12 +2296,12 @@ namespace Room
             }
             else
             {
-                if (!_dicEffectAsset.ContainsKey((uint)coupleInfo.effectId) || !_dicEffectAsset[(uint)coupleInfo.effectId].IsLoadComplete)
+                if (!_dicEffectAsset.ContainsKey(coupleInfo.effectId) || !_dicEffectAsset[coupleInfo.effectId].IsLoadComplete)
                 {
                     return;
                 }
 
-                coupleInfo.obj = (GameObject)UnityEngine.Object.Instantiate(_dicEffectAsset[(uint)coupleInfo.effectId].Prefab);
+                coupleInfo.obj = (GameObject)UnityEngine.Object.Instantiate(_dicEffectAsset[coupleInfo.effectId].Prefab);
                 coupleInfo.IsShowEffect(true);
                 coupleInfo.obj.transform.parent = this.RoomRoot;
                 coupleInfo.obj.transform.localScale = Vector3.one;
@@ -2358,7 +2358,7 @@ namespace Room
             {
                 if (roomPlayer.roomPlayer.roleId == roldId && ringId == 0)
                 {
-                    roomPlayer.ShowTopUI((ushort)0, IsWaitRoom());
+                    roomPlayer.ShowTopUI(0, IsWaitRoom());
                 }
             }
 
@@ -2366,8 +2366,8 @@ namespace Room
             {
                 if (_couplePlayer[i].IsCouple(roldId) && ringId == 0)
                 {
-                    _couplePlayer[i].role1.ShowTopUI((ushort)0, IsWaitRoom());
-                    _couplePlayer[i].role2.ShowTopUI((ushort)0, IsWaitRoom());
+                    _couplePlayer[i].role1.ShowTopUI(0, IsWaitRoom());
+                    _couplePlayer[i].role2.ShowTopUI(0, IsWaitRoom());
                     return;
                 }
             }

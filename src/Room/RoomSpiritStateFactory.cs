@@ -21,7 +21,7 @@ namespace Room
         {
             if (IdleQueue.Count > 0)
             {
-                return (RoomSpiritIdleState)IdleQueue.Dequeue();
+                return IdleQueue.Dequeue();
             }
             else
             {
@@ -36,7 +36,7 @@ namespace Room
         {
             if (MoveQueue.Count > 0)
             {
-                RoomSpiritMoveState state = (RoomSpiritMoveState)MoveQueue.Dequeue();
+                RoomSpiritMoveState state = MoveQueue.Dequeue();
                 state.DestPosition = pos;
                 return state;
             }
@@ -52,7 +52,7 @@ namespace Room
         {
             if (OnceAnimQueue.Count > 0)
             {
-                RoomSpiritOnceAnimState state = (RoomSpiritOnceAnimState)OnceAnimQueue.Dequeue();
+                RoomSpiritOnceAnimState state = OnceAnimQueue.Dequeue();
                 state.AnimName = animName;
                 return state;
             }
@@ -65,7 +65,7 @@ namespace Room
         {
             if (RangeIdleQueue.Count > 0)
             {
-                return (RoomSpiritRangeIdleState)RangeIdleQueue.Dequeue();
+                return RangeIdleQueue.Dequeue();
             }
             else
             {

@@ -79,7 +79,7 @@ namespace Room
 		void CheckSkyWheelAngle()
 		{
 			//改变天空跳的角度
-			int curTime = (int)(CSingleton<ClientPlayer>.Singleton.SavedServerTime - (long)CSingleton<ClientParty>.Singleton.PartyStartTime) % 60;
+			int curTime = (int)(CSingleton<ClientPlayer>.Singleton.SavedServerTime - CSingleton<ClientParty>.Singleton.PartyStartTime) % 60;
 			float angle = 360 - curTime / 60.0f * 360;
 			Vector3 localAngle = rotationRoot.cachedTransform.localRotation.eulerAngles;
 			localAngle.y = angle;
