@@ -231,11 +231,11 @@ namespace AppearanceValueMatch
             List<string> actionNames = new List<string>() { "daiji", "paobu", "zoulu" };
 
             // 初始化主角
-            this.lead_player = new NewPlayer.Player((uint)ClientData.ClientPlayer.Singleton.RoleInfo.ModelID, actionNames);
+            this.lead_player = new NewPlayer.Player(ClientData.ClientPlayer.Singleton.RoleInfo.ModelID, actionNames);
             // The lead takes role id 998 or 999 so its lines and its t_catwalk_npc outfit row
             // match the story rows that use those ids.
-            this.lead_player.RoleId = ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Girl ? (uint)998 : (uint)999;
-            List<uint> leadEquipList = ClientData.ClientClothGroups.Singleton.AppendDefaultClothGroup(this.GetEquipBy_Config_t_catwalk_npc(this.lead_player.RoleId), (byte)ClientData.ClientPlayer.Singleton.RoleInfo.ModelID);
+            this.lead_player.RoleId = ClientData.ClientPlayer.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Girl ? 998 : (uint)999;
+            List<uint> leadEquipList = ClientData.ClientClothGroups.Singleton.AppendDefaultClothGroup(this.GetEquipBy_Config_t_catwalk_npc(this.lead_player.RoleId), ClientData.ClientPlayer.Singleton.RoleInfo.ModelID);
             this.lead_player.BeginLoad(null, leadEquipList, false);
 
             // 初始化黑白Npc
@@ -706,7 +706,7 @@ namespace AppearanceValueMatch
             {
                 return;
             }
-            Modules.UI.UI_PlotDialogueWnd.Init.ShowPlotDialogue(name, catwalk.f_StoryText, (float)catwalk.f_PalySec);
+            Modules.UI.UI_PlotDialogueWnd.Init.ShowPlotDialogue(name, catwalk.f_StoryText, catwalk.f_PalySec);
 
             // 赋值到下一个配置
             configIndex++;

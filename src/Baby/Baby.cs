@@ -222,7 +222,7 @@ namespace Baby
                     // owner's position and rotation, so the paired clips line up.
                     if (owner != null && card.IsDoubleAnim)
                     {
-                        owner.PlayCardAnimation((AnimationCard)card, this);
+                        owner.PlayCardAnimation(card, this);
                         transform.SetPositionAndRotation(owner.player.transform.position, owner.player.transform.rotation);
                     }
                 });

@@ -320,7 +320,7 @@ namespace Baby
             //根据服务端时间确定一个好友宝宝的装扮
             int serverTime = CSingleton<ClientPlayer>.Singleton.SavedServerTime;
             int clothTime = PlayerPrefs.GetInt("FriendBabyClothTime", 0);
-            long duration = (long)(Config_t_baby_constant.Singleton.Array[0].f_Duration_Visit * 60u * 60u);
+            long duration = Config_t_baby_constant.Singleton.Array[0].f_Duration_Visit * 60u * 60u;
             if (serverTime - clothTime < duration)
             {
                 clothIndex = PlayerPrefs.GetInt("FriendBabyCloth", 0);

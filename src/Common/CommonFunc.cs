@@ -710,7 +710,7 @@ namespace Common
 		/// <param name="other"></param>
 		public static T GetCopyOf<T>(GameObject go, T other) where T : Component
 		{
-			T comp = go.AddComponent<T>() as T;
+			T comp = go.AddComponent<T>();
 			System.Type type = comp.GetType();
 			// DeclaredOnly copies only members declared on T itself, not inherited ones.
 			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
@@ -735,7 +735,7 @@ namespace Common
 				field.SetValue(comp, field.GetValue(other));
 			}
         
-			return comp as T;
+			return comp;
 		}
 
 		/// <summary>

@@ -36,7 +36,7 @@ namespace Common
         {
             //1970年1月1日 
             DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);//设定时间为1970 
-            Int64 _ticks = (Int64)timeTicks * TimeSpan.TicksPerSecond;
+            Int64 _ticks = timeTicks * TimeSpan.TicksPerSecond;
             TimeSpan toNow = new TimeSpan(_ticks);
             return startTime.Add(toNow).ToLocalTime().ToString();
         }

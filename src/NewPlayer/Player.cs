@@ -209,7 +209,7 @@ namespace NewPlayer
                     footTrans.localScale = Vector3.one;
                     footRoot.layer = gameObject.layer;
 
-                    FollowPosition follow = footRoot.AddComponent<FollowPosition>() as FollowPosition;
+                    FollowPosition follow = footRoot.AddComponent<FollowPosition>();
                     follow.x = true;
                     follow.z = true;
                     follow.targetTrans = GetBone(BipName);
@@ -606,10 +606,10 @@ namespace NewPlayer
         {
             // These bones must exist in the model. The dictionary indexer throws if "Bip001
             // Spine1" or "Bip001 Head" is missing.
-            DynamicBoneCollider boneCollider = (mBoneDic["Bip001 Spine1"].gameObject).AddComponent<DynamicBoneCollider>() as DynamicBoneCollider;
+            DynamicBoneCollider boneCollider = (mBoneDic["Bip001 Spine1"].gameObject).AddComponent<DynamicBoneCollider>();
             boneCollider.m_Radius = 0.1f;
             mColliderList.Add(boneCollider);
-            boneCollider = (mBoneDic["Bip001 Head"].gameObject).AddComponent<DynamicBoneCollider>() as DynamicBoneCollider;
+            boneCollider = (mBoneDic["Bip001 Head"].gameObject).AddComponent<DynamicBoneCollider>();
             boneCollider.m_Radius = 0.07f;
             mColliderList.Add(boneCollider);
         }

@@ -268,16 +268,16 @@ namespace Node{
             byte showMapIndex = 0;
             switch (hideMapIndex)
             {
-                case (byte)1:
+                case 1:
                     showMapIndex = 3;
                     break;
-                case (byte)2:
+                case 2:
                     showMapIndex = 4;
                     break;
-                case (byte)3:
+                case 3:
                     showMapIndex = 1;
                     break;
-                case (byte)4:
+                case 4:
                     showMapIndex = 2;
                     break;
             }

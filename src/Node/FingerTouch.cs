@@ -364,7 +364,7 @@ namespace Node
         Gesture CreateGestureInfo(TouchInfo touchinfo)
         {
             // GetGesture always builds a Gesture, so this cast does not yield null.
-            Gesture gesture = touchinfo.GetGesture() as Gesture;
+            Gesture gesture = touchinfo.GetGesture();
             gesture.gestureType = GetGestureType(touchinfo.phase);
             // A swipe over an object on _dragMask is reported as Drag, which goes to OnSingleDrag
             // rather than OnSinglSwipe.

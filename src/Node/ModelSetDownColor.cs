@@ -140,8 +140,8 @@ namespace Node
 
             // Moves the strip from the model's cell toward the grid centre, e.g. with grid size 1,
             // length 10 and x 2: 1 * (5 - 2 - 1) = 2.
-            float centerx = m_GL.m_GridSize * ((float)length * 0.5f - m_Model._CurMapNode.GetX - 1);
-            float centerz = m_GL.m_GridSize * ((float) width * 0.5f - m_Model._CurMapNode.GetZ - 1);
+            float centerx = m_GL.m_GridSize * (length * 0.5f - m_Model._CurMapNode.GetX - 1);
+            float centerz = m_GL.m_GridSize * (width * 0.5f - m_Model._CurMapNode.GetZ - 1);
 
             // An odd footprint is centred on a cell, so the strip is shifted by half a cell.
             float offsetlength = m_Model.m_Length % 2 == 1 ? gridcenter : 0.0f;

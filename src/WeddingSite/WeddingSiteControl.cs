@@ -320,7 +320,7 @@ namespace WeddingSite
             Item_t_item tempItem = null;
             // Items whose f_Type2 is 19 are treated as rings; only the first one in the bride's
             // equip list is used.
-            ushort ringPakType = (ushort)19;
+            ushort ringPakType = 19;
             RoomPlayerData tempRoomPlayerData = GetPlayerDataByPosition(0);
             var girlEquipList = tempRoomPlayerData.equipIdList;
 

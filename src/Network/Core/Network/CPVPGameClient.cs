@@ -25,9 +25,9 @@ namespace Network.Core.Network
             this.msgQueue.Clear();
             this.msgProcessers.Clear();
             this.connectProcesser = new ConnectMsgProcesser();
-            this.msgProcessers.Add((IMsgProcesser) this.connectProcesser);
+            this.msgProcessers.Add(this.connectProcesser);
             this.PvpProgresser = new PVPProgresser();
-            this.msgProcessers.Add((IMsgProcesser) this.PvpProgresser);
+            this.msgProcessers.Add(this.PvpProgresser);
             // Message constructors must be registered before the connection starts, or early
             // messages cannot be built.
             using (List<IMsgProcesser>.Enumerator enumerator = this.msgProcessers.GetEnumerator())
@@ -66,7 +66,7 @@ namespace Network.Core.Network
                     }
                 }
                 if (!this.isMsgProcess)
-                    CSingleton<CTrace>.Singleton.warn("can't find PvpMsgMap processer. msg type = {0}, msg id = {1}", (object) msg.Type, (object) msg.MsgId);
+                    CSingleton<CTrace>.Singleton.warn("can't find PvpMsgMap processer. msg type = {0}, msg id = {1}", msg.Type, msg.MsgId);
             }
         }
     }

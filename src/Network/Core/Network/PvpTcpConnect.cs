@@ -30,7 +30,7 @@ namespace Network.Core.Network
             }
             catch (Exception ex)
             {
-                CSingleton<CTrace>.Singleton.error("Connect callback failed. exception = {0}", (object) ex.Message);
+                CSingleton<CTrace>.Singleton.error("Connect callback failed. exception = {0}", ex.Message);
                 this.ReinitSocket();
             }
             GameMsgBase gameMsgBase = new GameMsg_Connect(this.m_CliSocket.Connected);
@@ -69,7 +69,7 @@ namespace Network.Core.Network
             }
             catch (Exception ex)
             {
-                CSingleton<CTrace>.Singleton.error("ReceiveCallback failed. exception = {0}, stack trace = \n{1}", (object) ex.Message, (object) ex.StackTrace);
+                CSingleton<CTrace>.Singleton.error("ReceiveCallback failed. exception = {0}, stack trace = \n{1}", ex.Message, ex.StackTrace);
                 this.ReinitSocket();
                 this.PostDisconnectMsg();
             }
