@@ -310,7 +310,7 @@ public class AutoCreateRobot : MonoBehaviour
             {
                 // Reassigns the shared list so the refresh broadcast shows the latest SelectCloth
                 // result.
-                player.equipIdList = (byte)player.sextype == (byte)ClientData.Sex_Type.Boy ? boyEquips : girlEquips; ;
+                player.equipIdList = player.sextype == (byte)ClientData.Sex_Type.Boy ? boyEquips : girlEquips; ;
             }
         }
         Messenger<uint>.Broadcast("RefreshRoomRoleEquip", roleId);

@@ -64,7 +64,7 @@ public class Config_t_activity_card_reward : ScriptableObject
                 {
                     // f_CardID is cast to uint for the key. An EMonthCardId therefore needs a
                     // (uint) cast at lookup; DoubleCard looks up 1010.
-                    m_configDic[(uint)item.f_CardID] = item;
+                    m_configDic[item.f_CardID] = item;
                 }
 
             }

@@ -22,7 +22,7 @@ public class Config_t_area : ScriptableObject
                 m_configDic = new Dictionary<uint, Item_t_area>();
                 foreach (Item_t_area config in Array)
                 {
-                    m_configDic[(uint)config.f_AreaId] = config;
+                    m_configDic[config.f_AreaId] = config;
                 }
             }
 

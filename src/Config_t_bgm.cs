@@ -28,15 +28,15 @@ public class Config_t_bgm : ScriptableObject
 
                     // Language 1 goes to Chinese, 2 to Japanese and 3 to USA. Any other value
                     // lands only in configDic.
-                    if (item.f_Languages == (uint)1)
+                    if (item.f_Languages == 1)
                     {
                         m_ChineseDict[item.f_MusicId] = item;
                     }
-                    else if (item.f_Languages == (uint)2)
+                    else if (item.f_Languages == 2)
                     {
                         m_JapanDict[item.f_MusicId] = item;
                     }
-                    else if(item.f_Languages==(uint)3)
+                    else if(item.f_Languages==3)
                     {
                         m_USADict[item.f_MusicId] = item;
                     }

@@ -26,7 +26,7 @@ public class Config_t_cumulative_check_days:ScriptableObject
 			{
                 m_configDic = new Dictionary<uint, Item_t_cumulative_check_days>();
                 foreach (Item_t_cumulative_check_days t in Array)
-                    m_configDic[(uint)t.f_Cumulative_signed] = t;
+                    m_configDic[t.f_Cumulative_signed] = t;
 			}
 			return m_configDic;
 		}

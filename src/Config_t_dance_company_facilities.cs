@@ -27,7 +27,7 @@ public class Config_t_dance_company_facilities : ScriptableObject
                 m_configDic = new Dictionary<uint, Item_t_dance_company_facilities>();
                 foreach (Item_t_dance_company_facilities t in Array)
                 {
-                    m_configDic[(uint)t.f_Files] = t;
+                    m_configDic[t.f_Files] = t;
                 }
 			}
 			return m_configDic;

@@ -25,7 +25,7 @@ public class Config_t_dance_company_jurisdiction : ScriptableObject
 				m_configDic = new Dictionary<uint, Item_t_dance_company_jurisdiction>();
 				foreach ( var t in Array )
 				{
-					m_configDic[(uint)t.f_PositionType] = t;
+					m_configDic[t.f_PositionType] = t;
 				}
 			}
 			return m_configDic;

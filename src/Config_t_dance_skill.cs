@@ -26,7 +26,7 @@ public class Config_t_dance_skill : ScriptableObject
 				m_configDic = new Dictionary<uint, Item_t_dance_skill>();
 				foreach ( var t in Array )
 				{
-					m_configDic[(uint)t.f_SkillID] = t;
+					m_configDic[t.f_SkillID] = t;
 				}
 			}
 			return m_configDic;

@@ -27,7 +27,7 @@ public class Config_t_dancecompany_war_rank : ScriptableObject
 
 				foreach ( var t in Array )
 				{
-					m_configDic[(uint)t.f_RewardID] = t;
+					m_configDic[t.f_RewardID] = t;
 				}
 			}
 

@@ -27,7 +27,7 @@ public class Config_t_dancecompany_war_theme : ScriptableObject
                 m_configDic = new Dictionary<uint, Item_t_dancecompany_war_theme>();
                 foreach (var t in Array)
                 {
-                    m_configDic[(uint) t.f_ThemeId] = t;
+                    m_configDic[t.f_ThemeId] = t;
                 }
             }
 

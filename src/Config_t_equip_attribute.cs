@@ -19,7 +19,7 @@ public class Config_t_equip_attribute : ScriptableObject {
 				foreach (Item_t_equip_attribute item in Array)
 				{
                     // The cast to uint means a negative attribute value becomes a very large key.
-                    m_configDic[(uint)item.f_Attribute] = item;
+                    m_configDic[item.f_Attribute] = item;
 				}
 			}
 			return m_configDic;

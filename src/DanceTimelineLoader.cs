@@ -57,7 +57,7 @@ public partial class DanceTimelineLoader
         // synchronously could match a partial total and fire completion early.
         foreach (CinemachineTrack cinemachineTrack in cinemachineTrackList)
         {
-            foreach (TimelineClip timelineClip in (cinemachineTrack as TrackAsset).GetClips())
+            foreach (TimelineClip timelineClip in cinemachineTrack.GetClips())
             {
                 this.totalCameraCount++;
             }
@@ -65,7 +65,7 @@ public partial class DanceTimelineLoader
 
         foreach (CinemachineTrack cinemachineTrack in cinemachineTrackList)
         {
-            foreach (TimelineClip timelineClip in (cinemachineTrack as TrackAsset).GetClips())
+            foreach (TimelineClip timelineClip in cinemachineTrack.GetClips())
             {
 
                 CinemachineAssetItem _cai = new CinemachineAssetItem(CinemachineAssetHelp.SubFolder_camera, timelineClip.displayName);
@@ -104,7 +104,7 @@ public partial class DanceTimelineLoader
         }
         foreach (CinemachineTrack cinemachineTrack in cinemachineTrackList)
         {
-            foreach (TimelineClip timelineClip in (cinemachineTrack as TrackAsset).GetClips())
+            foreach (TimelineClip timelineClip in cinemachineTrack.GetClips())
             {
                 var activeAsset = timelineClip.asset;
                 // Assumes every clip name was added to cameraDic by the loads above; a missing
@@ -141,7 +141,7 @@ public partial class DanceTimelineLoader
         this.target = _target;
         foreach (CinemachineTrack cinemachineTrack in cinemachineTrackList)
         {
-            foreach (TimelineClip timelineClip in (cinemachineTrack as TrackAsset).GetClips())
+            foreach (TimelineClip timelineClip in cinemachineTrack.GetClips())
             {
 
                 var cinemachineVirtualCamera = cameraDic[timelineClip.displayName].GetComponent<CinemachineVirtualCamera>();

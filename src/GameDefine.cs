@@ -64,7 +64,7 @@ public class GameDefine : GameDefineAot
     {
         // The order holds: Mono and the UI root are set before the audio, quality and NGUI size
         // setup.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Mono = mono;
         InitUI();
         AudioManager.Init();
@@ -76,7 +76,7 @@ public class GameDefine : GameDefineAot
     private static void InitUI()
     {
         var root = GameObject.Find("UI Root").GetComponent<UIRoot>();
-        var asp = (float)Screen.width / (float)Screen.height;
+        var asp = Screen.width / (float)Screen.height;
         Debug.Log(string.Format("Aspect ratio: {0}, size: ({1}, {2})", asp, Screen.width, Screen.height));
         // On screens narrower than 1.5, e.g. 4:3 = 1.33, NGUI fits the width so the sides are not
         // cut off.

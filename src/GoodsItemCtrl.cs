@@ -448,7 +448,7 @@ public class GoodsItemCtrl : XLuaGoodsItemCtrl
                     }
                     m_imageAsset.Load(() =>
                     {
-                        m_itemTexture.mainTexture = (Texture)m_imageAsset.TexObject;
+                        m_itemTexture.mainTexture = m_imageAsset.TexObject;
                     });
                     if (m_isShowName)
                     {
@@ -619,7 +619,7 @@ public class GoodsItemCtrl : XLuaGoodsItemCtrl
 				commonGoodNode.SetActive(true);
                 m_imageAsset.Load(() =>
                 {
-                    m_itemTexture.mainTexture = (Texture)m_imageAsset.TexObject;
+                    m_itemTexture.mainTexture = m_imageAsset.TexObject;
                 });
 
                     m_nameObj.SetActive(false);

@@ -212,7 +212,7 @@ public static class LittleRedPointHelper
             return false;
         }
         //无论如何，不能超过最大等级,并且每个等级只能突破一次
-        byte trainerLevel = (byte)JallaRa.Network.Utility.CSingleton<ClientSpirit>.Singleton.SpiritTrainerInfo.m_nLevel;
+        byte trainerLevel = JallaRa.Network.Utility.CSingleton<ClientSpirit>.Singleton.SpiritTrainerInfo.m_nLevel;
         var breakConfigs = JallaRa.Network.Utility.CSingleton<ClientSpirit>.Singleton.SpiritPlayerBreakConfigs;
         Item_t_spirit_break breakConfig = null;
         // A trainer who has already broken through at this level cannot do it again.

@@ -32,7 +32,7 @@ public class LittleRedPointWidget : UI_BaseWidget
 			() =>
 			{
 				// Create must not run before this callback has set s_template.
-				s_template = ((GameObject)uiAsset.AddToUIRoot()).GetComponent<LittleRedPointWidget>();
+				s_template = uiAsset.AddToUIRoot().GetComponent<LittleRedPointWidget>();
 				s_template.transform.parent = GameDefine.Mono.transform;
 				s_template.name = "[LittleRedPoint]_Template";
 				// The template is kept hidden under the shared Mono object, and every dot is

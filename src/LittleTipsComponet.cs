@@ -143,7 +143,7 @@ public class LittleTipsComponet : MonoBehaviour
                 float num = SafeArea.GetSafeAreaOffset(false);
                 if (num == 0f)
                 {
-                    if ((float)Screen.width / (float)Screen.height > 1.9f)
+                    if (Screen.width / (float)Screen.height > 1.9f)
                     {
                         num += 200f;
                     }

@@ -111,12 +111,12 @@ public class UI_Cell_PlayerRankItem : MonoBehaviour
         m_ImageAssetHeadBg = new MainImageAssetItem("ItemIcon/", frameName, true, false);
         m_ImageAssetHeadBg.Load(() =>
         {
-            m_TextureHeadBg.mainTexture = (Texture)m_ImageAssetHeadBg.TexObject;
+            m_TextureHeadBg.mainTexture = m_ImageAssetHeadBg.TexObject;
         });
 
         //头像协议
         PhotoLoadHelp.instance.LoadPhotoHeadItem(ClientPlayer.Singleton.RoleInfo.SereverID, data.m_Info.m_nRoleID, (Sex_Type)data.m_Info.m_nSex, (PhotoItem _data)=> {
-            m_TextureHead.mainTexture = (Texture)_data.texture;
+            m_TextureHead.mainTexture = _data.texture;
         });
         // Key 556 must match the one unloaded in OnDestroy.
         GameHelper.LoadEffect_DynamicFrame(data.m_Info.m_nHeadFrame, m_TextureHeadBg, m_TextureHead, Vector3.zero, 556);

@@ -42,7 +42,7 @@ public class ParticleLoader : MonoBehaviour
     void SetTextureSheet(ParticleSystem ps, ParticleAtlases.TextureItem targetTextureConfig)
     {
         ParticleSystem.TextureSheetAnimationModule setting = ps.textureSheetAnimation;
-        float index = (float)targetTextureConfig.Index / (float)targetTextureConfig.NumTilesX / (float)targetTextureConfig.NumTilesY;
+        float index = targetTextureConfig.Index / (float)targetTextureConfig.NumTilesX / targetTextureConfig.NumTilesY;
         setting.enabled = true;
         setting.numTilesX = targetTextureConfig.NumTilesX;
         setting.numTilesY = targetTextureConfig.NumTilesY;

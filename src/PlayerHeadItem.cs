@@ -47,7 +47,7 @@ public class PlayerHeadItem : MonoBehaviour
         m_IconElem = new MainImageAssetItem("RoleIcon/", m_headName, false, false);
         m_IconElem.Load(() =>
         {
-            this.icon.mainTexture = this.m_IconElem.TexObject as Texture;
+            this.icon.mainTexture = this.m_IconElem.TexObject;
         });
         lb_name.text = m_robName;
     }
@@ -56,7 +56,7 @@ public class PlayerHeadItem : MonoBehaviour
         m_IconElem = new MainImageAssetItem("RoleIcon/", headName, false, false);
         m_IconElem.Load(() =>
         {
-            this.icon.mainTexture = this.m_IconElem.TexObject as Texture;
+            this.icon.mainTexture = this.m_IconElem.TexObject;
         });
         lb_name.text = roleName;
     }

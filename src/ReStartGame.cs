@@ -84,11 +84,11 @@ public class ReStartGame : CSingleton<ReStartGame>
 	{
 		// UsingHelper runs the first delegate now and the second on dispose, so red points resume
 		// and IsConnecting clears even when the coroutine exits early.
-		using (new UsingHelper((UsingHelper.DVoid)delegate
+		using (new UsingHelper(delegate
 		{
 			LittleRedPointManager.Singleton.Running = false;
 			IsConnecting = true;
-		}, (UsingHelper.DVoid)delegate
+		}, delegate
 		{
 			LittleRedPointManager.Singleton.Running = true;
 			IsConnecting = false;

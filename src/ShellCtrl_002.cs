@@ -39,7 +39,7 @@ public class ShellCtrl_002 : MonoBehaviour {
             mat.SetColor("_FurColor", FurColor);
             // The offset grows with the square of the layer fraction, so the tips bend more than
             // the roots. For example, the layer at 0.5 gets a quarter of FurOffset.
-            mat.SetVector("_FurOffset", FurOffset * Mathf.Pow(((float)i * shelllength), 2 ));
+            mat.SetVector("_FurOffset", FurOffset * Mathf.Pow((i * shelllength), 2 ));
             mat.SetColor("_FurRootColor", FurRootColor);
 
 

@@ -93,7 +93,7 @@ public class UI_CellRoomMotion : MonoBehaviour {
         {
             // Uses m_curItem when the result arrives, not the item passed to JudgeUseCard.
             Item_t_motion cardconfig = Config_t_motion.Singleton.GetConfig(m_curItem.ItemID);
-            Messenger<uint>.Broadcast("RefreshPlayerAllMotion", (uint)(cardconfig.f_motion_type));
+            Messenger<uint>.Broadcast("RefreshPlayerAllMotion", cardconfig.f_motion_type);
         }
         // Removed on both success and failure, so each result clears one click's listener.
         Messenger<bool>.RemoveListener("UpdateCurrentClothGroupRes", OnClickMsgBack);

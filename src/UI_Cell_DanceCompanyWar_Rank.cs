@@ -165,7 +165,7 @@ public class UI_Cell_DanceCompanyWar_Rank : UI_BaseWidget {
         if (m_HeadFrame == null) {
             m_HeadFrame = new MainImageAssetItem("ItemIcon/", FrameName);
             m_HeadFrame.Load(() => {
-                Frame.mainTexture = (Texture)m_HeadFrame.TexObject;
+                Frame.mainTexture = m_HeadFrame.TexObject;
             });
         }
     }

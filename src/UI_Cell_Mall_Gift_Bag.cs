@@ -80,7 +80,7 @@ public class UI_Cell_Mall_Gift_Bag : MonoBehaviour
 
         m_IconAsset.Load(() =>
         {
-            m_Icon.mainTexture = m_IconAsset.TexObject as Texture;
+            m_Icon.mainTexture = m_IconAsset.TexObject;
         });
      
         // Must be set before OnClickItemBtn can run below.

@@ -75,7 +75,7 @@ public class UI_Cell_MatchMusicItem : MonoBehaviour
         m_ImageMusicBg = new MainImageAssetItem("SongIcon/", m_MusicConfig.f_Icon.Trim(), true, false);
         m_ImageMusicBg.Load(() =>
         {
-            m_TextureMusic.mainTexture = (Texture)m_ImageMusicBg.TexObject;
+            m_TextureMusic.mainTexture = m_ImageMusicBg.TexObject;
         });
     }
 

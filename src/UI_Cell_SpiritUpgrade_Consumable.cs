@@ -144,7 +144,7 @@ public class UI_Cell_SpiritUpgrade_Consumable : MonoBehaviour
         // Compact display: 1250 becomes "1.3K", and 1000 shows as "1K".
         if(count_owned >= 1000)
         {
-            lbl_count.text = string.Format("{0}K",System.Math.Round((double)((float)count_owned / 1000.0f),1));
+            lbl_count.text = string.Format("{0}K",System.Math.Round((double)(count_owned / 1000.0f),1));
         }
         else
         {
@@ -157,7 +157,7 @@ public class UI_Cell_SpiritUpgrade_Consumable : MonoBehaviour
         count_owned = CSingleton<ClientItem>.Singleton.GetItemAllCount(itemID);
         if (count_owned >= 1000)
         {
-            lbl_count.text = string.Format("{0}K", System.Math.Round((double)((float)count_owned / 1000.0f), 1));
+            lbl_count.text = string.Format("{0}K", System.Math.Round((double)(count_owned / 1000.0f), 1));
         }
         else
         {

@@ -224,7 +224,7 @@ public class UI_Cell_Spirit_Skill : MonoBehaviour
                 lbl_SkillName.text = Localization.Get("携带");
                 lbl_Level.text = string.Format("Lv:{0}/{1}", spiritData.CurrentLevel, CSingleton<ClientData.ClientSpirit>.Singleton.max_SpiritLevel);
                 // Sprite names are 1-based: a skill enum value of 0 maps to "skill_1_1".
-                sprite_Skill.spriteName = string.Format("skill_1_{0}", (int)spiritData.Config.f_PortabilitySkills + 1);
+                sprite_Skill.spriteName = string.Format("skill_1_{0}", spiritData.Config.f_PortabilitySkills + 1);
                 
                 string str = "";
                 string sformat = Localization.Get("[40528C]携带[-][ff517a]{0}[-][40528C]时，每分钟有[-][ff517a]{1}%[-][40528C]的几率获得[-][ff517a]{2}{3}[-]");
@@ -256,7 +256,7 @@ public class UI_Cell_Spirit_Skill : MonoBehaviour
             case ClientData.eSpiritTotalSkillStyle.PossitiveEffect:
                 lbl_SkillName.text = Localization.Get("增益");
                 lbl_Level.text = string.Format("Lv:{0}/{1}", spiritData.CurrentLevel, CSingleton<ClientData.ClientSpirit>.Singleton.max_SpiritLevel);
-                sprite_Skill.spriteName = string.Format("skill_1_{0}", (int)spiritData.Config.f_GainSkill + 1);
+                sprite_Skill.spriteName = string.Format("skill_1_{0}", spiritData.Config.f_GainSkill + 1);
                 
                 string gainFormat = Localization.Get("[40528C]当您将[-][ff517a]{0}[-][40528C]携带在身边，让它陪伴您在游戏大厅房间进行的对局，结算时会额外获得[-][ff517a]{1}%[-][40528C]的[-][ff517a]{2}[-][40528C]增益哦。[-]");
                 if (spiritData.GainSkillType == ClientData.eSpiritGainSkillType.Gold)

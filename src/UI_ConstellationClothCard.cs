@@ -115,7 +115,7 @@ public class UI_ConstellationClothCard : UI_BaseWidget {
         if (uiCharacter != null)
         {
             uiCharacter.model.PlayCommonAnim("tujian_jinsenianhua");
-            uiCharacter.CreateRoleCamera((int)m_chaTexCtrl.ui_Tx.width, (int)m_chaTexCtrl.ui_Tx.height);
+            uiCharacter.CreateRoleCamera(m_chaTexCtrl.ui_Tx.width, m_chaTexCtrl.ui_Tx.height);
             m_chaTexCtrl.TargetPlayer = uiCharacter;
         }
     }

@@ -109,7 +109,7 @@ public class UI_ConstellationClothUpgrade : UI_BaseWidget
             int sex = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.ST_MALE ? 1 : 2;
             foreach (var clothes in clothesOfThisStar)
             {
-                if ((long)clothes.f_Sex == sex && (long)clothes.f_SynthetiseClothesType == level)
+                if (clothes.f_Sex == sex && clothes.f_SynthetiseClothesType == level)
                 {
                     list.Add(clothes);
                 }

@@ -164,7 +164,7 @@ public class UI_CoupleInfo : MonoBehaviour
         m_playerHeadLeft.Reset(info1.RoleID, info1.SereverID, info1.VIPInfo.m_bHideVIP ? 0 : info1.VipLevel, info1.RoleSex,
             info1.RoleName, info1.Level, info1.HeadFrame);
         m_playerHeadRight.Reset(couplePlayerInfo.RoleID, couplePlayerInfo.SereverID, couplePlayerInfo.IsHideVIP ? 0 : couplePlayerInfo.VipLevel,
-            (ClientData.Sex_Type)couplePlayerInfo.RoleSex, couplePlayerInfo.Name, couplePlayerInfo.Level, couplePlayerInfo.HeadFrame);
+            couplePlayerInfo.RoleSex, couplePlayerInfo.Name, couplePlayerInfo.Level, couplePlayerInfo.HeadFrame);
         m_playerHeadLeft.Show = true;
         m_playerHeadRight.Show = true;
 
@@ -174,7 +174,7 @@ public class UI_CoupleInfo : MonoBehaviour
         m_labelIntimacyLevel.text = string.Format("LV.{0}", lv);
         // Dividing as float turns a zero upgradeNeedExp into NaN or infinity rather than an
         // exception.
-        m_barIntimacyExp.value = (float)currentExp / (float)upgradeNeedExp;
+        m_barIntimacyExp.value = currentExp / (float)upgradeNeedExp;
         // Equal values mean the bar is full, shown as "Max" instead of a fraction.
         if (currentExp == upgradeNeedExp)
         {

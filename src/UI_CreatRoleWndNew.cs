@@ -119,7 +119,7 @@ public class UI_CreatRoleWndNew : UIWndBase {
         Item_t_default_fashion m_Data = Config_t_default_fashion.Singleton.GetConfig((uint)(m_Index + 5));
         m_IconElem = new MainImageAssetItem("CreatRole/", m_Data.f_SetIcon);
         m_IconElem.Load(() => {
-            AllHeadIcon[m_Index].mainTexture = (Texture)m_IconElem.TexObject;
+            AllHeadIcon[m_Index].mainTexture = m_IconElem.TexObject;
         });
     }
 

@@ -98,7 +98,7 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
         m_imageAsset = new MainImageAssetItem("UI_BG/", "reward_lowbg", true);
         m_imageAsset.Load(() =>
         {
-            m_rewardBg.mainTexture = (Texture)m_imageAsset.TexObject;
+            m_rewardBg.mainTexture = m_imageAsset.TexObject;
         });
     }
 
@@ -320,7 +320,7 @@ public class UI_DreamisLand_BetAnim : MonoBehaviour
             m_imageAsset = asset;
             asset.Load(() =>
             {
-                m_rewardBg.mainTexture = (Texture)asset.TexObject;
+                m_rewardBg.mainTexture = asset.TexObject;
             });
         }
         

@@ -79,8 +79,8 @@ public class UI_Spirit_Upgrade : MonoBehaviour
         
 
         // Same 1-based sprite naming as the skill cell: enum value + 1.
-        skill1.spriteName = string.Format("skill_1_{0}", (int)curSpirit.Config.f_GainSkill + 1);
-        skill2.spriteName = string.Format("skill_1_{0}", (int)curSpirit.Config.f_PortabilitySkills + 1);
+        skill1.spriteName = string.Format("skill_1_{0}", curSpirit.Config.f_GainSkill + 1);
+        skill2.spriteName = string.Format("skill_1_{0}", curSpirit.Config.f_PortabilitySkills + 1);
     }
 
     public void Show()

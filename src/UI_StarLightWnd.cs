@@ -223,7 +223,7 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
             {
                 // Zero is taken to mean male. Only the first parsed reward is shown in the tip, so
                 // a reward string that parses to nothing throws on the index.
-                var rewardItems = (Sex_Type) m_SelfSex == 0
+                var rewardItems = m_SelfSex == 0
                     ? GameHelper.ParseRewards(questConfig.f_MaleReward)
                     : GameHelper.ParseRewards(questConfig.f_FemaleReward);
                 var rewardItem = Config_t_item.Singleton.GetConfig(rewardItems[0].ItemID);
@@ -254,16 +254,16 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
             //领取普通路 
             CSingleton<ClientActivity>.Singleton.NormalRecord.Add(res.m_nLevel);
             CSingleton<ClientActivity>.Singleton.NormalRecord.Sort();
-            var rewardItmes = (Sex_Type) m_SelfSex == 0
-                ? GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_OrdinaryRewardM)
-                : GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_OrdinaryRewardF);
+            var rewardItmes = m_SelfSex == 0
+                ? GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_OrdinaryRewardM)
+                : GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_OrdinaryRewardF);
             var rewardElemList = new List<RewardItemElem>();
 
             for (int i = 0; i < rewardItmes.Count; i++)
             {
                 RewardItemElem itemElem = new RewardItemElem();
                 itemElem.m_nCount = (uint) rewardItmes[i].ItemCount;
-                itemElem.m_nItemID = (uint) rewardItmes[i].ItemID;
+                itemElem.m_nItemID = rewardItmes[i].ItemID;
                 itemElem.m_nMatune = 0;
                 rewardElemList.Add(itemElem);
             }
@@ -274,16 +274,16 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
             CSingleton<ClientActivity>.Singleton.RedRecord.Add(res.m_nLevel);
             CSingleton<ClientActivity>.Singleton.RedRecord.Sort();
             //领取星光路
-            var rewadeItmes = (Sex_Type) m_SelfSex == 0
-                ? GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_StarlightRewardM)
-                : GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_StarlightRewardF);
+            var rewadeItmes = m_SelfSex == 0
+                ? GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_StarlightRewardM)
+                : GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_StarlightRewardF);
             var rewardElemList = new List<RewardItemElem>();
 
             for (int i = 0; i < rewadeItmes.Count; i++)
             {
                 RewardItemElem itemElem = new RewardItemElem();
                 itemElem.m_nCount = (uint) rewadeItmes[i].ItemCount;
-                itemElem.m_nItemID = (uint) rewadeItmes[i].ItemID;
+                itemElem.m_nItemID = rewadeItmes[i].ItemID;
                 itemElem.m_nMatune = 0;
                 rewardElemList.Add(itemElem);
             }
@@ -303,7 +303,7 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
         //刷新个人信息
         GetCurrRankData();
         
-        m_RoadCtrl.GetShowData((uint)res.m_nLevel);
+        m_RoadCtrl.GetShowData(res.m_nLevel);
         ShowCurrentTypeItem();
         
     }
@@ -320,7 +320,7 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
     
     private void Activity_GetStarAvenueInfoRes(ActivityStarAvenue res)
     {
-        m_RoadCtrl.GetShowData((uint)res.m_nLevel);
+        m_RoadCtrl.GetShowData(res.m_nLevel);
         OnShowWndAsync();
         ShowCurrentTypeItem();
         cachedTagScroll.Clear();
@@ -497,7 +497,7 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
         m_BtnRecharge.SetActive(CSingleton<ClientActivity>.Singleton.StarRechargeBtnShow());
         if (m_CurrType == StarLightFilter_Main.Road)
         {
-            m_RoadCtrl.Show((Sex_Type) m_SelfSex);
+            m_RoadCtrl.Show(m_SelfSex);
             m_TaskCtrl.Hide();
             m_playerIcon.SetActive(true);
         }
