@@ -1541,7 +1541,7 @@ namespace Common
         void SendHomeChangeCanVisit(GameMsg_C2S_ChangeHomeVisit msg, CClientCore.MsgHomeChangeCanVisit handle);
 
         //建筑装修名
-        void GetChangeHomeBuildingName(byte m_nRoomID, string arg1,
+        void GetChangeHomeBuildingName(byte m_nRoomID, string name,
             Action<GameMsg_S2C_ChangeHomeBuildingNameRes> handle);
 
         //展示精灵信息
