@@ -34,12 +34,11 @@ public class FilterSensitiveWords
 				{
 					"\r\n"
 				}, StringSplitOptions.RemoveEmptyEntries);
-				string[] array = sensitiveWordsArray;
-				foreach (string text2 in array)
+				foreach (string word in sensitiveWordsArray)
 				{
-					if (text2.Length != 0)
+					if (word.Length != 0)
 					{
-						theRootNode.AddRootNode(text2.ToCharArray());
+						theRootNode.AddRootNode(word.ToCharArray());
 					}
 				}
 			}
@@ -51,44 +50,44 @@ public class FilterSensitiveWords
 	/// </summary>
 	public static bool IsContainSensitiveWords(ref string text, out string SensitiveWords)
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool found = false;
+		bool allLatin = false;
 		// Matching uses the lower-cased copy while masking writes to the original casing.
-		string text2 = text.ToLowerInvariant();
-		char[] array = text.ToCharArray();
-		char[] array2 = text2.ToCharArray();
+		string lowerText = text.ToLowerInvariant();
+		char[] chars = text.ToCharArray();
+		char[] lowerChars = lowerText.ToCharArray();
 		SensitiveWords = "";
 		Regex regex = new Regex("^[a-zA-Z]");
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < chars.Length; i++)
 		{
 			// Check returns the index just past the match, or 0 when nothing matches.
-			int num = theRootNode.Check(array2, i);
-			if (num != 0)
+			int matchEnd = theRootNode.Check(lowerChars, i);
+			if (matchEnd != 0)
 			{
-				flag = true;
-				flag2 = true;
-				for (int j = i; j < num; j++)
+				found = true;
+				allLatin = true;
+				for (int j = i; j < matchEnd; j++)
 				{
-					if (!regex.IsMatch(array[j].ToString()))
+					if (!regex.IsMatch(chars[j].ToString()))
 					{
-						flag2 = false;
+						allLatin = false;
 						break;
 					}
 				}
 				// An all-Latin match is masked only when it stands as a whole word between spaces
 				// or text edges, so "class" is not hit by a shorter word; other matches are always
 				// masked.
-				if ((flag2 && (i == 0 || array[i - 1].Equals(' ')) && (num >= array.Length || array[num].Equals(' '))) || !flag2)
+				if ((allLatin && (i == 0 || chars[i - 1].Equals(' ')) && (matchEnd >= chars.Length || chars[matchEnd].Equals(' '))) || !allLatin)
 				{
-					for (int k = i; k < num; k++)
+					for (int k = i; k < matchEnd; k++)
 					{
-						SensitiveWords += array[k].ToString();
-						array[k] = '*';
+						SensitiveWords += chars[k].ToString();
+						chars[k] = '*';
 					}
 				}
 			}
 		}
-		text = new string(array);
-		return flag;
+		text = new string(chars);
+		return found;
 	}
 }
