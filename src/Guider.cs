@@ -66,10 +66,10 @@ public class Guider : MonoBehaviour
 
 	private void PlayRandomXiuxianAnim()
 	{
-		// The int overload excludes the maximum, so num is 1, 2 or 3.
-		int num = Random.Range(1, 4);
+		// The int overload excludes the maximum, so actionNo is 1, 2 or 3.
+		int actionNo = Random.Range(1, 4);
 		GuiderData.ActionType type;
-		switch (num)
+		switch (actionNo)
 		{
 		case 1:
 			type = GuiderData.ActionType.xiuxian_01;
@@ -117,15 +117,15 @@ public class Guider : MonoBehaviour
 		// the next key's x, the last until 1.
 		for (int i = 0; i < action.Expression.Length; i++)
 		{
-			float x = action.Expression[i].x;
-			float x2 = ((i + 1 >= action.Expression.Length) ? 1f : action.Expression[i + 1].x);
-			if (state.normalizedTime >= x && state.normalizedTime <= x2)
+			float start = action.Expression[i].x;
+			float end = ((i + 1 >= action.Expression.Length) ? 1f : action.Expression[i + 1].x);
+			if (state.normalizedTime >= start && state.normalizedTime <= end)
 			{
 				// y is a cell index in a grid four wide, e.g. 6 gives column 2, row 1.
-				int num = (int)(action.Expression[i].y % 4f);
-				int num2 = (int)(action.Expression[i].y / 4f);
-				m_data.m_matFace.SetInt("_CellX", num);
-				m_data.m_matFace.SetInt("_CellY", num2);
+				int cellX = (int)(action.Expression[i].y % 4f);
+				int cellY = (int)(action.Expression[i].y / 4f);
+				m_data.m_matFace.SetInt("_CellX", cellX);
+				m_data.m_matFace.SetInt("_CellY", cellY);
 				break;
 			}
 		}
