@@ -36,7 +36,7 @@ public class Guider : MonoBehaviour
 				{
 					m_data.m_animation.Play(m_playingAction.Type.ToString() + m_animIndex);
 				}
-				else if (m_timer > 5f)
+				else if (m_timer > PlayXiuXianAnimInterval)
 				{
 					m_timer = 0f;
 					PlayRandomXiuxianAnim();
