@@ -40,10 +40,10 @@ public class GuiderManager : IDisposable
 	private GuiderManager()
 	{
 		m_renderTexture = new RenderTexture(512, 512, 1);
-		GameObject gameObject = new GameObject("Guider_Camera");
+		GameObject cameraObj = new GameObject("Guider_Camera");
 		// Placed far from the scene so the guide camera sees only its own children.
-		gameObject.transform.position = new Vector3(300f, 300f, 300f);
-		m_camera = gameObject.AddComponent<Camera>();
+		cameraObj.transform.position = new Vector3(300f, 300f, 300f);
+		m_camera = cameraObj.AddComponent<Camera>();
 		m_camera.nearClipPlane = 0.3f;
 		// The short far plane at 3 keeps only the models, placed about 1.6 ahead, in view.
 		m_camera.farClipPlane = 3f;
@@ -65,21 +65,21 @@ public class GuiderManager : IDisposable
 		// chosen before the load still applies.
 		asset_dabai.Load(delegate
 		{
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(asset_dabai.Prefab);
-			gameObject2.transform.parent = m_camera.transform;
+			GameObject dabaiObj = (GameObject)UnityEngine.Object.Instantiate(asset_dabai.Prefab);
+			dabaiObj.transform.parent = m_camera.transform;
 			// Models start in the Both layout; SetStyle then moves or hides them.
-			gameObject2.transform.localPosition = DabaiRightPos;
-			gameObject2.transform.rotation = Quaternion.Euler(DabaiRightRotation);
-			m_dabai = gameObject2.AddComponent<Guider>();
+			dabaiObj.transform.localPosition = DabaiRightPos;
+			dabaiObj.transform.rotation = Quaternion.Euler(DabaiRightRotation);
+			m_dabai = dabaiObj.AddComponent<Guider>();
 			SetStyle(m_style);
 		});
 		asset_xiaohuli.Load(delegate
 		{
-			GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(asset_xiaohuli.Prefab);
-			gameObject3.transform.parent = m_camera.transform;
-			gameObject3.transform.localPosition = XiaohuliLeftPos;
-			gameObject3.transform.rotation = Quaternion.Euler(XiaohuliLeftRotation);
-			m_xiaohuli = gameObject3.AddComponent<Guider>();
+			GameObject xiaohuliObj = (GameObject)UnityEngine.Object.Instantiate(asset_xiaohuli.Prefab);
+			xiaohuliObj.transform.parent = m_camera.transform;
+			xiaohuliObj.transform.localPosition = XiaohuliLeftPos;
+			xiaohuliObj.transform.rotation = Quaternion.Euler(XiaohuliLeftRotation);
+			m_xiaohuli = xiaohuliObj.AddComponent<Guider>();
 			SetStyle(m_style);
 		});
 	}
