@@ -689,7 +689,7 @@ public class CommonFunJump
                 {
                     // If Lua is off, or the table or its "Show" function is missing, the player
                     // gets the system-unopened tip instead of no response.
-                    bool flag = false;
+                    bool shown = false;
                     if (GameDefine.IsOpenLua)
                     {
                         XLua.LuaTable luaTable = XLuaManager.Singleton.GetLuaTable("UI_ActivityWnd");
@@ -699,11 +699,11 @@ public class CommonFunJump
                             if (action != null)
                             {
                                 action();
-                                flag = true;
+                                shown = true;
                             }
                         }
                     }
-                    if (!flag)
+                    if (!shown)
                     {
                         UIMessageMgr.ShowSystemUnopenedMsgTip();
                     }
@@ -924,8 +924,8 @@ public class CommonFunJump
             // Both branches ask before leaving the room. Only the window queued for after the quit
             // differs: players with an idol group get the annunciate window, and players without
             // one get the entry window. A null roleInfo counts as having no group.
-            bool flag = CSingleton<ClientIdol>.Singleton.roleInfo != null && CSingleton<ClientIdol>.Singleton.roleInfo.isHaveGroup;
-            if (flag)
+            bool hasGroup = CSingleton<ClientIdol>.Singleton.roleInfo != null && CSingleton<ClientIdol>.Singleton.roleInfo.isHaveGroup;
+            if (hasGroup)
             {
                 UIMessageMgr.ShowMessageBoxOKCancel(Localization.Get("is_QuitCurrStage"), delegate
                 {
@@ -944,8 +944,8 @@ public class CommonFunJump
         }
         else
         {
-            bool flag2 = CSingleton<ClientIdol>.Singleton.roleInfo != null && CSingleton<ClientIdol>.Singleton.roleInfo.isHaveGroup;
-            if (flag2)
+            bool hasGroup = CSingleton<ClientIdol>.Singleton.roleInfo != null && CSingleton<ClientIdol>.Singleton.roleInfo.isHaveGroup;
+            if (hasGroup)
             {
                 // This runs as a coroutine on GameDefine.Mono because it has to wait across frames
                 // for model loading. It keeps running only while that behaviour stays active.
