@@ -189,8 +189,8 @@ namespace Modules.UI
                     int k = j / 5;
                     int l = j % 5;
                     Vector3 pos = this.KeyInitPosList[l];
-                    float num = pos.x + this.keyOffsetX * (float) k;
-                    pos = new Vector3(num, pos.y, pos.z);
+                    float keyX = pos.x + this.keyOffsetX * (float) k;
+                    pos = new Vector3(keyX, pos.y, pos.z);
                     MainKeyData mainKeyData = new MainKeyData();
                     mainKeyData.position = pos;
                     mainKeyData.config = this.AllMainConfigList[i];
@@ -405,18 +405,18 @@ namespace Modules.UI
                     this.lblLTaskName.text = this.CurrConfig.f_TaskName;
                     this.lblLLevel.text = string.Format("LV:{0}", this.CurrConfig.f_TaskLevel);
                     this.ShowModelTex(this.CurrConfig.f_TaskLevel);
-                    string text = string.Empty;
+                    string schedule = string.Empty;
                     this.CurrMainQuestInfo = ClientTask.Singleton.GetQuestInfoById(this.CurrConfig.f_TaskId);
                     // A quest with no client data shows its progress as 0.
                     if(this.CurrMainQuestInfo != null)
                     {
-                        text = string.Format("{0}/{1}", this.CurrMainQuestInfo.Progress, this.CurrConfig.f_Value);
+                        schedule = string.Format("{0}/{1}", this.CurrMainQuestInfo.Progress, this.CurrConfig.f_Value);
                     }
                     else
                     {
-                        text = string.Format("{0}/{1}", 0, this.CurrConfig.f_Value);
+                        schedule = string.Format("{0}/{1}", 0, this.CurrConfig.f_Value);
                     }
-                    this.lblMainSchedule.text = text;
+                    this.lblMainSchedule.text = schedule;
                     this.ClearGoods();
                     List<ClientItemData> itemList = ClientTask.Singleton.GetQuestRewardById(this.CurrConfig.f_TaskId);
                     // Reward item controls are only ever added, never removed. Old extras are
@@ -424,12 +424,12 @@ namespace Modules.UI
                     // again.
                     if(this.rewardItemCtrlList.Count < itemList.Count)
                     {
-                        int num = itemList.Count - this.rewardItemCtrlList.Count;
-                        for(int i = 0; i < num; i = i + 1)
+                        int missingCount = itemList.Count - this.rewardItemCtrlList.Count;
+                        for(int i = 0; i < missingCount; i = i + 1)
                         {
-                            GoodsItemCtrl component = NGUITools.AddChild(this.gridLGoods.gameObject, GoodsItemCtrl.prefab).GetComponent<GoodsItemCtrl>();
-                            component.SetScale(0.6f);
-                            this.rewardItemCtrlList.Add(component);
+                            GoodsItemCtrl goodsItem = NGUITools.AddChild(this.gridLGoods.gameObject, GoodsItemCtrl.prefab).GetComponent<GoodsItemCtrl>();
+                            goodsItem.SetScale(0.6f);
+                            this.rewardItemCtrlList.Add(goodsItem);
                         }
                         this.gridLGoods.repositionNow = true;
                     }
@@ -442,7 +442,7 @@ namespace Modules.UI
                     this.objGot.SetActive(false);
                     // mainOverCanClick is set only in the Accepted/0 and Completed branches. In
                     // any other state it keeps its previous value, but the button is hidden then.
-                    UISprite component2 = this.btnLOver.GetComponent<UISprite>();
+                    UISprite overSprite = this.btnLOver.GetComponent<UISprite>();
                     if(this.CurrMainQuestInfo != null)
                     {
                         if(this.CurrMainQuestInfo.EState == eQuestState.eQuestState_HasReward)
@@ -458,14 +458,14 @@ namespace Modules.UI
                             else if(this.CurrConfig.f_JumpPanel == 0u)
                             {
                                 this.mainOverCanClick = false;
-                                component2.color = Color.black;
+                                overSprite.color = Color.black;
                                 this.btnLOver.transform.parent.gameObject.SetActive(true);
                             }
                         }
                         else if(this.CurrMainQuestInfo.EState == eQuestState.eQuestState_Completed)
                         {
                             this.mainOverCanClick = true;
-                            component2.color = Color.white;
+                            overSprite.color = Color.white;
                             this.btnLOver.transform.parent.gameObject.SetActive(true);
                         }
                     }
@@ -490,7 +490,7 @@ namespace Modules.UI
             this.noShowModel.SetActive(item_t_levellock == null);
             // Reads CurrConfig, so it must be set before this is called.
             this.btnModelGoto.SetActive(ClientPlayer.Singleton.RoleInfo.Level >= this.CurrConfig.f_TaskLevel);
-            bool flag = false;
+            bool hasCompleted = false;
             foreach(Item_t_quest item_t_quest in Config_t_quest.Singleton.MainList)
             {
                 if((int) ClientPlayer.Singleton.RoleInfo.Level >= item_t_quest.f_TaskLevel)
@@ -498,7 +498,7 @@ namespace Modules.UI
                     ClientQuestData questInfoById = ClientTask.Singleton.GetQuestInfoById(item_t_quest.f_TaskId);
                     if(questInfoById != null && questInfoById.EState == eQuestState.eQuestState_Completed)
                     {
-                        flag = true;
+                        hasCompleted = true;
                         break;
                     }
                     List<Item_t_quest> levelConfigListById = Config_t_quest.Singleton.GetLevelConfigListById(item_t_quest.f_TaskId);
@@ -509,15 +509,15 @@ namespace Modules.UI
                             questInfoById = ClientTask.Singleton.GetQuestInfoById(levelConfigListById[i].f_TaskId);
                             if(questInfoById != null && questInfoById.EState == eQuestState.eQuestState_Completed)
                             {
-                                flag = true;
+                                hasCompleted = true;
                                 break;
                             }
                         }
                     }
                 }
             }
-            this.btnAllReceive.SetActive(flag);
-            this.btnAllReceiveNo.SetActive(!flag);
+            this.btnAllReceive.SetActive(hasCompleted);
+            this.btnAllReceiveNo.SetActive(!hasCompleted);
             if(item_t_levellock != null)
             {
                 this.lblLDesc.text = item_t_levellock.f_FuncName;
@@ -580,7 +580,7 @@ namespace Modules.UI
         /// </summary>
         private void ClickAllReceive(GameObject go)
         {
-            List<uint> list = new List<uint>();
+            List<uint> questIds = new List<uint>();
             foreach(Item_t_quest item_t_quest in Config_t_quest.Singleton.MainList)
             {
                 if((int) ClientPlayer.Singleton.RoleInfo.Level >= item_t_quest.f_TaskLevel)
@@ -588,7 +588,7 @@ namespace Modules.UI
                     ClientQuestData questInfoById = ClientTask.Singleton.GetQuestInfoById(item_t_quest.f_TaskId);
                     if(questInfoById != null && questInfoById.EState == eQuestState.eQuestState_Completed)
                     {
-                        list.Add(questInfoById.QuestID);
+                        questIds.Add(questInfoById.QuestID);
                     }
                     List<Item_t_quest> levelConfigListById = Config_t_quest.Singleton.GetLevelConfigListById(item_t_quest.f_TaskId);
                     if(levelConfigListById != null)
@@ -598,15 +598,15 @@ namespace Modules.UI
                             questInfoById = ClientTask.Singleton.GetQuestInfoById(levelConfigListById[i].f_TaskId);
                             if(questInfoById != null && questInfoById.EState == eQuestState.eQuestState_Completed)
                             {
-                                list.Add(questInfoById.QuestID);
+                                questIds.Add(questInfoById.QuestID);
                             }
                         }
                     }
                 }
             }
-            if(list.Count > 0)
+            if(questIds.Count > 0)
             {
-                ClientTask.Singleton.SendMsgBatchSubmitQuest(list);
+                ClientTask.Singleton.SendMsgBatchSubmitQuest(questIds);
             }
             else
             {
@@ -638,10 +638,10 @@ namespace Modules.UI
         /// </summary>
         private MainKeyData GetCurrLevelData()
         {
-            uint num = ClientTask.Singleton.CalMinIndexHadReward();
+            uint rewardQuestId = ClientTask.Singleton.CalMinIndexHadReward();
             for(int i = 0; i < this.mainKeyDataList.Count; i = i + 1)
             {
-                if(this.mainKeyDataList[i].config.f_TaskId == num)
+                if(this.mainKeyDataList[i].config.f_TaskId == rewardQuestId)
                 {
                     this.mainKeyDataList[i].isSelected = true;
                     return this.mainKeyDataList[i];
@@ -649,7 +649,7 @@ namespace Modules.UI
                 List<Item_t_quest> listLevelConfig = this.mainKeyDataList[i].listLevelConfig;
                 for(int j = 0; j < listLevelConfig.Count; j = j + 1)
                 {
-                    if(listLevelConfig[j].f_TaskId == num)
+                    if(listLevelConfig[j].f_TaskId == rewardQuestId)
                     {
                         this.mainKeyDataList[i].isSelected = true;
                         return this.mainKeyDataList[i];
@@ -696,10 +696,10 @@ namespace Modules.UI
                 this.RefreshInfo(currLevelData.config);
                 // Page number from the key index. Page 0 uses the fixed initXOff. Page n uses offX
                 // * n plus a per-page correction. For example, page 3 gives 1365 * 3 + 60 = 4155.
-                int num = currLevelData.index / this.perPageKeyCount;
-                if(num > 0)
+                int page = currLevelData.index / this.perPageKeyCount;
+                if(page > 0)
                 {
-                    this.clipOff = new Vector2(this.offX * (float) num + this.GetOffXByIndex(num), 0f);
+                    this.clipOff = new Vector2(this.offX * (float) page + this.GetOffXByIndex(page), 0f);
                 }
                 else
                 {
@@ -746,10 +746,10 @@ namespace Modules.UI
         /// </summary>
         private void UpdateContentMainKey(GameObject go, int index, int realIndex)
         {
-            UI_MainTaskRow component = go.GetComponent<UI_MainTaskRow>();
+            UI_MainTaskRow row = go.GetComponent<UI_MainTaskRow>();
             if(realIndex >= 0 && realIndex < this.nowCount)
             {
-                component.InitData(realIndex, 3, this.mainKeyDataList, this);
+                row.InitData(realIndex, 3, this.mainKeyDataList, this);
             }
             else
             {
