@@ -113,29 +113,29 @@ namespace Modules.UI
         {
             if (base.enabled && this.OnElementInited(data))
             {
-                object obj2 = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
-                if (!this.GroupBy(obj2))
+                object value = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
+                if (!this.GroupBy(value))
                 {
                     // The last written value is cached, so an equal value skips the reflection
                     // write unless ForceRefresh is set.
-                    if (this.ForceRefresh || ((this.element == null) || !this.element.Equals(obj2)))
+                    if (this.ForceRefresh || ((this.element == null) || !this.element.Equals(value)))
                     {
-                        object obj3 = obj2;
-                        if (this.needConvert && obj2 != null)
+                        object converted = value;
+                        if (this.needConvert && value != null)
                         {
-                            obj3 = Convert.ChangeType(obj2, this.targetType);
+                            converted = Convert.ChangeType(value, this.targetType);
                         }
                         if (this.targetFieldInfo != null)
                         {
-                            this.targetFieldInfo.SetValue(this.target, obj3);
+                            this.targetFieldInfo.SetValue(this.target, converted);
                         }
                         else
                         {
-                            this.targetPropertyInfo.SetValue(this.target, obj3, null);
+                            this.targetPropertyInfo.SetValue(this.target, converted, null);
                         }
                         // The cache stores the unconverted record value so comparisons stay in the
                         // record's type.
-                        this.element = obj2;
+                        this.element = value;
                     }
                 }
             }
@@ -147,18 +147,18 @@ namespace Modules.UI
         /// </summary>
         private bool GroupBy(object element)
         {
-            bool flag = false;
+            bool sameAsPrevious = false;
             if (this.groupBy)
             {
                 object data = this.dataCell.PreviousData();
                 if (data != null)
                 {
-                    object obj3 = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
-                    flag = object.Equals(element, obj3);
+                    object previous = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
+                    sameAsPrevious = object.Equals(element, previous);
                 }
-                base.transform.localScale = flag ? Vector3.zero : Vector3.one;
+                base.transform.localScale = sameAsPrevious ? Vector3.zero : Vector3.one;
             }
-            return flag;
+            return sameAsPrevious;
         }
     }
 }

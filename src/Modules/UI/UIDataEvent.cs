@@ -92,16 +92,16 @@ namespace Modules.UI
                     {
                         info = type.GetProperty(this.targetField);
                     }
-                    string str = "";
+                    string value = "";
                     if (fieldInfo != null)
                     {
-                        str = fieldInfo.GetValue(this.target).ToString();
+                        value = fieldInfo.GetValue(this.target).ToString();
                     }
                     else
                     {
-                        str = info.GetValue(this.target, null).ToString();
+                        value = info.GetValue(this.target, null).ToString();
                     }
-                    this.dataCell.OnItemClick(this.message + "_" + str);
+                    this.dataCell.OnItemClick(this.message + "_" + value);
                 }
                 else
                 {
@@ -134,26 +134,26 @@ namespace Modules.UI
 
         private void SetState(bool state)
         {
-            float num = state ? 1f : 0f;
+            float alpha = state ? 1f : 0f;
             // The first call sets sprite alpha instantly; later changes fade over 0.2 seconds, and
             // only if the state actually changed.
             if (!this.isStarted)
             {
                 if (this.checkSprite != null)
                 {
-                    this.checkSprite.alpha = num;
+                    this.checkSprite.alpha = alpha;
                 }
                 this.isStarted = true;
             }
             else if ((this.isChecked != state) && (this.checkSprite != null))
             {
-                TweenAlpha.Begin(this.checkSprite.gameObject, 0.2f, num);
+                TweenAlpha.Begin(this.checkSprite.gameObject, 0.2f, alpha);
             }
             int index = 0;
             int length = this.checkWidgets.Length;
             while (index < length)
             {
-                this.checkWidgets[index].alpha = num;
+                this.checkWidgets[index].alpha = alpha;
                 // Colliders in hidden checked widgets are disabled so invisible parts cannot be
                 // tapped; unchecked widgets get the opposite state.
                 foreach (BoxCollider collider in this.checkWidgets[index].GetComponentsInChildren<BoxCollider>(true))
@@ -162,17 +162,17 @@ namespace Modules.UI
                 }
                 index++;
             }
-            num = state ? 0f : 1f;
-            int num4 = 0;
-            int num5 = this.noCheckWidgets.Length;
-            while (num4 < num5)
+            alpha = state ? 0f : 1f;
+            int noCheckIndex = 0;
+            int noCheckLength = this.noCheckWidgets.Length;
+            while (noCheckIndex < noCheckLength)
             {
-                this.noCheckWidgets[num4].alpha = num;
-                foreach (BoxCollider collider2 in this.noCheckWidgets[num4].GetComponentsInChildren<BoxCollider>(true))
+                this.noCheckWidgets[noCheckIndex].alpha = alpha;
+                foreach (BoxCollider collider in this.noCheckWidgets[noCheckIndex].GetComponentsInChildren<BoxCollider>(true))
                 {
-                    collider2.enabled = !state;
+                    collider.enabled = !state;
                 }
-                num4++;
+                noCheckIndex++;
             }
             this.isChecked = state;
         }

@@ -78,35 +78,35 @@ namespace Modules.UI
         {
             if (base.enabled && this.OnElementInited(data))
             {
-                object obj2 = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
-                if (obj2 != null)
+                object value = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
+                if (value != null)
                 {
-                    if ((this.element == null) || !this.element.Equals(obj2))
+                    if ((this.element == null) || !this.element.Equals(value))
                     {
-                        int num;
+                        int index;
                         if (this.needConvert)
                         {
-                            num = (int) Convert.ChangeType(obj2, this.targetType);
+                            index = (int) Convert.ChangeType(value, this.targetType);
                         }
                         else
                         {
-                            num = (int) obj2;
+                            index = (int) value;
                         }
-                        // Multi-active shows the first num objects, e.g. num 3 turns on switchs 0
-                        // to 2; otherwise only switchs[num] is on, and none if num is out of
+                        // Multi-active shows the first index objects, e.g. index 3 turns on switchs 0
+                        // to 2; otherwise only switchs[index] is on, and none if index is out of
                         // range.
                         for (int i = 0; i < this.switchs.Length; i++)
                         {
                             if (this.isMultiActive)
                             {
-                                this.switchs[i].SetActive(i < num);
+                                this.switchs[i].SetActive(i < index);
                             }
-                            else if (this.switchs[i].activeSelf != (num == i))
+                            else if (this.switchs[i].activeSelf != (index == i))
                             {
-                                this.switchs[i].SetActive(num == i);
+                                this.switchs[i].SetActive(index == i);
                             }
                         }
-                        this.element = obj2;
+                        this.element = value;
                     }
                 }
             }

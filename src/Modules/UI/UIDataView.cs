@@ -71,17 +71,17 @@ namespace Modules.UI
                 {
                     // The anchor is the horizontal line cells align to: clip centre, or centre
                     // minus or plus half the clip width for left or right pivots.
-                    float num = this.draggablePanel.panel.finalClipRegion.z * 0.5f;
+                    float halfWidth = this.draggablePanel.panel.finalClipRegion.z * 0.5f;
                     Pivot pivot = this.pivot;
                     if (pivot != Pivot.Center)
                     {
                         if (pivot == Pivot.Left)
                         {
-                            this.anchor = this.draggablePanel.panel.finalClipRegion.x - num;
+                            this.anchor = this.draggablePanel.panel.finalClipRegion.x - halfWidth;
                         }
                         else if (pivot == Pivot.Right)
                         {
-                            this.anchor = this.draggablePanel.panel.finalClipRegion.x + num;
+                            this.anchor = this.draggablePanel.panel.finalClipRegion.x + halfWidth;
                         }
                     }
                     else
@@ -108,28 +108,28 @@ namespace Modules.UI
                         this.range.yMax = this.viewCount;
                     }
                     this.ResetPoolPosition();
-                    float num2 = 0f;
+                    float height = 0f;
                     // Cells are added until they fill the clip height or every row is built.
-                    while ((num2 < this.draggablePanel.panel.finalClipRegion.w) && (this.cells.Count < this.viewCount))
+                    while ((height < this.draggablePanel.panel.finalClipRegion.w) && (this.cells.Count < this.viewCount))
                     {
                         this.draggablePanel.calculatedBounds = false;
                         Bounds bounds = this.AddVertical(forward);
-                        num2 += bounds.size.y + this.padding;
+                        height += bounds.size.y + this.padding;
                     }
-                    num2 = Mathf.Max(0f, num2 - this.padding);
+                    height = Mathf.Max(0f, height - this.padding);
                     // Forward lists, or reverse lists too short to fill the panel, align content
                     // top to the clip top; otherwise content bottom sits on the clip bottom.
-                    if (forward || (num2 < this.draggablePanel.panel.finalClipRegion.w))
+                    if (forward || (height < this.draggablePanel.panel.finalClipRegion.w))
                     {
-                        Bounds bounds3 = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, this.cachedTransform);
-                        float num3 = this.draggablePanel.panel.finalClipRegion.y + (this.draggablePanel.panel.finalClipRegion.w * 0.5f);
-                        this.draggablePanel.MoveRelative(new Vector3(0f, num3 - bounds3.max.y));
+                        Bounds contentBounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, this.cachedTransform);
+                        float clipTop = this.draggablePanel.panel.finalClipRegion.y + (this.draggablePanel.panel.finalClipRegion.w * 0.5f);
+                        this.draggablePanel.MoveRelative(new Vector3(0f, clipTop - contentBounds.max.y));
                     }
                     else
                     {
-                        Bounds bounds4 = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, this.cachedTransform);
-                        float num4 = this.draggablePanel.panel.finalClipRegion.y - (this.draggablePanel.panel.finalClipRegion.w * 0.5f);
-                        this.draggablePanel.MoveRelative(new Vector3(0f, num4 - bounds4.min.y));
+                        Bounds contentBounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, this.cachedTransform);
+                        float clipBottom = this.draggablePanel.panel.finalClipRegion.y - (this.draggablePanel.panel.finalClipRegion.w * 0.5f);
+                        this.draggablePanel.MoveRelative(new Vector3(0f, clipBottom - contentBounds.min.y));
                     }
                     this.draggablePanel.calculatedBounds = false;
                     if (this.draggablePanel.disableDragIfFits)
@@ -150,10 +150,10 @@ namespace Modules.UI
         private void ViewHasChange()
         {
             Bounds bounds;
-            SpringPanel component = base.GetComponent<SpringPanel>();
-            if ((component != null) && component.enabled)
+            SpringPanel springPanel = base.GetComponent<SpringPanel>();
+            if ((springPanel != null) && springPanel.enabled)
             {
-                component.enabled = false;
+                springPanel.enabled = false;
                 this.RemoveTop();
             }
             // Shrinking below the built range cannot be patched in place, so the view is cleared
@@ -184,10 +184,10 @@ namespace Modules.UI
                     if (this.range.yMax == this.viewCount)
                     {
                         this.draggablePanel.RestrictWithinBounds(bounds, false);
-                        component = base.GetComponent<SpringPanel>();
-                        if ((component != null) && component.enabled)
+                        springPanel = base.GetComponent<SpringPanel>();
+                        if ((springPanel != null) && springPanel.enabled)
                         {
-                            component.onFinishedOnce = (SpringPanel.OnFinished) Delegate.Combine(component.onFinishedOnce, new SpringPanel.OnFinished(this.RemoveTop));
+                            springPanel.onFinishedOnce = (SpringPanel.OnFinished) Delegate.Combine(springPanel.onFinishedOnce, new SpringPanel.OnFinished(this.RemoveTop));
                         }
                     }
                 }
@@ -205,10 +205,10 @@ namespace Modules.UI
         /// </summary>
         protected override bool Drag(Vector3 constraint)
         {
-            int num = this.CheckVertical(constraint);
-            if (num != 0)
+            int direction = this.CheckVertical(constraint);
+            if (direction != 0)
             {
-                bool forward = num == 1;
+                bool forward = direction == 1;
                 while (true)
                 {
                     if (forward)
@@ -221,7 +221,7 @@ namespace Modules.UI
                     }
                     this.AddVertical(forward);
                     constraint = this.CalculateConstrainOffset();
-                    if (this.CheckVertical(constraint) != num)
+                    if (this.CheckVertical(constraint) != direction)
                     {
                         break;
                     }
@@ -299,7 +299,7 @@ namespace Modules.UI
         /// </summary>
         private void RemoveTop()
         {
-            bool flag = false;
+            bool removed = false;
             for (int i = (int) this.range.yMin; i != this.range.yMax; i++)
             {
                 Transform t = this.cells[i];
@@ -310,9 +310,9 @@ namespace Modules.UI
                 this.PoolEnqueue(t);
                 this.cells.Remove(i);
                 this.range.yMin += 1f;
-                flag = true;
+                removed = true;
             }
-            if (flag)
+            if (removed)
             {
                 this.PoolPositionHasChange(this.draggablePanel.panel.finalClipRegion);
             }
@@ -320,7 +320,7 @@ namespace Modules.UI
 
         private void RemoveBottom()
         {
-            bool flag = false;
+            bool removed = false;
             for (int i = ((int) this.range.yMax) - 1; i != (((int) this.range.yMin) - 1); i--)
             {
                 Transform t = this.cells[i];
@@ -331,9 +331,9 @@ namespace Modules.UI
                 this.PoolEnqueue(t);
                 this.cells.Remove(i);
                 this.range.yMax -= 1f;
-                flag = true;
+                removed = true;
             }
-            if (flag)
+            if (removed)
             {
                 this.PoolPositionHasChange(this.draggablePanel.panel.finalClipRegion);
             }
@@ -366,34 +366,34 @@ namespace Modules.UI
             cellTransform.name = this.GetAssetName() + ":" + key;
             this.cells.Add(key, cellTransform);
             this.OnCellChange(key, cellTransform);
-            Bounds bounds3 = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, cellTransform);
-            Vector3 zero = Vector3.zero;
+            Bounds cellBounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, cellTransform);
+            Vector3 offset = Vector3.zero;
             switch (this.pivot)
             {
                 case Pivot.Center:
-                    zero.x = this.anchor - bounds3.center.x;
+                    offset.x = this.anchor - cellBounds.center.x;
                     break;
 
                 case Pivot.Left:
-                    zero.x = this.anchor - bounds3.min.x;
+                    offset.x = this.anchor - cellBounds.min.x;
                     break;
 
                 case Pivot.Right:
-                    zero.x = this.anchor - bounds3.max.x;
+                    offset.x = this.anchor - cellBounds.max.x;
                     break;
             }
             // The very first cell before init only gets horizontal alignment, since there are no
             // bounds to stack against.
             if (!this.inited && (this.cells.Count == 0))
             {
-                cellTransform.localPosition = zero;
+                cellTransform.localPosition = offset;
             }
             else
             {
                 // Forward places the new cell's top padding below the content bottom; backward
                 // places its bottom padding above the content top.
-                zero.y = !forward ? ((bounds.max.y + this.padding) - bounds3.min.y) : ((bounds.min.y - this.padding) - bounds3.max.y);
-                cellTransform.localPosition += zero;
+                offset.y = !forward ? ((bounds.max.y + this.padding) - cellBounds.min.y) : ((bounds.min.y - this.padding) - cellBounds.max.y);
+                cellTransform.localPosition += offset;
             }
             return NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, cellTransform);
         }
@@ -408,14 +408,14 @@ namespace Modules.UI
             {
                 if ((this.poolAnchor < this.range.yMin) || (this.poolAnchor >= this.range.yMax))
                 {
-                    Transform transform = this.cells[(int) this.range.yMin];
-                    Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, transform);
+                    Transform firstCell = this.cells[(int) this.range.yMin];
+                    Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, firstCell);
                     this.poolCenter = bounds.center.y;
                     this.poolAnchor = (int) this.range.yMin;
                 }
-                foreach (Transform transform2 in this._pool)
+                foreach (Transform pooledCell in this._pool)
                 {
-                    transform2.localPosition += new Vector3(0f, this.poolCenter - transform2.localPosition.y);
+                    pooledCell.localPosition += new Vector3(0f, this.poolCenter - pooledCell.localPosition.y);
                 }
             }
         }
