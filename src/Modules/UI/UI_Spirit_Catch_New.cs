@@ -125,13 +125,11 @@ namespace Modules.UI
 				soundTime -= 0.1f;
 				if (!isHigh)
 				{
-					float num = val;
-					val = num - 0.1f;
+					val -= 0.1f;
 				}
 				else
 				{
-					float num = val;
-					val = num + 0.1f;
+					val += 0.1f;
 				}
 				if (val < 0.3f || val > 1f)
 				{
@@ -240,20 +238,20 @@ namespace Modules.UI
 			this.m_Sprite_PerSpr.SetMainTexture("SpiritImage/", string.Format("value_{0}", this.CatchModeDiff), true, false, false);
 			// The config value must hold at least three '|'-separated integers; fewer entries, or
 			// a non-numeric one, throws before any range is set.
-			string[] array = config.f_value.Split(new char[]{'|'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] modeValues = config.f_value.Split(new char[]{'|'}, StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < 3; i++)
 			{
-				this.m_ModePro[i] = int.Parse(array[i]);
+				this.m_ModePro[i] = int.Parse(modeValues[i]);
 			}
 			// Zone widths are percentages of the 180-degree sweep, centred on -22.5 degrees.
 			// Example: m_ModePro[0] = 20 gives 36 degrees, so perfectRange is x = -4.5, y = -40.5;
 			// x is the upper bound and y the lower.
-			float num = (float)this.m_ModePro[0] * 0.01f * 180f;
-			float num2 = (float)this.m_ModePro[1] * 0.01f * 180f;
-			this.perfectRange.x = -22.5f + num / 2f;
-			this.perfectRange.y = -22.5f - num / 2f;
-			this.greateRange.x = -22.5f + num2 / 2f;
-			this.greateRange.y = -22.5f - num2 / 2f;
+			float perfectWidth = (float)this.m_ModePro[0] * 0.01f * 180f;
+			float greatWidth = (float)this.m_ModePro[1] * 0.01f * 180f;
+			this.perfectRange.x = -22.5f + perfectWidth / 2f;
+			this.perfectRange.y = -22.5f - perfectWidth / 2f;
+			this.greateRange.x = -22.5f + greatWidth / 2f;
+			this.greateRange.y = -22.5f - greatWidth / 2f;
 		}
 
 		private void InitCamera()
@@ -313,8 +311,7 @@ namespace Modules.UI
 					AudioManager.PlayAudio("countdown_1", eAudioChannel.Sound_UI, null, -1f);
 				}
 				yield return addTime;
-				float num = seconds;
-				seconds = num - 1f;
+				seconds -= 1f;
 			}
 			this.cuteDownEffectObj.SetActive(false);
 			this.isGameing = true;
@@ -344,50 +341,50 @@ namespace Modules.UI
 			}
 			// Euler z is reported in 0..360, so angles above 180 are shifted to -180..180 so the
 			// swing can be compared against angleRange (-90..90).
-			float num = this.m_Obj_Pointer.transform.localEulerAngles.z;
+			float angle = this.m_Obj_Pointer.transform.localEulerAngles.z;
 			// speed is the number of seconds a full 180-degree sweep takes; for example, speed 2
 			// moves the pointer 90 degrees per second.
-			float num2 = 180f / this.speed * Time.deltaTime;
-			if (num > 180f)
+			float step = 180f / this.speed * Time.deltaTime;
+			if (angle > 180f)
 			{
-				num -= 360f;
+				angle -= 360f;
 			}
 			// An angle between 90 and 180 is folded back into the upper quadrant as 180 minus the
 			// angle; OnClickCatch applies the same normalisation, so both agree on the pointer
 			// position.
-			if (num > 90f && num < 180f)
+			if (angle > 90f && angle < 180f)
 			{
-				num = 180f - num;
+				angle = 180f - angle;
 			}
 			if (this.isRight)
 			{
-				num -= num2;
+				angle -= step;
 				// On overshoot the extra distance is reflected back from the limit. Example: x =
-				// -90 and num = -95 gives -85, and the direction flips.
-				if (num < this.angleRange.x)
+				// -90 and angle = -95 gives -85, and the direction flips.
+				if (angle < this.angleRange.x)
 				{
-					num = this.angleRange.x * 2f - num;
+					angle = this.angleRange.x * 2f - angle;
 					this.isRight = false;
 				}
 			}
 			else
 			{
-				num += num2;
-				if (num > this.angleRange.y)
+				angle += step;
+				if (angle > this.angleRange.y)
 				{
-					num = this.angleRange.y * 2f - num;
+					angle = this.angleRange.y * 2f - angle;
 					this.isRight = true;
 				}
 			}
-			this.m_Obj_Pointer.transform.localEulerAngles = new Vector3(0f, 0f, num);
+			this.m_Obj_Pointer.transform.localEulerAngles = new Vector3(0f, 0f, angle);
 		}
 
 		private void OnGameEnd(bool sc)
 		{
 			this.isWin = sc;
 			this.m_Obj_Res.SetActive(true);
-			string text = sc ? "Catch_Success" : "Catch_Faild";
-			this.m_Tex_Res.SetMainTexture("SpiritImage/", text, true, true, true);
+			string resName = sc ? "Catch_Success" : "Catch_Faild";
+			this.m_Tex_Res.SetMainTexture("SpiritImage/", resName, true, true, true);
 			base.StartCoroutine(this.ChangeCatchBgmVal(false));
 			base.StartCoroutine(this.PlayCatchResAudio(this.isWin, delegate
 			{
@@ -414,24 +411,24 @@ namespace Modules.UI
 			this.isGameing = false;
 			this.m_Sprite_EndRes.gameObject.SetActive(true);
 			ECatchSpriteDecideAreaType ecatchSpriteDecideAreaType = ECatchSpriteDecideAreaType.ECatchSpriteDecideAreaType_Miss;
-			float num = this.m_Obj_Pointer.transform.localEulerAngles.z;
-			if (num > 180f)
+			float angle = this.m_Obj_Pointer.transform.localEulerAngles.z;
+			if (angle > 180f)
 			{
-				num -= 360f;
+				angle -= 360f;
 			}
-			if (num > 90f && num < 180f)
+			if (angle > 90f && angle < 180f)
 			{
-				num = 180f - num;
+				angle = 180f - angle;
 			}
 			// Perfect is tested first because its zone lies inside the great zone whenever its
 			// percentage is smaller.
-			if (num >= this.perfectRange.y && num <= this.perfectRange.x)
+			if (angle >= this.perfectRange.y && angle <= this.perfectRange.x)
 			{
 				ecatchSpriteDecideAreaType = ECatchSpriteDecideAreaType.ECatchSpriteDecideAreaType_Perfect;
 				this.m_Sprite_EndRes.spriteName = "perfect";
 				AudioManager.PlayAudio("au_perfect1", eAudioChannel.Sound_UI, null, -1f);
 			}
-			else if (num >= this.greateRange.y && num <= this.greateRange.x)
+			else if (angle >= this.greateRange.y && angle <= this.greateRange.x)
 			{
 				ecatchSpriteDecideAreaType = ECatchSpriteDecideAreaType.ECatchSpriteDecideAreaType_Great;
 				this.m_Sprite_EndRes.spriteName = "great";
@@ -549,9 +546,9 @@ namespace Modules.UI
 				WaitForSeconds addTime = new WaitForSeconds(0.1f);
 				while (curTime < maxTime)
 				{
-					Vector3 vector = Vector3.Lerp(oldPos, spObj.transform.localPosition, curTime / maxTime);
-					float num = this.aCure.Evaluate(curTime / maxTime) * 3f;
-					objs[0].transform.localPosition = new Vector3(vector.x, num, vector.z);
+					Vector3 flatPos = Vector3.Lerp(oldPos, spObj.transform.localPosition, curTime / maxTime);
+					float height = this.aCure.Evaluate(curTime / maxTime) * 3f;
+					objs[0].transform.localPosition = new Vector3(flatPos.x, height, flatPos.z);
 					yield return addTime;
 					curTime += 0.1f;
 				}
@@ -686,18 +683,18 @@ namespace Modules.UI
 
 		public void InitConfigData(uint id)
 		{
-			bool flag = false;
+			bool isSpecialTime = false;
 			Item_t_spirit_catchgame config = Config_t_spirit_catchgame.Singleton.GetConfig(id);
 			int savedServerTime = CSingleton<ClientPlayer>.Singleton.SavedServerTime;
 			if (string.IsNullOrEmpty(config.f_SpecialCatchTime))
 			{
-				flag = false;
+				isSpecialTime = false;
 			}
 			else if (config.f_CoverageType == 1)
 			{
 				if (CommonFunc.IsInConfigWeekDay(config.f_SpecialCatchTime, savedServerTime))
 				{
-					flag = CommonFunc.IsInConfigTime(config.f_OpenTimePeriod, savedServerTime);
+					isSpecialTime = CommonFunc.IsInConfigTime(config.f_OpenTimePeriod, savedServerTime);
 				}
 			}
 			else
@@ -707,13 +704,13 @@ namespace Modules.UI
 				// server time.
 				if (savedServerTime >= configTimeSpans[0] && savedServerTime < configTimeSpans[1])
 				{
-					flag = CommonFunc.IsInConfigTime(config.f_OpenTimePeriod, savedServerTime);
+					isSpecialTime = CommonFunc.IsInConfigTime(config.f_OpenTimePeriod, savedServerTime);
 				}
 			}
 			// Inside a special period, both the special speed and the special range replace the
 			// normal ones.
-			this.speed = (float)(flag ? config.f_SpecialCatchSpeed : config.f_Speed);
-			this.CatchModeDiff = (flag ? config.f_SpecialCatchRange : config.f_Range);
+			this.speed = (float)(isSpecialTime ? config.f_SpecialCatchSpeed : config.f_Speed);
+			this.CatchModeDiff = (isSpecialTime ? config.f_SpecialCatchRange : config.f_Range);
 			this.TimeMax = (float)config.f_TimeLimit;
 			this.m_Label_PerfectTip.text = string.Format("{0}{1}%", Localization.Get("成功率"), config.f_PerProb);
 			this.m_Label_GreatTip.text = string.Format("{0}{1}%", Localization.Get("成功率"), config.f_GoodProb);
