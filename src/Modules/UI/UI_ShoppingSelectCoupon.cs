@@ -133,21 +133,21 @@ namespace Modules.UI
 				return (config.f_DeductionNum > config2.f_DeductionNum) ? (-1) : ((config.f_DeductionNum < config2.f_DeductionNum) ? 1 : 0);
 			});
 			m_CurDataCount = m_ListCurGoods.Count;
-			bool flag = m_CurDataCount == 0;
-			m_noPropsLabel.gameObject.SetActive(flag);
-			m_bgSprite.gameObject.SetActive(!flag);
-			m_lineRoot.gameObject.SetActive(!flag);
+			bool isEmpty = m_CurDataCount == 0;
+			m_noPropsLabel.gameObject.SetActive(isEmpty);
+			m_bgSprite.gameObject.SetActive(!isEmpty);
+			m_lineRoot.gameObject.SetActive(!isEmpty);
 			// Cell rows are collected only once, on the first prepare. Later calls reuse the same
 			// m_ListGoodsRow.
 			if (!m_WrapContentHelp.WasInitPrefab)
 			{
-				List<GameObject> list = m_WrapContentHelp.PrepareCell(m_objCellRow);
-				for (int i = 0; i < list.Count; i++)
+				List<GameObject> cells = m_WrapContentHelp.PrepareCell(m_objCellRow);
+				for (int i = 0; i < cells.Count; i++)
 				{
-					UI_Cell_ShoppingSelectCoupon component = list[i].GetComponent<UI_Cell_ShoppingSelectCoupon>();
-					if ((bool)component)
+					UI_Cell_ShoppingSelectCoupon cell = cells[i].GetComponent<UI_Cell_ShoppingSelectCoupon>();
+					if ((bool)cell)
 					{
-						m_ListGoodsRow.Add(component);
+						m_ListGoodsRow.Add(cell);
 					}
 				}
 			}
