@@ -1087,8 +1087,8 @@ namespace Modules.UI
                 }
                 // The role name is coloured by sex index and closed with the end tag before going
                 // into the prompt.
-                string str = ClientData.ChatCommonDef.NameColor_Chat[(int)((byte)chatInfo.m_Sex)] + chatInfo.m_Name + ClientData.ChatCommonDef.BBColorEndStr;
-                UIMessageMgr.ShowMessageBoxOKCancel(string.Format(Localization.Get("Chat_CleanupTipByRole"), str), OnMsgBoxCallbackOK_CleanScreen);
+                string coloredName = ClientData.ChatCommonDef.NameColor_Chat[(int)((byte)chatInfo.m_Sex)] + chatInfo.m_Name + ClientData.ChatCommonDef.BBColorEndStr;
+                UIMessageMgr.ShowMessageBoxOKCancel(string.Format(Localization.Get("Chat_CleanupTipByRole"), coloredName), OnMsgBoxCallbackOK_CleanScreen);
             }
         }
 
