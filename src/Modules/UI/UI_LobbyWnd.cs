@@ -878,17 +878,17 @@ namespace Modules.UI
         private void ResetStarSingButtons()
         {
             Dictionary<uint, Item_t_star_sign>.Enumerator enumerator = Config_t_star_sign.Singleton.configDic.GetEnumerator();
-            int num = 0;
-            int num2 = 0;
+            int widgetIndex = 0;
+            int selectedPos = 0;
             while (enumerator.MoveNext())
             {
                 KeyValuePair<uint, Item_t_star_sign> current = enumerator.Current;
                 UI_ConstellationStarSignWidget uiConstellationStarSignWidget = null;
                 // Widgets are pooled across shows. Existing ones are reused by position, and new
                 // ones are created only when the config has more entries than the pool.
-                if (num < m_starSigns.Count)
+                if (widgetIndex < m_starSigns.Count)
                 {
-                    uiConstellationStarSignWidget = m_starSigns[num];
+                    uiConstellationStarSignWidget = m_starSigns[widgetIndex];
                 }
                 else
                 {
@@ -900,47 +900,47 @@ namespace Modules.UI
 
                 uiConstellationStarSignWidget.Reset(m_scrollStarButtons, current.Value, this, true);
                 uiConstellationStarSignWidget.Show = true;
-                ++num;
+                ++widgetIndex;
 
 
                 // Right after the entry whose boss matches the current star sign, an extra "all"
-                // entry with boss ID 0 is inserted and selected. Its list position is kept in num2
+                // entry with boss ID 0 is inserted and selected. Its list position is kept in selectedPos
                 // for the scroll bar below.
                 if (current.Value.f_BossID == Utility.CSingleton<ClientStarSign>.Singleton.CurrStarSignID)
                 {
-                    UI_ConstellationStarSignWidget uiConstellationStarSignWidget2 =
+                    UI_ConstellationStarSignWidget allWidget =
                         m_starButtomTemplate.Instantiate<UI_ConstellationStarSignWidget>(m_gridStarButtons.transform);
-                    m_starSigns.Add(uiConstellationStarSignWidget2);
+                    m_starSigns.Add(allWidget);
 
                     Item_t_star_sign item = new Item_t_star_sign();
                     item.f_BossID = 0;
                     item.f_ResourceName = "all";
 
-                    uiConstellationStarSignWidget2.Reset(m_scrollStarButtons, item, this, true);
-                    uiConstellationStarSignWidget2.Show = true;
-                    ++num;
+                    allWidget.Reset(m_scrollStarButtons, item, this, true);
+                    allWidget.Show = true;
+                    ++widgetIndex;
 
-                    uiConstellationStarSignWidget2.SetSelectedState(true);
-                    m_selectedStarSign = uiConstellationStarSignWidget2;
-                    num2 = num;
+                    allWidget.SetSelectedState(true);
+                    m_selectedStarSign = allWidget;
+                    selectedPos = widgetIndex;
                 }
             }
 
-            int num3 = m_starSigns.Count;
+            int widgetCount = m_starSigns.Count;
             // The count of entries to keep visible is the config count plus 4. Pooled widgets past
             // that index are hidden rather than destroyed when the window is shown again.
-            int num4 = Config_t_star_sign.Singleton.configDic.Count + 4;
-            for (int num5 = num4; num5 < num3; num5++)
+            int keepCount = Config_t_star_sign.Singleton.configDic.Count + 4;
+            for (int i = keepCount; i < widgetCount; i++)
             {
-                m_starSigns[num5].Show = false;
+                m_starSigns[i].Show = false;
             }
 
             // The bar is only moved when the selected entry sits beyond the second slot. For
-            // example, with num2 = 5 and 15 widgets, the value is (5 - 2) * (1 / 12) = 0.25.
-            if (num2 > 2)
+            // example, with selectedPos = 5 and 15 widgets, the value is (5 - 2) * (1 / 12) = 0.25.
+            if (selectedPos > 2)
             {
-                num3 -= 3;
-                m_starSignBar.value = (num2 - 2) * (1f / num3);
+                widgetCount -= 3;
+                m_starSignBar.value = (selectedPos - 2) * (1f / widgetCount);
             }
 
             m_gridStarButtons.Reposition();
