@@ -307,17 +307,17 @@ namespace Modules.UI
             // destroys both lists with one shared count.
             for (int i = 0, count = arrowsList.Count; i < count; i++)
             {
-                GameObject obj0 = GameObject.Instantiate(boomBlueAsset.Prefab) as GameObject;
-                obj0.transform.parent = effRoot;
-                obj0.transform.position = arrowsList[i].transform.position;
-                obj0.SetActive(false);
-                boomBlueObjList.Add(obj0);
+                GameObject boomObj = GameObject.Instantiate(boomBlueAsset.Prefab) as GameObject;
+                boomObj.transform.parent = effRoot;
+                boomObj.transform.position = arrowsList[i].transform.position;
+                boomObj.SetActive(false);
+                boomBlueObjList.Add(boomObj);
 
-                obj0 = GameObject.Instantiate(boomYellowAsset.Prefab) as GameObject;
-                obj0.transform.parent = effRoot;
-                obj0.transform.position = arrowsList[i].transform.position;
-                obj0.SetActive(false);
-                boomYellowObjList.Add(obj0);
+                boomObj = GameObject.Instantiate(boomYellowAsset.Prefab) as GameObject;
+                boomObj.transform.parent = effRoot;
+                boomObj.transform.position = arrowsList[i].transform.position;
+                boomObj.SetActive(false);
+                boomYellowObjList.Add(boomObj);
             }
 
             starObj = GameObject.Instantiate(starAsset.Prefab) as GameObject;
