@@ -549,7 +549,7 @@ namespace Room
         {
             // Only reachable nodes are counted in node mode. If none are reachable, index 0 is
             // returned.
-            Dictionary<int, Vector3[]> key = new Dictionary<int, Vector3[]>();
+            Dictionary<int, Vector3[]> cornersByIndex = new Dictionary<int, Vector3[]>();
             int curIndex = -1;
             foreach (Transform transform in curObjTransform) //计算当前玩家到不同节点的轨迹
             {
@@ -559,25 +559,25 @@ namespace Room
                 {
                     if (NavMesh.CalculatePath(LocalPlayer.player.transform.position, transform.transform.Find(breakPointName).position, NavMesh.AllAreas, navMeshPath) && navMeshPath.status == NavMeshPathStatus.PathComplete)
                     {
-                        key.Add(curIndex, navMeshPath.corners);
+                        cornersByIndex.Add(curIndex, navMeshPath.corners);
                     }
                 }
                 else
                 {
-                    key.Add(curIndex, new[] { transform.transform.position });
+                    cornersByIndex.Add(curIndex, new[] { transform.transform.position });
                 }
             }
-            int num = 0; //nearsetTargetIndex
-            float num2 = float.MaxValue;//minDistance;
-            foreach (KeyValuePair<int, Vector3[]> keyValuePair in key)
+            int nearestTargetIndex = 0;
+            float minDistance = float.MaxValue;
+            foreach (KeyValuePair<int, Vector3[]> keyValuePair in cornersByIndex)
             {
                 Vector3[] value = keyValuePair.Value;
-                float num3 = 0f;//路程
+                float distance = 0f;//路程
                 if (value.Length == 1)
                 {
                     // A single-corner path means the start and end are the same point, so the flat
                     // XZ distance from the player is used instead.
-                    num3 += Vector2.Distance(new Vector2(LocalPlayer.player.transform.position[0], LocalPlayer.player.transform.position[2]), new Vector2(value[0][0], value[0][2]));
+                    distance += Vector2.Distance(new Vector2(LocalPlayer.player.transform.position[0], LocalPlayer.player.transform.position[2]), new Vector2(value[0][0], value[0][2]));
                 }
                 else
                 {
@@ -585,17 +585,17 @@ namespace Room
                     {
                         Vector2 b = new Vector2(value[i][0], value[i][2]);
                         Vector2 a = new Vector2(value[i - 1][0], value[i - 1][2]);
-                        num3 += Vector2.Distance(a, b);
+                        distance += Vector2.Distance(a, b);
                     }
                 }
 
-                if (num2 > num3)
+                if (minDistance > distance)
                 {
-                    num = keyValuePair.Key;
-                    num2 = num3;
+                    nearestTargetIndex = keyValuePair.Key;
+                    minDistance = distance;
                 }
             }
-            return num;
+            return nearestTargetIndex;
         }
 
         private static T DeepCopy<T>(T obj)
@@ -1280,15 +1280,15 @@ namespace Room
         {
             byte level = CSingleton<ClientCourtyard>.Singleton.CurHomeInfo != null ? CSingleton<ClientCourtyard>.Singleton.CurHomeInfo.m_nLevel : (byte)0;
             var rooms = Config_t_home_room.Singleton.GetRooms();
-            byte num = 0;
+            byte unlockedCount = 0;
             for (int i = 0, max = rooms.Count; i < max; i++)
             {
                 if (level >= rooms[i].f_HomeLevelOfUnlock)
                 {
-                    num++;
+                    unlockedCount++;
                 }
             }
-            m_Scene.UnlockMen(num);
+            m_Scene.UnlockMen(unlockedCount);
         }
 
         protected override void LoadOther()
@@ -2890,19 +2890,19 @@ namespace Room
                 return;
             }
 
-            int num = 0;
+            int addCount = 0;
             if (!m_FurnitureTotalCount.ContainsKey(itemId))
             {
-                num = count;
+                addCount = count;
                 m_FurnitureTotalCount.Add(itemId, count);
             }
             else
             {
                 // Only the difference from the last known total is added to the available count.
-                num = count - m_FurnitureTotalCount[itemId];
+                addCount = count - m_FurnitureTotalCount[itemId];
                 m_FurnitureTotalCount[itemId] = count;
             }
-            AddFurniture(itemId, num);
+            AddFurniture(itemId, addCount);
         }
 
         public void AddFurniture(uint itemId, int count = 1)
