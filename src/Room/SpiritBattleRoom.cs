@@ -100,11 +100,11 @@ namespace Room
 			shakeCamera = camera.gameObject.AddComponent<ShakeCamera>();
 			// Wider than 2:1 screens narrow the field of view by 20 degrees per unit of extra
 			// ratio; for example 2.4 gives 2.4 - 2 = 0.4, so 8 degrees less.
-			float num = (float)Screen.width / (float)Screen.height;
-			if (num > 2f)
+			float aspect = (float)Screen.width / (float)Screen.height;
+			if (aspect > 2f)
 			{
-				float num2 = num - 2f;
-				camera.fieldOfView -= num2 * 20f;
+				float extraRatio = aspect - 2f;
+				camera.fieldOfView -= extraRatio * 20f;
 			}
 			// The stage's own camera only supplies pose and field of view for the room camera, so
 			// it is switched off to avoid rendering twice.
@@ -131,12 +131,12 @@ namespace Room
 			// The counter is set before any LoadModel call, so a model that completes
 			// synchronously still counts down from the full total.
 			totalLoadCharacerCount = spriteTeamInfo.m_listPlayer.Count;
-			int num = 0;
+			int playerIndex = 0;
 			foreach (SpritePlayerInfo spritePlayerInfo in spriteTeamInfo.m_listPlayer)
 			{
 				// The local player takes the first spawn point only when listed first; otherwise
 				// it goes to the second point.
-				if (num++ == 0 && spritePlayerInfo.m_PlayerBaseInfo.m_nRoleID == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)
+				if (playerIndex++ == 0 && spritePlayerInfo.m_PlayerBaseInfo.m_nRoleID == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID)
 				{
 					myPosLeft = true;
 				}
@@ -165,9 +165,9 @@ namespace Room
 		{
 			// Positions are assigned only after the last model arrives, because the positions of
 			// both players depend on myPosLeft.
-			int num = totalLoadCharacerCount - 1;
-			totalLoadCharacerCount = num;
-			if (num == 0)
+			int remaining = totalLoadCharacerCount - 1;
+			totalLoadCharacerCount = remaining;
+			if (remaining == 0)
 			{
 				character.gameObject.transform.position = (myPosLeft ? player1Pos : player2Pos);
 				character.transform.parent = RoomRoot;
@@ -184,68 +184,68 @@ namespace Room
 
 		protected override void LoadOther()
 		{
-			Item_t_spirit_fight_chapter config = Config_t_spirit_fight_chapter.Singleton.GetConfig(CSingleton<ClientSpirit>.Singleton.spriteTeamInfo.m_set.m_nChapterID);
-			Item_t_spirit_fight_monster config2 = Config_t_spirit_fight_monster.Singleton.GetConfig(config.f_SpiritID);
+			Item_t_spirit_fight_chapter chapterConfig = Config_t_spirit_fight_chapter.Singleton.GetConfig(CSingleton<ClientSpirit>.Singleton.spriteTeamInfo.m_set.m_nChapterID);
+			Item_t_spirit_fight_monster monsterConfig = Config_t_spirit_fight_monster.Singleton.GetConfig(chapterConfig.f_SpiritID);
 			// Two completions are expected, one from the boss load and one from
 			// battleEffectCtrl.Init. The position passed here is replaced by bossPos once both
 			// finish.
 			totalOtherCount = 2;
-			bossCtrl = new BossCtrl(config2.f_SpiritModel);
+			bossCtrl = new BossCtrl(monsterConfig.f_SpiritModel);
 			bossCtrl.BeginLoad(delegate
 			{
 				LoadOtherComplete();
 			}, new Vector3(201.21f, 4.7f, -7.75f));
 			// Collects distinct effect ids from every player's war team skills and the boss's
 			// skills, so each effect and sound is preloaded once before the fight.
-			List<uint> list = new List<uint>();
+			List<uint> skillIds = new List<uint>();
 			foreach (SpritePlayerInfo spritePlayerInfo in CSingleton<ClientSpirit>.Singleton.spriteTeamInfo.m_listPlayer)
 			{
 				foreach (SpriteWarTeamInfo spriteWarTeamInfo in spritePlayerInfo.m_spriteRole.spriteWarTeamInfo)
 				{
 					foreach (Config_t_spirit_skill.EffectGroup effectGroup in Config_t_spirit_skill.Singleton.GetEffectGroup(spriteWarTeamInfo.m_nSkillID))
 					{
-						if (!list.Contains(effectGroup.skillId))
+						if (!skillIds.Contains(effectGroup.skillId))
 						{
-							list.Add(effectGroup.skillId);
+							skillIds.Add(effectGroup.skillId);
 						}
 					}
 				}
 			}
-			uint[] array = new uint[]
+			uint[] bossSkillIds = new uint[]
 			{
-				config2.f_SpiritSkill,
-				config2.f_SpiritShowTime
+				monsterConfig.f_SpiritSkill,
+				monsterConfig.f_SpiritShowTime
 			};
-			foreach (uint skillid in array)
+			foreach (uint skillid in bossSkillIds)
 			{
-				foreach (Config_t_spirit_skill.EffectGroup effectGroup2 in Config_t_spirit_skill.Singleton.GetEffectGroup(skillid))
+				foreach (Config_t_spirit_skill.EffectGroup bossEffectGroup in Config_t_spirit_skill.Singleton.GetEffectGroup(skillid))
 				{
-					if (!list.Contains(effectGroup2.skillId))
+					if (!skillIds.Contains(bossEffectGroup.skillId))
 					{
-						list.Add(effectGroup2.skillId);
+						skillIds.Add(bossEffectGroup.skillId);
 					}
 				}
 			}
 			battleSound = new BattleSound();
-			List<string> list2 = new List<string>();
-			foreach (uint skillEffectID in list)
+			List<string> effectNames = new List<string>();
+			foreach (uint skillEffectID in skillIds)
 			{
-				Item_t_spirit_skill_effectlist config3 = Config_t_spirit_skill_effectlist.Singleton.GetConfig(skillEffectID);
-				if (config3 != null)
+				Item_t_spirit_skill_effectlist effectConfig = Config_t_spirit_skill_effectlist.Singleton.GetConfig(skillEffectID);
+				if (effectConfig != null)
 				{
-					if (!list2.Contains(config3.f_Skilleffect))
+					if (!effectNames.Contains(effectConfig.f_Skilleffect))
 					{
-						list2.Add(config3.f_Skilleffect);
+						effectNames.Add(effectConfig.f_Skilleffect);
 					}
-					if (!string.IsNullOrEmpty(config3.f_SkillSound))
+					if (!string.IsNullOrEmpty(effectConfig.f_SkillSound))
 					{
-						battleSound.PreLoad(config3.f_SkillSound);
+						battleSound.PreLoad(effectConfig.f_SkillSound);
 					}
 				}
 			}
-			// Effect names are deduplicated in list2, but PreLoad may still see the same sound
+			// Effect names are deduplicated in effectNames, but PreLoad may still see the same sound
 			// name more than once.
-			battleEffectCtrl.Init(list2, new Action(LoadOtherComplete));
+			battleEffectCtrl.Init(effectNames, new Action(LoadOtherComplete));
 		}
 
 		protected override void InitCharacterRoomStatus()
@@ -254,9 +254,9 @@ namespace Room
 
 		protected override void LoadOtherComplete()
 		{
-			int num = totalOtherCount - 1;
-			totalOtherCount = num;
-			if (num == 0)
+			int remaining = totalOtherCount - 1;
+			totalOtherCount = remaining;
+			if (remaining == 0)
 			{
 				bossCtrl.gameObject.transform.parent = RoomRoot;
 				bossCtrl.gameObject.transform.position = bossPos;
@@ -421,8 +421,8 @@ namespace Room
 		{
 			// Plays each effect group in turn, waiting group.time seconds between groups. A group
 			// time of 0 fires the next one in the same frame.
-			List<Config_t_spirit_skill.EffectGroup> list = Config_t_spirit_skill.Singleton.GetEffectGroup(skillId);
-			foreach (Config_t_spirit_skill.EffectGroup group in list)
+			List<Config_t_spirit_skill.EffectGroup> groups = Config_t_spirit_skill.Singleton.GetEffectGroup(skillId);
+			foreach (Config_t_spirit_skill.EffectGroup group in groups)
 			{
 				Item_t_spirit_skill_effectlist config = Config_t_spirit_skill_effectlist.Singleton.GetConfig(group.skillId);
 				if (!string.IsNullOrEmpty(config.f_SkillSound))
@@ -439,11 +439,11 @@ namespace Room
 				}
 				// f_EffectPositon must hold three comma-separated numbers. They are parsed with
 				// the invariant culture so a decimal point reads the same under every locale.
-				string[] array = config.f_EffectPositon.Split(new char[]
+				string[] posParts = config.f_EffectPositon.Split(new char[]
 				{
 					','
 				});
-				Vector3 zero = new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture));
+				Vector3 offset = new Vector3(float.Parse(posParts[0], CultureInfo.InvariantCulture), float.Parse(posParts[1], CultureInfo.InvariantCulture), float.Parse(posParts[2], CultureInfo.InvariantCulture));
 				// Company 0 targets the players: the effect plays on the partner here and on the
 				// local character below. Company 2 uses the stage's skillfx marker, and any other
 				// value uses the boss.
@@ -452,7 +452,7 @@ namespace Room
 					targetPos = character.ToTargerLocal(StageRoot);
 					if (otherCharacter != null)
 					{
-						battleEffectCtrl.PlayEffect(config.f_Skilleffect, StageRoot, otherCharacter.ToTargerLocal(StageRoot) + zero, null, 6f);
+						battleEffectCtrl.PlayEffect(config.f_Skilleffect, StageRoot, otherCharacter.ToTargerLocal(StageRoot) + offset, null, 6f);
 					}
 				}
 				else if (config.f_SkillCompany == 2U)
@@ -465,7 +465,7 @@ namespace Room
 				}
 				// The incoming targetPos argument is always replaced by one of the branches above
 				// before it is used.
-				battleEffectCtrl.PlayEffect(config.f_Skilleffect, StageRoot, targetPos + zero, null, 6f);
+				battleEffectCtrl.PlayEffect(config.f_Skilleffect, StageRoot, targetPos + offset, null, 6f);
 				if (group.time != 0f)
 				{
 					yield return new WaitForSeconds(group.time);
