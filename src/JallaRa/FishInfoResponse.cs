@@ -21,9 +21,9 @@ namespace JallaRa
             m_nHungary = DataIn.GetByte();
 
 
-            ushort num4 = DataIn.GetUShort();
+            ushort dropCount = DataIn.GetUShort();
             // Item IDs are kept in arrival order, and duplicates are kept too.
-            for (int i = 0; i < num4; i++)
+            for (int i = 0; i < dropCount; i++)
             {
                 int itemID = DataIn.GetInt();
                 m_listDrop.Add(itemID);
@@ -69,8 +69,8 @@ namespace JallaRa
             for (int i = 0; i < handbooksize; i++)
             {
                 uint type = DataIn.GetUInt();
-                bool num4 = DataIn.GetBool();
-                m_mapHandbook[type] = num4;
+                bool seen = DataIn.GetBool();
+                m_mapHandbook[type] = seen;
             }
             ushort size = DataIn.GetUShort();
             for (int i = 0; i < size; i++)
@@ -108,8 +108,8 @@ namespace JallaRa
         public void doDecode(JallaRa.Network.Utility.NetReadBuffer DataIn)
         {
             m_nRoleID = DataIn.GetUInt();
-            ushort num = DataIn.GetUShort();
-            for(int i = 0; i < num; i++)
+            ushort fishCount = DataIn.GetUShort();
+            for(int i = 0; i < fishCount; i++)
             {
                 long key = DataIn.GetInt64();
                 FishInfo info = new FishInfo();

@@ -45,33 +45,33 @@ public class DanceCompanyProgresser : IMsgProcesser
 		{
 			// "as" yields null if the built object is not this class, so subscribers can receive
 			// null.
-			GameMsg_S2C_DanceGroupFight_SyncInfo obj3 = msg as GameMsg_S2C_DanceGroupFight_SyncInfo;
+			GameMsg_S2C_DanceGroupFight_SyncInfo reply = msg as GameMsg_S2C_DanceGroupFight_SyncInfo;
 			// With no subscriber, the message is dropped without a log.
-			OnDanceGroupFightSyncInfo?.Invoke(obj3);
+			OnDanceGroupFightSyncInfo?.Invoke(reply);
 			break;
 		}
 		case GameMsgType.MSG_S2C_DanceGroupFight_ApplyRes:
 		{
-			GameMsg_S2C_DanceGroupFight_ApplyRes obj2 = msg as GameMsg_S2C_DanceGroupFight_ApplyRes;
-			OnDanceGroupFightApplyRes?.Invoke(obj2);
+			GameMsg_S2C_DanceGroupFight_ApplyRes reply = msg as GameMsg_S2C_DanceGroupFight_ApplyRes;
+			OnDanceGroupFightApplyRes?.Invoke(reply);
 			break;
 		}
 		case GameMsgType.MSG_S2C_DanceGroupFight_PersonalScoreRewardRes:
 		{
-			GameMsg_S2C_DanceGroupFight_PersonalScoreRewardRes obj5 = msg as GameMsg_S2C_DanceGroupFight_PersonalScoreRewardRes;
-			OnDanceGroupFightPersonalScoreRewardRes?.Invoke(obj5);
+			GameMsg_S2C_DanceGroupFight_PersonalScoreRewardRes reply = msg as GameMsg_S2C_DanceGroupFight_PersonalScoreRewardRes;
+			OnDanceGroupFightPersonalScoreRewardRes?.Invoke(reply);
 			break;
 		}
 		case GameMsgType.MSG_S2C_DanceGroupFight_GroupRankListRes:
 		{
-			GameMsg_S2C_DanceGroupFight_GroupRankListRes obj4 = msg as GameMsg_S2C_DanceGroupFight_GroupRankListRes;
-			OnDanceGroupFightGroupRankListRes?.Invoke(obj4);
+			GameMsg_S2C_DanceGroupFight_GroupRankListRes reply = msg as GameMsg_S2C_DanceGroupFight_GroupRankListRes;
+			OnDanceGroupFightGroupRankListRes?.Invoke(reply);
 			break;
 		}
 		case GameMsgType.MSG_S2C_DanceGroupFight_RoleRankListRes:
 		{
-			GameMsg_S2C_DanceGroupFight_RoleRankListRes obj = msg as GameMsg_S2C_DanceGroupFight_RoleRankListRes;
-			OnDanceGroupFightRoleRankListRes?.Invoke(obj);
+			GameMsg_S2C_DanceGroupFight_RoleRankListRes reply = msg as GameMsg_S2C_DanceGroupFight_RoleRankListRes;
+			OnDanceGroupFightRoleRankListRes?.Invoke(reply);
 			break;
 		}
 		default:
