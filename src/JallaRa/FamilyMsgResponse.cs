@@ -103,10 +103,10 @@ namespace JallaRa
         public override bool doDecode(JallaRa.Network.Utility.NetReadBuffer DataIn)
         {
             this.m_nMsgCode = DataIn.GetUInt();
-            ushort num4 = DataIn.GetUShort();
+            ushort memberCount = DataIn.GetUShort();
             // Each BasePlayerInfo reads its own fields, so the record layout must match it exactly
             // or every later entry is misread.
-            for (ushort i = 0; i < num4; i++)
+            for (ushort i = 0; i < memberCount; i++)
             {
                 BasePlayerInfo item = new BasePlayerInfo();
                 item.doDecode(DataIn);
