@@ -15,20 +15,20 @@ public class ParticleLOD : MonoBehaviour
 		switch (sysLevel)
 		{
 		case Device.SystemLevel.SysLevel.Low:
-			foreach (GameObject gameObject in this.lows)
+			foreach (GameObject lowObj in this.lows)
 			{
-				if (gameObject)
+				if (lowObj)
 				{
-					gameObject.SetActive(false);
+					lowObj.SetActive(false);
 				}
 			}
 			break;
 		case Device.SystemLevel.SysLevel.Midding:
-			foreach (GameObject gameObject2 in this.middles)
+			foreach (GameObject middleObj in this.middles)
 			{
-				if (gameObject2)
+				if (middleObj)
 				{
-					gameObject2.SetActive(false);
+					middleObj.SetActive(false);
 				}
 			}
 			break;
