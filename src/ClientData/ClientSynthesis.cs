@@ -86,20 +86,20 @@ namespace ClientData
                     if (formula.SynthesisItem.ComparedToSex(sex))
                     {
                         //条目需要数量是否满足
-                        bool flag = true;
-                        List<FormulaNeedData> list = formula.ListNeed;
-                        for (int i = 0, iMax = list.Count; i < iMax; i++)
+                        bool hasEnough = true;
+                        List<FormulaNeedData> needs = formula.ListNeed;
+                        for (int i = 0, iMax = needs.Count; i < iMax; i++)
                         {
                             // Counts only unequipped items, so worn items cannot be used as
                             // ingredients.
-                            if (CSingleton<ClientItem>.Singleton.GetUnEquipedItemAllCount(list[i].NeedID) < list[i].NeedCount)
+                            if (CSingleton<ClientItem>.Singleton.GetUnEquipedItemAllCount(needs[i].NeedID) < needs[i].NeedCount)
                             {
-                                flag = false;
+                                hasEnough = false;
                                 break;
                             }
                         }
 
-                        if (flag)
+                        if (hasEnough)
                         {
                             return true;
                         }
@@ -161,16 +161,16 @@ namespace ClientData
                     tempList = listExpendableBaby;
                 }
             }
-            bool flag = false;
+            bool anyCanSynthesis = false;
             // Furniture needs the workshop level; on failure this returns before any CanSynthesis
             // flag is updated, so the old flags remain.
             if (type == ItemBagFilter_Main.Discolor && !CSingleton<ClientCourtyard>.Singleton.CheckWorkshopLevel())
             {
-                return flag;
+                return anyCanSynthesis;
             }
             for (int i = 0; i < tempList.Count; i++)
             {
-                bool flag1 = true;
+                bool canSynthesis = true;
                 if (tempList[i].SynthesisItem.ComparedToSex(sex))
                 {
                     // 判断当前是否达到Baby解锁条件
@@ -184,20 +184,20 @@ namespace ClientData
                     {
                         // The loop keeps going after the first shortfall, but the flag guard skips
                         // further count lookups.
-                        if (flag1 && CSingleton<ClientItem>.Singleton.GetUnEquipedItemAllCount(tempList[i].ListNeed[j].NeedID) <
+                        if (canSynthesis && CSingleton<ClientItem>.Singleton.GetUnEquipedItemAllCount(tempList[i].ListNeed[j].NeedID) <
                             tempList[i].ListNeed[j].NeedCount)
                         {
-                            flag1 = false;
+                            canSynthesis = false;
                         }
                     }
                     // Caches the result for the sub-filter overloads below, which read
                     // CanSynthesis only; call this first or they use stale flags.
-                    tempList[i].CanSynthesis = flag1;
+                    tempList[i].CanSynthesis = canSynthesis;
                     // OR-accumulates so every recipe in the list still gets its flag refreshed.
-                    flag |= flag1;
+                    anyCanSynthesis |= canSynthesis;
                 }
             }
-            return flag;
+            return anyCanSynthesis;
         }
 
         public bool HasItemToSynthetise(ItemBagFilter_Clothing type,FormulaType fType)
@@ -509,15 +509,15 @@ namespace ClientData
             {
                 item = tempList[i].SynthesisItem;
 
-                bool flag = false;
+                bool matches = false;
                 // Only the clothing list applies the sexType argument; the other category getters
                 // ignore it.
                 if (item != null && item.ComparedToSex(sexType))
                 {
-                    flag = IsFilteredItemOfClothing(type, item);
+                    matches = IsFilteredItemOfClothing(type, item);
                 }
 
-                if (flag)
+                if (matches)
                 {
                     resultList.Add(tempList[i]);
                 }
