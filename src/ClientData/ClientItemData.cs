@@ -193,9 +193,9 @@ namespace ClientData
 			{
 				// m_nStarRate indexes the score list directly, so it must stay below the list
 				// length; a null list also throws here.
-				double num = this.ArrayStarRate[(int)this.m_nStarRate] * this.PartCoefficient;
-				num = Math.Round(num, 0, MidpointRounding.AwayFromZero);
-				this.clothStarMagnificence = (uint)num;
+				double magnificence = this.ArrayStarRate[(int)this.m_nStarRate] * this.PartCoefficient;
+				magnificence = Math.Round(magnificence, 0, MidpointRounding.AwayFromZero);
+				this.clothStarMagnificence = (uint)magnificence;
 			}
 			else
 			{
@@ -565,25 +565,25 @@ namespace ClientData
 			if (this.m_ConfigData != null && !string.IsNullOrEmpty(this.m_ConfigData.f_Gene))
 			{
 				GeneData geneData = new GeneData();
-				string[] array = this.m_ConfigData.f_Gene.Split(new char[]
+				string[] parts = this.m_ConfigData.f_Gene.Split(new char[]
 				{
 					','
 				}, StringSplitOptions.RemoveEmptyEntries);
-				int num = 0;
-				int num2 = 0;
-				int num3 = 0;
-				if (array.Length > 0 && int.TryParse(array[0], out num))
+				int geneId = 0;
+				int perAddExp = 0;
+				int secondType = 0;
+				if (parts.Length > 0 && int.TryParse(parts[0], out geneId))
 				{
-					geneData.geneId = (EGeneID)num;
+					geneData.geneId = (EGeneID)geneId;
 				}
-				if (array.Length > 1 && int.TryParse(array[1], out num3))
+				if (parts.Length > 1 && int.TryParse(parts[1], out secondType))
 				{
-					geneData.gene2rdType = num3;
+					geneData.gene2rdType = secondType;
 				}
 				// Reads index 2 only when a third field is present.
-				if (array.Length > 2 && int.TryParse(array[2], out num2))
+				if (parts.Length > 2 && int.TryParse(parts[2], out perAddExp))
 				{
-					geneData.perAddExp = num2;
+					geneData.perAddExp = perAddExp;
 				}
 				return geneData;
 			}
