@@ -828,19 +828,19 @@ namespace ClientData
                 string value = PlayerPrefs.GetString(ClientHonor.AchievementKey);
                 if (!string.IsNullOrEmpty(value))
                 {
-                    string[] array = value.Split('#');
-                    if ((array != null) && (array.Length != 0))
+                    string[] parts = value.Split('#');
+                    if ((parts != null) && (parts.Length != 0))
                     {
-                        int num = 0;
-                        int num2 = 0;
-                        int length = array.Length;
-                        while (num < length)
+                        int index = 0;
+                        int achievementId = 0;
+                        int length = parts.Length;
+                        while (index < length)
                         {
-                            if (int.TryParse(array[num], out num2))
+                            if (int.TryParse(parts[index], out achievementId))
                             {
-                                listAchievement.Add(num2);
+                                listAchievement.Add(achievementId);
                             }
-                            num++;
+                            index++;
                         }
                     }
                 }
