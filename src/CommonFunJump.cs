@@ -204,10 +204,10 @@ public class CommonFunJump
             {
                 if (CSingleton<ClientData.ClientRoom>.Singleton.CurrRoomInfo.isInRoom)
                 {
-                    UIWndBase uIWndBase = this.GetCurrentRoomUIWnd();
-                    if (uIWndBase != null)
+                    UIWndBase roomWnd = this.GetCurrentRoomUIWnd();
+                    if (roomWnd != null)
                     {
-                        uIWndBase.SetActiveByRoot(false);
+                        roomWnd.SetActiveByRoot(false);
                     }
                 }
                 UIManager.ShowUISync(UIFlag.ui_wishingwell, preID, null, hideID);
@@ -223,10 +223,10 @@ public class CommonFunJump
             {
                 if (CSingleton<ClientData.ClientRoom>.Singleton.CurrRoomInfo.isInRoom)
                 {
-                    UIWndBase uIWndBase2 = this.GetCurrentRoomUIWnd();
-                    if (uIWndBase2 != null)
+                    UIWndBase roomWnd = this.GetCurrentRoomUIWnd();
+                    if (roomWnd != null)
                     {
-                        uIWndBase2.SetActiveByRoot(false);
+                        roomWnd.SetActiveByRoot(false);
                     }
                 }
                 // The third argument selects the wishing well sub-page. Trace 12 passes null, and
@@ -244,10 +244,10 @@ public class CommonFunJump
             {
                 if (CSingleton<ClientData.ClientRoom>.Singleton.CurrRoomInfo.isInRoom)
                 {
-                    UIWndBase uIWndBase3 = this.GetCurrentRoomUIWnd();
-                    if (uIWndBase3 != null)
+                    UIWndBase roomWnd = this.GetCurrentRoomUIWnd();
+                    if (roomWnd != null)
                     {
-                        uIWndBase3.SetActiveByRoot(false);
+                        roomWnd.SetActiveByRoot(false);
                     }
                 }
                 UIManager.ShowUISync(UIFlag.ui_wishingwell, preID, 2, hideID);
@@ -263,10 +263,10 @@ public class CommonFunJump
             {
                 if (CSingleton<ClientData.ClientRoom>.Singleton.CurrRoomInfo.isInRoom)
                 {
-                    UIWndBase uIWndBase4 = this.GetCurrentRoomUIWnd();
-                    if (uIWndBase4 != null)
+                    UIWndBase roomWnd = this.GetCurrentRoomUIWnd();
+                    if (roomWnd != null)
                     {
-                        uIWndBase4.SetActiveByRoot(false);
+                        roomWnd.SetActiveByRoot(false);
                     }
                 }
                 UIManager.ShowUISync(UIFlag.ui_wishingwell, preID, 3, hideID);
@@ -461,18 +461,18 @@ public class CommonFunJump
                     }
                     else
                     {
-                        UI_SelectRoomWnd.RoomExtendData extendData2 = new UI_SelectRoomWnd.RoomExtendData();
-                        extendData2.roomType = ESelectRoomType.Heart;
-                        this.OpenSelectRoomUI(preID, hideID, extendData2);
+                        UI_SelectRoomWnd.RoomExtendData extendData = new UI_SelectRoomWnd.RoomExtendData();
+                        extendData.roomType = ESelectRoomType.Heart;
+                        this.OpenSelectRoomUI(preID, hideID, extendData);
                     }
                     break;
                 }
 
             case EQuest_Complete_Type.EQuest_Complete_DanceVote:
                 {
-                    UI_SelectRoomWnd.RoomExtendData extendData3 = new UI_SelectRoomWnd.RoomExtendData();
-                    extendData3.roomType = ESelectRoomType.Heart;
-                    this.OpenSelectRoomUI(preID, hideID, extendData3);
+                    UI_SelectRoomWnd.RoomExtendData extendData = new UI_SelectRoomWnd.RoomExtendData();
+                    extendData.roomType = ESelectRoomType.Heart;
+                    this.OpenSelectRoomUI(preID, hideID, extendData);
                     break;
                 }
 
@@ -541,9 +541,9 @@ public class CommonFunJump
             case EQuest_Complete_Type.EQuest_Complete_StarSign:
             case EQuest_Complete_Type.EQuest_Complete_Master_StarSignDance:
                 {
-                    UI_SelectRoomWnd.RoomExtendData extendData4 = new UI_SelectRoomWnd.RoomExtendData();
-                    extendData4.roomType = ESelectRoomType.Star;
-                    this.OpenSelectRoomUI(preID, hideID, extendData4);
+                    UI_SelectRoomWnd.RoomExtendData extendData = new UI_SelectRoomWnd.RoomExtendData();
+                    extendData.roomType = ESelectRoomType.Star;
+                    this.OpenSelectRoomUI(preID, hideID, extendData);
                     break;
                 }
 
@@ -654,9 +654,9 @@ public class CommonFunJump
 
             case EQuest_Complete_Type.EQuest_Complete_JoinDPWithMate:
                 {
-                    UI_SelectRoomWnd.RoomExtendData extendData5 = new UI_SelectRoomWnd.RoomExtendData();
-                    extendData5.roomType = ESelectRoomType.DanceBall;
-                    this.OpenSelectRoomUI(preID, hideID, extendData5);
+                    UI_SelectRoomWnd.RoomExtendData extendData = new UI_SelectRoomWnd.RoomExtendData();
+                    extendData.roomType = ESelectRoomType.DanceBall;
+                    this.OpenSelectRoomUI(preID, hideID, extendData);
                     break;
                 }
 
