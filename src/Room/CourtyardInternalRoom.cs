@@ -847,16 +847,16 @@ namespace Room
             Messenger<uint>.RemoveListener("EndSitDownState", OnEndSitDownState);
         }
 
-        private void QuitPlayer(uint arg1)
+        private void QuitPlayer(uint roleId)
         {
             HomeBed homeBed = null;
             // If the role shows up in several beds, the last match wins.
-            foreach (var v in _homeBed.SelectMany(homeBed => homeBed.CurrentPlayerData.Keys, (homeBed, vKey) => new { homeBed, vKey }).Where(a => a.vKey == arg1).Select(a => a.homeBed))
+            foreach (var v in _homeBed.SelectMany(homeBed => homeBed.CurrentPlayerData.Keys, (homeBed, vKey) => new { homeBed, vKey }).Where(a => a.vKey == roleId).Select(a => a.homeBed))
             {
                 homeBed = v;
             }
             if (homeBed == null) { return; }
-            homeBed.CurrentPlayerData.Remove(arg1);
+            homeBed.CurrentPlayerData.Remove(roleId);
             foreach (var value in homeBed.CurrentPlayerData.Values)
             {
                 // The remaining occupants are re-seated with playerIndex 0, so a solo pose is
@@ -2437,11 +2437,11 @@ namespace Room
                     }
 
 
-                    bool containsKey = m_SpecialModel.ContainsKey(FurnitureType.Floor);
-                    bool containsKey1 = m_SpecialModel.ContainsKey(FurnitureType.Wallpaper);
-                    if (containsKey && m_SpecialModel[FurnitureType.Floor] == itemId)
+                    bool hasFloor = m_SpecialModel.ContainsKey(FurnitureType.Floor);
+                    bool hasWallpaper = m_SpecialModel.ContainsKey(FurnitureType.Wallpaper);
+                    if (hasFloor && m_SpecialModel[FurnitureType.Floor] == itemId)
                     { return true; }
-                    else if (containsKey1 && m_SpecialModel[FurnitureType.Wallpaper] == itemId)
+                    else if (hasWallpaper && m_SpecialModel[FurnitureType.Wallpaper] == itemId)
                     { return true; }
 
                     if (room != null && (room.m_FloorId == itemId || room.m_WallId == itemId))
