@@ -46,7 +46,7 @@ public class UI_BabyItemCtrl : UI_BaseWidget
         }
         var baby = JallaRa.Network.Utility.CSingleton<ClientData.ClientBaby>.Singleton.GetBabyByID(m_babyID);
         // Sex 0 is drawn blue and any other value pink, using NGUI [rrggbb]...[-] color markup.
-        var strFormat = baby.EnumSex == 0
+        var strFormat = baby.EnumSex == ClientData.Sex_Type.Boy
             ? "[3ba5ff]{0}[-]"
             : "[ff458b]{0}[-]";
         var name = string.Format(strFormat, baby.m_strName);

@@ -89,7 +89,7 @@ public class UI_Cell_DanceCompanyWar_Task : UI_BaseWidget {
         this.LabelContent.text = _config.f_Describe;
         // Sex 0 uses the male reward; the string must be "itemId,count", or Parse and the index
         // read fail.
-        string[] rewardArray = (int)CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? _config.f_MaleReward.Split(',') : _config.f_FemaleReward.Split(',');
+        string[] rewardArray = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? _config.f_MaleReward.Split(',') : _config.f_FemaleReward.Split(',');
         uint itemID = uint.Parse(rewardArray[0]);
         uint val = uint.Parse(rewardArray[1]);
         this.LabelReward.text = string.Format("{0} *{1}", Config_t_item.Singleton.GetConfig(itemID).f_Name, val);

@@ -24,7 +24,7 @@ public class UI_Cell_DanceCompany_Reward : UI_BaseWidget {
 
     public void ShowUI(Item_t_dancecompany_war_reward data) {
         GameHelper.RewardItem reward;
-        if ((int)CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0)
+        if (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy)
             reward = GameHelper.ParseReward(data.f_RewardMale);
         else
             reward = GameHelper.ParseReward(data.f_RewardFemale);

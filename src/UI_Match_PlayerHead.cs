@@ -24,7 +24,7 @@ public class UI_Match_PlayerHead : MonoBehaviour
 		{
 			m_Label_Name.text = info.Name;
 			// A nonzero sex uses "sex_1", zero uses "sex_0".
-			m_Sp_Sex.spriteName = (info.RoleSex != 0) ? "sex_1" : "sex_0";
+			m_Sp_Sex.spriteName = (info.RoleSex != Sex_Type.Boy) ? "sex_1" : "sex_0";
 			PhotoLoadHelp.instance.LoadPhotoHeadItem(info.SereverID, info.RoleID, info.RoleSex, delegate(PhotoItem _data)
 			{
 				m_Tex_Head.mainTexture = _data.texture;
@@ -36,7 +36,7 @@ public class UI_Match_PlayerHead : MonoBehaviour
 	{
 		ClientData.RoleInfoData roleInfo = CSingleton<ClientPlayer>.Singleton.RoleInfo;
 		m_Label_Name.text = roleInfo.RoleName;
-		m_Sp_Sex.spriteName = ((roleInfo.RoleSex != 0) ? "sex_1" : "sex_0");
+		m_Sp_Sex.spriteName = ((roleInfo.RoleSex != Sex_Type.Boy) ? "sex_1" : "sex_0");
 		PhotoLoadHelp.instance.LoadPhotoHeadItem(roleInfo.SereverID, roleInfo.RoleID, roleInfo.RoleSex, delegate(PhotoItem _data)
 		{
 			m_Tex_Head.mainTexture = _data.texture;

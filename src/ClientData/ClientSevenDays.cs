@@ -83,7 +83,7 @@ namespace ClientData
                 {
                     // Role sex 0 picks the male final reward and any other value picks the female
                     // one.
-                    var list = GameHelper.ParseRewards(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? v.f_FinalRewardMale : v.f_FinalRewardFemale);
+                    var list = GameHelper.ParseRewards(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? v.f_FinalRewardMale : v.f_FinalRewardFemale);
                     // The same list is cleared and refilled on every get, so a list returned
                     // earlier changes under its holder.
                     rewardItem.Clear();

@@ -1227,7 +1227,7 @@ namespace Dance
                 ClientData.RoomPlayerData roomPlayerData = new ClientData.RoomPlayerData();
                 Item_t_star_sign_boss bossCfg = Config_t_star_sign_boss.Singleton.GetConfig(danceParam.BossId);
                 roomPlayerData.roleName = bossCfg.f_BossName;
-                string equipIds = (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? bossCfg.f_BossEquipM : bossCfg.f_f_BossEquipF);
+                string equipIds = (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? bossCfg.f_BossEquipM : bossCfg.f_f_BossEquipF);
                 List<uint> tmpList = new List<uint>();
                 string[] strArr = equipIds.Split('|');
                 int tmpIndex = 0;

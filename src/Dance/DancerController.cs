@@ -151,9 +151,9 @@ namespace Dance
                 // Random.Range on ints excludes the upper bound, so with 10 entries it picks 1..5,
                 // giving ids 1,3,5,7,9 or 2,4,6,8,10. An odd-length array leaves its last entry
                 // unused.
-                int npcId = playerData.sextype == 0
-                    ? UnityEngine.Random.Range(1, arr.Length / 2 + 1)*2 - 1
-                    : UnityEngine.Random.Range(1, arr.Length / 2 + 1)*2;
+                int npcId = playerData.sextype == Sex_Type.Boy
+                    ? (int) (UnityEngine.Random.Range(1, arr.Length / 2 + 1))*2 - 1
+                    : (int) (UnityEngine.Random.Range(1, arr.Length / 2 + 1))*2;
                 // The partner's outfit replaces whatever equipment came with the room data; each
                 // '|'-separated field must parse as uint or construction throws.
                 playerData.equipIdList.Clear();

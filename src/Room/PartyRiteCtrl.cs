@@ -368,7 +368,7 @@ namespace Room
                 else if (outPutName.Equals(PlayerTagName[5]))
                 {
                     if (dicCharacter.ContainsKey(PlayerTagName[2]) &&
-                        dicCharacter[PlayerTagName[2]].SexType == 0)
+                        dicCharacter[PlayerTagName[2]].SexType == Sex_Type.Boy)
                     {
                         pd.SetGenericBinding(output.Current.sourceObject, dicCharacter[PlayerTagName[2]].gameObject);
                     }
@@ -384,7 +384,7 @@ namespace Room
                 else if (outPutName.Equals(PlayerTagName[7]))
                 {
                     if (dicCharacter.ContainsKey(PlayerTagName[3]) &&
-                        dicCharacter[PlayerTagName[3]].SexType == 0)
+                        dicCharacter[PlayerTagName[3]].SexType == Sex_Type.Boy)
                     {
                         pd.SetGenericBinding(output.Current.sourceObject, dicCharacter[PlayerTagName[3]].gameObject);
                     }

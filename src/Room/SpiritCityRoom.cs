@@ -2220,7 +2220,7 @@ namespace Room
                 if (IsPutOnRenYuCloth(player))
                 {
                     isMermaidCostume = true;    
-                    List<uint> swimClothIds = new List<uint>(player.roomPlayer.sextype == 0
+                    List<uint> swimClothIds = new List<uint>(player.roomPlayer.sextype == Sex_Type.Boy
                         ? ItemCommonDef.RenYuTransformIDsBoy
                         : ItemCommonDef.RenYuTransformIDsGirl);
 
@@ -2251,7 +2251,7 @@ namespace Room
             
             if (IsPutOnRenYuCloth(player))
             {
-                List<uint> clothIds = new List<uint>(player.roomPlayer.sextype == 0
+                List<uint> clothIds = new List<uint>(player.roomPlayer.sextype == Sex_Type.Boy
                     ? ItemCommonDef.RenYuItemIDsBoy
                     : ItemCommonDef.RenYuItemIDsGirl);
                 player.player.LoadAndPutOnCostume(clothIds);

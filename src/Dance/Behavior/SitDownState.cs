@@ -188,7 +188,7 @@ namespace Dance.Behavior
                     }
                     else
                     {
-                        idx = localplayerSex == 0 ? 0 : 1;
+                        idx = localplayerSex == Sex_Type.Boy ? 0 : 1;
                         return actions[idx];
                     }
                 }

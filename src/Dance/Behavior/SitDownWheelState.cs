@@ -95,7 +95,7 @@ namespace Dance.Behavior
         /// </summary>
         public string GetAnimName()
         {
-            if (PlayerCtrl.PlayerSex == 0)
+            if (PlayerCtrl.PlayerSex == ClientData.Sex_Type.Boy)
             {
                 if (!isLeft)
                     return RightBoyName;

@@ -200,7 +200,7 @@ namespace Modules.UI
                 // The friend is looked up after the accept succeeds, so the entry is expected to
                 // exist by then.
                 FriendInfo info = CSingleton<ClientFriend>.Singleton.GetFriend(CurrData.m_nRoleID);
-                string userStr = string.Format(Localization.Get(info.Sex == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), info.Name);
+                string userStr = string.Format(Localization.Get(info.Sex == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), info.Name);
                 UIMessageMgr.ShowMessageBoxOnlyOK(string.Format(Localization.Get("Friend_AddFriendSuc"), userStr), null, null);
             },
                 (GameMsg_S2C_AcceptApplicationFail failedRes) => {

@@ -62,7 +62,7 @@ namespace Modules.UI
                     rewardArray[i].Hide();
                 }
                 // 奖励
-                var rewards = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? currMeetTaskCfg.f_MaleReward : currMeetTaskCfg.f_FemaleReward);
+                var rewards = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? currMeetTaskCfg.f_MaleReward : currMeetTaskCfg.f_FemaleReward);
                 // Rewards beyond the slot count are dropped. Example: 3 slots and 5 rewards show
                 // the first 3.
                 for (int i = 0, cnt = Mathf.Min(rewardArray.Length, rewards.Count); i < cnt; i++)

@@ -310,10 +310,10 @@ namespace Modules.UI
                     {
                         // A sex value of 0 selects the M reward column and any other value selects
                         // the F column.
-                        strAwards = (byte)playerSex == 0 ? arryActivityAvenueLevel[index].f_StarlightRewardM : arryActivityAvenueLevel[index].f_StarlightRewardF;
+                        strAwards = playerSex == Sex_Type.Boy ? arryActivityAvenueLevel[index].f_StarlightRewardM : arryActivityAvenueLevel[index].f_StarlightRewardF;
                         ParseRewards(strAwards, awardDic);
                     }
-                    strAwards = (byte)playerSex == 0 ? arryActivityAvenueLevel[index].f_OrdinaryRewardM : arryActivityAvenueLevel[index].f_OrdinaryRewardF;
+                    strAwards = playerSex == Sex_Type.Boy ? arryActivityAvenueLevel[index].f_OrdinaryRewardM : arryActivityAvenueLevel[index].f_OrdinaryRewardF;
                     ParseRewards(strAwards, awardDic);
                 }
             }

@@ -81,7 +81,7 @@ namespace Modules.UI
                     m_LabelPlan.gameObject.SetActive(true);
                     m_Slider.value = 0.0f;
                     m_Slider.thumb.gameObject.SetActive(false);
-                    var rewards = (int)CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? GameHelper.ParseRewards(m_config.f_MaleReward) : GameHelper.ParseRewards(m_config.f_FemaleReward);
+                    var rewards = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? GameHelper.ParseRewards(m_config.f_MaleReward) : GameHelper.ParseRewards(m_config.f_FemaleReward);
                     // Only the first parsed reward is shown; an empty reward string would throw.
                     var config = Config_t_item.Singleton.GetConfig(rewards[0].ItemID);
                     m_LabelAward.text = string.Format("{0}+{1}", config.f_Name, rewards[0].ItemCount);
@@ -110,7 +110,7 @@ namespace Modules.UI
                     m_SpriteStartLabel.color = GameHelper.HexToColor("#6a6768");
                     m_LabelDec.text = m_config.f_Describe;
                     m_LabelName.text = m_config.f_TaskName;
-                    var rewards = (int)CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? GameHelper.ParseRewards(m_config.f_MaleReward) : GameHelper.ParseRewards(m_config.f_FemaleReward);
+                    var rewards = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? GameHelper.ParseRewards(m_config.f_MaleReward) : GameHelper.ParseRewards(m_config.f_FemaleReward);
                     var config = Config_t_item.Singleton.GetConfig(rewards[0].ItemID);
                     m_LabelAward.text = string.Format("{0}{1}{2}", config.f_Name, "+", rewards[0].ItemCount);
                     m_LabelPlan.gameObject.SetActive(false);
@@ -166,7 +166,7 @@ namespace Modules.UI
                     if (m_TaskInfo != null)
                     {
                         m_LabelEndTime.text = string.Format(Localization.Get("截至时间:{0}"), Info.f_EndTime);
-                        var rewards = (int)CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? GameHelper.ParseRewards(m_config.f_MaleReward) : GameHelper.ParseRewards(m_config.f_FemaleReward);
+                        var rewards = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? GameHelper.ParseRewards(m_config.f_MaleReward) : GameHelper.ParseRewards(m_config.f_FemaleReward);
                         var config = Config_t_item.Singleton.GetConfig(rewards[0].ItemID);
                         m_LabelAward.text = string.Format("{0}{1}{2}", config.f_Name, "+", rewards[0].ItemCount);
                         this.m_SpriteLock.gameObject.SetActive(false);

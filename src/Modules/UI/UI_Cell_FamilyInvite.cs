@@ -39,7 +39,7 @@ namespace Modules.UI
             lblName.text = data.name;
             roleID = data.roleID;
             // Only 0 maps to "Sex_0"; every other value shows "Sex_1".
-            spSex.spriteName = data.sex == 0 ? "Sex_0" : "Sex_1";
+            spSex.spriteName = data.sex == Sex_Type.Boy ? "Sex_0" : "Sex_1";
             lblPos.text = data.city;
             lblLevel.text = "Lv." + data.lvl.ToString();
             var sx = (GameHelper.Constellation)data.constellation;

@@ -34,7 +34,7 @@ namespace Modules.UI {
 
 			// Sex 0 gets the blue NGUI color tag and any other value gets pink. The name goes into
 			// the {0} slot.
-			string nameColor = baby.EnumSex == 0 ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
+			string nameColor = baby.EnumSex == Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
 			nameColor = string.Format(nameColor, baby.m_strName);
 			lblName.text = nameColor;
 			

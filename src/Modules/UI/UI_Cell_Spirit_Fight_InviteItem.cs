@@ -82,7 +82,7 @@ namespace Modules.UI
 
             this.gender = info.Sex;
             m_Tex_Head.InitInfo(info.RoleID, this.gender, info.frameID);
-            m_Sprite_Sex.spriteName = info.Sex == 0 ? "Sex_0" : "Sex_1";
+            m_Sprite_Sex.spriteName = info.Sex == ClientData.Sex_Type.Boy ? "Sex_0" : "Sex_1";
             m_Label_Name.text = info.Name;
 
             // The VIP icon is rebuilt on each reset, because rows are reused for different

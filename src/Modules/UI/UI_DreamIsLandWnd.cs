@@ -1936,7 +1936,7 @@ namespace Modules.UI
             RoomPlayerData roomPlayerData = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.GetPlayerById(data.inviteRoleId);
             if (roomPlayerData != null)
             {
-                string sex = string.Format(Localization.Get(roomPlayerData.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), roomPlayerData.roleName);
+                string sex = string.Format(Localization.Get(roomPlayerData.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), roomPlayerData.roleName);
                 Item_t_item arch = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string msg = null;
                 if (data.config.f_type != 1)

@@ -100,7 +100,7 @@ namespace Modules.UI
 
             // A sex of 0 selects the male rewards and any other value the female rewards; items
             // that CreateItem returns null for are skipped.
-            List<GameHelper.RewardItem> rewardItemList = GameHelper.ParseRewards(roleSex == 0 ? m_FishingQuest.f_MaleReward : m_FishingQuest.f_FemaleReward);
+            List<GameHelper.RewardItem> rewardItemList = GameHelper.ParseRewards(roleSex == Sex_Type.Boy ? m_FishingQuest.f_MaleReward : m_FishingQuest.f_FemaleReward);
 
             for (int i = 0, imax = rewardItemList.Count; i < imax; ++i)
             {
@@ -194,7 +194,7 @@ namespace Modules.UI
             }
     
             //弹出奖励预览
-            List<RewardItemElem> rewardItemList = GameHelper.ParseRewardItems(roleSex == 0 ? m_FishingQuest.f_MaleReward : m_FishingQuest.f_FemaleReward);
+            List<RewardItemElem> rewardItemList = GameHelper.ParseRewardItems(roleSex == Sex_Type.Boy ? m_FishingQuest.f_MaleReward : m_FishingQuest.f_FemaleReward);
 
             m_Btn_GetReward.SetActive(false);
             m_Btn_HaveReceived.SetActive(true);

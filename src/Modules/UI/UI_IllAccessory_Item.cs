@@ -49,7 +49,7 @@ namespace Modules.UI
             uint composeID = 0;
             // Sex value 0 selects the male name, reward and compose list. Only the first compose
             // ID is used, so that list must not be empty.
-            if(sex == 0)
+            if(sex == Sex_Type.Boy)
             {
                 composeID = config.MaleComposeIDList[0];
                 Name.text = config.f_MaleName;
@@ -91,7 +91,7 @@ namespace Modules.UI
             // FinishHandBookList holds the handbook IDs whose reward was already claimed.
             List<uint> handBookList = JallaRa.Network.Utility.CSingleton<ClientItem>.Singleton.FinishHandBookList;
             uint handBookID = config.f_IllustratedHandbookID;
-            uint composeID = sex == 0 ? config.MaleComposeIDList[0] : config.FeMaleComposeIDList[0];
+            uint composeID = sex == Sex_Type.Boy ? config.MaleComposeIDList[0] : config.FeMaleComposeIDList[0];
             //奖励已领取
             if (handBookList.Contains(handBookID))
             {
@@ -158,7 +158,7 @@ namespace Modules.UI
                 rewardItem.m_nItemID = 25;
                 // The popup count is parsed from the reward text for the player's sex. The text
                 // must be a plain unsigned number.
-                rewardItem.m_nCount = uint.Parse(sex == 0 ? config.MaleReward : config.FeMaleReward);
+                rewardItem.m_nCount = uint.Parse(sex == Sex_Type.Boy ? config.MaleReward : config.FeMaleReward);
                 rewardItem.m_nMatune = -1;
                 List<JallaRa.RewardItemElem> rewardItems = new List<JallaRa.RewardItemElem>();
                 rewardItems.Add(rewardItem);

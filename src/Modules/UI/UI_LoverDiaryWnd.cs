@@ -99,7 +99,7 @@ namespace Modules.UI
             {
                 // Otherwise, the sex value 0 gets the blue colour and the other role gets the pink
                 // one.
-                if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0)
+                if (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy)
                 {
                     dic[roleID].nameColor = new Color32(24, 170, 255, 255);
                     dic[coupleID].nameColor = new Color32(255, 59, 128, 255);

@@ -481,7 +481,7 @@ namespace Modules.UI
             {
                 // The inviter's name is coloured by sextype: 0 gets one colour and any other value
                 // the other.
-                var format = inviteRole.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]";
+                var format = inviteRole.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]";
                 string roleName = string.Format(Localization.Get(format), inviteRole.roleName);
                 var tableItem = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string tips = null;

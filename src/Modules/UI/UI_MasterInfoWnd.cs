@@ -774,7 +774,7 @@ namespace Modules.UI
         /// </summary>
         private void ShowReward(string maleReward, string femaleReward)
         {
-            UI_ItemRewardWnd.Create(GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? maleReward : femaleReward), UIFlag.none);
+            UI_ItemRewardWnd.Create(GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? maleReward : femaleReward), UIFlag.none);
         }
 
         private void RefreshTaskInfo()
@@ -805,7 +805,7 @@ namespace Modules.UI
             if (msg.m_nMsgCode == 0)
             {
                 Item_t_quest config = Config_t_quest.Singleton.GetConfig(msg.m_nQuestID);
-                List<RewardItemElem> list = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? config.f_MaleReward : config.f_FemaleReward);
+                List<RewardItemElem> list = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? config.f_MaleReward : config.f_FemaleReward);
                 UIManager.ShowUISync(UIFlag.ui_item_reward, UIFlag.none, list, UIFlag.none);
                 RefreshHonourRedPoint();
             }

@@ -95,7 +95,7 @@ namespace Modules.UI
 			m_TexTitle.SetMainTexture("NewGift", "new_gift_title", true, true, false);
 			m_TexDes.SetMainTexture("NewGift", "new_gift_des", true, true, false);
 			m_TexDes1.SetMainTexture("NewGift", "new_gift_des1", true, true, false);
-			string rewardText = ((int)CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? Config.f_MaleRewardItem : Config.f_FeMaleRewardItem;
+			string rewardText = (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy) ? Config.f_MaleRewardItem : Config.f_FeMaleRewardItem;
 			for (int i = 0; i < m_CellNewGift.Length; i++)
 			{
 				m_CellNewGift[i].gameObject.SetActive(value: false);
@@ -144,7 +144,7 @@ namespace Modules.UI
 				CSingleton<ClientData.ClientVIP>.Singleton.ReceiveFirstChargeReward(Config.f_id, delegate
 				{
 					UIMessageMgr.ShowMsgWait(false);
-					UI_ItemRewardWnd.ShowItemRewardWnd(((int)CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? Config.f_MaleRewardItem : Config.f_FeMaleRewardItem, UIFlag.none);
+					UI_ItemRewardWnd.ShowItemRewardWnd((CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy) ? Config.f_MaleRewardItem : Config.f_FeMaleRewardItem, UIFlag.none);
 					OnClickClose(null);
 				});
 			}

@@ -215,7 +215,7 @@ namespace Modules.UI
             lbl_CurrentPrice.text = config.f_NewPrice.ToString();
 
             rewardList.Clear();
-            List<GameHelper.RewardItem> list = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ?
+            List<GameHelper.RewardItem> list = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ?
                 config.m_MaleItems : config.m_FemaleItems;
             for (int i = 0; i < shopItemPools.Count; i++)
             {

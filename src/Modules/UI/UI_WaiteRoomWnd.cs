@@ -1211,7 +1211,7 @@ namespace Modules.UI
             if (inviteRoomInfo != null)
             {
                 // sextype 0 picks the first name color and any other value picks the second.
-                string namestring = string.Format(Localization.Get(inviteRoomInfo.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), inviteRoomInfo.roleName);
+                string namestring = string.Format(Localization.Get(inviteRoomInfo.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), inviteRoomInfo.roleName);
                 Item_t_item itemInfo = Config_t_item.Singleton.GetConfig(data.config.f_item);
 
                 string msg = null;

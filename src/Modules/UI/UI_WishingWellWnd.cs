@@ -1192,7 +1192,7 @@ namespace Modules.UI
             {
                 // RoleSex 0 selects the male showcase list and any other value the female one.
                 // ShowRewardWnd (1322) makes the same choice, so both places must stay in step.
-                List<uint> firstList = (int) JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? wisID.FirstDisplayMaleList : wisID.FirstDisplayFemaleList;
+                List<uint> firstList = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? wisID.FirstDisplayMaleList : wisID.FirstDisplayFemaleList;
                 for (int i = 0; i < firstList.Count; i++)
                 {
                     if (JallaRa.Network.Utility.CSingleton<ClientData.ClientItem>.Singleton.GetItemAllCount(firstList[i]) == 0)
@@ -1445,7 +1445,7 @@ namespace Modules.UI
                     {
                         UI_FirstShowWnd.CreateUI(new UI_FirstShowWnd.FirstShowParam()
                         {
-                            equipIDs = (int)JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? wishPool.FirstDisplayMaleList : wishPool.FirstDisplayFemaleList,
+                            equipIDs = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? wishPool.FirstDisplayMaleList : wishPool.FirstDisplayFemaleList,
                             firstShowIDs = itemIdList,
                         });
                     }

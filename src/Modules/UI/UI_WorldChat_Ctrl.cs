@@ -1095,7 +1095,7 @@ namespace Modules.UI
                         // Male is role sex 0. Every other value uses the female list.
                         UI_FirstShowWnd.CreateUI(new UI_FirstShowWnd.FirstShowParam()
                         {
-                            equipIDs = (ClientPlayer.Singleton.RoleInfo.RoleSex == 0 ? item2.FirstDisplayMaleList : item2.FirstDisplayFemaleList),
+                            equipIDs = (ClientPlayer.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? item2.FirstDisplayMaleList : item2.FirstDisplayFemaleList),
                             firstShowIDs = NotHave
                         });
                     }
@@ -1505,7 +1505,7 @@ namespace Modules.UI
         {
             if (null != m_PlayerSex)
             {
-                if (sex == 0)
+                if (sex == Sex_Type.Boy)
                     m_PlayerSex.spriteName = "chat_bubble2/gender_boy";
                 else
                     m_PlayerSex.spriteName = "chat_bubble2/gender_girl"; ;

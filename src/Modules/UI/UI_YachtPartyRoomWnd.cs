@@ -177,7 +177,7 @@ namespace Modules.UI
                 if (player.RoleID == CSingleton<ClientParty>.Singleton.CurrentParty.m_nOwnerID)//判断是否是作为当前玩家或对方玩家的数据
                 {
                     m_B_Name.text = player.Name;
-                    m_B_Sex.spriteName = (player.RoleSex == 0 ? "y_sign_men" : "y_sign_women");
+                    m_B_Sex.spriteName = (player.RoleSex == Sex_Type.Boy ? "y_sign_men" : "y_sign_women");
                     PhotoLoadHelp.instance.LoadPhotoHeadItem(player.SereverID, player.RoleID, player.RoleSex, _data => { m_B_Head.mainTexture = _data.texture; });
                 }
                 player1 = player;
@@ -189,7 +189,7 @@ namespace Modules.UI
                 if (player.RoleID == CSingleton<ClientParty>.Singleton.CurrentParty.m_nOwnerID)
                 {
                     m_M_Name_1.text = player.Name;
-                    m_M_Sex_1.spriteName =  (player.RoleSex == 0 ? "y_sign_men" : "y_sign_women");
+                    m_M_Sex_1.spriteName =  (player.RoleSex == Sex_Type.Boy ? "y_sign_men" : "y_sign_women");
                     PhotoLoadHelp.instance.LoadPhotoHeadItem(player.SereverID, player.RoleID, player.RoleSex, _data => { m_M_Head_1.mainTexture = _data.texture; });
                     player1 = player;
                 }
@@ -198,7 +198,7 @@ namespace Modules.UI
                 if (player.RoleID == CSingleton<ClientParty>.Singleton.CurrentParty.m_nOhterID)
                 {
                     m_M_Name_2.text = player.Name;
-                    m_M_Sex_2.spriteName =  (player.RoleSex == 0 ? "y_sign_men" : "y_sign_women");
+                    m_M_Sex_2.spriteName =  (player.RoleSex == Sex_Type.Boy ? "y_sign_men" : "y_sign_women");
                     PhotoLoadHelp.instance.LoadPhotoHeadItem(player.SereverID, player.RoleID, player.RoleSex, _data => { m_M_Head_2.mainTexture = _data.texture; });
                     player2 = player;
                 }
@@ -546,7 +546,7 @@ namespace Modules.UI
             // until it times out and is refused.
             if (askTipData != null)
             {
-                string strAskActionTip = string.Format(Localization.Get(askTipData.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), askTipData.roleName);
+                string strAskActionTip = string.Format(Localization.Get(askTipData.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), askTipData.roleName);
                 Item_t_item data_t_item = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string strAskActionItem = string.Empty;
                 // Type 1 uses the plain action text. Any other type uses the vehicle wording.

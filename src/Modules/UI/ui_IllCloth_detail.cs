@@ -299,7 +299,7 @@ namespace Modules.UI
                 mWnd.SetActiveByRoot(false); 
                 ConstellationsTrans.gameObject.SetActive(IsStarCloth);
                 // A sex value of 0 picks the male list; every other value picks the female list.
-                List<ClientItemData> clothes = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? 
+                List<ClientItemData> clothes = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? 
                     data.config.MaleComposeList : data.config.FeMaleComposeList;
                 loversShowIndex = 0;
                 // Stops at the first piece that has a lovers outfit index; 0 means none, which
@@ -540,7 +540,7 @@ namespace Modules.UI
                 modelID = 3;
                 cloth = config.FeMaleComposeList;
             }
-            else if (sex == 0)
+            else if (sex == Sex_Type.Boy)
             {
                 modelID = 2;
                 cloth = config.MaleComposeList;
