@@ -454,7 +454,7 @@ public class BagFittingClothesLogic
     {
         // Walks every slot value below 33 starting from Hair. Both dictionaries must have the same
         // keys with Equal items.
-        for (var i = ItemCloth_3rdType.Hair; (byte)i < 33; ++i)
+        for (var i = ItemCloth_3rdType.Hair; i < ItemCloth_3rdType.Max; ++i)
         {
             //如果有一种原色不包含以前的，那么就不是默认衣装
             if (m_CurClothes.ContainsKey(i) == m_DefaultCloth.ContainsKey(i))
@@ -471,7 +471,7 @@ public class BagFittingClothesLogic
     //检查自己有没有换装
     public bool IsChangeByEquiped()
     {
-        for (var i = ItemCloth_3rdType.Hair; (byte)i < 33; ++i)
+        for (var i = ItemCloth_3rdType.Hair; i < ItemCloth_3rdType.Max; ++i)
         {
             if (m_CurClothes.ContainsKey(i) == m_OriginCloth.ContainsKey(i))
             {
@@ -523,7 +523,7 @@ public class BagFittingClothesLogic
         bool ret = false;
         ClientItemData clientItemData = null;
         for (ItemCloth_3rdType itemCloth_3RdType = ItemCloth_3rdType.Hair;
-             (byte)itemCloth_3RdType < 33;
+             itemCloth_3RdType < ItemCloth_3rdType.Max;
              itemCloth_3RdType = (ItemCloth_3rdType)(byte)((byte)itemCloth_3RdType + 1))
         {
             clientItemData = null;
@@ -571,7 +571,7 @@ public class BagFittingClothesLogic
     {
         Dictionary<byte, long> ret = new Dictionary<byte, long>();
         for (ItemCloth_3rdType itemCloth_3RdType = ItemCloth_3rdType.Hair;
-            (byte)itemCloth_3RdType < 33;
+            itemCloth_3RdType < ItemCloth_3rdType.Max;
             itemCloth_3RdType = (ItemCloth_3rdType)(byte)((byte)itemCloth_3RdType + 1))
         {
             // Items whose SingleID is 0 are left out. Each item is keyed by its own cloth

@@ -58,12 +58,10 @@ namespace Baby
             //头发，衣服，裤子，鞋子
             Dictionary<ItemCloth_3rdType, ClientItemData> outputCloths = new Dictionary<ItemCloth_3rdType, ClientItemData>();
             BabyInfo tempBaby = CSingleton<ClientBaby>.Singleton.GetBabyByID(babyID);
-            // The keys are cast from 0 to 3, not taken from the slot enum values, so callers must
-            // read them as positions: hair, coat, pants, shoes.
-            outputCloths[(ItemCloth_3rdType)0] = GetDefaultCloth(ItemCloth_3rdType.Hair, tempBaby.EnumSex);
-            outputCloths[(ItemCloth_3rdType)1] = GetDefaultCloth(ItemCloth_3rdType.Coat, tempBaby.EnumSex);
-            outputCloths[(ItemCloth_3rdType)2] = GetDefaultCloth(ItemCloth_3rdType.Pants, tempBaby.EnumSex);
-            outputCloths[(ItemCloth_3rdType)3] = GetDefaultCloth(ItemCloth_3rdType.Shoes, tempBaby.EnumSex);
+            outputCloths[ItemCloth_3rdType.Hair] = GetDefaultCloth(ItemCloth_3rdType.Hair, tempBaby.EnumSex);
+            outputCloths[ItemCloth_3rdType.Coat] = GetDefaultCloth(ItemCloth_3rdType.Coat, tempBaby.EnumSex);
+            outputCloths[ItemCloth_3rdType.Pants] = GetDefaultCloth(ItemCloth_3rdType.Pants, tempBaby.EnumSex);
+            outputCloths[ItemCloth_3rdType.Shoes] = GetDefaultCloth(ItemCloth_3rdType.Shoes, tempBaby.EnumSex);
             return outputCloths;
         }
 

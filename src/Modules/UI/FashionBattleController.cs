@@ -1498,163 +1498,163 @@ namespace Modules.UI
                 {
                     if(item.f_Type2 == 4)
                     {
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)4 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.All ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)4 );
+                            costumeItems.Remove( ItemCloth_3rdType.All );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)5))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.UpBody))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)5 );
+                            costumeItems.Remove( ItemCloth_3rdType.UpBody );
                             // Add throws if the key already exists, so this relies on the covering
                             // and covered slots never being equipped together in the starting set.
-                            costumeItems.Add( (ItemCloth_3rdType)0, dictDefaultDefaultCloth[(ItemCloth_3rdType)0] );
+                            costumeItems.Add( ItemCloth_3rdType.Hair, dictDefaultDefaultCloth[ItemCloth_3rdType.Hair] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)6 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.AllBody ))
                         {
-                            costumeItems.Remove((ItemCloth_3rdType)6);
-                            costumeItems.Add( (ItemCloth_3rdType)0, dictDefaultDefaultCloth[(ItemCloth_3rdType)0] );
-                            costumeItems.Add( (ItemCloth_3rdType)3, dictDefaultDefaultCloth[(ItemCloth_3rdType)3] );
+                            costumeItems.Remove(ItemCloth_3rdType.AllBody);
+                            costumeItems.Add( ItemCloth_3rdType.Hair, dictDefaultDefaultCloth[ItemCloth_3rdType.Hair] );
+                            costumeItems.Add( ItemCloth_3rdType.Shoes, dictDefaultDefaultCloth[ItemCloth_3rdType.Shoes] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)1 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Coat ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)1 );
+                            costumeItems.Remove( ItemCloth_3rdType.Coat );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)2 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Pants ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)2 );
+                            costumeItems.Remove( ItemCloth_3rdType.Pants );
                         }
                     }
                     else if(item.f_Type2 == 6)
                     {
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)6 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.AllBody ))
                         {
-                            costumeItems.Remove((ItemCloth_3rdType)6);
+                            costumeItems.Remove(ItemCloth_3rdType.AllBody);
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)4 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.All ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)4 );
+                            costumeItems.Remove( ItemCloth_3rdType.All );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)5 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.UpBody ))
                         {
-                            costumeItems.Remove((ItemCloth_3rdType)5);
+                            costumeItems.Remove(ItemCloth_3rdType.UpBody);
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)1 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Coat ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)1 );
+                            costumeItems.Remove( ItemCloth_3rdType.Coat );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)2 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Pants ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)2 );
+                            costumeItems.Remove( ItemCloth_3rdType.Pants );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)0 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Hair ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)0 );
+                            costumeItems.Remove( ItemCloth_3rdType.Hair );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)3 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Shoes ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)3 );
+                            costumeItems.Remove( ItemCloth_3rdType.Shoes );
                         }
                     }
                     else if(item.f_Type2 == 5)
                     {
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)5 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.UpBody ))
                         {
-                            costumeItems.Remove((ItemCloth_3rdType)5);
+                            costumeItems.Remove(ItemCloth_3rdType.UpBody);
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)6 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.AllBody ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)6 );
-                            costumeItems.Add( (ItemCloth_3rdType)2, dictDefaultDefaultCloth[(ItemCloth_3rdType)2] );
-                            costumeItems.Add( (ItemCloth_3rdType)3, dictDefaultDefaultCloth[(ItemCloth_3rdType)3] );
+                            costumeItems.Remove( ItemCloth_3rdType.AllBody );
+                            costumeItems.Add( ItemCloth_3rdType.Pants, dictDefaultDefaultCloth[ItemCloth_3rdType.Pants] );
+                            costumeItems.Add( ItemCloth_3rdType.Shoes, dictDefaultDefaultCloth[ItemCloth_3rdType.Shoes] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)4 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.All ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)4 );
-                            costumeItems.Add( (ItemCloth_3rdType)2, dictDefaultDefaultCloth[(ItemCloth_3rdType)2] );
+                            costumeItems.Remove( ItemCloth_3rdType.All );
+                            costumeItems.Add( ItemCloth_3rdType.Pants, dictDefaultDefaultCloth[ItemCloth_3rdType.Pants] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)0 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Hair ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)0 );
+                            costumeItems.Remove( ItemCloth_3rdType.Hair );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)1 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Coat ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)1 );
+                            costumeItems.Remove( ItemCloth_3rdType.Coat );
                         }
                     }
                     else if(item.f_Type2 == 0)
                     {
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)0 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Hair ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)0 );
+                            costumeItems.Remove( ItemCloth_3rdType.Hair );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)5 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.UpBody ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)5 );
-                            costumeItems.Add( (ItemCloth_3rdType)1, dictDefaultDefaultCloth[(ItemCloth_3rdType)1] );
+                            costumeItems.Remove( ItemCloth_3rdType.UpBody );
+                            costumeItems.Add( ItemCloth_3rdType.Coat, dictDefaultDefaultCloth[ItemCloth_3rdType.Coat] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)6 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.AllBody ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)6 );
-                            costumeItems.Add( (ItemCloth_3rdType)1, dictDefaultDefaultCloth[(ItemCloth_3rdType)1] );
-                            costumeItems.Add( (ItemCloth_3rdType)2, dictDefaultDefaultCloth[(ItemCloth_3rdType)2] );
-                            costumeItems.Add( (ItemCloth_3rdType)3, dictDefaultDefaultCloth[(ItemCloth_3rdType)3] );
+                            costumeItems.Remove( ItemCloth_3rdType.AllBody );
+                            costumeItems.Add( ItemCloth_3rdType.Coat, dictDefaultDefaultCloth[ItemCloth_3rdType.Coat] );
+                            costumeItems.Add( ItemCloth_3rdType.Pants, dictDefaultDefaultCloth[ItemCloth_3rdType.Pants] );
+                            costumeItems.Add( ItemCloth_3rdType.Shoes, dictDefaultDefaultCloth[ItemCloth_3rdType.Shoes] );
                         }
                     }
                     else if(item.f_Type2 == 1)
                     {
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)1 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Coat ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)1 );
+                            costumeItems.Remove( ItemCloth_3rdType.Coat );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)5 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.UpBody ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)5 );
-                            costumeItems.Add( (ItemCloth_3rdType)0, dictDefaultDefaultCloth[(ItemCloth_3rdType)0] );
+                            costumeItems.Remove( ItemCloth_3rdType.UpBody );
+                            costumeItems.Add( ItemCloth_3rdType.Hair, dictDefaultDefaultCloth[ItemCloth_3rdType.Hair] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)6 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.AllBody ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)6 );
-                            costumeItems.Add( (ItemCloth_3rdType)0, dictDefaultDefaultCloth[(ItemCloth_3rdType)0] );
-                            costumeItems.Add( (ItemCloth_3rdType)2, dictDefaultDefaultCloth[(ItemCloth_3rdType)2] );
-                            costumeItems.Add( (ItemCloth_3rdType)3, dictDefaultDefaultCloth[(ItemCloth_3rdType)3] );
+                            costumeItems.Remove( ItemCloth_3rdType.AllBody );
+                            costumeItems.Add( ItemCloth_3rdType.Hair, dictDefaultDefaultCloth[ItemCloth_3rdType.Hair] );
+                            costumeItems.Add( ItemCloth_3rdType.Pants, dictDefaultDefaultCloth[ItemCloth_3rdType.Pants] );
+                            costumeItems.Add( ItemCloth_3rdType.Shoes, dictDefaultDefaultCloth[ItemCloth_3rdType.Shoes] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)4 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.All ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)4 );
-                            costumeItems.Add( (ItemCloth_3rdType)2, dictDefaultDefaultCloth[(ItemCloth_3rdType)2] );
+                            costumeItems.Remove( ItemCloth_3rdType.All );
+                            costumeItems.Add( ItemCloth_3rdType.Pants, dictDefaultDefaultCloth[ItemCloth_3rdType.Pants] );
                         }
                     }
                     else if(item.f_Type2 == 2)
                     {
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)2 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Pants ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)2 );
+                            costumeItems.Remove( ItemCloth_3rdType.Pants );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)6 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.AllBody ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)6 );
-                            costumeItems.Add( (ItemCloth_3rdType)0, dictDefaultDefaultCloth[(ItemCloth_3rdType)0] );
-                            costumeItems.Add( (ItemCloth_3rdType)1, dictDefaultDefaultCloth[(ItemCloth_3rdType)1] );
-                            costumeItems.Add( (ItemCloth_3rdType)3, dictDefaultDefaultCloth[(ItemCloth_3rdType)3] );
+                            costumeItems.Remove( ItemCloth_3rdType.AllBody );
+                            costumeItems.Add( ItemCloth_3rdType.Hair, dictDefaultDefaultCloth[ItemCloth_3rdType.Hair] );
+                            costumeItems.Add( ItemCloth_3rdType.Coat, dictDefaultDefaultCloth[ItemCloth_3rdType.Coat] );
+                            costumeItems.Add( ItemCloth_3rdType.Shoes, dictDefaultDefaultCloth[ItemCloth_3rdType.Shoes] );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)4 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.All ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)4 );
-                            costumeItems.Add( (ItemCloth_3rdType)1, dictDefaultDefaultCloth[(ItemCloth_3rdType)1] );
+                            costumeItems.Remove( ItemCloth_3rdType.All );
+                            costumeItems.Add( ItemCloth_3rdType.Coat, dictDefaultDefaultCloth[ItemCloth_3rdType.Coat] );
                         }
                     }
                     else if(item.f_Type2 == 3)
                     {
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)3 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.Shoes ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)3 );
+                            costumeItems.Remove( ItemCloth_3rdType.Shoes );
                         }
-                        if(costumeItems.ContainsKey( (ItemCloth_3rdType)6 ))
+                        if(costumeItems.ContainsKey( ItemCloth_3rdType.AllBody ))
                         {
-                            costumeItems.Remove( (ItemCloth_3rdType)6 );
-                            costumeItems.Add( (ItemCloth_3rdType)0, dictDefaultDefaultCloth[(ItemCloth_3rdType)0] );
-                            costumeItems.Add( (ItemCloth_3rdType)1, dictDefaultDefaultCloth[(ItemCloth_3rdType)1] );
-                            costumeItems.Add( (ItemCloth_3rdType)2, dictDefaultDefaultCloth[(ItemCloth_3rdType)2] );
+                            costumeItems.Remove( ItemCloth_3rdType.AllBody );
+                            costumeItems.Add( ItemCloth_3rdType.Hair, dictDefaultDefaultCloth[ItemCloth_3rdType.Hair] );
+                            costumeItems.Add( ItemCloth_3rdType.Coat, dictDefaultDefaultCloth[ItemCloth_3rdType.Coat] );
+                            costumeItems.Add( ItemCloth_3rdType.Pants, dictDefaultDefaultCloth[ItemCloth_3rdType.Pants] );
                         }
                     }
                     NewPlayer.PlayerCostumeBase cloth = new NewPlayer.PlayerCostumeBase(item.f_ItemID, sexType );
@@ -1670,7 +1670,7 @@ namespace Modules.UI
                 data = ClientItemData.CreateItem( entry.Value.ItemID );
                 // Only the main body slots are returned to the caller for the equipped-cloth
                 // record. The other slots still appear in the returned item list.
-                if(entry.Key == ItemCloth_3rdType.All || entry.Key == 0 || entry.Key == ItemCloth_3rdType.Coat || entry.Key == ItemCloth_3rdType.Shoes || entry.Key == ItemCloth_3rdType.UpBody || entry.Key == ItemCloth_3rdType.AllBody || entry.Key == ItemCloth_3rdType.Pants)
+                if(entry.Key == ItemCloth_3rdType.All || entry.Key == ItemCloth_3rdType.Hair || entry.Key == ItemCloth_3rdType.Coat || entry.Key == ItemCloth_3rdType.Shoes || entry.Key == ItemCloth_3rdType.UpBody || entry.Key == ItemCloth_3rdType.AllBody || entry.Key == ItemCloth_3rdType.Pants)
                 {
                     clothIDs.Add( entry.Value.ItemID );
                 }
