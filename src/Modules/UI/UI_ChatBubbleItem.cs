@@ -245,9 +245,9 @@ namespace Modules.UI
             // An entry under setting 4 in mineNewDecorateDic takes priority over the isUsed
             // record. When the entry exists, this item is marked used only if the stored index
             // equals its own.
-            if ((CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.ContainsKey((EBeautifySetting)4)))
+            if ((CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.ContainsKey(EBeautifySetting.ChatBubble)))
             {
-                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue((EBeautifySetting)4, out ui16);
+                CSingleton<ClientPlayer>.Singleton.mineNewDecorateDic.TryGetValue(EBeautifySetting.ChatBubble, out ui16);
                 m_isUsed = ui16 == this.m_config.f_Index;
             }
             else
