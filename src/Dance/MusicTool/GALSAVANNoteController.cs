@@ -1524,11 +1524,11 @@ namespace Dance.MusicTool
                 {
                     NotePool.SetRankEffectShow((int)note.Channel, (int)rank);
                 }
-                else if (isDone || (int)rank > 0)
+                else if (isDone || rank > eNoteJudgeLevel.Miss)
                 {
                     NotePool.SetRankEffectShow((int)note.Channel, (int)rank);
                 }
-                if (rank != 0 && isDone)
+                if (rank != eNoteJudgeLevel.Miss && isDone)
                 {
                     galsavanWnd.SetPressFxShow((int)note.Channel - 1, false);
                 }
@@ -1542,16 +1542,16 @@ namespace Dance.MusicTool
                 if (note.SendType == eNoteChannel.Double)
                 {
                     NotePool.SetRankEffectShow((int)note.doubleOtherChannel, (int)rank);
-                    if (rank != 0)
+                    if (rank != eNoteJudgeLevel.Miss)
                         galsavanWnd.SetHitFxShow((int)note.doubleOtherChannel - 1);
                 }
                 NotePool.SetRankEffectShow((int)note.Channel, (int)rank);
-                if (rank != 0)
+                if (rank != eNoteJudgeLevel.Miss)
                     galsavanWnd.SetHitFxShow((int)note.Channel - 1);
             }
             // Rank value 0 is a miss: the combo breaks, and a Cool or Bad dance result drops to
             // Finish.
-            if (rank == 0)
+            if (rank == eNoteJudgeLevel.Miss)
             {
                 if (AppInterface.DanceModule.DanceLogic.mineDanceResult == eDanceResult.AC || AppInterface.DanceModule.DanceLogic.mineDanceResult == eDanceResult.Bad)
                 {

@@ -41,7 +41,7 @@ namespace Dance.MusicTool
            RankMark mark = new RankMark();
 
             // A miss leaves ComboCount unchanged and still records a mark.
-            if (note.judgeLevel == 0)
+            if (note.judgeLevel == eNoteJudgeLevel.Miss)
             {
                 //miss不显示时间
                 mark.isShowTime = false;

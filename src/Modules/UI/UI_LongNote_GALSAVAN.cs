@@ -492,7 +492,7 @@ namespace Modules.UI
                         isJudge = true;
                         isDone = true;
                         judgeLevel = galsavanNote.RangeList[i].RangeRank;
-                        if ((int)judgeLevel < 4)
+                        if (judgeLevel < eNoteJudgeLevel.Perfect)
                         {
                             judgeLevel = eNoteJudgeLevel.Perfect;
                         }
@@ -523,7 +523,7 @@ namespace Modules.UI
             {
                 if (galsavanNote.RangeList[i].IsInRange(time))
                 {
-                    if ((int)galsavanNote.RangeList[i].RangeRank > 2)
+                    if (galsavanNote.RangeList[i].RangeRank > eNoteJudgeLevel.Cool)
                     {
                         isJudge = true;
                         isDone = true;
