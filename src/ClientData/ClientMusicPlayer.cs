@@ -595,7 +595,7 @@ namespace ClientData
                                 {
                                     list.Add(allSongDataList[i]);
                                 }
-                                else if (ml == 0)
+                                else if (ml == MusicLanguage.Death)
                                 {
                                     // A language value of 0 selects songs whose f_Death is 1.
                                     if (music.f_Death.Equals(1))

@@ -398,7 +398,7 @@ namespace Modules.UI
             // The right button moves to a lower value. Below 1 it resets to Bubble, with no strip
             // shift and no refresh.
             m_ModeContentGrid.CurrDanceGameMode--;
-            if ((int)m_ModeContentGrid.CurrDanceGameMode < 1)
+            if (m_ModeContentGrid.CurrDanceGameMode < eDanceGameMode.Bubble)
             {
                 m_ModeContentGrid.CurrDanceGameMode = eDanceGameMode.Bubble;
             }
@@ -513,7 +513,7 @@ namespace Modules.UI
 
             // The arrows are greyed at the ends of the range: the right arrow at mode 1 or lower,
             // the left arrow at totalModelCount.
-            if ((int)m_ModeContentGrid.CurrDanceGameMode <= 1)
+            if (m_ModeContentGrid.CurrDanceGameMode <= eDanceGameMode.Bubble)
             {
                 m_ModelRightBtnSpr.color = Color.black;
             }
