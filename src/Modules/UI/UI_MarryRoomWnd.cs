@@ -235,7 +235,7 @@ namespace Modules.UI
         {
             // A quit type of 0 shows no message. Any other value is turned into a localization key
             // by its enum name.
-            if (msg.m_nQuitType != 0)
+            if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }

@@ -255,7 +255,7 @@ namespace Modules.UI
             UIMessageMgr.ShowMsgWait(false);
             UIManager.HideUIWnd(m_UIID);
             // A result of 0 closes the panel without a message.
-            if (res != 0)
+            if (res != EChangeRoomHostRes.EChangeRoomHostRes_Success)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(res.ToString()));
             }
