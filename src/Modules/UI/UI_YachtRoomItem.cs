@@ -93,7 +93,7 @@ namespace Modules.UI
                 senderName.text = string.Format(Localization.Get("{0}赠送"), info.m_strSenderName);
             }
 			// An access value of 0 shows the open sprite. Any other value shows the locked one.
-			m_Lock.spriteName = (int)info.m_nAccess == 0 ? "y_sign_nolock" : "y_sign_lock"; 
+			m_Lock.spriteName = info.m_nAccess == EPartyAccessType.EPartyAccessType_None ? "y_sign_nolock" : "y_sign_lock"; 
 			m_Welcome.text = info.m_strDeclaration;
 
 
