@@ -1081,7 +1081,7 @@ namespace Node
                     else
                     {
                         // NavMeshState.None is the zero value, which turns the obstacle off.
-                        navMeshObstacle.enabled = m_NavMeshState != 0;
+                        navMeshObstacle.enabled = m_NavMeshState != NavMeshState.None;
                         RefreshNavMeshObstacle(navMeshObstacle, m_NavMeshState);
                         navMeshObstacle.center = Vector3.zero;
                     }
