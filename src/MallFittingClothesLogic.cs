@@ -144,7 +144,7 @@ public class MallFittingClothesLogic
             modelID = CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID;
             // Walks slot values from Hair up to 32; slots without a valid default are left out of
             // m_DefaultCloth.
-            for (ItemCloth_3rdType type = ItemCloth_3rdType.Hair; (byte)type < 33; ++type)
+            for (ItemCloth_3rdType type = ItemCloth_3rdType.Hair; type < ItemCloth_3rdType.Max; ++type)
             {
                 ClientItemData defaultItem = GetDefaultCloth(type);
                 if (defaultItem != null && defaultItem.IsValid())
@@ -646,7 +646,7 @@ public class MallFittingClothesLogic
     {
         Dictionary<byte, long> dictDatas = new Dictionary<byte, long>();
         MallFittingClothData data = null;
-        for (ItemCloth_3rdType type = ItemCloth_3rdType.Hair; (byte)type < 33; ++type)
+        for (ItemCloth_3rdType type = ItemCloth_3rdType.Hair; type < ItemCloth_3rdType.Max; ++type)
         {
             data = null;
             if (m_CurClothes.TryGetValue(type, out data))
