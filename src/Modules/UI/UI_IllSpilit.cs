@@ -239,9 +239,9 @@ namespace Modules.UI
             UIManager.HideUIWnd(UIID);
             if (PreUIID == UIFlag.ui_illustration)
             {
-                // Returning to the list screen passes the stored flag when it is 0 and 338 in
-                // every other case.
-                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, (UIFlag)(_preFlag == 0 ? (int)_preFlag : 338), false, _preFlag, UIID);
+                // Returning to the list screen passes the stored flag when it is none and
+                // ui_personal_info_new in every other case.
+                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == UIFlag.none ? _preFlag : UIFlag.ui_personal_info_new, false, _preFlag, UIID);
             }
             else
             {
