@@ -70,7 +70,7 @@ namespace Modules.UI
 				taskTag = data.taskTag;
 			}
 
-			texBg.SetMainTexture("UI_BG/", curTag == 0 ? mainBg : otherBg, true, false, false);
+			texBg.SetMainTexture("UI_BG/", curTag == eDanceCompanyWarTag.main ? mainBg : otherBg, true, false, false);
 			tagManager.SetSelectedIndex((int)curTag);
 			TagChoose((int)curTag);
 		}

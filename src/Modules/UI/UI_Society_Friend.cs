@@ -428,7 +428,7 @@ namespace Modules.UI
 
             // Index 4 is the blacklist title. The second argument is true only when the model
             // shown belongs to a blocked player.
-            yield return StartCoroutine(m_ModelCtrl.ShowModel(m_CurrentSelectRoleID, (byte) m_CurrentIndex == 4));
+            yield return StartCoroutine(m_ModelCtrl.ShowModel(m_CurrentSelectRoleID, (ClientData.UIFriendTagType) (byte) m_CurrentIndex == ClientData.UIFriendTagType.BlackList));
         }
 
         private IEnumerator GetRecentlyDanceData()
@@ -805,7 +805,7 @@ namespace Modules.UI
             if (m_CurrentSelectRoleID != roleId)
             {
                 m_CurrentSelectRoleID = roleId;
-                StartCoroutine(m_ModelCtrl.ShowModel(m_CurrentSelectRoleID, (byte) m_CurrentIndex == 4));
+                StartCoroutine(m_ModelCtrl.ShowModel(m_CurrentSelectRoleID, (ClientData.UIFriendTagType) (byte) m_CurrentIndex == ClientData.UIFriendTagType.BlackList));
                 for (int i = 0, Max = m_ListCell.Count; i < Max; ++i)
                 {
                     m_ListCell[i].UpdateSelected();
