@@ -150,7 +150,7 @@ public class Cat : MonoBehaviour
         
         // Hard-coded layer 14; raycasts or click handling that select the cat must use the same
         // layer.
-        gameObject.layer = 14;
+        gameObject.layer = (int)CameraLayer.Feedback;
         name = TagName.Cat;
 
         m_catAgent = gameObject.AddComponent<NavMeshAgent>();

@@ -174,7 +174,7 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
         obj.obj = UnityEngine.GameObject.Instantiate(this.trackProto[itemid].Prefab) as GameObject;
         obj.obj.transform.parent = this.trackPool[itemid].transform;
         //设置成不碰撞的，防止挡镜头
-        int _layer = 22;
+        int _layer = (int)CameraLayer.Character;
         if (obj.obj.layer != _layer)
         {
             obj.obj.layer = _layer;

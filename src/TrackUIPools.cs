@@ -173,7 +173,7 @@ public class TrackUIPools
 
     AudioSource bgmAs;
     public Camera NoteCamera;
-    int NoteCameraLayer = 15;
+    int NoteCameraLayer = (int)CameraLayer.NGUI_2;
 
     DanceSkill m_danceSkill;
     public TrackUIPools(GameObject _noteRoot, GameObject _judgeRoot, Transform _poolsRoot, GameObject _singleObj, GameObject _longObj, GameObject _sliderObj)

@@ -72,7 +72,7 @@ public class UISpirit
         trans.localRotation = Quaternion.identity;
         trans.localScale = Vector3.one;
         // Layer 10 matches the camera culling mask below, so the camera sees the model.
-        Common.CommonFunc.SetLayer(parent.gameObject, 10);
+        Common.CommonFunc.SetLayer(parent.gameObject, (int)Common.CameraLayer.UIModel);
         CreateCamera();
         if (loadFinish != null)
         {

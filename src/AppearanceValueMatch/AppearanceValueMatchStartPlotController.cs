@@ -405,7 +405,7 @@ namespace AppearanceValueMatch
                 capsule.height = 1.64f;
 
                 //设置Layer
-                CommonFunc.SetLayer(this.players[i].gameObject, 22);
+                CommonFunc.SetLayer(this.players[i].gameObject, (int)CameraLayer.Character);
 
                 //阴影
                 this.players[i].LoadShadow();

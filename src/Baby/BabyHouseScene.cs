@@ -183,7 +183,7 @@ namespace Baby
             {
                 m_cat = cat;
                 // Layer 10 falls inside layerStage, which makes the cat clickable.
-                m_cat.gameObject.SetLayer(10);
+                m_cat.gameObject.SetLayer((int)CameraLayer.UIModel);
             });
 
             // Moves the whole room far away from the origin, presumably so it does not overlap
@@ -372,7 +372,7 @@ namespace Baby
             // rule after a costume change.
             baby.gameObject.transform.localScale = baby.IsPutOnCostume(ItemCloth_3rdType.Vehicle) ? new Vector3(0.6f, 0.6f, 0.6f) : Vector3.one;
             // Layer 10 is part of layerStage, so the collider below can receive taps.
-            baby.gameObject.SetLayer(10);
+            baby.gameObject.SetLayer((int)CameraLayer.UIModel);
             CapsuleCollider collider = baby.gameObject.AddComponent<CapsuleCollider>();
             collider.radius = 0.2f;
             collider.center = new Vector3(0, 0.5f);
@@ -384,7 +384,7 @@ namespace Baby
             baby.gameObject.transform.parent = this.transform;
             baby.gameObject.transform.localPosition = new Vector3(-0.25f,0,0.5f);
             baby.gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
-            baby.gameObject.SetLayer(10);
+            baby.gameObject.SetLayer((int)CameraLayer.UIModel);
             CapsuleCollider collider = baby.gameObject.AddComponent<CapsuleCollider>();
             collider.radius = 0.2f;
             collider.center = new Vector3(0, 0.5f);

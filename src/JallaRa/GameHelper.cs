@@ -1103,7 +1103,7 @@ namespace JallaRa
                 {
                     // Layer 8 is fixed here, whatever the parent's layer. The other overloads copy
                     // the parent's layer instead.
-                    skinnedMeshRenderers[i].gameObject.layer = 8;
+                    skinnedMeshRenderers[i].gameObject.layer = (int)CameraLayer.NGUI;
                 }
 
                 if (act != null)
@@ -1172,7 +1172,7 @@ namespace JallaRa
                         Config_t_Headframe.Singleton.GetConfig(curUseFrameId).f_Effect, txFrame.transform,
                         (assetItem, loadObj) =>
                         {
-                            NGUITools.SetLayer(loadObj, 8);
+                            NGUITools.SetLayer(loadObj, (int)CameraLayer.NGUI);
                             loadObj.AddComponent<EffectClip>();
                             loadObj.SetActive(true);
                             var renderer = loadObj.AddComponent<UIRenderQueueSorterAndSortSet>();

@@ -130,13 +130,13 @@ namespace NewPlayer
             {
                 // Follows the owner's layer unless the owner sits on layer 0 or already shares the
                 // model's layer, and then layer 22 is used.
-                if (owner.gameObject.layer != 0 && owner.gameObject.layer != CostumeObj.gameObject.layer)
+                if (owner.gameObject.layer != (int)CameraLayer.Default && owner.gameObject.layer != CostumeObj.gameObject.layer)
                 {
                     CommonFunc.SetLayer(CostumeObj, owner.gameObject.layer);
                 }
                 else
                 {
-                    CommonFunc.SetLayer(CostumeObj, 22);
+                    CommonFunc.SetLayer(CostumeObj, (int)CameraLayer.Character);
                 }
 
                 SkinnedMeshRenderer[] renders = CostumeObj.GetComponentsInChildren<SkinnedMeshRenderer>();

@@ -268,7 +268,7 @@ namespace Room
                 obj.SetActive(true);
                 obj.name = "201";
                 obj.tag = TagName.NPC;
-                obj.layer = 14;
+                obj.layer = (int)CameraLayer.Feedback;
                 CapsuleCollider colider = obj.AddComponent<CapsuleCollider>();
                 colider.height = 1.8f;
                 colider.radius = 0.3f;
@@ -723,12 +723,12 @@ namespace Room
                     }
 
                     _tempItem.HideTopUI();
-                    CommonFunc.SetLayer(_tempItem.SpiritObject, 14);
+                    CommonFunc.SetLayer(_tempItem.SpiritObject, (int)CameraLayer.Feedback);
                     _tempItem.SpiritObject.tag = TagName.HomeSpirit;
                     _tempItem.SpiritObject.name = "HomeSpirit";
 
                     GameObject _tempChild = NGUITools.AddChild(_tempItem.SpiritObject);
-                    _tempChild.layer = 14;
+                    _tempChild.layer = (int)CameraLayer.Feedback;
                     // The child collider is named after the spirit's point, so a hit on it can be
                     // traced back to a spirit.
                     _tempChild.name = _tempItem.Point.ToString();
@@ -789,10 +789,10 @@ namespace Room
                     _tempItem.LoadShadow();
                     
                     _tempItem.ShowTopUI(CurrentCamera,_tempItem.PetData);
-                    CommonFunc.SetLayer(_tempItem.PetObject, 14);
+                    CommonFunc.SetLayer(_tempItem.PetObject, (int)CameraLayer.Feedback);
                     _tempItem.PetObject.name = _tempItem.ConfigData.f_PetResources;
                     GameObject _tempChild = NGUITools.AddChild(_tempItem.PetObject);
-                    _tempChild.layer = 14;
+                    _tempChild.layer = (int)CameraLayer.Feedback;
                     CapsuleCollider _tempCollider = _tempItem.PetObject.AddComponent<CapsuleCollider>();
                     _tempCollider.height = _tempItem.ConfigData.f_PetModelHeight;
                     _tempCollider.radius = 0.35f;
@@ -954,7 +954,7 @@ namespace Room
             for (int i = 0; i < PlantRoot.transform.childCount; i++)
             {
                 GameObject obj = PlantRoot.transform.GetChild(i).gameObject;
-                obj.layer = 21;
+                obj.layer = (int)CameraLayer.Ground;
                 obj.gameObject.tag = TagName.HomeLand;//种植的标签
                 BoxCollider box = obj.AddComponent<BoxCollider>();
                 // Cell colliders start off and are turned on only in planting mode, so cells

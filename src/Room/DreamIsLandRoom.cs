@@ -298,7 +298,7 @@ namespace Room
                 return;
             }
             GameObject hitObj = hit.transform.gameObject;
-            if (hitObj.layer == 14)
+            if (hitObj.layer == (int)CameraLayer.Feedback)
             {
                 // Shark teeth are chair-tagged objects under a parent named "teeth". They react
                 // only while IsFIrstStart is false.
@@ -447,7 +447,7 @@ namespace Room
             Transform tranChair = StageObject.transform.Find(TagName.ChairName);
             if (tranChair != null)
             {
-                int layer = 14;
+                int layer = (int)CameraLayer.Feedback;
                 foreach (Transform item in tranChair)
                 {
                     if (item.gameObject.layer == layer)
@@ -485,7 +485,7 @@ namespace Room
             Transform tranChair = StageObject.transform.Find(TagName.ChairName);
             if (tranChair != null)
             {
-                int layer = 14;
+                int layer = (int)CameraLayer.Feedback;
                 foreach (Transform item in tranChair)
                 {
                     if (item.gameObject.activeSelf && item.gameObject.layer == layer)
@@ -827,14 +827,14 @@ namespace Room
             {
                 // Spirit effects go to layer 22 so the room light, limited to layer 22, lights
                 // them.
-                CommonFunc.SetLayer(LocalPlayer.player.CurrSpirit.SpiritObject, 22);
+                CommonFunc.SetLayer(LocalPlayer.player.CurrSpirit.SpiritObject, (int)CameraLayer.Character);
             }
             //所有玩家光环显示
             foreach (var item in remotePlayers)
             {
                 if (item.Value.player.CurrSpirit != null)
                 {
-                    CommonFunc.SetLayer(item.Value.player.CurrSpirit.SpiritObject, 22);
+                    CommonFunc.SetLayer(item.Value.player.CurrSpirit.SpiritObject, (int)CameraLayer.Character);
                 }
             }
         }

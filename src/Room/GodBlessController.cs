@@ -133,7 +133,7 @@ namespace Room
             durationBlessAni = CurrBlessGod.CharacterAim.GetClip("shifa").length;
             PlayGodIdle();
 
-            CommonFunc.SetLayer(CurrBlessGod.gameObject, 0);
+            CommonFunc.SetLayer(CurrBlessGod.gameObject, (int)CameraLayer.Default);
             if (shiEffectObj == null)
             {
                 shiEffectObj = GameObject.Instantiate(shiFaEffect.Prefab, CurrBlessGod.transform) as GameObject;

@@ -466,7 +466,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
                 fireworkPrefabList[i].tag = TagName.Firework;
                 // Layer 14 with the Firework tag lets CheckHitFeedback recognise a clicked
                 // firework by tag and parse its name as the position.
-                fireworkPrefabList[i].layer = 14;
+                fireworkPrefabList[i].layer = (int)CameraLayer.Feedback;
             }
         }
 
@@ -496,7 +496,7 @@ public sealed class PartyRoom : RoomBase, IWorldWideRoom
         }
 
         fireworkParent = StageObject.transform.Find("InitFireworkPos").gameObject;
-        fireworkParent.layer = 14;
+        fireworkParent.layer = (int)CameraLayer.Feedback;
         InitNPC(StageObject);
         SetStageCell();
     }

@@ -197,7 +197,7 @@ namespace Room
             collider.height = 1.64f;
 
             //修改层级
-            go.SetLayer(22);
+            go.SetLayer((int)CameraLayer.Character);
         }
 
         #region 前置工具

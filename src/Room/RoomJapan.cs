@@ -320,7 +320,7 @@ namespace Room
           this.fireworkPrefabList[i].tag = TagName.Firework;
           // Layer 14 is the layer the click raycast can hit, so fireworks made from these
           // templates can be tapped.
-          this.fireworkPrefabList[i].layer = 14;  //设置fireworks的prefab图层，使其射线检测能射在上面
+          this.fireworkPrefabList[i].layer = (int)CameraLayer.Feedback;  //设置fireworks的prefab图层，使其射线检测能射在上面
 
         }
       }
@@ -348,7 +348,7 @@ namespace Room
       // InitFireworkPos must exist in the stage, or this throws and the rest of stage setup is
       // skipped.
       this.fireworkParent = this.StageObject.transform.Find("InitFireworkPos").gameObject;
-      this.fireworkParent.layer = 14;   //设置实例化出来的fireworks的父节点，使其射线检测能射在上面
+      this.fireworkParent.layer = (int)CameraLayer.Feedback;   //设置实例化出来的fireworks的父节点，使其射线检测能射在上面
 
       this.SetStageCell();
       // Fishing areas and NPCs load one after another in a coroutine. InitNPC and InitDeer wait

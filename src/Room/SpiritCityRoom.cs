@@ -584,7 +584,7 @@ namespace Room
                     GameObject obj = GameObject.Instantiate(JumpPointAsset.Prefab as GameObject, jumpPointRoot.transform);
                     // Layer 14 is the layer used for clickable objects across this room (gather
                     // items, spirit colliders).
-                    obj.layer = 14;
+                    obj.layer = (int)CameraLayer.Feedback;
                     obj.transform.localPosition = datas[i];
                     // CheckHitFeedback recognises jump points by the "Jump_" prefix in this name.
                     obj.name = $"Jump_{i+1}";
@@ -1066,7 +1066,7 @@ namespace Room
                     int index = UnityEngine.Random.Range(0, arts.Length);
                     GameObject obg = GameObject.Instantiate(GatherAssetsDir[arts[index]].Prefab as GameObject, GatherCreateRootDir[pos]);
                     obg.name = info.m_nID.ToString();
-                    obg.layer = 14;
+                    obg.layer = (int)CameraLayer.Feedback;
                     // The HomeLand tag is how CheckHitFeedback routes a click to gathering; the
                     // parent name gives the point.
                     obg.tag = TagName.HomeLand;
@@ -1086,7 +1086,7 @@ namespace Room
                 int index = UnityEngine.Random.Range(0, arts.Length);
                 GameObject obg = GameObject.Instantiate(GatherAssetsDir[arts[index]].Prefab as GameObject, GatherCreateRootDir[pos]);
                 obg.name = info.m_nID.ToString();
-                obg.layer = 14;
+                obg.layer = (int)CameraLayer.Feedback;
                 obg.tag = TagName.HomeLand;
                 // New items get a random yaw for variety; replaced ones keep identity rotation.
                 obg.transform.localEulerAngles = new Vector3(0f, UnityEngine.Random.Range(0, 360), 0f);
@@ -1562,10 +1562,10 @@ namespace Room
                     
                     // Spirit models go to layer 22, while the added child collider is on layer 14
                     // so it can be clicked.
-                    Common.CommonFunc.SetLayer(data.SpiritObject, 22);
+                    Common.CommonFunc.SetLayer(data.SpiritObject, (int)CameraLayer.Character);
                    
                     GameObject spiritCollider = NGUITools.AddChild(data.SpiritObject);
-                    spiritCollider.layer = 14; // 可交互射线检测层级
+                    spiritCollider.layer = (int)CameraLayer.Feedback; // 可交互射线检测层级
                     // OnClickSpiritInScene parses this "area_point" name back, so the format must
                     // match.
                     spiritCollider.name = $"{data.area}_{data.Point}";

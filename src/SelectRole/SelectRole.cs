@@ -148,7 +148,7 @@ namespace SelectRole
         this.characterArray[index].stateController = null;
         GameObject gameObject = this.characterArray[index].gameObject;
         // Layer 22 is the layer these models are drawn on.
-        gameObject.layer = 22;
+        gameObject.layer = (int)CameraLayer.Character;
         gameObject.transform.SetParent(this.RoleRoot.transform);
         gameObject.transform.localEulerAngles = Vector3.one;
         gameObject.transform.localScale = Vector3.one;

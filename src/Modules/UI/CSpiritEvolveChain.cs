@@ -84,7 +84,7 @@ namespace Modules.UI
                 curSpirit.SpiritObject.SetActive(false);
                 nextSpirit.SpiritObject.SetActive(false);
 
-                CommonFunc.SetLayer(gameObject, 10);
+                CommonFunc.SetLayer(gameObject, (int)CameraLayer.UIModel);
 
 
                 if (onLoadComplete != null)
@@ -187,7 +187,7 @@ namespace Modules.UI
             ++loadCount;
             if (loadCount == maxCount)
             {
-                CommonFunc.SetLayer(gameObject, 10);
+                CommonFunc.SetLayer(gameObject, (int)CameraLayer.UIModel);
 
                 if (onLoadComplete != null)
                 {

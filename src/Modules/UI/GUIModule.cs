@@ -427,7 +427,7 @@ namespace Modules.UI
                     baby1.gameObject.transform.localScale = Vector3.one;
                     baby1.gameObject.transform.localEulerAngles = Vector3.zero;
 
-                    NGUITools.SetLayer(baby1.gameObject, 10);
+                    NGUITools.SetLayer(baby1.gameObject, (int)CameraLayer.UIModel);
                 });
             }
 
@@ -450,7 +450,7 @@ namespace Modules.UI
                     baby2.gameObject.transform.localScale = Vector3.one;
                     baby2.gameObject.transform.localEulerAngles = Vector3.zero;
 
-                    NGUITools.SetLayer(baby2.gameObject, 10);
+                    NGUITools.SetLayer(baby2.gameObject, (int)CameraLayer.UIModel);
                 });
             }
 

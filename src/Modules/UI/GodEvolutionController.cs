@@ -106,7 +106,7 @@ namespace Modules.UI
                 curGod.gameObject.SetActive(false);
                 nextGod.gameObject.SetActive(false);
 
-                NGUITools.SetLayer(this.gameObject, 10);
+                NGUITools.SetLayer(this.gameObject, (int)CameraLayer.UIModel);
                 if (onLoadComplete != null){
                     onLoadComplete();
                 }

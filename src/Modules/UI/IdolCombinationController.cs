@@ -162,7 +162,7 @@ namespace Modules.UI
         {
             DabaiObj = (GameObject)GameObject.Instantiate(assetDabai.Prefab);
             DabaiObj.transform.parent = modelRoot.transform;
-            NGUITools.SetLayer(DabaiObj, 0);
+            NGUITools.SetLayer(DabaiObj, (int)CameraLayer.Default);
             // Parked far outside the view until PlayCamAnimation moves it to the origin, the same
             // spot ResetCamAnimation returns it to.
             DabaiObj.transform.localPosition = new Vector3(1000, 1000, 1000);

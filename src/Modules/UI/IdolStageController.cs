@@ -245,7 +245,7 @@ namespace Modules.UI
             Light light = lightChildren.AddComponent<Light>();
             light.type = LightType.Directional;
             light.color = new Color32(190, 190, 190, 255);
-            NGUITools.SetLayer(modelRoot, 0);
+            NGUITools.SetLayer(modelRoot, (int)CameraLayer.Default);
             modelRoot.SetActive(true);
             isLoadStageComplete = true;
         }

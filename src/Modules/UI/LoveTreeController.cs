@@ -45,7 +45,7 @@ namespace Modules.UI
             m_modelRoot.transform.localRotation = Quaternion.identity;
             m_modelRoot.transform.localScale = Vector3.one;
             // Put on layer 10 together with all children.
-            NGUITools.SetLayer(m_modelRoot, 10);
+            NGUITools.SetLayer(m_modelRoot, (int)CameraLayer.UIModel);
             // The model's own camera listener is turned off; the model must contain children named
             // "Camera" and "Taoshu_FX".
             m_modelRoot.transform.Find("Camera").GetComponent<AudioListener>().enabled = false;

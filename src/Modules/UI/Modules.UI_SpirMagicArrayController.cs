@@ -81,7 +81,7 @@ namespace Modules.UI
                     lockItem.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
                     lockItem.SetActive(true);
                     //设置UI层
-                    lockItem.layer = 10;
+                    lockItem.layer = (int)CameraLayer.UIModel;
 
                     locks[i] = lockItem;
                 }
@@ -103,7 +103,7 @@ namespace Modules.UI
 
             // Layer 10 is the layer OnClickRay casts against, so the circle and everything under
             // it can be hit by taps.
-            CommonFunc.SetLayer(magicArrayObj, 10);
+            CommonFunc.SetLayer(magicArrayObj, (int)CameraLayer.UIModel);
             effQiDongObj = magicArrayObj.transform.Find("qidong").gameObject;
             // The "huoqu" child is kept inactive and used only as a template for the reward effect
             // copies.
@@ -184,7 +184,7 @@ namespace Modules.UI
             modelObjs[pos].transform.localRotation = Quaternion.identity;
             modelObjs[pos].transform.localScale = Vector3.one;
             //设置UI层
-            CommonFunc.SetLayer(modelObjs[pos], 10);
+            CommonFunc.SetLayer(modelObjs[pos], (int)CameraLayer.UIModel);
         }
 
         /// <summary>

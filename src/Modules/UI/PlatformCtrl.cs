@@ -155,7 +155,7 @@ namespace Modules.UI
                         t.ShowTopUI(targetCam);
 
                         // Layer 10 is one of the layers drawn by the stage camera's culling mask.
-                        CommonFunc.SetLayer(Parent.gameObject, 10);
+                        CommonFunc.SetLayer(Parent.gameObject, (int)CameraLayer.UIModel);
                     }
 
                     count++;

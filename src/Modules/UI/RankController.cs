@@ -119,7 +119,7 @@ namespace Modules.UI
             mCameraObj.transform.localPosition = new Vector3(0.23f, 1.09f, -1.85f);
             mCameraObj.transform.Rotate(2.6f, 180f, 0f);
 
-            CommonFunc.SetLayer(StageObject, 10);
+            CommonFunc.SetLayer(StageObject, (int)CameraLayer.UIModel);
             StageCamera = mCameraObj.AddComponent<Camera>();
 
             // Draws layers 8 and 10 only. The stage, platforms and models are put on layer 10.
@@ -182,7 +182,7 @@ namespace Modules.UI
             PlatformObject.transform.localRotation = Quaternion.identity;
             PlatformObject.transform.localScale = Vector3.one;
 
-            CommonFunc.SetLayer(PlatformObject, 10);
+            CommonFunc.SetLayer(PlatformObject, (int)CameraLayer.UIModel);
 
             //生成转台
             Vector3 centerPos = Vector3.zero;

@@ -206,7 +206,7 @@ namespace Modules.UI
                     spd_unitShadow.transform.localRotation = Quaternion.identity;
                     spd_unitShadow.transform.localScale = Vector3.one * 0.7f;
 
-                    CommonFunc.SetLayer(model, 10);
+                    CommonFunc.SetLayer(model, (int)CameraLayer.UIModel);
 
                     // Each model prefab must contain children named after action1 and action2;
                     // Find returns null otherwise and the next line throws.

@@ -177,7 +177,7 @@ namespace Modules.UI
                 baby.gameObject.transform.localPosition = Vector3.zero;
                 baby.gameObject.transform.localScale = Vector3.one;
 
-                CommonFunc.SetLayer(baby.gameObject, 10);
+                CommonFunc.SetLayer(baby.gameObject, (int)CameraLayer.UIModel);
 
                 if (m_showingBaby != null) ShowBaby(m_showingBaby);
             });

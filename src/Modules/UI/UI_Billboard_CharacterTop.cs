@@ -506,7 +506,7 @@ namespace Modules.UI
                             {
                                 effectTitleObj =
                                     Instantiate(modelAssetItem.Prefab) as GameObject;
-                                NGUITools.SetLayer(effectTitleObj, 8);
+                                NGUITools.SetLayer(effectTitleObj, (int)CameraLayer.NGUI);
                                 effectTitleObj.transform.parent = obj_Title.transform.parent;
                                 // Model titles sit 3 units higher than common ones (43 or 63).
                                 int newPosY = String.IsNullOrEmpty(param.danceGroupName) ? 43 : 63;

@@ -939,7 +939,7 @@ namespace Modules.UI
                                 effectTitleObj = UnityEngine.GameObject.Instantiate(modelAssetItem.Prefab) as GameObject;
                                 // Puts the instance on layer 8 so it renders with the UI camera
                                 // that draws this row.
-                                NGUITools.SetLayer(effectTitleObj, 8);
+                                NGUITools.SetLayer(effectTitleObj, (int)CameraLayer.NGUI);
                                 effectTitleObj.transform.parent = this.m_NodeTitle.transform;
                                 effectTitleObj.transform.localPosition = new Vector3(0f, 0f, 0f);
                                 effectTitleObj.transform.localRotation = Quaternion.identity;

@@ -101,7 +101,7 @@ namespace Modules.UI
 								modelAssetItem.Load(() =>
 								{
 									effectTitleObj = Instantiate(modelAssetItem.Prefab) as GameObject;
-									NGUITools.SetLayer(effectTitleObj, 8);
+									NGUITools.SetLayer(effectTitleObj, (int)CameraLayer.NGUI);
 									effectTitleObj.transform.parent = m_EffectRoot.transform;
 									effectTitleObj.transform.localPosition = Vector3.zero;
 									effectTitleObj.transform.localRotation = Quaternion.identity;

@@ -94,7 +94,7 @@ namespace Modules.UI
 					challengeObj.transform.localRotation = Quaternion.identity;
 					challengeObj.transform.localScale = Vector3.one;
 					challengeObj.SetActive(true);
-					NGUITools.SetLayer(challengeObj, 8);
+					NGUITools.SetLayer(challengeObj, (int)CameraLayer.NGUI);
 					// The effect hides itself after 2 seconds; the method name is passed as a
 					// string, so renaming InvokHideChallenge stops the hide.
 					Invoke("InvokHideChallenge", 2f);

@@ -75,7 +75,7 @@ namespace Modules.UI
                     challengeObj.transform.localRotation = Quaternion.identity;
                     challengeObj.transform.localScale = Vector3.one;
                     challengeObj.SetActive(true);
-                    NGUITools.SetLayer(challengeObj, 8);
+                    NGUITools.SetLayer(challengeObj, (int)CameraLayer.NGUI);
                     // The method name string must match InvokHideChallenge exactly, or Invoke
                     // silently does nothing.
                     Invoke("InvokHideChallenge", 2f);

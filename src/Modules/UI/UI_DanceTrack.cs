@@ -338,7 +338,7 @@ namespace Modules.UI
 
                     // Sets the layer on the whole hierarchy so the camera that draws this UI can
                     // see the effect.
-                    NGUITools.SetLayer(challengeObj, 8);
+                    NGUITools.SetLayer(challengeObj, (int)CameraLayer.NGUI);
 
                     // The banner hides itself two seconds after it is shown.
                     Invoke("InvokHideChallenge", 2.0F);

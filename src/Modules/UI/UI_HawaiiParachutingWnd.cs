@@ -148,7 +148,7 @@ namespace Modules.UI
                 objFeiji.transform.localPosition = Vector3.zero;
                 objFeiji.transform.localRotation = Quaternion.identity;
                 // Layer 10 is applied to each spawned model so it renders with the UI models.
-                NGUITools.SetLayer(objFeiji, 10);
+                NGUITools.SetLayer(objFeiji, (int)CameraLayer.UIModel);
 
                 playerModel.transform.parent = playerRoot.transform;
                 playerModel.transform.localPosition = Vector3.zero;
@@ -156,7 +156,7 @@ namespace Modules.UI
                 playerModel.transform.localRotation = Quaternion.identity;
                 playerModel.CharacterCrossAnim("xiaweiyi_tiaosan_01");
                 playerModel.SwitchOptimize(CSingleton<ClientSetting>.Singleton.IsOpenClothOptimize);
-                NGUITools.SetLayer(playerModel.gameObject, 10);
+                NGUITools.SetLayer(playerModel.gameObject, (int)CameraLayer.UIModel);
 
                 objPack = Instantiate(packAsset.Prefab) as GameObject;
                 // The parachute is parented to the player model so it follows the model's tilt.
@@ -166,7 +166,7 @@ namespace Modules.UI
                 objPack.transform.localRotation = Quaternion.identity;
                 Animation anim = objPack.GetComponent<Animation>();
                 anim.CrossFade("shanbao_01");
-                NGUITools.SetLayer(objPack, 10);
+                NGUITools.SetLayer(objPack, (int)CameraLayer.UIModel);
 
                 AppInterface.GUIModule.GetUIModelLight(0.75f);
                 

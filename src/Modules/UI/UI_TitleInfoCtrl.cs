@@ -106,7 +106,7 @@ namespace Modules.UI
                         effectTitleObj = GameObject.Instantiate(modelAssetItem.Prefab) as GameObject;
                         // Puts the effect on layer 8 so it renders with this UI; the particle
                         // sorter keeps it ordered with the NGUI widgets.
-                        NGUITools.SetLayer(effectTitleObj, 8);
+                        NGUITools.SetLayer(effectTitleObj, (int)CameraLayer.NGUI);
                         effectTitleObj.transform.parent = transform;
                         effectTitleObj.transform.localPosition = new Vector3(-15, 7, 0);
                         effectTitleObj.transform.localRotation = Quaternion.identity;

@@ -275,7 +275,7 @@ namespace Modules.UI
                         modelAssetItem.Load(() =>
                         {
                             effectTitleObj = GameObject.Instantiate(modelAssetItem.Prefab) as GameObject;
-                            NGUITools.SetLayer(effectTitleObj, 8);
+                            NGUITools.SetLayer(effectTitleObj, (int)CameraLayer.NGUI);
                             effectTitleObj.transform.parent = transform;
                             effectTitleObj.transform.localPosition = new Vector3(-100, 0, 0);
                             effectTitleObj.transform.localRotation = Quaternion.identity;
