@@ -30,7 +30,7 @@ public class UIModelTextureCtrl : MonoBehaviour
     [SerializeField]
     private Color m_CameraBgColor = Color.clear;
     [SerializeField]
-    private LayerMask m_CameraLayer = 1 << 22 | 1 << 10 | 1 << 0;
+    private LayerMask m_CameraLayer = 1 << (int)Common.CameraLayer.Character | 1 << (int)Common.CameraLayer.UIModel | 1 << (int)Common.CameraLayer.Default;
     [SerializeField]
     private CameraClearFlags m_CamerFlags = CameraClearFlags.SolidColor;
     [SerializeField]

@@ -94,7 +94,7 @@ public class UISpirit
         mCamera.clearFlags = CameraClearFlags.SolidColor;
         mCamera.backgroundColor = new Color(0, 0, 0, 0);
         mCamera.depth = -2;
-        mCamera.cullingMask = 1 << 10 | 1 << 0;
+        mCamera.cullingMask = 1 << (int)Common.CameraLayer.UIModel | 1 << (int)Common.CameraLayer.Default;
         mCamera.fieldOfView = cameraFieldOfView;
         mCamera.nearClipPlane = 0.1f;
         mCamera.farClipPlane = 10;

@@ -160,7 +160,7 @@ namespace ClientData
         {
             sorPos = Vector3.zero;
             RaycastHit hit;
-            if (Physics.Raycast(sorPos + new Vector3(0,0.2f,0), Vector3.down, out hit, 10.0f, 1 << 21))
+            if (Physics.Raycast(sorPos + new Vector3(0,0.2f,0), Vector3.down, out hit, 10.0f, 1 << (int)CameraLayer.Ground))
             {
                 if (hit.transform.name.Equals("Swim"))
                     return false;

@@ -125,7 +125,7 @@ namespace Dance
         public void ShowStage(bool state)
         {
             //控制场景是否显示的层
-            int layer = 1 << 11;
+            int layer = 1 << (int)CameraLayer.Stage;
             if (state)
                 camera.cullingMask |= layer;
             else

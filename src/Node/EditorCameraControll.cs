@@ -8,7 +8,7 @@ namespace Node
         /// <summary>
         /// Layers 20, 21 and 22 are skipped by the occlusion ray.
         /// </summary>
-        [SerializeField] private LayerMask m_IgnoreMask = (1 << 20) | (1 << 21) | (1 << 22);//忽略掉的射线ray 的层
+        [SerializeField] private LayerMask m_IgnoreMask = (1 << (int)Common.CameraLayer.Obstacles) | (1 << (int)Common.CameraLayer.Ground) | (1 << (int)Common.CameraLayer.Character);//忽略掉的射线ray 的层
         [SerializeField] private float m_OrignDistance = 2f;    //相机最远距离
         [SerializeField] private float m_ClipMoveTime = 0.05f;    //相机贴近墙壁时，镜头拉近的时间
         [SerializeField] private float m_ReturnTime = 0.4f;    //相机复原时间

@@ -290,7 +290,7 @@ namespace Node
                 Ray ray = CameraOperationController.MainCamera.ScreenPointToRay(new Vector3(touchinfo.position.x, touchinfo.position.y, 0));
 
                 // The world raycast sees only layer 14.
-                int mask = (1 << 14);
+                int mask = (1 << (int)Common.CameraLayer.Feedback);
                 
                 Physics.Raycast(ray.origin, ray.direction, out _oneFingerHit, 500, mask);
 

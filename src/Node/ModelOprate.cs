@@ -251,7 +251,7 @@ namespace Node
 
                 Ray ray = CameraOperationController.MainCamera.ScreenPointToRay(Input.mousePosition);
                 // Only colliders on layer 20 are hit, within 500 units.
-                int layerMask = 1 << 20;
+                int layerMask = 1 << (int)Common.CameraLayer.Obstacles;
 
                 if (Physics.Raycast(ray.origin, ray.direction, out hit, 500, layerMask))
                 {

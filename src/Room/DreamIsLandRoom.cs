@@ -575,7 +575,7 @@ namespace Room
         protected override void LoadStageComplete()
         {
             LightObject = AppInterface.RoomModule.GetRoomLight(RoomRoot, 0.8f);
-            LightObject.GetComponent<Light>().cullingMask = 1 << 22;
+            LightObject.GetComponent<Light>().cullingMask = 1 << (int)CameraLayer.Character;
 
             #region Yooasset Assetbundle
             sceneRoot = new GameObject("SceneRoot");

@@ -100,7 +100,7 @@ namespace Room
             camera.backgroundColor = new Color(0,0,0,0);
             camera.depth = -2;
             // Renders only layer 14, so NPC models must sit on that layer to show in the portrait.
-            camera.cullingMask = (1 << 14);//Layer14 npc2dui
+            camera.cullingMask = (1 << (int)CameraLayer.Feedback);//Layer14 npc2dui
             camera.fieldOfView = 60;
             // The near and far planes frame a thin slice of depth, 0.6 to 1.5 units, in front of
             // the camera.

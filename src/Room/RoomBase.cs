@@ -2411,7 +2411,7 @@ namespace Room
         {
             MeshCollider[] meshColliders = StageObject.GetComponentsInChildren<MeshCollider>();
 
-            int layerMask = 1 << 20 | 1 << 21 | 1 << 23;
+            int layerMask = 1 << (int)CameraLayer.Obstacles | 1 << (int)CameraLayer.Ground | 1 << (int)CameraLayer.Swim;
 
             foreach (var meshCollider in meshColliders)
             {

@@ -1082,7 +1082,7 @@ namespace Room
             // Casts straight down from 0.2 above the feet, up to 100 units, against layer 21 only,
             // so a flyer high above ground still finds a landing spot. A hit on an object named
             // "Swim" is refused, so the player never lands on water.
-            if (player != null && Physics.Raycast(player.transform.position + new Vector3(0, 0.2f, 0), Vector3.down, out hit, 100f, 1 << 21) && !hit.transform.name.Equals("Swim"))
+            if (player != null && Physics.Raycast(player.transform.position + new Vector3(0, 0.2f, 0), Vector3.down, out hit, 100f, 1 << (int)CameraLayer.Ground) && !hit.transform.name.Equals("Swim"))
             {
                 NavMeshPath path = new NavMeshPath();
                 landingPos = hit.point;
@@ -1107,7 +1107,7 @@ namespace Room
             RaycastHit hit;
             // Same test as CanLanding, but the ray reaches only 0.5 below the start point, so this
             // is true only when the feet are already close to walkable ground on layer 21.
-            if (player != null && Physics.Raycast(player.transform.position + new Vector3(0, 0.2f, 0), Vector3.down, out hit, 0.5f, 1 << 21) && !hit.transform.name.Equals("Swim"))
+            if (player != null && Physics.Raycast(player.transform.position + new Vector3(0, 0.2f, 0), Vector3.down, out hit, 0.5f, 1 << (int)CameraLayer.Ground) && !hit.transform.name.Equals("Swim"))
             {
                 NavMeshPath path = new NavMeshPath();
                 if (NavMesh.CalculatePath(hit.point, hit.point, -1, path))

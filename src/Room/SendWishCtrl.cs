@@ -17,7 +17,7 @@ namespace Room
 		/// ahead, only on layer 22.
 		/// </summary>
 		float sendDistance = 12;//发射祝愿动画的距离
-		int mask = 1 << 22;
+		int mask = 1 << (int)Common.CameraLayer.Character;
 		public Transform sendTrans;
 		public Transform sendPlayer;
 		Vector3 target;

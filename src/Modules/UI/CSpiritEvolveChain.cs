@@ -74,7 +74,7 @@ namespace Modules.UI
                 ca.targetTexture = rtt;
                 // The camera and SetLayer below both use layer 10, so this object and its children
                 // are all the camera draws.
-                ca.cullingMask = 1 << 10;
+                ca.cullingMask = 1 << (int)CameraLayer.UIModel;
 
                 curSpirit.SpiritObject.transform.localPosition = Vector3.zero;
                 curSpirit.SpiritObject.transform.localRotation = Quaternion.identity;

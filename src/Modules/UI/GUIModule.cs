@@ -322,7 +322,7 @@ namespace Modules.UI
                 light.shadows = LightShadows.None;
                 // Only layer 10 is lit. This is the same layer the baby models are moved to below,
                 // so UI models on that layer get this light.
-                light.cullingMask = 1 << 10;
+                light.cullingMask = 1 << (int)CameraLayer.UIModel;
             }
             else
             {

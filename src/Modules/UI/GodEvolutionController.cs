@@ -93,7 +93,7 @@ namespace Modules.UI
                 ca.targetTexture = rtt;
                 // The effect camera renders only layer 10, so the whole hierarchy is moved to
                 // layer 10 below.
-                ca.cullingMask = (1 << 10);
+                ca.cullingMask = (1 << (int)CameraLayer.UIModel);
 
                 curGod.transform.parent = this.godRoot;
                 nextGod.transform.parent = this.godRoot;

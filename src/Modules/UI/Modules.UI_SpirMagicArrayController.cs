@@ -269,7 +269,7 @@ namespace Modules.UI
         {
             Ray ray = ca.ScreenPointToRay(new Vector3(screenPos.x, screenPos.y, 0));
             RaycastHit hit;
-            int layer = 1 << 10;
+            int layer = 1 << (int)CameraLayer.UIModel;
 
             if (Physics.Raycast(ray, out hit, 100, layer))
             {

@@ -123,7 +123,7 @@ namespace Modules.UI
             StageCamera = mCameraObj.AddComponent<Camera>();
 
             // Draws layers 8 and 10 only. The stage, platforms and models are put on layer 10.
-            StageCamera.cullingMask = 1 << 8 | 1 << 10;
+            StageCamera.cullingMask = 1 << (int)CameraLayer.NGUI | 1 << (int)CameraLayer.UIModel;
             // A depth of -1 renders before cameras with higher depth, so UI cameras draw on top.
             StageCamera.depth = -1f;
             StageCamera.fieldOfView = 55f;

@@ -259,7 +259,7 @@ namespace Modules.UI
             cameraGo.transform.localRotation = Quaternion.Euler(0, -90, 0);
             camera.depth = 10;
             camera.clearFlags = CameraClearFlags.Skybox;
-            camera.cullingMask = 1 << 14;
+            camera.cullingMask = 1 << (int)CameraLayer.Feedback;
             camera.fieldOfView = 60;
             camera.farClipPlane = 10;
 
@@ -505,7 +505,7 @@ namespace Modules.UI
         {
             GameObject go = new GameObject("Directional Light");
             Light light = go.AddComponent<Light>();
-            light.cullingMask = 1 << 14;
+            light.cullingMask = 1 << (int)CameraLayer.Feedback;
             light.intensity = 0.6f;
             light.type = LightType.Directional;
             go.transform.SetParent(m_ModelRoot);

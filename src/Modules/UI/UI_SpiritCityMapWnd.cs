@@ -138,7 +138,7 @@ namespace Modules.UI
 
             // Only hits on layer 21 within 100 units down start a move. Clicks elsewhere do
             // nothing.
-            if (Physics.Raycast(new Vector3(spritePos.x + 200, 5, spritePos.y), Vector3.down, out hit, 100, 1 << 21))
+            if (Physics.Raycast(new Vector3(spritePos.x + 200, 5, spritePos.y), Vector3.down, out hit, 100, 1 << (int)CameraLayer.Ground))
             {
                 m_EndPoint.SetActive(true);
                 EndPointPos = hit.point;
