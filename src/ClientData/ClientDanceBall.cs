@@ -219,7 +219,7 @@ namespace ClientData
         private void OnCreateRoomSuc(GameMsg_S2C_CreateRoomSuc msg)
         {
             // Only room type 9 creates the ball room; the same type is used for invite windows.
-            if (msg.m_RoomInfo.m_nType == 9)
+            if (msg.m_RoomInfo.m_nType == (byte)CreateRoomType.DanceBall)
             {
                 // The room info is stored before quitting any current room so the ball room starts
                 // from the new data.

@@ -498,7 +498,7 @@ namespace ClientData
             AppInterface.GUIModule.WorldMapCtrl.SetActive(true);
             // Room type 10 keeps the current background music state; a null res (from a team
             // invite) skips this step too.
-            if (res != null && res.m_RoomInfo.m_nType != 10)
+            if (res != null && res.m_RoomInfo.m_nType != (byte)CreateRoomType.DreamIsland)
             {
                 AppInterface.BGMModule.GetBGM().SetDataState(true);
             }

@@ -386,7 +386,7 @@ namespace Modules.UI
         {
             if(UIManager.IsUIShowing(UIFlag.ui_come_across))
             {
-                if (msg.m_nRoomType == 54 && msg.m_nQuitType == ERoomQuitType.ERoomQuitType_RoomDestroy)
+                if (msg.m_nRoomType == (byte)CreateRoomType.Meet && msg.m_nQuitType == ERoomQuitType.ERoomQuitType_RoomDestroy)
                 {
                     Mono.StartCoroutine(AtorQuitRoom(msg));
                 }
