@@ -432,8 +432,8 @@ class UI_StarLightTaskCtrl : MonoBehaviour
             {
                 Item_t_quest config = Config_t_quest.Singleton.GetConfig(questIds[i]);
                 // RoleSex 0 selects the male reward list, and any other value the female one.
-                List<GameHelper.RewardItem> tmpRewardItems = CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? GameHelper.ParseRewards(config.f_MaleReward) : GameHelper.ParseRewards(config.f_FemaleReward);
-                rewardItemCount += tmpRewardItems[0].ItemCount;
+                List<GameHelper.RewardItem> tmpRewardItems = CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? GameHelper.ParseRewards(config.f_MaleReward) : GameHelper.ParseRewards(config.f_FemaleReward);
+                rewardItemCount += (int)tmpRewardItems[0].ItemCount;
                 if (string.IsNullOrEmpty(rewardItemName))
                 {
                     rewardItemName = Config_t_item.Singleton.GetConfig(tmpRewardItems[0].ItemID).f_Name;

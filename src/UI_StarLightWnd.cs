@@ -223,7 +223,7 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
             {
                 // Zero is taken to mean male. Only the first parsed reward is shown in the tip, so
                 // a reward string that parses to nothing throws on the index.
-                var rewardItems = m_SelfSex == 0
+                var rewardItems = (Sex_Type) m_SelfSex == Sex_Type.Boy
                     ? GameHelper.ParseRewards(questConfig.f_MaleReward)
                     : GameHelper.ParseRewards(questConfig.f_FemaleReward);
                 var rewardItem = Config_t_item.Singleton.GetConfig(rewardItems[0].ItemID);
@@ -254,9 +254,9 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
             //领取普通路 
             CSingleton<ClientActivity>.Singleton.NormalRecord.Add(res.m_nLevel);
             CSingleton<ClientActivity>.Singleton.NormalRecord.Sort();
-            var rewardItmes = m_SelfSex == 0
-                ? GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_OrdinaryRewardM)
-                : GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_OrdinaryRewardF);
+            var rewardItmes = (Sex_Type) m_SelfSex == Sex_Type.Boy
+                ? GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_OrdinaryRewardM)
+                : GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_OrdinaryRewardF);
             var rewardElemList = new List<RewardItemElem>();
 
             for (int i = 0; i < rewardItmes.Count; i++)
@@ -274,9 +274,9 @@ public class UI_StarLightWnd : UIWndBase, ILittleRedPointable
             CSingleton<ClientActivity>.Singleton.RedRecord.Add(res.m_nLevel);
             CSingleton<ClientActivity>.Singleton.RedRecord.Sort();
             //领取星光路
-            var rewadeItmes = m_SelfSex == 0
-                ? GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_StarlightRewardM)
-                : GameHelper.ParseRewards(m_ListCurGoods[res.m_nLevel - 1].f_StarlightRewardF);
+            var rewadeItmes = (Sex_Type) m_SelfSex == Sex_Type.Boy
+                ? GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_StarlightRewardM)
+                : GameHelper.ParseRewards(m_ListCurGoods[(int) res.m_nLevel - 1].f_StarlightRewardF);
             var rewardElemList = new List<RewardItemElem>();
 
             for (int i = 0; i < rewadeItmes.Count; i++)

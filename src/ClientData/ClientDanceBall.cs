@@ -985,7 +985,7 @@ namespace ClientData
                     DanceBallRoom danceBall = Common.AppInterface.RoomModule.GetRoom() as DanceBallRoom;
                     RoomPlayer rpleayer = danceBall.GetRoomPlayer(firstRoleId);
                     // A sex type of 0 gets a girl helper and any other value a boy helper.
-                    Sex_Type sexNpc = rpleayer.roomPlayer.sextype == 0 ? Sex_Type.Girl : Sex_Type.Boy;
+                    Sex_Type sexNpc = rpleayer.roomPlayer.sextype == Sex_Type.Boy ? Sex_Type.Girl : Sex_Type.Boy;
                     // Picks the first world NPC of the wanted sex in this scene; when none
                     // matches, npcID stays 0 but the helper entry is still added.
                     Item_t_world_npc val = Config_t_world_npc.Singleton.GetWorldNpcListByScene(danceBall.RoomParam.m_StageID).FirstOrDefault(x => x.f_NpcSex == (byte)sexNpc);

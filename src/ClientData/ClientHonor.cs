@@ -435,7 +435,7 @@ namespace ClientData
             Item_t_achievement_reward cfg = Config_t_achievement_reward.Singleton.GetConfig(point);
             if (cfg == null) return list;
             // RoleSex 0 selects the male reward list; any other value selects the female list.
-            var arr = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? cfg.f_MaleReward : cfg.f_FemaleReward;
+            var arr = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? cfg.f_MaleReward : cfg.f_FemaleReward;
             var rewards = GameHelper.ParseRewards(arr);
             for (int i = 0; i < rewards.Count; i++)
             {

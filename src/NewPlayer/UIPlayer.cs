@@ -968,7 +968,7 @@ namespace NewPlayer
                 if (skillType == eSpiritSkillType.Zoarium)
                 {
                     // PlayerSex 0 picks the male costume array and any other value the female one.
-                    uint[] ids = model.PlayerSex == 0 ? model.CurrSpirit.ConfigData.ClothArrayM : model.CurrSpirit.ConfigData.ClothArrayF;
+                    uint[] ids = model.PlayerSex == Sex_Type.Boy ? model.CurrSpirit.ConfigData.ClothArrayM : model.CurrSpirit.ConfigData.ClothArrayF;
                     this.model.LoadAndPutOnCostume(new List<uint>(ids));
                     this.model.CurrSpirit.SpiritObject.SetActive(false);
                     if (!model.IsRideVehicle && model.IsCanFly)
@@ -1049,7 +1049,7 @@ namespace NewPlayer
             {
                 if (skillType == eSpiritSkillType.Zoarium)
                 {
-                    uint[] ids = model.PlayerSex == 0 ? model.CurrSpirit.ConfigData.ClothArrayM : model.CurrSpirit.ConfigData.ClothArrayF;
+                    uint[] ids = model.PlayerSex == Sex_Type.Boy ? model.CurrSpirit.ConfigData.ClothArrayM : model.CurrSpirit.ConfigData.ClothArrayF;
                     this.model.LoadAndPutOnCostume(new List<uint>(ids));
                     this.model.CurrSpirit.SpiritObject.SetActive(false);
                     if (!model.IsRideVehicle)

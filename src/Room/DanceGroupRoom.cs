@@ -986,7 +986,7 @@ namespace Room
             {
                 // Soap animation IDs are chosen by sex type: 0 uses the even ID, everything else
                 // the odd ID.
-                if (LocalPlayer.roomPlayer.sextype == 0)
+                if (LocalPlayer.roomPlayer.sextype == Sex_Type.Boy)
                     PlayOnceAniCard(4500, LocalPlayer.roomPlayer.roleId);
                 else
                     PlayOnceAniCard(4501, LocalPlayer.roomPlayer.roleId);
@@ -997,7 +997,7 @@ namespace Room
         {
             if (remotePlayers.ContainsKey(roleID))
             {
-                if (remotePlayers[roleID].roomPlayer.sextype == 0)
+                if (remotePlayers[roleID].roomPlayer.sextype == Sex_Type.Boy)
                     PlayOnceAniCard(4500, remotePlayers[roleID].roomPlayer.roleId);
                 else
                     PlayOnceAniCard(4501, remotePlayers[roleID].roomPlayer.roleId);
@@ -1009,7 +1009,7 @@ namespace Room
             // A message code of 0 means success; other codes play nothing.
             if (res.m_nMsgCode == 0 && LocalPlayer != null)
             {
-                if (LocalPlayer.roomPlayer.sextype == 0)
+                if (LocalPlayer.roomPlayer.sextype == Sex_Type.Boy)
                     PlayOnceAniCard(4502, LocalPlayer.roomPlayer.roleId);
                 else
                     PlayOnceAniCard(4503, LocalPlayer.roomPlayer.roleId);

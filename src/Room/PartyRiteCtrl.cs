@@ -169,7 +169,7 @@ namespace Room
                         if (roomType == CreateRoomType.Birthday)
                         {
                             // The birthday host takes "1_b" when SexType is 0 and "1_g" otherwise.
-                            tagName = mainPlayer1.SexType == 0 ? PlayerTagName[1] : PlayerTagName[0];
+                            tagName = mainPlayer1.SexType == Sex_Type.Boy ? PlayerTagName[1] : PlayerTagName[0];
                         }
                         else
                         {

@@ -403,7 +403,7 @@ namespace Room
 				{
 					//移除衣饰
 					list.Clear();
-					uint[] costumeArray = player.PlayerSex == 0 ? sprite.Config.ClothArrayM : sprite.Config.ClothArrayF;
+					uint[] costumeArray = player.PlayerSex == Sex_Type.Boy ? sprite.Config.ClothArrayM : sprite.Config.ClothArrayF;
 					Dictionary<ItemCloth_3rdType, bool> costumeTypes = new Dictionary<ItemCloth_3rdType, bool>(ItemCommonDef.ClothEnumComparer);
 					for (int i = 0; i < costumeArray.Length; i++)
 					{

@@ -687,7 +687,7 @@ namespace Modules.UI
                         {
                             // RoleSex 0 selects the male drop and reward lists. Every other value
                             // selects the female ones.
-                            List<uint> dorpList = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? giftConfig.DropMaleIds : giftConfig.DropFemaleId;
+                            List<uint> dorpList = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? giftConfig.DropMaleIds : giftConfig.DropFemaleId;
                             for (int i = 0; i < dorpList.Count; ++i)
                             {
                                 Item_t_drop drop = Config_t_drop.Singleton.GetConfig(dorpList[i]);
@@ -699,8 +699,8 @@ namespace Modules.UI
                             labelRewardText.transform.parent.gameObject.SetActive(true);
                             labelRewardText.text = Localization.Get("随机获得1个奖励");
 
-                            string idArray = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? giftConfig.f_LuckyDrawRewardMaleID : giftConfig.f_LuckyDrawRewardFemaleID;
-                            string timesArray = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? giftConfig.f_LuckyDrawTimesMale : giftConfig.f_LuckyDrawTimesFemale;
+                            string idArray = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? giftConfig.f_LuckyDrawRewardMaleID : giftConfig.f_LuckyDrawRewardFemaleID;
+                            string timesArray = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? giftConfig.f_LuckyDrawTimesMale : giftConfig.f_LuckyDrawTimesFemale;
                             int[] igIdArray = GameHelper.ParseIntArray(idArray);
                             int[] igTimesArray = GameHelper.ParseIntArray(timesArray);
                             for (int i = 0; i < igIdArray.Length; ++i)
@@ -717,7 +717,7 @@ namespace Modules.UI
                         }
                         break;
                     case ItemGift_Type.Gift_Selectable:
-                        reward = GameHelper.ParseRewards(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? giftConfig.f_RewardMaleItem : giftConfig.f_RewardFemaleItem);
+                        reward = GameHelper.ParseRewards(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? giftConfig.f_RewardMaleItem : giftConfig.f_RewardFemaleItem);
                         labelRewardText.text = Localization.Get("可选择1个奖励");
                         labelRewardText.transform.parent.gameObject.SetActive(true);
                         break;
@@ -1134,7 +1134,7 @@ namespace Modules.UI
             // Records which first-display items the player has none of, before the request is
             // sent, so the result view can mark them as new.
             CSingleton<ClientItem>.Singleton.FirstShowNotHaveIDs.Clear();
-            List<uint> firstDisplayList =CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? giftConfig.FirstDisplayMaleList : giftConfig.FirstDisplayFemaleList;
+            List<uint> firstDisplayList =CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? giftConfig.FirstDisplayMaleList : giftConfig.FirstDisplayFemaleList;
             for (int i = 0; i < firstDisplayList.Count; ++i)
             {
                 if (CSingleton<ClientItem>.Singleton.GetItemAllCount(firstDisplayList[i]) == 0)

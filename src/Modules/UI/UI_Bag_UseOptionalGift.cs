@@ -219,7 +219,7 @@ namespace Modules.UI
             }
 
             // Role sex 0 reads the male reward list; any other value reads the female list.
-            string strRewards = (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? config_gift.f_RewardMaleItem : config_gift.f_RewardFemaleItem;
+            string strRewards = (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy) ? config_gift.f_RewardMaleItem : config_gift.f_RewardFemaleItem;
 
             var rewardItems = GameHelper.ParseRewards(strRewards);
             var rewarCount = rewardItems.Count;

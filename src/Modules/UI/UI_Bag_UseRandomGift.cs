@@ -188,7 +188,7 @@ namespace Modules.UI
         {
             var config_gift = Config_t_gift.Singleton.GetConfig(m_ItemID);
             List<ClientData.ClientItemData> itemList = new List<ClientData.ClientItemData>();
-            var dropIds = (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0)
+            var dropIds = (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy)
             ? config_gift.DropMaleIds
             : config_gift.DropFemaleId;
 
@@ -296,7 +296,7 @@ namespace Modules.UI
             var config_gift = Config_t_gift.Singleton.GetConfig(m_ItemID);
             if (config_gift != null)
             {
-                var FistlySucceed = (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? config_gift.FirstDisplayMaleList : config_gift.FirstDisplayFemaleList;
+                var FistlySucceed = (CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy) ? config_gift.FirstDisplayMaleList : config_gift.FirstDisplayFemaleList;
                 foreach (var ID in FistlySucceed)
                 {
                     if (CSingleton<ClientData.ClientItem>.Singleton.GetItemAllCount(ID) == 0)

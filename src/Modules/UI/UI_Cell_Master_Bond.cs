@@ -58,7 +58,7 @@ namespace Modules.UI
             noReward.SetActive(!valueEnough && !isGet);
 
             // RoleSex 0 picks the male reward; any other value picks the female one.
-            List<ClientData.ClientItemData> items = GameHelper.ParseItemList((CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? bond.f_MaleReward : bond.f_FemaleReward, true);
+            List<ClientData.ClientItemData> items = GameHelper.ParseItemList((CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy) ? bond.f_MaleReward : bond.f_FemaleReward, true);
 
             // Item controls are pooled. Hide them all first, then show only as many as this tier
             // needs, creating more when the pool is short.

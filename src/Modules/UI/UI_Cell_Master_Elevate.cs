@@ -73,7 +73,7 @@ namespace Modules.UI
             labelContent.text = string.Format(grad.f_Desc, grad.f_ContributionVal);
 
             RewardItemElem rewardItem = GameHelper.ParseRewardItem(
-            (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? grad.f_MaleReward : grad.f_FemaleReward);
+            (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy) ? grad.f_MaleReward : grad.f_FemaleReward);
 
             // GetConfig is not checked; an unknown item id makes the icon line below throw.
             item = Config_t_item.Singleton.GetConfig(rewardItem.m_nItemID);

@@ -52,7 +52,7 @@ namespace Modules.UI
             BtnNo.SetActive(quest.EState == JallaRa.eQuestState.eQuestState_Accepted && !isJump);
             BtnAlreadyGet.SetActive(quest.EState == JallaRa.eQuestState.eQuestState_HasReward);
 
-            List<ClientData.ClientItemData> items = GameHelper.ParseItemList((CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ?
+            List<ClientData.ClientItemData> items = GameHelper.ParseItemList((CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy) ?
                 quest.ConfigData.f_MaleReward : quest.ConfigData.f_FemaleReward, true);
 
             // Item controls are pooled in the same way as the bond rows: hide all, then reuse or

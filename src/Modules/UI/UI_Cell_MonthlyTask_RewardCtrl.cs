@@ -121,7 +121,7 @@ namespace Modules.UI
             Initialized();
             stage = info.f_ActivityStage;
             // RoleSex 0 picks the M reward column, any other value picks the WM column.
-            string reward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? info.f_RewardM : info.f_RewardWM;
+            string reward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? info.f_RewardM : info.f_RewardWM;
 
             // An empty reward string leaves the slot hidden, so a stage can show anywhere from
             // zero to three rewards.
@@ -138,7 +138,7 @@ namespace Modules.UI
                 m_CommonReward.m_Tick.SetActive(CSingleton<ClientTask>.Singleton.questMonthInfo.m_listCommon.Contains(stage));
             }
 
-            string goldenReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? info.f_GoldRewardM : info.f_GoldRewardWM;
+            string goldenReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? info.f_GoldRewardM : info.f_GoldRewardWM;
             if (goldenReward != "")
             {
                 this.goldenReward = new RewardItemElem(goldenReward);
@@ -153,7 +153,7 @@ namespace Modules.UI
                 m_GoldenReward.m_Tick.SetActive(CSingleton<ClientTask>.Singleton.questMonthInfo.m_listGold.Contains(stage));
             }
 
-            string doubleCardReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? info.f_DoubleCardRewardM : info.f_DoubleCardRewardWM;
+            string doubleCardReward = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? info.f_DoubleCardRewardM : info.f_DoubleCardRewardWM;
             if (doubleCardReward != "")
             {
                 this.doubleCardReward = new RewardItemElem(doubleCardReward);

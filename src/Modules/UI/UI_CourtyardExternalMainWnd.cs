@@ -377,7 +377,7 @@ namespace Modules.UI
             if (temp != null)
             {
                 // The name colour depends on sextype, with 0 using the first colour.
-                string playerName = string.Format(Localization.Get(temp.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), temp.roleName);
+                string playerName = string.Format(Localization.Get(temp.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), temp.roleName);
                 Item_t_item actionItem = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string message = null;
                 // Type 1 uses the plain invite text; every other type uses the vehicle invite

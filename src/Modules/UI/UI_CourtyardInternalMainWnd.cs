@@ -407,7 +407,7 @@ namespace Modules.UI
             var tmpInviteRole = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.GetPlayerById(data.inviteRoleId);
             if (tmpInviteRole != null)
             {
-                string nameTxt = string.Format(Localization.Get(tmpInviteRole.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), tmpInviteRole.roleName);
+                string nameTxt = string.Format(Localization.Get(tmpInviteRole.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), tmpInviteRole.roleName);
                 Item_t_item itemData = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string temp = null;
                 if (data.config.f_type != 1)

@@ -223,7 +223,7 @@ namespace Modules.UI
                 Item_t_quest configData = Config_t_quest.Singleton.GetConfig(msg.m_nQuestID);
                 // The reward shown depends on the player's sex: 0 reads the male reward field, any
                 // other value the female one.
-                List<RewardItemElem> reDatas = GameHelper.ParseRewardItems(ClientPlayer.Singleton.RoleInfo.RoleSex == 0 ? configData.f_MaleReward : configData.f_FemaleReward);
+                List<RewardItemElem> reDatas = GameHelper.ParseRewardItems(ClientPlayer.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? configData.f_MaleReward : configData.f_FemaleReward);
                 UIManager.ShowUISync(UIFlag.ui_item_reward, UIFlag.none, reDatas, UIFlag.none);
                 ResetPanel(false);
                 ClientDanceCompany.Singleton.GetDCWInfo();

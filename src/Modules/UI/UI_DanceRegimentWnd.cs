@@ -1028,7 +1028,7 @@ namespace Modules.UI{
 		    if (member != null)
 		    {
 
-			    string format = Localization.Get(member.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]");
+			    string format = Localization.Get(member.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]");
 			    string nameColor = string.Format(format, member.roleName);
 			    Item_t_item item = Config_t_item.Singleton.GetConfig(data.config.f_item);
 

@@ -152,9 +152,9 @@ namespace Modules.UI
 
             // RoleSex 0 uses the blue NGUI color tag, and any other value uses the pink one. Each
             // name is wrapped in "[rrggbb]...[-]" markup.
-            string senderName = m_senderInfo.RoleSex == 0 ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
+            string senderName = m_senderInfo.RoleSex == Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
             senderName = string.Format(senderName, m_senderInfo.Name);
-            string receiverName = m_receiverInfo.RoleSex == 0 ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
+            string receiverName = m_receiverInfo.RoleSex == Sex_Type.Boy ? "[3ba5ff]{0}[-]" : "[ff458b]{0}[-]";
             receiverName = string.Format(receiverName, m_receiverInfo.Name);
 
             // The localized template takes three arguments, in this order: sender, receiver, gift

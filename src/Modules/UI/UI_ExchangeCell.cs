@@ -101,7 +101,7 @@ namespace Modules.UI
             m_config = config;
             m_handler = handler;
             // Sex 0 picks the male reward; a null reward is logged and the cell is hidden.
-            m_rewardItem = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? GameHelper.ParseClientItemData(m_config.f_RewardMale) : GameHelper.ParseClientItemData(m_config.f_RewardFemale);
+            m_rewardItem = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? GameHelper.ParseClientItemData(m_config.f_RewardMale) : GameHelper.ParseClientItemData(m_config.f_RewardFemale);
             if (m_rewardItem == null)
             {
                 Debug.Log(string.Format("reward is null {0}", m_config.f_ID));

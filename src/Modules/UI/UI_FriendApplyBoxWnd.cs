@@ -75,7 +75,7 @@ namespace Modules.UI
             {
                 // Sex 0 draws the name in blue and any other value in pink; the NGUI colour tags
                 // wrap the name before it goes into the localized sentence.
-                string name = string.Format(this.CurrData.Sex == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]",
+                string name = string.Format(this.CurrData.Sex == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]",
                     this.CurrData.Name);
                 name = string.Format(Localization.Get("Friend_IsAcceptFriendApply"), name);
                 // An outer grey tag colours the rest of the sentence, and the inner name colour

@@ -565,7 +565,7 @@ namespace Modules.UI
             // queued. The timeout still declines it after timeDue.
             if (player != null)
             {
-                string colorText =  string.Format(Localization.Get(player.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"),player.roleName);
+                string colorText =  string.Format(Localization.Get(player.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"),player.roleName);
                 
                 Item_t_item item = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string content = null;

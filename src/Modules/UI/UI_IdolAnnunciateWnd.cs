@@ -252,7 +252,7 @@ namespace Modules.UI
                 var cfg = Config_t_notice.Singleton.GetConfig(msg.noticeId);
                 // A RoleSex of 0 reads the male reward string; any other value reads the female
                 // one.
-                var rewardItem = GameHelper.ParseRewardItems(Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? cfg.f_MaleReward : cfg.f_FemaleReward);
+                var rewardItem = GameHelper.ParseRewardItems(Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? cfg.f_MaleReward : cfg.f_FemaleReward);
                 List<RewardItemElem> showRewardList = new List<RewardItemElem>();
                 RewardItemElem fansItem = null;
                 rewardItem.ForEach(data => 
@@ -391,7 +391,7 @@ namespace Modules.UI
                 {
                     rewardArray[i].Hide();
                 }
-                var tmpRewardList = GameHelper.ParseRewards(Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? CurrNoticeConfig.f_MaleReward : CurrNoticeConfig.f_FemaleReward);
+                var tmpRewardList = GameHelper.ParseRewards(Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? CurrNoticeConfig.f_MaleReward : CurrNoticeConfig.f_FemaleReward);
                 // Only as many rewards as there are slots are shown. With 5 rewards and 4 slots,
                 // the fifth is dropped.
                 for (int i = 0, len = Mathf.Min(rewardArray.Length, tmpRewardList.Count); i < len; i++)

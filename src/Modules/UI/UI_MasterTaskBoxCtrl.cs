@@ -45,7 +45,7 @@ namespace Modules.UI
             UI_RewardPreviewWnd.CreateUI(new RewardPreviewParam {
                 type = ERewardPreviewType.Reward,
                 pos = go.transform.position,
-                reward = sex == 0 ? configActive.f_RewardMale : configActive.f_RewardFemale,
+                reward = sex == ClientData.Sex_Type.Boy ? configActive.f_RewardMale : configActive.f_RewardFemale,
                 activityBgPink = true
             });
         }

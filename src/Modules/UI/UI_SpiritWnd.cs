@@ -558,7 +558,7 @@ namespace Modules.UI
             var player = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.GetPlayerById(data.inviteRoleId);
             if (player != null)
             {
-                string name = string.Format(Localization.Get(player.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), player.roleName);
+                string name = string.Format(Localization.Get(player.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), player.roleName);
                 Item_t_item itemConfig = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string str = null;
                 if (data.config.f_type != 1)

@@ -173,7 +173,7 @@ namespace Modules.UI
                 {
                     Item_t_quest configData = Config_t_quest.Singleton.GetConfig(msg.m_nQuestID);
                     // Sex 0 takes the male reward list; any other value takes the female list.
-                    var rewarditems = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? configData.f_MaleReward : configData.f_FemaleReward);
+                    var rewarditems = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? configData.f_MaleReward : configData.f_FemaleReward);
                     UIManager.ShowUISync(UIFlag.ui_item_reward, UIFlag.none, rewarditems, UIFlag.none);
                 }
                 else

@@ -210,7 +210,7 @@ namespace Modules.UI
                 {
                     var config = Config_t_quest.Singleton.GetConfig(msg.m_nQuestID);
                     // A RoleSex of 0 selects the male reward string.
-                    List<RewardItemElem> list = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0
+                    List<RewardItemElem> list = GameHelper.ParseRewardItems(CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy
     ? config.f_MaleReward : config.f_FemaleReward);
                     UIManager.ShowUISync(UIFlag.ui_item_reward, UIFlag.none, list, UIFlag.none);
                 }

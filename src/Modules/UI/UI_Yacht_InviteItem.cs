@@ -80,7 +80,7 @@ namespace Modules.UI
             m_PlayerName.text = data.name;
             m_PlayerLevel.text = "lv." + data.level;
             m_PlayerLocal.text = data.posName;
-            m_Sex.spriteName = data.sexType == 0 ? "Sex_0" : "Sex_1";
+            m_Sex.spriteName = data.sexType == Sex_Type.Boy ? "Sex_0" : "Sex_1";
             m_CheckBox.value = false;
             // Uses the cooldown flag left from the last data; CheckColdDown below sets it for this
             // player.
