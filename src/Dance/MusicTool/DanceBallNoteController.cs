@@ -1243,7 +1243,7 @@ namespace Dance.MusicTool
             // roll is 1..99.
             if (UnityEngine.Random.Range(1, 100) > npcJudgeRankValue)
             {
-                npcRank = rank > 0 ? rank - 1 : 0;
+                npcRank = rank > eNoteJudgeLevel.Miss ? rank - 1 : eNoteJudgeLevel.Miss;
             }
             if (npcRank == eNoteJudgeLevel.Miss)
             {
