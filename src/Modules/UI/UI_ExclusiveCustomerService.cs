@@ -76,7 +76,7 @@ namespace Modules.UI
             });
             // RoleSex 0 takes the male reward string. The format is "itemId,...|itemId,..." and
             // only the first comma field, the item id, is read.
-            string AwardStr = 0 == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex ? Config_t_customerservice.Singleton.Array[0].f_RewardMale : Config_t_customerservice.Singleton.Array[0].f_RewardFemale;
+            string AwardStr = Sex_Type.Boy == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex ? Config_t_customerservice.Singleton.Array[0].f_RewardMale : Config_t_customerservice.Singleton.Array[0].f_RewardFemale;
             string[] itemStr = AwardStr.Split('|');
             for (int i = 0; i < itemStr.Length; i++)
             {
