@@ -337,7 +337,7 @@ namespace Modules.UI
                 AppInterface.RoomModule.QuitRoom();
                 CSingleton<GameLogic>.Singleton.LoadWorldUI(true);
             }
-            else if (msg.m_nQuitType != 0)
+            else if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }

@@ -724,7 +724,7 @@ namespace Modules.UI{
         /// </summary>
         void QuitRoom(GameMsg_S2C_QuitRoomSuc msg)
         {
-            if (msg.m_nQuitType != 0)
+            if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
