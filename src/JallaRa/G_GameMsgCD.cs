@@ -155,7 +155,7 @@ namespace JallaRa
 			// The level and room maps are present only when the result code is zero. On any other
 			// code, decoding stops after the four-byte code, and the maps stay empty rather than
 			// null.
-			if (erroCode == 0)
+			if (erroCode == ECreateRoomRes.ECreateRoomRes_Success)
 			{
 				m_HomeLevel = DataIn.GetByte();
 				ushort uhomrRoomSize = DataIn.GetUShort();
@@ -245,7 +245,7 @@ namespace JallaRa
 			errorCode = (EEnterRoomRes)DataIn.GetUInt();
 			// Only a zero result code is followed by a body. Other codes leave m_HomeLevel at 0
 			// and both dictionaries empty.
-			if (errorCode == 0)
+			if (errorCode == EEnterRoomRes.EEnterRoomRes_Success)
 			{
 				m_HomeLevel = DataIn.GetByte();
 				ushort um_rRoomInfoSize = DataIn.GetUShort();
@@ -298,7 +298,7 @@ namespace JallaRa
 			errorCode = (EEnterRoomRes)DataIn.GetUInt();
 			// Same layout and zero-only body as the normal enter reply; the two differ only in
 			// their message type.
-			if (errorCode == 0)
+			if (errorCode == EEnterRoomRes.EEnterRoomRes_Success)
 			{
 				m_HomeLevel = DataIn.GetByte();
 				ushort um_rRoomInfoSize = DataIn.GetUShort();
