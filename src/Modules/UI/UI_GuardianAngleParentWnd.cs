@@ -63,7 +63,7 @@ namespace Modules.UI
             {
                 uIFlag = UIFlag.ui_feta;
             }
-            if (uIFlag != 0)
+            if (uIFlag != UIFlag.none)
             {
                 UIManager.ShowUISync(UIFlag.ui_guardian_angle, uIFlag, UIFlag.none, true);
             }

@@ -269,7 +269,7 @@ namespace Modules.UI
             // opened this one, this window's id as well.
             if (PreUIID == UIFlag.ui_illustration)
             {
-                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == 0 ? _preFlag : UIFlag.ui_personal_info_new,false,_preFlag, UIID);
+                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == UIFlag.none ? _preFlag : UIFlag.ui_personal_info_new,false,_preFlag, UIID);
 
             }
             else{
