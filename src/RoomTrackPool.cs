@@ -217,7 +217,7 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
     {
         // The pool is cleared only for normal rooms, or when the room type is 0. Other room types
         // keep their trails.
-        if (CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == CreateRoomType.Normal||CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == 0)
+        if (CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == CreateRoomType.Normal||CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == CreateRoomType.Unknown)
         {
             this.ClearPool();
         }

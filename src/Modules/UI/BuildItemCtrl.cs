@@ -169,7 +169,7 @@ namespace Modules.UI
                 currBuildType = buildType;
                 GameHelper.RewardItem rewardItem = new GameHelper.RewardItem();
                 // A build type of 0 is treated as the plain building branch.
-                if(buildType == 0)
+                if(buildType == eBaseBuildType.BaseBuild)
                 {
                     title = Localization.Get(string.Format("DanceGroup_Build_{0}", index.ToString()));
                     iconSpritename = string.Format("new/build_{0}", index.ToString());

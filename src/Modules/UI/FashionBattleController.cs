@@ -753,7 +753,7 @@ namespace Modules.UI
                 ItemCloth_3rdType cloth = (ItemCloth_3rdType)(byte)item.f_Type2;
                 // The item's slot type picks the camera focus that PlayCamerMoveEffect uses:
                 // upper-body items frame the head, feet items the feet, and the rest the body.
-                if(cloth == 0 || cloth == ItemCloth_3rdType.Coat || cloth == ItemCloth_3rdType.Pants || cloth == ItemCloth_3rdType.Top || cloth == ItemCloth_3rdType.Face || cloth == ItemCloth_3rdType.Finish)
+                if(cloth == ItemCloth_3rdType.Hair || cloth == ItemCloth_3rdType.Coat || cloth == ItemCloth_3rdType.Pants || cloth == ItemCloth_3rdType.Top || cloth == ItemCloth_3rdType.Face || cloth == ItemCloth_3rdType.Finish)
                 {
                     m_showHeadIng = true;
                 }

@@ -517,7 +517,7 @@ namespace Modules.UI
 			HideDetailInfo();
 			RefreshBG();
 			// backToType 0 means None, so nothing opens again.
-			if (backToType != 0)
+			if (backToType != eChangeType.None)
 			{
 				Messenger<eChangeType>.Broadcast("ShowChallengeDetailInfo", backToType);
 			}

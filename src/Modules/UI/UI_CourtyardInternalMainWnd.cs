@@ -632,7 +632,7 @@ namespace Modules.UI
         /// </summary>
         void ShowDecorationUI(bool selfPreview)
         {
-            m_CameraControl.SetEditor(m_DecState > 0);
+            m_CameraControl.SetEditor(m_DecState > DecorationState.None);
             m_Room.CanMove(false);
             OnCameraControlSetOffsetY(true);
             Messenger<bool, GameObject, float>.Broadcast("ChangeRoomCameraState", true, m_Room.GetScene().GetFloorObj(m_Room.GetRoomId()), 30f);
@@ -744,7 +744,7 @@ namespace Modules.UI
 
                 RefreshShow(true);
                 m_Room.CanMove(true);
-                m_CameraControl.SetEditor(m_DecState > 0);
+                m_CameraControl.SetEditor(m_DecState > DecorationState.None);
                 m_Room.GetScene().ShowTop(m_Room.GetSelectRoomId(), true);
                 m_Room.RefreshFurnitureShow(true);
             }

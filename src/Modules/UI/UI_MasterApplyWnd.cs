@@ -127,7 +127,7 @@ namespace Modules.UI
             var timeTagData = (EMasterApplyTimeTag)(isApplyInfo ? applyInfo.apply.m_nTimeTag : applyInfo.invite.m_base.m_nTimeTag);
             // Only values strictly between 0 and the End marker show the time tag; the label text
             // is still set for other values.
-            objTimeTag.SetActive(timeTagData > 0 && timeTagData < EMasterApplyTimeTag.EMasterApplyTimeTag_Max);
+            objTimeTag.SetActive(timeTagData > EMasterApplyTimeTag.EMasterApplyTimeTag_None && timeTagData < EMasterApplyTimeTag.EMasterApplyTimeTag_Max);
             labelTag.text = UI_MasterSimpleInfoWnd.GetStrOnline(timeTagData);
 
             gridTag.Reposition();
