@@ -49,7 +49,7 @@ namespace JallaRa
             // order the server writes them. The default branch reads nothing. Example: flags 0x5
             // sets bits 0 and 2, so only the attributes with enum values 0 and 2 are read, in that
             // order.
-            for (EM_ENTITYL_ATTR i = EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_ROLEID; (int)i < 27; ++i)
+            for (EM_ENTITYL_ATTR i = EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_ROLEID; i < EM_ENTITYL_ATTR.EM_ENTITYL_ATTR_NUMBER; ++i)
             {
                 if (bitArray[(int)i] == 1)
                 {
