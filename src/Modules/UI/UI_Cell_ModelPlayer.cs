@@ -158,7 +158,7 @@ namespace Modules.UI
         {       
             // Types 4 and 5 are single-item entries: the cloth grid is hidden and a claim button
             // with the female reward is shown instead.
-            if(curConfig.f_Type==5||curConfig.f_Type==4)
+            if(curConfig.f_Type==(int)HandBookType.Ride||curConfig.f_Type==(int)HandBookType.Wing)
             {
                 ClothParent.gameObject.SetActive(false);
                 GetParent.gameObject.SetActive(true);
@@ -295,17 +295,17 @@ namespace Modules.UI
         }
         void OnSelfClick(GameObject go)
         {
-            if (curConfig.f_Type == 4||curConfig.f_Type == 5)
+            if (curConfig.f_Type == (int)HandBookType.Wing||curConfig.f_Type == (int)HandBookType.Ride)
             {
                 // Types 4 and 5 open the preview page; 0 and 2 open cloth detail, where 2 is the
                 // star variant. Other types do nothing.
                 UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illprevious, UIFlag.none,false,curConfig,UIFlag.none);             
             }
-            else if (curConfig.f_Type == 0||curConfig.f_Type == 2)
+            else if (curConfig.f_Type == (int)HandBookType.Cloth||curConfig.f_Type == (int)HandBookType.StarCloth)
             {
                 ClothDetail m_Cloth_Detail = new ClothDetail();
                 m_Cloth_Detail.config = curConfig;
-                m_Cloth_Detail.StarCloth = curConfig.f_Type == 2;
+                m_Cloth_Detail.StarCloth = curConfig.f_Type == (int)HandBookType.StarCloth;
                 m_Cloth_Detail.wnd = mWnd;
                 UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illcloth_detail, UIFlag.none,false, m_Cloth_Detail, UIFlag.none);
             }
@@ -334,7 +334,7 @@ namespace Modules.UI
         {
             if (handBookID == curConfig.f_IllustratedHandbookID)
             {
-                if (curConfig.f_Type == 5 || curConfig.f_Type == 4)
+                if (curConfig.f_Type == (int)HandBookType.Ride || curConfig.f_Type == (int)HandBookType.Wing)
                 {
                     UpdateUI();
                     RewardItemElem reward = new RewardItemElem();

@@ -409,7 +409,7 @@ namespace Modules.UI
             for(int i = 0; i < handBooks.Count; i++)
             {
                 var config = Config_t_Illustratedhandbook.Singleton.GetConfig(handBooks[i]);
-                if(config != null && config.f_Type == 1)
+                if(config != null && config.f_Type == (int)HandBookType.BabyCloth)
                 {
                     illCurBabyList.Add(config);
                 }

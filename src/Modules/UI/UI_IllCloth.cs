@@ -393,7 +393,7 @@ namespace Modules.UI
             foreach (var conf in illClothList)
             {
                 // Keeps only type-2 entries with f_Next of 0.
-                if (conf.f_Type == 2 && conf.f_Next == 0)
+                if (conf.f_Type == (int)HandBookType.StarCloth && conf.f_Next == 0)
                 {
                     illCurClothList.Add(conf);
                 }
@@ -419,7 +419,7 @@ namespace Modules.UI
                 var conf = Config_t_Illustratedhandbook.Singleton.GetConfig(toggle);
                 if (conf!= null)
                 {
-                    if (conf.f_Type ==0 || conf.f_Type == 2)
+                    if (conf.f_Type ==(int)HandBookType.Cloth || conf.f_Type == (int)HandBookType.StarCloth)
                     {
                         illCurClothList.Add(conf);
                     }

@@ -232,7 +232,7 @@ namespace Modules.UI {
             {
                 Item_t_Illustratedhandbook itemConfig = Config_t_Illustratedhandbook.Singleton.GetConfig(id);
                 // Type 5 selects ride entries among the finished handbook ids.
-                if (itemConfig != null && itemConfig.f_Type == 5)
+                if (itemConfig != null && itemConfig.f_Type == (int)HandBookType.Ride)
                 {
                     illCurRideList.Add(itemConfig);
                 }

@@ -289,7 +289,7 @@ namespace Modules.UI
                 Item_t_Illustratedhandbook con = Config_t_Illustratedhandbook.Singleton.GetConfig(spilitId);
                 // Only finished entries whose f_Type is 3 appear under this filter; ids with no
                 // config are skipped.
-                if (con != null && con.f_Type == 3)
+                if (con != null && con.f_Type == (int)HandBookType.Spirit)
                 {
                     illCurSpilitList.Add(con);
                 }
