@@ -915,12 +915,12 @@ namespace Modules.UI
 
                 if (null != item)
                 {
-                    if (item.f_TitleType == 0)
+                    if (item.f_TitleType == (uint)E_TitleType.Common)
                     {
                         this.m_TitleName.text = item.f_TitleName;
                         this.m_TitleSprite.spriteName = string.Format(m_titileSprite, item.f_TextBG);
                     }
-                    else if (1 == item.f_TitleType)
+                    else if ((uint)E_TitleType.Effect == item.f_TitleType)
                     {
                         ClearEffectTitle();
 
@@ -960,10 +960,10 @@ namespace Modules.UI
                     this.m_TitleName.text = item.f_TitleName;
                     this.m_TitleSprite.spriteName = string.Format(m_titileSprite, item.f_TextBG);
                     m_NodeTitle.gameObject.SetActive(true);
-                    m_TitleSprite.cachedGameObject.SetActive(item.f_TitleType == 0);
+                    m_TitleSprite.cachedGameObject.SetActive(item.f_TitleType == (uint)E_TitleType.Common);
                     if (null != effectTitleObj)
                     {
-                        effectTitleObj.gameObject.SetActive(item.f_TitleType == 1);
+                        effectTitleObj.gameObject.SetActive(item.f_TitleType == (uint)E_TitleType.Effect);
                     }
                 }
             }

@@ -79,7 +79,7 @@ namespace Modules.UI
 					CurrConfig = Config_t_title.Singleton.GetConfig((uint)geneData.gene2rdType);
 					if (CurrConfig != null)
 					{
-						if (CurrConfig.f_TitleType == 0)
+						if (CurrConfig.f_TitleType == (uint)E_TitleType.Common)
 						{
 							titleNameLbl.cachedTransform.localPosition = new Vector3
 							{
@@ -90,7 +90,7 @@ namespace Modules.UI
 							titleNameLbl.text = CurrConfig.f_TitleName;
 							titleBgSpr.spriteName = string.Format("{0}", CurrConfig.f_TextBG);
 						}
-						else if (CurrConfig.f_TitleType == 1)
+						else if (CurrConfig.f_TitleType == (uint)E_TitleType.Effect)
 						{
 							// Type 1 titles use f_TextBG as a model asset name instead of a
 							// sprite.
@@ -117,12 +117,12 @@ namespace Modules.UI
 								});
 							}
 						}
-						titleBgSpr.cachedGameObject.SetActive(CurrConfig.f_TitleType == 0);
+						titleBgSpr.cachedGameObject.SetActive(CurrConfig.f_TitleType == (uint)E_TitleType.Common);
 						// The effect object exists only after its load finishes, so on the first
 						// call this step is skipped.
 						if (null != effectTitleObj)
 						{
-							effectTitleObj.SetActive(CurrConfig.f_TitleType == 1);
+							effectTitleObj.SetActive(CurrConfig.f_TitleType == (uint)E_TitleType.Effect);
 						}
 					}
 				}

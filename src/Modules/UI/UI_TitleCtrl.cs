@@ -505,12 +505,12 @@ namespace Modules.UI
             {
                 // Dynamic keeps only type 1 titles and Static keeps only type 0. Any other style
                 // value leaves the full sorted list.
-                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == 1);
+                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == (uint)E_TitleType.Effect);
                 CurrTitleInfoList = result.ToList();
             }
             if (style == ClientHonor.titleStyle.Static)
             {
-                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == 0);
+                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == (uint)E_TitleType.Common);
                 CurrTitleInfoList = result.ToList();
             }
             nowTitleInfoCount = CurrTitleInfoList.Count;
@@ -670,8 +670,8 @@ namespace Modules.UI
             bool IsNewTitleStatic = false;
             // Type 1 is dynamic and type 0 is static, the same split the filter tabs use. Any
             // other type marks neither tab.
-            var result = CurrTitleInfoList.Where(s=>s.Config.f_TitleType==1);//判缺当前列表是否有动态称号
-            var result1 = CurrTitleInfoList.Where(s => s.Config.f_TitleType == 0);//判缺当前列表是否有静态称号
+            var result = CurrTitleInfoList.Where(s=>s.Config.f_TitleType==(uint)E_TitleType.Effect);//判缺当前列表是否有动态称号
+            var result1 = CurrTitleInfoList.Where(s => s.Config.f_TitleType == (uint)E_TitleType.Common);//判缺当前列表是否有静态称号
 
             foreach (TitleInfo item in result)
             {

@@ -76,7 +76,7 @@ namespace Modules.UI
             }
             var config = titleInfo.Config;
 
-            if (config.f_TitleType == 0)
+            if (config.f_TitleType == (uint)E_TitleType.Common)
             {
                 titleName.text = titleInfo.Config.f_TitleName;
                 titleBG.spriteName = string.Format(path, titleInfo.Config.f_TextBG);
@@ -86,7 +86,7 @@ namespace Modules.UI
                 int nOffY = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? 7 : 6;
                 this.titleBG.cachedTransform.localPosition = new Vector3(0, nOffY, 0);
             }
-            else if (1 == config.f_TitleType)
+            else if ((uint)E_TitleType.Effect == config.f_TitleType)
             {
                 // The old effect is torn down first, so the checks below always build a fresh
                 // asset item and instance.
@@ -119,7 +119,7 @@ namespace Modules.UI
 
             // Type 1 hides the sprite background and shows the effect; every other type does the
             // reverse.
-            SetEffectTitleState(config.f_TitleType == 1);
+            SetEffectTitleState(config.f_TitleType == (uint)E_TitleType.Effect);
             CachedGameObject.SetActive(true);
         }
 

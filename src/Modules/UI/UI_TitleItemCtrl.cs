@@ -128,7 +128,7 @@ namespace Modules.UI
             // Kept as the current pick so other honor screens can read which title was last
             // clicked.
             CSingleton<ClientHonor>.Singleton.temp_titleInfo = CurrTitleInfo;
-            if (CurrTitleInfo.Config.f_TitleType == 0)
+            if (CurrTitleInfo.Config.f_TitleType == (uint)E_TitleType.Common)
             {
                 tweener.PlayForward();
                 btn_add.SetActive(false);
@@ -183,7 +183,7 @@ namespace Modules.UI
                 // Title IDs are narrowed to ushort for the request, so IDs above 65535 would wrap.
                 titleCtrl.EquipTitle((ushort)CurrTitleInfo.Config.f_TitleID);
 
-                if (CurrTitleInfo.Config.f_TitleType == 0)
+                if (CurrTitleInfo.Config.f_TitleType == (uint)E_TitleType.Common)
                 {
                     lbl_aging.text = Localization.Get("永 久");
                     btn_add.SetActive(false);
@@ -254,13 +254,13 @@ namespace Modules.UI
 
             if (CurrConfig != null)
             {
-                if (CurrConfig.f_TitleType == 0)
+                if (CurrConfig.f_TitleType == (uint)E_TitleType.Common)
                 {
                     titleNameLbl.cachedTransform.localPosition = new Vector3(0, CSingleton<ClientHonor>.Singleton.GetTitleLabelOffYByLevel(CurrConfig.f_TitleQuality), 0);
                     titleNameLbl.text = CurrConfig.f_TitleName;
                     titleBgSpr.spriteName = string.Format(path, CurrConfig.f_TextBG);
                 }
-                else if (1 == CurrConfig.f_TitleType)
+                else if ((uint)E_TitleType.Effect == CurrConfig.f_TitleType)
                 {
                     ClearEffectTitle();
                     if (!string.IsNullOrEmpty(CurrConfig.f_TextBG))
@@ -293,10 +293,10 @@ namespace Modules.UI
                 }
                 // The effect may still be loading at this point; in that case the callback
                 // activates it later without checking the type.
-                titleBgSpr.cachedGameObject.SetActive(CurrConfig.f_TitleType == 0);
+                titleBgSpr.cachedGameObject.SetActive(CurrConfig.f_TitleType == (uint)E_TitleType.Common);
                 if (null != effectTitleObj)
                 {
-                    effectTitleObj.SetActive(CurrConfig.f_TitleType == 1);
+                    effectTitleObj.SetActive(CurrConfig.f_TitleType == (uint)E_TitleType.Effect);
                 }
             }
 
