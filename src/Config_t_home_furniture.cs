@@ -25,7 +25,7 @@ public class Config_t_home_furniture : ScriptableObject
                     // Rows without a size are kept only when their type is 0, 1 or 21, or when
                     // f_FurnitureOnGround is 3. All other sizeless rows are left out of every
                     // lookup in this class.
-                    if (string.IsNullOrEmpty(item.f_FurnitureSize) && item.f_FurnitureType != 0 && item.f_FurnitureType != 1 && item.f_FurnitureType != 21 && item.f_FurnitureOnGround != 3)
+                    if (string.IsNullOrEmpty(item.f_FurnitureSize) && item.f_FurnitureType != (int)FurnitureType.Floor && item.f_FurnitureType != (int)FurnitureType.Wallpaper && item.f_FurnitureType != (int)FurnitureType.Pos && item.f_FurnitureOnGround != 3)
                     {
                         continue;
                     }

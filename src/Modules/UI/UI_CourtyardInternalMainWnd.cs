@@ -1197,7 +1197,7 @@ namespace Modules.UI
                 };
                 m_Room.CreateFurniture(itemCode, mapIndex, 0, -1, roomId, callBack1);
             }
-            else if (itemInfo.f_FurnitureType == 21)
+            else if (itemInfo.f_FurnitureType == (int)FurnitureType.Pos)
             {
                 m_Room.CreatePosFurniture(itemCode, 5, -1, roomId, act);
             }
