@@ -114,7 +114,7 @@ namespace Modules.UI
             
             // Type 8 rows show the go-home button, but the check below hides it again when the row
             // is the local player's own entry, so this order matters.
-            if (data.rowInfo.m_nType == 8)
+            if (data.rowInfo.m_nType == (int)ERankType.ERankDataType_Home)
             {
                 _rankWnd.goUserHomeBtn.SetActive(true);
             }

@@ -355,7 +355,7 @@ namespace Modules.UI
 			DancePartyTeamPlayer flashplayer = (playerA.m_playerInfo.m_nRoleID == CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID) ? playerA : playerB;
 			// A leader's button starts the party. A member's button reads state 0 as not ready and
 			// any other state as ready.
-			m_LblReady.text = flashplayer.m_bLeader ? Localization.Get("加入舞会") : (flashplayer.m_nState == 0) ? Localization.Get("准备") : Localization.Get("已准备");
+			m_LblReady.text = flashplayer.m_bLeader ? Localization.Get("加入舞会") : (flashplayer.m_nState == (int)EDancePartyTeamState.EDancePartyTeamState_None) ? Localization.Get("准备") : Localization.Get("已准备");
 
 			ShowRoleTexture(playerA, playerB, 15.0f);
 		}

@@ -351,7 +351,7 @@ namespace Modules.UI
 			{
 				// Type index 1 is handled as a dislike and any other value as a like. Both move on
 				// to the next player, or start a search when the queue is empty.
-				if (msg.m_nTypeIndex == 1)
+				if (msg.m_nTypeIndex == (byte)eMakePairType.eMakePairType_Dislike)
 				{
 					DoDislike();
 				}

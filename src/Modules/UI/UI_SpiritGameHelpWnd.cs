@@ -168,7 +168,7 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowMsgWait(false, "");
 
-            if(res.m_nRes != 0)
+            if(res.m_nRes != (byte)ERequestToStartRes.ERequestToStartRes_Success)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(res.m_nRes.ToString()));
                 CloseWnd();
