@@ -92,7 +92,7 @@ namespace Modules.UI
 
             m_Panel.ResetPosition();
 			// Only scenes of room type 2 are listed.
-			foreach ( Item_t_scene vConfigElem in Config_t_scene.Singleton.GetRoomDatasByType( 2 ) )
+			foreach ( Item_t_scene vConfigElem in Config_t_scene.Singleton.GetRoomDatasByType( (int)SceneType.Dance ) )
             {
                 ++totalRoomCount;
                 GameObject itemGo = GameObject.Instantiate( m_ItemGo );

@@ -52,7 +52,7 @@ namespace Modules.UI
             Messenger.AddListener(refreshSceneName, SetRoomName);
             // The list must not be empty, because the arrow and colour logic reads element [0] as
             // the lowest scene ID.
-            curModelSceneList = Config_t_scene.Singleton.GetRoomDatasByType(5);
+            curModelSceneList = Config_t_scene.Singleton.GetRoomDatasByType((int)SceneType.Wedding);
             titleLbl.text = Localization.Get("创建婚房");
             // Puts the panel back at the first scene, since the grid items are rebuilt below for a
             // fresh pass.

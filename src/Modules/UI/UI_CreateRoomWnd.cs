@@ -110,7 +110,7 @@ namespace Modules.UI
             if (m_currRoomType == CreateRoomType.Normal
                 || m_currRoomType == CreateRoomType.DanceCompanyWar)
             {
-                m_curModelSceneList = Config_t_scene.Singleton.GetRoomDatasByType(1);
+                m_curModelSceneList = Config_t_scene.Singleton.GetRoomDatasByType((int)SceneType.Wait);
                 // normalRoomMaxId is read before home rooms are appended, so it is the last id of
                 // the type-1 list. This assumes the list is non-empty and sorted by id.
                 normalRoomMaxId = m_curModelSceneList[m_curModelSceneList.Count - 1].f_SceneID;
@@ -128,7 +128,7 @@ namespace Modules.UI
             }
             else if (m_currRoomType == CreateRoomType.StarSignRoom)
             {
-                m_curModelSceneList = Config_t_scene.Singleton.GetRoomDatasByType(3);
+                m_curModelSceneList = Config_t_scene.Singleton.GetRoomDatasByType((int)SceneType.Star);
                 m_currentStarSginId = CSingleton<ClientStarSign>.Singleton.CurrStarSignID;
                 ClientStarSignData starData = CSingleton<ClientStarSign>.Singleton.GetStarSignData(CSingleton<ClientStarSign>.Singleton.CurrStarSignID);
                 if (starData != null)
