@@ -491,7 +491,7 @@ namespace Modules.UI
             this.m_stateMachine.ChangeState(PetFSMStateType.FuMo);
             // Reports the pet's current position and rotation, so other clients can place the
             // petting animation there.
-            CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(this._petConfig.f_PetID, 1,3, this.index, this.transform.position.x, this.transform.position.y, this.transform.position.z, this.transform.rotation.x, this.transform.rotation.y, this.transform.rotation.z, CSingleton<ClientCourtyard>.Singleton.CurHomeID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, 3);
+            CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(this._petConfig.f_PetID, (byte)EventIndex.ChangeState,(byte)PetFSMStateType.FuMo, this.index, this.transform.position.x, this.transform.position.y, this.transform.position.z, this.transform.rotation.x, this.transform.rotation.y, this.transform.rotation.z, CSingleton<ClientCourtyard>.Singleton.CurHomeID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, 3);
         }
 
         public void WeiShi()
@@ -509,7 +509,7 @@ namespace Modules.UI
                 CSingleton<ClientRoom>.Singleton.ReqPlayerUseAniCard(cardId);
             }
             this.m_stateMachine.ChangeState(PetFSMStateType.WeiShi);
-            CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(this._petConfig.f_PetID, 1,4, this.index, this.transform.position.x, this.transform.position.y, this.transform.position.z, this.transform.rotation.x, this.transform.rotation.y, this.transform.rotation.z, CSingleton<ClientCourtyard>.Singleton.CurHomeID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, 3);
+            CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(this._petConfig.f_PetID, (byte)EventIndex.ChangeState,(byte)PetFSMStateType.WeiShi, this.index, this.transform.position.x, this.transform.position.y, this.transform.position.z, this.transform.rotation.x, this.transform.rotation.y, this.transform.rotation.z, CSingleton<ClientCourtyard>.Singleton.CurHomeID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, 3);
         }
     }
 }

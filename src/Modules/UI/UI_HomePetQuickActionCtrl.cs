@@ -122,7 +122,7 @@ namespace Modules.UI
                 }
                 // Reports the pet's position and rotation to the server when the buttons open;
                 // Update sends another report after 3 seconds.
-                CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(petId, 1, 5, m_pet.index, m_pet.transform.position.x, m_pet.transform.position.y, m_pet.transform.position.z, m_pet.transform.rotation.x, m_pet.transform.rotation.y, m_pet.transform.rotation.z,
+                CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(petId, (byte)Room.EventIndex.ChangeState, (byte)Room.PetFSMStateType.KeepStop, m_pet.index, m_pet.transform.position.x, m_pet.transform.position.y, m_pet.transform.position.z, m_pet.transform.rotation.x, m_pet.transform.rotation.y, m_pet.transform.rotation.z,
                     CSingleton<ClientCourtyard>.Singleton.CurHomeID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, 5);
             }
         }
@@ -141,7 +141,7 @@ namespace Modules.UI
             {
                 m_pet.SelfUpdatePetPos();
                 Show = false;               
-                CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(petId, 1, 1, m_pet.index+1, m_pet.transform.position.x, m_pet.transform.position.y, m_pet.transform.position.z, m_pet.transform.rotation.x, m_pet.transform.rotation.y, m_pet.transform.rotation.z,
+                CSingleton<ClientCourtyard>.Singleton.ChangeHomeShowState(petId, (byte)Room.EventIndex.ChangeState, (byte)Room.PetFSMStateType.Walk, m_pet.index+1, m_pet.transform.position.x, m_pet.transform.position.y, m_pet.transform.position.z, m_pet.transform.rotation.x, m_pet.transform.rotation.y, m_pet.transform.rotation.z,
                     CSingleton<ClientCourtyard>.Singleton.CurHomeID, CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID, 0);
                 timer = 0;
                 needAddTimer = false;
