@@ -34,7 +34,7 @@ public class UI_StarlightTheatreAssistPlayerInfo : UI_BaseWidget
 
             // Config stores the bonus in hundredths, so a stored 1000 shows as "+10%". The bonus
             // comes from role type 1.
-            float percent = Config_t_perform_assist.Singleton.GetByRoleType(1).f_ScoreAddition/100f;
+            float percent = Config_t_perform_assist.Singleton.GetByRoleType((int)UI_StarlightTheatreSongInfoWidget.AssistType.Friend).f_ScoreAddition/100f;
 
             m_labelName.text = info.roleName;
             m_labelScoreTip.text

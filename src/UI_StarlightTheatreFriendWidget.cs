@@ -50,7 +50,7 @@ public class UI_StarlightTheatreFriendWidget : UI_BaseWidget
 
         // Same assist bonus as the helper card: config value divided by 100, e.g. 500 shows as
         // "+5%".
-        float percent = Config_t_perform_assist.Singleton.GetByRoleType(1).f_ScoreAddition / 100f;
+        float percent = Config_t_perform_assist.Singleton.GetByRoleType((int)Modules.UI.UI_StarlightTheatreSongInfoWidget.AssistType.Friend).f_ScoreAddition / 100f;
 
         m_labelScroe.text = string.Format(Localization.Get("分数+{0}%"), percent);
         
