@@ -80,7 +80,7 @@ namespace JallaRa
         {
             foreach (var member in m_ListMember)
             {
-                if (member.m_nTitleId == 1)
+                if (member.m_nTitleId == (uint)eMemberTitle.GroupLeader)
                 {
                     return member;
                 }
