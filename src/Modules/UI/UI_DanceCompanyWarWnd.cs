@@ -169,8 +169,8 @@ namespace Modules.UI
 				}
 			}
 			lastChangeIndex = index;
-			if (change) texBg.SetMainTexture("UI_BG/", index == 0 ? mainBg : otherBg, true, false, false);
-			if (index != 0)
+			if (change) texBg.SetMainTexture("UI_BG/", index == (int)eDanceCompanyWarTag.main ? mainBg : otherBg, true, false, false);
+			if (index != (int)eDanceCompanyWarTag.main)
 			{
 				dc_main.gameObject.SetActive(false);
 			}
