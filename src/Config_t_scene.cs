@@ -65,7 +65,7 @@ public class Config_t_scene : ScriptableObject
         if (null != configDic)
         {
 
-            if (2 == tp)
+            if ((int)ClientData.SceneType.Dance == tp)
             {
                 Item_t_scene randomScene = new Item_t_scene();
                 randomScene.f_SceneID = 0;
