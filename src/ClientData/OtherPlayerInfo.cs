@@ -80,7 +80,7 @@ namespace ClientData
 			m_RoleID = info.basePlayerInfo.m_nRoleID;
 			// A sex value of 0 maps to Boy and any other value maps to Girl. PlayerInviteEnterRoom
 			// casts the raw value instead.
-			m_Sex = (info.basePlayerInfo.m_nSex == 0) ? Sex_Type.Boy : Sex_Type.Girl;
+			m_Sex = (info.basePlayerInfo.m_nSex == (int)Sex_Type.Boy) ? Sex_Type.Boy : Sex_Type.Girl;
 			m_ModelID = info.m_ModelID;
 			
 			m_Signature = info.m_strSign;

@@ -90,7 +90,7 @@ namespace Modules.UI
 
                 nameLbl.text = data.memberInfo.m_strName;
                 // Sex 0 takes the boy name color and any other value the girl color.
-                nameLbl.color = (data.memberInfo.m_nSex == 0) ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;
+                nameLbl.color = (data.memberInfo.m_nSex == (int)Sex_Type.Boy) ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;
 
                 var title = CSingleton<ClientDanceRegiment>.Singleton.GetTitleInfoById(data.memberInfo.m_nTitleId);
                 if (title != null)

@@ -133,7 +133,7 @@ namespace Modules.UI
 
 
                 nameLbl.text = data.danceGroupApply.m_strName;
-                nameLbl.color = (data.danceGroupApply.m_nSex == 0) ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;
+                nameLbl.color = (data.danceGroupApply.m_nSex == (int)Sex_Type.Boy) ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;
                 levelLbl.text = data.danceGroupApply.m_nLev.ToString();
 
                 System.DateTime time = CommonFunc.ConvertIntDateTime(data.danceGroupApply.m_nTime);

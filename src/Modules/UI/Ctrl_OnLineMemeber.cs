@@ -79,7 +79,7 @@ namespace Modules.UI
                 }
 
                 nameLbl.text = data.m_strName;
-                nameLbl.color = data.m_nSex == 0 ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;   
+                nameLbl.color = data.m_nSex == (int)Sex_Type.Boy ? ChatCommonDef.NameColor_Boy : ChatCommonDef.NameColor_Girl;   
 
                 DanceGroupTitle titleInfo = CSingleton<ClientDanceRegiment>.Singleton.GetTitleInfoById(data.m_nTitleId);
                 // Title ids 1, 2 and 3 may have no entry in the group's title list, so their names
@@ -172,7 +172,7 @@ namespace Modules.UI
                     {
                         // The name is coloured by sex, using the same two colours as the chat name
                         // colours.
-                        string userStr = string.Format(Localization.Get(CurrData.m_nSex == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), CurrData.m_strName);
+                        string userStr = string.Format(Localization.Get(CurrData.m_nSex == (int)Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), CurrData.m_strName);
                         UIMessageMgr.ShowMessageBoxOnlyOK(string.Format(Localization.Get("Custom.37"), userStr), null, null);
                     }
                     else

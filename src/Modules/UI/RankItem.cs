@@ -186,7 +186,7 @@ namespace Modules.UI
                     roleID = playerInfo.m_Info.m_nRoleID;
                     head1Obj.InitInfo(playerInfo);
                     nickNameLbl1.text = playerInfo.m_Info.m_strName;
-                    nickNameLbl1.color = playerInfo.m_Info.m_nSex == 0
+                    nickNameLbl1.color = playerInfo.m_Info.m_nSex == (int)ClientData.Sex_Type.Boy
                         ? ClientData.ChatCommonDef.NameColor_Boy
                         : ClientData.ChatCommonDef.NameColor_Girl;
                     // The name moves 40 units right to make room for the VIP icon, which SetVip
@@ -216,7 +216,7 @@ namespace Modules.UI
 
                     roleID = selfPlayerInfo.m_Info.m_nRoleID;
                     selfNickNameLbl.text = selfPlayerInfo.m_Info.m_strName;
-                    selfNickNameLbl.color = selfPlayerInfo.m_Info.m_nSex == 0
+                    selfNickNameLbl.color = selfPlayerInfo.m_Info.m_nSex == (int)ClientData.Sex_Type.Boy
                         ? ClientData.ChatCommonDef.NameColor_Boy
                         : ClientData.ChatCommonDef.NameColor_Girl;
                     selfHeadInfo.InitInfo(selfPlayerInfo);
@@ -224,7 +224,7 @@ namespace Modules.UI
                     CRankPlayerInfo otherPlayerInfo = rowInfo.m_listPlayersInfo[1];
                     otherRoleId = otherPlayerInfo.m_Info.m_nRoleID;
                     otherNickNameLbl.text = otherPlayerInfo.m_Info.m_strName;
-                    otherNickNameLbl.color = otherPlayerInfo.m_Info.m_nSex == 0
+                    otherNickNameLbl.color = otherPlayerInfo.m_Info.m_nSex == (int)ClientData.Sex_Type.Boy
                         ? ClientData.ChatCommonDef.NameColor_Boy
                         : ClientData.ChatCommonDef.NameColor_Girl;
                     otherHeadInfo.InitInfo(otherPlayerInfo);
@@ -276,7 +276,7 @@ namespace Modules.UI
 
                 roleID = selfPlayerInfo.m_Info.m_nRoleID;
                 selfNickNameLbl.text = selfPlayerInfo.m_Info.m_strName;
-                selfNickNameLbl.color = selfPlayerInfo.m_Info.m_nSex == 0
+                selfNickNameLbl.color = selfPlayerInfo.m_Info.m_nSex == (int)ClientData.Sex_Type.Boy
                     ? ClientData.ChatCommonDef.NameColor_Boy
                     : ClientData.ChatCommonDef.NameColor_Girl;
                 selfHeadInfo.InitInfo(selfPlayerInfo);
@@ -285,7 +285,7 @@ namespace Modules.UI
 
                 otherRoleId = otherPlayerInfo.m_Info.m_nRoleID;
                 otherNickNameLbl.text = otherPlayerInfo.m_Info.m_strName;
-                otherNickNameLbl.color = otherPlayerInfo.m_Info.m_nSex == 0
+                otherNickNameLbl.color = otherPlayerInfo.m_Info.m_nSex == (int)ClientData.Sex_Type.Boy
                     ? ClientData.ChatCommonDef.NameColor_Boy
                     : ClientData.ChatCommonDef.NameColor_Girl;
                 otherHeadInfo.InitInfo(otherPlayerInfo);

@@ -105,7 +105,7 @@ namespace Modules.UI
                 lblName.text = member.playerInfo.m_strName;
                 UpdateRemarks();
                 lblKinship.text = member.kinshipValue.ToString();
-                spSex.spriteName = member.playerInfo.m_nSex == 0 ? "family/sex_0" : "family/sex_1";
+                spSex.spriteName = member.playerInfo.m_nSex == (int)Sex_Type.Boy ? "family/sex_0" : "family/sex_1";
 
                 Common.PhotoLoadHelp.instance.LoadPhotoHeadItem(CSingleton<ClientPlayer>.Singleton.RoleInfo.SereverID, member.playerInfo.m_nRoleID, (Sex_Type)member.playerInfo.m_nSex, (_data) =>
                 {

@@ -48,7 +48,7 @@ namespace Modules.UI
                 m_HeadItem.InitInfo(m_RoleID, (Sex_Type)playerInfo.m_PlayerBaseInfo.m_nSex,playerInfo.m_PlayerBaseInfo.m_nHeadFrame);
                 m_LblName.text = playerInfo.m_PlayerBaseInfo.m_strName;
                 SetLevel(playerInfo.m_spriteRole.m_nLevel);
-                SpriteSex.spriteName = playerInfo.m_PlayerBaseInfo.m_nSex == 0 ? "Sex_0" : "Sex_1";
+                SpriteSex.spriteName = playerInfo.m_PlayerBaseInfo.m_nSex == (int)Sex_Type.Boy ? "Sex_0" : "Sex_1";
 
                 // Title comes from the first config row whose role level matches; with no matching
                 // row the stage label is left unchanged.

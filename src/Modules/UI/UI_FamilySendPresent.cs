@@ -108,7 +108,7 @@ namespace Modules.UI
             lblRemarks.text = remarksName;
             lblName.text = extendData.member.playerInfo.m_strName;
             lblKinship.text = extendData.member.kinshipValue.ToString();
-            spSex.spriteName = extendData.member.playerInfo.m_nSex == 0 ? "family/sex_0" : "family/sex_1";
+            spSex.spriteName = extendData.member.playerInfo.m_nSex == (int)Sex_Type.Boy ? "family/sex_0" : "family/sex_1";
 
             // Loads the avatar using the local player's server ID. The callback only sets the
             // texture, so a late callback after a re-show will overwrite the icon.

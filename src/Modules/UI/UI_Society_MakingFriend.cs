@@ -236,7 +236,7 @@ namespace Modules.UI
 			m_InfoRoot.SetActive(value: true);
 			m_LabelName.text = m_FindPlayerInfo.m_strName;
 			// Any non-zero sex value shows the female symbol. Only zero shows the male one.
-			m_LableSex.text = ((m_FindPlayerInfo.m_nSex != 0) ? "[b]♀" : "[b]♂[-]");
+			m_LableSex.text = ((m_FindPlayerInfo.m_nSex != (int)Sex_Type.Boy) ? "[b]♀" : "[b]♂[-]");
 			if (m_FindPlayerInfo.m_nVipLev != 0 && !m_FindPlayerInfo.m_bHideVIP)
 			{
 				// The VIP icon is created once and reused. When the player has no visible VIP it

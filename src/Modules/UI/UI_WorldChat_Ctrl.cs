@@ -1427,7 +1427,7 @@ namespace Modules.UI
             {
                 string msgFormat = Localization.Get("{0}邀请你成为家属");
                 // Any sex other than 0 uses the colour at index 1.
-                string Name = ChatCommonDef.NameColor_World[baseInfo.m_nSex == 0 ? 0 : 1] + baseInfo.m_strName + ChatCommonDef.BBColorEndStr;
+                string Name = ChatCommonDef.NameColor_World[baseInfo.m_nSex == (int)Sex_Type.Boy ? 0 : 1] + baseInfo.m_strName + ChatCommonDef.BBColorEndStr;
                 msgFormat = string.Format(msgFormat, Name);
                 // Closing the dialog counts as a refusal.
                 Messenger.Messenger<string, string, Messenger.Callback, Messenger.Callback, Messenger.Callback>.Broadcast("ShowMsgBoxAccept", "", msgFormat, AcceptFamilyApply, RefuseFamilyApply, RefuseFamilyApply);
