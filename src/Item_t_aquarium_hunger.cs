@@ -1,9 +1,12 @@
+#pragma warning disable
 using UnityEngine;
-
+/// <summary>
+/// Hunger level mapped to a look resource and an output drop.
+/// </summary>
 [System.Serializable]
-public class Item_t_aquarium_hunger { 
-	public uint f_Fish_Hunger;
-	public float f_Fish_Speed_of_Movement;
-	public uint f_Hostility_Value;
-	public uint f_Increase_Amount;
+public class Item_t_aquarium_hunger
+{
+    public uint f_Fish_Hunger;
+    public string f_Look_Res;
+    public uint f_Fish_Output_Drop;
 }

@@ -1,54 +1,31 @@
 using System;
-using System.Collections.Generic;
-using Common;
-using UnityEngine;
-using TFloat = System.Single;
-using TString = System.String;
-using TUShort = System.UInt16;
-using TUInt = System.UInt32;
 
-public class Config_t_light_star : ScriptableObject {
-	public Item_t_light_star[] Array;
-	Dictionary<TUInt, Item_t_light_star> m_configDic;
-
-	public Dictionary<TUInt, Item_t_light_star> configDic {
-
-		get {
-			if ( m_configDic == null ) {
-				m_configDic = new Dictionary<uint, Item_t_light_star>();
-				foreach ( var item in Array ) {
-					// Keyed by star id; a repeated id keeps the last row.
-					m_configDic[ item.f_StarID ] = item;
-				}
-			}
-			return m_configDic;
-		}
-	}	
-
-	/// <summary>
-	/// Returns null for an unknown star id.
-	/// </summary>
-	public Item_t_light_star GetConfig(uint key)
-	{
-		if(configDic.ContainsKey(key))
-			return configDic[key];
-		return null;
-	}
-
-	public static Config_t_light_star Singleton  { get; private set; }
-
-	public static void Init(){
-		LoadFromBundle();
-	}
-
-	static void LoadFromBundle(){
-        NormalAssetItem item = new NormalAssetItem("data/t_light_star.u");
-
-        item.Load(() =>
-        {
-            Singleton = item.AssetObj as Config_t_light_star;
-
-            item.Release();
-        });
-	}
+/// <summary>
+/// A star node; it has one prerequisite star, while the stars that follow are held in a string.
+/// </summary>
+[Serializable]
+public class Item_t_light_star
+{
+    //星点ID 
+    public uint f_StarID;
+    //星点类型 
+    public uint f_StarType;
+    //前置星点ID
+    public uint f_FrontStarID;
+    //后置星点ID
+    public string f_PostStarID;
+    //星点坐标
+    public string f_StarCoordinate;
+    //星点名字
+    public string f_StarName_old;
+    /// <summary>
+    /// The translated name of the star.
+    /// </summary>
+    public string f_StarName { get { return Localization.Get(f_StarName_old); } }
+    //星点所需符石数量
+    public uint f_StarSandNum;
+    //星点点亮奖励男生
+    public string f_LightRewardM;
+    //星点点亮奖励女生
+    public string f_LightRewardF;
 }

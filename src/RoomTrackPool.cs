@@ -174,7 +174,7 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
         obj.obj = UnityEngine.GameObject.Instantiate(this.trackProto[itemid].Prefab) as GameObject;
         obj.obj.transform.parent = this.trackPool[itemid].transform;
         //设置成不碰撞的，防止挡镜头
-        int _layer = 22;
+        int _layer = (int)CameraLayer.Character;
         if (obj.obj.layer != _layer)
         {
             obj.obj.layer = _layer;
@@ -217,7 +217,7 @@ public class RoomTrackPool: CSingleton<RoomTrackPool>
     {
         // The pool is cleared only for normal rooms, or when the room type is 0. Other room types
         // keep their trails.
-        if (CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == CreateRoomType.Normal||CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == 0)
+        if (CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == CreateRoomType.Normal||CSingleton<ClientRoom>.Singleton.CurrRoomInfo.roomType == CreateRoomType.Unknown)
         {
             this.ClearPool();
         }

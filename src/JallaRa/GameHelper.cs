@@ -475,7 +475,7 @@ namespace JallaRa
                 var currencyItem = new CurrencyItem
                 {
                     currencyType = (MallCurrencyType) currencytype,
-                    count = (uint) count
+                    count = count
                 };
 
                 list.Add(currencyItem);
@@ -921,7 +921,7 @@ namespace JallaRa
             // The virtual canvas keeps one side at the 1280x720 reference and stretches the other
             // side to the real aspect ratio. A 2400x1080 screen (ratio 2.22) gives 1600x720. A
             // 2048x1536 screen (ratio 1.33) gives 1280x960.
-            var ratio = (float)Screen.width / (float)Screen.height;
+            var ratio = Screen.width / (float)Screen.height;
             //定义16:9的宽高比
             const float defaultScreenHeightRatio = 16 / 9f;
             var nguiSize = new Vector2();
@@ -1103,7 +1103,7 @@ namespace JallaRa
                 {
                     // Layer 8 is fixed here, whatever the parent's layer. The other overloads copy
                     // the parent's layer instead.
-                    skinnedMeshRenderers[i].gameObject.layer = 8;
+                    skinnedMeshRenderers[i].gameObject.layer = (int)CameraLayer.NGUI;
                 }
 
                 if (act != null)
@@ -1172,7 +1172,7 @@ namespace JallaRa
                         Config_t_Headframe.Singleton.GetConfig(curUseFrameId).f_Effect, txFrame.transform,
                         (assetItem, loadObj) =>
                         {
-                            NGUITools.SetLayer(loadObj, 8);
+                            NGUITools.SetLayer(loadObj, (int)CameraLayer.NGUI);
                             loadObj.AddComponent<EffectClip>();
                             loadObj.SetActive(true);
                             var renderer = loadObj.AddComponent<UIRenderQueueSorterAndSortSet>();
@@ -1314,10 +1314,10 @@ namespace JallaRa
         {
             // strColor formate: #ff8000FF or #ff8000
             str = str.Replace("#", string.Empty);
-            byte r = (byte) 255;
-            byte g = (byte) 255;
-            byte b = (byte) 255;
-            byte a = (byte) 255;
+            byte r = 255;
+            byte g = 255;
+            byte b = 255;
+            byte a = 255;
             // The color may be 8 or 6 hex digits. Any other length leaves the channels white, and
             // invalid hex digits throw.
             if (str.Length == 8)

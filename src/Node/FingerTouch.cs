@@ -290,7 +290,7 @@ namespace Node
                 Ray ray = CameraOperationController.MainCamera.ScreenPointToRay(new Vector3(touchinfo.position.x, touchinfo.position.y, 0));
 
                 // The world raycast sees only layer 14.
-                int mask = (1 << 14);
+                int mask = (1 << (int)Common.CameraLayer.Feedback);
                 
                 Physics.Raycast(ray.origin, ray.direction, out _oneFingerHit, 500, mask);
 
@@ -364,7 +364,7 @@ namespace Node
         Gesture CreateGestureInfo(TouchInfo touchinfo)
         {
             // GetGesture always builds a Gesture, so this cast does not yield null.
-            Gesture gesture = touchinfo.GetGesture() as Gesture;
+            Gesture gesture = touchinfo.GetGesture();
             gesture.gestureType = GetGestureType(touchinfo.phase);
             // A swipe over an object on _dragMask is reported as Drag, which goes to OnSingleDrag
             // rather than OnSinglSwipe.

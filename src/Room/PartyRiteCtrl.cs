@@ -169,7 +169,7 @@ namespace Room
                         if (roomType == CreateRoomType.Birthday)
                         {
                             // The birthday host takes "1_b" when SexType is 0 and "1_g" otherwise.
-                            tagName = mainPlayer1.SexType == 0 ? PlayerTagName[1] : PlayerTagName[0];
+                            tagName = mainPlayer1.SexType == Sex_Type.Boy ? PlayerTagName[1] : PlayerTagName[0];
                         }
                         else
                         {
@@ -368,7 +368,7 @@ namespace Room
                 else if (outPutName.Equals(PlayerTagName[5]))
                 {
                     if (dicCharacter.ContainsKey(PlayerTagName[2]) &&
-                        (byte) dicCharacter[PlayerTagName[2]].SexType == 0)
+                        dicCharacter[PlayerTagName[2]].SexType == Sex_Type.Boy)
                     {
                         pd.SetGenericBinding(output.Current.sourceObject, dicCharacter[PlayerTagName[2]].gameObject);
                     }
@@ -384,7 +384,7 @@ namespace Room
                 else if (outPutName.Equals(PlayerTagName[7]))
                 {
                     if (dicCharacter.ContainsKey(PlayerTagName[3]) &&
-                        (byte) dicCharacter[PlayerTagName[3]].SexType == 0)
+                        dicCharacter[PlayerTagName[3]].SexType == Sex_Type.Boy)
                     {
                         pd.SetGenericBinding(output.Current.sourceObject, dicCharacter[PlayerTagName[3]].gameObject);
                     }

@@ -74,7 +74,7 @@ namespace Modules.UI
                 ca.targetTexture = rtt;
                 // The camera and SetLayer below both use layer 10, so this object and its children
                 // are all the camera draws.
-                ca.cullingMask = 1 << 10;
+                ca.cullingMask = 1 << (int)CameraLayer.UIModel;
 
                 curSpirit.SpiritObject.transform.localPosition = Vector3.zero;
                 curSpirit.SpiritObject.transform.localRotation = Quaternion.identity;
@@ -84,7 +84,7 @@ namespace Modules.UI
                 curSpirit.SpiritObject.SetActive(false);
                 nextSpirit.SpiritObject.SetActive(false);
 
-                CommonFunc.SetLayer(gameObject, 10);
+                CommonFunc.SetLayer(gameObject, (int)CameraLayer.UIModel);
 
 
                 if (onLoadComplete != null)
@@ -187,7 +187,7 @@ namespace Modules.UI
             ++loadCount;
             if (loadCount == maxCount)
             {
-                CommonFunc.SetLayer(gameObject, 10);
+                CommonFunc.SetLayer(gameObject, (int)CameraLayer.UIModel);
 
                 if (onLoadComplete != null)
                 {

@@ -73,7 +73,7 @@ namespace Modules.UI
             labelContent.text = string.Format(grad.f_Desc, grad.f_ContributionVal);
 
             RewardItemElem rewardItem = GameHelper.ParseRewardItem(
-            (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == 0) ? grad.f_MaleReward : grad.f_FemaleReward);
+            (CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex == Sex_Type.Boy) ? grad.f_MaleReward : grad.f_FemaleReward);
 
             // GetConfig is not checked; an unknown item id makes the icon line below throw.
             item = Config_t_item.Singleton.GetConfig(rewardItem.m_nItemID);
@@ -96,7 +96,7 @@ namespace Modules.UI
                 // 计算进度
                 uint buildRes = build > grad.f_ContributionVal ? build - grad.f_ContributionVal : 0;
                 uint expTotalRes = nextGrad.f_ContributionVal - grad.f_ContributionVal;
-                slider.value = (float)buildRes / ((float)expTotalRes * 1.0f);
+                slider.value = buildRes / (expTotalRes * 1.0f);
             }
 
             gameObject.SetActive(true);

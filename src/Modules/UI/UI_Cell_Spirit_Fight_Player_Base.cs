@@ -30,7 +30,7 @@ namespace Modules.UI
             this.index = index;
             m_SpritePlayerInfo = playerInfo;
             // Role ID 0 is the empty-slot marker that every later branch and the subclasses test.
-            m_RoleID = (uint)(playerInfo != null ? playerInfo.m_PlayerBaseInfo.m_nRoleID : 0);
+            m_RoleID = playerInfo != null ? playerInfo.m_PlayerBaseInfo.m_nRoleID : 0;
             if (m_HasPlayer != null)
             {
                 m_HasPlayer.SetActive(m_RoleID != 0);
@@ -48,7 +48,7 @@ namespace Modules.UI
                 m_HeadItem.InitInfo(m_RoleID, (Sex_Type)playerInfo.m_PlayerBaseInfo.m_nSex,playerInfo.m_PlayerBaseInfo.m_nHeadFrame);
                 m_LblName.text = playerInfo.m_PlayerBaseInfo.m_strName;
                 SetLevel(playerInfo.m_spriteRole.m_nLevel);
-                SpriteSex.spriteName = playerInfo.m_PlayerBaseInfo.m_nSex == 0 ? "Sex_0" : "Sex_1";
+                SpriteSex.spriteName = playerInfo.m_PlayerBaseInfo.m_nSex == (int)Sex_Type.Boy ? "Sex_0" : "Sex_1";
 
                 // Title comes from the first config row whose role level matches; with no matching
                 // row the stage label is left unchanged.

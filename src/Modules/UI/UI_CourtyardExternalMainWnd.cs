@@ -337,7 +337,7 @@ namespace Modules.UI
                 AppInterface.RoomModule.QuitRoom();
                 CSingleton<GameLogic>.Singleton.LoadWorldUI(true);
             }
-            else if (msg.m_nQuitType != 0)
+            else if (msg.m_nQuitType != ERoomQuitType.ERoomQuitType_Active)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(msg.m_nQuitType.ToString()));
             }
@@ -377,7 +377,7 @@ namespace Modules.UI
             if (temp != null)
             {
                 // The name colour depends on sextype, with 0 using the first colour.
-                string playerName = string.Format(Localization.Get(temp.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), temp.roleName);
+                string playerName = string.Format(Localization.Get(temp.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), temp.roleName);
                 Item_t_item actionItem = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string message = null;
                 // Type 1 uses the plain invite text; every other type uses the vehicle invite
@@ -945,7 +945,7 @@ namespace Modules.UI
                     // it does not already carry one.
                     if (fieldTipShow == cellID && info.tipModePrefab == null)
                     {
-                        GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj()) as GameObject;
+                        GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj());
                         tipObj.transform.parent = zhongzhi.transform.Find(cellID.ToString());
                         tipObj.transform.localPosition = Vector3.zero;
                         tipObj.transform.localScale = Vector3.one;
@@ -966,7 +966,7 @@ namespace Modules.UI
                     {
                         if (cellID == fieldTipShow)
                         {
-                            GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj()) as GameObject;
+                            GameObject tipObj = GameObject.Instantiate(_courtyardExternalRoom.GetMuPaiObj());
                             tipObj.transform.parent = zhongzhi.transform.Find(cellID.ToString());
                             tipObj.transform.localPosition = Vector3.zero;
                             tipObj.transform.localScale = Vector3.one;

@@ -407,7 +407,7 @@ namespace Modules.UI
             var tmpInviteRole = CSingleton<ClientRoom>.Singleton.CurrRoomInfo.GetPlayerById(data.inviteRoleId);
             if (tmpInviteRole != null)
             {
-                string nameTxt = string.Format(Localization.Get(tmpInviteRole.sextype == 0 ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), tmpInviteRole.roleName);
+                string nameTxt = string.Format(Localization.Get(tmpInviteRole.sextype == Sex_Type.Boy ? "[0071e4]{0}[-]" : "[ff28c5]{0}[-]"), tmpInviteRole.roleName);
                 Item_t_item itemData = Config_t_item.Singleton.GetConfig(data.config.f_item);
                 string temp = null;
                 if (data.config.f_type != 1)
@@ -632,7 +632,7 @@ namespace Modules.UI
         /// </summary>
         void ShowDecorationUI(bool selfPreview)
         {
-            m_CameraControl.SetEditor(m_DecState > 0);
+            m_CameraControl.SetEditor(m_DecState > DecorationState.None);
             m_Room.CanMove(false);
             OnCameraControlSetOffsetY(true);
             Messenger<bool, GameObject, float>.Broadcast("ChangeRoomCameraState", true, m_Room.GetScene().GetFloorObj(m_Room.GetRoomId()), 30f);
@@ -744,7 +744,7 @@ namespace Modules.UI
 
                 RefreshShow(true);
                 m_Room.CanMove(true);
-                m_CameraControl.SetEditor(m_DecState > 0);
+                m_CameraControl.SetEditor(m_DecState > DecorationState.None);
                 m_Room.GetScene().ShowTop(m_Room.GetSelectRoomId(), true);
                 m_Room.RefreshFurnitureShow(true);
             }
@@ -1197,7 +1197,7 @@ namespace Modules.UI
                 };
                 m_Room.CreateFurniture(itemCode, mapIndex, 0, -1, roomId, callBack1);
             }
-            else if (itemInfo.f_FurnitureType == 21)
+            else if (itemInfo.f_FurnitureType == (int)FurnitureType.Pos)
             {
                 m_Room.CreatePosFurniture(itemCode, 5, -1, roomId, act);
             }
@@ -1355,7 +1355,7 @@ namespace Modules.UI
                 if (currLevel < allLevel[allLevel.Length - 1].f_HomeLevel)
                 {
                     var needItem = GameHelper.ParseReward(Config_t_home_level.Singleton.GetConfig(currLevel + 1u).f_LevelUp1);
-                    if ((long)CSingleton<ClientPlayer>.Singleton.RoleInfo.HomeCoinCount >= needItem.ItemCount)
+                    if (CSingleton<ClientPlayer>.Singleton.RoleInfo.HomeCoinCount >= needItem.ItemCount)
                     {
                         show = true;
                     }
@@ -1369,7 +1369,7 @@ namespace Modules.UI
                         m_LevelUpEffObj = Instantiate(m_LevelUpEffAsset.Prefab) as GameObject;
                         m_LevelUpEffObj.AddComponent<UIParticlesEffectAutoSort>();
                         
-                        m_LevelUpEffObj.transform.parent = m_BtnHomeLv.transform as Transform;
+                        m_LevelUpEffObj.transform.parent = m_BtnHomeLv.transform;
                         m_LevelUpEffObj.transform.localPosition = new Vector3(20, -15, 0);
                         m_LevelUpEffObj.transform.localScale = Vector3.one;
                     });

@@ -70,7 +70,7 @@ namespace Modules.UI
 				taskTag = data.taskTag;
 			}
 
-			texBg.SetMainTexture("UI_BG/", (int)curTag == 0 ? mainBg : otherBg, true, false, false);
+			texBg.SetMainTexture("UI_BG/", curTag == eDanceCompanyWarTag.main ? mainBg : otherBg, true, false, false);
 			tagManager.SetSelectedIndex((int)curTag);
 			TagChoose((int)curTag);
 		}
@@ -169,8 +169,8 @@ namespace Modules.UI
 				}
 			}
 			lastChangeIndex = index;
-			if (change) texBg.SetMainTexture("UI_BG/", index == 0 ? mainBg : otherBg, true, false, false);
-			if (index != 0)
+			if (change) texBg.SetMainTexture("UI_BG/", index == (int)eDanceCompanyWarTag.main ? mainBg : otherBg, true, false, false);
+			if (index != (int)eDanceCompanyWarTag.main)
 			{
 				dc_main.gameObject.SetActive(false);
 			}

@@ -79,7 +79,7 @@ namespace Modules.UI {
                 bgAsset = new MainImageAssetItem("UI_BG/", "HandBook_C", false);
                 bgAsset.Load(() =>
                 {
-                    bgTexture.mainTexture = bgAsset.TexObject as Texture;
+                    bgTexture.mainTexture = bgAsset.TexObject;
                 });
             }
             if (bgEffect == null)
@@ -232,7 +232,7 @@ namespace Modules.UI {
             {
                 Item_t_Illustratedhandbook itemConfig = Config_t_Illustratedhandbook.Singleton.GetConfig(id);
                 // Type 5 selects ride entries among the finished handbook ids.
-                if (itemConfig != null && itemConfig.f_Type == 5)
+                if (itemConfig != null && itemConfig.f_Type == (int)HandBookType.Ride)
                 {
                     illCurRideList.Add(itemConfig);
                 }

@@ -100,7 +100,7 @@ namespace Modules.UI
                 bgAsset = new MainImageAssetItem("UI_BG/", "HandBook_C");
                 bgAsset.Load(() =>
                 {
-                    bgTexture.mainTexture = bgAsset.TexObject as Texture;
+                    bgTexture.mainTexture = bgAsset.TexObject;
                 });
             }
 
@@ -239,9 +239,9 @@ namespace Modules.UI
             UIManager.HideUIWnd(UIID);
             if (PreUIID == UIFlag.ui_illustration)
             {
-                // Returning to the list screen passes the stored flag when it is 0 and 338 in
-                // every other case.
-                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, (UIFlag)((int)_preFlag == 0 ? (int)_preFlag : 338), false, _preFlag, UIID);
+                // Returning to the list screen passes the stored flag when it is none and
+                // ui_personal_info_new in every other case.
+                UIManager.ShowUISync(UIFlag.ui_illustration, UIFlag.ui_illustration, _preFlag == UIFlag.none ? _preFlag : UIFlag.ui_personal_info_new, false, _preFlag, UIID);
             }
             else
             {
@@ -289,7 +289,7 @@ namespace Modules.UI
                 Item_t_Illustratedhandbook con = Config_t_Illustratedhandbook.Singleton.GetConfig(spilitId);
                 // Only finished entries whose f_Type is 3 appear under this filter; ids with no
                 // config are skipped.
-                if (con != null && con.f_Type == 3)
+                if (con != null && con.f_Type == (int)HandBookType.Spirit)
                 {
                     illCurSpilitList.Add(con);
                 }

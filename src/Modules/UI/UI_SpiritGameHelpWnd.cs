@@ -84,7 +84,7 @@ namespace Modules.UI
             helpAsset = new MainImageAssetItem("SpiritImage/", path, true, true);
             helpAsset.Load(() =>
             {
-                txHelp.mainTexture = helpAsset.TexObject as Texture;
+                txHelp.mainTexture = helpAsset.TexObject;
             });
 
             m_Tex_PanelBG.SetMainTexture("CommonTex/", "panel_bg_new");
@@ -168,7 +168,7 @@ namespace Modules.UI
         {
             UIMessageMgr.ShowMsgWait(false, "");
 
-            if(res.m_nRes != 0)
+            if(res.m_nRes != (byte)ERequestToStartRes.ERequestToStartRes_Success)
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get(res.m_nRes.ToString()));
                 CloseWnd();

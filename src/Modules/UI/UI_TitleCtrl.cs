@@ -128,8 +128,8 @@ namespace Modules.UI
             bg.SetMainTexture("UI_BG", "PlayerTitle_BG2");
             // The left anchor's offsets are authored for a 1282x722 background and scale with the
             // texture's real size. For example, a width of 2564 gives x = -268 * 2 = -536.
-            anchor_left.transform.localPosition = new Vector2(-268.0f * ((float)TexBgPokedex.width / 1282.0f), 0.01f * ((float)TexBgPokedex.height / 722.0f));
-            titleInfoCtrl.gameObject.transform.localPosition = new Vector2(-2.50f * ((float)TexBgPokedex.width / 1282.0f), titleInfoCtrl.gameObject.transform.localPosition.y);
+            anchor_left.transform.localPosition = new Vector2(-268.0f * (TexBgPokedex.width / 1282.0f), 0.01f * (TexBgPokedex.height / 722.0f));
+            titleInfoCtrl.gameObject.transform.localPosition = new Vector2(-2.50f * (TexBgPokedex.width / 1282.0f), titleInfoCtrl.gameObject.transform.localPosition.y);
 
             TitleInfo temp_TitleInfo = CSingleton<ClientHonor>.Singleton.CurrEquipTitle;
             if (temp_TitleInfo != null)
@@ -439,7 +439,7 @@ namespace Modules.UI
             characterCtrl.gameObject.SetActive(false);
             this.assetItem = new MainImageAssetItem("UI_BG/", "PlayerTitle_BG", true);
             this.assetItem.Load(()=> {
-                this.texBG.mainTexture = (Texture)this.assetItem.TexObject;
+                this.texBG.mainTexture = this.assetItem.TexObject;
             });
             DestroyRoleCam();
 
@@ -505,12 +505,12 @@ namespace Modules.UI
             {
                 // Dynamic keeps only type 1 titles and Static keeps only type 0. Any other style
                 // value leaves the full sorted list.
-                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == 1);
+                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == (uint)E_TitleType.Effect);
                 CurrTitleInfoList = result.ToList();
             }
             if (style == ClientHonor.titleStyle.Static)
             {
-                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == 0);
+                var result = CurrTitleInfoList.Where(s => s.Config.f_TitleType == (uint)E_TitleType.Common);
                 CurrTitleInfoList = result.ToList();
             }
             nowTitleInfoCount = CurrTitleInfoList.Count;
@@ -670,8 +670,8 @@ namespace Modules.UI
             bool IsNewTitleStatic = false;
             // Type 1 is dynamic and type 0 is static, the same split the filter tabs use. Any
             // other type marks neither tab.
-            var result = CurrTitleInfoList.Where(s=>s.Config.f_TitleType==1);//判缺当前列表是否有动态称号
-            var result1 = CurrTitleInfoList.Where(s => s.Config.f_TitleType == 0);//判缺当前列表是否有静态称号
+            var result = CurrTitleInfoList.Where(s=>s.Config.f_TitleType==(uint)E_TitleType.Effect);//判缺当前列表是否有动态称号
+            var result1 = CurrTitleInfoList.Where(s => s.Config.f_TitleType == (uint)E_TitleType.Common);//判缺当前列表是否有静态称号
 
             foreach (TitleInfo item in result)
             {

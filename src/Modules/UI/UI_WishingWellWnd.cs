@@ -330,19 +330,19 @@ namespace Modules.UI
             m_ImageAngel = new MainImageAssetItem("UI_BG/", "WishingCard_2");
             m_ImageAngel.Load(() =>
             {
-                m_TxAngel.mainTexture = (Texture) m_ImageAngel.TexObject;
+                m_TxAngel.mainTexture = m_ImageAngel.TexObject;
             });
             
             m_ImageSprite = new MainImageAssetItem("UI_BG/", "WishingCard_1");
             m_ImageSprite.Load(() =>
             {
-                m_TxSprite.mainTexture = (Texture) m_ImageSprite.TexObject;
+                m_TxSprite.mainTexture = m_ImageSprite.TexObject;
             });
             
             m_ImageExchange = new MainImageAssetItem("UI_BG/", "WishingCard_3");
             m_ImageExchange.Load(() =>
             {
-                m_TxExchange.mainTexture = (Texture) m_ImageExchange.TexObject;
+                m_TxExchange.mainTexture = m_ImageExchange.TexObject;
             });
             // Activity 27 is the same one opened by OnClickGift. The gift button needs both the
             // activity to be open and its Lua window to exist.
@@ -1192,7 +1192,7 @@ namespace Modules.UI
             {
                 // RoleSex 0 selects the male showcase list and any other value the female one.
                 // ShowRewardWnd (1322) makes the same choice, so both places must stay in step.
-                List<uint> firstList = (int) JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? wisID.FirstDisplayMaleList : wisID.FirstDisplayFemaleList;
+                List<uint> firstList = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? wisID.FirstDisplayMaleList : wisID.FirstDisplayFemaleList;
                 for (int i = 0; i < firstList.Count; i++)
                 {
                     if (JallaRa.Network.Utility.CSingleton<ClientData.ClientItem>.Singleton.GetItemAllCount(firstList[i]) == 0)
@@ -1445,7 +1445,7 @@ namespace Modules.UI
                     {
                         UI_FirstShowWnd.CreateUI(new UI_FirstShowWnd.FirstShowParam()
                         {
-                            equipIDs = (int)JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == 0 ? wishPool.FirstDisplayMaleList : wishPool.FirstDisplayFemaleList,
+                            equipIDs = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.RoleInfo.RoleSex == ClientData.Sex_Type.Boy ? wishPool.FirstDisplayMaleList : wishPool.FirstDisplayFemaleList,
                             firstShowIDs = itemIdList,
                         });
                     }

@@ -1095,7 +1095,7 @@ namespace Modules.UI
                         // Male is role sex 0. Every other value uses the female list.
                         UI_FirstShowWnd.CreateUI(new UI_FirstShowWnd.FirstShowParam()
                         {
-                            equipIDs = ((byte)ClientPlayer.Singleton.RoleInfo.RoleSex == 0 ? item2.FirstDisplayMaleList : item2.FirstDisplayFemaleList),
+                            equipIDs = (ClientPlayer.Singleton.RoleInfo.RoleSex == Sex_Type.Boy ? item2.FirstDisplayMaleList : item2.FirstDisplayFemaleList),
                             firstShowIDs = NotHave
                         });
                     }
@@ -1427,7 +1427,7 @@ namespace Modules.UI
             {
                 string msgFormat = Localization.Get("{0}邀请你成为家属");
                 // Any sex other than 0 uses the colour at index 1.
-                string Name = ChatCommonDef.NameColor_World[baseInfo.m_nSex == 0 ? 0 : 1] + baseInfo.m_strName + ChatCommonDef.BBColorEndStr;
+                string Name = ChatCommonDef.NameColor_World[baseInfo.m_nSex == (int)Sex_Type.Boy ? 0 : 1] + baseInfo.m_strName + ChatCommonDef.BBColorEndStr;
                 msgFormat = string.Format(msgFormat, Name);
                 // Closing the dialog counts as a refusal.
                 Messenger.Messenger<string, string, Messenger.Callback, Messenger.Callback, Messenger.Callback>.Broadcast("ShowMsgBoxAccept", "", msgFormat, AcceptFamilyApply, RefuseFamilyApply, RefuseFamilyApply);
@@ -1498,14 +1498,14 @@ namespace Modules.UI
             // Fill is the fraction of the current level's exp range. Example: thresholds 100 and
             // 300 with exp 200 gives 0.5. At max level there is no next-level config, so the bar
             // is full.
-            m_Sp_Exp.fillAmount = (float)(ClientPlayer.Singleton.RoleInfo.Exp - itemCfgCurLvl.f_RoleExp) * 1.0f / (float)(itemCfgNextLvl.f_RoleExp - itemCfgCurLvl.f_RoleExp);
+            m_Sp_Exp.fillAmount = (ClientPlayer.Singleton.RoleInfo.Exp - itemCfgCurLvl.f_RoleExp) * 1.0f / (float)(itemCfgNextLvl.f_RoleExp - itemCfgCurLvl.f_RoleExp);
         }
 
         void ShowSex(Sex_Type sex)
         {
             if (null != m_PlayerSex)
             {
-                if ((byte)sex == 0)
+                if (sex == Sex_Type.Boy)
                     m_PlayerSex.spriteName = "chat_bubble2/gender_boy";
                 else
                     m_PlayerSex.spriteName = "chat_bubble2/gender_girl"; ;

@@ -149,7 +149,7 @@ namespace UnityEngine
         // Time runs with game time while enabled; a Once/Default state disables itself at its end.
         public bool enabled
         {
-            get { if (m_Enabled) { float t = time; } return m_Enabled; }
+            get { if (m_Enabled) { _ = time; } return m_Enabled; }
             set { m_Time = time; m_Stamp = Time.time; m_Enabled = value; }
         }
         public float time
@@ -216,7 +216,7 @@ namespace UnityEngine
                             float t = ev.time + k * len;
                             if (t <= from || t > to || (!loop && t > len)) continue;
                             ev.animationState = s;
-                            object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? (object)ev.intParameter : null;
+                            object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? ev.intParameter : null;
                             a.gameObject.SendMessage(ev.functionName, p, ev.messageOptions);
                             if (a.m_Destroyed) break;
                         }
@@ -383,7 +383,7 @@ namespace UnityEngine
                 foreach (var ev in evs)
                 {
                     if (ev.time <= from || ev.time > to || !a.fireEvents) continue;
-                    object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? (object)ev.intParameter : null;
+                    object p = ev.stringParameter != "" ? ev.stringParameter : ev.floatParameter != 0 ? ev.floatParameter : ev.intParameter != 0 ? ev.intParameter : null;
                     a.gameObject.SendMessage(ev.functionName, p, ev.messageOptions);
                     if (a.m_Destroyed || a.gameObject == null) break;
                 }
