@@ -39,8 +39,8 @@ namespace Modules.UI
             if (null != m_WrapContent)
             {
                 m_WrapContent.minIndex = 0;
-                // NGUI's wrap index range is 0 to Count - 1, but OnUpdateItem shifts the index by
-                // one. Item 0 is therefore shown at the first slot.
+                // NGUI's wrap index range is 0 to Count - 1, the list index that OnUpdateItem
+                // reads, so item 0 is shown at the first slot.
                 m_WrapContent.maxIndex = m_CityNameArray.Count - 1;
                 m_WrapContent.onInitializeItem = OnUpdateItem;
                 m_WrapContent.UpdateAllItem();
@@ -51,9 +51,7 @@ namespace Modules.UI
 
         void OnUpdateItem(GameObject go, int index, int realIndex)
         {
-            // Offset of one between NGUI's realIndex and the list index. Out-of-range indices hide
-            // the item.
-            realIndex = realIndex + 1;
+            // NGUI's realIndex is the list index. Out-of-range indices hide the item.
             string strData = "";
             if (m_CityNameArray != null)
             {
