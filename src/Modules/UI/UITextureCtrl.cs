@@ -47,6 +47,7 @@ namespace Modules.UI
         void OnDestroy()
         {
             Messenger<uint>.RemoveListener("Str_OnGetPlayerInfoHandle", OnGetPlayerInfoRes);
+            Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", OnGetOtherPlayerInfoRes);
 
             DestroyCharacter();
         }
@@ -85,8 +86,8 @@ namespace Modules.UI
         void OnGetOtherPlayerInfoRes(OtherPlayerInfo info)
         {
             ShowOtherCharacter(info);
-            // The listener stays registered only while a reply is awaited, since the partner
-            // request on the next steps re-uses the same event.
+            // The listener stays registered only while a reply is awaited; the partner request
+            // below re-uses the same event, so it registers again first.
             Messenger<OtherPlayerInfo>.RemoveListener("GetOtherRoleInfo", OnGetOtherPlayerInfoRes);
 
             bool isOwner = CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleID == m_RoleID;
@@ -96,10 +97,11 @@ namespace Modules.UI
             {
                 if (info.RoleID == m_RoleID)
                 {
-                    if (isOwner)
+                    if (!isOwner)
                         m_OtherSelfInfo = CSingleton<ClientPlayer>.Singleton.GetOtherPlayerInfo(m_RoleID);
                     // Chains a second request for the partner; its reply re-enters this method and
                     // takes the next branch.
+                    Messenger<OtherPlayerInfo>.AddListener("GetOtherRoleInfo", OnGetOtherPlayerInfoRes);
                     CSingleton<ClientPlayer>.Singleton.GetOtherPlayerInfoAsync(info.CoupleID);
                 }
                 else if (info.CoupleID == m_RoleID)
