@@ -402,7 +402,8 @@ namespace Modules.UI
             //剩余刷新时间，下次刷新时间所需要参数同UIADRewardWnd
             m_ServermTime = JallaRa.Network.Utility.CSingleton<ClientData.ClientPlayer>.Singleton.SavedServerTime;
             AdDataInfo data = JallaRa.Network.Utility.CSingleton<ClientData.ClientActivity>.Singleton.GetAdInfo(m_Type);
-            if (data == null)
+            // Every advert button hears the reply; only the one whose advert was claimed takes it.
+            if (data == null || data.m_AdConfig.m_nID != msg.m_nID)
             {
                 return;
             }
