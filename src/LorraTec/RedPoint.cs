@@ -44,8 +44,10 @@ namespace LorraTec
 
         public void SetCondition(bool satisfy)
         {
-            // Unchanged values stop here, which also ends the upward propagation.
-            if (Satisfy != satisfy)
+            // An unchanged true stops here, which also ends the upward propagation. A false goes up
+            // even when unchanged, so that each dot above it is refreshed: a dot shows while any
+            // descendant is satisfied, and the last satisfied one may have just turned false.
+            if (Satisfy != satisfy || !satisfy)
             {
                 Satisfy = satisfy;
 
