@@ -33,6 +33,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DanceGroup_ABaseBuiltWhileRosaFostersTheTree_TheBaseWindowKeepsItsOwnCount()
+        {
+            // Right after the build, the server pushes Rosa's fostering of the tree (facility 1).
+            string rosa = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(rosa, "on MSG_C2S_DanceGroup_UpdateFacility also\n" +
+                "reply MSG_S2C_DanceGroup_NotifyUpdateFacility u8 1 u16 1 u32 300 u32 20010 u32 10 u32 1796083200 u32 10\n");
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            run.Server.LoadReplies(rosa);
+            System.IO.File.Delete(rosa);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
+                "click ui_dance_base buildBtn\nwait 1\nclick ui_build_dg_base itemArray0/useBtn\nwait 2\nshow\n");
+            Assert.Contains("tip: 建设成功，获得舞团币 10", run.Output);
+            Assert.Equal("今日建设次数：1/3", run.Text("ui_build_dg_base", "tipsLbl"));
+        }
+
+        [Fact]
         public void Manor_TheTreesSignDrawnOnce_TenDrawsPastThePearlsRefused()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");

@@ -80,7 +80,7 @@ namespace Modules.UI
                 bgStr = Localization.Get("舞台搭建");
             }
             // The count line is filled before the items are set up, and again whenever a facility
-            // sync arrives for any type.
+            // sync arrives for this window's type.
             RefreshCountInfo((byte)baseBuildType);
             titleLbl.text = bgStr;
             if (itemArray != null)
@@ -93,11 +93,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// The type comes from the sync message and is not checked against the type this window
-        /// shows, so a sync for another facility replaces the count text.
+        /// The type comes from the sync message; a sync for another facility leaves the count text
+        /// of the type this window shows.
         /// </summary>
         private void RefreshCountInfo(byte type)
         {
+            if (type != (byte)baseBuildType)
+            {
+                return;
+            }
             string countStr = "";
             uint curCount = 0;
             eBaseBuildType buildType = (eBaseBuildType)type;
