@@ -228,6 +228,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Dynamic_ARightFirstArrowGradedMissFailsItsBeat()
+        {
+            // A two-arrow beat whose judge windows end at 1 s: the first arrow's right key at 1 s
+            // is still in the beat's hit time but in no window, so it is graded Miss.
+            var beat = new Dance.DynamicOneBeatKeys
+            {
+                arrows = new[] { new Dance.DynamicArrows { ArrowDir = Dance.eDynamicArrowDir.Up }, new Dance.DynamicArrows { ArrowDir = Dance.eDynamicArrowDir.Right } },
+                rangeList = new System.Collections.Generic.List<Dance.MusicTool.NoteJudgeRange>
+                {
+                    new Dance.MusicTool.NoteJudgeRange(0, 1, Dance.MusicTool.eNoteJudgeLevel.Perfect) { StartTime = 0, EndTime = 1 },
+                },
+                endHitTime = 1,
+            };
+            Assert.True(beat.IsInHitTime(1));
+            Assert.False(beat.JudgeKey(Dance.eDynamicArrowDir.Up, 1, out _));
+            // The missed beat scores nothing and no arrow of it counts as hit.
+            Assert.Equal(0u, beat.JudgeRatio);
+            Assert.False(beat.arrows[0].IsHit);
+        }
+
+        [Fact]
         public void Track_KeysOnTheNotesComboFour_NoKeysMiss()
         {
             // The long song's four track notes (left, right, left, right, 6 s to 9 s into the song):

@@ -111,7 +111,6 @@ namespace Dance
             {
                 if (arrows[curArrowsIndex].ArrowDir == dir)
                 {
-                    arrows[curArrowsIndex].IsHit = true;
                     //记录第一个箭头的判定结果
                     if (curArrowsIndex == 0)
                     {
@@ -130,6 +129,7 @@ namespace Dance
 
                     if (judgeLevel != eNoteJudgeLevel.Miss)
                     {
+                        arrows[curArrowsIndex].IsHit = true;
                         result = true;
                     }
                 }
