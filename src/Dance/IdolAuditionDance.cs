@@ -85,9 +85,9 @@ namespace Dance
 
         public override void Dispose()
         {
-            // Audition teardown runs only when m_isDestroyWaitRoom is set; the base cleanup always
-            // runs.
-            if (m_isDestroyWaitRoom)
+            // Audition teardown runs only when m_isDestroyWaitRoom is clear (a deferred quit comes
+            // back here with it cleared); the base cleanup always runs.
+            if (!m_isDestroyWaitRoom)
             {
                 if (m_arrowsCtrl != null)
                 {

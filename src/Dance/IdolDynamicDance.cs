@@ -100,9 +100,9 @@ namespace Dance
         }
         public override void Dispose()
         {
-            // Grade controller and arrows are released only when m_isDestroyWaitRoom is set,
-            // before base.Dispose runs.
-            if (m_isDestroyWaitRoom)
+            // Grade controller and arrows are released only when m_isDestroyWaitRoom is clear (a
+            // deferred quit comes back here with it cleared), before base.Dispose runs.
+            if (!m_isDestroyWaitRoom)
             {
                 OtherPlayerGradeController.instance.Dispose();
 

@@ -106,9 +106,9 @@ namespace Dance
         public override void Dispose()
         {
 
-            // Track resources are released only when m_isDestroyWaitRoom is set, before
-            // base.Dispose.
-            if (this.m_isDestroyWaitRoom)
+            // Track resources are released only when m_isDestroyWaitRoom is clear (a deferred quit
+            // comes back here with it cleared), before base.Dispose.
+            if (!this.m_isDestroyWaitRoom)
             {
                 if (m_noteController != null)
                 {
