@@ -80,7 +80,7 @@ namespace Dance
         /// Each of these percent methods maps S to D onto its own config field; None, Max and any
         /// unknown level throw.
         /// </summary>
-        public static int GetTrackScoreLevelPercent(ClientData.eSettlementLevel level)
+        public static int GetBubbleScoreLevelPercent(ClientData.eSettlementLevel level)
         {
             string percentStr;
             switch (level)
@@ -109,7 +109,7 @@ namespace Dance
             return DecodePercent(percentStr);
         }
 
-        public static int GetBubbleScoreLevelPercent(ClientData.eSettlementLevel level)
+        public static int GetTrackScoreLevelPercent(ClientData.eSettlementLevel level)
         {
             string percentStr;
             switch (level)

@@ -77,7 +77,7 @@ namespace Dance
 		/// <summary>
 		/// Only S to D have a config entry. None, Max and any other value throw.
 		/// </summary>
-		public static int GetTrackScoreLevelPercent(eSettlementLevel level)
+		public static int GetBubbleScoreLevelPercent(eSettlementLevel level)
 		{
 			string entry;
 			switch (level)
@@ -97,7 +97,7 @@ namespace Dance
 			return DecodePercent(entry);
 		}
 
-		public static int GetBubbleScoreLevelPercent(eSettlementLevel level)
+		public static int GetTrackScoreLevelPercent(eSettlementLevel level)
 		{
 			string entry;
 			switch (level)
