@@ -40,10 +40,8 @@ namespace Modules.UI
                 return;
             }
 
-            // The root is deactivated first. The components are still found because Stop runs on
-            // children that are already inside it.
-            NodeRoot.gameObject.SetActive(false);
-
+            // The search finds only active children, so the cells and labels are stopped before the
+            // root is deactivated.
             DanceGroupGameCellCtrl[] scripts = NodeRoot.transform.GetComponentsInChildren<DanceGroupGameCellCtrl>();
             for (int i = 0, max = scripts.Length; i < max; i++)
             {
@@ -55,6 +53,8 @@ namespace Modules.UI
             {
                 labelScripts[i].Stop();
             }
+
+            NodeRoot.gameObject.SetActive(false);
         }
 
         public LabelCtrl GetGameLabelNode(int val, Vector3 pos)
