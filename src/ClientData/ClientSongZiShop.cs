@@ -69,7 +69,7 @@ namespace ClientData
             _pinenutsShopDataInfo = msg._dataInfo;
         }
 
-        private void OnPushMsgBuyPinenutsShopGift(GameMsg_S2C_DiscountGift_NotifyInfo obj)
+        private void OnPushMsgBuyPinenutsShopGift(GameMsg_S2C_BuyPinenutsShopGiftRes obj)
         {
             // Shows the rewards stored from the last sync or refresh; the content of the purchase
             // notice is not used.

@@ -1099,7 +1099,7 @@ namespace Common
         void RemoveSongZiShopRegisterMsg();
         void SendMsg_RefreshPineutsShopInfo(System.Action<object> onReturn);
         void SendMsg_FirstOpenPinenutsShop(System.Action<object> onReturn);
-        void RegMsg_BuyPinenutsShopGiftRes(System.Action<GameMsg_S2C_DiscountGift_NotifyInfo> onReturn);
+        void RegMsg_BuyPinenutsShopGiftRes(System.Action<GameMsg_S2C_BuyPinenutsShopGiftRes> onReturn);
         // 钻石七连抽
         void RegGetActivitySevenFightRes(System.Action<GameMsg_S2C_GetActivitySevenFightRes> onReturn);
         /// <summary>

@@ -680,9 +680,9 @@ namespace JallaRa
             CClientCore.Singleton.GGameClient.songziProgresser.OnSendMsg_FirstOpenPinenutsShopRes = onReturn;
         }
 
-        public void RegMsg_BuyPinenutsShopGiftRes(System.Action<GameMsg_S2C_DiscountGift_NotifyInfo> onReturn)
+        public void RegMsg_BuyPinenutsShopGiftRes(System.Action<GameMsg_S2C_BuyPinenutsShopGiftRes> onReturn)
         {
-            // Purchase results for the gift arrive here as DiscountGift_NotifyInfo pushes, not as
+            // Purchase results for the gift arrive here as BuyPinenutsShopGiftRes pushes, not as
             // the reply to any sender in this class.
             GClientCore.GGameClient.songziProgresser.GetSongZiShopRewardRes = onReturn;
         }

@@ -11,7 +11,7 @@ namespace JallaRa.Network
         public System.Action<JallaRa.GameMsg_S2C_PushPineutsShopInfo> GetSongZiShopRes;
         public System.Action<object> OnSendMsg_RefreshPineutsShopInfoRes;
         public System.Action<object> OnSendMsg_FirstOpenPinenutsShopRes;
-        public System.Action<JallaRa.GameMsg_S2C_DiscountGift_NotifyInfo> GetSongZiShopRewardRes;
+        public System.Action<JallaRa.GameMsg_S2C_BuyPinenutsShopGiftRes> GetSongZiShopRewardRes;
         
         public void RegMsgConstruct()
         {            
@@ -52,7 +52,7 @@ namespace JallaRa.Network
                 OnSendMsg_FirstOpenPinenutsShopRes?.Invoke(msg);
             } else if (msg.Type == GameMsgType.MSG_S2C_BuyPinenutsShopGiftRes)
             {
-                GetSongZiShopRewardRes?.Invoke(msg as JallaRa.GameMsg_S2C_DiscountGift_NotifyInfo);
+                GetSongZiShopRewardRes?.Invoke(msg as JallaRa.GameMsg_S2C_BuyPinenutsShopGiftRes);
             }
             else
             {
