@@ -371,13 +371,13 @@ public class Config_t_home_furniture : ScriptableObject
         bool filterCantBuy = (filter & FurnitureFilter.CanNotBuy) != 0;
         bool filterNotUnlock = (filter & FurnitureFilter.Unlock) != 0;
 
-        // Buckets are appended in a fixed order: usable, buyable, locked, then non-buyable. This
+        // Buckets are appended in a fixed order: usable, buyable, non-buyable, then locked. This
         // order holds regardless of which flags are set. A filter of 0 returns an empty list.
         items.Clear();
         if (filterCan) items.AddRange(cans);
         if (filterBuy) items.AddRange(nexts);
-        if (filterNotUnlock) items.AddRange(unBuy);
         if (filterCantBuy) items.AddRange(buied);
+        if (filterNotUnlock) items.AddRange(unBuy);
         return items;
     }
 

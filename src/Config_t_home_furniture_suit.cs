@@ -149,10 +149,8 @@ public class Config_t_home_furniture_suit : ScriptableObject
         
         if(canuse)temp.AddRange(useinside);
         if(canbuy)temp.AddRange(buyinside);
-        // The last group is appended before the unbuyable group, so the output order differs from
-        // the grouping order.
-        if(unlock)temp.AddRange(noMoney);
         if (cannotbuy) temp.AddRange(unbuy);
+        if(unlock)temp.AddRange(noMoney);
 
         return temp;
     }

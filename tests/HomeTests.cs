@@ -171,6 +171,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Courtyard_TheDecorationWindowsFurnitureAndSuit_ListTheUnbuyableSofaBeforeTheLockedOne()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\nclick ui_courtyard_external_main m_Room\nwait 6\n" +
+                "click ui_courtyard_Internal_main m_BtnDecoration\nwait 2\nclick ui_courtyard_decoration m_BtnFurniture\nwait 2\nshow\n" +
+                "click ui_courtyard_decoration m_BtnChange\nwait 2\nshow\n");
+            // Home level 1: the rose sofa buyable, the plain sofa unbuyable, the gold sofa locked (level 9).
+            const string cell = "label ItemScroll/m_WrapContentItem/";
+            const string order = "(?s)" + cell + "29001/.*" + cell + "29003/.*" + cell + "29004/";
+            Assert.Matches(order, run.Output.Substring(0, run.Output.IndexOf("> click ui_courtyard_decoration m_BtnChange")));
+            Assert.Equal("Sofa Set", run.Text("ui_courtyard_decoration", "m_LblSuitName"));
+            Assert.Matches(order, run.LastShow);
+        }
+
+        [Fact]
         public void YachtParty_CreatedSetAndEntered_InvitesGuests_SendsABulletScreenLine_AndStarts()
         {
             const string room = "click ui_yacht_partyroom ";
