@@ -250,7 +250,7 @@ public class UI_Cell_RankRewardItem : MonoBehaviour
 
     /// <summary>
     /// This adds one reward per frame and reuses cached items. Cached items past the new count are
-    /// not touched.
+    /// hidden.
     /// </summary>
     IEnumerator ShowRankRewardItem()
     {
@@ -273,6 +273,10 @@ public class UI_Cell_RankRewardItem : MonoBehaviour
             item.Show(rewardsList[i]);
             item.SetScale(0.45f);
             yield return null;
+        }
+        for (int i = rewardsList.Count; i < m_rewardsCache.Count; i++)
+        {
+            m_rewardsCache[i].Hide();
         }
         // This runs only after every item is placed, so the grid lays out the full set.
         m_RewardGrid.Reposition();
