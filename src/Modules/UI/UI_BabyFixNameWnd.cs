@@ -37,6 +37,7 @@ namespace Modules.UI
 
         
         BabyInfo m_baby;
+        Vector3 m_ptPosition;
 
         protected override UIFlag UIFlag
         {
@@ -60,6 +61,7 @@ namespace Modules.UI
             UIEventListener.Get(this.m_btnConfirm).onClick = ClickConfirm;
 
             EventDelegate.Add(this.m_inputNewName.onChange, OnNameChange);
+            m_ptPosition = this.m_pt.transform.localPosition;
         }
 
         void ClickClose(GameObject go)
@@ -96,9 +98,11 @@ namespace Modules.UI
             m_root.localScale = new UnityEngine.Vector3(0.1f, 0.1f);
             m_anim.Show();
 
-            // This is reset on every show because the window is not destroyed on close, so a flag
-            // left false from a previous opening would otherwise block renaming.
+            // These are reset on every show because the window is not destroyed on close, so a flag
+            // left false from a previous opening would otherwise block renaming, and a price label
+            // shifted by one would move further right on each opening.
             m_isEnough = true;
+            this.m_pt.transform.localPosition = m_ptPosition;
 
             var oldName = this.m_baby.m_strName;
             this.m_inputOldName.value = oldName;
