@@ -99,9 +99,12 @@ namespace Modules.UI
             m_anim.Show();
 
             // These are reset on every show because the window is not destroyed on close, so a flag
-            // left false from a previous opening would otherwise block renaming, and a price label
-            // shifted by one would move further right on each opening.
+            // left false from a previous opening would otherwise block renaming, a price hidden by
+            // one would stay hidden, and a price label shifted by one would move further right on
+            // each opening.
             m_isEnough = true;
+            this.m_gem.SetActive(true);
+            this.m_pt.SetActive(true);
             this.m_pt.transform.localPosition = m_ptPosition;
 
             var oldName = this.m_baby.m_strName;
