@@ -175,5 +175,36 @@ namespace Game.Tests
             Assert.DoesNotContain("window ui_confirm_present_gift", run.LastShow);
             Assert.DoesNotContain("Exception", run.Output);
         }
+
+        [Fact]
+        public void Present_RefusedAsTomRemovedThePlayer_TheWindowShownAgainHasNoReceiver_NothingMoreSent()
+        {
+            var run = new PlayerRun("world.replies", "shop.replies");
+            string removed = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(removed, "on MSG_C2S_SendPresent\nreply MSG_S2C_HasBeenRemovedFriend u32 20002\nreply MSG_S2C_SendPresentResult i32 1\n");
+            run.Server.LoadReplies(removed);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag bagTagPos/tagManager/m_TagArray4.m_Cell/4\n" +
+                "wait 1\n" +
+                "click ui_bag wrapContentHelp/3/m_ArryItem0\n" +
+                "wait 1\n" +
+                "click ui_bag bagItemDetail/btnSendPresend\n" +
+                "wait 2\n" +
+                "click ui_confirm_present_gift m_btnConfirm\n" +
+                "wait 2\n" +
+                "click UI_MessageBoxWnd m_BtnOnlyOK\n" +
+                "click ui_bag bagItemDetail/btnSendPresend\n" +
+                "wait 2\n" +
+                "click ui_confirm_present_gift m_btnConfirm\n" +
+                "wait 2\n" +
+                "show\n");
+            // Tom is gone from the friend list: the window shown again asks for a receiver and sends nothing.
+            Assert.DoesNotContain("m_labelSelectedTarget: Tom", run.LastShow);
+            Assert.Contains("请选择赠送对象", run.LastShow);
+            Assert.Single(run.Received, "MSG_C2S_SendPresent");
+            Assert.DoesNotContain("Exception", run.Output);
+        }
     }
 }

@@ -175,10 +175,10 @@ namespace Modules.UI
 			get { return m_selectedTarget; }
 			set
 			{
-				// Null only clears the label and leaves the previous selection in place.
+				// Null clears the selection and the label.
+				m_selectedTarget = value;
 				if (value != null)
 				{
-					m_selectedTarget = value;
 					UI_PresentTargetWidget.ResetNameLabel(m_labelSelectedTarget, value.Name, value.Sex);
 				}
 				else
