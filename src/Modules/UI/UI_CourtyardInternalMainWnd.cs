@@ -1038,7 +1038,7 @@ namespace Modules.UI
                         //将未摆放的物体摆放
                         if (models[i] == null)
                         {
-                            if (models[i].m_IsFixedPos)
+                            if (dbFur.m_nFurniturePos / 10000 == 5)
                             {
                                 m_Room.CreatePosFurniture(dbFur.m_nFurnitureID, 5, -1, currRoomId, (modelinfo) =>
                                 {
@@ -1047,7 +1047,7 @@ namespace Modules.UI
                             }
                             else
                             {
-                                m_Room.CreateFurniture(dbFur.m_nFurnitureID, models[i].m_CurMapIndex, dbFur.m_nFurnitureVec, dbFur.m_nFurniturePos, currRoomId, (modelinfo) =>
+                                m_Room.CreateFurniture(dbFur.m_nFurnitureID, (byte)(dbFur.m_nFurniturePos / 10000), dbFur.m_nFurnitureVec, dbFur.m_nFurniturePos, currRoomId, (modelinfo) =>
                                 {
                                     dbFur.m_ModelInfo = modelinfo;
                                 });
