@@ -69,6 +69,8 @@ namespace Modules.UI
 
         OtherPlayerInfo m_OtherPlayerInfo = null;
 
+        uint m_ShowRoleID;
+
         UI_ChatExtend chatExtend;
 
         /// <summary>
@@ -104,11 +106,15 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Stores the reply to the request sent at the end of OnShow; until it arrives every button
-        /// passes null to the chat controller.
+        /// Stores the reply to the request sent at the end of OnShow, and no other player's; until it
+        /// arrives every button passes null to the chat controller.
         /// </summary>
         void OnGetPlayerInfoRes(OtherPlayerInfo info)
         {
+            if (info.RoleID != m_ShowRoleID)
+            {
+                return;
+            }
             this.m_OtherPlayerInfo = info;
         }
 
@@ -119,6 +125,8 @@ namespace Modules.UI
         public void OnShow(Vector3 pos, FriendInfo info, UI_ChatExtend chatExtend)
         {
             ClearIcon();
+            m_ShowRoleID = info.RoleID;
+            this.m_OtherPlayerInfo = null;
             string strFrameName = ItemCommonDef.GetPlayerFrameName(info.frameID);
             frameAsset = new MainImageAssetItem("ItemIcon/", strFrameName, true, false);
             frameAsset.Load(() =>
