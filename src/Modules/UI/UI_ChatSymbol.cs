@@ -210,16 +210,8 @@ namespace Modules.UI
 
                         var checkbox = go.GetComponent<UICheckBox>();
                         checkbox.labelChild.text = string.Format("[b]{0}[-]", listAllSticker[i].f_Name);
-                        // i counts all sticker configs, not created tabs, so the first owned set
-                        // is selected only if it is also the first config.
-                        if (i == 0)
-                        {
-                            checkbox.Set(true, false);
-                        }
-                        else
-                        {
-                            checkbox.Set(false, false);
-                        }
+                        // The default symbol tab is the checked one, as its panel is the one shown.
+                        checkbox.Set(false, false);
 
                         checkbox.onChange = OnChangeByCheckBox;
                     }
