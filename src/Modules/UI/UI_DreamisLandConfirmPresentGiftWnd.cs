@@ -152,11 +152,10 @@ namespace Modules.UI
             }
             set
             {
-                // Assigning null keeps the previous m_selectedTarget and clears only the label.
-                // ReceiverId can therefore still return the old friend.
+                // Assigning null clears the selection and the label.
+                this.m_selectedTarget = value;
                 if (value != null)
                 {
-                    this.m_selectedTarget = value;
                     UI_PresentTargetWidget.ResetNameLabel(this.m_labelSelectedTarget, value.Name, value.Sex);
                 }
                 else
