@@ -140,7 +140,11 @@ namespace Modules.UI
             });
             PhotoLoadHelp.instance.LoadPhotoHeadItem(ClientPlayer.Singleton.RoleInfo.SereverID, info.RoleID, info.Sex, (PhotoItem _data) =>
             {
-                texIcon.mainTexture = _data.texture;
+                // Only the photo of the player the card still shows.
+                if (m_ShowRoleID == info.RoleID)
+                {
+                    texIcon.mainTexture = _data.texture;
+                }
             });
             if (info.IsHideVIP)
             {
