@@ -106,12 +106,13 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Stores the reply to the request sent at the end of OnShow, and no other player's; until it
-        /// arrives every button passes null to the chat controller.
+        /// Stores the reply to the request sent at the end of OnShow while the card is shown (hiding
+        /// it leaves the component enabled); until it arrives every button passes null to the chat
+        /// controller.
         /// </summary>
         void OnGetPlayerInfoRes(OtherPlayerInfo info)
         {
-            if (info.RoleID != m_ShowRoleID)
+            if (!root.activeSelf)
             {
                 return;
             }
