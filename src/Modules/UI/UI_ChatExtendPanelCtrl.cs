@@ -69,6 +69,8 @@ namespace Modules.UI
 
         OtherPlayerInfo m_OtherPlayerInfo = null;
 
+        uint m_ShowRoleID;
+
         UI_ChatExtend chatExtend;
 
         /// <summary>
@@ -104,11 +106,16 @@ namespace Modules.UI
         }
 
         /// <summary>
-        /// Stores the reply to the request sent at the end of OnShow; until it arrives every button
-        /// passes null to the chat controller.
+        /// Stores the reply to the request sent at the end of OnShow while the card is shown (hiding
+        /// it leaves the component enabled); until it arrives every button passes null to the chat
+        /// controller.
         /// </summary>
         void OnGetPlayerInfoRes(OtherPlayerInfo info)
         {
+            if (!root.activeSelf)
+            {
+                return;
+            }
             this.m_OtherPlayerInfo = info;
         }
 
@@ -119,6 +126,8 @@ namespace Modules.UI
         public void OnShow(Vector3 pos, FriendInfo info, UI_ChatExtend chatExtend)
         {
             ClearIcon();
+            m_ShowRoleID = info.RoleID;
+            this.m_OtherPlayerInfo = null;
             string strFrameName = ItemCommonDef.GetPlayerFrameName(info.frameID);
             frameAsset = new MainImageAssetItem("ItemIcon/", strFrameName, true, false);
             frameAsset.Load(() =>
@@ -132,7 +141,11 @@ namespace Modules.UI
             });
             PhotoLoadHelp.instance.LoadPhotoHeadItem(ClientPlayer.Singleton.RoleInfo.SereverID, info.RoleID, info.Sex, (PhotoItem _data) =>
             {
-                texIcon.mainTexture = _data.texture;
+                // Only the photo of the player the card still shows.
+                if (m_ShowRoleID == info.RoleID)
+                {
+                    texIcon.mainTexture = _data.texture;
+                }
             });
             if (info.IsHideVIP)
             {
