@@ -183,6 +183,7 @@ namespace Game.Tests
             string removed = System.IO.Path.GetTempFileName();
             System.IO.File.WriteAllText(removed, "on MSG_C2S_SendPresent\nreply MSG_S2C_HasBeenRemovedFriend u32 20002\nreply MSG_S2C_SendPresentResult i32 1\n");
             run.Server.LoadReplies(removed);
+            System.IO.File.Delete(removed);
             run.Run(PlayerRun.EnterWorld +
                 "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
                 "wait 2\n" +
