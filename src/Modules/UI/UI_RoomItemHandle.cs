@@ -26,14 +26,19 @@ namespace Modules.UI
         public HandleType CurrentHandleType { get { return currHandleType; } }
 
         private eFuncOpenKey key;
+        private bool started;
 
+        /// <summary>
+        /// Registers again what OnDisable unregistered; the first registration is Start's.
+        /// </summary>
         void OnEnable()
         {
-           
+            if (started)
+                FuncOpenManager.Singleton.UIRegisterBtn(key, cachedGameObject);
         }
         /// <summary>
         /// Unregisters using the key from the latest InitInfo, which should match the key
-        /// registered in Start.
+        /// registered in Start and OnEnable.
         /// </summary>
         void OnDisable()
         {
@@ -45,6 +50,7 @@ namespace Modules.UI
             UIEventListener.Get(cachedGameObject).onClick = this.OnClickObj;
             // Registration uses the key set by InitInfo, so InitInfo must run before Start.
             FuncOpenManager.Singleton.UIRegisterBtn(key, cachedGameObject);
+            started = true;
         }
 
         public void InitInfo(HandleType handleType)
