@@ -371,9 +371,14 @@ namespace Modules.UI
                         tp_PlayerPanel.@from.x = originTpPlayerPanelFrom.x - s.w;
                         // After the reverse play finishes, the button is pushed back out by the
                         // safe-area width. The RemoveOnFinished call passes a newly created
-                        // delegate that is not the one registered here.
+                        // delegate that is not the one registered here, so the handler stays and
+                        // skips the finish of a later opening (forward) play.
                         tp_PlayerPanel.SetOnFinished(() => 
                         {
+                            if (tp_PlayerPanel.direction != AnimationOrTween.Direction.Reverse)
+                            {
+                                return;
+                            }
                             btnOpenPlayerPanelSpr.transform.localPosition = new Vector3(btnOpenPlayerPanelSpr.transform.localPosition.x + s.w, btnOpenPlayerPanelSpr.transform.localPosition.y, btnOpenPlayerPanelSpr.transform.localPosition.z);
                             tp_PlayerPanel.RemoveOnFinished(new EventDelegate(()=> 
                             {
