@@ -181,7 +181,7 @@ namespace Modules.UI
                 m_SelectedItem.RefreshCellItemStyle(true);
             }
 
-            if (singleData.IsEquip())
+            if (singleData.IsEquip() && selfCharacter != null)
             {
                 // TryOnCloth decides whether this click puts the item on or takes it off the
                 // preview model.
@@ -189,8 +189,8 @@ namespace Modules.UI
 
                 if (tryOnType == TryClothType.TryOn)
                 {
-                    // selfCharacter is set only after the model loads, so clicking before then
-                    // dereferences null.
+                    // selfCharacter is set only after the model loads, so equip clicks before
+                    // then only select the cell.
                     selfCharacter.PutOnOneCostumes(singleData, true);
                 }
                 else if (tryOnType == TryClothType.TryOff)
