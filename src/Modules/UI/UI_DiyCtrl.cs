@@ -597,11 +597,11 @@ namespace Modules.UI
 
         /// <summary>
         /// Choosing a different garment first takes the previous one off the preview if its try-on
-        /// toggles off.
+        /// toggles off. Clicks before the preview character has loaded are ignored.
         /// </summary>
         public void OnClick(UI_Cell_DiyItem w)
         {
-            if (w != null)
+            if (w != null && selfCharacter != null)
             {
                 ClientData.ClientItemData item = w.ItemData;
 
