@@ -74,13 +74,6 @@ public class BagFittingClothesLogic
             m_DefaultCloth.Add(defaultCloth, defaultCloths[defaultCloth]);
         }
         
-        // The origin snapshot is taken before the covered slots are stripped, so it still holds
-        // the slots that a suit hides.
-        foreach (var clothPos in m_CurClothes.Keys)
-        {
-            m_OriginCloth.Add(clothPos, m_CurClothes[clothPos]);
-        }
-
         // A worn Suit covers Coat and Pants, NativeUpper covers Hair and Coat, and NativeAll
         // covers Hair, Coat, Pants and Shoes. The covered entries are dropped from the current
         // set.
@@ -97,6 +90,13 @@ public class BagFittingClothesLogic
         if (m_CurClothes.ContainsKey(ItemCloth_3rdType.AllBody))
         {
             RemoveSuitData(ItemCloth_3rdType.AllBody);
+        }
+
+        // The origin snapshot is taken after the covered slots are stripped, so it matches the
+        // current set until something is tried on.
+        foreach (var clothPos in m_CurClothes.Keys)
+        {
+            m_OriginCloth.Add(clothPos, m_CurClothes[clothPos]);
         }
     }
 

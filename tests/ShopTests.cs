@@ -291,6 +291,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Dressing_ADressWornOverItsSetsCoat_TheBagLeftUnchangedClosesWithoutAskingToSave()
+        {
+            var run = new PlayerRun("world.replies");
+            // The bag holds the blue coat (9002) and a red dress (9020, t_item 10003, a whole-body outfit); set 0 wears
+            // the dress and still lists the coat that it covers.
+            string worn = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(worn, "on MSG_C2S_GetChargeInfo\n" +
+                "reply MSG_S2C_GetChargeInfoRes u16 0 u8 0 u16 0 u16 0 bool false bool false bool false\n" +
+                "reply MSG_S2C_Item_Sync bool true u16 2\n" +
+                "  i64 9002 u32 10001 u32 1 u32 0 bool false u8 0 i32 0\n" +
+                "  i64 9020 u32 10003 u32 1 u32 0 bool false u8 0 i32 0\n" +
+                "reply MSG_S2C_Item_SyncClothGroup u8 0 u8 0 u16 1\n" +
+                "  u8 0 str \"Set One\" u16 2 u8 1 i64 9002 u8 6 i64 9020\n");
+            run.Server.LoadReplies(worn);
+            System.IO.File.Delete(worn);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnBag\n" +
+                "wait 2\n" +
+                "click ui_bag m_BtnGoBack\n" +
+                "wait 2\n" +
+                "show\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            // Nothing was tried on, so the bag closes.
+            Assert.DoesNotContain("ItemBag_AskSaveImage", run.Output);
+            Assert.DoesNotContain("window ui_bag ", run.LastShow);
+        }
+
+        [Fact]
         public void Dye_FromTheBag_ASliderStepIsSaved_ThenTooFewDyeItemsAreRefused()
         {
             var run = new PlayerRun("world.replies", "shop.replies");
