@@ -66,6 +66,7 @@ namespace Room
             Pet.transform.position = Self.transform.position;
             Pet.transform.rotation = Self.transform.rotation;
             Pet.Anim.CrossFade(PetAnimName);
+            Self.PlayPetInteractAnim(PlayerAnimName, _type);
         }
 
         protected override void OnUpdate()
