@@ -228,13 +228,13 @@ public class FashionBattleCameraController : MonoBehaviour
 
     void DefaultCamera()
     {
-        Distance = DefaultDistance;
-        // Yaw 180 and pitch 10 are the default view; the limits go back to 1 and 16 before the
-        // offset is recomputed.
-        MouseX = 180;
-        MouseY = 10;
+        // The limits go back to 1 and 16 before Distance is assigned, so the default distance is
+        // clamped against the default limits; yaw 180 and pitch 10 are the default view.
         MaxDistance = 16f;
         MinDistance = 1f;
+        Distance = DefaultDistance;
+        MouseX = 180;
+        MouseY = 10;
         RefreshOffset();
     }
     public static void SetDefaltDis(float _min, float _max)
