@@ -153,12 +153,11 @@ namespace ClientData
         }
 
         /// <summary>
-        /// Always casts from the origin, because sorPos is reset to zero first. Only layer 21 is
-        /// tested, within 10 units below. A "Swim" surface counts as not walkable.
+        /// Casts down from just above the caller's sorPos, which on a hit becomes the ground point.
+        /// Only layer 21 is tested, within 10 units below. A "Swim" surface counts as not walkable.
         /// </summary>
-        public static bool CheckPosInNav(out Vector3 sorPos)
+        public static bool CheckPosInNav(ref Vector3 sorPos)
         {
-            sorPos = Vector3.zero;
             RaycastHit hit;
             if (Physics.Raycast(sorPos + new Vector3(0,0.2f,0), Vector3.down, out hit, 10.0f, 1 << (int)CameraLayer.Ground))
             {
