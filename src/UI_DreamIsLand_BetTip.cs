@@ -81,10 +81,10 @@ public class UI_DreamIsLand_BetTip : MonoBehaviour
         m_curBetClass = betClass;
         openItem = config;
         str_LocContent = ClientDreamIsLand.Singleton.TipContent;
-        // Runs after the chip and bet class are stored, because the text is built from them.
+        str_type = config.BetType;
+        // Runs after the chip, bet class and bet type are stored, because the text is built from them.
         lb_content.text = ChangeJettonCount();        
         lb_jettonCount.text = m_jettonCount.ToString();
-        str_type = config.BetType;
         // The currency icon sprite name comes from the enum member name, so the enum names must
         // match the sprite names.
         spr_tipIcon.spriteName = "new/" + ((ClientDreamIsLand.EBetConsumeType)BetType).ToString();

@@ -82,6 +82,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DreamIsland_TheBetsTipNamesTheBetsCurrencyOnItsFirstShow()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 3\n" +
+                "click ui_dream_is_land btn_Bet\nwait 2\n" +
+                "click ui_dreamisland_bet Jettons/0\nclick ui_dreamisland_bet Classes/1\nwait 1\nshow\n");
+            // t_partyisland_bet's bet type 1 is gold: the stake's cost is followed by it.
+            Assert.Contains("[ea670c]100[-]" + Localization.Get("金币"), run.Text("ui_dreamisland_bet", "panel_tip/tip/lb_content"));
+        }
+
+        [Fact]
         public void Courtyard_EntersTheHome_PlantsWatersAndCollects_AndTheWarehouseSellsTheHarvest()
         {
             const string plant = "click ui_courtyard_plant_main ";
