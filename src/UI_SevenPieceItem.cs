@@ -258,6 +258,8 @@ public class UI_SevenPieceItem : UI_BaseWidget
     public void Init(IHandler handler)
     {
         m_handler = handler;
+        // Each new round starts with the piece unplaced, even if it reached a target before.
+        m_stage = Stage.Unselected;
     }
 
     // relative to parent mapboard
