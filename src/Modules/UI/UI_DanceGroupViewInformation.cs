@@ -37,6 +37,7 @@ namespace Modules.UI
         private UISprite kickOutBtn;
 
         private MainImageAssetItem frameAsset;
+        private UI_VIPIcon vipIcon;
         private bool CurrIsSelf;
         RedefineDanceGroupMember memberData;
 
@@ -74,8 +75,11 @@ namespace Modules.UI
                 kickOutBtn.color = color;
 
                 int vip = !memberData.memberInfo.m_bHideVIP ? memberData.memberInfo.m_nVipLev : 0;
-                // A new VIP icon is added on every show and is not removed on hide.
-                UI_VIPIcon.AddNewVipIcon(vip, levelLbl.cachedTransform, new Vector3(22f, -30f, 0f), 0.8f);
+                // The VIP icon is added on the first show and only updated on later ones.
+                if (vipIcon == null)
+                    vipIcon = UI_VIPIcon.AddNewVipIcon(vip, levelLbl.cachedTransform, new Vector3(22f, -30f, 0f), 0.8f);
+                else
+                    vipIcon.SetVipLevel(vip);
 
                 // Rights are checked for the local player, not for the member being viewed.
                 bool bl = CSingleton<ClientDanceRegiment>.Singleton.HasRight(roleid, ePosJurisdiction.AssignTitle);
