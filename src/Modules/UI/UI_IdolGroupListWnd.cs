@@ -148,13 +148,15 @@ namespace Modules.UI
             m_labelBtnAutoApply.text = Localization.Get("IdolAutoApply");
 
             m_currentPage = 0;
-            // The first page arrives through ExData. It counts as page 0, so an empty list here
-            // closes the window.
-            RefreshGroupList(0, (List<IdolGroupListInfo>)wndData.ExData);
-
+            // The swipes are attached before the first page is drawn, so that the hide of a window
+            // that an empty first page closes detaches them again.
             SlideInPage.slideDir = eSlideInPage.Horizontal;
             SlideInPage.EvSlideLeft += OnSlideLeft;
             SlideInPage.EvSlideRight += OnSlideRight;
+
+            // The first page arrives through ExData. It counts as page 0, so an empty list here
+            // closes the window.
+            RefreshGroupList(0, (List<IdolGroupListInfo>)wndData.ExData);
         }
 
         #endregion
