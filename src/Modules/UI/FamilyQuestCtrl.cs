@@ -64,8 +64,9 @@ namespace Modules.UI
             taskWnd = wnd;
             CurrFamilyTaskList = CSingleton<ClientData.ClientTask>.Singleton.FamilyQuestList;
             nowActiveCount = CurrFamilyTaskList.Count;
-            // An empty list leaves the panel as it was, with no refresh and no draw request.
-            if (nowActiveCount > 0)
+            // An empty list refreshes only rows drawn before, which it hides; with none drawn yet
+            // the panel is left as it was.
+            if (nowActiveCount > 0 || wrapContent.WasInitPrefab)
             {
                 UICoroutine.uiCoroutine.StartCoroutine(RefreshTaskList(true));
             }
