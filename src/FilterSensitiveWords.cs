@@ -46,7 +46,7 @@ public class FilterSensitiveWords
 	}
 
 	/// <summary>
-	/// Replaces each matched character in text with '*' and returns whether any match was found.
+	/// Replaces each matched character in text with '*' and returns whether any word was masked.
 	/// </summary>
 	public static bool IsContainSensitiveWords(ref string text, out string SensitiveWords)
 	{
@@ -64,7 +64,6 @@ public class FilterSensitiveWords
 			int matchEnd = theRootNode.Check(lowerChars, i);
 			if (matchEnd != 0)
 			{
-				found = true;
 				allLatin = true;
 				for (int j = i; j < matchEnd; j++)
 				{
@@ -79,6 +78,7 @@ public class FilterSensitiveWords
 				// masked.
 				if ((allLatin && (i == 0 || chars[i - 1].Equals(' ')) && (matchEnd >= chars.Length || chars[matchEnd].Equals(' '))) || !allLatin)
 				{
+					found = true;
 					for (int k = i; k < matchEnd; k++)
 					{
 						SensitiveWords += chars[k].ToString();

@@ -33,6 +33,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HomeDanceRoom_ABannedWordOnlyInsideALongerWord_TheNameIsTaken()
+        {
+            var run = new PlayerRun("world.replies", "home.replies", "home-dance.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/Courtyard/Sprite\nwait 5\n" +
+                "click ui_courtyard_external_main m_Room\nwait 6\n" +
+                "click ui_courtyard_Internal_main m_createHomeWait\nwait 1\n" +
+                "click UI_MessageBoxWnd m_BtnOK\nwait 8\n" +
+                "click ui_create_room m_RoomName\ntype ui_create_room m_RoomName badwords club\n" +
+                "click ui_create_room m_MakeSureBtn\nwait 8\nshow\n");
+            // "badword" stands only inside "badwords": nothing is masked, so the name is not refused.
+            Assert.DoesNotContain("tip: 含有敏感词", run.Output);
+            Assert.Single(run.Received, "MSG_C2S_CreateHomeRoom");
+            Assert.Contains("402 badwords club", run.LastShow);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void HomeDanceRoom_AHomeMarkedRoomIsJoined()
         {
             var run = new PlayerRun("world.replies", "home.replies", "home-dance.replies");
