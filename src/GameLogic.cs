@@ -35,6 +35,7 @@ public class GameLogic : CSingleton<GameLogic>
     {
         wasLoadingFinish = false;
         UIMessageMgr.ShowLoadingWnd(50, true);
+        Messenger.AddListener("FinishLoading", OnLoadWorldFinishLoading);
 
         UIManager.CleanAllWnd();
         // The default package's assets are unloaded and unused resources are freed before the map
@@ -76,8 +77,8 @@ public class GameLogic : CSingleton<GameLogic>
         UIManager.ShowUISync(UIFlag.ui_select_room, UIFlag.ui_world, new UI_SelectRoomWnd.RoomExtendData() { autoCreate = true });
         UIMessageMgr.ShowLoadingWnd(100, true);
         
-        // LoadWorldToDanceHallAsync never registers OnLoadWorldFinishLoading. This loop only ends
-        // if some other path sets wasLoadingFinish, such as a pending LoadWorldUI listener.
+        // Ends once the loading window closes and OnLoadWorldFinishLoading, registered above, sets
+        // wasLoadingFinish.
         while (!wasLoadingFinish)
         {
             yield return null;
@@ -396,9 +397,10 @@ public class GameLogic : CSingleton<GameLogic>
     void OnLoadWorldFinishLoading()
     {
         wasLoadingFinish = true;
-        // The listener removes itself, so each LoadWorldUI or LoadWorldUIFromDance call registers
-        // it once and it fires for only one "FinishLoading". Without the removal, every later
-        // world load would add another copy and the handler would run several times.
+        // The listener removes itself, so each LoadWorldUI, LoadWorldUIFromDance or
+        // LoadWorldedToDanceHall call registers it once and it fires for only one "FinishLoading".
+        // Without the removal, every later world load would add another copy and the handler
+        // would run several times.
         Messenger.RemoveListener("FinishLoading", OnLoadWorldFinishLoading);
         Messenger<bool>.Broadcast("IsOpenMarqueeUI", true);
     }
