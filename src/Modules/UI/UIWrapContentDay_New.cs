@@ -148,6 +148,13 @@ namespace Modules.UI
                     }
                   
                     m_WrapContent.UpdateAllItem();
+
+                    // The rebuild renames the cells, so the chosen day is read again from the centred
+                    // cell: 31 centred then a 30-day month gives the day that cell now shows.
+                    if (null != m_CenterOnChild.centeredObject)
+                    {
+                        day = int.Parse(m_CenterOnChild.centeredObject.name);
+                    }
                 }
 
             }

@@ -81,8 +81,8 @@ namespace Modules.UI
             m_CenterLabel.cachedGameObject.SetActive(true);
             // Month comes from the cell's name, set to 1..12 in OnUpdateItem.
             month = int.Parse(go.name);
-            // Day count is refreshed on every centring, so 31 becomes 30 after moving to a 30-day
-            // month.
+            // Day count is refreshed on every centring, and the day wheel reads its chosen day again
+            // from its renamed centre cell, so 31 is not kept after moving to a 30-day month.
             m_UIWrapContentDay.SetTotalValue(month);
         }
 
