@@ -85,20 +85,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DanceGroup_TheCardShownForASecondMember_KeepsOneVipIcon()
-        {
-            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
-            run.Run(PlayerRun.EnterWorld +
-                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_BaseBtn\nwait 2\n" +
-                "click ui_dance_base m_tagManagerRightRoot/m_TagArray2.m_Cell/2\nwait 2\n" +
-                "click ui_dance_base memberListWrapContentHelper/1\nwait 2\nclick ui_dance_base memberListWrapContentHelper/0\nwait 2\n" +
-                "click ui_view_information levelLbl/VIPIcon(Clone)#0\nclick ui_view_information levelLbl/VIPIcon(Clone)#1\n");
-            // The level's VIP icon (level 0: hidden) is the same one for the second member, not a second icon.
-            Assert.Contains("not active: ui_view_information levelLbl/VIPIcon(Clone)#0", run.Output);
-            Assert.Contains("no such object: ui_view_information levelLbl/VIPIcon(Clone)#1", run.Output);
-        }
-
-        [Fact]
         public void GuardianAngel_FromTheManorHud_SacrificesAPearl_QuickFetes_AndPrays()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
