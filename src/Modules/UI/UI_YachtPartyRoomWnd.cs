@@ -371,8 +371,8 @@ namespace Modules.UI
                         tp_PlayerPanel.@from.x = originTpPlayerPanelFrom.x - s.w;
                         // After the reverse play finishes, the button is pushed back out by the
                         // safe-area width. The RemoveOnFinished call passes a newly created
-                        // delegate that is not the one registered here, so the handler stays and
-                        // skips the finish of a later opening (forward) play.
+                        // delegate that is not the one registered here, so the handler stays
+                        // registered; it moves the button only when a reverse play finishes.
                         tp_PlayerPanel.SetOnFinished(() => 
                         {
                             if (tp_PlayerPanel.direction != AnimationOrTween.Direction.Reverse)
