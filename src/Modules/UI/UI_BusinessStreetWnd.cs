@@ -75,8 +75,9 @@ namespace Modules.UI
         private Timer timer;
 
         /// <summary>
-        /// Untouched tween start of the right panel, captured on each show. Close offsets are
-        /// computed from this so repeated folds do not keep adding the safe area width.
+        /// Untouched tween start of the right panel, captured on awake and restored on each show.
+        /// Close offsets are computed from this so repeated folds and shows do not keep adding the
+        /// safe area width.
         /// </summary>
         private Vector3 OriginRightTweenFrom = Vector3.zero;
 
@@ -99,6 +100,7 @@ namespace Modules.UI
             m_MessageBg.SetMainTexture("UI_BG/", "bg_report", true, false, false);
             m_ExchangeBg.SetMainTexture("Activity/TextureBg/", "bg_exchangeShow", true, true, false);
             TagManager.onChooseHandle += OnChangeTag;
+            this.OriginRightTweenFrom = m_RightTween.from;
 
             //处理安全区域
             SafeArea.AddComponent(transform.Find("UI_CommonCurrency/Panel_24/AnchorTopLeft"), ESafeArea.Left);
@@ -233,7 +235,7 @@ namespace Modules.UI
             timer = TimerManager.AddTimerReturn(20, PlayXiuXianAnim, 2147483646);
 
             //重置右侧栏坐标
-            this.OriginRightTweenFrom = m_RightTween.from;
+            m_RightTween.from = this.OriginRightTweenFrom;
 
             var messageSafeArea = this.transform.Find("Panel_21/Message");
 
