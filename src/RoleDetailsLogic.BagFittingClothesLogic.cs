@@ -212,7 +212,9 @@ public class BagFittingClothesLogic
                     }
                     else
                     {
-                        m_CurClothes[pos] = tryOnItem;
+                        // The worn one comes off first (its slots back to their defaults), so the
+                        // ColorCloth branch below clears the new one's slots.
+                        TryOffCloth(curItem);
                     }
                 }
                 // When a ColorCloth was worn, removing it and restoring its slots replaces the
