@@ -743,8 +743,9 @@ namespace Modules.UI
                 {
                     // isRenYu is recomputed on each dive from the clothes equipped now. When it is
                     // set, the breath widget is hidden and breath running out no longer forces the
-                    // player up.
+                    // player up; otherwise the widget is shown again.
                     isRenYu = false;
+                    widgetBreathe.cachedGameObject.SetActive(true);
                     if (ClientData.ItemCommonDef.CheckIsRenyu(CSingleton<ClientClothGroups>.Singleton.GetCurrentEquipedClothByID(), CSingleton<ClientPlayer>.Singleton.RoleInfo.RoleSex))
                     {
                         isRenYu = true;
