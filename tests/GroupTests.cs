@@ -130,6 +130,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GuardianAngel_TheFetasRankOfOneFullPage_ADragAtItsEndAsksForThatPageAgain()
+        {
+            var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");
+            // 20 ranked: one full page of 20, so page 0 is the last.
+            string rank = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(rank, "on MSG_C2S_GodSacrificeRank\nreply MSG_S2C_GodSacrificeRankRes u8 1 u16 2 u16 $got@0 u16 20 u16 20\n" +
+                string.Concat(Enumerable.Range(1, 20).Select(i => "  u16 " + i + " u32 " + (20000 + i) + " u32 " + (500 - i) + "\n")));
+            run.Server.LoadReplies(rank);
+            System.IO.File.Delete(rank);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world m_BRBtnCtrl/m_BtnDanceGroup\nwait 1\nclick ui_world m_BRBtnCtrl/m_ManorBtn\nwait 12\n" +
+                "click ui_dance_regiment guardianAngleBtn\nwait 2\nclick ui_guardian_angle fetaBtn\nwait 2\n" +
+                "click ui_feta rankBtn\nwait 2\ndrag ui_feta_rank contentSV/dragBg 0 300\nwait 2\n");
+            Assert.DoesNotContain("Exception", run.Output);
+            Assert.Equal(new ushort[] { 0, 0 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_GodSacrificeRank").Select(f => System.BitConverter.ToUInt16(f.Value, 0)).ToArray());
+        }
+
+        [Fact]
         public void DanceCompanyWar_ShowsTheApplyStage_RewardAndRanksNotYetOpen_SignsUp_ASecondSignUpIsRefused()
         {
             var run = new PlayerRun("world.replies", "groups.replies", "groups_member.replies");

@@ -2678,8 +2678,8 @@ namespace ClientData
 
         public int FetaRankTotakPages
         {
-            // Rounds down in the same way. For example, 45 entries at 20 per page give 2.
-            get { return Mathf.FloorToInt((float)TotalFetaRankCount / FetaRankPerPageCount); }
+            // The last page's index. For example, 45 entries at 20 per page give 2, and 40 give 1.
+            get { return Mathf.Max(0, TotalFetaRankCount - 1) / FetaRankPerPageCount; }
         }
 
         private void GetSacrificeRankRes(GameMsg_S2C_God_GetSacrificeRankRes res)
