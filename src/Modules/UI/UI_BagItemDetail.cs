@@ -987,10 +987,12 @@ namespace Modules.UI
 
         void OnClickUse(GameObject go)
         {
-            ClientItemData itemData = cellBagItem.ItemData;
+            // The cell of the window that shows this panel: the bag's or the baby bag's.
+            UI_Cell_BagBase cell = bagWnd != null ? cellBagItem : (UI_Cell_BagBase)cellBabyBagItem;
+            ClientItemData itemData = cell.ItemData;
             // A LimitTips value of 0 means there is no restriction. Dyeable items skip the
             // restriction check and open the synthesis window.
-            if (cellBagItem.LimitTips == 0 || itemData.canDiscolor)
+            if (cell.LimitTips == 0 || itemData.canDiscolor)
             {
                 if (itemData.canDiscolor)
                 {
@@ -1077,23 +1079,23 @@ namespace Modules.UI
             }
             else
             {
-                if (cellBagItem.LimitTips == 4)
+                if (cell.LimitTips == 4)
                 {
                     UIMessageMgr.ShowMessageTips(Localization.Get("时间礼包需要达到指定的在线时长才可开启。"));
                 }
-                else if (cellBagItem.LimitTips == 5)
+                else if (cell.LimitTips == 5)
                 {
                     UIMessageMgr.ShowMessageTips(Localization.Get("时间礼包需要在获取指定时间后才可开启。"));
                 }
-                else if (cellBagItem.LimitTips == 2)
+                else if (cell.LimitTips == 2)
                 {
                     UIMessageMgr.ShowMessageTips(Localization.Get("等级礼包需要达到指定等级才可开启。"));
                 }
-                else if (cellBagItem.LimitTips == 3)
+                else if (cell.LimitTips == 3)
                 {
                     UIMessageMgr.ShowMessageTips(Localization.Get("VIP等级礼包需要达到指定VIP等级才可开启。"));
                 }
-                else if (cellBagItem.LimitTips == 6)
+                else if (cell.LimitTips == 6)
                 {
                     Item_t_gift config = Config_t_gift.Singleton.GetConfig(itemID);
 
@@ -1108,7 +1110,7 @@ namespace Modules.UI
         /// </summary>
         void UseCommonGift()
         {
-            if (CSingleton<ClientItem>.Singleton.IsPtItem(cellBagItem.ItemData.ItemID))
+            if (CSingleton<ClientItem>.Singleton.IsPtItem(itemID))
             {
                 RewardItemElem rewardItem = GameHelper.ParseRewardItem(giftConfig.f_RewardFemaleItem);
                 // Uses the female reward field for any stamina item. Overflow is computed as
