@@ -237,7 +237,7 @@ namespace Modules.UI
                 UI_BuyCoinWnd.initCount = needCount - mySpriteHatchCoin;
                 UI_BuyCoinWnd.CreateUI(Config_t_consume.eConsumeItemType.SpriteHatchCoin);
             }
-            else
+            else if (pool != null)
             {
                 // Needs a selected pool; pool stays null when no pool was open.
                 CSingleton<ClientSpirit>.Singleton.SendMsgHatch(type, pool.f_HatchPoolID);
