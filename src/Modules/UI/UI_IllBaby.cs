@@ -163,7 +163,8 @@ namespace Modules.UI
             {
                 bgEffect.Destroy();
                 bgEffect = null;
-                Destroy(bgEffectTrans.gameObject);
+                if (bgEffectTrans != null)
+                    Destroy(bgEffectTrans.gameObject);
             }
             DestoryAllModel();
         }
