@@ -44,6 +44,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Yacht_Create_AGoldRewardTypedOverTheCapButNotSubmitted_IsCutToTheCap()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + PartyTab + "click ui_select_room m_CreateRoomBtn\nwait 2\n" +
+                "type ui_yacht_createroom goldInput 999\nclick ui_yacht_createroom m_CreateBtn\nwait 1\nshow\n");
+            // t_partyroom 1's gold cap (500 of "3,500") cuts the 999 typed, as the field's submit does.
+            Assert.Equal("500", run.Text("ui_yacht_createroom", "m_RewardGlodCost"));
+            Assert.Equal("500", run.Text("ui_yacht_createroom", "m_AllGoldCost"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void Yacht_AStartedParty_LoveStartsAGameWithItsBonus_FewerThanThreeAboardRefused_ThenAWishReachesRose()
         {
             const string love = "ui_yacht_party_lovemore ";

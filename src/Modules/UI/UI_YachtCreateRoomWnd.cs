@@ -1509,6 +1509,12 @@ namespace Modules.UI
             {
                 UIMessageMgr.ShowMessageBoxOnlyOK(Localization.Get("无修改次数"), null);
             }
+            // The typed rewards take the rule of their submit handlers, as if submitted.
+            OnGoldRewardSubmit();
+            if (gameRewardArray.value)
+            {
+                OnGemRewardSubmit();
+            }
             InitPayPanel();
         }
 
