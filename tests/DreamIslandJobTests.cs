@@ -41,6 +41,18 @@ namespace Game.Tests
     
 
         [Fact]
+        public void DreamIsland_SeatedFromSpriteMode_StandingUpForTheGift_ReturnsToSpriteMode()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick Root 30/m_btnChair\nwait 4\n" +
+                "click ui_dream_is_land btnGreet\nwait 1\nclick ui_dream_is_land statePanel/grid/1\nwait 1\nclick ui_dream_is_land btnGetGift\nwait 4\n");
+            // Sprite mode on entering (3), walking to the chair (0), then back to sprite mode on standing up (3), not driving (1).
+            Assert.Equal(new byte[] { 3, 0, 3 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_ChangeRoomMoveType").Select(f => f.Value[0]).ToArray());
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void DreamIsland_SharkBite_FromTheGameMenu_StartedAlone()
         {
             var run = new PlayerRun("world.replies", "home.replies");

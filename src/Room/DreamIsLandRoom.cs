@@ -1473,6 +1473,7 @@ namespace Room
         }
 
         bool m_savePlayerDriveCarStatus;
+        RoomRoleMoveType m_saveMoveType;
         Transform m_hitTrans;
         /// <summary>
         /// Driving or sprite players are first told to switch to normal move type. The chair is
@@ -1483,6 +1484,7 @@ namespace Room
             if (LocalPlayer.roomPlayer.moveType == RoomRoleMoveType.DriveCar || LocalPlayer.roomPlayer.moveType == RoomRoleMoveType.Sprite)
             {
                 m_savePlayerDriveCarStatus = true;
+                m_saveMoveType = LocalPlayer.roomPlayer.moveType;
                 m_hitTrans = hitTrans;
                 Messenger<RoomRoleMoveType>.Broadcast(MessengerEventDef.RoomLocalPlayerChangeMoveType, RoomRoleMoveType.Walk);
             }
@@ -1501,7 +1503,7 @@ namespace Room
 
         /// <summary>
         /// After the sit or stand result, the rotation and drink UI are applied. When a local
-        /// stand-up ends a sit that started while driving, the DriveCar move type is restored.
+        /// stand-up ends a sit that started while driving or in sprite mode, that move type is restored.
         /// </summary>
         protected override void ResObjectInterection(ClientData.ObjectInterectionData data)
         {
@@ -1520,7 +1522,7 @@ namespace Room
             if (m_savePlayerDriveCarStatus && data.m_IsSetting == false && data.m_RoleID == LocalPlayer.roleId)
             {
                 m_savePlayerDriveCarStatus = false;
-                Messenger<RoomRoleMoveType>.Broadcast(MessengerEventDef.RoomLocalPlayerChangeMoveType, RoomRoleMoveType.DriveCar);
+                Messenger<RoomRoleMoveType>.Broadcast(MessengerEventDef.RoomLocalPlayerChangeMoveType, m_saveMoveType);
             }
         }
         Transform DanceRoot;
