@@ -139,9 +139,9 @@ namespace Game.Tests
                 "click " + barrage + "costs/m_BarrageCost0\ntype " + barrage + "m_TextInput Happy birthday Rose!\nclick " + barrage + "m_SendBtn\nwait 2\n" +
                 "click ui_yacht_partyroom m_GiftBtn\nwait 1\nclick " + barrage + "costs/m_BarrageCost0\ntype " + barrage + "m_TextInput Again!\n" +
                 "click " + barrage + "m_SendBtn\nwait 1\nclick " + barrage + "m_CloseBtn\nwait 1\nshow\n");
-            // A guest's window offers t_partyroom 1's cash gift (10 gold); two of three given today.
+            // A guest's window offers t_partyroom 1's cash gift (10 gold); two of three given today, one left.
             Assert.Contains("label costs/m_BarrageCost0/_@lblCount: 10", run.Output);
-            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余礼金赠送次数：{0}/{1}"), 2, 3), run.Output);
+            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余礼金赠送次数：{0}/{1}"), 1, 3), run.Output);
             // One line sent (party 702, gold 3, 10): it shows as a cash gift's line; the next is refused.
             byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_PartyBulletScreen").Value;
             Assert.Equal(new byte[] { 0xBE, 2, 0, 0, 3, 10, 0, 0, 0 }, sent.Take(9).ToArray());

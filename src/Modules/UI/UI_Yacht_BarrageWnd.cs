@@ -101,7 +101,7 @@ namespace Modules.UI
 			maxSendGiftTimes = Config_t_partyroom.Singleton.Array[0].f_CashGiftTimes;
 			m_LeftTimesTips.text = 
 				string.Format(Localization.Get("剩余礼金赠送次数：{0}/{1}"), 
-				CSingleton<ClientParty>.Singleton.CashGiftTimes.ToString(), 
+				(maxSendGiftTimes - CSingleton<ClientParty>.Singleton.CashGiftTimes).ToString(), 
 				maxSendGiftTimes.ToString());
 		}
 
