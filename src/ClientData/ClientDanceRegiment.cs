@@ -1293,9 +1293,8 @@ namespace ClientData
         #region 舞团搜索
         public int CurrTotalPages
         {
-            // Rounds down, so a final partial page is not counted. For example, 13 groups at 6 per
-            // page give 2.
-            get { return Mathf.FloorToInt((float)DanceGroup_TotalCount / DanceGroupList_PerPageCount); }
+            // The last page's index. For example, 13 groups at 6 per page give 2, and 12 give 1.
+            get { return Mathf.Max(0, DanceGroup_TotalCount - 1) / DanceGroupList_PerPageCount; }
         }
 
         public int DanceGroupList_CurrPage;
