@@ -67,10 +67,10 @@ namespace Game.Tests
                 "click ui_yacht_partyinvite m_InviteBtn\nwait 3\nclick ui_yacht_partyinvite m_CloseBtn\n" +
                 "click ui_yacht_partyroom m_LoveMoreBtn\nwait 1\nclick " + love + "m_StartBtn\nclick " + love + "m_StartBtn\nwait 2\n" +
                 "click ui_yacht_partyroom m_SendWishBtn\nclick ui_yacht_partyroom m_SendWishBtn\nwait 2\nshow\n");
-            // The love window: t_partyroom 1's game rewards (50 gold, 10 gems) as the least bonus; no game played today.
+            // The love window: t_partyroom 1's game rewards (50 gold, 10 gems) as the least bonus; no game played today, all three left.
             Assert.Contains("input m_Add_GemInput: 10", run.Output);
             Assert.Contains("input m_Add_GoldInput: 50", run.Output);
-            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余游戏次数：{0}/{1}"), 0, 3), run.Output);
+            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余游戏次数：{0}/{1}"), 3, 3), run.Output);
             Assert.Contains(string.Format(Localization.Get("房间人数少于{0}人，不能开启游戏哟!"), 3), run.Output);
             // With Rose and Lily aboard: one game started (party 701, 50 gold, 10 gems), then one wish
             // (the second click falls in its cooldown), thrown at Rose, the one blessed.

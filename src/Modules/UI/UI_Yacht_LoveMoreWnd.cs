@@ -105,7 +105,7 @@ namespace Modules.UI
             }
 
             maxGameTimes = Config_t_partyroom.Singleton.Array[0].f_GameTimes;
-            m_LeftTimesTips.text = string.Format(Localization.Get("剩余游戏次数：{0}/{1}"), ClientParty.Singleton.GameTimes.ToString(),maxGameTimes);
+            m_LeftTimesTips.text = string.Format(Localization.Get("剩余游戏次数：{0}/{1}"), (maxGameTimes - ClientParty.Singleton.GameTimes).ToString(),maxGameTimes);
         }
 
         /// <summary>
