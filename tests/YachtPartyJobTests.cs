@@ -44,6 +44,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Yacht_Create_AGoldRewardTypedOverTheCapButNotSubmitted_IsCutToTheCap()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + PartyTab + "click ui_select_room m_CreateRoomBtn\nwait 2\n" +
+                "type ui_yacht_createroom goldInput 999\nclick ui_yacht_createroom m_CreateBtn\nwait 1\nshow\n");
+            // t_partyroom 1's gold cap (500 of "3,500") cuts the 999 typed, as the field's submit does.
+            Assert.Equal("500", run.Text("ui_yacht_createroom", "m_RewardGlodCost"));
+            Assert.Equal("500", run.Text("ui_yacht_createroom", "m_AllGoldCost"));
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void Yacht_AStartedParty_LoveStartsAGameWithItsBonus_FewerThanThreeAboardRefused_ThenAWishReachesRose()
         {
             const string love = "ui_yacht_party_lovemore ";
@@ -55,10 +67,10 @@ namespace Game.Tests
                 "click ui_yacht_partyinvite m_InviteBtn\nwait 3\nclick ui_yacht_partyinvite m_CloseBtn\n" +
                 "click ui_yacht_partyroom m_LoveMoreBtn\nwait 1\nclick " + love + "m_StartBtn\nclick " + love + "m_StartBtn\nwait 2\n" +
                 "click ui_yacht_partyroom m_SendWishBtn\nclick ui_yacht_partyroom m_SendWishBtn\nwait 2\nshow\n");
-            // The love window: t_partyroom 1's game rewards (50 gold, 10 gems) as the least bonus; no game played today.
+            // The love window: t_partyroom 1's game rewards (50 gold, 10 gems) as the least bonus; no game played today, all three left.
             Assert.Contains("input m_Add_GemInput: 10", run.Output);
             Assert.Contains("input m_Add_GoldInput: 50", run.Output);
-            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余游戏次数：{0}/{1}"), 0, 3), run.Output);
+            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余游戏次数：{0}/{1}"), 3, 3), run.Output);
             Assert.Contains(string.Format(Localization.Get("房间人数少于{0}人，不能开启游戏哟!"), 3), run.Output);
             // With Rose and Lily aboard: one game started (party 701, 50 gold, 10 gems), then one wish
             // (the second click falls in its cooldown), thrown at Rose, the one blessed.
@@ -127,9 +139,9 @@ namespace Game.Tests
                 "click " + barrage + "costs/m_BarrageCost0\ntype " + barrage + "m_TextInput Happy birthday Rose!\nclick " + barrage + "m_SendBtn\nwait 2\n" +
                 "click ui_yacht_partyroom m_GiftBtn\nwait 1\nclick " + barrage + "costs/m_BarrageCost0\ntype " + barrage + "m_TextInput Again!\n" +
                 "click " + barrage + "m_SendBtn\nwait 1\nclick " + barrage + "m_CloseBtn\nwait 1\nshow\n");
-            // A guest's window offers t_partyroom 1's cash gift (10 gold); two of three given today.
+            // A guest's window offers t_partyroom 1's cash gift (10 gold); two of three given today, one left.
             Assert.Contains("label costs/m_BarrageCost0/_@lblCount: 10", run.Output);
-            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余礼金赠送次数：{0}/{1}"), 2, 3), run.Output);
+            Assert.Contains("label m_LeftTimesTips: " + string.Format(Localization.Get("剩余礼金赠送次数：{0}/{1}"), 1, 3), run.Output);
             // One line sent (party 702, gold 3, 10): it shows as a cash gift's line; the next is refused.
             byte[] sent = run.Server.Frames.Single(f => f.Key == "MSG_C2S_PartyBulletScreen").Value;
             Assert.Equal(new byte[] { 0xBE, 2, 0, 0, 3, 10, 0, 0, 0 }, sent.Take(9).ToArray());
