@@ -239,7 +239,7 @@ namespace Modules.UI
             }
             else if (pool != null)
             {
-                // Needs a selected pool; pool stays null when no pool was open.
+                // Sent only while a pool is open; pool stays null otherwise.
                 CSingleton<ClientSpirit>.Singleton.SendMsgHatch(type, pool.f_HatchPoolID);
             }
         }
