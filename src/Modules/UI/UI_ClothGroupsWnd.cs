@@ -81,6 +81,7 @@ namespace Modules.UI
             Messenger<byte, string>.AddListener("UpdateClothNameRes", OnUpdateClothGroupNameRes);
             Messenger<bool>.AddListener("UpdateCurrentClothGroupRes", OnUpdateCurrentClothGroupRes);
             Messenger<byte>.AddListener("UpdateClothGroupByIDRes", OnUpdateClothGroupByIDRes);
+            Messenger<bool, List<uint>>.AddListener("SelectClothGroupRes", OnSelectClothGroupRes);
         }
 
         public override void RemoveMessage()
@@ -89,6 +90,7 @@ namespace Modules.UI
             Messenger<byte, string>.RemoveListener("UpdateClothNameRes", OnUpdateClothGroupNameRes);
             Messenger<bool>.RemoveListener("UpdateCurrentClothGroupRes", OnUpdateCurrentClothGroupRes);
             Messenger<byte>.RemoveListener("UpdateClothGroupByIDRes", OnUpdateClothGroupByIDRes);
+            Messenger<bool, List<uint>>.RemoveListener("SelectClothGroupRes", OnSelectClothGroupRes);
         }
 
         public override void OnShowWnd(UIWndData wndData)
@@ -334,9 +336,6 @@ namespace Modules.UI
             }
         }
 
-        /// <summary>
-        /// Not registered as a message listener in the shown code.
-        /// </summary>
         private void OnSelectClothGroupRes(bool isSucceed, List<uint> errorIDs)
         {
             if (isSucceed)
