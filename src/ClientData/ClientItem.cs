@@ -1589,16 +1589,16 @@ namespace ClientData
                         {
                             add = true;
                         }
-                        else if (item.IsCloth3rdType_ByType(ItemCloth_3rdType.Top) ||
+                        else if (type == ItemBagFilter_Jewelry.Top && (item.IsCloth3rdType_ByType(ItemCloth_3rdType.Top) ||
                             item.IsCloth3rdType_ByType(ItemCloth_3rdType.LeftShoulder) ||
                             item.IsCloth3rdType_ByType(ItemCloth_3rdType.RightShoulder) ||
                             item.IsCloth3rdType_ByType(ItemCloth_3rdType.Necklace) ||
                             item.IsCloth3rdType_ByType(ItemCloth_3rdType.Finish) ||
-                            item.IsCloth3rdType_ByType(ItemCloth_3rdType.Face))
+                            item.IsCloth3rdType_ByType(ItemCloth_3rdType.Face)))
                         {
                             add = true;
                         }
-                        else if (item.IsCloth3rdType_ByType(ItemCloth_3rdType.Tail) ||
+                        else if (type == ItemBagFilter_Jewelry.Body && (item.IsCloth3rdType_ByType(ItemCloth_3rdType.Tail) ||
                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.LeftBangle) ||
                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.RightBangle) ||
                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.LeftHand) ||
@@ -1607,12 +1607,12 @@ namespace ClientData
                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.Sp_RightHand) ||
                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.Gloves) ||
                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.Leglet) ||
-                                item.IsCloth3rdType_ByType(ItemCloth_3rdType.Skin))
+                                item.IsCloth3rdType_ByType(ItemCloth_3rdType.Skin)))
                         {
                             add = true;
                         }
-                        else if (item.IsCloth3rdType_ByType(ItemCloth_3rdType.Tail) ||
-                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.Wing)
+                        else if (type == ItemBagFilter_Jewelry.Back && (item.IsCloth3rdType_ByType(ItemCloth_3rdType.Tail) ||
+                                 item.IsCloth3rdType_ByType(ItemCloth_3rdType.Wing))
                         )
                         {
                             add = true;
