@@ -104,7 +104,8 @@ namespace Modules.UI
                 m_GameObjectTwo.AddComponent<UIParticlesEffectAutoSort>();
             });
             float time = 0f;
-            // Waits up to 4.5 seconds or until a tap; a tap also destroys the effect.
+            // Waits up to 4.5 seconds or until a tap; a tap also destroys the effect, and releases
+            // its load so that one still on its way adds no effect afterwards.
             while (time <= 4.5f && !isContinue)
             {
                 time += Time.deltaTime;
@@ -112,6 +113,7 @@ namespace Modules.UI
             }
             if (isContinue)
             {
+                m_EffectAssetItem_Two.Destroy();
                 GameObject.Destroy(m_GameObjectTwo);
             }
             isContinue = false;
