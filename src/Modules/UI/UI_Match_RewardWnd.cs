@@ -459,11 +459,8 @@ namespace Modules.UI
             // label and 0/1/0 the name label, or these lookups throw.
             iconAsset.Load(() => { CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<UITexture>().mainTexture = iconAsset.TexObject; });
             CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<UILabel>().text = rewardItems[index].m_nCount.ToString();
-            // The days label is only written when the value's string form is exactly "-1".
-            if (rewardItems[index].m_nMatune.ToString() == "-1")
-            {
-                CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(2).GetComponent<UILabel>().text = CommonFunc.GetItemDaysStr(rewardItems[index].m_nMatune);
-            }
+            // The days label is written for every reward, so a card keeps no earlier reward's days.
+            CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(2).GetComponent<UILabel>().text = CommonFunc.GetItemDaysStr(rewardItems[index].m_nMatune);
             
             // 动态刷新颜色
             string nameColor = Config_t_item.Singleton.GetConfig(rewardItems[index].m_nItemID).f_NameColor.Replace("#", "");
@@ -478,10 +475,7 @@ namespace Modules.UI
             MainImageAssetItem iconAsset = new MainImageAssetItem("ItemIcon/", icon_texture_name);
             iconAsset.Load(() => { CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<UITexture>().mainTexture = iconAsset.TexObject; });
             CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<UILabel>().text = item.m_nCount.ToString();
-            if (item.m_nMatune.ToString() == "-1")
-            {
-                CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(2).GetComponent<UILabel>().text = CommonFunc.GetItemDaysStr(item.m_nMatune);
-            }
+            CardsFront[index].transform.GetChild(0).GetChild(0).GetChild(2).GetComponent<UILabel>().text = CommonFunc.GetItemDaysStr(item.m_nMatune);
 
             // 动态刷新颜色
             string nameColor = Config_t_item.Singleton.GetConfig(item.m_nItemID).f_NameColor.Replace("#" , "");
