@@ -42,10 +42,9 @@ public class UI_LuckyRankItem : MonoBehaviour
     List<GoodsItemCtrl> specialItemCtrls = new List<GoodsItemCtrl>();
     public void InitInfo(JallaRa.CRankRowInfo rankdata)
     {
-        // Only the first player of the row is shown; pooled rewards are hidden only when the
-        // player changes.
-        if (playerInfo != rankdata.m_listPlayersInfo[0].m_Info)
-            ClearAllGoods();
+        // Only the first player of the row is shown; pooled rewards are hidden on each refresh,
+        // so those that this rank and round lack do not stay.
+        ClearAllGoods();
         playerInfo = rankdata.m_listPlayersInfo[0].m_Info;
         // Ranks 1 to 3 get their own NGUI colour codes; every other rank shares one.
         switch (rankdata.m_nRank)
@@ -88,8 +87,7 @@ public class UI_LuckyRankItem : MonoBehaviour
     }
     public void InitInfo(int rank, JallaRa.FireWorkLastLuckyInfo info)
     {
-        if (playerInfo != info.m_playerInfo.m_Info)
-            ClearAllGoods();
+        ClearAllGoods();
         playerInfo = info.m_playerInfo.m_Info;
         // This rank is zero-based, so 0 becomes NO.1.
         rank++;
@@ -134,8 +132,8 @@ public class UI_LuckyRankItem : MonoBehaviour
 
     void CreateItem(List<ClientItemData> rewards, UIGrid root, List<GoodsItemCtrl> ctrl, UIScrollView scrollView,bool isReachLine = true)
     {
-        // Extra pooled cells beyond rewards.Count are not hidden here; only ClearAllGoods hides
-        // them.
+        // Extra pooled cells beyond rewards.Count are not hidden here; ClearAllGoods, run on each
+        // refresh, hides them.
         for (int i = 0; i < rewards.Count; i++)
         {
             if (i >= ctrl.Count)
