@@ -141,6 +141,8 @@ namespace Modules.UI
              {
                  // Only the first avatar gets the role camera, so the pair is framed from p1.
                  p1.CreateRoleCamera();
+                 // A single avatar shown before the pair is released, not left behind.
+                 DestroyCharacter();
                  m_CharacterPlayer = p1;
                  m_CouplePlayer = p2;
                  m_UICharacterTextureCtrl.TargetPlayer = m_CharacterPlayer;
