@@ -149,13 +149,13 @@ namespace Modules.UI
                         //气泡条目价格显示
                         m_PriceNode.SetActive(true);
                         // f_Price is read as "currencyType,amount". For example, "1,200" shows 200
-                        // with the gold sprite. With fewer than two comma-separated parts the
+                        // with the gem sprite. With fewer than two comma-separated parts the
                         // label is empty, and an unknown type keeps whatever sprite was set before.
                         string[] priceArray = m_config.f_Price.Split(',');
                         m_PriceLabel.text = priceArray.Length > 1 ? priceArray[1] : string.Empty;
                         if (priceArray[0].Equals("1"))
                         {
-                            m_PriceSprite.spriteName = "new/gold";
+                            m_PriceSprite.spriteName = "new/gem";
                         }
                         else if (priceArray[0].Equals("2"))
                         {
@@ -163,7 +163,7 @@ namespace Modules.UI
                         }
                         else if (priceArray[0].Equals("3"))
                         {
-                            m_PriceSprite.spriteName = "new/gem";
+                            m_PriceSprite.spriteName = "new/gold";
                         }
                     }
                     else//写了desc就不显示价格
