@@ -39,6 +39,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Aquarium_Exchange_OffersUnisexEquipment()
+        {
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Run(PlayerRun.EnterWorld + "click ui_world m_BtnAquarium\nwait 2\nclick ui_aquarium m_Btn_Exchange\nwait 2\nshow\n");
+            // t_aquarium_exchange 2: item 10001, equipment for both sexes (t_item f_SexNeed 2).
+            Assert.Contains("m_Obj_Grid/m_Pre_Item(Clone)/m_Lab_Name: Blue Coat", run.Output);
+        }
+
+        [Fact]
         public void Aquarium_TakesAFishsReward_VisitsAFamilyMembersAquarium_FeedsAndCollectsThere()
         {
             const string fishGift = " m_FishOpRoot/m_FishOpObj(Clone)/m_Btn_Gif\nwait 2\n";

@@ -97,10 +97,10 @@ namespace Modules.UI
         {
             for (int i = 0; i < itemConfig.Length; i++)
             {
-                // Equipment for the other sex is skipped, so the cell list can be shorter than the
-                // config array.
+                // Equipment for the other sex is skipped (unisex equipment is kept), so the cell list
+                // can be shorter than the config array.
                 ClientData.ClientItemData itemData = ClientData.ClientItemData.CreateItem(itemConfig[i].GetExchangeItem().m_nItemID);
-                if (itemData.IsEquip() && Config_t_item.Singleton.GetConfig(itemData.ItemID).f_SexNeed != (byte)selfSex)
+                if (itemData.IsEquip() && !itemData.ComparedToSex(selfSex))
                 {
                     continue;
                 }
