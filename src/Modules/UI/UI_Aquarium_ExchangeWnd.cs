@@ -233,7 +233,7 @@ namespace Modules.UI
             Common.AppInterface.GUIModule.ShowUIPlayer(
                 CSingleton<ClientPlayer>.Singleton.RoleInfo.ModelID,
                 CSingleton<ClientData.ClientClothGroups>.Singleton.GetCurrentEquipedCloth(),
-                (result) => { isLoad = true; selfCharacter = result; selfCharacter.CreateRoleCamera(); m_CharacterCtrl.TargetPlayer = selfCharacter; }, CSingleton<ClientSpirit>.Singleton.LeadingSpirit, false, true, true);
+                (result) => { isLoad = true; if (this == null) { Common.AppInterface.GUIModule.PlayerManager.DestroyUICharacter(result.number); return; } selfCharacter = result; selfCharacter.CreateRoleCamera(); m_CharacterCtrl.TargetPlayer = selfCharacter; }, CSingleton<ClientSpirit>.Singleton.LeadingSpirit, false, true, true);
             // The coroutine only waits for the callback; the model setup itself happens in the
             // callback.
             while (!isLoad)
