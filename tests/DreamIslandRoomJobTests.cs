@@ -65,6 +65,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DreamIsland_RoseLeavesWhileHoldingTheRolesHand_TheEndStillReturnsToSpriteMode()
+        {
+            // On a mood, Rose takes the role's hand, leaves the island (seat 1), then the hands' end arrives.
+            string left = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(left, "on MSG_C2S_DreamIsland_ChangeState also\n" +
+                "reply MSG_S2C_DreamIsland_NotifyPullHands bool false u32 20002 u32 10001\n" +
+                "reply MSG_S2C_NotifyQuitePlayer u8 0 i16 1 u8 0 i16 0 str \"\"\n" +
+                "reply MSG_S2C_DreamIsland_NotifyPullHands bool true u32 20002 u32 10001\n");
+            var run = new PlayerRun("world.replies", "home.replies");
+            run.Server.LoadReplies(left);
+            System.IO.File.Delete(left);
+            run.Run(PlayerRun.EnterWorld +
+                "click ui_world_map UI_Panel/Names/DreamIsLand/Sprite\nwait 5\nclick ui_dream_is_land btnGreet\nwait 1\n" +
+                "click ui_dream_is_land statePanel/grid/2\nwait 3\n");
+            // Sprite mode on entering (3), walking for the hands (0), back to sprite mode at their end (3).
+            Assert.Equal(new byte[] { 3, 0, 3 }, run.Server.Frames.Where(f => f.Key == "MSG_C2S_ChangeRoomMoveType").Select(f => f.Value[0]).ToArray());
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+
+        [Fact]
         public void DreamIsland_TheTask_ADoneDayQuestsRewardTaken_AnUnfinishedOneHasNoReward()
         {
             var run = new PlayerRun("world.replies", "home.replies");

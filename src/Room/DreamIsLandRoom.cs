@@ -975,8 +975,11 @@ namespace Room
                 CSingleton<ClientRoom>.Singleton.CurrRoomInfo.StopAnimCard(action);
                 Room.RoomPlayer inviter = GetRoomPlayer(InviterID);
                 Room.RoomPlayer receive = GetRoomPlayer(ReceiveID);
-                // Only the receiver is null-checked; the inviter must be present.
-                inviter.player.StopCardAnimation();
+                // Either player may have left the room before the end arrives.
+                if (inviter != null)
+                {
+                    inviter.player.StopCardAnimation();
+                }
                 if (receive != null)
                 {
                     receive.player.StopCardAnimation();
