@@ -760,6 +760,10 @@ namespace Room
                     SelfPlayerSyncPosition(pos);
                 }
             }
+            else
+            {
+                finished?.Invoke();
+            }
         }
 
         /// <summary>
